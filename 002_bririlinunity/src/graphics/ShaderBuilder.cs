@@ -129,7 +129,7 @@ namespace bririlin.unity.graphics
         {
             // The material is only a vehicle for compiling the source; its shader survives after
             // the material is destroyed.
-            var material = new Material(GetCode());
+            var material = new UnityEngine.Material(GetCode());
             var shader = material.shader;
             Object.Destroy(material);
             return shader;

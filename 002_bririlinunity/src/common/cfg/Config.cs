@@ -1,0 +1,41 @@
+namespace bririlin.common.cfg
+{
+	/// <summary>
+	/// Build settings and the draw counters that FormManagerBase resets each frame when
+	/// COUNT_ENABLE is set.
+	/// </summary>
+	public static class Config
+	{
+		public static bool DEBUG = false;
+		public static bool PRINT = true;
+		public static bool COUNT_ENABLE = false;
+
+		public static int checkCount_;
+		public static int drawImageCount_;
+		public static int drawStringCount_;
+		public static int drawShapeCount_;
+		public static int drawImageArea_;
+		public static int drawSourceImageArea_;
+
+		/// <summary>
+		/// The sound formats of the handset builds that the Unity build ships as Ogg Vorbis.
+		/// </summary>
+		private static readonly string[] OGG_EXTENSIONS = { ".mld", ".mmf", ".spf", ".mid", ".wav", ".jet" };
+
+		/// <summary>
+		/// Gives the name under which the Unity build ships a resource: a handset sound file
+		/// such as "bgm01.mld" is "bgm01.ogg".
+		/// </summary>
+		public static string ConvertExtension(string file)
+		{
+			foreach (string ext in OGG_EXTENSIONS)
+			{
+				if (file.EndsWith(ext))
+				{
+					return file.Substring(0, file.Length - ext.Length) + ".ogg";
+				}
+			}
+			return file;
+		}
+	}
+}

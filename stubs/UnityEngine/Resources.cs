@@ -1,0 +1,70 @@
+// Stand-in for the Unity engine: Resources.Load reads plain files from the game's resource folder.
+// The folder is set with Resources.root_ or the UNITY_RESOURCES environment variable.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+    public class TextAsset : Object
+    {
+        public byte[] bytes;
+
+        public TextAsset(byte[] bytes)
+        {
+            this.bytes = bytes;
+        }
+
+        public string text
+        {
+            get { return System.Text.Encoding.UTF8.GetString(bytes); }
+        }
+    }
+
+    public static class Resources
+    {
+        public static string root_ = Environment.GetEnvironmentVariable("UNITY_RESOURCES") ?? "Resources";
+
+        /// <summary>
+        /// Loads the file at the path, or, as Unity does for paths without an extension, the one
+        /// file whose name is the path plus an extension. Null when there is none.
+        /// </summary>
+        public static Object Load(string path)
+        {
+            string file = Path.Combine(root_, path);
+            if (!File.Exists(file))
+            {
+                string dir = Path.GetDirectoryName(file);
+                if (!Directory.Exists(dir))
+                {
+                    return null;
+                }
+                string[] found = Directory.GetFiles(dir, Path.GetFileName(file) + ".*");
+                if (found.Length == 0)
+                {
+                    return null;
+                }
+                file = found[0];
+            }
+            return new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileNameWithoutExtension(file) };
+        }
+
+        public static void UnloadAsset(Object asset)
+        {
+            Object.Destroy(asset);
+        }
+    }
+
+    public enum RuntimePlatform
+    {
+        WindowsEditor,
+        LinuxPlayer,
+        Android,
+        IPhonePlayer,
+    }
+
+    public static class Application
+    {
+        public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
+        public static string persistentDataPath = Path.Combine(Path.GetTempPath(), "unityplayer");
+    }
+}
