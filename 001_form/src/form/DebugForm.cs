@@ -7,7 +7,6 @@ using bririlin.unity.surface;
 using bririlin.unity.ui;
 using bririlin.unity.util;
 using data;
-using framework;
 using game;
 using game.field;
 using main;

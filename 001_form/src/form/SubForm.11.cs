@@ -1,9 +1,6 @@
 using main;
-using bririlin.util;
 using java.util;
 using java.lang;
-using java.net;
-using up;
 using bririlin.unity.ui;
 using bririlin.unity;
 using bririlin.unity.util;

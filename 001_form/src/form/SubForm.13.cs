@@ -9,13 +9,7 @@ namespace form
     using bririlin.unity.ui;
     using bririlin.unity.util;
     using bririlin.unity.surface;
-    using bririlin.unity.surface.widget;
-    using bririlin.unity.surface.layout;
-    using bririlin.unity.surface.accessory;
-    using bririlin.unity.audio;
-    using bririlin.unity.forward;
     using main;
-    using gamen;
     using data;
 
     public partial class SubForm : MyFormBase, JRunnable

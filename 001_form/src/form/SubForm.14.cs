@@ -6,14 +6,11 @@ namespace form {
     using main;
     using system;
     using data;
-    using system.data;
-    using bririlin.unity.combat;
     using system.form;
     using bririlin.unity.ui;
     using bririlin.unity.util;
     using bririlin.unity.surface;
     using surface;
-    using system.plan;
     using system.friend;
     using system.friend.ui;
     using bririlin.unity.graph;

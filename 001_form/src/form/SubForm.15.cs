@@ -6,7 +6,6 @@ using bririlin.unity.ui;
 using bririlin.unity.surface;
 using bririlin.unity.form;
 using bririlin.unity.graph;
-using bririlin.unity.math;
 using bririlin.unity.m3d4.util3d;
 using bririlin.unity.util;
 using java.util;

@@ -244,7 +244,7 @@ public partial class SubForm : MyFormBase, java.lang.JRunnable {
 					int y = topY + ysize/2 - 12;
 					int fr = -5 + frame_;
 					y -= Graph.Easing(0, 10, 5, fr, 80);
-					int alpha = Graph.Easing(0, 255, (float) 3, fr, 80);
+					int alpha = (int) Graph.Easing(0, 255, (float) 3, fr, 80);
 					if (alpha < 255) {
 						g.SetRenderMode(1, alpha, 255 - alpha);
 					}

@@ -1,32 +1,21 @@
-using bririlin.unity.formman;
 using System;
 using java.lang;
-using bririlin.staticex;
 using java.util;
 using System.Threading;
 using bririlin.unity.form;
 using bririlin.unity;
 
 using u3d = UnityEngine;
-using bririlin.unity.loader;
-using app.scenes;
 using view = main.view;
 using data;
 using main;
 using game;
 using game.field;
-using common;
 using bririlin.common;
-using bririlin.common.util;
-using map;
-using scenes;
-using bririlin.common.sg;
 using game.room;
 using resource = common.resource;
 using bririlin.unity.util;
-using app.php.user;
 using bririlin.common.cfg;
-using game.effect;
 
 namespace form
 {

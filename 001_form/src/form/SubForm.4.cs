@@ -4,16 +4,13 @@ using game;
 using java.lang;
 using java.util;
 using bririlin.unity;
-using bririlin.unity.sound.constant;
 using bririlin.unity.surface;
 using bririlin.unity.ui;
 
 
 using game.@field;
 using main;
-using data.story;
 using form;
-using annex;
 using surface;
 namespace form
 {

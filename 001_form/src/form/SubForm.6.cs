@@ -7,9 +7,6 @@ using bririlin.common;
 using bririlin.common.cfg;
 using bririlin.unity.ui;
 using bririlin.unity.surface;
-using bririlin.unity.geom;
-using bririlin.unity.renderer;
-using bririlin.unity.media;
 using bririlin.unity.graph;
 using bririlin.unity.util;
 using bririlin.unity.io;
@@ -17,24 +14,13 @@ using bririlin.unity.system;
 
 using data;
 using game;
-using data.room;
-using data.leaflet;
-using data.mileage;
 using game.room;
-using game.mileage;
-using game.lottery;
 using system;
 using main;
-using option;
 using surface;
 using system.billing;
 using system.billing.ui;
-using bririlin.unity.geom.poly;
-using system.twitter;
-using system.render;
 using system.coin;
-using system.track.bnet;
-using system.track;
 
 namespace form {
 	/// <summary>サブフォーム</summary>

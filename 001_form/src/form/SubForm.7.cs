@@ -1,12 +1,9 @@
 using System;
 
-using form.boss;
 
 using game;
-using game.data;
 using game.room;
 
-using graph;
 using main;
 using surface;
 

@@ -1,6 +1,5 @@
 using java.lang;
 using java.util;
-using bririlin.unity.android;
 using bririlin.unity.graph;
 using bririlin.unity.surface;
 using bririlin.unity.ui;

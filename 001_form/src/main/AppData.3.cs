@@ -1,25 +1,14 @@
 using System;
-using bririlin.unity.geom;
 using bririlin.unity.ui;
 using game;
-using game.action;
-using game.header;
-using module;
 using surface;
 using bririlin.unity.util;
 using bririlin.unity.form;
 using bririlin.unity.surface;
 using form;
-using bririlin.dalvik;
-using bririlin.unity.action;
 using mathx = bririlin.unity.MathX;
-using Rectangle = bririlin.unity.geom.Rectangle;
+using Rectangle = bririlin.unity.graphics.Rectangle;
 using data;
-using module.puzzle;
-using game.battle;
-using module.card;
-using module.push;
-using module.storeItem;
 using Random = bririlin.unity.Random;
 using Vector = java.util.Vector;
 

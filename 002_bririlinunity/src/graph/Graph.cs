@@ -69,7 +69,7 @@ namespace bririlin.unity.graph
             return (int)(v / 100000000);
         }
 
-        public static int Easing(int v0, int v1, int length, int frame, int edging)
+        public static int Easing(int v0, int v1, int length, int frame, int edging = 0)
         {
             if (frame < 0)
             {
