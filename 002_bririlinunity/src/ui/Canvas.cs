@@ -80,18 +80,22 @@ namespace bririlin.unity.ui
 
 		public Graphics BeginPaint()
 		{
-			System.Threading.Monitor.Enter(graphics_);
 			graphics_.SetOrigin(0, 0);
 			graphics_.ClearClip();
-			graphics_.drawn_.Clear();
+			lock (graphics_.drawn_)
+			{
+				graphics_.drawn_.Clear();
+			}
 			return graphics_;
 		}
 
 		public void EndPaint()
 		{
-			frame_ = new List<string>(graphics_.drawn_);
+			lock (graphics_.drawn_)
+			{
+				frame_ = new List<string>(graphics_.drawn_);
+			}
 			frames_++;
-			System.Threading.Monitor.Exit(graphics_);
 		}
 
 		/// <summary>What the last frame drew, a line for each drawing call.</summary>
