@@ -40,6 +40,13 @@ namespace bririlin.unity.util
 			return zip_.GetEntry(name) != null;
 		}
 
+		/// <summary>The unpacked size of the file, or -1 when the archive has no such file.</summary>
+		public long GetSize(string name)
+		{
+			ZipArchiveEntry entry = zip_.GetEntry(name);
+			return entry == null ? -1 : entry.Length;
+		}
+
 		public byte[] GetData(string name)
 		{
 			ZipArchiveEntry entry = zip_.GetEntry(name);

@@ -10,6 +10,11 @@ namespace bririlin.unity.util
 			Console.Error.WriteLine("[info] " + message);
 		}
 
+		public static void Info(object message, Exception e)
+		{
+			Console.Error.WriteLine("[info] " + message + (e == null ? "" : ": " + e));
+		}
+
 		public static void Error(object message, Exception e)
 		{
 			Console.Error.WriteLine("[error] " + message + ": " + e);

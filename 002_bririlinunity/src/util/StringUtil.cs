@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Text;
+using System.Text.RegularExpressions;
 
 namespace bririlin.unity.util
 {
@@ -14,6 +15,30 @@ namespace bririlin.unity.util
 		public static string Replace(string s, string from, string to)
 		{
 			return s.Replace(from, to);
+		}
+
+		/// <summary>
+		/// Puts the arguments into the text: args holds them separated by tabs, and &lt;n&gt; is
+		/// replaced by the n-th. Tags with no argument, and the whole text when args is null, stay
+		/// as they are.
+		/// </summary>
+		public static string Replace(string s, string args)
+		{
+			if (args == null)
+			{
+				return s;
+			}
+			string[] a = Split(args, "\t");
+			return Regex.Replace(s, "<([0-9]+)>", m => {
+				int i;
+				return int.TryParse(m.Groups[1].Value, out i) && i < a.Length ? a[i] : m.Value;
+			});
+		}
+
+		/// <summary>Pads s with leading zeros to length characters; a longer s is kept whole.</summary>
+		public static string FormatString(string s, int length)
+		{
+			return s.PadLeft(length, '0');
 		}
 
 		/// <summary>

@@ -10,6 +10,24 @@ namespace bririlin.common.cfg
 		public static bool PRINT = true;
 		public static bool COUNT_ENABLE = false;
 
+		/// <summary>The debug key commands of the dialogs.</summary>
+		public static bool DEBUG_CMD = false;
+		/// <summary>The play-point build.</summary>
+		public static bool PTW = false;
+		/// <summary>The trial build: the online ranking is off and the credits say so.</summary>
+		public static bool TRIAL_VERSION = true;
+		public static bool ADMOB_ENABLE = false;
+		public static bool UNITY_EDITOR = false;
+		/// <summary>Toggled from the debug menu.</summary>
+		public static bool FPS_UNLIMITED = false;
+		/// <summary>The kind of build: 0 the docomo handset, 2 Android.</summary>
+		public static int APPLI_TYPE = 2;
+		/// <summary>
+		/// The product id that the game server and the policy page know the game by. It is given
+		/// by the server's operator and is not part of this source.
+		/// </summary>
+		public static int PID;
+
 		public static int checkCount_;
 		public static int drawImageCount_;
 		public static int drawStringCount_;

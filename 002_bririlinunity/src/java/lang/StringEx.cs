@@ -40,6 +40,12 @@ namespace java.lang
 			return Encoding.UTF8.GetString(bytes);
 		}
 
+		/// <summary>new String(s): strings do not change, so s itself serves.</summary>
+		public static string New(string s)
+		{
+			return s;
+		}
+
 		public static string ValueOf(object value)
 		{
 			if (value is bool)
