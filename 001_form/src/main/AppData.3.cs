@@ -6,10 +6,8 @@ using bririlin.unity.util;
 using bririlin.unity.form;
 using bririlin.unity.surface;
 using form;
-using mathx = bririlin.unity.MathX;
 using Rectangle = bririlin.unity.graphics.Rectangle;
 using data;
-using Random = bririlin.unity.Random;
 using Vector = java.util.Vector;
 
 namespace main
