@@ -37,7 +37,7 @@ namespace bririlin.unity.io
         }
 
         /// <summary>
-        /// count_ is never incremented, so this always returns 0.
+        /// The number of bits written.
         /// </summary>
         public int BitCount()
         {
@@ -46,9 +46,8 @@ namespace bririlin.unity.io
 
         public byte[] ToByteArray()
         {
-            // len_ is never negative, so this always writes the pending byte, even a full zero
-            // byte when nothing is pending; calling twice appends extra bytes.
-            if (this.len_ >= 0)
+            // A partial byte is written out padded with zero bits.
+            if (this.len_ > 0)
             {
                 this.blos_.Write(this.buf_);
                 this.buf_ = this.len_ = 0;
@@ -63,7 +62,7 @@ namespace bririlin.unity.io
 
         public byte[] ToByteArray(int index, int length, byte[] dst)
         {
-            if (this.len_ >= 0)
+            if (this.len_ > 0)
             {
                 this.blos_.Write(this.buf_);
                 this.buf_ = this.len_ = 0;
@@ -74,6 +73,7 @@ namespace bririlin.unity.io
         public void Write(int b)
         {
             this.buf_ |= (b & 1) << this.len_;
+            this.count_++;
             if (++this.len_ >= 8)
             {
                 this.blos_.Write(this.buf_);

@@ -116,7 +116,7 @@ namespace bririlin.unity.native.util
         }
 
         /// <summary>
-        /// Joins inner elements with '&amp;' and outer elements with ','.
+        /// Joins inner elements with ',' and outer elements with '&amp;', as GetStrArray2 splits them.
         /// </summary>
         public static String GetString(String[][] ary)
         {
@@ -129,13 +129,13 @@ namespace bririlin.unity.native.util
             {
                 if (i != 0)
                 {
-                    sb.Append(',');
+                    sb.Append('&');
                 }
                 for (int j = 0; j < ary[i].Length; ++j)
                 {
                     if (j != 0)
                     {
-                        sb.Append('&');
+                        sb.Append(',');
                     }
                     sb.Append(Escape(ary[i][j]));
                 }
@@ -144,8 +144,8 @@ namespace bririlin.unity.native.util
         }
 
         /// <summary>
-        /// Joins the innermost elements with '@', the middle ones with '&amp;' and the outer ones
-        /// with ','.
+        /// Joins the innermost elements with ',', the middle ones with '&amp;' and the outer ones
+        /// with '@', as GetStrArray3 splits them.
         /// </summary>
         public static String GetString(String[][][] ary)
         {
@@ -158,7 +158,7 @@ namespace bririlin.unity.native.util
             {
                 if (i != 0)
                 {
-                    sb.Append(',');
+                    sb.Append('@');
                 }
                 for (int j = 0; j < ary[i].Length; ++j)
                 {
@@ -170,7 +170,7 @@ namespace bririlin.unity.native.util
                     {
                         if (k != 0)
                         {
-                            sb.Append('@');
+                            sb.Append(',');
                         }
                         sb.Append(Escape(ary[i][j][k]));
                     }

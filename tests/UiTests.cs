@@ -1,0 +1,68 @@
+using bririlin.unity.graphics;
+using bririlin.unity.native;
+using bririlin.unity.panel;
+using bririlin.unity.surface;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class UiTests
+    {
+        private class NamePanel : FepPanel
+        {
+            public string pressed_;
+
+            public override void ComponentAction(Component c, int type, int param)
+            {
+                pressed_ = ((Button)c).label_ + ":" + type;
+            }
+
+            public int Length(string s) => GetStringLength(s);
+        }
+
+        [Fact]
+        public void TextPanelTakesThePlayersAnswer()
+        {
+            NamePanel panel = new NamePanel();
+            TextBox box = new TextBox("a\bc", 8, 1, TextBox.ALPHA);
+            box.SetMaxLength(4);
+            panel.Add(new Label("名前"));
+            panel.Add(box);
+            panel.Add(new Button("決定|255,0,0"));
+            panel.Add(new Button("戻る"));
+            string prompt = null;
+            BririlinPlugin.ask_ = p => { prompt = p; return "ぶりりんです"; };
+            panel.Show();
+            Assert.Contains("名前", prompt);
+            Assert.Contains("[決定/戻る]: ac", prompt);
+            Assert.Equal("ぶりりん", box.GetText());
+            Assert.Equal("決定:" + FepPanel.BUTTON_PRESSED, panel.pressed_);
+            BririlinPlugin.ask_ = p => null;
+            panel.Show();
+            Assert.Equal("ぶりりん", box.GetText());
+            Assert.Equal("戻る:" + FepPanel.BUTTON_PRESSED, panel.pressed_);
+            Assert.Equal(4, panel.Length("Aｱア"));
+        }
+
+        [Fact]
+        public void PointersAreReadFromFlatArrays()
+        {
+            MotionEvent e = new MotionEvent(MotionEvent.ACTION_POINTER_2_DOWN, new[] { 7, 9 }, new float[] { 1, 2, 3, 4 }, new float[] { 5, 6, 7, 8, 9, 10 });
+            Assert.Equal(new float[] { 3, 4, 8, 9, 10 }, new[] { e.GetX(1), e.GetY(1), e.GetDeltaX(1), e.GetDeltaY(1), e.GetDeltaTime(1) });
+            Assert.Equal(2, e.GetPointerCount());
+            Assert.Equal(0, new MotionEvent(MotionEvent.ACTION_UP, new[] { 0 }, new float[] { 1, 2 }, null).GetDeltaTime());
+        }
+
+        [Fact]
+        public void RectanglesHaveExclusiveEdgesAndCompareByValue()
+        {
+            Rectangle r = new Rectangle(10, 20, 40, 30);
+            Assert.Equal(new Rect(10, 20, 30, 10), r.ToRect());
+            Assert.Equal(r, new Rectangle(r));
+            Assert.NotEqual(r, new Rectangle(10, 20, 40, 31));
+            Assert.Equal(new RectangleF(10, 20, 40, 30), new RectangleF(r));
+            Assert.Equal(new Rect(10, 20, 30, 10), new RectangleF(r).ToRect());
+        }
+    }
+}
