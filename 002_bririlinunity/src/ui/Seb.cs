@@ -5,7 +5,8 @@ namespace bririlin.unity.ui
 	/// <summary>
 	/// An animation sheet: frames made of sprites cut from the resource images. The data is
 	/// big-endian shorts: the frame count, then for each frame its sprite count and for each
-	/// sprite {flags, image, sx, sy, width, height, dx, dy}; flag 1 mirrors the sprite, 2 flips it.
+	/// sprite {flags, image, sx, sy, width, height, dx, dy}; flag 1 mirrors the sprite, 2 flips it;
+	/// a mirrored sprite is drawn with a negative width, spanning x - dx - width to x - dx.
 	/// </summary>
 	public class Seb
 	{
@@ -142,8 +143,8 @@ namespace bririlin.unity.ui
 			int[] s = frames_[frame][layer];
 			bool mirror = ((s[0] & 1) != 0) != reverseU_;
 			bool flip = ((s[0] & 2) != 0) != reverseV_;
-			float dx = mirror ? -s[6] - s[4] : s[6];
-			float dy = flip ? -s[7] - s[5] : s[7];
+			float dx = mirror ? -s[6] : s[6];
+			float dy = flip ? -s[7] : s[7];
 			g.DrawScaledImage(images[s[1]], x + offsetX_ + dx, y + offsetY_ + dy,
 				mirror ? -s[4] : s[4], flip ? -s[5] : s[5], s[2], s[3], s[4], s[5]);
 		}
