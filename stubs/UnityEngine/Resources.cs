@@ -66,5 +66,19 @@ namespace UnityEngine
     {
         public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
         public static string persistentDataPath = Path.Combine(Path.GetTempPath(), "unityplayer");
+
+        /// <summary>
+        /// Writes the screen as a PNG file. Nothing is rendered, so the picture is blank. A
+        /// relative name is taken from the working folder, or on Android and iOS from
+        /// persistentDataPath.
+        /// </summary>
+        public static void CaptureScreenshot(string filename)
+        {
+            if (!Path.IsPathRooted(filename) && (platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer))
+            {
+                filename = Path.Combine(persistentDataPath, filename);
+            }
+            File.WriteAllBytes(filename, new Texture2D(Screen.width, Screen.height).EncodeToPNG());
+        }
     }
 }

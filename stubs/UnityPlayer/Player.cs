@@ -8,6 +8,7 @@
 // The script (a file, or standard input) has one command a line:
 //   key NAME      press and release a key (UP DOWN LEFT RIGHT FIRE SOFT1-SOFT4 NUM0-NUM9, or a number)
 //   hold NAME     press a key and keep it down; release NAME lets it go
+//   tap X Y       touch the screen at pixel X, Y and let go (the screen is UnityEngine.Screen's size)
 //   wait N        run N frames
 //   screen        print the last frame in full
 //   hide / show   send the application to the back or bring it to the front
@@ -19,6 +20,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using bririlin.unity.native;
+using bririlin.unity.surface;
 using bririlin.unity.ui;
 
 namespace UnityPlayer
@@ -91,6 +93,13 @@ namespace UnityPlayer
                 case "release":
                     int released = Key(w[1]);
                     app.PostInput(() => canvas.KeyUp(released));
+                    Frame(app);
+                    break;
+                case "tap":
+                    float[] pos = { float.Parse(w[1]), float.Parse(w[2]) };
+                    SurfaceManagerBase surfaces = canvas.GetSurfaceManager();
+                    app.PostInput(() => surfaces.OnTouch(new MotionEvent(MotionEvent.ACTION_DOWN, new[] { 0 }, pos, null)));
+                    app.PostInput(() => surfaces.OnTouch(new MotionEvent(MotionEvent.ACTION_UP, new[] { 0 }, pos, null)));
                     Frame(app);
                     break;
                 case "wait":

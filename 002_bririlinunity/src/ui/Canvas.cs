@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using bririlin.unity.native;
 using bririlin.unity.surface;
 
 namespace bririlin.unity.ui
@@ -23,6 +24,7 @@ namespace bririlin.unity.ui
 		private SurfaceManagerBase surfaceManager_;
 		private string[] softLabels_ = new string[4];
 		private string[] shownSoftLabels_ = new string[4];
+		private bool linearFilter_;
 
 		private int keyState_;
 		private int keyPending_;
@@ -76,6 +78,33 @@ namespace bririlin.unity.ui
 		public string GetSoftLabel(int index)
 		{
 			return shownSoftLabels_[index];
+		}
+
+		public string GetSoftLabelL()
+		{
+			return GetSoftLabel(0);
+		}
+
+		public string GetSoftLabelR()
+		{
+			return GetSoftLabel(1);
+		}
+
+		/// <summary>Images are drawn smoothed (bilinear) rather than with hard pixels.</summary>
+		public bool IsLinearFilterEnable()
+		{
+			return linearFilter_;
+		}
+
+		public void SetLinearFilterEnable(bool enable)
+		{
+			linearFilter_ = enable;
+		}
+
+		/// <summary>Opens the page in the device's browser; false when it cannot.</summary>
+		public static bool OpenBrowser(string url)
+		{
+			return BririlinPlugin.OpenBrowser(url);
 		}
 
 		public Graphics BeginPaint()

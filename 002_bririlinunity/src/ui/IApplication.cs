@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using bririlin.unity.form;
+using bririlin.unity.native;
 
 namespace bririlin.unity.ui
 {
@@ -29,6 +30,7 @@ namespace bririlin.unity.ui
 		protected bool termination_;
 		protected bool visible_ = true;
 		protected int totalFrames_;
+		protected float scaleRatio_ = float.NaN;
 
 		protected IApplication()
 		{
@@ -78,18 +80,33 @@ namespace bririlin.unity.ui
 			RunOnUiThread(() => { method(); return null; }, wait);
 		}
 
-		/// <summary>Runs the calls that other threads handed to the UI thread.</summary>
+		/// <summary>Runs the method at the UI thread's next update, even when called on the UI thread.</summary>
+		public void RunOnUpdate(ThreadStart method)
+		{
+			UiCall call = new UiCall();
+			call.method_ = () => { method(); return null; };
+			lock (uiCalls_)
+			{
+				uiCalls_.Enqueue(call);
+			}
+		}
+
+		/// <summary>
+		/// Runs the calls handed to the UI thread before this update; those that they hand on
+		/// wait for the next one.
+		/// </summary>
 		protected void RunUiCalls()
 		{
-			while (true)
+			int count;
+			lock (uiCalls_)
+			{
+				count = uiCalls_.Count;
+			}
+			for (; count > 0; count--)
 			{
 				UiCall call;
 				lock (uiCalls_)
 				{
-					if (uiCalls_.Count == 0)
-					{
-						return;
-					}
 					call = uiCalls_.Dequeue();
 				}
 				try
@@ -157,6 +174,62 @@ namespace bririlin.unity.ui
 		public int GetTotalFrames()
 		{
 			return totalFrames_;
+		}
+
+		/// <summary>
+		/// Screen pixels per 100 canvas units. With fit, or while no ratio is set, it is the
+		/// largest that shows the whole canvas on the screen.
+		/// </summary>
+		public float GetScaleRatio(bool fit)
+		{
+			if (!fit && !float.IsNaN(scaleRatio_))
+			{
+				return scaleRatio_;
+			}
+			Canvas canvas = Canvas.GetInstance();
+			return Math.Min(UnityEngine.Screen.width * 100F / canvas.GetWidth(), UnityEngine.Screen.height * 100F / canvas.GetHeight());
+		}
+
+		/// <summary>NaN goes back to the ratio that fits the screen.</summary>
+		public void SetScaleRatio(float ratio)
+		{
+			scaleRatio_ = ratio;
+		}
+
+		/// <summary>The canvas size the game is laid out for: width, height.</summary>
+		public int[] GetViewport()
+		{
+			Canvas canvas = Canvas.GetInstance();
+			return new int[] { canvas.GetWidth(), canvas.GetHeight() };
+		}
+
+		/// <summary>The screen's orientation, as UnityEngine.ScreenOrientation numbers it.</summary>
+		public int GetOrientation()
+		{
+			return (int)UnityEngine.Screen.orientation;
+		}
+
+		/// <summary>The screen's height in pixels.</summary>
+		public int GetHeight()
+		{
+			return UnityEngine.Screen.height;
+		}
+
+		/// <summary>Where the application keeps its files.</summary>
+		public string GetDataPath()
+		{
+			return UnityEngine.Application.persistentDataPath;
+		}
+
+		/// <summary>The battery's charge in percent.</summary>
+		public int GetBattery()
+		{
+			return BririlinPlugin.GetBatteryLevel();
+		}
+
+		public bool IsBatteryCharging()
+		{
+			return BririlinPlugin.IsBatteryCharging();
 		}
 
 		public static void Sleep(int millis)

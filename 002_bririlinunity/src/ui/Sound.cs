@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 
 namespace bririlin.unity.ui
@@ -5,8 +6,16 @@ namespace bririlin.unity.ui
 	/// <summary>A sound loaded from the data folder.</summary>
 	public class SoundBase
 	{
+		public const int STATE_PLAY = 2;
+		internal const int STATE_STOP = 0;
+
 		protected string name_;
 		protected byte[] data_;
+		/// <summary>How long one play lasts, in milliseconds.</summary>
+		protected long length_;
+		internal int state_ = STATE_STOP;
+		internal bool loop_;
+		internal long playBegin_;
 
 		public void SetName(string name)
 		{
@@ -16,6 +25,16 @@ namespace bririlin.unity.ui
 		public string GetName()
 		{
 			return name_;
+		}
+
+		/// <summary>STATE_PLAY from a play until it is stopped or, unless it loops, has run its length.</summary>
+		public int GetState()
+		{
+			if (state_ == STATE_PLAY && !loop_ && Environment.TickCount64 - playBegin_ >= length_)
+			{
+				state_ = STATE_STOP;
+			}
+			return state_;
 		}
 
 		public void Dispose()
@@ -38,15 +57,48 @@ namespace bririlin.unity.ui
 			SoundOGG sound = new SoundOGG();
 			sound.data_ = data;
 			sound.name_ = file;
+			sound.length_ = Length(data);
 			return sound;
+		}
+
+		/// <summary>
+		/// The length in milliseconds: the last page's sample position over the sample rate of
+		/// the Vorbis header in the first page; 0 when the data does not show them.
+		/// </summary>
+		private static long Length(byte[] data)
+		{
+			if (data.Length < 27 || data[0] != 'O' || data[1] != 'g' || data[2] != 'g' || data[3] != 'S')
+			{
+				return 0;
+			}
+			int header = 27 + data[26];
+			if (data.Length < header + 16)
+			{
+				return 0;
+			}
+			long rate = BitConverter.ToUInt32(data, header + 12);
+			for (int i = data.Length - 27; i >= 0; i--)
+			{
+				if (data[i] == 'O' && data[i + 1] == 'g' && data[i + 2] == 'g' && data[i + 3] == 'S')
+				{
+					long samples = BitConverter.ToInt64(data, i + 6);
+					return rate > 0 && samples > 0 ? samples * 1000 / rate : 0;
+				}
+			}
+			return 0;
 		}
 	}
 
-	/// <summary>Plays the sounds. While suspended, nothing is heard.</summary>
+	/// <summary>
+	/// Plays the sounds. There is no audio device: the player keeps the names of what it played
+	/// in played_. While suspended, nothing is heard.
+	/// </summary>
 	public class SoundPlayer
 	{
 		private static SoundPlayer instance_;
 		private bool suspended_;
+
+		public readonly List<string> played_ = new List<string>();
 
 		public static SoundPlayer GetInstance()
 		{
@@ -55,6 +107,23 @@ namespace bririlin.unity.ui
 				instance_ = new SoundPlayer();
 			}
 			return instance_;
+		}
+
+		/// <summary>Plays the sound from its start; a looping sound plays until it is stopped.</summary>
+		public void Play(SoundBase sound, bool loop)
+		{
+			sound.state_ = SoundBase.STATE_PLAY;
+			sound.loop_ = loop;
+			sound.playBegin_ = Environment.TickCount64;
+			lock (played_)
+			{
+				played_.Add(sound.GetName());
+			}
+		}
+
+		public void Stop(SoundBase sound)
+		{
+			sound.state_ = SoundBase.STATE_STOP;
 		}
 
 		public bool IsSuspended()
