@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using bririlin.unity.graphics;
 
@@ -6,17 +7,24 @@ namespace bririlin.unity.ui
 {
 	/// <summary>
 	/// Draws onto the canvas. Each drawing call of a frame is recorded as one line of text in
-	/// drawn_ (what, where, with which colour), which the canvas hands to the host at EndPaint.
+	/// drawn_ (what, where on the screen after origin, matrix and scale, with which colour, mode
+	/// and clip), which the canvas hands to the host at EndPaint.
+	/// A point is placed as render rect + scale * local(origin + point + matrix * offset), where
+	/// offset is the part of the shape relative to the drawing point: a matrix scales or turns a
+	/// shape where it stands, unless local coordination moved the matrix into local().
 	/// </summary>
 	public class Graphics
 	{
-		public const int HCENTER = 1;
-		public const int VCENTER = 2;
-		public const int LEFT = 4;
-		public const int RIGHT = 8;
-		public const int TOP = 16;
-		public const int BOTTOM = 32;
+		public const int LEFT = 0x01;
+		public const int HCENTER = 0x02;
+		public const int RIGHT = 0x04;
+		public const int TOP = 0x10;
+		public const int VCENTER = 0x20;
+		public const int BOTTOM = 0x40;
 		public const int HVCENTER = HCENTER | VCENTER;
+
+		/// <summary>Render operator: source * src / 255 + destination * dst / 255.</summary>
+		public const int TRANS_ADD = 1;
 
 		public bool setFigureClip_;
 		public bool isFigureClipMask_;
@@ -32,10 +40,32 @@ namespace bririlin.unity.ui
 		protected bool gui_ = true;
 		protected int originX_, originY_;
 		protected int color_;
-		protected int clipX_, clipY_, clipWidth_, clipHeight_;
+		private int alpha_ = 255;
+		private Font font_ = new Font();
+		private Matrix matrix_ = new Matrix();
+		private Matrix local_ = new Matrix();
+		private float scale_ = 1;
+		private bool renderRect_;
+		private float renderX_, renderY_, renderWidth_, renderHeight_;
+		/// <summary>The clip in screen pixels.</summary>
+		private float clipX_, clipY_, clipWidth_, clipHeight_;
+
+		private readonly Stack<int[]> origins_ = new Stack<int[]>();
+		private readonly Stack<(bool, float, float, float, float)> clips_ = new Stack<(bool, float, float, float, float)>();
+		private readonly Stack<Font> fonts_ = new Stack<Font>();
+		private readonly Stack<Matrix> matrices_ = new Stack<Matrix>();
+		private readonly Stack<(int, Color)> blends_ = new Stack<(int, Color)>();
+		private readonly Stack<int[]> renderModes_ = new Stack<int[]>();
+		private readonly Stack<(Matrix, Matrix, int, int)> locals_ = new Stack<(Matrix, Matrix, int, int)>();
 
 		public Graphics()
 		{
+		}
+
+		/// <summary>gui false: draws into an image (an off-screen) rather than the screen.</summary>
+		internal Graphics(bool gui)
+		{
+			gui_ = gui;
 		}
 
 		/// <summary>True when drawing in the screen's interface pass rather than into a texture.</summary>
@@ -50,12 +80,44 @@ namespace bririlin.unity.ui
 			originY_ = y;
 		}
 
-		public void SetClip(int x, int y, int width, int height)
+		public int GetOriginX()
 		{
-			clipX_ = originX_ + x;
-			clipY_ = originY_ + y;
-			clipWidth_ = width;
-			clipHeight_ = height;
+			return originX_;
+		}
+
+		public int GetOriginY()
+		{
+			return originY_;
+		}
+
+		public void PushOrigin(int x, int y)
+		{
+			PushOrigin(x, y, true);
+		}
+
+		/// <summary>Keeps the origin for PopOrigin and moves it by x, y, or to x, y when not relative.</summary>
+		public void PushOrigin(int x, int y, bool relative)
+		{
+			origins_.Push(new int[] { originX_, originY_ });
+			SetOrigin(relative ? originX_ + x : x, relative ? originY_ + y : y);
+		}
+
+		public void PopOrigin()
+		{
+			if (origins_.Count > 0)
+			{
+				int[] o = origins_.Pop();
+				SetOrigin(o[0], o[1]);
+			}
+		}
+
+		public void SetClip(float x, float y, float width, float height)
+		{
+			float[] r = ScreenRect(x, y, width, height);
+			clipX_ = r[0];
+			clipY_ = r[1];
+			clipWidth_ = r[2];
+			clipHeight_ = r[3];
 			clipEnable_ = true;
 		}
 
@@ -64,9 +126,56 @@ namespace bririlin.unity.ui
 			clipEnable_ = false;
 		}
 
+		/// <summary>Narrows the clip to the rectangle; with push the old clip is kept for PopClip.</summary>
+		public void ClipRect(float x, float y, float width, float height, bool push)
+		{
+			if (push)
+			{
+				clips_.Push((clipEnable_, clipX_, clipY_, clipWidth_, clipHeight_));
+			}
+			float[] r = Intersect(clipEnable_ ? new float[] { clipX_, clipY_, clipWidth_, clipHeight_ } : null, ScreenRect(x, y, width, height));
+			clipX_ = r[0];
+			clipY_ = r[1];
+			clipWidth_ = r[2];
+			clipHeight_ = r[3];
+			clipEnable_ = true;
+		}
+
+		/// <summary>Keeps the clip for PopClip and sets it to the rectangle.</summary>
+		public void PushClip(float x, float y, float width, float height)
+		{
+			clips_.Push((clipEnable_, clipX_, clipY_, clipWidth_, clipHeight_));
+			SetClip(x, y, width, height);
+		}
+
+		public void PopClip()
+		{
+			if (clips_.Count > 0)
+			{
+				(clipEnable_, clipX_, clipY_, clipWidth_, clipHeight_) = clips_.Pop();
+			}
+		}
+
 		public void SetColor(int rgb)
 		{
 			color_ = rgb;
+			alpha_ = 255;
+		}
+
+		public void SetColor(int r, int g, int b)
+		{
+			SetColor(GetColorOfRGB(r, g, b));
+		}
+
+		public void SetColor(int r, int g, int b, int a)
+		{
+			SetColor(GetColorOfRGB(r, g, b));
+			alpha_ = a;
+		}
+
+		public int GetColor()
+		{
+			return color_;
 		}
 
 		public static int GetColorOfRGB(int r, int g, int b)
@@ -74,29 +183,347 @@ namespace bririlin.unity.ui
 			return (r << 16) | (g << 8) | b;
 		}
 
+		public Font GetFont()
+		{
+			return font_;
+		}
+
+		public void SetFont(Font font)
+		{
+			font_ = font;
+		}
+
+		public void PushFont(int size)
+		{
+			PushFont(new Font(size));
+		}
+
+		public void PushFont(Font font)
+		{
+			fonts_.Push(font_);
+			font_ = font;
+		}
+
+		public void PopFont()
+		{
+			if (fonts_.Count > 0)
+			{
+				font_ = fonts_.Pop();
+			}
+		}
+
+		public int StringWidth(string text)
+		{
+			return font_.StringWidth(text);
+		}
+
+		/// <summary>Applies m, after the current matrix, until PopMatrix.</summary>
+		public void PushMatrix(Matrix m)
+		{
+			matrices_.Push(matrix_);
+			matrix_ = matrix_.Concat(m);
+		}
+
+		public void PopMatrix()
+		{
+			if (matrices_.Count > 0)
+			{
+				matrix_ = matrices_.Pop();
+			}
+		}
+
+		/// <summary>
+		/// Makes x, y the origin of a local space that the current matrix transforms as a whole,
+		/// so positions relative to it scale too; x and y become 0. EndLocalCoordination ends it.
+		/// </summary>
+		public void BeginLocalCoordination(ref int x, ref int y)
+		{
+			BeginLocal(x, y);
+			x = y = 0;
+		}
+
+		internal void BeginLocal(float x, float y)
+		{
+			locals_.Push((local_, matrix_, originX_, originY_));
+			local_ = local_.Concat(Matrix.Translate(originX_ + x, originY_ + y)).Concat(matrix_);
+			matrix_ = new Matrix();
+			originX_ = originY_ = 0;
+		}
+
+		public void EndLocalCoordination()
+		{
+			if (locals_.Count > 0)
+			{
+				(local_, matrix_, originX_, originY_) = locals_.Pop();
+			}
+		}
+
+		/// <summary>mode 1 tints what is drawn with the colour r, g, b at strength a, until PopBlendMode.</summary>
+		public void PushBlendMode(int mode, int r, int g, int b, int a)
+		{
+			blends_.Push((blendMode_, blendColor_));
+			blendMode_ = mode;
+			blendColor_ = new Color(r / 255f, g / 255f, b / 255f, a / 255f);
+		}
+
+		public void PopBlendMode()
+		{
+			if (blends_.Count > 0)
+			{
+				(blendMode_, blendColor_) = blends_.Pop();
+			}
+		}
+
+		/// <summary>Back to plain drawing.</summary>
+		public void SetRenderMode()
+		{
+			SetRenderMode(0, 255, 0);
+		}
+
+		/// <summary>operator TRANS_ADD (1) adds, 2 subtracts, source * src / 255 and destination * dst / 255.</summary>
+		public void SetRenderMode(int op, int src, int dst)
+		{
+			renderOperator_ = op;
+			renderSrcRatio_ = src;
+			renderDstRatio_ = dst;
+		}
+
+		public void PushRenderMode(int op, int src, int dst)
+		{
+			renderModes_.Push(new int[] { renderOperator_, renderSrcRatio_, renderDstRatio_ });
+			SetRenderMode(op, src, dst);
+		}
+
+		public void PopRenderMode()
+		{
+			if (renderModes_.Count > 0)
+			{
+				int[] m = renderModes_.Pop();
+				SetRenderMode(m[0], m[1], m[2]);
+			}
+		}
+
+		/// <summary>Scales all drawing by percent (100 is actual size).</summary>
+		public void Scale(float percent)
+		{
+			scale_ = percent / 100f;
+		}
+
+		/// <summary>Draws into the screen area x, y, width, height: coordinates start at its corner and it clips.</summary>
+		public void SetRenderRect(float x, float y, float width, float height)
+		{
+			renderRect_ = true;
+			renderX_ = x;
+			renderY_ = y;
+			renderWidth_ = width;
+			renderHeight_ = height;
+		}
+
+		public void ClearRenderRect()
+		{
+			renderRect_ = false;
+			renderX_ = renderY_ = 0;
+		}
+
+		/// <summary>Drops origin, clip, matrices, scale, render rect, render and blend modes and their stacks.</summary>
+		public void ResetRender()
+		{
+			origins_.Clear();
+			clips_.Clear();
+			matrices_.Clear();
+			blends_.Clear();
+			renderModes_.Clear();
+			locals_.Clear();
+			SetOrigin(0, 0);
+			ClearClip();
+			matrix_ = new Matrix();
+			local_ = new Matrix();
+			scale_ = 1;
+			ClearRenderRect();
+			SetRenderMode();
+			blendMode_ = 0;
+			setFigureClip_ = isFigureClipMask_ = false;
+		}
+
 		public void FillRect(float x, float y, float width, float height)
 		{
-			MaterialManager.GetInstance().GetMaterial(this).SetPass(0);
-			Record("rect " + Pos(x, y) + " " + width + "x" + height + " #" + color_.ToString("x6"));
+			Pass(null);
+			Record("rect " + Box(x, y, width, height) + Colour());
+		}
+
+		/// <summary>Fills from corner x1, y1 to corner x2, y2.</summary>
+		public void FillRectPoint(float x1, float y1, float x2, float y2)
+		{
+			FillRect(x1, y1, x2 - x1, y2 - y1);
+		}
+
+		/// <summary>An outline covering width + 1 by height + 1 pixels.</summary>
+		public void DrawRect(float x, float y, float width, float height)
+		{
+			DrawRect2(x, y, width + 1, height + 1);
+		}
+
+		/// <summary>An outline covering exactly width by height pixels.</summary>
+		public void DrawRect2(float x, float y, float width, float height)
+		{
+			Pass(null);
+			Record("frame " + Box(x, y, width, height) + Colour());
+		}
+
+		public void DrawLine(float x1, float y1, float x2, float y2)
+		{
+			DrawLine(x1, y1, x2, y2, 1);
+		}
+
+		public void DrawLine(float x1, float y1, float x2, float y2, float width)
+		{
+			Pass(null);
+			Record("line " + Pos(At(x1, y1, 0, 0)) + " " + Pos(At(x1, y1, x2 - x1, y2 - y1)) + " w" + F(width * scale_) + Colour());
+		}
+
+		public void DrawString(string text, float x, float y)
+		{
+			DrawString(text, x, y, LEFT | TOP);
 		}
 
 		public void DrawString(string text, float x, float y, int anchor)
 		{
-			Record("text " + Pos(x, y) + " \"" + text + "\" #" + color_.ToString("x6"));
+			Text("text", text, x, y, float.MaxValue, anchor, "");
+		}
+
+		/// <summary>
+		/// Draws with a layout "size,x,y" (as from a language table): an empty field keeps the
+		/// value, a signed number adds to it, an unsigned one replaces the size or adds to x, y.
+		/// </summary>
+		public void DrawString(string layout, string text, float x, float y, int anchor)
+		{
+			string[] f = (layout ?? "").Split(',');
+			PushFont(Adjust(f, 0, font_.GetSize()));
+			DrawString(text, x + Adjust(f, 1, 0), y + Adjust(f, 2, 0), anchor);
+			PopFont();
+		}
+
+		private static int Adjust(string[] fields, int i, int value)
+		{
+			int n;
+			if (i >= fields.Length || !int.TryParse(fields[i], out n))
+			{
+				return value;
+			}
+			return fields[i][0] == '+' || fields[i][0] == '-' || i > 0 ? value + n : n;
+		}
+
+		/// <summary>Draws text whose parts between &lt;co=r,g,b&gt; and &lt;/co&gt; have that colour.</summary>
+		public void DrawString2(string text, float x, float y)
+		{
+			DrawString2(text, x, y, LEFT | TOP);
+		}
+
+		public void DrawString2(string text, float x, float y, int anchor)
+		{
+			List<int> colors = new List<int>();
+			string plain = Untag(text, colors);
+			DrawColored(plain, colors, 0, plain.Length, color_, x, y, anchor);
+		}
+
+		/// <summary>Text in the current colour, edged in edgeColor.</summary>
+		public void DrawStringBold(string text, float x, float y, int edgeColor)
+		{
+			DrawStringBold(text, x, y, edgeColor, LEFT | TOP);
+		}
+
+		public void DrawStringBold(string text, float x, float y, int edgeColor, int anchor)
+		{
+			Text("bold", text, x, y, float.MaxValue, anchor, " edge#" + (edgeColor & 0xffffff).ToString("x6"));
+		}
+
+		/// <summary>Text squeezed sideways to fit width when it is wider.</summary>
+		public void DrawText(string text, float x, float y, float width, int anchor)
+		{
+			Text("text", text, x, y, width, anchor, "");
+		}
+
+		public void DrawTextBold(string text, float x, float y, float width, int edgeColor, int anchor)
+		{
+			Text("bold", text, x, y, width, anchor, " edge#" + (edgeColor & 0xffffff).ToString("x6"));
+		}
+
+		private void Text(string kind, string text, float x, float y, float maxWidth, int anchor, string extra)
+		{
+			float w = font_.StringWidth(text);
+			string fit = w > maxWidth ? " fit" + F(maxWidth / w) : "";
+			Record(kind + " " + TextAt(x, y, System.Math.Min(w, maxWidth), anchor) + " \"" + text + "\" "
+				+ font_.GetSize() + "px" + fit + extra + Colour());
+		}
+
+		/// <summary>Removes the colour tags; colors gets each character's colour, -1 for the current one.</summary>
+		internal static string Untag(string text, List<int> colors)
+		{
+			System.Text.StringBuilder sb = new System.Text.StringBuilder();
+			int color = -1;
+			for (int i = 0; i < text.Length; i++)
+			{
+				int end = text.IndexOf('>', i);
+				if (end > 0 && string.CompareOrdinal(text, i, "<co=", 0, 4) == 0)
+				{
+					string[] c = text.Substring(i + 4, end - i - 4).Split(',');
+					color = GetColorOfRGB(int.Parse(c[0]), int.Parse(c[1]), int.Parse(c[2]));
+					i = end;
+				}
+				else if (string.CompareOrdinal(text, i, "</co>", 0, 5) == 0)
+				{
+					color = -1;
+					i += 4;
+				}
+				else
+				{
+					sb.Append(text[i]);
+					colors.Add(color);
+				}
+			}
+			return sb.ToString();
+		}
+
+		/// <summary>Draws plain[start, end) as one line, each run of characters in its own colour (-1: color).</summary>
+		internal void DrawColored(string plain, List<int> colors, int start, int end, int color, float x, float y, int anchor)
+		{
+			string line = plain.Substring(start, end - start);
+			string runs = "";
+			for (int i = start; i < end; )
+			{
+				int j = i;
+				while (j < end && colors[j] == colors[i])
+				{
+					j++;
+				}
+				runs += " \"" + plain.Substring(i, j - i) + "\"#" + ((colors[i] < 0 ? color : colors[i]) & 0xffffff).ToString("x6");
+				i = j;
+			}
+			Record("text " + TextAt(x, y, font_.StringWidth(line), anchor) + runs + " " + font_.GetSize() + "px"
+				+ (alpha_ < 255 ? " a" + alpha_ : ""));
 		}
 
 		public void DrawImage(Image image, float x, float y)
 		{
-			MaterialManager.GetInstance().GetMaterial(this, image).SetPass(0);
-			Record("image " + Pos(x, y) + " " + image.GetName() + " " + image.GetWidth() + "x" + image.GetHeight());
+			Pass(image);
+			Record("image " + Box(x, y, image.GetWidth(), image.GetHeight()) + " " + image.GetName());
 		}
 
-		/// <summary>Draws the part sx, sy, sw, sh of the image stretched to dx, dy, dw, dh.</summary>
+		/// <summary>Draws the part sx, sy, width, height of the image at x, y.</summary>
+		public void DrawImage(Image image, float x, float y, int sx, int sy, int width, int height)
+		{
+			DrawScaledImage(image, x, y, width, height, sx, sy, width, height);
+		}
+
+		/// <summary>
+		/// Draws the part sx, sy, sw, sh of the image stretched to dx, dy, dw, dh; a negative
+		/// width or height mirrors or flips it within the box.
+		/// </summary>
 		public void DrawScaledImage(Image image, float dx, float dy, float dw, float dh, int sx, int sy, int sw, int sh)
 		{
-			MaterialManager.GetInstance().GetMaterial(this, image).SetPass(0);
-			Record("image " + Pos(dx, dy) + " " + dw + "x" + dh + " " + image.GetName()
-				+ " [" + sx + "," + sy + " " + sw + "x" + sh + "]");
+			Pass(image);
+			Record("image " + Box(dx, dy, System.Math.Abs(dw), System.Math.Abs(dh)) + " " + image.GetName()
+				+ " [" + sx + "," + sy + " " + sw + "x" + sh + "]" + (dw < 0 ? " mirror" : "") + (dh < 0 ? " flip" : ""));
 		}
 
 		/// <summary>
@@ -124,16 +551,89 @@ namespace bririlin.unity.ui
 			return new float[] { x, y };
 		}
 
-		private string Pos(float x, float y)
+		private void Pass(Image image)
 		{
-			return (originX_ + x) + "," + (originY_ + y);
+			MaterialManager.GetInstance().GetMaterial(this, image, image == null ? alpha_ / 255f : 1).SetPass(0);
+		}
+
+		/// <summary>The screen position of the point u, v away from the drawing point x, y.</summary>
+		private float[] At(float x, float y, float u, float v)
+		{
+			float px = originX_ + x + matrix_.MapX(u, v);
+			float py = originY_ + y + matrix_.MapY(u, v);
+			return new float[] { renderX_ + scale_ * local_.MapX(px, py), renderY_ + scale_ * local_.MapY(px, py) };
+		}
+
+		private float[] ScreenRect(float x, float y, float width, float height)
+		{
+			float px = originX_ + x, py = originY_ + y;
+			float x1 = renderX_ + scale_ * local_.MapX(px, py), y1 = renderY_ + scale_ * local_.MapY(px, py);
+			float x2 = renderX_ + scale_ * local_.MapX(px + width, py + height);
+			float y2 = renderY_ + scale_ * local_.MapY(px + width, py + height);
+			return new float[] { System.Math.Min(x1, x2), System.Math.Min(y1, y2), System.Math.Abs(x2 - x1), System.Math.Abs(y2 - y1) };
+		}
+
+		private static float[] Intersect(float[] a, float[] b)
+		{
+			if (a == null)
+			{
+				return b;
+			}
+			float x = System.Math.Max(a[0], b[0]), y = System.Math.Max(a[1], b[1]);
+			return new float[] { x, y, System.Math.Max(0, System.Math.Min(a[0] + a[2], b[0] + b[2]) - x),
+				System.Math.Max(0, System.Math.Min(a[1] + a[3], b[1] + b[3]) - y) };
+		}
+
+		private string Box(float x, float y, float width, float height)
+		{
+			float[] p = At(x, y, 0, 0), q = At(x, y, width, height);
+			return Pos(p) + " " + F(q[0] - p[0]) + "x" + F(q[1] - p[1]);
+		}
+
+		private string TextAt(float x, float y, float width, int anchor)
+		{
+			float[] p = GetAnchorPositionF(x, y, width, font_.GetSize(), anchor);
+			return Pos(At(x, y, p[0] - x, p[1] - y));
+		}
+
+		private static string Pos(float[] p)
+		{
+			return F(p[0]) + "," + F(p[1]);
+		}
+
+		private static string F(float v)
+		{
+			return v.ToString("0.##", CultureInfo.InvariantCulture);
+		}
+
+		private string Colour()
+		{
+			return " #" + (color_ & 0xffffff).ToString("x6") + (alpha_ < 255 ? " a" + alpha_ : "");
 		}
 
 		private void Record(string line)
 		{
+			if (renderOperator_ != 0)
+			{
+				line += " op" + renderOperator_ + "(" + renderSrcRatio_ + "," + renderDstRatio_ + ")";
+			}
+			if (blendMode_ != 0)
+			{
+				line += " blend" + blendMode_ + "(" + F(blendColor_.r * 255) + "," + F(blendColor_.g * 255) + ","
+					+ F(blendColor_.b * 255) + "," + F(blendColor_.a * 255) + ")";
+			}
+			float[] clip = clipEnable_ ? new float[] { clipX_, clipY_, clipWidth_, clipHeight_ } : null;
+			if (renderRect_)
+			{
+				clip = Intersect(clip, new float[] { renderX_, renderY_, renderWidth_, renderHeight_ });
+			}
+			if (clip != null)
+			{
+				line += " clip(" + F(clip[0]) + "," + F(clip[1]) + " " + F(clip[2]) + "x" + F(clip[3]) + ")";
+			}
 			lock (drawn_)
 			{
-				drawn_.Add(clipEnable_ ? line + " clip(" + clipX_ + "," + clipY_ + " " + clipWidth_ + "x" + clipHeight_ + ")" : line);
+				drawn_.Add(line);
 			}
 		}
 	}

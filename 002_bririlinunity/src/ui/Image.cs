@@ -9,9 +9,11 @@ namespace bririlin.unity.ui
 	/// </summary>
 	public class Image
 	{
-		public enum Format { Default, RGB24, RGB565, ARGB32, ARGB4444 }
+		/// <summary>PNG: the data's own format. kARGB8888 is ARGB32.</summary>
+		public enum Format { Default, RGB24, RGB565, ARGB32, ARGB4444, PNG, kARGB8888 = ARGB32 }
 
-		public enum Filter { Default, Point, Bilinear, Trilinear }
+		/// <summary>NEAREST is Point.</summary>
+		public enum Filter { Default, Point, Bilinear, Trilinear, kAll, NEAREST = Point }
 
 		public bool IsDisposed;
 
@@ -43,6 +45,26 @@ namespace bririlin.unity.ui
 			{
 				texture_.LoadImage(OverwritePaletteData(texture_.data_, bririlin.unity.io.AssetReader.GetData(palette)));
 			}
+		}
+
+		/// <summary>A blank image of the size, for drawing into.</summary>
+		public static Image CreateImage(int width, int height, Format format, Filter filter)
+		{
+			Image image = new Image();
+			image.texture_ = new Texture2D(width, height);
+			image.format_ = format;
+			image.filter_ = filter;
+			return image;
+		}
+
+		/// <summary>
+		/// Replaces the image with its part sx, sy, sw, sh scaled to width x height. The stand-in
+		/// texture holds no pixels, so only the size changes.
+		/// </summary>
+		public void Resize(int width, int height, int sx, int sy, int sw, int sh)
+		{
+			UnityEngine.Object.Destroy(texture_);
+			texture_ = new Texture2D(width, height);
 		}
 
 		public static Image Load(byte[] data, Format format = Format.Default, Filter filter = Filter.Default)

@@ -105,6 +105,63 @@ namespace bririlin.unity.ui
 			offsetX_ = offsetY_ = 0;
 		}
 
+		public ResourceManager GetManager()
+		{
+			return manager_;
+		}
+
+		/// <summary>Moves to the next frame, back to the first after the last.</summary>
+		public void Frame()
+		{
+			if (frames_.Length > 0)
+			{
+				curFrame_ = (curFrame_ + 1) % frames_.Length;
+			}
+		}
+
+		/// <summary>The sprite {flags, image, sx, sy, width, height, dx, dy} of a layer of a frame.</summary>
+		public int[] GetSprite(int frame, int layer)
+		{
+			return frames_[frame][layer];
+		}
+
+		public int[][] GetSprites(int frame)
+		{
+			return frames_[frame];
+		}
+
+		/// <summary>The bounding rect of the current frame.</summary>
+		public int[] GetBoundingRect()
+		{
+			return System.Array.ConvertAll(GetBoundingRect(curFrame_), v => (int)v);
+		}
+
+		/// <summary>
+		/// Splits a frame into runs of layers for depth sorting with other objects. A layer's depth
+		/// is how far its bottom lies below the frame's top, plus offset, within 0..range-1; a
+		/// layer further in front than its run starts a new run, so the runs' depths rise and the
+		/// layers keep their order when sorted.
+		/// </summary>
+		public DepthInfo[] GetDepthInfo(int frame, int range, int offset)
+		{
+			int top = GetBoundingRect(frame)[1];
+			System.Collections.Generic.List<DepthInfo> runs = new System.Collections.Generic.List<DepthInfo>();
+			for (int layer = 0; layer < frames_[frame].Length; layer++)
+			{
+				int[] s = frames_[frame][layer];
+				int depth = System.Math.Max(0, System.Math.Min(range - 1, s[7] + s[5] - top + offset));
+				if (runs.Count == 0 || depth > runs[runs.Count - 1].depth)
+				{
+					runs.Add(new DepthInfo(depth, layer, layer));
+				}
+				else
+				{
+					runs[runs.Count - 1].last_ = layer;
+				}
+			}
+			return runs.ToArray();
+		}
+
 		/// <summary>{left, top, width, height} of the sprites of a frame, relative to the drawing point.</summary>
 		public short[] GetBoundingRect(int frame)
 		{
@@ -129,6 +186,11 @@ namespace bririlin.unity.ui
 			DrawFrame(g, x, y, images, curFrame_);
 		}
 
+		public void DrawFrame(Graphics g, float x, float y, Image[] images)
+		{
+			DrawFrame(g, x, y, images, curFrame_);
+		}
+
 		public void DrawFrame(Graphics g, float x, float y, Image[] images, int frame)
 		{
 			for (int layer = 0; layer < frames_[frame].Length; layer++)
@@ -144,8 +206,11 @@ namespace bririlin.unity.ui
 			bool flip = ((s[0] & 2) != 0) != reverseV_;
 			float dx = mirror ? -s[6] - s[4] : s[6];
 			float dy = flip ? -s[7] - s[5] : s[7];
-			g.DrawScaledImage(images[s[1]], x + offsetX_ + dx, y + offsetY_ + dy,
+			// The matrix of g scales and turns the whole sheet about x, y.
+			g.BeginLocal(x, y);
+			g.DrawScaledImage(images[s[1]], offsetX_ + dx, offsetY_ + dy,
 				mirror ? -s[4] : s[4], flip ? -s[5] : s[5], s[2], s[3], s[4], s[5]);
+			g.EndLocalCoordination();
 		}
 
 		public void Dispose()
