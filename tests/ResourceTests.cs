@@ -66,7 +66,7 @@ namespace Tests
             canvas.EndPaint();
             List<string> frame = canvas.GetFrame();
             Assert.Equal("image 92,42 16x8 chara.png [0,0 16x8]", frame[0]);
-            Assert.Contains(" -16x8 chara.png", frame[1]);
+            Assert.Equal(frame[0] + " mirror", frame[1]);
             Assert.StartsWith("image 100,50 16x8 ", frame[2]);
         }
 
