@@ -283,7 +283,7 @@ public partial class SubForm : MyFormBase, java.lang.JRunnable {
 			resEvents_[6].DrawSeb(g, topX-40, f, 0, wf/10%2);
 			apdat_.DrawResident(g, topX, f, 2, apdat_.GetResidentBodyFrame(0, wf), apdat_.characters_[7]);
 			apdat_.DrawHuman(g, topX+40, f, 6, apdat_.GetBodyFrame(6, wf), apdat_.GetLeader(), 0, 0);
-			int alpha = Graph.Easing(0, 255, (float) 3, frame_, 0);
+			int alpha = (int) Graph.Easing(0, 255, (float) 3, frame_, 0);
 			int y = f-35;
 			y -= Graph.Easing(0, 15, 8, frame_, 80);
 			g.SetRenderMode(1, alpha, 255 - alpha);

@@ -6,14 +6,12 @@ using bririlin.unity.form;
 using bririlin.unity;
 
 using u3d = UnityEngine;
-using view = main.view;
 using data;
 using main;
 using game;
 using game.field;
 using bririlin.common;
 using game.room;
-using resource = common.resource;
 using bririlin.unity.util;
 using bririlin.common.cfg;
 

@@ -88,6 +88,19 @@ namespace bririlin.unity.surface
 			return false;
 		}
 
+		/// <summary>The same for the component with the id and value.</summary>
+		public bool CheckFirstTouch(int id, int value)
+		{
+			foreach (Touch touch in touches_.Values)
+			{
+				if (touch.inside_ && touch.component_.id == id && touch.component_.value == value)
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+
 		/// <summary>The screen turned: the touch areas and the touches held belong to the old layout.</summary>
 		public virtual void RotateClear()
 		{

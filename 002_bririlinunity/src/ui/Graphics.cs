@@ -395,6 +395,11 @@ namespace bririlin.unity.ui
 		/// Draws with a layout "size,x,y" (as from a language table): an empty field keeps the
 		/// value, a signed number adds to it, an unsigned one replaces the size or adds to x, y.
 		/// </summary>
+		public void DrawString(long value, float x, float y, int anchor)
+		{
+			DrawString(value.ToString(), x, y, anchor);
+		}
+
 		public void DrawString(string layout, string text, float x, float y, int anchor)
 		{
 			string[] f = (layout ?? "").Split(',');

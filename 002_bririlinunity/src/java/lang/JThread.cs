@@ -11,19 +11,27 @@ namespace java.lang
 		[System.ThreadStatic]
 		private static JThread current_;
 
-		private JRunnable runnable_;
+		private ThreadStart run_;
 		private Thread thread_;
 
 		public JThread(JRunnable runnable)
 		{
-			runnable_ = runnable;
+			if (runnable != null)
+			{
+				run_ = runnable.Run;
+			}
+		}
+
+		public JThread(ThreadStart run)
+		{
+			run_ = run;
 		}
 
 		public void Start()
 		{
 			thread_ = new Thread(() => {
 				current_ = this;
-				runnable_.Run();
+				run_();
 			});
 			thread_.IsBackground = true;
 			thread_.Start();
@@ -33,7 +41,7 @@ namespace java.lang
 		{
 			if (current_ == null)
 			{
-				current_ = new JThread(null);
+				current_ = new JThread((JRunnable)null);
 				current_.thread_ = Thread.CurrentThread;
 			}
 			return current_;

@@ -1,0 +1,5 @@
+/// <summary>Status ids of a fighter.</summary>
+public static class EnumFightStatus
+{
+	public const int ENERGY = 1;
+}

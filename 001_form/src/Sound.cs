@@ -1,0 +1,5 @@
+/// <summary>Sound effect ids.</summary>
+public static class Sound
+{
+	public const int SE_SEISYUN2 = 6;
+}

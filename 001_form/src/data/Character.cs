@@ -1,0 +1,199 @@
+using System;
+using game;
+using java.io;
+
+namespace data
+{
+	/// <summary>A pilot: the leader (type 3), a pupil (4), or a mercenary: a table character (1) or another team's pilot (2).</summary>
+	public class Character : BaseData
+	{
+		// Status ids and names, equip slots and head tables; filled from the data files.
+		public static string[] STATUSNAME;
+		public static string[] STATUSEXPLAIN;
+		public static int[] STATUSICONS;
+		public static int[] MAIN_STATUS;
+		public static int[] SUB_STATUS;
+		public static string[] GENDERNAMES;
+		public static int[] EQUIP_TO_CATEGORY;
+		public static int[][] PC_HEADS;
+		// The format version of SerializeUpload, sent along with uploaded characters.
+		public const int UPLOAD_CODE = 1;
+
+		public int type_;
+		public string omit_;
+		public int gender_;
+		public int head_;
+		public int bodyEmbelm_;
+		public int wingEmbelm_;
+		public int job_;
+		public int[] jobRank_;
+		public int level_;
+		public int talk_ = -1;
+		public int[][] execsScript_;
+		public int execTalkChara_ = -1;
+		public string[] execTalkText_;
+
+		public short[] status_;
+		public int[] powerupStatus_;
+		public int[] skillLevel_;
+		public int[] skillLevelMax_;
+		public int[] equipSkill_;
+		public Item[] equips_;
+		public int energy_;
+		public long energyHealTime_;
+		public int auraLevel_ = -1;
+		public int useAuraType_ = -1;
+		public int useAuraFrame_;
+		public Airplane plane_;
+		public int lastPlaneId_ = -1;
+
+		public long belongTeamId_ = -1;
+		public string belongTeam_;
+		public int belongNumber_;
+		public int belongCharaId_;
+		public int pupilNumber_;
+		public int contractContinue_;
+		public int mercenarySortieMax_;
+		public int sortieCount_;
+		public int mercenaryCount_;
+		public int helperCount_;
+		public int[] estimation_;
+
+		public Character(int id)
+		{
+			id_ = id;
+		}
+
+		public bool IsMercenary()
+		{
+			return type_ == 1 || type_ == 2;
+		}
+
+		public int GetSortieRemain()
+		{
+			return mercenarySortieMax_ - sortieCount_;
+		}
+
+		public JobData GetJob()
+		{
+			return main.AppData.GetInstance().jobData_[job_];
+		}
+
+		public long GetBelongTeamId()
+		{
+			return belongTeamId_;
+		}
+
+		/// <summary>The team the pilot comes from; empty for a pilot of no other team.</summary>
+		public string GetBelongTeamName()
+		{
+			return belongTeam_ ?? string.Empty;
+		}
+
+		public bool CheckEquipSkill(int skillId)
+		{
+			return Array.IndexOf(equipSkill_, skillId) != -1;
+		}
+
+		/// <summary>Sets up a new character: its tables sized from the data and default values.</summary>
+		public void NewGame()
+		{
+			throw new NotImplementedException();
+		}
+
+		public void LevelUp()
+		{
+			throw new NotImplementedException();
+		}
+
+		public void ChangeJob(int job, bool reset)
+		{
+			throw new NotImplementedException();
+		}
+
+		public bool CheckJobChange()
+		{
+			throw new NotImplementedException();
+		}
+
+		public int GetNextJobLevel()
+		{
+			throw new NotImplementedException();
+		}
+
+		public int[] GetNextJobs()
+		{
+			throw new NotImplementedException();
+		}
+
+		public int GetStatus(int status)
+		{
+			throw new NotImplementedException();
+		}
+
+		public int GetEquipSkillMax()
+		{
+			throw new NotImplementedException();
+		}
+
+		public int[][] GetSkillTable()
+		{
+			throw new NotImplementedException();
+		}
+
+		public int[] GetAcquireSkillRatio(int skillId, int value)
+		{
+			throw new NotImplementedException();
+		}
+
+		public int GetEnergyMax()
+		{
+			throw new NotImplementedException();
+		}
+
+		public long GetEnergyHealTime()
+		{
+			throw new NotImplementedException();
+		}
+
+		public int GetMercenaryCost()
+		{
+			throw new NotImplementedException();
+		}
+
+		public int GetHelperRank()
+		{
+			throw new NotImplementedException();
+		}
+
+		public int GetEstimateRating()
+		{
+			throw new NotImplementedException();
+		}
+
+		public int GetHeadOffset()
+		{
+			throw new NotImplementedException();
+		}
+
+		public string GetTypeName()
+		{
+			throw new NotImplementedException();
+		}
+
+		public Airplane MakeDefaultAirplane(bool npc)
+		{
+			throw new NotImplementedException();
+		}
+
+		public void SerializeUpload(ByteArrayOutputStream bout)
+		{
+			throw new NotImplementedException();
+		}
+
+		public void DeserializeUpload(InputStream din)
+		{
+			throw new NotImplementedException();
+		}
+	}
+}

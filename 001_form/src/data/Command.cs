@@ -1,0 +1,9 @@
+namespace data
+{
+	/// <summary>Soft-label commands.</summary>
+	public class Command
+	{
+		public const int RETURN = 3;
+		public const int RANDOM = 40;
+	}
+}

@@ -1,0 +1,71 @@
+using System;
+using bririlin.unity.ui;
+
+namespace data
+{
+	/// <summary>A creature of the monster book, with the player's photo record of it.</summary>
+	public class CreatureData : BaseData
+	{
+		// Photo points given by each photo rank; filled from the data files.
+		public static int[] PHOTORANKPOINT;
+
+		public int image_ = -1;
+		public int seb_;
+		public int shape_;
+		public int baseArea_;
+		public int attribute_;
+		public int strength_;
+		public int photoPointMax_;
+		public int[][] actionData_;
+		public string[] actionTexts_;
+		public string[] actionTextsAfter_;
+		public int[] habitats_;
+		public int[] dropItemList_;
+		public bool[] findDropItems_;
+
+		public int photoPoint_;
+		public int photoBestRank_ = -1;
+		public int photoBestStage_;
+		public int photoBestChara_;
+		public int photoCount_;
+		public bool photoNew_;
+		public bool photoRead_;
+
+		public string GetActionText(int action)
+		{
+			return actionTexts_[action];
+		}
+
+		public string GetActionTextAfter(int action)
+		{
+			return actionTextsAfter_[action];
+		}
+
+		/// <summary>How often the creature appears on the given landform area.</summary>
+		public int GetHabitatRatio(int area)
+		{
+			return habitats_[area];
+		}
+
+		public int GetPhotoPointMax()
+		{
+			return photoPointMax_;
+		}
+
+		public int GetShapeIndex()
+		{
+			return shape_;
+		}
+
+		public Seb GetSeb()
+		{
+			throw new NotImplementedException();
+		}
+
+		/// <summary>Prepares the creature's resources for a battle.</summary>
+		public void Use()
+		{
+			throw new NotImplementedException();
+		}
+	}
+}

@@ -1,0 +1,197 @@
+using System;
+using game;
+
+namespace data
+{
+	/// <summary>An item of the data tables, with the player's stock of it.</summary>
+	public class ItemData : BaseData
+	{
+		// Category names and icons; filled from the data files.
+		public static string[] CATEGORYNAMES;
+		public static int[] CATEGORYICONS;
+
+		public int category_;
+		public int icon_;
+		public int rank_;
+		public int sort_;
+		public long price_;
+		public string unit_;
+		public bool unique_;
+		public bool battle_;
+		public bool field_;
+		public bool tool_;
+		public long stock_;
+		public int[][] data_;
+		public int[] medalRelationData_;
+		public int[][] findsScript_;
+		public int[][] getScript_;
+		public int[][] execsScript_;
+
+		public int[][] equipStatus_;
+		public string equipPotentText_;
+		public int equipMainValue_;
+
+		public int analyzeItem_ = -1;
+		public int analyzeItemNum_;
+		public int analyzePotentType_ = -1;
+		public bool analyzed_;
+		public bool isCollectRandomQuest_;
+
+		public int toolSkilId_;
+		public int[] toolUseEffect_;
+		public int lunchPotentValue_;
+		public int[][][][] lunchPotence_;
+		public long lunchReadyBegin_;
+		public int lunchReadyHour_;
+
+		public bool shopSale_;
+		public bool isSaleNormal_;
+		public int medalshopGroup_;
+		public int medalshopMax_ = -1;
+		public int medalshopBaseCost_;
+		public bool medalshopRaisePermanence_;
+		public int medalCost_;
+		public int buyNum_;
+		public int buyContinues_;
+		public long lastBuyTime_;
+
+		public string GetName()
+		{
+			return name_;
+		}
+
+		/// <summary>The name with its quality, e.g. "name+2".</summary>
+		public string GetName(int quality)
+		{
+			return quality > 0 ? name_ + "+" + quality : name_;
+		}
+
+		/// <summary>A count with the item's unit.</summary>
+		public string GetNumText(long num)
+		{
+			return num + unit_;
+		}
+
+		public long GetStock()
+		{
+			return stock_;
+		}
+
+		public void AddStock()
+		{
+			AddStock(1);
+		}
+
+		public void AddStock(int num)
+		{
+			stock_ += num;
+		}
+
+		public long GetPrice()
+		{
+			return price_;
+		}
+
+		public int GetRank()
+		{
+			return rank_;
+		}
+
+		public int GetMedalCost()
+		{
+			return medalCost_;
+		}
+
+		/// <summary>The skill a tool item casts.</summary>
+		public SkillData GetSkill()
+		{
+			return main.AppData.GetInstance().skillData_[toolSkilId_];
+		}
+
+		public bool IsUnique()
+		{
+			return unique_;
+		}
+
+		public bool IsBattle()
+		{
+			return battle_;
+		}
+
+		public bool IsField()
+		{
+			return field_;
+		}
+
+		public bool IsTool()
+		{
+			return tool_;
+		}
+
+		public bool IsMedalshopCategory()
+		{
+			return category_ == AppDefine.ITEM_TYPE_MEDAL9;
+		}
+
+		/// <summary>The equip slot of the item's category, -1 for an item that is not equipped.</summary>
+		public int GetEquipId()
+		{
+			return Array.IndexOf(Character.EQUIP_TO_CATEGORY, category_);
+		}
+
+		public bool IsEquip()
+		{
+			return GetEquipId() != -1;
+		}
+
+		public void StartShopSale(bool popup)
+		{
+			shopSale_ = true;
+			if (popup)
+			{
+				throw new NotImplementedException();
+			}
+		}
+
+		public bool IsExhibitMedalshop()
+		{
+			throw new NotImplementedException();
+		}
+
+		/// <summary>The time a use takes, shortened by the given number of medals.</summary>
+		public long GetUseItemTime(int medals)
+		{
+			throw new NotImplementedException();
+		}
+
+		/// <summary>The main status an equip category raises.</summary>
+		public static int GetEquipMainStatus(int category)
+		{
+			throw new NotImplementedException();
+		}
+
+		/// <summary>Compares item with the equipped one on a status: 1 better, -1 worse, 0 the same.</summary>
+		public static int EquipTest(Item equipped, Item item, int status, bool ratio)
+		{
+			int now = GetEquipValue(equipped, status, ratio);
+			int next = GetEquipValue(item, status, ratio);
+			return next > now ? 1 : next < now ? -1 : 0;
+		}
+
+		private static int GetEquipValue(Item item, int status, bool ratio)
+		{
+			if (item == null)
+			{
+				return 0;
+			}
+			foreach (int[] st in item.GetData().equipStatus_)
+			{
+				if (st[0] == status && (st[1] == 1) == ratio)
+				{
+					return st[2];
+				}
+			}
+			return 0;
+		}
+	}
+}

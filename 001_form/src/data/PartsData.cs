@@ -1,0 +1,73 @@
+using System;
+
+namespace data
+{
+	/// <summary>A plane part or weapon of the data tables.</summary>
+	public class PartsData : BaseData
+	{
+		// Spec and target-scope names; filled from the data files.
+		public static string[] SPECKNAMES;
+		public static string[] SCOPENAMES;
+
+		public int category_;
+		public bool arms_;
+		public int[] targetArea_;
+		public int seSlotMax_;
+		public int haveCount_;
+		public bool isEnable_;
+		public bool shopSale_;
+
+		public PartsCategoryData GetCategory()
+		{
+			return main.AppData.GetInstance().partsCategoryData_[category_];
+		}
+
+		public bool IsArms()
+		{
+			return arms_;
+		}
+
+		/// <summary>Area 2 is the air; the others are on the ground.</summary>
+		public bool IsAttackToAir()
+		{
+			return targetArea_[2] != 0;
+		}
+
+		public bool IsAttackToGround()
+		{
+			for (int i = 0; i < targetArea_.Length; i++)
+			{
+				if (i != 2 && targetArea_[i] != 0)
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+
+		public bool CheckAcquirePossible()
+		{
+			throw new NotImplementedException();
+		}
+
+		public string GetName(int quality, int level)
+		{
+			throw new NotImplementedException();
+		}
+
+		public void StartShopSale(bool popup)
+		{
+			shopSale_ = true;
+			if (popup)
+			{
+				throw new NotImplementedException();
+			}
+		}
+
+		/// <summary>Specs 0 and 1 are weights, which are bad when they grow; the others are bad when they fall.</summary>
+		public static bool IsBadSpeck(int speck, int value)
+		{
+			return speck == 0 || speck == 1 ? value > 0 : value < 0;
+		}
+	}
+}

@@ -1,0 +1,126 @@
+using System;
+using java.io;
+using java.util;
+
+namespace data
+{
+	/// <summary>A stage of an area: its map, prizes and the player's record on it.</summary>
+	public class StageData : BaseData
+	{
+		public int area_;
+		public int stageNo_;
+		public int attribute_;
+		public int timeLimit_;
+		public int[][][] mapchips_;
+		public int[][] visibleMapChips_;
+		public Vector fieldDropItems_;
+		public int firstPrizeItem_ = -1;
+		public int firstPrizeItemNum_;
+		public int achievePrizeItem_ = -1;
+		public int achievePrizeItemNum_;
+
+		/// <summary>Achievement in hundredths of a percent; 10000 is complete.</summary>
+		public int achieveRatio_;
+		public bool acquireFirstPrize_;
+		public bool acquireAchievePrize_;
+		public int highscoreTurn_ = -1;
+		public int clearCnt_;
+		public int tryCnt_;
+		public int bellUseNum_;
+
+		public AreaData GetArea()
+		{
+			return main.AppData.GetInstance().areaData_[area_];
+		}
+
+		public TownData GetTown()
+		{
+			foreach (TownData town in main.AppData.GetInstance().townData_)
+			{
+				if (town != null && town.GetStage() == this)
+				{
+					return town;
+				}
+			}
+			return null;
+		}
+
+		public bool IsChallenge()
+		{
+			return GetArea().IsChallenge();
+		}
+
+		public int GetAttribute()
+		{
+			return attribute_;
+		}
+
+		/// <summary>Rings a bell on the stage, which raises its level and its caskets.</summary>
+		public void UseBell()
+		{
+			bellUseNum_++;
+		}
+
+		public int GetLevel()
+		{
+			throw new NotImplementedException();
+		}
+
+		/// <summary>The stage's casket info; [3] is the number of caskets.</summary>
+		public int[] GetCasketInfo()
+		{
+			throw new NotImplementedException();
+		}
+
+		public int GetStaminaCost()
+		{
+			throw new NotImplementedException();
+		}
+
+		public long GetDepartCost()
+		{
+			throw new NotImplementedException();
+		}
+
+		public long GetBellCost()
+		{
+			throw new NotImplementedException();
+		}
+
+		public long GetPrizeGold()
+		{
+			throw new NotImplementedException();
+		}
+
+		public int GetPrizeRankPoint()
+		{
+			throw new NotImplementedException();
+		}
+
+		public int GetClearBonusRatio(int turn)
+		{
+			throw new NotImplementedException();
+		}
+
+		public int CalcAchieveRatio()
+		{
+			throw new NotImplementedException();
+		}
+
+		public int[][][] GetMap()
+		{
+			throw new NotImplementedException();
+		}
+
+		public void UpdateMap()
+		{
+			throw new NotImplementedException();
+		}
+
+		/// <summary>Writes the stage's state for a challenge save.</summary>
+		public void SaveChallenge(ByteArrayOutputStream bout)
+		{
+			throw new NotImplementedException();
+		}
+	}
+}

@@ -1,0 +1,53 @@
+using System;
+
+namespace data
+{
+	/// <summary>A town: its shop goods and how far it has grown.</summary>
+	public class TownData : BaseData
+	{
+		public int field_;
+		public int stage_;
+		public int chara_;
+		public int mapchip_;
+		public int[][] findsScript_;
+		/// <summary>Shop goods; [0] is the packed goods, [1] 1 for unlimited stock, [5] the purchase limit.</summary>
+		public int[][] items_;
+		public int[] salesNum_;
+		public int[] buyItemNum_;
+		/// <summary>Growth in hundredths of a percent; 10000 is fully grown.</summary>
+		public int growth_;
+		public int growthRevise_;
+		public bool arrivalNoticeMsg_;
+
+		public AreaData GetField()
+		{
+			return main.AppData.GetInstance().areaData_[field_];
+		}
+
+		public StageData GetStage()
+		{
+			return main.AppData.GetInstance().stageData_[stage_];
+		}
+
+		public int GetGrowth()
+		{
+			return Math.Min(growth_, 10000);
+		}
+
+		public int GetRenderFrame()
+		{
+			throw new NotImplementedException();
+		}
+
+		public int GetItemMax(int index)
+		{
+			throw new NotImplementedException();
+		}
+
+		/// <summary>Restocks the shop goods for the time that has passed.</summary>
+		public void UpdateSaleItems()
+		{
+			throw new NotImplementedException();
+		}
+	}
+}

@@ -1,0 +1,996 @@
+using java.lang;
+using java.util;
+using bririlin.unity.graphics;
+using bririlin.unity.input.constant;
+using bririlin.unity.ui;
+using bririlin.unity.util;
+using bririlin.unity.system;
+using data;
+using game;
+using game.field;
+using game.room;
+using main;
+using Graphics = bririlin.unity.ui.Graphics;
+using Image = bririlin.unity.ui.Image;
+
+namespace form
+{
+	public partial class SubForm : MyFormBase, JRunnable
+	{
+		public const int TYPE_ACQUIRE_SKILL = 13;
+		public const int TYPE_ACQUIRE_SKILL_TRY = 20;
+		public const int TYPE_ADVENTURE_PLAN = 33;
+		public const int TYPE_LOTTERY_SELECT = 42;
+		public const int TYPE_CHARA_JOB = 46;
+		public const int TYPE_ADV_SPECIAL_BONUS = 47;
+		public const int TYPE_SKILL_CHARA = 48;
+		public const int TYPE_AIRPLANE_BOOK = 49;
+		public const int TYPE_TRAINING = 52;
+		public const int TYPE_AIRPLANE_BOOKLIST = 54;
+		public const int TYPE_TARGET_SELECT = 55;
+		public const int TYPE_CREATE_PC = 56;
+		public const int TYPE_EMPLOY = 57;
+		public const int TYPE_ANALYZE = 58;
+		public const int TYPE_RANKUP = 59;
+		public const int TYPE_NEW_FIELD = 60;
+		public const int TYPE_ANALYZE_CONFIRM = 61;
+		public const int TYPE_ARMS_SELECT = 62;
+		public const int TYPE_ATTRIBUTE_CHART = 63;
+		public const int TYPE_SE_BOOK = 64;
+		public const int TYPE_ADVENTURE_RESULT = 65;
+		public const int TYPE_SALVAGE = 66;
+		public const int TYPE_AUTO_SAVE = 67;
+		public const int TYPE_REPAIR_FINISH = 68;
+		public const int TYPE_DUMMY1 = 69;
+		public const int TYPE_ANALYZE_FINISH = 70;
+		public const int TYPE_BELL_EXEC = 71;
+		public const int TYPE_CONTRACT_CONTINUE = 72;
+		public const int TYPE_BELL_FIELD = 73;
+		public const int TYPE_BELL_STAGE = 74;
+		public const int TYPE_ANALYZE_ITEM = 75;
+		public const int TYPE_BELONGINGS = 76;
+		public const int TYPE_BUILD_CONFIRM = 77;
+		public const int TYPE_TEAM_INFO = 78;
+		public const int TYPE_BUY_BILLING_ITEM = 79;
+		public const int TYPE_LVUP_TECHNOLOGY_CONFIRM = 80;
+		public const int TYPE_BUY_PLANE_SELECT = 81;
+		public const int TYPE_CARD_REPAINT = 82;
+		public const int TYPE_CHALLENGE_AREA = 83;
+		public const int TYPE_CHARA_COMMAND_MENU = 85;
+		public const int TYPE_CHOOSE_PARTS_ATTRIBUTE = 86;
+		public const int TYPE_CHOOSE_PARTS_SE = 87;
+		public const int TYPE_COMPOSE_EXECUTE = 88;
+		public const int TYPE_COMPOSE_MATERIAL = 89;
+		public const int TYPE_POWERUP_CHARA_PLAN = 90;
+		public const int TYPE_COMPOSE_PARTS_SELECT = 91;
+		public const int TYPE_COMPOSE_PLANE_SELECT = 92;
+		public const int TYPE_CONSORT_RESULT = 93;
+		public const int TYPE_CONTACT = 94;
+		public const int TYPE_CREATE_FLOOR_SELECT = 95;
+		public const int TYPE_SWEEP_ITEM = 96;
+		public const int TYPE_CREATE_PUPIL = 97;
+		public const int TYPE_CREATURE_BOOK = 98;
+		public const int TYPE_PAWN_SHOP = 100;
+		public const int TYPE_DEBUG_TIMEADVANCE = 101;
+		public const int TYPE_DECORATION_LIST = 102;
+		public const int TYPE_DYMMY2 = 103;
+		public const int TYPE_EMBLEM_SELECT = 104;
+		public const int TYPE_ENDING = 105;
+		public const int TYPE_EQUIP_ITEM = 106;
+		public const int TYPE_EQUIP_SKILL = 107;
+		public const int TYPE_ESCAPE_SELECT = 108;
+		public const int TYPE_ESTIMATE_BONUS = 109;
+		public const int TYPE_PAINT_EXEC = 110;
+		public const int TYPE_FIGHTER_STATUS = 111;
+		public const int TYPE_PUPIL_DELETE = 112;
+		public const int TYPE_FIGHTER_STATUS_LIST = 113;
+		public const int TYPE_FLOOR_BUILD = 114;
+		public const int TYPE_FLOOR_EDIT = 115;
+		public const int TYPE_FLOOR_INFO = 116;
+		public const int TYPE_ADD_FLOOR = 117;
+		public const int TYPE_IMPROVE_CONFIRM = 118;
+		public const int TYPE_IMPROVE_FINISH = 119;
+		public const int TYPE_CARD_SELECT = 120;
+		public const int TYPE_KIYAKU = 121;
+		public const int TYPE_LOGIN = 122;
+		public const int TYPE_LOGIN_NEWS = 123;
+		public const int TYPE_NEW_TRAINING = 124;
+		public const int TYPE_LOST_PLANE = 125;
+		public const int TYPE_GIFT = 126;
+		public const int TYPE_LOTTERY = 127;
+		public const int TYPE_DECORATION_INFO = 128;
+		public const int TYPE_ACQUIRE_DECORATION = 130;
+		public const int TYPE_LUNCH_SELECT = 131;
+		public const int TYPE_PLANE_SORT_MENU = 132;
+		public const int TYPE_MARKET_NOTES = 133;
+		public const int TYPE_MARKET_RIREKI = 134;
+		public const int TYPE_SALEPLANE_LIST = 135;
+		public const int TYPE_MEDAL_SHOP = 136;
+		public const int TYPE_MERCENARY_EXPIRED = 137;
+		public const int TYPE_MERCENARY_REQUIRE = 138;
+		public const int TYPE_MINSTREL = 139;
+		public const int TYPE_LOGIN_BONUS = 140;
+		public const int TYPE_NEW_AIRPLANE = 141;
+		public const int TYPE_NEW_LUNCH = 142;
+		public const int TYPE_NEW_PARTS = 143;
+		public const int TYPE_PAINT_COLOR = 144;
+		public const int TYPE_PAINT_PLANE = 145;
+		public const int TYPE_PARTS_LIST = 146;
+		public const int TYPE_PLANE_COMMAND_MENU = 147;
+		public const int TYPE_PLANE_SHOP = 148;
+		public const int TYPE_POWERUP_CHARA_EXEC = 149;
+		public const int TYPE_TOWN_INFO = 150;
+		public const int TYPE_PUPIL_DELETE_LIST = 151;
+		public const int TYPE_PUPIL_MANAGER = 152;
+		public const int TYPE_PUPIL_SELECT = 153;
+		public const int TYPE_RATING_UP = 154;
+		public const int TYPE_RECEIVED_INSTALLBONUS = 156;
+		public const int TYPE_RECEIVED_MARKET = 157;
+		public const int TYPE_RECRUIT_LIST = 158;
+		public const int TYPE_REINFORCE_CONFIRM = 159;
+		public const int TYPE_SALE_PLANE_SELECT = 160;
+		public const int TYPE_SKILL_SELECT = 161;
+		public const int TYPE_TEAM_REGIST = 162;
+		public const int TYPE_TOOL_SHOP = 163;
+		public const int TYPE_TOWN = 164;
+		public const int TYPE_COMPOSE_MENU = 165;
+		public const int TYPE_TOWN_GROWTH = 166;
+		public const int TYPE_TOWN_SHOP = 167;
+		public const int TYPE_USE_INVENTORY_SELECT = 168;
+		public const int TYPE_USE_TOOL_CHARA = 169;
+		public const int TYPE_USE_TOOL_SELECT = 170;
+		public const int TYPE_WAPPEN_DETAIL = 171;
+		public const int TYPE_WEAPON_SHOP = 172;
+		public const int TYPE_WORK_SPEEDUP = 173;
+		public const int TYPE_GUEST = 177;
+		public const int TYPE_INVENTORY_SELECT = 182;
+		public const int TYPE_DIALOG_STAMINA = 186;
+		public const int TYPE_MEDAL_SHOP2 = 190;
+		public const int TYPE_PHOTO_BONUS = 198;
+		public const int TYPE_BUILD_FINISH = 200;
+		public const int TYPE_WAIRO_GIFT = 202;
+		public const int TYPE_METHODLOAD = 204;
+		public const int TYPE_TECHNOLOGY_LVUP = 206;
+		public const int TYPE_DIALOG_MEDAL = 208;
+		public const int TYPE_DIALOG_MONEY = 210;
+		public const int TYPE_BILLING_ERR = 212;
+		public const int TYPE_LOST_COMMAND_MENU = 214;
+		public const int TYPE_LOBBY = 216;
+		public const int TYPE_NEW_FLOOR = 218;
+		public const int TYPE_USE_TOOL = 220;
+		public const int TYPE_CREATURE_LIST = 222;
+		public const int TYPE_PUPIL_SELECT_LIST = 224;
+		public const int TYPE_DYMMY = 226;
+		public const int TYPE_LVUP_TECHNOLOGY_LIST = 228;
+
+		public const int TYPE_PARTS = DataPack.TYPE_PARTS;
+		public const int DO_RANKUP = TYPE_RATING_UP;
+		public const int DO_DEBUG_ENDING = TYPE_ENDING;
+
+		public const int ANCHOR_UP_LEFT = Graphics.LEFT | Graphics.TOP;
+		public const int ANCHOR_UP_RIGHT = Graphics.RIGHT | Graphics.TOP;
+		public const int ANCHOR_MIDDLE = Graphics.HCENTER;
+		public const int ANCHOR_RIGHT = Graphics.RIGHT;
+		public const int ANCHOR_MIDDLE_BOTTOM = Graphics.HCENTER | Graphics.BOTTOM;
+		public const int MODE_OPENING = 0;
+		public const int MODE_RUNNING = 1;
+		public const int MODE_RESULT = 2;
+		public const int MODE_ADD_EVENT = 3;
+		public const int MODE_CLOSING = 4;
+		public const int OPENING_FRAME = 80;
+		public const int NOT_FOUND = -1;
+		public const int MAX_ROWS = 6;
+		public const int APB_ROW_HEIGHT = 14;
+		public const int WINDOW_OPTION_PAGE = 4;
+		public const int TOUCH_OPTION_EXIT = 2;
+		public const int TOUCH_OPTION_DECORATE = 3;
+		public const int TOUCH_OPTION_DECOLIST = 4;
+		public const int TOUCH_LIST_SELECT = 0x20000;
+		public const int ITEM_RANK_NONE = -1;
+		public const int TS_REK = 1;
+		public static readonly int LOGIN_BONUS_BG_START_COLOR = Graphics.GetColorOfRGB(255, 250, 220);
+		public static readonly int LOGIN_BONUS_BG_END_COLOR = Graphics.GetColorOfRGB(255, 220, 150);
+		public const string BUTTONSTR_HAI_IIE = "はい\tいいえ";
+
+		/// <summary>The key bits the dialogs read.</summary>
+		public static class CTRL
+		{
+			public const int UP = KEY.Up;
+			public const int DOWN = KEY.Down;
+			public const int LEFT = KEY.Left;
+			public const int RIGHT = KEY.Right;
+			public const int A = KEY.A;
+		}
+
+		/// <summary>Indexes into the save record: YEN and TIME into lngs, the rest into ints.</summary>
+		public static class SAVE
+		{
+			public const int YEN = 1;
+			public const int TIME = 27;
+			public const int STAMINA_NUM = 25;
+			public const int NEW_LUNCH = TYPE_NEW_LUNCH;
+			public const int SN_CREATE = 61;
+		}
+
+		/// <summary>A billing delivery: the packed item name and the amount delivered.</summary>
+		public class ApplyTask
+		{
+			public SecureString name_;
+			public int provisionValueI_;
+		}
+
+		public static readonly string[] ADVRESULTTEXT = { "ターン数", "ランク", "探索率", "賞金" };
+		public static readonly string[] CAMPMENUTEXT = { "宿屋", "燃料の補給", "話しかける", "あいさつする", "出発する" };
+		public static readonly string[] CONFIG_NAMES = { "BGM", "効果音", "バイブ", "画面の向き" };
+		public static readonly int[] CONFIG_VALUES = { 0x10000, 0x20000, 0x30000, 0x40000 };
+		public static readonly string[][] CONFIG_VALUE_NAMES = {
+			new string[] { "0", "1", "2", "3", "4", "5", "6" },
+			new string[] { "0", "1", "2", "3", "4", "5", "6" },
+			new string[] { "OFF", "ON" },
+			new string[] { "縦", "横", "自動" },
+		};
+		public static readonly bool[] CONFIG_VALUE_REVERSE = { false, false, false, false };
+		public static readonly string[][] CREATEPC_DEFAULT_NAMES = {
+			new string[] { "ユウキ", "ユウ" },
+			new string[] { "ミライ", "ミラ" },
+		};
+		public static readonly string[][] LABOMENUTEXT = {
+			new string[] { "パーツの改良", "パーツに改良アイテムを取り付けます" },
+			new string[] { "機体のｶｽﾀﾏｲｽﾞ", "機体のパーツを組み替えます" },
+			new string[] { "ｱｲﾃﾑの解析", "アイテムを解析して新しいアイテムを得ます" },
+			new string[] { "ﾃｸﾉﾛｼﾞｰの進化", "ｱｲﾃﾞｱの卵を使ってテクノロジーを進化させます" },
+			new string[] { "見習いを作る", "新しい見習いを作ります" },
+			new string[] { "見習いを解雇する", "見習いの登録を削除します" },
+		};
+		public static readonly string[][] MERCENARYREQUIRENAMES = {
+			new string[] { "募集期間", "傭兵を募集する期間を選びます" },
+			new string[] { "費用", "傭兵に支払う費用の目安を選びます" },
+		};
+		public static readonly string[][] MERCENARYREQUIRETABLES = {
+			new string[] { "30分" },
+			new string[] { "安い", "普通", "高い" },
+		};
+		// Percentages of the money held: the cost window of each requirement rank lies between two neighbours.
+		public static readonly int[] MERCENARYREQUIRE_COST_RATIOS = { 0, 5, 10, 20 };
+		// Event ids of each shop (read by the shop update); the game data provides the rows.
+		public static int[][] SHOPEVENTTABLE;
+		// One row per dialog type; column 5 is 1 when opening the dialog reserves an auto-save.
+		public static int[][] configData_;
+		public static int SHOW_MEDALSHOP_H = 7;
+		public static SubForm methodLoad_;
+
+		public int type_;
+		public int x_;
+		public int y_;
+		public int arg1_;
+		public int value1_;
+		public int value2_;
+		public int value3_;
+		public int value4_;
+		public long valueL1_;
+		public long valueL2_;
+		public int mode_;
+		public int frame_;
+		public int frame2_;
+		public int frame3_;
+		public int draw_;
+		public int page_;
+		public int pagesNum_;
+		public int select_;
+		public int select2_;
+		public int focus_;
+		public int tab_;
+		public int scrollValue_;
+		public int scrollSelect_;
+		public int jingle_;
+		public int wait_;
+		public int waitArg_;
+		public int dialogId_;
+		public int result_;
+		public int saveState_;
+		public int talkType_;
+		public int humanCharaIndex_ = -1;
+		public int inputFig_;
+		public int cactNo_;
+		public int minimapScale_;
+		public int lobbyCoopFrame_;
+		public int trainingBigBonusFrame_;
+		public bool trainingBigBonus_;
+		public bool switch1_;
+		public bool inputMode_;
+		public bool forceDraw_;
+		public bool untilActiveHide_;
+		public bool drawAirplaneViewRenderPlane_;
+		public bool skipUpdateBillingSales_;
+
+		public int[] list1_;
+		public int[] list2_;
+		public int[] list3_;
+		public int[] list5_;
+		public int[] selects_;
+		public int[] tabs_;
+		public int[] eventIds_;
+		public int[] eventAnim_;
+		public int[][] qlist1_;
+		public int[][] qlist2_;
+		public int[][] qlist3_;
+		public int[][] menus_;
+		public int[][] adventureInventory_;
+		public int[][] equipPartsCategories_;
+		public HangarFloor[][] floorTable_;
+		public int[][][] clist1_;
+		public int[][][] clist2_;
+		public long[][] qlistL1_;
+		public string text_;
+		public string password_;
+		public string[] eventTexts_;
+		public string[] marketNotes_;
+		public string[] selectButtons_;
+		public Vector ary1_;
+		public Vector ary2_;
+		public Vector ary3_;
+		public Vector task_;
+		public Vector[] aryList_;
+		public object object_;
+
+		public Airplane airplane_;
+		public Character chara_;
+		public Character[] consortList_;
+		public DataPack data_;
+		public DecorationData decoration_;
+		public Fighter fighter_;
+		public Fighter[] fighters_;
+		public Fighter talkFighter_;
+		public FloorData floorData_;
+		public HangarFloor floor_;
+		public ItemData itemData_;
+		public Item item_;
+		public LotData lot_;
+		public Parts parts_;
+		public Parts.ReinforceSlot reinSlot_;
+		public Quest quest_;
+		public AreaData area_;
+		public StageData stage_;
+		public TownData town_;
+		public TechnologyData technology_;
+		public TrainingData training_;
+		public SkillData skill_;
+		public Card card_;
+		public FieldUnit unit_;
+		public Viewport viewport_;
+		public BattleTarget[][] battleTargets_;
+		public LobbyPlayer lobbyCoop_;
+		public LobbyPlayer[] lobbyList_;
+		public system.billing.ui.BillingItem billingItem_;
+		public ApplyTask applyTask_;
+		public EmblemData embelm_;
+		public Image imgTmp_;
+		public Image[][] floorEditImage_;
+		public ResourceManager[] resEvents_;
+		public TextLayout textLay_;
+		public Offscreen offscreen_;
+		public MyObjectManager objMan_;
+		public IApplication app_ = IApplication.GetCurrentApp();
+
+		public JThread th_;
+		public int thMode_;
+		public int thState_;
+		public object thArgument_;
+		public object thResult_;
+		public System.Exception thExp_;
+		public object compensation_;
+
+		public SubForm(int type)
+			: base(6)
+		{
+			type_ = type;
+		}
+
+		/// <summary>A form placed at (x, y); a battle banner passes its text line there.</summary>
+		public SubForm(int type, int x, int y)
+			: this(type)
+		{
+			x_ = x;
+			y_ = y;
+		}
+
+		/// <summary>A message box with the tab-separated buttons; result_ gets the index chosen.</summary>
+		public static SubForm MakeDialog(string text, string buttons)
+		{
+			SubForm f = new SubForm(1);
+			f.text_ = text;
+			f.selectButtons_ = StringUtil.Split(buttons, "\t");
+			return f;
+		}
+
+		public static SubForm MakeDialog(string text)
+		{
+			return MakeDialog(text, "OK");
+		}
+
+		/// <summary>A message box that leaves the player's menu hidden.</summary>
+		public static SubForm MakeNoMymenu(string text)
+		{
+			SubForm f = MakeDialog(text);
+			f.type_ = 14;
+			return f;
+		}
+
+		/// <summary>Asks to spend cost medals; the answer goes back with dialogId_.</summary>
+		public static SubForm MakeMedalDialogYesNo(string text, int cost, int dialogId)
+		{
+			SubForm f = MakeDialog(text, BUTTONSTR_HAI_IIE);
+			f.type_ = TYPE_DIALOG_MEDAL;
+			f.value1_ = cost;
+			f.dialogId_ = dialogId;
+			return f;
+		}
+
+		public SubForm MakeMedalDialogInfo(string text, int cost, int dialogId)
+		{
+			SubForm f = MakeDialog(text);
+			f.type_ = TYPE_DIALOG_MEDAL;
+			f.value1_ = cost;
+			f.dialogId_ = dialogId;
+			return f;
+		}
+
+		/// <summary>
+		/// The talk of the talk table entry id: its first field is the speaker (-1 for the
+		/// character in save slot 6), the texts follow the four header fields.
+		/// </summary>
+		public static SubForm MakeTalkForm(int id, string args)
+		{
+			AppData apdat = AppData.GetInstance();
+			string[] strs = StringUtil.Split(StringUtil.Replace(apdat.talks_[id], args), "\t");
+			int chara = JInteger.ParseInt(strs[0]);
+			if (chara == -1)
+			{
+				chara = (int)apdat.save_.ints[6];
+			}
+			string[] texts = new string[strs.Length - 4];
+			JSystem.Arraycopy(strs, 4, texts, 0, texts.Length);
+			return MakeTalkForm(chara, texts, null);
+		}
+
+		public static SubForm MakeTalkForm(int chara, string[] texts, string args)
+		{
+			return MakeTalkForm(chara, string.Join("\n", texts), args);
+		}
+
+		public static SubForm MakeTalkForm(int chara, string text, string args)
+		{
+			SubForm f = new SubForm(0);
+			f.humanCharaIndex_ = chara;
+			f.textLay_ = new TextLayout();
+			f.textLay_.SetText(args == null ? text : StringUtil.Replace(text, args));
+			return f;
+		}
+
+		public static SubForm MakeTalkForm(string keyword, string args)
+		{
+			throw new System.NotImplementedException();
+		}
+
+		/// <summary>Issue id of the Sky Journal.</summary>
+		public static SubForm MakeNews(int id, string args)
+		{
+			SubForm f = new SubForm(11);
+			f.value2_ = id;
+			f.text_ = args;
+			return f;
+		}
+
+		/// <summary>An event picture scene; each tab field of msg is one page.</summary>
+		public static SubForm MakeEvent(string msg, string args)
+		{
+			SubForm f = new SubForm(7);
+			f.eventTexts_ = StringUtil.Split(args == null ? msg : StringUtil.Replace(msg, args), "\t");
+			return f;
+		}
+
+		public static SubForm MakeEvent(string msg)
+		{
+			return MakeEvent(msg, null);
+		}
+
+		/// <summary>An invisible form that waits frames frames.</summary>
+		public static SubForm MakeWait(int frames)
+		{
+			SubForm f = new SubForm(12);
+			f.wait_ = frames;
+			return f;
+		}
+
+		public override void Draw(Graphics g)
+		{
+			_draw(g);
+		}
+
+		public override bool Update()
+		{
+			base.Update();
+			return _update();
+		}
+
+		private bool _update()
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private bool _update3()
+		{
+			throw new System.NotImplementedException();
+		}
+
+		public bool Active()
+		{
+			return formMan_.GetTopForm() == this;
+		}
+
+		public bool IsMenu()
+		{
+			return menus_ != null;
+		}
+
+		/// <summary>Adds menu id: state 1 enabled, -1 shown greyed, 0 left out.</summary>
+		private void AddMenu(int id, int state)
+		{
+			if (state == 0)
+			{
+				return;
+			}
+			int n = menus_ == null ? 0 : menus_.Length;
+			int[][] menus = new int[n + 1][];
+			for (int i = 0; i < n; i++)
+			{
+				menus[i] = menus_[i];
+			}
+			menus[n] = new int[] { id, state };
+			menus_ = menus;
+		}
+
+		private void InitDialog(string text, string buttons)
+		{
+			text_ = text;
+			selectButtons_ = StringUtil.Split(buttons, "\t");
+		}
+
+		/// <summary>Runs thMode in the worker thread (Run); thState_ is 1 until it ends.</summary>
+		private void ThreadStart(int thMode, object argument)
+		{
+			thMode_ = thMode;
+			thArgument_ = argument;
+			thResult_ = null;
+			thExp_ = null;
+			thState_ = 1;
+			th_ = new JThread(this);
+			th_.Start();
+		}
+
+		private void ThreadStart(int thMode)
+		{
+			ThreadStart(thMode, null);
+		}
+
+		/// <summary>The "size,x,y" layout: Japanese text keeps the default one.</summary>
+		private string LF(string layout)
+		{
+			return Jp() ? "" : layout;
+		}
+
+		private int Tv(int touch, int value)
+		{
+			return touch | value;
+		}
+
+		private string FixedNumber(int value)
+		{
+			return value / 100 + "." + Format(value % 100 < 0 ? -(value % 100) : value % 100, 2);
+		}
+
+		/// <summary>The offscreen's {x, y, w, h}.</summary>
+		private int[] GetLayoutMethod()
+		{
+			if (type_ == TYPE_RATING_UP || type_ == TYPE_ENDING)
+			{
+				return new int[] { 0, 0, 178, 153 };
+			}
+			if (type_ == TYPE_ACQUIRE_DECORATION)
+			{
+				return new int[] { 0, 0, 178, 80 };
+			}
+			if (type_ == TYPE_TECHNOLOGY_LVUP)
+			{
+				return new int[] { 0, 0, TYPE_GUEST, TYPE_ANALYZE_ITEM };
+			}
+			return new int[] { 0, 0, 183, (type_ == TYPE_CHALLENGE_AREA ? 14 : 5) * 6 + 4 };
+		}
+
+		/// <summary>Keeps the selected row of a list of num rows, showing showMax, in view.</summary>
+		private void ScrollUpdate(int num, int showMax)
+		{
+			if (select_ < scrollValue_)
+			{
+				scrollValue_ = select_;
+			}
+			else if (select_ >= scrollValue_ + showMax)
+			{
+				scrollValue_ = select_ - showMax + 1;
+			}
+			scrollValue_ = AppData.ClampMin(AppData.ClampMax(scrollValue_, num - showMax), 0);
+		}
+
+		/// <summary>Refuel needed by the units on the field: the fuel each lacks, summed.</summary>
+		private int GetRefuelSize()
+		{
+			int size = 0;
+			FieldUnit[] fus = apdat_.field_.myGroup_.units_;
+			for (int i = 0; i < fus.Length; i++)
+			{
+				FieldUnit fu = fus[i];
+				if (fu == null || !fu.IsExistField())
+				{
+					continue;
+				}
+				Fighter f = fu.fighter_;
+				size += AppData.ClampMin(f.GetStatusLimit(EnumFightStatus.ENERGY)[EnumEnergyExtension.FUEL] - f.GetStatus(EnumFightStatus.ENERGY), 0);
+			}
+			return size;
+		}
+
+		/// <summary>Closes the dialog with the player's answer, which the opener reads from result_.</summary>
+		public bool Pop(int result)
+		{
+			result_ = result;
+			return Pop();
+		}
+
+		// Drawing helpers of the dialogs; they draw with the running game's resources.
+		private int[] DrawWindow(Graphics g, int w, int h, string title, int a, int b, int c, int option = 0, int page = 0, int pageMax = 0)
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private int[] DrawCommand(Graphics g, string text, float x, float y, int anchor, bool select, bool touch)
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private int[] DrawCommand(Graphics g, string text, float x, float y, int anchor, bool select, int touchType, bool cursor, int color = -1)
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private int[] DrawCommand(Graphics g, string text, float x, float y, int width, int anchor, bool select, bool cursor)
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private int[] DrawSelect(Graphics g, string text, float x, float y, float w, int anchor, bool select = false, bool cursor = false)
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private void DrawScroll(Graphics g, int[] rect, int num, int showMax, int expand, int touchValue)
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private void DrawMenu(Graphics g, int style, bool cursor = true)
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private void DrawAirplaneView(Graphics g, float x, float y, float w, float h, object airplane, int scale)
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private void DrawAirplaneView(Graphics g, float x, float y, float w, float h, float groundY, object airplane, int scale)
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private void DrawAirplaneView(Graphics g, float x, float y, float w, float h, float groundY, object airplane, bool shadow, float ox, int scale)
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private void DrawCharaList(Graphics g, int[] rect, int tab, int[] list, int rows)
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private void DrawCommentBar(Graphics g, float x, float y, float w)
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private void DrawContainer(Graphics g, float x, float y, int kind)
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private void DrawContainerFloor(Graphics g, float x, float y, int kind)
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private void DrawContainerShadow(Graphics g, float x, float y, DataPack pack)
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private void DrawContainerWall(Graphics g, float x, float y, int kind, int open)
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private void DrawDotLine(Graphics g, float x1, float y1, float x2, float y2, int color)
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private void DrawFieldBar(Graphics g, float x, float y, float w, object field, bool select)
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private int[] DrawFieldBarImage(Graphics g, float x, float y, float w, object field, bool select)
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private void DrawFieldIcon(Graphics g, float x, float y, object field)
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private int[] DrawFloorView(Graphics g, float x, float y, float w, float h, HangarFloor floor, DataPack pack = null)
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private void DrawGetItemBox(Graphics g, float x, float y, DataPack pack, bool open, int kind)
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private void DrawGetItemWindow(Graphics g, float x, float y, float w, float h, int frame, Vector packs, bool open)
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private int[] DrawGetWindow(Graphics g, string title, string subtitle, string text, bool open)
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private void DrawGradation(Graphics g, float x, float y, float ox, float oy, float w, float h, int steps, int r1, int g1, int b1, int r2, int g2)
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private void DrawHanger(Graphics g, float x, float y, float w, float h, float groundY, float scale, bool shadow)
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private void DrawIcon(Graphics g, DataPack pack, float x, float y, int size, bool gray, bool count)
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private void DrawInputValue(Graphics g, float x, float y, int value, bool input, bool medal, int digits)
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private void DrawLobbyPlayer(Graphics g, float x, float y, LobbyPlayer player, bool select)
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private int DrawMiniMap(Graphics g, float x, float y, int w, int h, int ox, int oy, StageData stage, int[][] chips)
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private void DrawMiniMapFrame(Graphics g, float x, float y, float w, float h)
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private void DrawPartsInfo(Graphics g, float x, float y, float w, object parts, object data = null, int size = 0)
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private Parts DrawPartsTable(Graphics g, int[] rect, int kind, Vector parts, int tab, Airplane airplane = null, bool equip = false)
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private void DrawQuestPrize(Graphics g, float x, float y, object quest, int style = 0)
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private void DrawReinforceEffect(Graphics g, object slot, object item, int quality, Parts parts, float x, float y, float w, float h, bool select)
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private void DrawReinforceEffect(Graphics g, object slot, Parts parts, float x, float y, float w, float h, bool select, int style = 0, int[] colType = null)
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private void DrawSpecialEffect(Graphics g, float x, float y, object target, int a, int b, int c = 0, int d = 0)
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private void DrawSpecialEffect(Graphics g, float x, float y, object target, PartsData data, int a, int b, int c)
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private void DrawTable(Graphics g, float x, float y, float w, float h, int[] rows, int[] cols)
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private void FillRect(Graphics g, float x, float y, float w, float h, int color)
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private void FillRect2(Graphics g, float x, float y, float w, float h, int color1, int color2)
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private void FillRect3(Graphics g, float x, float y, float w, float h, int color1, int color2, int color3)
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private int[] FillCaption(Graphics g, float x, float y, float w, float h, int color)
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private int[] FillCaption4(Graphics g, float x, float y, float w, float h, int color1, int color2, int color3, int color4)
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private void AddShineRopeEffect(float x, float y, float groundY, bool rare)
+		{
+			throw new System.NotImplementedException();
+		}
+
+		// Game rules that need the running game's data.
+		private void UpdateLaboMenu()
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private int GetRefuelCost()
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private void SetSoftlabel()
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private void SetEvent(int page)
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private void DataSort(Vector data)
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private long GetPrice(DataPack pack)
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private int GetMercenaryRequireCost()
+		{
+			return GetMercenaryRequireCost(list1_[0], list1_[1]);
+		}
+
+		private int GetMercenaryRequireCost(int period, int cost)
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private Vector GetPartsTable(Vector parts, bool equip)
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private HangarFloor[][] GetFloorEditTable()
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private Vector GetRecruitNpcList(int num)
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private Vector GetConsortNpcList(int num, int minLevel, int maxLevel)
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private GameDataRecord[] GetLobbyList()
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private GameDataRecord GetMyCoop()
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private DataPack MakeLotteryItem(bool rare)
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private int[] MakePrizeObject(int type, int id, int x, int y, int h, int layer, int frame)
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private void MakeQuestList()
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private void RegistLoadImage(Seb seb, string[] imageFiles, bool[] loadList)
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private void ResetPcStatus()
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private void ResetRandomChara(Character chara, bool all)
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private void ScrollControl(int num, int rows)
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private void ScrollUpdatePartstable()
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private void lotteryDecide()
+		{
+			throw new System.NotImplementedException();
+		}
+
+		private void lotteryRun()
+		{
+			throw new System.NotImplementedException();
+		}
+	}
+}

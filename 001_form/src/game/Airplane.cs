@@ -1,0 +1,286 @@
+using System;
+using bririlin.unity.ui;
+using java.io;
+
+namespace game
+{
+	/// <summary>An owned airplane: its data record, paint, condition, level and the parts on it.</summary>
+	public class Airplane
+	{
+		/// <summary>Slot groups of parts_.</summary>
+		private const int PARTS_EQUIP = 0;
+		private const int PARTS_ARMS = 1;
+		private const int ARMS_MAX = 3;
+
+		public int id_;
+		public int modelId_;
+		public int color_;
+		public int quality_;
+		public int level_;
+		public int exp_;
+		public int durability_;
+		public int state_;
+		public int fallField_;
+		public Parts[][] parts_;
+		private data.AirplaneData data_;
+
+		/// <summary>The sprite set an airplane is drawn with.</summary>
+		public class RenderData
+		{
+			public Seb seb_;
+
+			public Seb GetSeb()
+			{
+				return seb_;
+			}
+		}
+
+		/// <summary>Where an airplane's shape allows it to be.</summary>
+		public class Shape
+		{
+			public bool exclusiveLand_;
+
+			public bool CheckExclusiveLand()
+			{
+				return exclusiveLand_;
+			}
+		}
+
+		public Airplane()
+		{
+		}
+
+		public Airplane(data.AirplaneData d)
+		{
+			Init(d);
+		}
+
+		public void Init(data.AirplaneData d)
+		{
+			data_ = d;
+			parts_ = new Parts[][] { new Parts[d.GetSpeck(data.AirplaneData.SPECK_EQUIPMENT)], new Parts[ARMS_MAX] };
+		}
+
+		public void Init(data.AirplaneData d, int color)
+		{
+			Init(d);
+			SetColor(color);
+		}
+
+		public data.AirplaneData GetData()
+		{
+			return data_;
+		}
+
+		public string GetName()
+		{
+			return data_.GetName();
+		}
+
+		public string GetExplain()
+		{
+			return data_.GetExplain();
+		}
+
+		public int GetPlaneType()
+		{
+			return data_.type_;
+		}
+
+		public void SetColor(int color)
+		{
+			color_ = color;
+		}
+
+		/// <summary>Number of equipped parts of a category.</summary>
+		public int GetPartsNum(int category)
+		{
+			int num = 0;
+			foreach (Parts[] slots in parts_)
+			{
+				foreach (Parts p in slots)
+				{
+					if (p != null && p.GetCategoryId() == category)
+					{
+						num++;
+					}
+				}
+			}
+			return num;
+		}
+
+		public int GetWeightParts()
+		{
+			int w = 0;
+			foreach (Parts p in parts_[PARTS_EQUIP])
+			{
+				if (p != null)
+				{
+					w += p.GetSpeck(0);
+				}
+			}
+			return w;
+		}
+
+		/// <summary>Weight of the arms with their loaded ammunition.</summary>
+		public int GetWeightArms()
+		{
+			int w = 0;
+			foreach (Parts p in parts_[PARTS_ARMS])
+			{
+				if (p != null)
+				{
+					w += p.GetSpeck(0) * p.GetUseMax();
+				}
+			}
+			return w;
+		}
+
+		public bool IsWeightOver()
+		{
+			return GetWeightParts() + GetWeightArms() > GetSpeck(data.AirplaneData.SPECK_CHARGE);
+		}
+
+		/// <summary>Refills every arm to its magazine size.</summary>
+		public void AdjustAllMagazines()
+		{
+			foreach (Parts p in parts_[PARTS_ARMS])
+			{
+				if (p != null)
+				{
+					p.useNum_ = p.GetUseMax();
+				}
+			}
+		}
+
+		public int GetSpeck(int speck)
+		{
+			throw new NotImplementedException();
+		}
+
+		public int GetSpeck(int speck, bool withParts)
+		{
+			throw new NotImplementedException();
+		}
+
+		public int GetPartsMax(int category)
+		{
+			throw new NotImplementedException();
+		}
+
+		public bool CheckEquipPossible(Parts parts)
+		{
+			throw new NotImplementedException();
+		}
+
+		public bool IsArmsBonus(Parts parts)
+		{
+			throw new NotImplementedException();
+		}
+
+		public int GetDurabilityMax(bool withParts)
+		{
+			throw new NotImplementedException();
+		}
+
+		public int GetNextExp()
+		{
+			throw new NotImplementedException();
+		}
+
+		public int[] GetLevelUpInfo(int exp)
+		{
+			throw new NotImplementedException();
+		}
+
+		public int GetComposeCost(DataPack material)
+		{
+			throw new NotImplementedException();
+		}
+
+		public long GetPrice()
+		{
+			throw new NotImplementedException();
+		}
+
+		public long GetPurchasePrice()
+		{
+			throw new NotImplementedException();
+		}
+
+		public int GetRepairCost()
+		{
+			throw new NotImplementedException();
+		}
+
+		public long GetSalvageCost()
+		{
+			throw new NotImplementedException();
+		}
+
+		public string GetSalvageTimeLimitDate()
+		{
+			throw new NotImplementedException();
+		}
+
+		public data.Character GetLastPilot()
+		{
+			throw new NotImplementedException();
+		}
+
+		public game.room.HangarFloor GetWorkshop()
+		{
+			throw new NotImplementedException();
+		}
+
+		public bool IsWorking()
+		{
+			throw new NotImplementedException();
+		}
+
+		public RenderData GetRenderData()
+		{
+			throw new NotImplementedException();
+		}
+
+		public Shape GetShape()
+		{
+			throw new NotImplementedException();
+		}
+
+		public int GetShapeIndex()
+		{
+			throw new NotImplementedException();
+		}
+
+		public Fighter.ShapePattern GetShapePattern(int pattern)
+		{
+			throw new NotImplementedException();
+		}
+
+		public int[][] GetSpecialEffectRenderTable()
+		{
+			throw new NotImplementedException();
+		}
+
+		public void Regist()
+		{
+			throw new NotImplementedException();
+		}
+
+		public void Serialize(ByteArrayOutputStream bout)
+		{
+			throw new NotImplementedException();
+		}
+
+		public void SerializeUpload(ByteArrayOutputStream bout)
+		{
+			throw new NotImplementedException();
+		}
+
+		public void DeserializeUpload(InputStream input)
+		{
+			throw new NotImplementedException();
+		}
+	}
+}

@@ -1,0 +1,26 @@
+using System;
+using bririlin.unity.ui;
+using java.io;
+
+namespace game
+{
+	/// <summary>A battle card: its kind and value, the combo level it reached and where it was last drawn.</summary>
+	public class Card
+	{
+		public int type_;
+		public int value_;
+		public int comboLevel_;
+		public int paintX_;
+		public int paintY_;
+
+		public static void DrawCard(Graphics g, int x, int y, int type, int value)
+		{
+			throw new NotImplementedException();
+		}
+
+		public void Serialize(ByteArrayOutputStream bout)
+		{
+			throw new NotImplementedException();
+		}
+	}
+}

@@ -1,0 +1,154 @@
+using System;
+using java.io;
+
+namespace game
+{
+	/// <summary>Owned stock of one item kind at one quality.</summary>
+	public class Item
+	{
+		public const int STATE_STORE = 1;
+		public const int STATE_HAVING = 2;
+
+		public int id_;
+		private data.ItemData data_;
+		private int quality_;
+		private long stock_;
+
+		public Item(data.ItemData d)
+		{
+			data_ = d;
+			id_ = d.id_;
+		}
+
+		public data.ItemData GetData()
+		{
+			return data_;
+		}
+
+		public int GetItemId()
+		{
+			return data_.id_;
+		}
+
+		public int GetCategoryId()
+		{
+			return data_.category_;
+		}
+
+		public string GetName()
+		{
+			return data_.GetName();
+		}
+
+		public string GetExplain()
+		{
+			return data_.explain_;
+		}
+
+		public int GetIcon()
+		{
+			return data_.icon_;
+		}
+
+		public string GetNumText(long num)
+		{
+			return data_.GetNumText((int)num);
+		}
+
+		public int GetQuality()
+		{
+			return quality_;
+		}
+
+		public void SetQuality(int quality)
+		{
+			quality_ = quality;
+		}
+
+		public long GetStock()
+		{
+			return stock_;
+		}
+
+		public void AddStock()
+		{
+			AddStock(1);
+		}
+
+		public void AddStock(int num)
+		{
+			stock_ += num;
+		}
+
+		public void SetRandomQuality()
+		{
+			throw new NotImplementedException();
+		}
+
+		public void SetRandomQuality(int baseQuality)
+		{
+			throw new NotImplementedException();
+		}
+
+		public int GetRank()
+		{
+			throw new NotImplementedException();
+		}
+
+		public int GetAnalyzeCost()
+		{
+			throw new NotImplementedException();
+		}
+
+		/// <summary>Cost of analysing the counts in nums (indexed by item id).</summary>
+		public int GetAnalyzeCost(int[] nums)
+		{
+			throw new NotImplementedException();
+		}
+
+		public int GetAnalyzeRatio()
+		{
+			throw new NotImplementedException();
+		}
+
+		public int GetAnalyzeRatio(int[] nums)
+		{
+			throw new NotImplementedException();
+		}
+
+		public string GetAnalyzePotenceText()
+		{
+			throw new NotImplementedException();
+		}
+
+		public int GetReinforceCost()
+		{
+			throw new NotImplementedException();
+		}
+
+		public int GetRecycleCost()
+		{
+			throw new NotImplementedException();
+		}
+
+		public bool IsAnalyze()
+		{
+			throw new NotImplementedException();
+		}
+
+		public bool IsBelongings()
+		{
+			throw new NotImplementedException();
+		}
+
+		public bool IsPurchase()
+		{
+			throw new NotImplementedException();
+		}
+
+		public void Serialize(ByteArrayOutputStream bout)
+		{
+			throw new NotImplementedException();
+		}
+	}
+}

@@ -1,0 +1,73 @@
+using System;
+using data;
+
+namespace game.field
+{
+	/// <summary>A team of units on the field: the player's group or an enemy group.</summary>
+	public class FieldGroup
+	{
+		/// <summary>The area the group is in; 2 is the air.</summary>
+		public int area_;
+		/// <summary>The group this one fights.</summary>
+		public FieldGroup target_;
+		/// <summary>The units in front, by slot; empty slots are null.</summary>
+		public FieldUnit[] units_;
+		/// <summary>Every unit of the group, of type FieldUnit.</summary>
+		public java.util.Vector unitList_ = new java.util.Vector();
+		public Quest battleScriptQuest_;
+		public MapEventData battleScriptEvent_;
+		public int dropExp_;
+		/// <summary>The DataPacks the group drops when beaten.</summary>
+		public java.util.Vector dropItems_ = new java.util.Vector();
+		internal int type_;
+
+		public void Init(Field field, FieldUnit[] units, int type)
+		{
+			throw new NotImplementedException();
+		}
+
+		/// <summary>Adds a unit to the group; null is ignored.</summary>
+		public void SetUnit(FieldUnit unit)
+		{
+			if (unit == null)
+			{
+				return;
+			}
+			unit.group_ = this;
+			unitList_.AddElement(unit);
+		}
+
+		public void SetFrontUnit(FieldUnit unit, int slot)
+		{
+			units_[slot] = unit;
+			SetUnit(unit);
+		}
+
+		public FieldUnit GetMainUnit()
+		{
+			throw new NotImplementedException();
+		}
+
+		public FieldUnit GetLeader()
+		{
+			throw new NotImplementedException();
+		}
+
+		public string GetGroupName()
+		{
+			throw new NotImplementedException();
+		}
+
+		/// <summary>Percent added to a town's growth.</summary>
+		public int GetIndustry()
+		{
+			throw new NotImplementedException();
+		}
+
+		/// <summary>Percent added to the rank points won.</summary>
+		public int GetRankPointBonus()
+		{
+			throw new NotImplementedException();
+		}
+	}
+}

@@ -1,0 +1,751 @@
+using System;
+using System.Collections.Generic;
+using bririlin.unity.form;
+using bririlin.unity.system;
+using bririlin.unity.ui;
+using bririlin.unity.util;
+using data;
+using form;
+using game;
+using game.@field;
+using game.room;
+using Vector = java.util.Vector;
+
+namespace main
+{
+	/// <summary>An emblem set: its name and the images (ids and file names) it offers.</summary>
+	public class EmblemData
+	{
+		public string name_;
+		public int[] images_;
+		public string[] imgNames_;
+	}
+
+	public partial class AppData : SaveRecorder
+	{
+		//============ 定数
+		// Values that the first commit shows as SubForm dialog types (the openers in AppData.2).
+		public const int SAVEI_CHALLENGE_CLOSE = SubForm.TYPE_NEW_LUNCH;
+		public const int SAVEI_GET_USETOOL = SubForm.TYPE_NEW_FLOOR;
+		public const int RESCOM_FACILITY_BG = SubForm.TYPE_TECHNOLOGY_LVUP;
+		public const int RESCOM_NUM_HANGAR_R = SubForm.TYPE_GUEST;
+		public const int LOAD_TEAM_REGIST = SubForm.TYPE_TEAM_REGIST;
+		// Opcodes 43 (damaged parts) and 38 (reinforced parts) open these gift dialogs (probably).
+		public const int RESCOM_NUM_DURABILITY1 = SubForm.TYPE_PHOTO_BONUS;
+		public const int RESCOM_NUM_HANGAR_B = SubForm.TYPE_WAIRO_GIFT;
+		public const int SAVEI_CHALLENGE_STAGE = 10;
+		public const int SAVEI_RECOVERY_COUNT = 133;
+
+		public const int RESCOM_MEDAL_BG = 104;
+		public const int RESCOM_MEDAL = 105;
+		public const int RESCOM_POINT_BG = 107;
+		public const int RESCOM_MEDAL_PLUS = 108;
+		public const int RESCOM_SAVE = 109;
+		public const int RESCOM_ITEM_USE_SUCCESS = 110;
+		public const int RESCOM_MAGA_GAUGE = 111;
+				
+		/// <summary>Seconds in one hour: save_.ints[3] holds the time of day in seconds.</summary>
+		public const int TIME_HOUR = 3600;
+
+		public const long ITEM_TYPE_STORE = 1099511627776L;
+		public const long ITEM_TYPE_TOWN_SIGN = 35184372088832L;
+
+		public const int FUKIDASHI_ARIGATOU = 0;
+		public const int FUKIDASHI_AURA = 1;
+		public const int FUKIDASHI_DOKIDOKI = 2;
+		public const int FUKIDASHI_DOT3 = 3;
+		public const int FUKIDASHI_DOUZO = 4;
+		public const int FUKIDASHI_END = 5;
+		public const int FUKIDASHI_FUFUFU = 6;
+		public const int FUKIDASHI_GANBARUZO = 7;
+		public const int FUKIDASHI_GYAA = 8;
+		public const int FUKIDASHI_HELLO = 9;
+		public const int FUKIDASHI_HELP = 10;
+		public const int FUKIDASHI_HUMUHUMU = 11;
+		public const int FUKIDASHI_ITE = 12;
+		public const int FUKIDASHI_ITETE = 13;
+		public const int FUKIDASHI_JOBCHANGE = 14;
+		public const int FUKIDASHI_KANRYOU = 15;
+		public const int FUKIDASHI_KARUI = 16;
+		public const int FUKIDASHI_MAZUI = 17;
+		public const int FUKIDASHI_NEW = 18;
+		public const int FUKIDASHI_TSUKARETA = 19;
+		public const int FUKIDASHI_WAPPEN_DETAIL = 20;
+		public const int FUKIDASHI_WARN_DURA = 21;
+		public const int FUKIDASHI_WEIGHTOVER = 22;
+		public const int FUKIDASHI_WORKING = 23;
+		public const int FUKIDASHI_YABAI = 24;
+		public const int FUKIDASHI_YATTA = 25;
+		public const int FUKIDASHI_YOKUDEKITA = 26;
+		public const int FUKIDASHI_YOROSIKU = 27;
+		public const int FUKIDASHI_YOUKOSO = 28;
+
+		public const int FILL_MARGIN_W = 4;
+		public const int FILL_MARGIN_H = 4;
+
+		// COLOR_FONT_BLACK stands where the same lists elsewhere write GetColorOfRGB(30, 30, 30).
+		public static readonly int COLOR_FONT_BLACK = Graphics.GetColorOfRGB(30, 30, 30);
+		public static readonly int COLOR_SELECT_TEXT = Graphics.GetColorOfRGB(255, 255, 255);
+		public static readonly int COLOR_SELECT_BG = Graphics.GetColorOfRGB(60, 100, 200);
+		public static readonly int COLOR_LINE = Graphics.GetColorOfRGB(120, 120, 120);
+		public static readonly int COLOR_RULED_LINE = Graphics.GetColorOfRGB(200, 200, 200);
+		public static readonly int COLOR_COMMAND_TEXT = Graphics.GetColorOfRGB(255, 255, 255);
+		public static readonly int INFO_BAR_COLOR_ORANGE4 = Graphics.GetColorOfRGB(255, 140, 0);
+
+		/// <summary>Weekday names, Sunday first, indexed by the calendar's weekday 0-6.</summary>
+		public static readonly string[] WEEKS = { "日", "月", "火", "水", "木", "金", "土" };
+
+		// Tables filled by the data load: guest rows {character id, ?, bit number}, body rows,
+		// play-point rows {label, format}, weekday bonus texts.
+		public static int[][] GUESTCHARAS;
+		public static int[][] BODY_PARAMS;
+		public static string[][] PLAYPOINTTEXTS;
+		public static string[] CALBONUSTEXT;
+
+		public static string[] softLabels_;
+
+		//============ フォーム
+		public GameForm frmGame_;
+		public FieldForm frmField_;
+		public BattleForm frmBattle_;
+		public RunwayForm frmRunway_;
+
+		//============ セーブ
+		public SaveData save_;
+		public SaveData sysSave_;
+		public int[] defSaveI_;
+		public int currentSaveSlot_;
+		public int saveLine_;
+		public bool showSave_;
+		public int showSaveFrame_;
+		public int[] eventNum_;
+
+		//============ リソース
+		public ResourceManager resCom_ = new ResourceManager();
+		public ResourceManager resGame_ = new ResourceManager();
+		public ResourceManager resEffect_ = new ResourceManager();
+		public ResourceManager resLottery_ = new ResourceManager();
+		public ResourceManager resBattle_ = new ResourceManager();
+		public ResourceManager resBilling_ = new ResourceManager();
+		public ResourceManager resBody_ = new ResourceManager();
+		public ResourceManager resBullet_ = new ResourceManager();
+		public ResourceManager resDeco_ = new ResourceManager();
+		public ResourceManager resField_ = new ResourceManager();
+		public ResourceManager resHangar_ = new ResourceManager();
+		public ResourceManager resHead_ = new ResourceManager();
+		public ResourceManager resLobby_ = new ResourceManager();
+		public ResourceManager resMapChip_ = new ResourceManager();
+		public ResourceManager resPub_ = new ResourceManager();
+		public ResourceManager resResident_ = new ResourceManager();
+		public ResourceManager resRunway_ = new ResourceManager();
+		public ResourceManager resSound_ = new ResourceManager();
+		public ResourceManager resStage_ = new ResourceManager();
+		public Image imgOffScreen_;
+		public Image[] creatureImages_;
+		public string[] stageImageFiles_;
+		public string[] creatureImageFiles_;
+		public string[] creatureShapeFiles_;
+		public string[] airplaneShapeFiles_;
+		public object[] creatureShape_;
+		public object[] airplaneShape_;
+
+		//============ データ
+		public AirplaneData[] airplaneData_;
+		public AreaData[] areaData_;
+		public AreaData[][] landformAreas_;
+		public AttributeData[] attributeData_;
+		public CreatureData[] creatureData_;
+		public DecorationData[] decorationData_;
+		public EmblemData[] emblemData_;
+		public EventData[] eventData_;
+		public EventData[] residentTalkData_;
+		public FloorData[] floorData_;
+		public ItemData[] itemData_;
+		public ItemData[][] itemDataTable_;
+		public ItemData[] toolCafes_;
+		public ItemData[] advInventory_;
+		public JobData[] jobData_;
+		public LotData[] lotData_;
+		public MapEventData[] mapEventData_;
+		public PartsCategoryData[] partsCategoryData_;
+		public PartsData[] partsData_;
+		public PhotoBonusData[] photoBonusData_;
+		public QuestData[] questData_;
+		public SkillData[] skillData_;
+		public SkillData[] sortedSkillData_;
+		public SpecialEffectData[] specialEffectData_;
+		public StageData[] stageData_;
+		public TechnologyData[] technologyData_;
+		public TownData[] townData_;
+		public TrainingData[] trainingData_;
+		public WappenData[] wappenData_;
+		public int[][] teamRatingData_;
+		public string[] talks_;
+		public string[] eventMsgs_;
+		public string[] manualTexts_;
+		public int[] newsTypes_;
+
+		//============ ゲーム状態
+		public Character[] characters_;
+		public Character[] battleTeam_;
+		public Character[] sortiePilots_;
+		public Character[] consortList_;
+		public Character[][] challengeOtherTeams_;
+		public Airplane[] sortiePlanes_;
+		public Item[] items_;
+		public Item[][] itemTable_;
+		public StatusBox[] statusBox_;
+		public Hangar hangar_;
+		public Field field_;
+		public AreaData challengeArea_;
+		public OtherTeam challengeContact_;
+		public LobbyPlayer challengeCoop_;
+		public List<DataPack> lotteryGiftBuffer_ = new List<DataPack>();
+
+		public Vector airplanes_ = new Vector();
+		public Vector salvageAirplanes_ = new Vector();
+		public Vector parts_ = new Vector();
+		public Vector members_ = new Vector();
+		public Vector pupilList_ = new Vector();
+		public Vector questList_ = new Vector();
+		public Vector cards_ = new Vector();
+		public Vector delayEvents_ = new Vector();
+		public Vector shopGoods_;
+		public Vector overflowGoods_ = new Vector();
+		public Vector backnumber_ = new Vector();
+		public Vector strTable_ = new Vector();
+		public Vector mercenaryLog_ = new Vector();
+		public Vector helperLog_ = new Vector();
+		public Vector pupilLoginItems_ = new Vector();
+		public Vector popupMessages_;
+		public Vector popupScriptBuffer_;
+		public Vector viewportList_;
+		public Vector vapourList_;
+		public Vector vapourBuffer_;
+		public Vector effect_;
+		public Vector objects_;
+		public Vector effectObjectBuffer_;
+		public Vector effectObjects_;
+		public Vector effectEvents_;
+		public Vector fighters_;
+		public Vector emblemBuffer_;
+		public Vector bullets_;
+		public Vector pubObjects_;
+		public Vector roomObjectEmphasis_;
+
+		public int[] advInventoryRecord_;
+		public int[] challengePilots_;
+		public int[] challengePlanes_;
+		public int[] challengeItems_;
+		public int challengeStage_;
+		public int challengeStart_;
+		public int challengeLunch_ = -1;
+		public bool challengeLunchTicket_;
+		public int[][] checkScriptData_;
+		public int[] checkScriptIndex_;
+		public int checkScriptWait_;
+		public int[] auraGaugeUpCardInfo_;
+		public int[] fukidashiHideFrame_;
+		public int[] pupilLoginInfo_;
+		public int[] researchAirplaneBonus_;
+		public int[] researchPartsBonus_;
+		public int[][] touchGuide_;
+		public long[][][] recordReports_;
+		public int calendarBonus_;
+		public long lastPlayPoint_;
+		public long[][] lastPlayPointDetails_;
+		public int playPointDecoId_ = -1;
+		public int playPointDecoRank_;
+		public int playPointClearArea_ = -1;
+		public int playPointClearStage_ = -1;
+		public long playPointHighScore_;
+		public bool recruitRun_;
+		public int[] recruitRequire_;
+		public string recruitUser_;
+		public byte[][] recruitEntry_;
+		public long recruitTimeMax_;
+		public long recruitBegin_;
+		public int scriptArgCharacter_ = -1;
+		public int scriptArgVisitMoney_ = -1;
+		public int scriptArgVisitSatisfaction_ = -1;
+		public bool reservedAllInit_;
+		public bool updateStoreEnable_ = true;
+
+		private SoundBase bgm_;
+
+		public AppData() : base(true)
+		{
+		}
+
+		public static new AppData GetInstance()
+		{
+			return (AppData)objectInstance_;
+		}
+
+		//============ 数値
+		public static int Clamp(int value, int min, int max)
+		{
+			return value < min ? min : (value > max ? max : value);
+		}
+
+		public static int ClampMax(int value, int max)
+		{
+			return value > max ? max : value;
+		}
+
+		public static long ClampMax(long value, long max)
+		{
+			return value > max ? max : value;
+		}
+
+		public static float ClampMax(float value, float max)
+		{
+			return value > max ? max : value;
+		}
+
+		public static int ClampMin(int value, int min)
+		{
+			return value < min ? min : value;
+		}
+
+		public static float ClampMin(float value, float min)
+		{
+			return value < min ? min : value;
+		}
+
+		public static long ClampMin(long value, long min)
+		{
+			return value < min ? min : value;
+		}
+
+		/// <summary>Digits grouped by three with commas: -1234567 gives "-1,234,567".</summary>
+		public static string CommaSeparate(long value)
+		{
+			string digits = (value < 0 ? -value : value).ToString();
+			string s = "";
+			for (int i = 0; i < digits.Length; i++)
+			{
+				if (i > 0 && (digits.Length - i) % 3 == 0)
+					s += ",";
+				s += digits[i];
+			}
+			return value < 0 ? "-" + s : s;
+		}
+
+		public static long GetTimeMillis()
+		{
+			return java.lang.JSystem.CurrentTimeMillis();
+		}
+
+		/// <summary>Splits milliseconds into {ms, seconds, minutes, hours, days}.</summary>
+		public static int[] GetTimeElements(long millis)
+		{
+			long sec = millis / 1000;
+			return new int[] { (int)(millis % 1000), (int)(sec % 60), (int)(sec / 60 % 60), (int)(sec / 3600 % 24), (int)(sec / 86400) };
+		}
+
+		/// <summary>
+		/// Splits [left, right] into count columns with space between them and returns column
+		/// index as {left, right, centre}.
+		/// </summary>
+		public int[] GetEvenlyDivisionArea(int left, int right, int space, int index, int count)
+		{
+			int w = (right - left - space * (count - 1)) / count;
+			int x = left + index * (w + space);
+			return new int[] { x, x + w, x + w / 2 };
+		}
+
+		/// <summary>The game date packed as in the slot summary: year*10000 + month*100 + day.</summary>
+		public int GetDate()
+		{
+			return (int)save_.ints[0] * 100 * 100 + (int)save_.ints[1] * 100 + (int)save_.ints[2];
+		}
+
+		public int GetHour()
+		{
+			return (int)save_.ints[3] / TIME_HOUR;
+		}
+
+		//============ フラグ
+		// Flags are bits of save_.lngs[LS_FLAG]; a script passes one as two 31-bit words.
+		public void On(long flag)
+		{
+			save_.lngs[AppDefine.LS_FLAG] = (long)save_.lngs[AppDefine.LS_FLAG] | flag;
+		}
+
+		public void Off(long flag)
+		{
+			save_.lngs[AppDefine.LS_FLAG] = (long)save_.lngs[AppDefine.LS_FLAG] & ~flag;
+		}
+
+		/// <summary>True when every bit of flag is on.</summary>
+		public bool Check(long flag)
+		{
+			return ((long)save_.lngs[AppDefine.LS_FLAG] & flag) == flag;
+		}
+
+		public bool CheckAlreadyEvent(int id)
+		{
+			return eventNum_[id] != 0;
+		}
+
+		//============ 所持金・ポイント・スタミナ
+		// Money is save_.lngs[1] and points save_.ints[15]; neither goes below 0.
+		public void AddMoney(long value, int type = 6)
+		{
+			save_.lngs[1] = ClampMin((long)save_.lngs[1] + value, 0L);
+		}
+
+		public void SubMoney(long value, int type = 6)
+		{
+			save_.lngs[1] = ClampMin((long)save_.lngs[1] - value, 0L);
+		}
+
+		public bool CheckMoney(long cost)
+		{
+			return (long)save_.lngs[1] >= cost;
+		}
+
+		public void AddPoint(int value)
+		{
+			save_.ints[15] = (int)Math.Max(0L, Math.Min(int.MaxValue, (long)(int)save_.ints[15] + value));
+		}
+
+		public void AddStamina(int value)
+		{
+			save_.ints[25] = ClampMin((int)save_.ints[25] + value, 0);
+		}
+
+		public int GetMedal()
+		{
+			throw new NotImplementedException();
+		}
+
+		public void AddMedal(int value, int type, int[] info = null)
+		{
+			throw new NotImplementedException();
+		}
+
+		public void SubMedal(int value, int type)
+		{
+			throw new NotImplementedException();
+		}
+
+		public int GetStaminaMax()
+		{
+			throw new NotImplementedException();
+		}
+
+		public int GetStaminaMax(int rank)
+		{
+			throw new NotImplementedException();
+		}
+
+		public long GetHighScore()
+		{
+			return playPointHighScore_;
+		}
+
+		public long GetNetHighScore()
+		{
+			throw new NotImplementedException();
+		}
+
+		public void SetNetHighScore(long score)
+		{
+			throw new NotImplementedException();
+		}
+
+		public void SetUpdateStore(bool enable)
+		{
+			updateStoreEnable_ = enable;
+		}
+
+		//============ リスト
+		public void AddAirplane(Airplane plane)
+		{
+			airplanes_.AddElement(plane);
+		}
+
+		public Airplane SearchAirplane(int id)
+		{
+			for (int i = 0; i < airplanes_.Size(); i++)
+			{
+				Airplane plane = (Airplane)airplanes_.ElementAt(i);
+				if (plane.id_ == id)
+					return plane;
+			}
+			for (int i = 0; i < salvageAirplanes_.Size(); i++)
+			{
+				Airplane plane = (Airplane)salvageAirplanes_.ElementAt(i);
+				if (plane.id_ == id)
+					return plane;
+			}
+			return null;
+		}
+
+		public Viewport GetViewport(int id)
+		{
+			for (int i = 0; i < viewportList_.Size(); i++)
+			{
+				Viewport view = (Viewport)viewportList_.ElementAt(i);
+				if (view.id_ == id)
+					return view;
+			}
+			return null;
+		}
+
+		/// <summary>Queues an emphasis marker {type, object id, character pack} as bins[28] saves it.</summary>
+		public void AddRoomObjectEmphasis(int type, int id, DataPack chara)
+		{
+			roomObjectEmphasis_.AddElement(new object[] { new java.lang.JInteger(type), new java.lang.JInteger(id), chara });
+		}
+
+		public void AddPopupMessage(int type, string message)
+		{
+			popupMessages_.AddElement(new object[] { new java.lang.JInteger(type), message });
+		}
+
+		public void ClearPopupMessages()
+		{
+			popupMessages_.RemoveAllElements();
+		}
+
+		public void ClearEffectObjects()
+		{
+			effectObjects_.RemoveAllElements();
+			effectObjectBuffer_.RemoveAllElements();
+		}
+
+		public void ClearVapour()
+		{
+			vapourList_.RemoveAllElements();
+			vapourBuffer_.RemoveAllElements();
+		}
+
+		/// <summary>The log entry {team, number, character, date, ...} of that helper, or null.</summary>
+		public int[] GetHelperLog(int teamId, int number, int charaId)
+		{
+			return FindLog(helperLog_, teamId, number, charaId);
+		}
+
+		public int[] GetMercenaryLog(int teamId, int number, int charaId)
+		{
+			return FindLog(mercenaryLog_, teamId, number, charaId);
+		}
+
+		private static int[] FindLog(Vector log, int teamId, int number, int charaId)
+		{
+			for (int i = 0; i < log.Size(); i++)
+			{
+				int[] e = (int[])log.ElementAt(i);
+				if (e[0] == teamId && e[1] == number && e[2] == charaId)
+					return e;
+			}
+			return null;
+		}
+
+		public long GetStockItem(int id)
+		{
+			return itemData_[id].GetStock();
+		}
+
+		public bool IsTopForm(FormBase form)
+		{
+			return (object)FormManager.GetInstance().GetTopForm() == (object)form;
+		}
+
+		public void AutoSave()
+		{
+			SaveGame(true);
+		}
+
+		//============ サウンド
+		public void PlaySe(int id)
+		{
+			SoundPlayer.GetInstance().Play(resSound_.sound[id], false);
+		}
+
+		public void PlayBgm(int id)
+		{
+			if (bgm_ != null)
+				SoundPlayer.GetInstance().Stop(bgm_);
+			bgm_ = resSound_.sound[id];
+			SoundPlayer.GetInstance().Play(bgm_, true);
+		}
+
+		public void PlayJingle(int id, int nextBgm)
+		{
+			throw new NotImplementedException();
+		}
+
+		//============ 未実装 (データ読み込み・保存・スクリプト・描画)
+		public void SaveSystem() { throw new NotImplementedException(); }
+		public void UpdateTakeData(bool force) { throw new NotImplementedException(); }
+		public void PatchAirplaneIds() { throw new NotImplementedException(); }
+		public object[][] GetDataList() { throw new NotImplementedException(); }
+		public void LoadShapeData(int[] airplanes, int[] creatures) { throw new NotImplementedException(); }
+		public string GetDefaultCreatureImageFile(int index) { throw new NotImplementedException(); }
+		public void UpdateAirplaneImages() { throw new NotImplementedException(); }
+		public void UpdateAirplaneResource(Airplane[] planes) { throw new NotImplementedException(); }
+		public void UseSebImages(Seb seb) { throw new NotImplementedException(); }
+
+		public FormBase ExecEvent(int id, string args = null, int[] argi = null) { throw new NotImplementedException(); }
+		public void EndEvent(int id) { throw new NotImplementedException(); }
+		public FormBase ExecuteScript(int[][] script) { throw new NotImplementedException(); }
+		public FormBase ExecuteScript(int[][] script, bool popup, string args, int[] argi, int start) { throw new NotImplementedException(); }
+
+		public Character GetLeader() { throw new NotImplementedException(); }
+		public Character GetPupil() { throw new NotImplementedException(); }
+		public Character GetPupil(int number) { throw new NotImplementedException(); }
+		public Character[] GetMercenaries() { throw new NotImplementedException(); }
+		public void AddNewCharacter(Character chara) { throw new NotImplementedException(); }
+		public void Employ(Character chara) { throw new NotImplementedException(); }
+		public void SetGuestChara(int id, bool on) { throw new NotImplementedException(); }
+		public bool CheckFriend(long teamId) { throw new NotImplementedException(); }
+		public bool CheckMercenaryFriend(long friendId) { throw new NotImplementedException(); }
+		public bool CheckMercenaryFriend(long teamId, int number, int charaId) { throw new NotImplementedException(); }
+		public Fighter GetFieldFighter(Character chara) { throw new NotImplementedException(); }
+		public void RankUp(int num = 0) { throw new NotImplementedException(); }
+		public int GetNextRankPoint() { throw new NotImplementedException(); }
+		public void StartUpdateGuildRankOrTechnology() { throw new NotImplementedException(); }
+		public string GetHttpErrorText() { throw new NotImplementedException(); }
+		public bool IsPushSoftLabel(int label) { throw new NotImplementedException(); }
+
+		public Quest GetQuest(int id) { throw new NotImplementedException(); }
+		public int GetAcceptQuestMax() { throw new NotImplementedException(); }
+		public int GetAcceptQuestNum() { throw new NotImplementedException(); }
+		public int GetAcquireDecorations() { throw new NotImplementedException(); }
+		public int GetAdvInventoryMax() { throw new NotImplementedException(); }
+		public int GetAirplaneMax() { throw new NotImplementedException(); }
+		public int GetStoreItemMax() { throw new NotImplementedException(); }
+		public int GetStoreItemNum() { throw new NotImplementedException(); }
+		public int GetChallengeMedal() { throw new NotImplementedException(); }
+		public int GetReviseMoneyRatio() { throw new NotImplementedException(); }
+		public int GetRevisePriceRatio() { throw new NotImplementedException(); }
+		public int GetRevisePurchaseRatio() { throw new NotImplementedException(); }
+		public int GetReviseSkillPointRatio() { throw new NotImplementedException(); }
+		public long GetAirplaneImproveTime(Airplane plane, java.util.Vector items) { throw new NotImplementedException(); }
+		public long GetPartsReinforceTime(Parts parts, int[][] slots) { throw new NotImplementedException(); }
+		public int GetComposeExp(DataPack pack) { throw new NotImplementedException(); }
+		public int[] GetCardComboLevel(int type, int value) { throw new NotImplementedException(); }
+		public int[] GetCalendar(long time, bool local) { throw new NotImplementedException(); }
+		public void SetCalendarBonus(int id, bool on) { throw new NotImplementedException(); }
+		public long GetPlayPoint() { throw new NotImplementedException(); }
+		public long[][] GetPlayPointDetails() { throw new NotImplementedException(); }
+		public static string GetTimeText(long millis, bool second = true) { throw new NotImplementedException(); }
+		public static string GetTimeTextUnit(long millis) { throw new NotImplementedException(); }
+		public string GetWeight(int weight) { throw new NotImplementedException(); }
+
+		public Item GetItem(int itemId, int quality) { throw new NotImplementedException(); }
+		public int GetItemIndex(int itemId, int quality) { throw new NotImplementedException(); }
+		public void AddStockItem(int itemId, int quality, int num) { throw new NotImplementedException(); }
+		public void SubStockItem(int id, long num) { throw new NotImplementedException(); }
+		public void AddStockParts(Parts parts, bool popup = false) { throw new NotImplementedException(); }
+		public void AddShopGoods(DataPack pack, int price) { throw new NotImplementedException(); }
+		public DataPack UnpackElements(int id) { throw new NotImplementedException(); }
+		public DataPack UnpackElements(int id, int option, int attribute) { throw new NotImplementedException(); }
+		public int[] UnpackElementsInfo(int id) { throw new NotImplementedException(); }
+		public DataPack MakeRandomItem(int id, int rank, int attribute, bool popup, StageData stage) { throw new NotImplementedException(); }
+		public BattleTarget[][] MakeTargetMap(FieldUnit unit, SkillData skill, Parts parts, int index, ItemData item) { throw new NotImplementedException(); }
+
+		public void AddAuraGauge(Character pilot, int value, bool popup, Card card) { throw new NotImplementedException(); }
+		public void UpdateAuraGauge() { throw new NotImplementedException(); }
+		public void DelEnchant(Fighter fighter, int skillId) { throw new NotImplementedException(); }
+		public void DelEnchant(Fighter fighter, Fighter.Enchant enchant) { throw new NotImplementedException(); }
+		public void UpdatePhotoBonus() { throw new NotImplementedException(); }
+		public Effect AddEffectObject(Viewport view, Fighter fighter, int[] effects, int x, int y, int z, int h, int type = 0, float[] rotate = null) { throw new NotImplementedException(); }
+		public Effect AddEffectObject(Viewport view, Fighter fighter, int effect, int x, int y, int z, int h, int type = 0, float[] rotate = null, int scale = 100, int option = 0) { throw new NotImplementedException(); }
+		public void AddEffectMiss(Viewport view, Fighter fighter, int x, int y, int z, int h) { throw new NotImplementedException(); }
+		public void AddEffectDamage(Viewport view, Fighter fighter, int damage, bool critical, int x, int y, int z, int h, int dx, int dy, int life) { throw new NotImplementedException(); }
+		public void UpdateEffectObjects() { throw new NotImplementedException(); }
+		public void RenderEffectObjects(Viewport view, int originX, int originY) { throw new NotImplementedException(); }
+		public void ClearEffect3D() { throw new NotImplementedException(); }
+		public void UpdateEffect3D() { throw new NotImplementedException(); }
+		public void DrawEffect3D(Viewport view, int originX, int originY) { throw new NotImplementedException(); }
+		public void ClearVapour(Viewport view) { throw new NotImplementedException(); }
+		public void UpdateVapour() { throw new NotImplementedException(); }
+		public void RenderVapour(Viewport view, int originX, int originY) { throw new NotImplementedException(); }
+		public void RenderZBackGround(Viewport view, Field field, int frame) { throw new NotImplementedException(); }
+		public void ClearZSortObjects(int layer = -1) { throw new NotImplementedException(); }
+		public void InsertGameObject(int layer, int type, int id, int z, int seb, int frame, float x, float y, int a = 0, int b = 0, int c = 0) { throw new NotImplementedException(); }
+		public void Zsort(int layer) { throw new NotImplementedException(); }
+		public void DrawZSortObjects(Graphics g, int layer, bool clear) { throw new NotImplementedException(); }
+
+		//============ 描画
+		public static void FillGradientRect(Graphics g, int x, int y, int w, int h, int color1, int color2, int direction) { throw new NotImplementedException(); }
+
+		public static void FillGradientRect(Graphics g, int x, int y, int w, int h, int r1, int g1, int b1, int r2, int g2, int b2, int direction)
+		{
+			FillGradientRect(g, x, y, w, h, Graphics.GetColorOfRGB(r1, g1, b1), Graphics.GetColorOfRGB(r2, g2, b2), direction);
+		}
+
+		public static void FillRect(Graphics g, int x, int y, int w, int h, int color1, int color2, int mode) { throw new NotImplementedException(); }
+		public static void DrawInfoBar(Graphics g, int x, int y, int w, int h, int color) { throw new NotImplementedException(); }
+		public void DrawWindow(Graphics g, int w, int h, int option, string title) { throw new NotImplementedException(); }
+		public void DrawBox(Graphics g, int x1, int y1, int x2, int y2) { throw new NotImplementedException(); }
+		public void DrawTalkBox(Graphics g, int x1, int y1, int x2, int y2) { throw new NotImplementedException(); }
+		public void DrawArcRect(Graphics g, int x, int y, int w, int h, int type) { throw new NotImplementedException(); }
+		public void DrawConnecting(Graphics g, int x, int y) { throw new NotImplementedException(); }
+		public int DrawMoney(Graphics g, int x, int y, long money, int anchor) { throw new NotImplementedException(); }
+		public void DrawNumImage(Graphics g, int style, long num, float x, float y, float option, int anchor = 0) { throw new NotImplementedException(); }
+		public void DrawNumImage(Graphics g, int style, string num, float x, float y, float option, int anchor = 0) { throw new NotImplementedException(); }
+		public void DrawNumImage(Graphics g, int style, string head, long num, string tail, float x, float y, float option, int anchor) { throw new NotImplementedException(); }
+		public void DrawNew(Graphics g, float x, float y, int anchor, float scale) { throw new NotImplementedException(); }
+		public void DrawSeb(Graphics g, float x, float y, Seb seb, Image[] img, int frame, int now, int max) { throw new NotImplementedException(); }
+		public void DrawSebRepeat(Graphics g, ResourceManager res, int x, int y, int seb, int frame, int w, int h = 0) { throw new NotImplementedException(); }
+		public void DrawSebShine(Graphics g, float x, float y, Seb seb, int frame, int shine, float scale = 1f) { throw new NotImplementedException(); }
+		public void DrawFukidashi(Graphics g, float x, float y, int type, int frame) { throw new NotImplementedException(); }
+		public int[] DrawFukidashiWindow(Graphics g, float x, float y, int w, bool arrow = false, float left = 0f, int width = 0, float target = 0f) { throw new NotImplementedException(); }
+		public void DrawFukidashiWindow2(Graphics g, int x, int y, int w, bool arrow, int target) { throw new NotImplementedException(); }
+		public void DrawSideFukidashi(Graphics g, int x, int y, int w) { throw new NotImplementedException(); }
+		public void DrawVariableFukidashi(Graphics g, int x, int y, int left, int right, string text) { throw new NotImplementedException(); }
+		public void DrawHuman(Graphics g, float x, float y, int body, int frame, int charaId, int a = 0, int b = 0, int c = -1) { throw new NotImplementedException(); }
+		public void DrawHuman(Graphics g, float x, float y, int body, int frame, Character chara, int a = 0, int b = 0, int c = -1) { throw new NotImplementedException(); }
+		public void DrawChara(Graphics g, int x, int y, int body, int frame, Character chara, int a, int b, int c) { throw new NotImplementedException(); }
+		public void DrawResident(Graphics g, float x, float y, int posture, int frame, Character chara) { throw new NotImplementedException(); }
+		public int GetBodyFrame(int body, int frame) { throw new NotImplementedException(); }
+		public int GetResidentBodyFrame(int posture, int frame) { throw new NotImplementedException(); }
+		public void DrawAirplane(Graphics g, int x, int y, int a, int b, Airplane plane, int c, Character pilot, int frame, int scale, bool d = true, int e = 0, bool f = false) { throw new NotImplementedException(); }
+		public void DrawAirplane(Graphics g, int x, int y, int a, int b, AirplaneData plane, int c, int d, Character pilot, int frame, int scale, bool e, int f, bool h) { throw new NotImplementedException(); }
+		public void DrawAirplane(Graphics g, int x, int y, int a, int b, Airplane plane, int c, int d, Character pilot, int frame, int scale, bool e, int f, bool h) { throw new NotImplementedException(); }
+		public void DrawScaledAirplane(Graphics g, int x, int y, Airplane plane, int a, int left, int top, int right, int bottom, bool b, int c) { throw new NotImplementedException(); }
+		public void DrawIcon(Graphics g, float x, float y, Item item, bool a = false, bool b = false) { throw new NotImplementedException(); }
+		public void DrawIcon(Graphics g, float x, float y, ItemData item, bool a = false, bool b = false) { throw new NotImplementedException(); }
+		public void DrawIcon(Graphics g, float x, float y, int icon, bool a) { throw new NotImplementedException(); }
+		public void DrawIcon(Graphics g, float x, float y, PartsCategoryData category) { throw new NotImplementedException(); }
+		public void DrawIcon(Graphics g, float x, float y, TechnologyData technology) { throw new NotImplementedException(); }
+		public void DrawIcon(Graphics g, float x, float y, SkillData skill, int level, bool usable) { throw new NotImplementedException(); }
+		public void DrawIcon(Graphics g, float x, float y, Parts parts, bool a = false, bool b = true, bool c = true, bool d = true, Airplane plane = null) { throw new NotImplementedException(); }
+		public void DrawIcon(Graphics g, float x, float y, Parts parts, bool a, Airplane plane) { throw new NotImplementedException(); }
+		public void DrawIcon(Graphics g, float x, float y, PartsData parts, bool a, Airplane plane) { throw new NotImplementedException(); }
+		public void DrawIcon(Graphics g, float x, float y, PartsData parts, bool a, int b, Airplane plane) { throw new NotImplementedException(); }
+		public void DrawIcon(Graphics g, float x, float y, Airplane plane, bool a, bool b, bool c, int w, int h) { throw new NotImplementedException(); }
+		public void DrawItemIcon(Graphics g, int x, int y, ItemData item) { throw new NotImplementedException(); }
+		public void DrawIconMagazine(Graphics g, int x, int y, Parts parts, bool a, bool b, bool c, Airplane plane) { throw new NotImplementedException(); }
+		public void DrawEmblem(Graphics g, int x, int y, int emblem, int a, int anchor) { throw new NotImplementedException(); }
+		public void DrawEnchantIcon(Graphics g, int x, int y, Fighter.Enchant enchant) { throw new NotImplementedException(); }
+		public void DrawSkillLevel(Graphics g, float x, float y, SkillData skill, int level, int anchor) { throw new NotImplementedException(); }
+		public void DrawSpeicalEffectIcon(Graphics g, int x, int y, int id, int level, bool active) { throw new NotImplementedException(); }
+		public void DrawCardMini(Graphics g, int x, int y, int type, int value, int anchor) { throw new NotImplementedException(); }
+		public void DrawDecoration(Graphics g, int x, int y, DecorationData deco, int rank, bool a, int frame = 0) { throw new NotImplementedException(); }
+		public void DrawDecoCase(Graphics g, int x, int y, int h, bool front) { throw new NotImplementedException(); }
+		public int[] DrawPhotoFrame(Graphics g, int x, int y, Image image, int w, int h) { throw new NotImplementedException(); }
+		public void DrawWorkInfo(Graphics g, int x, int y, HangarFloor floor, int anchor) { throw new NotImplementedException(); }
+		public void DrawReinforceSlot(Graphics g, int x, int y, Parts.ReinforceSlot slot, Item item = null) { throw new NotImplementedException(); }
+		public void DrawReinforceSlot(Graphics g, int x, int y, Parts.ReinforceSlot slot, int itemId, int quality) { throw new NotImplementedException(); }
+		public void DrawArmsShotNum(Graphics g, int x, int y, int num) { throw new NotImplementedException(); }
+		public void DrawBulletMeter(Graphics g, int x, int y, int max, int num, int anchor) { throw new NotImplementedException(); }
+		public void DrawPayload(Graphics g, string label, int x, int y, int right, int weightParts, int weightArms, int payload, Parts before, Parts after, bool a, int b, bool c) { throw new NotImplementedException(); }
+		public void DrawPayloadGauge(Graphics g, int x, int y, int w, int weightParts, int weightArms, int payload, bool a, int b) { throw new NotImplementedException(); }
+		public void DrawWideAreaCompati(Graphics g, int x, int y, bool down, int compati, int w) { throw new NotImplementedException(); }
+		public void DrawDurabilityGauge(Graphics g, int x, int y, int w, Airplane plane, bool a = false, int anchor = 0) { throw new NotImplementedException(); }
+		public void DrawStatusGauge(Graphics g, int x, int y, int w, Airplane plane, int status) { throw new NotImplementedException(); }
+		public void DrawPowerupGauge(Graphics g, int x, int y, int w, Character chara, int status) { throw new NotImplementedException(); }
+		public void DrawEnergyGauge(Graphics g, int x, int y, int w, int energy, int max, int a, int anchor) { throw new NotImplementedException(); }
+		public void DrawExpGauge(Graphics g, int x, int y, int w, long exp, long next, long base_) { throw new NotImplementedException(); }
+		public void DrawGauge(Graphics g, int x, int y, int w, int value, int max, int type, int color = 0) { throw new NotImplementedException(); }
+		public void DrawPhotoGauge(Graphics g, int x, int y, int w, int value, int max, int anchor) { throw new NotImplementedException(); }
+		public void DrawRankGauge(Graphics g, int x, int y, int w, int point) { throw new NotImplementedException(); }
+	}
+}

@@ -1,0 +1,70 @@
+using System;
+using bririlin.unity.system;
+using java.lang;
+using system.friend.ui;
+
+namespace system.friend
+{
+	/// <summary>
+	/// The friend server: the player's registration (friSave_ strs[0] the team name registered,
+	/// strs[1] the friend name) and the list of friends and requests.
+	/// </summary>
+	public class MyFriend
+	{
+		private static MyFriend instance_;
+
+		public SaveData friSave_ = new SaveData(2, 0, 2, 0, 0);
+		public java.util.Vector friendList_ = new java.util.Vector();
+
+		public static MyFriend GetInstance()
+		{
+			if (instance_ == null)
+			{
+				instance_ = new MyFriend();
+			}
+			return instance_;
+		}
+
+		/// <summary>The player's id, the same on the friend and game servers.</summary>
+		public string GetFriendID()
+		{
+			return BririlinService.GetInstance().GetFriendId();
+		}
+
+		public void SetFriendName(string name)
+		{
+			friSave_.strs[1] = name;
+		}
+
+		public bool CheckRegistFriend()
+		{
+			return friSave_.strs[0].Length() > 0;
+		}
+
+		/// <summary>The friend or request of the team with this friend id, or null.</summary>
+		public Friend GetFriend(long friendId)
+		{
+			for (int i = 0; i < friendList_.Size(); i++)
+			{
+				Friend friend = (Friend)friendList_.ElementAt(i);
+				if (JLong.ParseLong(friend.friendId_.Get()) == friendId)
+				{
+					return friend;
+				}
+			}
+			return null;
+		}
+
+		/// <summary>Registers the team name with the friend server.</summary>
+		public void CgiRegistFriend(string teamName, int value)
+		{
+			throw new NotImplementedException();
+		}
+
+		/// <summary>Sends a friend request to the team with this friend id.</summary>
+		public void CgiApplyFriend(long friendId)
+		{
+			throw new NotImplementedException();
+		}
+	}
+}
