@@ -39,7 +39,7 @@ namespace UnityPlayer
 
         public static int Main(string[] args)
         {
-            string start = "bririlin.unity.ui.BririlinApp";
+            string start = "main.GameMain";
             string script = null;
             for (int i = 0; i < args.Length; i++)
             {
@@ -59,8 +59,8 @@ namespace UnityPlayer
                 return answer;
             };
 
-            Type type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(start)).FirstOrDefault(t => t != null)
-                ?? Type.GetType(start);
+            Type type = Directory.GetFiles(AppContext.BaseDirectory, "*.dll")
+                .Select(f => Assembly.LoadFrom(f).GetType(start)).FirstOrDefault(t => t != null);
             if (type == null)
             {
                 Console.Error.WriteLine("no start class " + start);
