@@ -116,6 +116,7 @@ namespace UnityPlayer
                 case "quit":
                     app.GetFormManager().ShowTerminationDialog();
                     Frame(app);
+                    Frame(app);
                     break;
                 default:
                     Console.WriteLine("unknown command: " + w[0]);
