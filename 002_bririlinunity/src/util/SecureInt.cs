@@ -35,6 +35,16 @@ namespace bririlin.unity.util
 			return new SecureInt(s.Get() + 1);
 		}
 
+		public override bool Equals(object obj)
+		{
+			return obj is SecureInt && ((SecureInt)obj).Get() == Get();
+		}
+
+		public override int GetHashCode()
+		{
+			return Get().GetHashCode();
+		}
+
 		public override string ToString()
 		{
 			return Get().ToString();

@@ -21,5 +21,15 @@ namespace bririlin.unity.util
 		{
 			return new SecureLong(value);
 		}
+
+		public override bool Equals(object obj)
+		{
+			return obj is SecureLong && (long)(SecureLong)obj == (long)this;
+		}
+
+		public override int GetHashCode()
+		{
+			return ((long)this).GetHashCode();
+		}
 	}
 }
