@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: Resources.Load reads plain files from the game's resource folder.
-// The folder is set with Resources.root_ or the UNITY_RESOURCES environment variable.
+// The folder is set with Resources.root_ or the UNITY_RESOURCES environment variable; by default it is
+// the game's resource folder that its build copies beside the program.
 using System;
 using System.IO;
 
@@ -22,7 +23,10 @@ namespace UnityEngine
 
     public static class Resources
     {
-        public static string root_ = Environment.GetEnvironmentVariable("UNITY_RESOURCES") ?? "Resources";
+        /// <summary>The game's own resource folder, which its build copies beside the program, unless set.</summary>
+        public static string root_ = Environment.GetEnvironmentVariable("UNITY_RESOURCES") ?? DEFAULT_ROOT;
+
+        public static readonly string DEFAULT_ROOT = Path.Combine(AppContext.BaseDirectory, "Resources");
 
         /// <summary>
         /// Loads the file at the path, or, as Unity does for paths without an extension, the one

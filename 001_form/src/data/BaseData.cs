@@ -47,5 +47,11 @@ namespace data
 		{
 			throw new NotImplementedException();
 		}
+
+		/// <summary>Reads back what Serialize wrote.</summary>
+		public virtual void Deserialize(InputStream input)
+		{
+			throw new NotImplementedException();
+		}
 	}
 }

@@ -580,6 +580,12 @@ namespace main
 		}
 
 		//============ 未実装 (データ読み込み・保存・スクリプト・描画)
+		/// <summary>Fills the data tables from the files under Data/ of the game's resource folder.</summary>
+		public void LoadData() { throw new NotImplementedException(); }
+		/// <summary>The state of a new game, from the data's defaults.</summary>
+		public void NewGame() { throw new NotImplementedException(); }
+		/// <summary>Reads the system save and the current slot back; false when the slot holds no save.</summary>
+		public bool LoadGame() { throw new NotImplementedException(); }
 		public void SaveSystem() { throw new NotImplementedException(); }
 		public void UpdateTakeData(bool force) { throw new NotImplementedException(); }
 		public void PatchAirplaneIds() { throw new NotImplementedException(); }
