@@ -1,4 +1,6 @@
 using System;
+using bririlin.unity.util;
+using java.io;
 
 namespace data
 {
@@ -77,6 +79,20 @@ namespace data
 		public static int GetCompatiFromValue(int value)
 		{
 			throw new NotImplementedException();
+		}
+
+		public override void Serialize(ByteArrayOutputStream bout)
+		{
+			base.Serialize(bout);
+			StreamUtil.WriteBoolean(bout, isAcquire_);
+			StreamUtil.WriteBoolean(bout, shopSale_);
+		}
+
+		public override void Deserialize(InputStream input)
+		{
+			base.Deserialize(input);
+			isAcquire_ = ReadBoolean(input);
+			shopSale_ = ReadBoolean(input);
 		}
 	}
 }

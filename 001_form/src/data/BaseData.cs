@@ -1,4 +1,5 @@
 using System;
+using bririlin.unity.util;
 using java.io;
 
 namespace data
@@ -43,15 +44,72 @@ namespace data
 			}
 		}
 
+		/// <summary>Writes the player's progress on the record: its state and new/read marks.</summary>
 		public virtual void Serialize(ByteArrayOutputStream bout)
 		{
-			throw new NotImplementedException();
+			StreamUtil.WriteInt(bout, state_);
+			StreamUtil.WriteBoolean(bout, new_);
+			StreamUtil.WriteBoolean(bout, read_);
 		}
 
 		/// <summary>Reads back what Serialize wrote.</summary>
 		public virtual void Deserialize(InputStream input)
 		{
-			throw new NotImplementedException();
+			state_ = StreamUtil.ReadInt(input);
+			new_ = ReadBoolean(input);
+			read_ = ReadBoolean(input);
+		}
+
+		/// <summary>A bool as StreamUtil.WriteBoolean writes it: one byte, 1 for true.</summary>
+		protected static bool ReadBoolean(InputStream input)
+		{
+			return input.Read() == 1;
+		}
+
+		/// <summary>Arrays as StreamUtil.WriteArray writes them: the length (-1 for null), then the values.</summary>
+		protected static long[] ReadLongs(InputStream input)
+		{
+			int length = StreamUtil.ReadInt(input);
+			if (length == -1)
+			{
+				return null;
+			}
+			long[] values = new long[length];
+			for (int i = 0; i < length; i++)
+			{
+				values[i] = StreamUtil.ReadLong(input);
+			}
+			return values;
+		}
+
+		protected static int[] ReadInts(InputStream input)
+		{
+			int length = StreamUtil.ReadInt(input);
+			if (length == -1)
+			{
+				return null;
+			}
+			int[] values = new int[length];
+			for (int i = 0; i < length; i++)
+			{
+				values[i] = StreamUtil.ReadInt(input);
+			}
+			return values;
+		}
+
+		protected static bool[] ReadBooleans(InputStream input)
+		{
+			int length = StreamUtil.ReadInt(input);
+			if (length == -1)
+			{
+				return null;
+			}
+			bool[] values = new bool[length];
+			for (int i = 0; i < length; i++)
+			{
+				values[i] = ReadBoolean(input);
+			}
+			return values;
 		}
 	}
 }

@@ -1,5 +1,7 @@
 using System;
 using bririlin.unity.ui;
+using bririlin.unity.util;
+using java.io;
 
 namespace data
 {
@@ -66,6 +68,32 @@ namespace data
 		public void Use()
 		{
 			throw new NotImplementedException();
+		}
+
+		public override void Serialize(ByteArrayOutputStream bout)
+		{
+			base.Serialize(bout);
+			StreamUtil.WriteInt(bout, photoPoint_);
+			StreamUtil.WriteInt(bout, photoBestRank_);
+			StreamUtil.WriteInt(bout, photoBestStage_);
+			StreamUtil.WriteInt(bout, photoBestChara_);
+			StreamUtil.WriteInt(bout, photoCount_);
+			StreamUtil.WriteBoolean(bout, photoNew_);
+			StreamUtil.WriteBoolean(bout, photoRead_);
+			StreamUtil.WriteArray(bout, findDropItems_, 1);
+		}
+
+		public override void Deserialize(InputStream input)
+		{
+			base.Deserialize(input);
+			photoPoint_ = StreamUtil.ReadInt(input);
+			photoBestRank_ = StreamUtil.ReadInt(input);
+			photoBestStage_ = StreamUtil.ReadInt(input);
+			photoBestChara_ = StreamUtil.ReadInt(input);
+			photoCount_ = StreamUtil.ReadInt(input);
+			photoNew_ = ReadBoolean(input);
+			photoRead_ = ReadBoolean(input);
+			findDropItems_ = ReadBooleans(input);
 		}
 	}
 }

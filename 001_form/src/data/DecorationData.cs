@@ -1,4 +1,6 @@
 using System;
+using bririlin.unity.util;
+using java.io;
 
 namespace data
 {
@@ -42,6 +44,22 @@ namespace data
 		public string GetAcquireTermsText()
 		{
 			throw new NotImplementedException();
+		}
+
+		public override void Serialize(ByteArrayOutputStream bout)
+		{
+			base.Serialize(bout);
+			StreamUtil.WriteInt(bout, acquireRank_);
+			StreamUtil.WriteArray(bout, acquireDate_, 8);
+			StreamUtil.WriteBoolean(bout, acquireOk_);
+		}
+
+		public override void Deserialize(InputStream input)
+		{
+			base.Deserialize(input);
+			acquireRank_ = StreamUtil.ReadInt(input);
+			acquireDate_ = ReadLongs(input);
+			acquireOk_ = ReadBoolean(input);
 		}
 	}
 }

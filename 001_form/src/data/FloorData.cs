@@ -1,4 +1,6 @@
 using System;
+using bririlin.unity.util;
+using java.io;
 
 namespace data
 {
@@ -24,6 +26,18 @@ namespace data
 		public long GetBuildTimeLength(int medals)
 		{
 			throw new NotImplementedException();
+		}
+
+		public override void Serialize(ByteArrayOutputStream bout)
+		{
+			base.Serialize(bout);
+			StreamUtil.WriteInt(bout, haveNum_);
+		}
+
+		public override void Deserialize(InputStream input)
+		{
+			base.Deserialize(input);
+			haveNum_ = StreamUtil.ReadInt(input);
 		}
 	}
 }

@@ -1,5 +1,7 @@
 using System;
+using bririlin.unity.util;
 using game;
+using java.io;
 
 namespace data
 {
@@ -192,6 +194,30 @@ namespace data
 				}
 			}
 			return 0;
+		}
+
+		public override void Serialize(ByteArrayOutputStream bout)
+		{
+			base.Serialize(bout);
+			StreamUtil.WriteLong(bout, stock_);
+			StreamUtil.WriteBoolean(bout, analyzed_);
+			StreamUtil.WriteBoolean(bout, shopSale_);
+			StreamUtil.WriteInt(bout, buyNum_);
+			StreamUtil.WriteInt(bout, buyContinues_);
+			StreamUtil.WriteLong(bout, lastBuyTime_);
+			StreamUtil.WriteLong(bout, lunchReadyBegin_);
+		}
+
+		public override void Deserialize(InputStream input)
+		{
+			base.Deserialize(input);
+			stock_ = StreamUtil.ReadLong(input);
+			analyzed_ = ReadBoolean(input);
+			shopSale_ = ReadBoolean(input);
+			buyNum_ = StreamUtil.ReadInt(input);
+			buyContinues_ = StreamUtil.ReadInt(input);
+			lastBuyTime_ = StreamUtil.ReadLong(input);
+			lunchReadyBegin_ = StreamUtil.ReadLong(input);
 		}
 	}
 }

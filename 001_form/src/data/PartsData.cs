@@ -1,4 +1,6 @@
 using System;
+using bririlin.unity.util;
+using java.io;
 
 namespace data
 {
@@ -68,6 +70,20 @@ namespace data
 		public static bool IsBadSpeck(int speck, int value)
 		{
 			return speck == 0 || speck == 1 ? value > 0 : value < 0;
+		}
+
+		public override void Serialize(ByteArrayOutputStream bout)
+		{
+			base.Serialize(bout);
+			StreamUtil.WriteInt(bout, haveCount_);
+			StreamUtil.WriteBoolean(bout, shopSale_);
+		}
+
+		public override void Deserialize(InputStream input)
+		{
+			base.Deserialize(input);
+			haveCount_ = StreamUtil.ReadInt(input);
+			shopSale_ = ReadBoolean(input);
 		}
 	}
 }

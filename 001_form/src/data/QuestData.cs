@@ -1,3 +1,6 @@
+using bririlin.unity.util;
+using java.io;
+
 namespace data
 {
 	/// <summary>A quest of the data tables.</summary>
@@ -43,6 +46,20 @@ namespace data
 		public int GetIcon()
 		{
 			return icon_;
+		}
+
+		public override void Serialize(ByteArrayOutputStream bout)
+		{
+			base.Serialize(bout);
+			StreamUtil.WriteInt(bout, completeClient_);
+			StreamUtil.WriteLong(bout, completeDate_);
+		}
+
+		public override void Deserialize(InputStream input)
+		{
+			base.Deserialize(input);
+			completeClient_ = StreamUtil.ReadInt(input);
+			completeDate_ = StreamUtil.ReadLong(input);
 		}
 	}
 }

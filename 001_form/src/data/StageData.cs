@@ -1,4 +1,5 @@
 using System;
+using bririlin.unity.util;
 using java.io;
 using java.util;
 
@@ -121,6 +122,30 @@ namespace data
 		public void SaveChallenge(ByteArrayOutputStream bout)
 		{
 			throw new NotImplementedException();
+		}
+
+		public override void Serialize(ByteArrayOutputStream bout)
+		{
+			base.Serialize(bout);
+			StreamUtil.WriteInt(bout, achieveRatio_);
+			StreamUtil.WriteBoolean(bout, acquireFirstPrize_);
+			StreamUtil.WriteBoolean(bout, acquireAchievePrize_);
+			StreamUtil.WriteInt(bout, highscoreTurn_);
+			StreamUtil.WriteInt(bout, clearCnt_);
+			StreamUtil.WriteInt(bout, tryCnt_);
+			StreamUtil.WriteInt(bout, bellUseNum_);
+		}
+
+		public override void Deserialize(InputStream input)
+		{
+			base.Deserialize(input);
+			achieveRatio_ = StreamUtil.ReadInt(input);
+			acquireFirstPrize_ = ReadBoolean(input);
+			acquireAchievePrize_ = ReadBoolean(input);
+			highscoreTurn_ = StreamUtil.ReadInt(input);
+			clearCnt_ = StreamUtil.ReadInt(input);
+			tryCnt_ = StreamUtil.ReadInt(input);
+			bellUseNum_ = StreamUtil.ReadInt(input);
 		}
 	}
 }

@@ -1,4 +1,6 @@
 using System;
+using bririlin.unity.util;
+using java.io;
 
 namespace data
 {
@@ -48,6 +50,24 @@ namespace data
 		public void UpdateSaleItems()
 		{
 			throw new NotImplementedException();
+		}
+
+		public override void Serialize(ByteArrayOutputStream bout)
+		{
+			base.Serialize(bout);
+			StreamUtil.WriteInt(bout, growth_);
+			StreamUtil.WriteArray(bout, salesNum_, 4);
+			StreamUtil.WriteArray(bout, buyItemNum_, 4);
+			StreamUtil.WriteBoolean(bout, arrivalNoticeMsg_);
+		}
+
+		public override void Deserialize(InputStream input)
+		{
+			base.Deserialize(input);
+			growth_ = StreamUtil.ReadInt(input);
+			salesNum_ = ReadInts(input);
+			buyItemNum_ = ReadInts(input);
+			arrivalNoticeMsg_ = ReadBoolean(input);
 		}
 	}
 }

@@ -580,21 +580,12 @@ namespace main
 		}
 
 		//============ 未実装 (データ読み込み・保存・スクリプト・描画)
-		/// <summary>Fills the data tables from the files under Data/ of the game's resource folder.</summary>
-		public void LoadData() { throw new NotImplementedException(); }
 		/// <summary>The state of a new game, from the data's defaults.</summary>
 		public void NewGame() { throw new NotImplementedException(); }
 		/// <summary>Reads the system save and the current slot back; false when the slot holds no save.</summary>
 		public bool LoadGame() { throw new NotImplementedException(); }
 		public void SaveSystem() { throw new NotImplementedException(); }
 		public void UpdateTakeData(bool force) { throw new NotImplementedException(); }
-		public void PatchAirplaneIds() { throw new NotImplementedException(); }
-		public object[][] GetDataList() { throw new NotImplementedException(); }
-		public void LoadShapeData(int[] airplanes, int[] creatures) { throw new NotImplementedException(); }
-		public string GetDefaultCreatureImageFile(int index) { throw new NotImplementedException(); }
-		public void UpdateAirplaneImages() { throw new NotImplementedException(); }
-		public void UpdateAirplaneResource(Airplane[] planes) { throw new NotImplementedException(); }
-		public void UseSebImages(Seb seb) { throw new NotImplementedException(); }
 
 		public FormBase ExecEvent(int id, string args = null, int[] argi = null) { throw new NotImplementedException(); }
 		public void EndEvent(int id) { throw new NotImplementedException(); }
@@ -649,9 +640,6 @@ namespace main
 		public void SubStockItem(int id, long num) { throw new NotImplementedException(); }
 		public void AddStockParts(Parts parts, bool popup = false) { throw new NotImplementedException(); }
 		public void AddShopGoods(DataPack pack, int price) { throw new NotImplementedException(); }
-		public DataPack UnpackElements(int id) { throw new NotImplementedException(); }
-		public DataPack UnpackElements(int id, int option, int attribute) { throw new NotImplementedException(); }
-		public int[] UnpackElementsInfo(int id) { throw new NotImplementedException(); }
 		public DataPack MakeRandomItem(int id, int rank, int attribute, bool popup, StageData stage) { throw new NotImplementedException(); }
 		public BattleTarget[][] MakeTargetMap(FieldUnit unit, SkillData skill, Parts parts, int index, ItemData item) { throw new NotImplementedException(); }
 
