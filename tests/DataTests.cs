@@ -1,0 +1,156 @@
+using System;
+using System.Linq;
+using bririlin.unity.util;
+using data;
+using game;
+using java.io;
+using java.lang;
+using main;
+using Xunit;
+
+namespace Tests
+{
+    public class DataTests : IDisposable
+    {
+        private readonly string root_ = UnityEngine.Resources.root_;
+
+        public DataTests()
+        {
+            TestApp.Start();
+            UnityEngine.Resources.root_ = UnityEngine.Resources.DEFAULT_ROOT;
+        }
+
+        public void Dispose()
+        {
+            UnityEngine.Resources.root_ = root_;
+        }
+
+        /// <summary>A new AppData with the tables loaded from the game's own resource folder.</summary>
+        private static AppData Load()
+        {
+            AppData apdat = new AppData();
+            apdat.LoadData();
+            return apdat;
+        }
+
+        [Fact]
+        public void LoadedTablesAgreeAcrossIds()
+        {
+            AppData apdat = Load();
+            foreach (StageData stage in apdat.stageData_.Where(s => s != null))
+            {
+                Assert.Contains(stage.id_, stage.GetArea().stages_);
+                Assert.NotNull(apdat.UnpackElements(stage.firstPrizeItem_));
+                Assert.NotNull(apdat.UnpackElements(stage.achievePrizeItem_));
+            }
+            foreach (TownData town in apdat.townData_.Where(t => t != null))
+            {
+                Assert.Same(town, town.GetField().GetTown());
+                Assert.Equal(town.items_.Length, town.salesNum_.Length);
+                Assert.All(town.items_, row => Assert.NotNull(apdat.UnpackElements(row[0])));
+            }
+            Assert.All(apdat.toolCafes_, item => Assert.NotNull(item.GetSkill()));
+            Assert.All(apdat.technologyData_, t => Assert.All(t.levelups_, l => Assert.NotNull(apdat.itemData_[l[0]])));
+            Assert.All(apdat.creatureData_, c => Assert.All(c.dropItemList_.Where(i => i >= 0), i => Assert.NotNull(apdat.itemData_[i])));
+            Assert.All(apdat.creatureData_, c => Assert.All(Enumerable.Range(0, 10).Where(a => c.GetHabitatRatio(a) > 0), a => Assert.NotEmpty(apdat.landformAreas_[a])));
+            Assert.All(apdat.partsData_, p => Assert.NotNull(p.GetCategory()));
+            Assert.True(apdat.jobData_.Count(j => j.grade_ <= 1) >= 2);
+            Assert.Equal(2, Character.PC_HEADS.Length);
+            Assert.All(Character.PC_HEADS, heads => Assert.NotEmpty(heads));
+            Assert.Equal("戻る", AppData.softLabels_[data.Command.RETURN]);
+            Assert.All(new[] { 0, 5, 10, 20 }, id => Assert.NotNull(apdat.itemData_[id]));
+            Assert.Equal(new[] { 13, 14 }, apdat.itemDataTable_[AppDefine.ITEM_TYPE_MEDAL9].Select(i => i.id_));
+            Assert.NotNull(apdat.eventData_[549]);
+            apdat.LoadShapeData(null, new[] { 1 });
+            Assert.True(((Airplane.Shape)apdat.creatureShape_[1]).CheckExclusiveLand());
+        }
+
+        [Fact]
+        public void ProgressRoundTripsThroughTheDataList()
+        {
+            AppData apdat = Load();
+            apdat.itemData_[1].Find();
+            apdat.itemData_[1].AddStock(7);
+            apdat.itemData_[14].buyNum_ = 2;
+            apdat.stageData_[3].clearCnt_ = 4;
+            apdat.stageData_[3].acquireFirstPrize_ = true;
+            apdat.townData_[1].buyItemNum_[2] = 1;
+            apdat.decorationData_[0].acquireDate_ = new long[] { 1234567890123L };
+            apdat.creatureData_[0].findDropItems_[1] = true;
+            apdat.technologyData_[0].level_ = 2;
+
+            // Each table's block as OnSaveGame writes it: {record index, bytes} per record.
+            object[][] list = apdat.GetDataList();
+            byte[][][] blocks = new byte[list.Length][][];
+            for (int j = 0; j < list.Length; j++)
+            {
+                BaseData[] table = (BaseData[])list[j][0];
+                blocks[j] = table.Select(d =>
+                {
+                    if (d == null)
+                        return null;
+                    ByteArrayOutputStream bout = new ByteArrayOutputStream();
+                    d.Serialize(bout);
+                    return bout.ToByteArray();
+                }).ToArray();
+            }
+            Assert.Equal(Enumerable.Range(60, 17), list.Select(e => ((JInteger)e[1]).IntValue()).Where(i => i != -1));
+
+            AppData loaded = Load();
+            object[][] list2 = loaded.GetDataList();
+            for (int j = 0; j < list2.Length; j++)
+            {
+                BaseData[] table = (BaseData[])list2[j][0];
+                for (int i = 0; i < table.Length; i++)
+                {
+                    if (table[i] == null)
+                        continue;
+                    InputStream input = new ByteArrayInputStream(blocks[j][i]);
+                    table[i].Deserialize(input);
+                    Assert.Equal(-1, input.Read());
+                }
+            }
+            Assert.Equal(7L, loaded.itemData_[1].GetStock());
+            Assert.Equal(1, loaded.itemData_[1].state_);
+            Assert.True(loaded.itemData_[1].new_);
+            Assert.Equal(2, loaded.itemData_[14].buyNum_);
+            Assert.Equal(4, loaded.stageData_[3].clearCnt_);
+            Assert.True(loaded.stageData_[3].acquireFirstPrize_);
+            Assert.Equal(new[] { 0, 0, 1 }, loaded.townData_[1].buyItemNum_);
+            Assert.Equal(new[] { 1234567890123L }, loaded.decorationData_[0].acquireDate_);
+            Assert.Equal(new[] { false, true }, loaded.creatureData_[0].findDropItems_);
+            Assert.Equal(2, loaded.technologyData_[0].level_);
+            Assert.Null(loaded.decorationData_[1].acquireDate_);
+        }
+
+        [Fact]
+        public void PackedElementsUnpackToTheirKindLevelAndQuality()
+        {
+            AppData apdat = Load();
+            int packed = 1 * AppData.PACK_KIND + 2 * AppData.PACK_LEVEL + 3 * AppData.PACK_QUALITY + 2;
+            Assert.Equal(new[] { 1, 2, 3, 2 }, apdat.UnpackElementsInfo(packed));
+            DataPack parts = apdat.UnpackElements(packed, 5, 1);
+            Assert.Equal(EnumPType.PARTS, parts.type_);
+            Assert.Same(apdat.partsData_[2], parts.GetPartsData());
+            Assert.Equal(new[] { 2, 3, 1, 5 }, new[] { parts.GetParts().level_, parts.GetParts().quality_, parts.GetParts().GetAttribute(), parts.opt_[0] });
+
+            DataPack item = apdat.UnpackElements(1 * AppData.PACK_QUALITY + 3);
+            Assert.Equal(EnumPType.ITEM, item.type_);
+            Assert.Equal("飛行帽+1", item.GetItemData().GetName(item.GetItem().GetQuality()));
+            Assert.Equal(EnumPType.PLANE, apdat.UnpackElements(2 * AppData.PACK_KIND + 1).type_);
+            Assert.Null(apdat.UnpackElements(15));
+        }
+
+        [Fact]
+        public void PatchedPlaneIdsAreUnique()
+        {
+            AppData apdat = Load();
+            Airplane[] planes = Enumerable.Range(0, 3).Select(i => new Airplane(apdat.airplaneData_[i]) { id_ = 4 }).ToArray();
+            apdat.AddAirplane(planes[0]);
+            apdat.AddAirplane(planes[1]);
+            apdat.salvageAirplanes_.AddElement(planes[2]);
+            apdat.PatchAirplaneIds();
+            Assert.Equal(new[] { 4, 5, 6 }, planes.Select(p => p.id_));
+        }
+    }
+}
