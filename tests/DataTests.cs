@@ -78,6 +78,7 @@ namespace Tests
             apdat.decorationData_[0].acquireDate_ = new long[] { 1234567890123L };
             apdat.creatureData_[0].findDropItems_[1] = true;
             apdat.technologyData_[0].level_ = 2;
+            apdat.stageData_[3].visibleMapChips_[1][2] = 1;
 
             // Each table's block as OnSaveGame writes it: {record index, bytes} per record.
             object[][] list = apdat.GetDataList();
@@ -94,7 +95,7 @@ namespace Tests
                     return bout.ToByteArray();
                 }).ToArray();
             }
-            Assert.Equal(Enumerable.Range(60, 17), list.Select(e => ((JInteger)e[1]).IntValue()).Where(i => i != -1));
+            Assert.Equal(Enumerable.Range(60, 18), list.Select(e => ((JInteger)e[1]).IntValue()).Where(i => i != -1));
 
             AppData loaded = Load();
             object[][] list2 = loaded.GetDataList();
@@ -120,6 +121,7 @@ namespace Tests
             Assert.Equal(new[] { 1234567890123L }, loaded.decorationData_[0].acquireDate_);
             Assert.Equal(new[] { false, true }, loaded.creatureData_[0].findDropItems_);
             Assert.Equal(2, loaded.technologyData_[0].level_);
+            Assert.Equal(1, loaded.stageData_[3].visibleMapChips_[1][2]);
             Assert.Null(loaded.decorationData_[1].acquireDate_);
         }
 

@@ -134,6 +134,7 @@ namespace data
 			StreamUtil.WriteInt(bout, clearCnt_);
 			StreamUtil.WriteInt(bout, tryCnt_);
 			StreamUtil.WriteInt(bout, bellUseNum_);
+			StreamUtil.WriteArray(bout, visibleMapChips_, 4);
 		}
 
 		public override void Deserialize(InputStream input)
@@ -146,6 +147,12 @@ namespace data
 			clearCnt_ = StreamUtil.ReadInt(input);
 			tryCnt_ = StreamUtil.ReadInt(input);
 			bellUseNum_ = StreamUtil.ReadInt(input);
+			int rows = StreamUtil.ReadInt(input);
+			visibleMapChips_ = rows == -1 ? null : new int[rows][];
+			for (int i = 0; i < rows; i++)
+			{
+				visibleMapChips_[i] = ReadInts(input);
+			}
 		}
 	}
 }

@@ -94,6 +94,17 @@ namespace main
 			advInventory_ = new ItemData[ADV_INVENTORY_SLOTS];
 			sortedSkillData_ = Array.FindAll(skillData_, d => d != null);
 			Array.Sort(sortedSkillData_, (a, b) => a.sort_ != b.sort_ ? a.sort_ - b.sort_ : a.id_ - b.id_);
+			foreach (StageData stage in stageData_)
+			{
+				if (stage != null && stage.mapchips_ != null)
+				{
+					stage.visibleMapChips_ = new int[stage.mapchips_.Length][];
+					for (int i = 0; i < stage.mapchips_.Length; i++)
+					{
+						stage.visibleMapChips_[i] = new int[stage.mapchips_[i].Length];
+					}
+				}
+			}
 			foreach (CreatureData creature in creatureData_)
 			{
 				if (creature != null && creature.dropItemList_ != null)
@@ -233,9 +244,10 @@ namespace main
 				new object[] { technologyData_, new JInteger(74) },
 				new object[] { townData_, new JInteger(75) },
 				new object[] { trainingData_, new JInteger(76) },
+				new object[] { residentTalkData_, new JInteger(77) },
 				new object[] { attributeData_, new JInteger(-1) },
 				new object[] { eventData_, new JInteger(-1) },
-				new object[] { residentTalkData_, new JInteger(-1) },
+
 				new object[] { partsCategoryData_, new JInteger(-1) },
 				new object[] { specialEffectData_, new JInteger(-1) },
 				new object[] { wappenData_, new JInteger(-1) },
