@@ -96,7 +96,7 @@ namespace main
 			Array.Sort(sortedSkillData_, (a, b) => a.sort_ != b.sort_ ? a.sort_ - b.sort_ : a.id_ - b.id_);
 			foreach (StageData stage in stageData_)
 			{
-				if (stage != null && stage.mapchips_ != null)
+				if (stage != null)
 				{
 					stage.visibleMapChips_ = new int[stage.mapchips_.Length][];
 					for (int i = 0; i < stage.mapchips_.Length; i++)
@@ -107,7 +107,7 @@ namespace main
 			}
 			foreach (CreatureData creature in creatureData_)
 			{
-				if (creature != null && creature.dropItemList_ != null)
+				if (creature != null)
 				{
 					creature.findDropItems_ = new bool[creature.dropItemList_.Length];
 				}
@@ -118,16 +118,11 @@ namespace main
 			airplaneShape_ = new object[airplaneShapeFiles_.Length];
 		}
 
-		/// <summary>The lines of a data file, without comments; null when there is no such file.</summary>
+		/// <summary>The lines of a data file, without comments.</summary>
 		private static List<string> ReadLines(string file)
 		{
-			byte[] bytes = AssetReader.GetData(file);
-			if (bytes == null)
-			{
-				return null;
-			}
 			List<string> lines = new List<string>();
-			foreach (string line in Encoding.UTF8.GetString(bytes).Split('\n'))
+			foreach (string line in Encoding.UTF8.GetString(AssetReader.GetData(file)).Split('\n'))
 			{
 				string l = line.TrimEnd('\r');
 				if (l.Length > 0 && !l.StartsWith("#"))
