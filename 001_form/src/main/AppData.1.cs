@@ -12,7 +12,7 @@ using java.lang;
 // The data files, under Data/ of the game's resource folder, UTF-8 text:
 // - A table (xxx.tsv): a header row naming the class's fields, then one record a line; cells are
 //   tab-separated. A record goes to the index of its id_ (in file order for a class without id_).
-// - A list of static fields (xxx_static.tsv): one "field<TAB>value" a line.
+// - A list of fields (xxx_static.tsv): one "field<TAB>value" a line; a class's static fields, or AppData's.
 // - A text table (xxx.txt): one entry a line.
 // Values: int, long, short, float, bool (1/0), string ("\n" is a line break); arrays nest their
 // separators from the innermost out as "," ";" "/" "|". An empty cell keeps the field's default;
@@ -98,6 +98,7 @@ namespace main
 			{
 				if (stage != null)
 				{
+					stage.fieldDropItems_ = new java.util.Vector();
 					stage.visibleMapChips_ = new int[stage.mapchips_.Length][];
 					for (int i = 0; i < stage.mapchips_.Length; i++)
 					{
