@@ -144,7 +144,7 @@ namespace Tests
         }
 
         [Fact]
-        public void PatchedPlaneIdsAreUnique()
+        public void OwnedPlanesGetUniqueIdsAndTheirShapes()
         {
             AppData apdat = Load();
             Airplane[] planes = Enumerable.Range(0, 3).Select(i => new Airplane(apdat.airplaneData_[i]) { id_ = 4 }).ToArray();
@@ -153,6 +153,9 @@ namespace Tests
             apdat.salvageAirplanes_.AddElement(planes[2]);
             apdat.PatchAirplaneIds();
             Assert.Equal(new[] { 4, 5, 6 }, planes.Select(p => p.id_));
+            apdat.UpdateAirplaneImages();
+            Assert.All(planes, p => Assert.False(p.GetShape().CheckExclusiveLand()));
+            Assert.Null(apdat.airplaneShape_[3]);
         }
     }
 }

@@ -243,14 +243,16 @@ namespace game
 			throw new NotImplementedException();
 		}
 
+		/// <summary>The shape loaded for the plane's shape index (AppData.LoadShapeData).</summary>
 		public Shape GetShape()
 		{
-			throw new NotImplementedException();
+			return (Shape)main.AppData.GetInstance().airplaneShape_[GetShapeIndex()];
 		}
 
+		/// <summary>Each plane model has a shape of its own: the index is the model's id.</summary>
 		public int GetShapeIndex()
 		{
-			throw new NotImplementedException();
+			return data_.id_;
 		}
 
 		public Fighter.ShapePattern GetShapePattern(int pattern)
