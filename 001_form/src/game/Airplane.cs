@@ -1,5 +1,6 @@
 using System;
 using bririlin.unity.ui;
+using bririlin.unity.util;
 using java.io;
 
 namespace game
@@ -53,6 +54,33 @@ namespace game
 		public Airplane(data.AirplaneData d)
 		{
 			Init(d);
+		}
+
+		/// <summary>Reads a plane, with the parts on it, as Serialize wrote it.</summary>
+		public Airplane(InputStream input)
+		{
+			data_ = main.AppData.GetInstance().airplaneData_[StreamUtil.ReadInt(input)];
+			id_ = StreamUtil.ReadInt(input);
+			modelId_ = StreamUtil.ReadInt(input);
+			color_ = StreamUtil.ReadInt(input);
+			quality_ = StreamUtil.ReadInt(input);
+			level_ = StreamUtil.ReadInt(input);
+			exp_ = StreamUtil.ReadInt(input);
+			durability_ = StreamUtil.ReadInt(input);
+			state_ = StreamUtil.ReadInt(input);
+			fallField_ = StreamUtil.ReadInt(input);
+			parts_ = new Parts[StreamUtil.ReadInt(input)][];
+			for (int i = 0; i < parts_.Length; i++)
+			{
+				parts_[i] = new Parts[StreamUtil.ReadInt(input)];
+				for (int j = 0; j < parts_[i].Length; j++)
+				{
+					if (StreamUtil.ReadBoolean(input))
+					{
+						parts_[i][j] = new Parts(input);
+					}
+				}
+			}
 		}
 
 		public void Init(data.AirplaneData d)
@@ -270,7 +298,29 @@ namespace game
 
 		public void Serialize(ByteArrayOutputStream bout)
 		{
-			throw new NotImplementedException();
+			StreamUtil.WriteInt(bout, data_.id_);
+			StreamUtil.WriteInt(bout, id_);
+			StreamUtil.WriteInt(bout, modelId_);
+			StreamUtil.WriteInt(bout, color_);
+			StreamUtil.WriteInt(bout, quality_);
+			StreamUtil.WriteInt(bout, level_);
+			StreamUtil.WriteInt(bout, exp_);
+			StreamUtil.WriteInt(bout, durability_);
+			StreamUtil.WriteInt(bout, state_);
+			StreamUtil.WriteInt(bout, fallField_);
+			StreamUtil.WriteInt(bout, parts_.Length);
+			foreach (Parts[] slots in parts_)
+			{
+				StreamUtil.WriteInt(bout, slots.Length);
+				foreach (Parts p in slots)
+				{
+					StreamUtil.WriteBoolean(bout, p != null);
+					if (p != null)
+					{
+						p.Serialize(bout);
+					}
+				}
+			}
 		}
 
 		public void SerializeUpload(ByteArrayOutputStream bout)

@@ -1,5 +1,6 @@
 using System;
 using bririlin.unity.ui;
+using bririlin.unity.util;
 using java.io;
 
 namespace game
@@ -13,6 +14,18 @@ namespace game
 		public int paintX_;
 		public int paintY_;
 
+		public Card()
+		{
+		}
+
+		/// <summary>Reads a card as Serialize wrote it.</summary>
+		public Card(InputStream input)
+		{
+			type_ = StreamUtil.ReadInt(input);
+			value_ = StreamUtil.ReadInt(input);
+			comboLevel_ = StreamUtil.ReadInt(input);
+		}
+
 		public static void DrawCard(Graphics g, int x, int y, int type, int value)
 		{
 			throw new NotImplementedException();
@@ -20,7 +33,9 @@ namespace game
 
 		public void Serialize(ByteArrayOutputStream bout)
 		{
-			throw new NotImplementedException();
+			StreamUtil.WriteInt(bout, type_);
+			StreamUtil.WriteInt(bout, value_);
+			StreamUtil.WriteInt(bout, comboLevel_);
 		}
 	}
 }

@@ -1,4 +1,4 @@
-using System;
+using bririlin.unity.util;
 using java.io;
 using system.billing.ui;
 
@@ -50,6 +50,27 @@ namespace game
 		public DataPack(data.Character chara) : this(TYPE_CHARA, chara) { }
 		public DataPack(data.TechnologyData tech) : this(TYPE_TECHNOLOGY, tech) { }
 		public DataPack(BillingItem item) : this(TYPE_BILLING, item) { }
+
+		/// <summary>Reads a pack as Serialize wrote it.</summary>
+		public DataPack(InputStream input)
+		{
+			type_ = StreamUtil.ReadInt(input);
+			opt_ = (int[])StreamUtil.ReadArray(input, typeof(int[]), 4);
+			optL_ = (long[])StreamUtil.ReadArray(input, typeof(long[]), 8);
+			main.AppData apdat = main.AppData.GetInstance();
+			switch (StreamUtil.ReadByte(input))
+			{
+				case 1: obj_ = new Item(input); break;
+				case 2: obj_ = apdat.itemData_[StreamUtil.ReadInt(input)]; break;
+				case 3: obj_ = new Parts(input); break;
+				case 4: obj_ = apdat.partsData_[StreamUtil.ReadInt(input)]; break;
+				case 5: obj_ = new Airplane(input); break;
+				case 6: obj_ = apdat.airplaneData_[StreamUtil.ReadInt(input)]; break;
+				case 7: obj_ = apdat.characters_[StreamUtil.ReadInt(input)]; break;
+				case 8: obj_ = apdat.technologyData_[StreamUtil.ReadInt(input)]; break;
+				case 9: obj_ = system.billing.MyBilling.GetInstance().GetItem(StreamUtil.ReadInt(input)); break;
+			}
+		}
 
 		private DataPack(int type, object obj)
 		{
@@ -154,9 +175,28 @@ namespace game
 			return "";
 		}
 
+		/// <summary>
+		/// The type, the options and what the pack holds: a game object as a whole, a data record,
+		/// a character or a billing item by its id, behind a number of its kind (0 for nothing).
+		/// </summary>
 		public void Serialize(ByteArrayOutputStream bout)
 		{
-			throw new NotImplementedException();
+			StreamUtil.WriteInt(bout, type_);
+			StreamUtil.WriteArray(bout, opt_, 4);
+			StreamUtil.WriteArray(bout, optL_, 8);
+			switch (obj_)
+			{
+				case Item o: StreamUtil.WriteByte(bout, 1); o.Serialize(bout); break;
+				case data.ItemData o: StreamUtil.WriteByte(bout, 2); StreamUtil.WriteInt(bout, o.id_); break;
+				case Parts o: StreamUtil.WriteByte(bout, 3); o.Serialize(bout); break;
+				case data.PartsData o: StreamUtil.WriteByte(bout, 4); StreamUtil.WriteInt(bout, o.id_); break;
+				case Airplane o: StreamUtil.WriteByte(bout, 5); o.Serialize(bout); break;
+				case data.AirplaneData o: StreamUtil.WriteByte(bout, 6); StreamUtil.WriteInt(bout, o.id_); break;
+				case data.Character o: StreamUtil.WriteByte(bout, 7); StreamUtil.WriteInt(bout, o.id_); break;
+				case data.TechnologyData o: StreamUtil.WriteByte(bout, 8); StreamUtil.WriteInt(bout, o.id_); break;
+				case BillingItem o: StreamUtil.WriteByte(bout, 9); StreamUtil.WriteInt(bout, o.id_); break;
+				default: StreamUtil.WriteByte(bout, 0); break;
+			}
 		}
 	}
 }

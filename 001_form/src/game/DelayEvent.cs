@@ -1,4 +1,3 @@
-using System;
 using java.io;
 
 namespace game
@@ -6,9 +5,9 @@ namespace game
 	/// <summary>An event waiting to run later, kept in the save.</summary>
 	public class DelayEvent
 	{
+		/// <summary>A delay event holds no values yet, so it writes nothing.</summary>
 		public void Serialize(ByteArrayOutputStream bout)
 		{
-			throw new NotImplementedException();
 		}
 	}
 }

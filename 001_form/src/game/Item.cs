@@ -1,4 +1,5 @@
 using System;
+using bririlin.unity.util;
 using java.io;
 
 namespace game
@@ -18,6 +19,13 @@ namespace game
 		{
 			data_ = d;
 			id_ = d.id_;
+		}
+
+		/// <summary>Reads an item as Serialize wrote it.</summary>
+		public Item(InputStream input) : this(main.AppData.GetInstance().itemData_[StreamUtil.ReadInt(input)])
+		{
+			quality_ = StreamUtil.ReadInt(input);
+			stock_ = StreamUtil.ReadLong(input);
 		}
 
 		public data.ItemData GetData()
@@ -148,7 +156,9 @@ namespace game
 
 		public void Serialize(ByteArrayOutputStream bout)
 		{
-			throw new NotImplementedException();
+			StreamUtil.WriteInt(bout, id_);
+			StreamUtil.WriteInt(bout, quality_);
+			StreamUtil.WriteLong(bout, stock_);
 		}
 	}
 }

@@ -1,4 +1,5 @@
 using System;
+using bririlin.unity.util;
 using java.io;
 
 namespace game
@@ -37,6 +38,32 @@ namespace game
 		public Parts(data.PartsData d)
 		{
 			Init(d);
+		}
+
+		/// <summary>Reads a part as Serialize wrote it.</summary>
+		public Parts(InputStream input)
+		{
+			Init(main.AppData.GetInstance().partsData_[StreamUtil.ReadInt(input)]);
+			attribute_ = StreamUtil.ReadInt(input);
+			quality_ = StreamUtil.ReadInt(input);
+			level_ = StreamUtil.ReadInt(input);
+			exp_ = StreamUtil.ReadInt(input);
+			useNum_ = StreamUtil.ReadInt(input);
+			useMax_ = StreamUtil.ReadInt(input);
+			reinforceSlot_ = new ReinforceSlot[StreamUtil.ReadInt(input)];
+			for (int i = 0; i < reinforceSlot_.Length; i++)
+			{
+				reinforceSlot_[i] = new ReinforceSlot();
+				reinforceSlot_[i].type_ = StreamUtil.ReadInt(input);
+				reinforceSlot_[i].itemId_ = StreamUtil.ReadInt(input);
+				reinforceSlot_[i].quality_ = StreamUtil.ReadInt(input);
+				reinforceSlot_[i].bonus_ = StreamUtil.ReadInt(input);
+			}
+			int n = StreamUtil.ReadInt(input);
+			for (int i = 0; i < n; i++)
+			{
+				specialEffects_.AddElement(StreamUtil.ReadArray(input, typeof(int[]), 4));
+			}
 		}
 
 		public void Init(data.PartsData d)
@@ -183,7 +210,26 @@ namespace game
 
 		public void Serialize(ByteArrayOutputStream bout)
 		{
-			throw new NotImplementedException();
+			StreamUtil.WriteInt(bout, data_.id_);
+			StreamUtil.WriteInt(bout, attribute_);
+			StreamUtil.WriteInt(bout, quality_);
+			StreamUtil.WriteInt(bout, level_);
+			StreamUtil.WriteInt(bout, exp_);
+			StreamUtil.WriteInt(bout, useNum_);
+			StreamUtil.WriteInt(bout, useMax_);
+			StreamUtil.WriteInt(bout, reinforceSlot_.Length);
+			foreach (ReinforceSlot slot in reinforceSlot_)
+			{
+				StreamUtil.WriteInt(bout, slot.type_);
+				StreamUtil.WriteInt(bout, slot.itemId_);
+				StreamUtil.WriteInt(bout, slot.quality_);
+				StreamUtil.WriteInt(bout, slot.bonus_);
+			}
+			StreamUtil.WriteInt(bout, specialEffects_.Size());
+			for (int i = 0; i < specialEffects_.Size(); i++)
+			{
+				StreamUtil.WriteArray(bout, (int[])specialEffects_.ElementAt(i), 4);
+			}
 		}
 	}
 }

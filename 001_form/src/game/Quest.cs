@@ -1,4 +1,5 @@
 using System;
+using bririlin.unity.util;
 using java.io;
 
 namespace game
@@ -19,6 +20,27 @@ namespace game
 		public int rescueX_ = -1;
 		public int rescueY_ = -1;
 		public long investStartTime_;
+
+		public Quest()
+		{
+		}
+
+		/// <summary>Reads a quest as Serialize wrote it.</summary>
+		public Quest(InputStream input)
+		{
+			id_ = StreamUtil.ReadInt(input);
+			data_ = main.AppData.GetInstance().questData_[StreamUtil.ReadInt(input)];
+			questType_ = StreamUtil.ReadInt(input);
+			questData_ = (int[])StreamUtil.ReadArray(input, typeof(int[]), 4);
+			state_ = StreamUtil.ReadInt(input);
+			client_ = StreamUtil.ReadInt(input);
+			level_ = StreamUtil.ReadInt(input);
+			new_ = StreamUtil.ReadBoolean(input);
+			read_ = StreamUtil.ReadBoolean(input);
+			rescueX_ = StreamUtil.ReadInt(input);
+			rescueY_ = StreamUtil.ReadInt(input);
+			investStartTime_ = StreamUtil.ReadLong(input);
+		}
 
 		public string GetName()
 		{
@@ -85,7 +107,18 @@ namespace game
 
 		public void Serialize(ByteArrayOutputStream bout)
 		{
-			throw new NotImplementedException();
+			StreamUtil.WriteInt(bout, id_);
+			StreamUtil.WriteInt(bout, data_.id_);
+			StreamUtil.WriteInt(bout, questType_);
+			StreamUtil.WriteArray(bout, questData_, 4);
+			StreamUtil.WriteInt(bout, state_);
+			StreamUtil.WriteInt(bout, client_);
+			StreamUtil.WriteInt(bout, level_);
+			StreamUtil.WriteBoolean(bout, new_);
+			StreamUtil.WriteBoolean(bout, read_);
+			StreamUtil.WriteInt(bout, rescueX_);
+			StreamUtil.WriteInt(bout, rescueY_);
+			StreamUtil.WriteLong(bout, investStartTime_);
 		}
 	}
 }

@@ -39,14 +39,30 @@ namespace bririlin.unity.util
 			WriteNumber(output, value, 1);
 		}
 
+		/// <summary>A signed byte, as WriteByte wrote it.</summary>
+		public static int ReadByte(InputStream input)
+		{
+			return (sbyte)ReadNumber(input, 1);
+		}
+
 		public static void WriteBoolean(ByteArrayOutputStream output, bool value)
 		{
 			WriteNumber(output, value ? 1 : 0, 1);
 		}
 
+		public static bool ReadBoolean(InputStream input)
+		{
+			return ReadNumber(input, 1) != 0;
+		}
+
 		public static void WriteShort(ByteArrayOutputStream output, int value)
 		{
 			WriteNumber(output, value, 2);
+		}
+
+		public static int ReadShort(InputStream input)
+		{
+			return (short)ReadNumber(input, 2);
 		}
 
 		public static void WriteInt(ByteArrayOutputStream output, int value)
@@ -142,6 +158,24 @@ namespace bririlin.unity.util
 					WriteNumber(output, Convert.ToInt64(e), size);
 				}
 			}
+		}
+
+		/// <summary>Reads what WriteArray wrote, as an array of the given type (int[], int[][], long[] ...).</summary>
+		public static Array ReadArray(InputStream input, Type type, int size)
+		{
+			int n = ReadInt(input);
+			if (n == -1)
+			{
+				return null;
+			}
+			Type e = type.GetElementType();
+			Array array = Array.CreateInstance(e, n);
+			for (int i = 0; i < n; i++)
+			{
+				int shift = 64 - size * 8;
+				array.SetValue(e.IsArray ? ReadArray(input, e, size) : Convert.ChangeType(ReadNumber(input, size) << shift >> shift, e), i);
+			}
+			return array;
 		}
 	}
 }
