@@ -1,4 +1,5 @@
 using System;
+using bririlin.unity.util;
 using game;
 using java.io;
 
@@ -184,6 +185,104 @@ namespace data
 		public Airplane MakeDefaultAirplane(bool npc)
 		{
 			throw new NotImplementedException();
+		}
+
+		/// <summary>
+		/// The character as the save keeps it: its own values, its equipment (item id and quality,
+		/// -1 for none) and its plane by id. What the data gives it (talk, scripts) is not written.
+		/// </summary>
+		public override void Serialize(ByteArrayOutputStream bout)
+		{
+			StreamUtil.WriteInt(bout, id_);
+			StreamUtil.WriteString(bout, name_);
+			StreamUtil.WriteInt(bout, state_);
+			StreamUtil.WriteBoolean(bout, new_);
+			StreamUtil.WriteBoolean(bout, read_);
+			StreamUtil.WriteInt(bout, type_);
+			StreamUtil.WriteString(bout, omit_);
+			StreamUtil.WriteInt(bout, gender_);
+			StreamUtil.WriteInt(bout, head_);
+			StreamUtil.WriteInt(bout, bodyEmbelm_);
+			StreamUtil.WriteInt(bout, wingEmbelm_);
+			StreamUtil.WriteInt(bout, job_);
+			StreamUtil.WriteArray(bout, jobRank_, 4);
+			StreamUtil.WriteInt(bout, level_);
+			StreamUtil.WriteArray(bout, status_, 2);
+			StreamUtil.WriteArray(bout, powerupStatus_, 4);
+			StreamUtil.WriteArray(bout, skillLevel_, 4);
+			StreamUtil.WriteArray(bout, skillLevelMax_, 4);
+			StreamUtil.WriteArray(bout, equipSkill_, 4);
+			StreamUtil.WriteInt(bout, equips_ == null ? -1 : equips_.Length);
+			for (int i = 0; equips_ != null && i < equips_.Length; i++)
+			{
+				StreamUtil.WriteInt(bout, equips_[i] == null ? -1 : equips_[i].id_);
+				StreamUtil.WriteInt(bout, equips_[i] == null ? 0 : equips_[i].GetQuality());
+			}
+			StreamUtil.WriteInt(bout, energy_);
+			StreamUtil.WriteLong(bout, energyHealTime_);
+			StreamUtil.WriteInt(bout, auraLevel_);
+			StreamUtil.WriteInt(bout, plane_ == null ? -1 : plane_.id_);
+			StreamUtil.WriteInt(bout, lastPlaneId_);
+			StreamUtil.WriteLong(bout, belongTeamId_);
+			StreamUtil.WriteString(bout, belongTeam_);
+			StreamUtil.WriteInt(bout, belongNumber_);
+			StreamUtil.WriteInt(bout, belongCharaId_);
+			StreamUtil.WriteInt(bout, pupilNumber_);
+			StreamUtil.WriteInt(bout, contractContinue_);
+			StreamUtil.WriteInt(bout, mercenarySortieMax_);
+			StreamUtil.WriteInt(bout, sortieCount_);
+			StreamUtil.WriteInt(bout, mercenaryCount_);
+			StreamUtil.WriteInt(bout, helperCount_);
+			StreamUtil.WriteArray(bout, estimation_, 4);
+		}
+
+		/// <summary>Reads what Serialize wrote; the items and planes of the save must be read before.</summary>
+		public override void Deserialize(InputStream input)
+		{
+			main.AppData apdat = main.AppData.GetInstance();
+			id_ = StreamUtil.ReadInt(input);
+			name_ = StreamUtil.ReadString(input);
+			state_ = StreamUtil.ReadInt(input);
+			new_ = StreamUtil.ReadBoolean(input);
+			read_ = StreamUtil.ReadBoolean(input);
+			type_ = StreamUtil.ReadInt(input);
+			omit_ = StreamUtil.ReadString(input);
+			gender_ = StreamUtil.ReadInt(input);
+			head_ = StreamUtil.ReadInt(input);
+			bodyEmbelm_ = StreamUtil.ReadInt(input);
+			wingEmbelm_ = StreamUtil.ReadInt(input);
+			job_ = StreamUtil.ReadInt(input);
+			jobRank_ = (int[])StreamUtil.ReadArray(input, typeof(int[]), 4);
+			level_ = StreamUtil.ReadInt(input);
+			status_ = (short[])StreamUtil.ReadArray(input, typeof(short[]), 2);
+			powerupStatus_ = (int[])StreamUtil.ReadArray(input, typeof(int[]), 4);
+			skillLevel_ = (int[])StreamUtil.ReadArray(input, typeof(int[]), 4);
+			skillLevelMax_ = (int[])StreamUtil.ReadArray(input, typeof(int[]), 4);
+			equipSkill_ = (int[])StreamUtil.ReadArray(input, typeof(int[]), 4);
+			int n = StreamUtil.ReadInt(input);
+			equips_ = n == -1 ? null : new Item[n];
+			for (int i = 0; i < n; i++)
+			{
+				int item = StreamUtil.ReadInt(input);
+				int quality = StreamUtil.ReadInt(input);
+				equips_[i] = item == -1 ? null : apdat.itemTable_[item][quality];
+			}
+			energy_ = StreamUtil.ReadInt(input);
+			energyHealTime_ = StreamUtil.ReadLong(input);
+			auraLevel_ = StreamUtil.ReadInt(input);
+			plane_ = apdat.SearchAirplane(StreamUtil.ReadInt(input));
+			lastPlaneId_ = StreamUtil.ReadInt(input);
+			belongTeamId_ = StreamUtil.ReadLong(input);
+			belongTeam_ = StreamUtil.ReadString(input);
+			belongNumber_ = StreamUtil.ReadInt(input);
+			belongCharaId_ = StreamUtil.ReadInt(input);
+			pupilNumber_ = StreamUtil.ReadInt(input);
+			contractContinue_ = StreamUtil.ReadInt(input);
+			mercenarySortieMax_ = StreamUtil.ReadInt(input);
+			sortieCount_ = StreamUtil.ReadInt(input);
+			mercenaryCount_ = StreamUtil.ReadInt(input);
+			helperCount_ = StreamUtil.ReadInt(input);
+			estimation_ = (int[])StreamUtil.ReadArray(input, typeof(int[]), 4);
 		}
 
 		public void SerializeUpload(ByteArrayOutputStream bout)

@@ -1,4 +1,4 @@
-using System;
+using bririlin.unity.util;
 using java.io;
 
 namespace data
@@ -17,10 +17,16 @@ namespace data
 		public int[][] winScript_;
 		public int[][] loseScript_;
 
-		/// <summary>Writes the event's state for a challenge save.</summary>
+		/// <summary>Writes the event's state for a challenge save: its id (which the reader reads before LoadChallenge) and state.</summary>
 		public void SaveChallenge(ByteArrayOutputStream bout)
 		{
-			throw new NotImplementedException();
+			StreamUtil.WriteInt(bout, id_);
+			StreamUtil.WriteInt(bout, state_);
+		}
+
+		public void LoadChallenge(InputStream input)
+		{
+			state_ = StreamUtil.ReadInt(input);
 		}
 	}
 }

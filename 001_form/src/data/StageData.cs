@@ -1,4 +1,5 @@
 using System;
+using bririlin.unity.util;
 using java.io;
 using java.util;
 
@@ -117,10 +118,39 @@ namespace data
 			throw new NotImplementedException();
 		}
 
-		/// <summary>Writes the stage's state for a challenge save.</summary>
+		/// <summary>
+		/// Writes the stage's state for a challenge save: its id (which the reader reads before
+		/// LoadChallenge), state, the map explored, the items lying on it and its counts.
+		/// </summary>
 		public void SaveChallenge(ByteArrayOutputStream bout)
 		{
-			throw new NotImplementedException();
+			StreamUtil.WriteInt(bout, id_);
+			StreamUtil.WriteInt(bout, state_);
+			StreamUtil.WriteArray(bout, visibleMapChips_, 4);
+			StreamUtil.WriteInt(bout, fieldDropItems_ == null ? -1 : fieldDropItems_.Size());
+			for (int i = 0; fieldDropItems_ != null && i < fieldDropItems_.Size(); i++)
+			{
+				((game.DataPack)fieldDropItems_.ElementAt(i)).Serialize(bout);
+			}
+			StreamUtil.WriteInt(bout, bellUseNum_);
+			StreamUtil.WriteInt(bout, tryCnt_);
+			StreamUtil.WriteInt(bout, clearCnt_);
+		}
+
+		/// <summary>Reads what SaveChallenge wrote after the id.</summary>
+		public void LoadChallenge(InputStream input)
+		{
+			state_ = StreamUtil.ReadInt(input);
+			visibleMapChips_ = (int[][])StreamUtil.ReadArray(input, typeof(int[][]), 4);
+			int n = StreamUtil.ReadInt(input);
+			fieldDropItems_ = n == -1 ? null : new Vector();
+			for (int i = 0; i < n; i++)
+			{
+				fieldDropItems_.AddElement(new game.DataPack(input));
+			}
+			bellUseNum_ = StreamUtil.ReadInt(input);
+			tryCnt_ = StreamUtil.ReadInt(input);
+			clearCnt_ = StreamUtil.ReadInt(input);
 		}
 	}
 }

@@ -1,10 +1,33 @@
 using System;
+using bririlin.unity.util;
 using game.room;
+using java.io;
 
 /// <summary>The team's base: floors_[row][column] are its rooms.</summary>
 public class Hangar
 {
 	public HangarFloor[][] floors_;
+
+	public Hangar()
+	{
+	}
+
+	/// <summary>Reads the rooms as Serialize wrote them; the planes must be read before.</summary>
+	public Hangar(InputStream input)
+	{
+		floors_ = new HangarFloor[StreamUtil.ReadInt(input)][];
+		for (int i = 0; i < floors_.Length; i++)
+		{
+			floors_[i] = new HangarFloor[StreamUtil.ReadInt(input)];
+			for (int j = 0; j < floors_[i].Length; j++)
+			{
+				if (StreamUtil.ReadBoolean(input))
+				{
+					floors_[i][j] = new HangarFloor(input);
+				}
+			}
+		}
+	}
 
 	/// <summary>Builds the room of floor data <paramref name="floorId"/>, at once when <paramref name="immediate"/>.</summary>
 	public void BuildFloor(int floorId, HangarFloor floor, bool immediate, int direction)
@@ -76,8 +99,20 @@ public class Hangar
 		return floor != null && floor.modelId_ == modelId && floor.state_ == 0 && floor.laboTask_ != null && floor.laboTask_.type_ == -1;
 	}
 
-	public void Serialize(java.io.ByteArrayOutputStream bout)
+	public void Serialize(ByteArrayOutputStream bout)
 	{
-		throw new NotImplementedException();
+		StreamUtil.WriteInt(bout, floors_.Length);
+		foreach (HangarFloor[] row in floors_)
+		{
+			StreamUtil.WriteInt(bout, row.Length);
+			foreach (HangarFloor floor in row)
+			{
+				StreamUtil.WriteBoolean(bout, floor != null);
+				if (floor != null)
+				{
+					floor.Serialize(bout);
+				}
+			}
+		}
 	}
 }

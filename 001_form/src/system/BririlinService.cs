@@ -53,6 +53,13 @@ namespace system
 			return bout.ToByteArray();
 		}
 
+		/// <summary>Reads back what WriteGame wrote.</summary>
+		public void ReadGame(byte[] data)
+		{
+			ByteArrayInputStream bin = new ByteArrayInputStream(data);
+			friendId_ = StreamUtil.ReadBoolean(bin) ? StreamUtil.ReadString(bin) : null;
+		}
+
 		/// <summary>Registers the score and answers the player's ranks, as text.</summary>
 		public byte[] ConnectRegistScore(string page, string score, string option)
 		{

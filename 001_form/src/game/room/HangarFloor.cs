@@ -1,5 +1,7 @@
 using System;
+using bririlin.unity.util;
 using data;
+using java.io;
 
 namespace game.room
 {
@@ -21,6 +23,37 @@ namespace game.room
 		public int xi_;
 		private FloorData data_;
 
+		/// <summary>A room of the given kind; the slots (-1, 0) have no floor data.</summary>
+		public HangarFloor(int modelId)
+		{
+			modelId_ = modelId;
+			data_ = modelId > 0 ? main.AppData.GetInstance().floorData_[modelId] : null;
+		}
+
+		/// <summary>Reads a room as Serialize wrote it; its planes are found among the owned planes.</summary>
+		public HangarFloor(InputStream input) : this(StreamUtil.ReadInt(input))
+		{
+			state_ = StreamUtil.ReadInt(input);
+			if (StreamUtil.ReadBoolean(input))
+			{
+				laboTask_ = new LaboTask(input);
+			}
+			int[] planes = (int[])StreamUtil.ReadArray(input, typeof(int[]), 4);
+			if (planes != null)
+			{
+				planes_ = new Airplane[planes.Length];
+				for (int i = 0; i < planes.Length; i++)
+				{
+					planes_[i] = main.AppData.GetInstance().SearchAirplane(planes[i]);
+				}
+			}
+			param_ = (int[])StreamUtil.ReadArray(input, typeof(int[]), 4);
+			paramL_ = (long[])StreamUtil.ReadArray(input, typeof(long[]), 8);
+			buildTimeBegin_ = StreamUtil.ReadLong(input);
+			buildTimeLength_ = StreamUtil.ReadLong(input);
+			xi_ = StreamUtil.ReadInt(input);
+		}
+
 		public FloorData GetData()
 		{
 			return data_;
@@ -29,6 +62,33 @@ namespace game.room
 		public string GetName()
 		{
 			return data_.name_;
+		}
+
+		/// <summary>The kind, state, lab work, planes (by id, -1 for an empty place) and values of the room.</summary>
+		public void Serialize(ByteArrayOutputStream bout)
+		{
+			StreamUtil.WriteInt(bout, modelId_);
+			StreamUtil.WriteInt(bout, state_);
+			StreamUtil.WriteBoolean(bout, laboTask_ != null);
+			if (laboTask_ != null)
+			{
+				laboTask_.Serialize(bout);
+			}
+			int[] planes = null;
+			if (planes_ != null)
+			{
+				planes = new int[planes_.Length];
+				for (int i = 0; i < planes_.Length; i++)
+				{
+					planes[i] = planes_[i] != null ? planes_[i].id_ : -1;
+				}
+			}
+			StreamUtil.WriteArray(bout, planes, 4);
+			StreamUtil.WriteArray(bout, param_, 4);
+			StreamUtil.WriteArray(bout, paramL_, 8);
+			StreamUtil.WriteLong(bout, buildTimeBegin_);
+			StreamUtil.WriteLong(bout, buildTimeLength_);
+			StreamUtil.WriteInt(bout, xi_);
 		}
 
 		/// <summary>Where the worker stands for lab work of the given type (-1 idle).</summary>

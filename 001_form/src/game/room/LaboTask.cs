@@ -1,5 +1,7 @@
 using System;
+using bririlin.unity.util;
 using data;
+using java.io;
 
 namespace game.room
 {
@@ -20,6 +22,58 @@ namespace game.room
 		/// <summary>Per analysed item: {item, -, success, result item, quality, count}.</summary>
 		public int[][] analyzeResult_;
 		public bool end_;
+
+		public LaboTask()
+		{
+		}
+
+		/// <summary>Reads the work as Serialize wrote it.</summary>
+		public LaboTask(InputStream input)
+		{
+			type_ = StreamUtil.ReadInt(input);
+			if (StreamUtil.ReadBoolean(input))
+			{
+				target_ = new DataPack(input);
+			}
+			ReadPacks(input, insertData_);
+			ReadPacks(input, removeData_);
+			materialSlot_ = (int[][])StreamUtil.ReadArray(input, typeof(int[][]), 4);
+			analyzeResult_ = (int[][])StreamUtil.ReadArray(input, typeof(int[][]), 4);
+			end_ = StreamUtil.ReadBoolean(input);
+		}
+
+		private static void ReadPacks(InputStream input, java.util.Vector packs)
+		{
+			int n = StreamUtil.ReadInt(input);
+			for (int i = 0; i < n; i++)
+			{
+				packs.AddElement(new DataPack(input));
+			}
+		}
+
+		public void Serialize(ByteArrayOutputStream bout)
+		{
+			StreamUtil.WriteInt(bout, type_);
+			StreamUtil.WriteBoolean(bout, target_ != null);
+			if (target_ != null)
+			{
+				target_.Serialize(bout);
+			}
+			WritePacks(bout, insertData_);
+			WritePacks(bout, removeData_);
+			StreamUtil.WriteArray(bout, materialSlot_, 4);
+			StreamUtil.WriteArray(bout, analyzeResult_, 4);
+			StreamUtil.WriteBoolean(bout, end_);
+		}
+
+		private static void WritePacks(ByteArrayOutputStream bout, java.util.Vector packs)
+		{
+			StreamUtil.WriteInt(bout, packs.Size());
+			for (int i = 0; i < packs.Size(); i++)
+			{
+				((DataPack)packs.ElementAt(i)).Serialize(bout);
+			}
+		}
 
 		public void Init(int type, DataPack target)
 		{
