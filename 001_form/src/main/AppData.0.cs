@@ -416,21 +416,6 @@ namespace main
 			save_.ints[25] = ClampMin((int)save_.ints[25] + value, 0);
 		}
 
-		public int GetMedal()
-		{
-			throw new NotImplementedException();
-		}
-
-		public void AddMedal(int value, int type, int[] info = null)
-		{
-			throw new NotImplementedException();
-		}
-
-		public void SubMedal(int value, int type)
-		{
-			throw new NotImplementedException();
-		}
-
 		public int GetStaminaMax()
 		{
 			throw new NotImplementedException();
@@ -582,12 +567,6 @@ namespace main
 		//============ 未実装 (データ読み込み・保存・スクリプト・描画)
 		/// <summary>Fills the data tables from the files under Data/ of the game's resource folder.</summary>
 		public void LoadData() { throw new NotImplementedException(); }
-		/// <summary>The state of a new game, from the data's defaults.</summary>
-		public void NewGame() { throw new NotImplementedException(); }
-		/// <summary>Reads the system save and the current slot back; false when the slot holds no save.</summary>
-		public bool LoadGame() { throw new NotImplementedException(); }
-		public void SaveSystem() { throw new NotImplementedException(); }
-		public void UpdateTakeData(bool force) { throw new NotImplementedException(); }
 		public void PatchAirplaneIds() { throw new NotImplementedException(); }
 		public object[][] GetDataList() { throw new NotImplementedException(); }
 		public void LoadShapeData(int[] airplanes, int[] creatures) { throw new NotImplementedException(); }
@@ -601,11 +580,9 @@ namespace main
 		public FormBase ExecuteScript(int[][] script) { throw new NotImplementedException(); }
 		public FormBase ExecuteScript(int[][] script, bool popup, string args, int[] argi, int start) { throw new NotImplementedException(); }
 
-		public Character GetLeader() { throw new NotImplementedException(); }
 		public Character GetPupil() { throw new NotImplementedException(); }
 		public Character GetPupil(int number) { throw new NotImplementedException(); }
 		public Character[] GetMercenaries() { throw new NotImplementedException(); }
-		public void AddNewCharacter(Character chara) { throw new NotImplementedException(); }
 		public void Employ(Character chara) { throw new NotImplementedException(); }
 		public void SetGuestChara(int id, bool on) { throw new NotImplementedException(); }
 		public bool CheckFriend(long teamId) { throw new NotImplementedException(); }
