@@ -13,7 +13,7 @@ namespace Tests
         {
             AppData apdat = new AppData();
             apdat.eventData_ = new EventData[4];
-            apdat.itemData_ = new[] { new ItemData { id_ = 0, name_ = "ネジ" } };
+            apdat.itemData_ = new[] { new ItemData { id_ = 0 }, new ItemData { id_ = 1 } };
             apdat.airplaneData_ = new[] { new AirplaneData { id_ = 0, specks_ = new int[11] } };
             apdat.partsData_ = new[] { new PartsData { id_ = 0 } };
             apdat.floorData_ = new[] { new FloorData { id_ = 0 }, new FloorData { id_ = 1 } };
@@ -75,6 +75,7 @@ namespace Tests
                 Assert.Equal(15, second.GetMedal());
                 Airplane loadedPlane = (Airplane)second.airplanes_.ElementAt(0);
                 Assert.Same(loadedPlane, second.sortiePlanes_[0]);
+                Assert.Same(loadedPlane, second.hangar_.floors_[0][0].planes_[0]);
                 Assert.Equal(3, loadedPlane.parts_[1][0].useNum_);
                 Assert.Equal(7, ((Card)second.cards_.ElementAt(0)).value_);
                 Assert.Equal(("ルイ", 2, 0), ((string)second.sysSave_.strs[7], (int)second.sysSave_.ints[14], (int)second.sysSave_.ints[AppData.SYSI_TAKE_SLOT]));

@@ -58,6 +58,7 @@ namespace main
 			}
 			save_ = new SaveData(SAVE_INT_NUM, SAVE_LNG_NUM, SAVE_STR_NUM, SAVE_BIN_NUM, 1);
 			InitGameState();
+			characters_ = new Character[0];
 			eventNum_ = new int[eventData_.Length];
 			hangar_ = new Hangar();
 			hangar_.floors_ = new HangarFloor[][] { new HangarFloor[NEWGAME_FLOORS.Length] };
@@ -100,6 +101,8 @@ namespace main
 						break;
 				}
 			}
+			// A room for planes holds one plane: the first one.
+			hangar_.floors_[0][0].planes_ = new Airplane[] { sortiePlanes_[0] };
 			for (int i = 0; i < defSaveI_.Length; i++)
 			{
 				save_.ints[i] = defSaveI_[i];
@@ -112,10 +115,6 @@ namespace main
 		/// <summary>The lists and arrays of a game, empty, in the sizes the save reads them back.</summary>
 		private void InitGameState()
 		{
-			if (characters_ == null)
-			{
-				characters_ = new Character[0];
-			}
 			battleTeam_ = new Character[SORTIE_MAX];
 			sortiePilots_ = new Character[SORTIE_MAX];
 			sortiePlanes_ = new Airplane[SORTIE_MAX];
@@ -261,18 +260,16 @@ namespace main
 				parts_.AddElement(new Parts(bin));
 			}
 
-			// A character of the data keeps its object, and with it what the data gave it.
 			bin = Block(2);
-			Character[] charas = new Character[StreamUtil.ReadInt(bin)];
-			for (int i = 0; i < charas.Length; i++)
+			characters_ = new Character[StreamUtil.ReadInt(bin)];
+			for (int i = 0; i < characters_.Length; i++)
 			{
 				if (StreamUtil.ReadBoolean(bin))
 				{
-					charas[i] = i < characters_.Length && characters_[i] != null ? characters_[i] : new Character(i);
-					charas[i].Deserialize(bin);
+					characters_[i] = new Character(i);
+					characters_[i].Deserialize(bin);
 				}
 			}
-			characters_ = charas;
 
 			bin = Block(16);
 			n = StreamUtil.ReadInt(bin);
