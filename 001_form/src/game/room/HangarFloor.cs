@@ -23,11 +23,11 @@ namespace game.room
 		public int xi_;
 		private FloorData data_;
 
-		/// <summary>A room of the given kind, whose floor data is that of its id; the expansion slot has none.</summary>
+		/// <summary>A room of the given kind, with the floor data of that id; the two slots (-1, 0) have none.</summary>
 		public HangarFloor(int modelId)
 		{
 			modelId_ = modelId;
-			data_ = modelId != -1 ? main.AppData.GetInstance().floorData_[modelId] : null;
+			data_ = modelId > 0 ? main.AppData.GetInstance().floorData_[modelId] : null;
 		}
 
 		/// <summary>Reads a room as Serialize wrote it; its planes are found among the owned planes.</summary>
