@@ -9,7 +9,6 @@ using game.room;
 using java.io;
 using java.lang;
 using java.util;
-using Vector = java.util.Vector;
 
 namespace main
 {
@@ -151,6 +150,7 @@ namespace main
 			pupilLoginItems_ = new Vector();
 			popupScriptBuffer_ = new Vector();
 			roomObjectEmphasis_ = new Vector();
+			strTable_ = new Vector();
 			lotteryGiftBuffer_.Clear();
 			recordReports_ = JTool.MakeArray<long[][][]>(RECORD_REPORT_SIZE);
 			recruitRun_ = false;
@@ -181,7 +181,7 @@ namespace main
 
 		/// <summary>
 		/// Reads the system save and the game of currentSaveSlot_ back, each block the way
-		/// OnSaveGame wrote it; false, with nothing changed, when the slot holds no save.
+		/// OnSaveGame wrote it; false, with the game unchanged, when the slot holds no save.
 		/// </summary>
 		public bool LoadGame()
 		{
