@@ -18,6 +18,8 @@ namespace data
 		public static int[][] PC_HEADS;
 		// The format version of SerializeUpload, sent along with uploaded characters.
 		public const int UPLOAD_CODE = 1;
+		// The skill slots a pilot has; GetEquipSkillMax says how many are open.
+		public const int EQUIP_SKILL_SLOTS = 4;
 
 		public int type_;
 		public string omit_;
@@ -98,7 +100,19 @@ namespace data
 		/// <summary>Sets up a new character: its tables sized from the data and default values.</summary>
 		public void NewGame()
 		{
-			throw new NotImplementedException();
+			main.AppData apdat = main.AppData.GetInstance();
+			level_ = 1;
+			jobRank_ = new int[apdat.jobData_.Length];
+			skillLevel_ = new int[apdat.skillData_.Length];
+			skillLevelMax_ = new int[apdat.skillData_.Length];
+			equipSkill_ = new int[EQUIP_SKILL_SLOTS];
+			for (int i = 0; i < equipSkill_.Length; i++)
+			{
+				equipSkill_[i] = -1;
+			}
+			status_ = new short[STATUSNAME.Length];
+			powerupStatus_ = new int[STATUSNAME.Length];
+			equips_ = new Item[EQUIP_TO_CATEGORY.Length];
 		}
 
 		public void LevelUp()
@@ -106,9 +120,14 @@ namespace data
 			throw new NotImplementedException();
 		}
 
+		/// <summary>Takes up the job: a job never held starts at rank 1, and reset starts it over at 1.</summary>
 		public void ChangeJob(int job, bool reset)
 		{
-			throw new NotImplementedException();
+			job_ = job;
+			if (reset || jobRank_[job] == 0)
+			{
+				jobRank_[job] = 1;
+			}
 		}
 
 		public bool CheckJobChange()

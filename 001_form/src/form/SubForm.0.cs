@@ -191,6 +191,10 @@ namespace form
 		public static readonly int LOGIN_BONUS_BG_START_COLOR = Graphics.GetColorOfRGB(255, 250, 220);
 		public static readonly int LOGIN_BONUS_BG_END_COLOR = Graphics.GetColorOfRGB(255, 220, 150);
 		public const string BUTTONSTR_HAI_IIE = "はい\tいいえ";
+		// A new leader or pupil: each main status rolls BASE to BASE+ROLL-1, then POINTS are placed by hand.
+		public const int CREATEPC_STATUS_BASE = 5;
+		public const int CREATEPC_STATUS_ROLL = 6;
+		public const int CREATEPC_POINTS = 10;
 
 		/// <summary>The key bits the dialogs read.</summary>
 		public static class CTRL
@@ -513,14 +517,96 @@ namespace form
 			return _update();
 		}
 
+		/// <summary>
+		/// One frame of the dialog: the input every type shares (a tap arrives as a key and a
+		/// cursor value, see GetTouchValue), then the type's own branch, then _update2.
+		/// </summary>
 		private bool _update()
 		{
-			throw new System.NotImplementedException();
+			formMan_.DrawAllForms();
+			if (type_ == 1 || type_ == 14)
+			{
+				int n = selectButtons_.Length;
+				if (canvas_.CheckKeyRepeat(CTRL.LEFT))
+				{
+					select_ = (select_ - 1 + n) % n;
+				}
+				else if (canvas_.CheckKeyRepeat(CTRL.RIGHT))
+				{
+					select_ = (select_ + 1) % n;
+				}
+				if (canvas_.CheckKeyPulse(CTRL.A))
+				{
+					return Pop(select_);
+				}
+			}
+			else if (type_ == TYPE_KIYAKU)
+			{
+				frame_++;
+				if (canvas_.CheckKeyPulse(CTRL.A))
+				{
+					// The terms' touch areas carry 100 ("確認する") and 101 ("同意してスタート"); FIRE agrees.
+					if (select_ == 100)
+					{
+						select_ = 0;
+						return Push(new SubForm(TYPE_MARKET_NOTES));
+					}
+					SubForm f = new SubForm(TYPE_CREATE_PC);
+					f.arg1_ = 0;
+					formMan_.Push(this, f);
+					return Pop();
+				}
+			}
+			else if (type_ == TYPE_CREATE_PC || type_ == TYPE_CREATE_PUPIL)
+			{
+				int page = page_;
+				UpdateTest();
+				if (page != page_)
+				{
+					SetSoftlabel();
+				}
+				// UpdateTest finishes on A over the last row of page 1 with every point placed.
+				if (page_ == 1 && clist1_[1][select_][0] == 5 && value1_ <= 0 && canvas_.CheckKeyPulse(CTRL.A))
+				{
+					apdat_.AddNewCharacter(chara_);
+					return Pop(0);
+				}
+			}
+			else
+			{
+				return _update2();
+			}
+			return true;
 		}
 
+		/// <summary>The types that no branch handles yet: the back label closes them with -1.</summary>
 		private bool _update3()
 		{
-			throw new System.NotImplementedException();
+			if (apdat_.IsPushSoftLabel(Command.RETURN))
+			{
+				return Pop(-1);
+			}
+			return true;
+		}
+
+		/// <summary>0x20000 with a row: the cursor's row.</summary>
+		public override int GetTouchValue(int type, int index)
+		{
+			if ((type & unchecked((int)0xffff0000)) == TOUCH_LIST_SELECT)
+			{
+				return select_;
+			}
+			return base.GetTouchValue(type, index);
+		}
+
+		public override void SetTouchValue(int type, int value)
+		{
+			if ((type & unchecked((int)0xffff0000)) == TOUCH_LIST_SELECT)
+			{
+				select_ = value;
+				return;
+			}
+			base.SetTouchValue(type, value);
 		}
 
 		public bool Active()
@@ -647,34 +733,95 @@ namespace form
 		}
 
 		// Drawing helpers of the dialogs; they draw with the running game's resources.
+		/// <summary>
+		/// The window of w by h with its title and a box inside, a at the sides, b above and c
+		/// below. Returns the window's {top, right, bottom, left, width, height}, then the box's.
+		/// With WINDOW_OPTION_PAGE and more than one page it shows the page, and left and right
+		/// areas beside it turn the page.
+		/// </summary>
 		private int[] DrawWindow(Graphics g, int w, int h, string title, int a, int b, int c, int option = 0, int page = 0, int pageMax = 0)
 		{
-			throw new System.NotImplementedException();
+			apdat_.DrawWindow(g, w, h, 0, title);
+			int x = (AppData.DIALOG_WIDTH - w) / 2;
+			int y = (view_.GetGameHeight() - h) / 2;
+			int[] r = { y, x + w, y + h, x, w, h, y + b, x + w - a, y + h - c, x + a, w - a * 2, h - b - c };
+			apdat_.DrawBox(g, r[9], r[6], r[7], r[8]);
+			if ((option & WINDOW_OPTION_PAGE) != 0 && pageMax > 1)
+			{
+				g.SetColor(AppData.COLOR_FONT_BLACK);
+				g.DrawString((page + 1) + "/" + pageMax, r[1] - 6, y + 3, Graphics.RIGHT);
+				surface.GameView.AddTouch(g, 26, r[1] - 40, y, 16, 16);
+				surface.GameView.AddTouch(g, 27, r[1] - 20, y, 16, 16);
+			}
+			return r;
 		}
 
+		/// <summary>A button; touch makes it a touch area that acts as OK.</summary>
 		private int[] DrawCommand(Graphics g, string text, float x, float y, int anchor, bool select, bool touch)
 		{
-			throw new System.NotImplementedException();
+			int[] rect = DrawCommand(g, text, x, y, anchor, select, 10, select);
+			if (touch)
+			{
+				surface.GameView.AddTouch(g, 2, rect[0], rect[1], rect[2], rect[3]);
+			}
+			return rect;
 		}
 
+		/// <summary>A button as wide as its text and padding on each side; returns its {x, y, w, h}.</summary>
 		private int[] DrawCommand(Graphics g, string text, float x, float y, int anchor, bool select, int touchType, bool cursor, int color = -1)
 		{
-			throw new System.NotImplementedException();
+			return DrawCommand(g, text, x, y, g.StringWidth(text) + touchType * 2, anchor, select, cursor, color);
 		}
 
-		private int[] DrawCommand(Graphics g, string text, float x, float y, int width, int anchor, bool select, bool cursor)
+		/// <summary>A button of the width at (x, y) placed by anchor, its text centred; cursor marks it.</summary>
+		private int[] DrawCommand(Graphics g, string text, float x, float y, int width, int anchor, bool select, bool cursor, int color = -1)
 		{
-			throw new System.NotImplementedException();
+			float[] p = Graphics.GetAnchorPositionF(x, y - 3, width, 18, anchor);
+			int[] rect = { (int)p[0], (int)p[1], width, 18 };
+			if (select)
+			{
+				FillCaption4(g, rect[0], rect[1], rect[2], rect[3], Graphics.GetColorOfRGB(255, 200, 120), Graphics.GetColorOfRGB(255, 160, 60), Graphics.GetColorOfRGB(240, 130, 30), Graphics.GetColorOfRGB(250, 170, 80));
+			}
+			else
+			{
+				FillCaption4(g, rect[0], rect[1], rect[2], rect[3], Graphics.GetColorOfRGB(130, 160, 230), Graphics.GetColorOfRGB(70, 110, 210), Graphics.GetColorOfRGB(50, 90, 190), Graphics.GetColorOfRGB(90, 130, 220));
+			}
+			g.SetColor(color == -1 ? AppData.COLOR_COMMAND_TEXT : color);
+			g.DrawString(text, rect[0] + width / 2, rect[1] + 3, Graphics.HCENTER);
+			if (cursor)
+			{
+				apdat_.resCom_.DrawSeb(g, rect[0] - 4 - loopCounter_ / 5 % 2, rect[1] + 9, 44, 1);
+			}
+			return rect;
 		}
 
+		/// <summary>A field of width w that shows a value in the caller's colour; returns its {x, y, w, h}.</summary>
 		private int[] DrawSelect(Graphics g, string text, float x, float y, float w, int anchor, bool select = false, bool cursor = false)
 		{
-			throw new System.NotImplementedException();
+			int color = g.GetColor();
+			int[] rect = { (int)x, (int)y - 3, (int)w, 18 };
+			FillRect2(g, rect[0], rect[1], rect[2], rect[3], AppData.COLOR_RULED_LINE, select ? Graphics.GetColorOfRGB(255, 240, 200) : Graphics.GetColorOfRGB(255, 255, 255));
+			g.SetColor(color);
+			float tx = (anchor & Graphics.HCENTER) != 0 ? x + w / 2 : (anchor & Graphics.RIGHT) != 0 ? x + w - 4 : x + 4;
+			g.DrawString(text, tx, y, anchor);
+			if (cursor)
+			{
+				apdat_.resCom_.DrawSeb(g, rect[0] - 4 - loopCounter_ / 5 % 2, rect[1] + 9, 44, 1);
+			}
+			return rect;
 		}
 
+		/// <summary>The bar beside a box's rows (rect as DrawWindow returns it) when num rows pass showMax.</summary>
 		private void DrawScroll(Graphics g, int[] rect, int num, int showMax, int expand, int touchValue)
 		{
-			throw new System.NotImplementedException();
+			if (num <= showMax)
+			{
+				return;
+			}
+			int x = rect[7] - 5;
+			int h = rect[8] - rect[6] - 4;
+			FillRect(g, x, rect[6] + 2, 3, h, AppData.COLOR_RULED_LINE);
+			FillRect(g, x, rect[6] + 2 + h * scrollValue_ / num, 3, AppData.ClampMin(h * showMax / num, 4), AppData.COLOR_LINE);
 		}
 
 		private void DrawMenu(Graphics g, int style, bool cursor = true)
@@ -727,9 +874,16 @@ namespace form
 			throw new System.NotImplementedException();
 		}
 
+		/// <summary>A dotted line: two pixels on, two off.</summary>
 		private void DrawDotLine(Graphics g, float x1, float y1, float x2, float y2, int color)
 		{
-			throw new System.NotImplementedException();
+			g.SetColor(color);
+			float len = System.Math.Max(System.Math.Abs(x2 - x1), System.Math.Abs(y2 - y1));
+			for (float d = 0; d < len; d += 4)
+			{
+				float e = System.Math.Min(d + 2, len);
+				g.DrawLine(x1 + (x2 - x1) * d / len, y1 + (y2 - y1) * d / len, x1 + (x2 - x1) * e / len, y1 + (y2 - y1) * e / len);
+			}
 		}
 
 		private void DrawFieldBar(Graphics g, float x, float y, float w, object field, bool select)
@@ -844,27 +998,40 @@ namespace form
 
 		private void FillRect(Graphics g, float x, float y, float w, float h, int color)
 		{
-			throw new System.NotImplementedException();
+			g.SetColor(color);
+			g.FillRect(x, y, w, h);
 		}
 
+		/// <summary>A rectangle edged in color1 and filled with color2.</summary>
 		private void FillRect2(Graphics g, float x, float y, float w, float h, int color1, int color2)
 		{
-			throw new System.NotImplementedException();
+			FillRect(g, x, y, w, h, color1);
+			FillRect(g, x + 1, y + 1, w - 2, h - 2, color2);
 		}
 
+		/// <summary>Edged in color1, then color2, and filled with color3.</summary>
 		private void FillRect3(Graphics g, float x, float y, float w, float h, int color1, int color2, int color3)
 		{
-			throw new System.NotImplementedException();
+			FillRect(g, x, y, w, h, color1);
+			FillRect2(g, x + 1, y + 1, w - 2, h - 2, color2, color3);
 		}
 
+		/// <summary>A caption with cut corners filled with the colour; returns its {x, y, w, h}.</summary>
 		private int[] FillCaption(Graphics g, float x, float y, float w, float h, int color)
 		{
-			throw new System.NotImplementedException();
+			FillRect(g, x + 1, y, w - 2, h, color);
+			FillRect(g, x, y + 1, 1, h - 2, color);
+			FillRect(g, x + w - 1, y + 1, 1, h - 2, color);
+			return new int[] { (int)x, (int)y, (int)w, (int)h };
 		}
 
+		/// <summary>A caption whose upper half runs from color1 to color2 and lower half from color3 to color4.</summary>
 		private int[] FillCaption4(Graphics g, float x, float y, float w, float h, int color1, int color2, int color3, int color4)
 		{
-			throw new System.NotImplementedException();
+			int[] r = FillCaption(g, x, y, w, h, color2);
+			AppData.FillGradientRect(g, r[0] + 1, r[1] + 1, r[2] - 2, r[3] / 2 - 1, color1, color2, 0);
+			AppData.FillGradientRect(g, r[0] + 1, r[1] + r[3] / 2, r[2] - 2, r[3] - r[3] / 2 - 1, color3, color4, 0);
+			return r;
 		}
 
 		private void AddShineRopeEffect(float x, float y, float groundY, bool rare)
@@ -883,9 +1050,24 @@ namespace form
 			throw new System.NotImplementedException();
 		}
 
+		/// <summary>The creation screens offer random (and back from page 1); messages none; the rest back.</summary>
 		private void SetSoftlabel()
 		{
-			throw new System.NotImplementedException();
+			string left = "";
+			string right = "";
+			if (type_ == TYPE_CREATE_PC || type_ == TYPE_CREATE_PUPIL)
+			{
+				left = AppData.softLabels_[Command.RANDOM];
+				if (page_ == 1)
+				{
+					right = AppData.softLabels_[Command.RETURN];
+				}
+			}
+			else if (type_ != 0 && type_ != 1 && type_ != 7 && type_ != 11 && type_ != 12 && type_ != 14 && type_ != TYPE_KIYAKU)
+			{
+				right = AppData.softLabels_[Command.RETURN];
+			}
+			SetSoftLabel(left, right);
 		}
 
 		private void SetEvent(int page)
@@ -963,19 +1145,62 @@ namespace form
 			throw new System.NotImplementedException();
 		}
 
+		/// <summary>Rolls the main statuses anew and gives back every point placed on the creation rows.</summary>
 		private void ResetPcStatus()
 		{
-			throw new System.NotImplementedException();
+			for (int i = 0; i < Character.MAIN_STATUS.Length; i++)
+			{
+				chara_.status_[Character.MAIN_STATUS[i]] = (short)(CREATEPC_STATUS_BASE + Util.Random(CREATEPC_STATUS_ROLL));
+			}
+			for (int i = 0; i < clist1_.Length; i++)
+			{
+				for (int j = 0; j < clist1_[i].Length; j++)
+				{
+					if (clist1_[i][j][0] == 4)
+					{
+						clist1_[i][j][2] = 0;
+					}
+				}
+			}
+			value1_ = CREATEPC_POINTS;
 		}
 
+		/// <summary>A random face of the character's gender and a random first job; all picks the gender too.</summary>
 		private void ResetRandomChara(Character chara, bool all)
 		{
-			throw new System.NotImplementedException();
+			if (all)
+			{
+				chara.gender_ = Util.Random(2);
+			}
+			int[] heads = Character.PC_HEADS[chara.gender_];
+			chara.head_ = heads[Util.Random(heads.Length)];
+			Vector jobs = new Vector();
+			for (int i = 0; i < apdat_.jobData_.Length; i++)
+			{
+				if (apdat_.jobData_[i] != null && apdat_.jobData_[i].grade_ <= 1)
+				{
+					jobs.AddElement(new JInteger(i));
+				}
+			}
+			int[] ids = Util.IntegerVectorToIntAry(jobs);
+			chara.job_ = ids[Util.Random(ids.Length)];
 		}
 
+		/// <summary>Up and down move the cursor over num rows, wrapping; rows of them show at once.</summary>
 		private void ScrollControl(int num, int rows)
 		{
-			throw new System.NotImplementedException();
+			if (num > 0)
+			{
+				if (canvas_.CheckKeyRepeat(CTRL.UP))
+				{
+					select_ = (select_ - 1 + num) % num;
+				}
+				else if (canvas_.CheckKeyRepeat(CTRL.DOWN))
+				{
+					select_ = (select_ + 1) % num;
+				}
+			}
+			ScrollUpdate(num, rows);
 		}
 
 		private void ScrollUpdatePartstable()

@@ -81,6 +81,10 @@ namespace main
 		public const int FUKIDASHI_YOUKOSO = 28;
 
 		public const int FILL_MARGIN_W = 4;
+		// The dialogs are laid out on a view this wide (they centre their texts on 120).
+		public const int DIALOG_WIDTH = 240;
+		// The bands a gradient is drawn in.
+		public const int GRADIENT_STEPS = 8;
 		public const int FILL_MARGIN_H = 4;
 
 		// COLOR_FONT_BLACK stands where the same lists elsewhere write GetColorOfRGB(30, 30, 30).
@@ -616,7 +620,19 @@ namespace main
 		public int GetNextRankPoint() { throw new NotImplementedException(); }
 		public void StartUpdateGuildRankOrTechnology() { throw new NotImplementedException(); }
 		public string GetHttpErrorText() { throw new NotImplementedException(); }
-		public bool IsPushSoftLabel(int label) { throw new NotImplementedException(); }
+		/// <summary>True when a soft key was pressed while it showed the label's text.</summary>
+		public bool IsPushSoftLabel(int label)
+		{
+			Canvas canvas = Canvas.GetInstance();
+			for (int i = 0; i < 4; i++)
+			{
+				if (canvas.CheckKeyPulse(surface.GamePad.KEY_SOFT1 << i) && softLabels_[label].Equals(canvas.GetSoftLabel(i)))
+				{
+					return true;
+				}
+			}
+			return false;
+		}
 
 		public Quest GetQuest(int id) { throw new NotImplementedException(); }
 		public int GetAcceptQuestMax() { throw new NotImplementedException(); }
@@ -679,20 +695,106 @@ namespace main
 		public void DrawZSortObjects(Graphics g, int layer, bool clear) { throw new NotImplementedException(); }
 
 		//============ 描画
-		public static void FillGradientRect(Graphics g, int x, int y, int w, int h, int color1, int color2, int direction) { throw new NotImplementedException(); }
+		/// <summary>Fills from color1 to color2 in bands: direction 0 top to bottom, otherwise left to right.</summary>
+		public static void FillGradientRect(Graphics g, int x, int y, int w, int h, int color1, int color2, int direction)
+		{
+			int len = direction == 0 ? h : w;
+			int steps = Clamp(len, 1, GRADIENT_STEPS);
+			for (int i = 0; i < steps; i++)
+			{
+				int r = ((color1 >> 16) & 0xff) + (((color2 >> 16) & 0xff) - ((color1 >> 16) & 0xff)) * i / steps;
+				int gr = ((color1 >> 8) & 0xff) + (((color2 >> 8) & 0xff) - ((color1 >> 8) & 0xff)) * i / steps;
+				int b = (color1 & 0xff) + ((color2 & 0xff) - (color1 & 0xff)) * i / steps;
+				g.SetColor(r, gr, b);
+				int from = len * i / steps;
+				int to = len * (i + 1) / steps;
+				if (direction == 0)
+				{
+					g.FillRect(x, y + from, w, to - from);
+				}
+				else
+				{
+					g.FillRect(x + from, y, to - from, h);
+				}
+			}
+		}
 
 		public static void FillGradientRect(Graphics g, int x, int y, int w, int h, int r1, int g1, int b1, int r2, int g2, int b2, int direction)
 		{
 			FillGradientRect(g, x, y, w, h, Graphics.GetColorOfRGB(r1, g1, b1), Graphics.GetColorOfRGB(r2, g2, b2), direction);
 		}
 
-		public static void FillRect(Graphics g, int x, int y, int w, int h, int color1, int color2, int mode) { throw new NotImplementedException(); }
-		public static void DrawInfoBar(Graphics g, int x, int y, int w, int h, int color) { throw new NotImplementedException(); }
-		public void DrawWindow(Graphics g, int w, int h, int option, string title) { throw new NotImplementedException(); }
-		public void DrawBox(Graphics g, int x1, int y1, int x2, int y2) { throw new NotImplementedException(); }
-		public void DrawTalkBox(Graphics g, int x1, int y1, int x2, int y2) { throw new NotImplementedException(); }
-		public void DrawArcRect(Graphics g, int x, int y, int w, int h, int type) { throw new NotImplementedException(); }
-		public void DrawConnecting(Graphics g, int x, int y) { throw new NotImplementedException(); }
+		public static void FillRect(Graphics g, int x, int y, int w, int h, int color1, int color2, int mode)
+		{
+			FillGradientRect(g, x, y, w, h, color1, color2, mode == 1 ? 1 : 0);
+		}
+
+		/// <summary>A bar of the colour with a lighter top half.</summary>
+		public static void DrawInfoBar(Graphics g, int x, int y, int w, int h, int color)
+		{
+			g.SetColor(color);
+			g.FillRect(x, y, w, h);
+			g.SetColor(255, 255, 255, 80);
+			g.FillRect(x, y, w, h / 2);
+			g.SetColor(color);
+		}
+
+		/// <summary>A window of w by h in the middle of the game view, with its title in a caption on top.</summary>
+		public void DrawWindow(Graphics g, int w, int h, int option, string title)
+		{
+			surface.GameView view = surface.GameView.GetInstance();
+			int x = (DIALOG_WIDTH - w) / 2;
+			int y = (view.GetGameHeight() - h) / 2;
+			g.SetColor(COLOR_LINE);
+			g.FillRect(x, y, w, h);
+			g.SetColor(240, 240, 245);
+			g.FillRect(x + 1, y + 1, w - 2, h - 2);
+			if (title != null && title.Length > 0)
+			{
+				int tw = g.StringWidth(title) + 16;
+				FillGradientRect(g, x + 4, y - 14, tw, 16, COLOR_SELECT_BG, Graphics.GetColorOfRGB(30, 60, 150), 0);
+				g.SetColor(COLOR_SELECT_TEXT);
+				g.DrawString(title, x + 12, y - 12);
+			}
+		}
+
+		/// <summary>The white box inside a window, from corner (x1, y1) to (x2, y2).</summary>
+		public void DrawBox(Graphics g, int x1, int y1, int x2, int y2)
+		{
+			g.SetColor(255, 255, 255);
+			g.FillRect(x1, y1, x2 - x1, y2 - y1);
+			g.SetColor(COLOR_LINE);
+			g.DrawRect(x1, y1, x2 - x1, y2 - y1);
+		}
+
+		/// <summary>The box of a talk: a box with a rounded frame.</summary>
+		public void DrawTalkBox(Graphics g, int x1, int y1, int x2, int y2)
+		{
+			DrawBox(g, x1, y1, x2, y2);
+			DrawArcRect(g, x1, y1, x2 - x1, y2 - y1, 0);
+		}
+
+		/// <summary>A frame with cut corners; type 1 fills it white first.</summary>
+		public void DrawArcRect(Graphics g, int x, int y, int w, int h, int type)
+		{
+			if (type == 1)
+			{
+				g.SetColor(255, 255, 255);
+				g.FillRect(x + 1, y + 1, w - 1, h - 1);
+			}
+			g.SetColor(COLOR_LINE);
+			g.DrawLine(x + 2, y, x + w - 2, y);
+			g.DrawLine(x + 2, y + h, x + w - 2, y + h);
+			g.DrawLine(x, y + 2, x, y + h - 2);
+			g.DrawLine(x + w, y + 2, x + w, y + h - 2);
+		}
+
+		/// <summary>The "connecting" mark that a dialog shows while its worker runs.</summary>
+		public void DrawConnecting(Graphics g, int x, int y)
+		{
+			g.SetColor(COLOR_FONT_BLACK);
+			g.DrawString("通信中" + "...".Substring(0, FormManager.GetInstance().loopCounter_ / 10 % 4), x, y, Graphics.HCENTER);
+		}
 		public int DrawMoney(Graphics g, int x, int y, long money, int anchor) { throw new NotImplementedException(); }
 		public void DrawNumImage(Graphics g, int style, long num, float x, float y, float option, int anchor = 0) { throw new NotImplementedException(); }
 		public void DrawNumImage(Graphics g, int style, string num, float x, float y, float option, int anchor = 0) { throw new NotImplementedException(); }
@@ -706,11 +808,44 @@ namespace main
 		public void DrawFukidashiWindow2(Graphics g, int x, int y, int w, bool arrow, int target) { throw new NotImplementedException(); }
 		public void DrawSideFukidashi(Graphics g, int x, int y, int w) { throw new NotImplementedException(); }
 		public void DrawVariableFukidashi(Graphics g, int x, int y, int left, int right, string text) { throw new NotImplementedException(); }
-		public void DrawHuman(Graphics g, float x, float y, int body, int frame, int charaId, int a = 0, int b = 0, int c = -1) { throw new NotImplementedException(); }
-		public void DrawHuman(Graphics g, float x, float y, int body, int frame, Character chara, int a = 0, int b = 0, int c = -1) { throw new NotImplementedException(); }
+		public void DrawHuman(Graphics g, float x, float y, int body, int frame, int charaId, int a = 0, int b = 0, int c = -1)
+		{
+			DrawHuman(g, x, y, body, frame, characters_[charaId], a, b, c);
+		}
+
+		/// <summary>
+		/// The figure of the pose body at its frame: sprite 0 takes the character's face, sprites
+		/// from 10 the clothes of its job, as DebugForm.DrawHuman lays them.
+		/// </summary>
+		public void DrawHuman(Graphics g, float x, float y, int body, int frame, Character chara, int a = 0, int b = 0, int c = -1)
+		{
+			foreach (int[] sprite in resBody_.seb[body].GetSprites(frame))
+			{
+				Image[] images = resBody_.img;
+				int index = sprite[1];
+				if (index == 0)
+				{
+					images = resHead_.img;
+					index = chara.head_;
+				}
+				else if (index >= 10)
+				{
+					index = 10 + chara.job_;
+				}
+				else
+				{
+					continue;
+				}
+				g.DrawImage(images[index], x + sprite[6], y + sprite[7], sprite[2], sprite[3], sprite[4], sprite[5]);
+			}
+		}
 		public void DrawChara(Graphics g, int x, int y, int body, int frame, Character chara, int a, int b, int c) { throw new NotImplementedException(); }
 		public void DrawResident(Graphics g, float x, float y, int posture, int frame, Character chara) { throw new NotImplementedException(); }
-		public int GetBodyFrame(int body, int frame) { throw new NotImplementedException(); }
+		/// <summary>The pose's frame at the tick: each frame lasts BODY_PARAMS[body][0] ticks.</summary>
+		public int GetBodyFrame(int body, int frame)
+		{
+			return frame / BODY_PARAMS[body][0] % resBody_.seb[body].GetMaxFrame();
+		}
 		public int GetResidentBodyFrame(int posture, int frame) { throw new NotImplementedException(); }
 		public void DrawAirplane(Graphics g, int x, int y, int a, int b, Airplane plane, int c, Character pilot, int frame, int scale, bool d = true, int e = 0, bool f = false) { throw new NotImplementedException(); }
 		public void DrawAirplane(Graphics g, int x, int y, int a, int b, AirplaneData plane, int c, int d, Character pilot, int frame, int scale, bool e, int f, bool h) { throw new NotImplementedException(); }

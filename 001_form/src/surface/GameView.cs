@@ -101,6 +101,35 @@ namespace surface
 			AddTouch(g, id, x + r[0], y + r[1], r[2], r[3], value, option);
 		}
 
+		/// <summary>
+		/// A tap on a form's area: a value with a kind in its high bits (0x20000 and a row) goes to
+		/// the top form's SetTouchValue, then the area acts as its keys, or 26 and 27 as left and
+		/// right and any other as OK.
+		/// </summary>
+		protected override void OnTouchEvent(TouchEvent evt)
+		{
+			if (evt.type != TouchEvent.CLICK)
+			{
+				return;
+			}
+			TouchComponent c = evt.component;
+			form.MyFormBase top = form.FormManager.GetInstance().GetTopForm() as form.MyFormBase;
+			if (top != null && (c.value & unchecked((int)0xffff0000)) != 0)
+			{
+				top.SetTouchValue(c.value, c.value & 0xffff);
+			}
+			Canvas canvas = Canvas.GetInstance();
+			if (c.option.keys != null)
+			{
+				foreach (int key in c.option.keys)
+				{
+					canvas.KeyClick(key);
+				}
+				return;
+			}
+			canvas.KeyClick(c.id == 26 ? KeyPad.KEY_LEFT : c.id == 27 ? KeyPad.KEY_RIGHT : KeyPad.KEY_FIRE);
+		}
+
 		private void Regist(int id, int x, int y, int width, int height, int value, TouchOption option)
 		{
 			if (touchRegistEnable_)
