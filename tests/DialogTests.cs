@@ -1,0 +1,207 @@
+using System;
+using System.Collections.Generic;
+using bririlin.unity.input.constant;
+using bririlin.unity.native;
+using bririlin.unity.ui;
+using data;
+using form;
+using main;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>The dialogs' frame, run on the game's start class with a few hand-made data records.</summary>
+	public class DialogTests : IDisposable
+	{
+		private const int SOFT2 = 4194304;
+
+		private readonly GameMain app_;
+		private readonly AppData apdat_;
+		private readonly Queue<string> answers_ = new Queue<string>();
+		private readonly int[][] heads_ = Character.PC_HEADS;
+
+		public DialogTests()
+		{
+			app_ = new GameMain();
+			app_.Awake();
+			apdat_ = AppData.GetInstance();
+			SubForm.configData_ = new int[300][];
+			for (int i = 0; i < SubForm.configData_.Length; i++)
+			{
+				SubForm.configData_[i] = new int[6];
+			}
+			AppData.softLabels_ = new string[41];
+			AppData.softLabels_[Command.RETURN] = "戻る";
+			AppData.softLabels_[Command.RANDOM] = "ﾗﾝﾀﾞﾑ";
+			AppData.BODY_PARAMS = new int[30][];
+			for (int i = 0; i < AppData.BODY_PARAMS.Length; i++)
+			{
+				AppData.BODY_PARAMS[i] = new int[] { 4 };
+			}
+			Character.STATUSNAME = new[] { "力", "技", "速", "運", "知", "体", "命", "回" };
+			Character.STATUSEXPLAIN = Character.STATUSNAME;
+			Character.STATUSICONS = new int[8];
+			Character.MAIN_STATUS = new[] { 0, 1, 2, 3, 4, 5 };
+			Character.GENDERNAMES = new[] { "男", "女" };
+			Character.EQUIP_TO_CATEGORY = new[] { 0, 1 };
+			Character.PC_HEADS = new[] { new[] { 0, 1 }, new[] { 2, 3 } };
+			apdat_.jobData_ = new[] { Job(0, "戦士", 1), Job(1, "狙撃手", 1), Job(2, "隊長", 2) };
+			apdat_.skillData_ = new SkillData[0];
+			apdat_.characters_ = new Character[0];
+			foreach (ResourceManager res in new[] { apdat_.resCom_, apdat_.resBody_, apdat_.resHead_ })
+			{
+				res.seb = new Seb[256];
+				for (int i = 0; i < res.seb.Length; i++)
+				{
+					res.seb[i] = new Seb(new byte[] { 0, 1, 0, 0 });
+				}
+				res.img = new Image[0];
+			}
+			BririlinPlugin.ask_ = prompt => answers_.Count > 0 ? answers_.Dequeue() : null;
+		}
+
+		public void Dispose()
+		{
+			BririlinPlugin.ask_ = prompt => null;
+			SubForm.configData_ = null;
+			AppData.softLabels_ = null;
+			AppData.BODY_PARAMS = null;
+			Character.PC_HEADS = heads_;
+		}
+
+		private static JobData Job(int id, string name, int grade)
+		{
+			return new JobData { id_ = id, name_ = name, explain_ = name, grade_ = grade, status_ = new int[6] };
+		}
+
+		private void Key(int key)
+		{
+			Canvas canvas = Canvas.GetInstance();
+			app_.PostInput(() => canvas.KeyClick(key));
+			TestApp.Frame(app_);
+		}
+
+		private SubForm Open(SubForm dialog)
+		{
+			app_.GetFormManager().Push(dialog);
+			TestApp.Frame(app_);
+			TestApp.Frame(app_);
+			return dialog;
+		}
+
+		[Fact]
+		public void MessageDialogReturnsTheChosenButton()
+		{
+			SubForm dialog = Open(SubForm.MakeDialog("続けますか？", SubForm.BUTTONSTR_HAI_IIE));
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("いいえ"));
+			Key(KEY.Right);
+			Key(KEY.Right);
+			Assert.Equal(0, dialog.select_);
+			Key(KEY.Left);
+			Key(KEY.A);
+			TestApp.Frame(app_);
+			Assert.Equal(1, dialog.result_);
+			Assert.Same(apdat_.frmGame_, app_.GetFormManager().GetTopForm());
+		}
+
+		[Fact]
+		public void TapOnAButtonChoosesIt()
+		{
+			SubForm dialog = Open(SubForm.MakeNoMymenu("保存しました"));
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("保存しました"));
+			bririlin.unity.surface.SurfaceManagerBase surfaces = Canvas.GetInstance().GetSurfaceManager();
+			float[] pos = { 120, 150 };
+			app_.PostInput(() => surfaces.OnTouch(new bririlin.unity.surface.MotionEvent(bririlin.unity.surface.MotionEvent.ACTION_DOWN, new[] { 0 }, pos, null)));
+			app_.PostInput(() => surfaces.OnTouch(new bririlin.unity.surface.MotionEvent(bririlin.unity.surface.MotionEvent.ACTION_UP, new[] { 0 }, pos, null)));
+			TestApp.Frame(app_);
+			TestApp.Frame(app_);
+			TestApp.Frame(app_);
+			Assert.Equal(14, dialog.type_);
+			Assert.Equal(0, dialog.result_);
+			Assert.Same(apdat_.frmGame_, app_.GetFormManager().GetTopForm());
+		}
+
+		[Fact]
+		public void TermsThenLeaderCreationRefusesAnEmptyNameAndStartsWithTheTypedOne()
+		{
+			Open(new SubForm(SubForm.TYPE_KIYAKU));
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("同意してスタート"));
+			Key(KEY.A);
+			TestApp.Frame(app_);
+			SubForm create = (SubForm)app_.GetFormManager().GetTopForm();
+			Assert.Equal(SubForm.TYPE_CREATE_PC, create.type_);
+			Assert.Equal(0, create.arg1_);
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("リーダーの作成"));
+
+			answers_.Enqueue("");
+			Key(KEY.A);
+			Assert.Equal("", create.chara_.name_);
+			Key(KEY.Up);
+			Key(KEY.A);
+			Assert.Equal(0, create.page_);
+
+			Key(KEY.Down);
+			answers_.Enqueue("ソラ");
+			Key(KEY.A);
+			Assert.Equal("ソラ", create.chara_.name_);
+			Assert.Equal("ソラ", create.chara_.omit_);
+			Key(KEY.Up);
+			Key(KEY.Up);
+			int job = create.qlist1_[2][(create.clist1_[0][4][1] + 1) % 2];
+			Key(KEY.Right);
+			Key(KEY.Down);
+			Key(KEY.A);
+			Assert.Equal(1, create.page_);
+
+			Key(KEY.Up);
+			Key(KEY.A);
+			Assert.Equal(1, create.page_);
+			Key(KEY.Down);
+			Key(KEY.Down);
+			short power = create.chara_.status_[0];
+			for (int i = 0; i < SubForm.CREATEPC_POINTS; i++)
+			{
+				Key(KEY.Right);
+			}
+			Assert.Equal(0, create.value1_);
+			Assert.Equal(SubForm.CREATEPC_POINTS, create.clist1_[1][1][2]);
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("ゲームを開始する"));
+			Key(KEY.Up);
+			Key(KEY.Up);
+			Key(KEY.A);
+			TestApp.Frame(app_);
+			Assert.Equal("ソラ", create.chara_.name_);
+			Assert.Equal(job, create.chara_.job_);
+			Assert.Equal(1, create.chara_.jobRank_[job]);
+			Assert.Equal(power + SubForm.CREATEPC_POINTS, create.chara_.status_[0]);
+			Assert.Contains(create.chara_, apdat_.characters_);
+			Assert.Same(apdat_.frmGame_, app_.GetFormManager().GetTopForm());
+		}
+
+		[Fact]
+		public void CreationBackGoesToThePreviousPageAndRandomRollsAgain()
+		{
+			Open(new SubForm(SubForm.TYPE_KIYAKU));
+			Key(KEY.A);
+			TestApp.Frame(app_);
+			SubForm create = (SubForm)app_.GetFormManager().GetTopForm();
+			Key(KEY.Up);
+			Key(KEY.A);
+			Assert.Equal(1, create.page_);
+			Key(KEY.Down);
+			Key(KEY.Right);
+			Assert.Equal(SubForm.CREATEPC_POINTS - 1, create.value1_);
+			Key(KEY.Up);
+			Key(KEY.A);
+			Assert.Equal(SubForm.CREATEPC_POINTS, create.value1_);
+			Assert.Equal(0, create.clist1_[1][1][2]);
+			foreach (int st in Character.MAIN_STATUS)
+			{
+				Assert.InRange(create.chara_.status_[st], SubForm.CREATEPC_STATUS_BASE, SubForm.CREATEPC_STATUS_BASE + SubForm.CREATEPC_STATUS_ROLL - 1);
+			}
+			Key(SOFT2);
+			Assert.Equal(0, create.page_);
+			Assert.Equal(5, create.select_);
+		}
+	}
+}
