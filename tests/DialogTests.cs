@@ -18,7 +18,7 @@ namespace Tests
 		private readonly GameMain app_;
 		private readonly AppData apdat_;
 		private readonly Queue<string> answers_ = new Queue<string>();
-		private readonly int[][] heads_ = Character.PC_HEADS;
+		private readonly object[] statics_ = { Character.STATUSNAME, Character.STATUSEXPLAIN, Character.STATUSICONS, Character.MAIN_STATUS, Character.GENDERNAMES, Character.EQUIP_TO_CATEGORY, Character.PC_HEADS, SubForm.configData_, AppData.softLabels_, AppData.BODY_PARAMS };
 
 		public DialogTests()
 		{
@@ -63,10 +63,16 @@ namespace Tests
 		public void Dispose()
 		{
 			BririlinPlugin.ask_ = prompt => null;
-			SubForm.configData_ = null;
-			AppData.softLabels_ = null;
-			AppData.BODY_PARAMS = null;
-			Character.PC_HEADS = heads_;
+			Character.STATUSNAME = (string[])statics_[0];
+			Character.STATUSEXPLAIN = (string[])statics_[1];
+			Character.STATUSICONS = (int[])statics_[2];
+			Character.MAIN_STATUS = (int[])statics_[3];
+			Character.GENDERNAMES = (string[])statics_[4];
+			Character.EQUIP_TO_CATEGORY = (int[])statics_[5];
+			Character.PC_HEADS = (int[][])statics_[6];
+			SubForm.configData_ = (int[][])statics_[7];
+			AppData.softLabels_ = (string[])statics_[8];
+			AppData.BODY_PARAMS = (int[][])statics_[9];
 		}
 
 		private static JobData Job(int id, string name, int grade)
@@ -195,9 +201,9 @@ namespace Tests
 			Key(KEY.A);
 			Assert.Equal(SubForm.CREATEPC_POINTS, create.value1_);
 			Assert.Equal(0, create.clist1_[1][1][2]);
-			foreach (int st in Character.MAIN_STATUS)
+			foreach (int[] row in create.clist1_[1])
 			{
-				Assert.InRange(create.chara_.status_[st], SubForm.CREATEPC_STATUS_BASE, SubForm.CREATEPC_STATUS_BASE + SubForm.CREATEPC_STATUS_ROLL - 1);
+				Assert.InRange(row[0] == 4 ? create.chara_.status_[row[1]] : SubForm.CREATEPC_STATUS_BASE, SubForm.CREATEPC_STATUS_BASE, SubForm.CREATEPC_STATUS_BASE + SubForm.CREATEPC_STATUS_ROLL - 1);
 			}
 			Key(SOFT2);
 			Assert.Equal(0, create.page_);

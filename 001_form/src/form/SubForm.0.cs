@@ -849,9 +849,11 @@ namespace form
 			throw new System.NotImplementedException();
 		}
 
+		/// <summary>The bar below a window that holds a line of comment and a figure under it.</summary>
 		private void DrawCommentBar(Graphics g, float x, float y, float w)
 		{
-			throw new System.NotImplementedException();
+			// Two rows of text: 30 pixels.
+			FillRect2(g, x, y, w, 30, AppData.COLOR_LINE, Graphics.GetColorOfRGB(255, 250, 230));
 		}
 
 		private void DrawContainer(Graphics g, float x, float y, int kind)
@@ -1145,19 +1147,16 @@ namespace form
 			throw new System.NotImplementedException();
 		}
 
-		/// <summary>Rolls the main statuses anew and gives back every point placed on the creation rows.</summary>
+		/// <summary>Rolls anew each status that a creation row names and gives back the points placed on it.</summary>
 		private void ResetPcStatus()
 		{
-			for (int i = 0; i < Character.MAIN_STATUS.Length; i++)
-			{
-				chara_.status_[Character.MAIN_STATUS[i]] = (short)(CREATEPC_STATUS_BASE + Util.Random(CREATEPC_STATUS_ROLL));
-			}
 			for (int i = 0; i < clist1_.Length; i++)
 			{
 				for (int j = 0; j < clist1_[i].Length; j++)
 				{
 					if (clist1_[i][j][0] == 4)
 					{
+						chara_.status_[clist1_[i][j][1]] = (short)(CREATEPC_STATUS_BASE + Util.Random(CREATEPC_STATUS_ROLL));
 						clist1_[i][j][2] = 0;
 					}
 				}
