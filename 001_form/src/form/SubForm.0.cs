@@ -524,6 +524,17 @@ namespace form
 		private bool _update()
 		{
 			formMan_.DrawAllForms();
+			untilActiveHide_ = false;
+			// A waiting form stays hidden until its frames pass; MakeWait's form (12) then closes.
+			if (wait_ > 0)
+			{
+				wait_--;
+				if (wait_ == 0 && type_ == 12)
+				{
+					return Pop();
+				}
+				return true;
+			}
 			if (type_ == 1 || type_ == 14)
 			{
 				int n = selectButtons_.Length;
