@@ -53,7 +53,7 @@ namespace Tests
 				res.seb = new Seb[256];
 				for (int i = 0; i < res.seb.Length; i++)
 				{
-					res.seb[i] = new Seb(new byte[] { 0, 1, 0, 0 });
+					res.seb[i] = new Seb(new byte[] { 0, 2, 0, 0, 0, 0 });
 				}
 				res.img = new Image[0];
 			}
