@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using bririlin.unity.input.constant;
 using bririlin.unity.native;
+using bririlin.unity.surface;
 using bririlin.unity.ui;
 using data;
 using form;
@@ -87,6 +88,15 @@ namespace Tests
 			TestApp.Frame(app_);
 		}
 
+		private void Tap(float x, float y)
+		{
+			SurfaceManagerBase surfaces = Canvas.GetInstance().GetSurfaceManager();
+			float[] pos = { x, y };
+			app_.PostInput(() => surfaces.OnTouch(new MotionEvent(MotionEvent.ACTION_DOWN, new[] { 0 }, pos, null)));
+			app_.PostInput(() => surfaces.OnTouch(new MotionEvent(MotionEvent.ACTION_UP, new[] { 0 }, pos, null)));
+			TestApp.Frame(app_);
+		}
+
 		private SubForm Open(SubForm dialog)
 		{
 			app_.GetFormManager().Push(dialog);
@@ -115,11 +125,7 @@ namespace Tests
 		{
 			SubForm dialog = Open(SubForm.MakeNoMymenu("保存しました"));
 			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("保存しました"));
-			bririlin.unity.surface.SurfaceManagerBase surfaces = Canvas.GetInstance().GetSurfaceManager();
-			float[] pos = { 120, 150 };
-			app_.PostInput(() => surfaces.OnTouch(new bririlin.unity.surface.MotionEvent(bririlin.unity.surface.MotionEvent.ACTION_DOWN, new[] { 0 }, pos, null)));
-			app_.PostInput(() => surfaces.OnTouch(new bririlin.unity.surface.MotionEvent(bririlin.unity.surface.MotionEvent.ACTION_UP, new[] { 0 }, pos, null)));
-			TestApp.Frame(app_);
+			Tap(120, 150);
 			TestApp.Frame(app_);
 			TestApp.Frame(app_);
 			Assert.Equal(14, dialog.type_);
@@ -130,8 +136,14 @@ namespace Tests
 		[Fact]
 		public void TermsThenLeaderCreationRefusesAnEmptyNameAndStartsWithTheTypedOne()
 		{
-			Open(new SubForm(SubForm.TYPE_KIYAKU));
+			SubForm terms = Open(new SubForm(SubForm.TYPE_KIYAKU));
 			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("同意してスタート"));
+			BririlinPlugin.opened_.Clear();
+			Tap(160, 90);
+			TestApp.Frame(app_);
+			TestApp.Frame(app_);
+			Assert.Contains(BririlinPlugin.opened_, url => url.Contains("kiyaku"));
+			Assert.Same(terms, app_.GetFormManager().GetTopForm());
 			Key(KEY.A);
 			TestApp.Frame(app_);
 			SubForm create = (SubForm)app_.GetFormManager().GetTopForm();

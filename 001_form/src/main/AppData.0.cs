@@ -839,7 +839,11 @@ namespace main
 				g.DrawImage(images[index], x + sprite[6], y + sprite[7], sprite[2], sprite[3], sprite[4], sprite[5]);
 			}
 		}
-		public void DrawChara(Graphics g, int x, int y, int body, int frame, Character chara, int a, int b, int c) { throw new NotImplementedException(); }
+		/// <summary>The character's figure at whole pixels.</summary>
+		public void DrawChara(Graphics g, int x, int y, int body, int frame, Character chara, int a, int b, int c)
+		{
+			DrawHuman(g, x, y, body, frame, chara, a, b, c);
+		}
 		public void DrawResident(Graphics g, float x, float y, int posture, int frame, Character chara) { throw new NotImplementedException(); }
 		/// <summary>The pose's frame at the tick: each frame lasts BODY_PARAMS[body][0] ticks.</summary>
 		public int GetBodyFrame(int body, int frame)
