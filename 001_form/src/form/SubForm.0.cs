@@ -191,7 +191,7 @@ namespace form
 		public static readonly int LOGIN_BONUS_BG_START_COLOR = Graphics.GetColorOfRGB(255, 250, 220);
 		public static readonly int LOGIN_BONUS_BG_END_COLOR = Graphics.GetColorOfRGB(255, 220, 150);
 		public const string BUTTONSTR_HAI_IIE = "はい\tいいえ";
-		// A new leader or pupil: each main status rolls BASE to BASE+ROLL-1, then POINTS are placed by hand.
+		// A new leader or pupil: each status of the creation rows rolls BASE to BASE+ROLL-1, then POINTS are placed by hand.
 		public const int CREATEPC_STATUS_BASE = 5;
 		public const int CREATEPC_STATUS_ROLL = 6;
 		public const int CREATEPC_POINTS = 10;
