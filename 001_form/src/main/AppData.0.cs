@@ -804,7 +804,31 @@ namespace main
 		public void DrawSebRepeat(Graphics g, ResourceManager res, int x, int y, int seb, int frame, int w, int h = 0) { throw new NotImplementedException(); }
 		public void DrawSebShine(Graphics g, float x, float y, Seb seb, int frame, int shine, float scale = 1f) { throw new NotImplementedException(); }
 		public void DrawFukidashi(Graphics g, float x, float y, int type, int frame) { throw new NotImplementedException(); }
-		public int[] DrawFukidashiWindow(Graphics g, float x, float y, int w, bool arrow = false, float left = 0f, int width = 0, float target = 0f) { throw new NotImplementedException(); }
+		/// <summary>
+		/// A speech bubble whose content, w wide and 16 high, sits centred on x just above y, kept
+		/// inside [left, left + width] when a width is given; the arrow points down at target (at x
+		/// when none). Returns the content's {x, y, w, h}.
+		/// </summary>
+		public int[] DrawFukidashiWindow(Graphics g, float x, float y, int w, bool arrow = false, float left = 0f, int width = 0, float target = 0f)
+		{
+			int cx = (int)x - w / 2;
+			if (width > 0)
+			{
+				cx = Clamp(cx, (int)left + 4, (int)left + width - w - 4);
+			}
+			int[] r = { cx, (int)y - 16, w, 16 };
+			g.SetColor(255, 255, 255);
+			g.FillRect(r[0] - 4, r[1] - 2, w + 8, r[3] + 4);
+			g.SetColor(COLOR_LINE);
+			g.DrawRect(r[0] - 4, r[1] - 2, w + 8, r[3] + 4);
+			if (arrow)
+			{
+				float ax = target == 0f ? x : target;
+				g.DrawLine(ax - 3, y + 2, ax, y + 6);
+				g.DrawLine(ax + 3, y + 2, ax, y + 6);
+			}
+			return r;
+		}
 		public void DrawFukidashiWindow2(Graphics g, int x, int y, int w, bool arrow, int target) { throw new NotImplementedException(); }
 		public void DrawSideFukidashi(Graphics g, int x, int y, int w) { throw new NotImplementedException(); }
 		public void DrawVariableFukidashi(Graphics g, int x, int y, int left, int right, string text) { throw new NotImplementedException(); }
