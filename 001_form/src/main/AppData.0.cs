@@ -789,12 +789,7 @@ namespace main
 			g.DrawLine(x + w, y + 2, x + w, y + h - 2);
 		}
 
-		/// <summary>The "connecting" mark that a dialog shows while its worker runs.</summary>
-		public void DrawConnecting(Graphics g, int x, int y)
-		{
-			g.SetColor(COLOR_FONT_BLACK);
-			g.DrawString("通信中" + "...".Substring(0, FormManager.GetInstance().loopCounter_ / 10 % 4), x, y, Graphics.HCENTER);
-		}
+		public void DrawConnecting(Graphics g, int x, int y) { throw new NotImplementedException(); }
 		public int DrawMoney(Graphics g, int x, int y, long money, int anchor) { throw new NotImplementedException(); }
 		public void DrawNumImage(Graphics g, int style, long num, float x, float y, float option, int anchor = 0) { throw new NotImplementedException(); }
 		public void DrawNumImage(Graphics g, int style, string num, float x, float y, float option, int anchor = 0) { throw new NotImplementedException(); }
