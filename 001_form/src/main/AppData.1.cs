@@ -44,6 +44,7 @@ namespace main
 			LoadFields(null, typeof(TrainingData), "training_static.tsv");
 			LoadFields(null, typeof(Fighter), "fighter_static.tsv");
 			LoadFields(this, typeof(AppData), "app_static.tsv");
+			LoadFields(null, typeof(form.SubForm), "subform_static.tsv");
 
 			airplaneData_ = LoadTable<AirplaneData>("airplane.tsv");
 			areaData_ = LoadTable<AreaData>("area.tsv");
