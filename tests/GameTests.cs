@@ -13,14 +13,16 @@ namespace Tests
         [Fact]
         public void PlayerStartsTheGameOnItsGameForm()
         {
+            string root = UnityEngine.Resources.root_;
+            UnityEngine.Resources.root_ = UnityEngine.Resources.DEFAULT_ROOT;
             GameMain app = new GameMain();
             app.Awake();
+            UnityEngine.Resources.root_ = root;
             AppData apdat = AppData.GetInstance();
             TestApp.Frame(app);
             TestApp.Frame(app);
             Assert.Same(app, IApplication.GetCurrentApp());
-            Assert.Equal(1, app.GetFormManager().GetFormsNum());
-            Assert.Same(apdat.frmGame_, app.GetFormManager().GetTopForm());
+            Assert.Same(apdat.frmGame_, app.GetFormManager().GetForm(0));
             Assert.Equal(2, apdat.frmGame_.GetId());
             var surfaces = Canvas.GetInstance().GetSurfaceManager().GetSurfaceList();
             Assert.Equal(new SurfaceBase[] { GameView.GetInstance(), GamePad.GetInstance() },

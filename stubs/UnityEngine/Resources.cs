@@ -23,10 +23,10 @@ namespace UnityEngine
 
     public static class Resources
     {
+        public static readonly string DEFAULT_ROOT = Path.Combine(AppContext.BaseDirectory, "Resources");
+
         /// <summary>The game's own resource folder, which its build copies beside the program, unless set.</summary>
         public static string root_ = Environment.GetEnvironmentVariable("UNITY_RESOURCES") ?? DEFAULT_ROOT;
-
-        public static readonly string DEFAULT_ROOT = Path.Combine(AppContext.BaseDirectory, "Resources");
 
         /// <summary>
         /// Loads the file at the path, or, as Unity does for paths without an extension, the one

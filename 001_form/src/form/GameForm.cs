@@ -1,5 +1,11 @@
-using System;
+using bririlin.unity.graphics;
+using bririlin.unity.input.constant;
+using bririlin.unity.surface;
 using bririlin.unity.ui;
+using data;
+using game.room;
+using main;
+using surface;
 
 namespace form
 {
@@ -9,6 +15,9 @@ namespace form
 		/// <summary>The top of the view under the title bar.</summary>
 		public const int VIEW_Y = 17;
 
+		// The touch on the base: it acts as FIRE, which opens the main menu.
+		private const int TOUCH_BASE = 1;
+
 		/// <summary>Asks for an automatic save.</summary>
 		public bool ReserveAutoSave;
 
@@ -17,20 +26,116 @@ namespace form
 		{
 		}
 
-		public void DrawMedalPoint(Graphics g)
+		public override bool Init()
 		{
-			throw new NotImplementedException();
+			base.Init();
+			// The base offers no soft key: FIRE or a touch opens the main menu.
+			SetSoftLabel("", "");
+			ResetOffscreen();
+			return true;
 		}
 
+		/// <summary>A reserved auto save is made once the base is on top again; FIRE opens the main menu.</summary>
+		public override bool Update()
+		{
+			base.Update();
+			if (ReserveAutoSave)
+			{
+				ReserveAutoSave = false;
+				apdat_.AutoSave();
+			}
+			if (canvas_.CheckKeyPulse(KEY.A))
+			{
+				return Push(new SubForm(2));
+			}
+			return true;
+		}
+
+		public override void Draw(Graphics g)
+		{
+			int w = view_.GetGameWidth();
+			int h = view_.GetGameHeight() - VIEW_Y;
+			if (apdat_.imgOffScreen_ == null)
+			{
+				apdat_.imgOffScreen_ = Image.CreateImage(w, h, Image.Format.Default, Image.Filter.Default);
+				Offscreen.Render(apdat_.imgOffScreen_, DrawRooms);
+			}
+			g.DrawImage(apdat_.imgOffScreen_, 0, VIEW_Y);
+			GameView.AddTouch(g, TOUCH_BASE, 0, VIEW_Y, w, h, 0, TouchOption.Create().Keys(new int[] { KEY.A }));
+
+			// The title bar: the money on the left, the medals and points on the right.
+			g.SetColor(0, 0, 0);
+			g.FillRect(0, 0, w, VIEW_Y);
+			int x = apdat_.DrawMoney(g, 12, 1, (long)apdat_.save_.lngs[1], Graphics.LEFT);
+			apdat_.resCom_.DrawSeb(g, x - 8, 0, 24, 0);
+			DrawMedalPoint(g);
+			Character leader = apdat_.GetLeader();
+			// A new game has its leader only once the leader's creation above this screen is done.
+			if (leader != null)
+			{
+				g.SetColor(AppData.COLOR_FONT_BLACK);
+				g.DrawString(leader.name_, 4, VIEW_Y + 2);
+			}
+		}
+
+		/// <summary>The base is drawn under the dialogs opened over it.</summary>
+		public override bool CheckMainWindow()
+		{
+			return true;
+		}
+
+		public void DrawMedalPoint(Graphics g)
+		{
+			apdat_.DrawMedalPoint(g, 1);
+		}
+
+		/// <summary>The objects in the index-th room of model kind; the game keeps the rooms' objects in pubObjects_.</summary>
 		public RoomObject[] GetRoomObjects(int kind, int index)
 		{
-			throw new NotImplementedException();
+			RoomObject[] objects = new RoomObject[apdat_.pubObjects_.Size()];
+			for (int i = 0; i < objects.Length; i++)
+			{
+				objects[i] = (RoomObject)apdat_.pubObjects_.ElementAt(i);
+			}
+			return objects;
 		}
 
 		/// <summary>The picture kept off screen is drawn anew.</summary>
 		public void ResetOffscreen()
 		{
-			throw new NotImplementedException();
+			if (apdat_.imgOffScreen_ != null)
+			{
+				apdat_.imgOffScreen_.Dispose();
+			}
+			apdat_.imgOffScreen_ = null;
+		}
+
+		// The hangar's rooms, row 0 at the bottom, each as the build confirmation shows one: the
+		// room frame (sheet 37) and the floor's model standing on its bottom centre.
+		private bool DrawRooms(Graphics g, Offscreen offscreen)
+		{
+			HangarFloor[][] floors = apdat_.hangar_.floors_;
+			int h = (view_.GetGameHeight() - VIEW_Y) / floors.Length;
+			for (int row = 0; row < floors.Length; row++)
+			{
+				int w = view_.GetGameWidth() / floors[row].Length;
+				for (int col = 0; col < floors[row].Length; col++)
+				{
+					HangarFloor floor = floors[row][col];
+					if (floor == null)
+					{
+						continue;
+					}
+					int x = col * w + w / 2;
+					int y = (floors.Length - row) * h;
+					apdat_.resHangar_.DrawSeb(g, x, y, 37, floor.xi_);
+					if (floor.GetData() != null)
+					{
+						apdat_.resHangar_.DrawSeb(g, x, y, floor.GetData().seb_, 0);
+					}
+				}
+			}
+			return true;
 		}
 	}
 }

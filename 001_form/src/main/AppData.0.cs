@@ -693,13 +693,87 @@ namespace main
 		public void DrawTalkBox(Graphics g, int x1, int y1, int x2, int y2) { throw new NotImplementedException(); }
 		public void DrawArcRect(Graphics g, int x, int y, int w, int h, int type) { throw new NotImplementedException(); }
 		public void DrawConnecting(Graphics g, int x, int y) { throw new NotImplementedException(); }
-		public int DrawMoney(Graphics g, int x, int y, long money, int anchor) { throw new NotImplementedException(); }
-		public void DrawNumImage(Graphics g, int style, long num, float x, float y, float option, int anchor = 0) { throw new NotImplementedException(); }
-		public void DrawNumImage(Graphics g, int style, string num, float x, float y, float option, int anchor = 0) { throw new NotImplementedException(); }
-		public void DrawNumImage(Graphics g, int style, string head, long num, string tail, float x, float y, float option, int anchor) { throw new NotImplementedException(); }
+
+		/// <summary>Draws the money in the counters' digits (style 38) and returns the left x of the number.</summary>
+		public int DrawMoney(Graphics g, int x, int y, long money, int anchor)
+		{
+			string num = money.ToString();
+			float left = Graphics.GetAnchorPositionF(x, y, GetNumImageWidth(38, num, 0), 0, anchor)[0];
+			DrawNumImage(g, 38, num, left, y, 0);
+			return (int)left;
+		}
+
+		public void DrawNumImage(Graphics g, int style, long num, float x, float y, float option, int anchor = 0)
+		{
+			DrawNumImage(g, style, num.ToString(), x, y, option, anchor);
+		}
+
+		/// <summary>
+		/// Draws the text with the frames of resCom_'s number sheet style, anchored at x, y;
+		/// option is the space between two characters.
+		/// </summary>
+		public void DrawNumImage(Graphics g, int style, string num, float x, float y, float option, int anchor = 0)
+		{
+			Seb seb = resCom_.seb[style];
+			float[] xy = Graphics.GetAnchorPositionF(x, y, GetNumImageWidth(style, num, option), seb.GetBoundingRect(0)[3], anchor);
+			for (int i = 0; i < num.Length; i++)
+			{
+				int frame = GetNumImageFrame(seb, num[i]);
+				short[] r = seb.GetBoundingRect(frame);
+				if (num[i] != ' ')
+					resCom_.DrawSeb(g, xy[0] - r[0], xy[1] - r[1], style, frame);
+				xy[0] += r[2] + option;
+			}
+		}
+
+		public void DrawNumImage(Graphics g, int style, string head, long num, string tail, float x, float y, float option, int anchor)
+		{
+			DrawNumImage(g, style, head + num + tail, x, y, option, anchor);
+		}
+
+		// A character's frame is its distance from '0' (the digits, then ':' ';' '<' '=' ...), wrapped
+		// as ResourceManager.DrawSeb wraps frames; a space takes the room of a '0'.
+		private static int GetNumImageFrame(Seb seb, char c)
+		{
+			return c == ' ' ? 0 : (c - '0') % seb.GetMaxFrame();
+		}
+
+		private float GetNumImageWidth(int style, string num, float option)
+		{
+			Seb seb = resCom_.seb[style];
+			float w = 0;
+			for (int i = 0; i < num.Length; i++)
+				w += seb.GetBoundingRect(GetNumImageFrame(seb, num[i]))[2] + (i > 0 ? option : 0);
+			return w;
+		}
+
 		public void DrawNew(Graphics g, float x, float y, int anchor, float scale) { throw new NotImplementedException(); }
-		public void DrawSeb(Graphics g, float x, float y, Seb seb, Image[] img, int frame, int now, int max) { throw new NotImplementedException(); }
-		public void DrawSebRepeat(Graphics g, ResourceManager res, int x, int y, int seb, int frame, int w, int h = 0) { throw new NotImplementedException(); }
+
+		/// <summary>Draws the frame cut off at now/max of its width from the left, as a gauge fills.</summary>
+		public void DrawSeb(Graphics g, float x, float y, Seb seb, Image[] img, int frame, int now, int max)
+		{
+			frame %= seb.GetMaxFrame();
+			short[] r = seb.GetBoundingRect(frame);
+			g.ClipRect(x + r[0], y + r[1], (float)r[2] * now / max, r[3], true);
+			seb.DrawFrame(g, x, y, img, frame);
+			g.PopClip();
+		}
+
+		/// <summary>Tiles the frame over w x h from x, y, cut at the edges; h 0 is one row of the frame's height.</summary>
+		public void DrawSebRepeat(Graphics g, ResourceManager res, int x, int y, int seb, int frame, int w, int h = 0)
+		{
+			short[] r = res.seb[seb].GetBoundingRect(frame % res.seb[seb].GetMaxFrame());
+			if (h == 0)
+				h = r[3];
+			g.ClipRect(x, y, w, h, true);
+			for (int dy = 0; dy < h; dy += r[3])
+			{
+				for (int dx = 0; dx < w; dx += r[2])
+					res.DrawSeb(g, x + dx - r[0], y + dy - r[1], seb, frame);
+			}
+			g.PopClip();
+		}
+
 		public void DrawSebShine(Graphics g, float x, float y, Seb seb, int frame, int shine, float scale = 1f) { throw new NotImplementedException(); }
 		public void DrawFukidashi(Graphics g, float x, float y, int type, int frame) { throw new NotImplementedException(); }
 		public int[] DrawFukidashiWindow(Graphics g, float x, float y, int w, bool arrow = false, float left = 0f, int width = 0, float target = 0f) { throw new NotImplementedException(); }

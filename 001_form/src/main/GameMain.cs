@@ -1,5 +1,6 @@
 using bririlin.unity.form;
 using bririlin.unity.ui;
+using bririlin.unity.util;
 using form;
 using surface;
 
@@ -11,6 +12,10 @@ namespace main
 	/// </summary>
 	public class GameMain : BririlinApp
 	{
+		// The archives under Data/ of resCom_, resGame_, ... as Awake lists them; the sounds are not loaded here.
+		private static readonly string[] RESOURCES = { "com", "game", "effect", "lottery", "battle", "billing", "body", "bullet",
+			"deco", "field", "hangar", "head", "lobby", "mapchip", "pub", "resident", "runway", "stage" };
+
 		protected override FormManagerBase CreateFormManager()
 		{
 			return new FormManager();
@@ -27,7 +32,25 @@ namespace main
 			formManager_ = CreateFormManager();
 			AppData apdat = new AppData();
 			apdat.AllInit();
+			ResourceManager[] res = { apdat.resCom_, apdat.resGame_, apdat.resEffect_, apdat.resLottery_, apdat.resBattle_,
+				apdat.resBilling_, apdat.resBody_, apdat.resBullet_, apdat.resDeco_, apdat.resField_, apdat.resHangar_,
+				apdat.resHead_, apdat.resLobby_, apdat.resMapChip_, apdat.resPub_, apdat.resResident_, apdat.resRunway_,
+				apdat.resStage_ };
+			for (int i = 0; i < res.Length; i++)
+			{
+				res[i].Load(RESOURCES[i]);
+			}
+			GamePad.Load(new JarInflater("pad"));
+			apdat.LoadData();
 			formManager_.Push(apdat.frmGame_);
+			// Without a saved game a new one starts with the terms, whose dialog goes on to the leader's creation.
+			if (!apdat.LoadGame())
+			{
+				apdat.NewGame();
+				formManager_.Push(new SubForm(SubForm.TYPE_KIYAKU));
+			}
+			// The pad switch keeps the pad's mode in the system save.
+			GamePad.GetInstance().SetMode((int)apdat.sysSave_.ints[19]);
 		}
 	}
 }

@@ -1,0 +1,93 @@
+using System;
+using System.IO;
+using System.Reflection;
+using bririlin.unity.input.constant;
+using bririlin.unity.surface;
+using bririlin.unity.ui;
+using form;
+using main;
+using surface;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>
+	/// The start as the player runs it: the game's resource folder and an empty save folder, so a
+	/// new game starts. Needs AppData's LoadData, LoadGame, NewGame, GetMedal and GetLeader (the
+	/// data and save branches); the money is set by hand after the start.
+	/// </summary>
+	public class BaseScreenTests : IDisposable
+	{
+		private readonly string oldRoot_ = UnityEngine.Resources.root_;
+		private readonly string oldSaves_ = UnityEngine.Application.persistentDataPath;
+		private readonly GameMain app_;
+		private readonly AppData apdat_;
+
+		public BaseScreenTests()
+		{
+			UnityEngine.Resources.root_ = UnityEngine.Resources.DEFAULT_ROOT;
+			UnityEngine.Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "bririlin-tests-" + Path.GetRandomFileName());
+			// The pad is made once per process; a new start needs a new pad on its own canvas.
+			typeof(GamePad).GetField("instance_", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			app_ = new GameMain();
+			app_.Awake();
+			apdat_ = AppData.GetInstance();
+		}
+
+		public void Dispose()
+		{
+			UnityEngine.Resources.root_ = oldRoot_;
+			UnityEngine.Application.persistentDataPath = oldSaves_;
+		}
+
+		[Fact]
+		public void NewGameShowsTheBaseHeaderUnderTheTerms()
+		{
+			apdat_.save_.lngs[1] = 1234;
+			TestApp.Frame(app_);
+			Assert.Same(apdat_.frmGame_, app_.GetFormManager().GetForm(0));
+			Assert.Equal(SubForm.TYPE_KIYAKU, ((SubForm)app_.GetFormManager().GetTopForm()).type_);
+			var frame = Canvas.GetInstance().GetFrame();
+			Assert.Contains("rect 0,0 320x17 #000000", frame);
+			// Four digits of the money from x 12, then the medal block (63 wide) and the point block (53 wide).
+			foreach (int x in new[] { 12, 28, 44, 60 })
+			{
+				Assert.Contains("image " + x + ",1 16x16 blank.png [0,0 16x16]", frame);
+			}
+			Assert.DoesNotContain("image 76,1 16x16 blank.png [0,0 16x16]", frame);
+			Assert.Contains("image 204,1 63x15 blank.png [0,0 63x15]", frame);
+			Assert.Contains("image 267,1 53x15 blank.png [0,0 53x15]", frame);
+		}
+
+		[Fact]
+		public void TapOnThePadsFireAreaActsAsFire()
+		{
+			GamePad.GetInstance().SetMode(GamePad.MODE_FULL);
+			TestApp.Frame(app_);
+			Assert.Equal(new[] { 0, 240, 320, 480 }, new[] { GameView.GetInstance().GetY(), GameView.GetInstance().GetHeight(),
+				GamePad.GetInstance().GetWidth(), GamePad.GetInstance().GetHeight() });
+			SurfaceManagerBase surfaces = Canvas.GetInstance().GetSurfaceManager();
+			// The select button sits 121, 41 pad units into the strip under the view (pad ratio 75).
+			float[] pos = { 120, 300 };
+			app_.PostInput(() => surfaces.OnTouch(new MotionEvent(MotionEvent.ACTION_DOWN, new[] { 0 }, pos, null)));
+			app_.PostInput(() => surfaces.OnTouch(new MotionEvent(MotionEvent.ACTION_UP, new[] { 0 }, pos, null)));
+			app_.Update();
+			Assert.True(Canvas.GetInstance().CheckKeyPulse(KEY.A));
+		}
+
+		[Fact]
+		public void NumbersAnchorAndStripsTileCutAtTheirWidth()
+		{
+			Graphics g = Canvas.GetInstance().BeginPaint();
+			Assert.Equal(100 - 4 * 16, apdat_.DrawMoney(g, 100, 50, 1234, Graphics.RIGHT));
+			// The record box: 10-wide caps and the middle frame repeated over 40, cut at its end.
+			apdat_.DrawRirekiBox(g, 0, 80, 60);
+			Canvas.GetInstance().EndPaint();
+			var frame = Canvas.GetInstance().GetFrame();
+			Assert.Contains("image 36,50 16x16 blank.png [0,0 16x16]", frame);
+			Assert.Contains("image 84,50 16x16 blank.png [0,0 16x16]", frame);
+			Assert.Contains("image 42,80 16x16 blank.png [0,0 16x16] clip(10,80 40x16)", frame);
+			Assert.DoesNotContain("image 58,80 16x16 blank.png [0,0 16x16] clip(10,80 40x16)", frame);
+		}
+	}
+}
