@@ -115,10 +115,8 @@ namespace form
 		private bool DrawRooms(Graphics g, Offscreen offscreen)
 		{
 			HangarFloor[][] floors = apdat_.hangar_.floors_;
-			int h = (view_.GetGameHeight() - VIEW_Y) / floors.Length;
 			for (int row = 0; row < floors.Length; row++)
 			{
-				int w = view_.GetGameWidth() / floors[row].Length;
 				for (int col = 0; col < floors[row].Length; col++)
 				{
 					HangarFloor floor = floors[row][col];
@@ -126,8 +124,9 @@ namespace form
 					{
 						continue;
 					}
+					int w = view_.GetGameWidth() / floors[row].Length;
 					int x = col * w + w / 2;
-					int y = (floors.Length - row) * h;
+					int y = (floors.Length - row) * (view_.GetGameHeight() - VIEW_Y) / floors.Length;
 					apdat_.resHangar_.DrawSeb(g, x, y, 37, floor.xi_);
 					if (floor.GetData() != null)
 					{
