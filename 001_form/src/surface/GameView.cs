@@ -45,6 +45,13 @@ namespace surface
 			touchRegistEnable_ = true;
 		}
 
+		/// <summary>The forms, then the auto-save mark above them.</summary>
+		public override void Draw(Graphics g)
+		{
+			base.Draw(g);
+			main.AppData.GetInstance().DrawAutoSave(g);
+		}
+
 		/// <summary>True while a touch is held on an area with the id.</summary>
 		public bool CheckTouch(int id)
 		{
@@ -99,26 +106,6 @@ namespace surface
 		{
 			short[] r = seb.GetBoundingRect(frame);
 			AddTouch(g, id, x + r[0], y + r[1], r[2], r[3], value, option);
-		}
-
-		/// <summary>A touch let go on an area bound to keys acts as those keys.</summary>
-		protected override void OnTouchEvent(TouchEvent evt)
-		{
-			int[] keys = evt.component.option.keys;
-			if (evt.type == TouchEvent.CLICK && keys != null)
-			{
-				for (int i = 0; i < keys.Length; i++)
-				{
-					Canvas.GetInstance().KeyClick(keys[i]);
-				}
-			}
-		}
-
-		/// <summary>The forms, then the auto-save mark above them.</summary>
-		public override void Draw(Graphics g)
-		{
-			base.Draw(g);
-			main.AppData.GetInstance().DrawAutoSave(g);
 		}
 
 		private void Regist(int id, int x, int y, int width, int height, int value, TouchOption option)
