@@ -69,9 +69,10 @@ namespace Tests
 			SurfaceManagerBase surfaces = Canvas.GetInstance().GetSurfaceManager();
 			// The select button sits 121, 41 pad units into the strip under the view (pad ratio 75).
 			float[] pos = { 120, 300 };
-			app_.PostInput(() => surfaces.OnTouch(new MotionEvent(MotionEvent.ACTION_DOWN, new[] { 0 }, pos, null)));
-			app_.PostInput(() => surfaces.OnTouch(new MotionEvent(MotionEvent.ACTION_UP, new[] { 0 }, pos, null)));
-			app_.Update();
+			surfaces.OnTouch(new MotionEvent(MotionEvent.ACTION_DOWN, new[] { 0 }, pos, null));
+			surfaces.OnTouch(new MotionEvent(MotionEvent.ACTION_UP, new[] { 0 }, pos, null));
+			// The key the next update sees, as the player's "key FIRE" gives it.
+			Canvas.GetInstance().DecideKeyState();
 			Assert.True(Canvas.GetInstance().CheckKeyPulse(KEY.A));
 		}
 
