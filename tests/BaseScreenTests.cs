@@ -4,6 +4,7 @@ using System.Reflection;
 using bririlin.unity.input.constant;
 using bririlin.unity.surface;
 using bririlin.unity.ui;
+using data;
 using form;
 using main;
 using surface;
@@ -74,6 +75,25 @@ namespace Tests
 			// The key the next update sees, as the player's "key FIRE" gives it.
 			Canvas.GetInstance().DecideKeyState();
 			Assert.True(Canvas.GetInstance().CheckKeyPulse(KEY.A));
+		}
+
+		[Fact]
+		public void ReservedAutoSaveIsMadeOnceWhenTheBaseIsOnTop()
+		{
+			Character leader = new Character(0);
+			leader.type_ = 3;
+			leader.name_ = "ソラ";
+			apdat_.AddNewCharacter(leader);
+			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
+			apdat_.frmGame_.ReserveAutoSave = true;
+			TestApp.Frame(app_);
+			Assert.False(apdat_.frmGame_.ReserveAutoSave);
+			Assert.True(apdat_.showSave_);
+			apdat_.showSave_ = false;
+			TestApp.Frame(app_);
+			Assert.False(apdat_.showSave_);
+			Assert.True(apdat_.LoadGame());
+			Assert.Equal("ソラ", apdat_.GetLeader().name_);
 		}
 
 		[Fact]
