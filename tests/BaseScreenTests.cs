@@ -14,8 +14,9 @@ namespace Tests
 {
 	/// <summary>
 	/// The start as the player runs it: the game's resource folder and an empty save folder, so a
-	/// new game starts. Needs AppData's LoadData, LoadGame, NewGame, GetMedal and GetLeader (the
-	/// data and save branches); the money is set by hand after the start.
+	/// new game starts. Until the data and save branches are merged, their members (LoadData with
+	/// SubForm.configData_, LoadGame, NewGame, GetMedal, GetLeader, AddNewCharacter, the save)
+	/// throw; the money and a leader are given by hand after the start.
 	/// </summary>
 	public class BaseScreenTests : IDisposable
 	{
