@@ -1,5 +1,6 @@
 # Writes the blank stand-ins for the missing art: one archive per resource manager (img.inf and
-# seb.inf give every slot a blank image and a blank one-frame sheet) and the pad's images.
+# seb.inf give every slot a blank image and a blank one-frame sheet, or the sheet SIZED names)
+# and the pad's images.
 import struct, zipfile, zlib, os
 
 def png(w, h):
@@ -7,12 +8,14 @@ def png(w, h):
 	rows = zlib.compress(b''.join(b'\0' + b'\0' * 4 * w for _ in range(h)))
 	return b'\x89PNG\r\n\x1a\n' + chunk(b'IHDR', struct.pack('>IIBBBBB', w, h, 8, 6, 0, 0, 0)) + chunk(b'IDAT', rows) + chunk(b'IEND', b'')
 
-def seb(w, h):  # 1 frame of 1 sprite {flags, image, sx, sy, w, h, dx, dy}
-	return struct.pack('>10h', 1, 1, 0, 0, 0, 0, w, h, 0, 0)
+def seb(w, h, frames=1, layers=1):  # each frame: its sprite count, sprites {flags, image, sx, sy, w, h, dx, dy}
+	return struct.pack('>h', frames) + (struct.pack('>h', layers) + struct.pack('>8h', 0, 0, 0, 0, w, h, 0, 0) * layers) * frames
 
 SLOTS = 256
-# Sheets whose size the code shows: resCom_'s medal block (63 wide) and point block (53 wide).
-SIZED = {'com': {104: (63, 15), 107: (53, 15)}}
+# Sheets whose size the code shows (w, h, frames, layers): resCom_'s medal block (63 wide) and
+# point block (53 wide), and the frames and layers that the code takes from a sheet directly.
+SIZED = {'com': {0: (16, 16, 4, 1), 44: (16, 16, 2, 1), 48: (16, 16, 2, 1), 104: (63, 15, 1, 1), 107: (53, 15, 1, 1)},
+	'game': {59: (16, 16, 2, 1), 123: (16, 16, 2, 1)}, 'lottery': {0: (16, 16, 2, 1), 2: (16, 16, 1, 2)}}
 here = os.path.dirname(os.path.abspath(__file__))
 for name in ['com', 'game', 'effect', 'lottery', 'battle', 'billing', 'body', 'bullet', 'deco', 'field',
 		'hangar', 'head', 'lobby', 'mapchip', 'pub', 'resident', 'runway', 'stage']:
@@ -22,8 +25,8 @@ for name in ['com', 'game', 'effect', 'lottery', 'battle', 'billing', 'body', 'b
 		sheets = []
 		for i in range(SLOTS):
 			size = SIZED.get(name, {}).get(i)
-			sheets.append('blank.seb' if size is None else 'blank%dx%d.seb' % size)
-			if size:
+			sheets.append('blank.seb' if size is None else 'blank%dx%dx%dx%d.seb' % size)
+			if size and sheets[-1] not in sheets[:-1]:
 				z.writestr(sheets[-1], seb(*size))
 		z.writestr('img.inf', '\n'.join(['blank.png'] * SLOTS) + '\n')
 		z.writestr('seb.inf', '\n'.join(sheets) + '\n')
