@@ -45,6 +45,13 @@ namespace surface
 			touchRegistEnable_ = true;
 		}
 
+		/// <summary>The forms, then the auto-save mark above them.</summary>
+		public override void Draw(Graphics g)
+		{
+			base.Draw(g);
+			main.AppData.GetInstance().DrawAutoSave(g);
+		}
+
 		/// <summary>True while a touch is held on an area with the id.</summary>
 		public bool CheckTouch(int id)
 		{
