@@ -12,34 +12,21 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>
-	/// The start as the player runs it: the game's resource folder and an empty save folder, so a
-	/// new game starts. Until the data and save branches are merged, their members (LoadData with
-	/// SubForm.configData_, LoadGame, NewGame, GetMedal, GetLeader, AddNewCharacter, the save)
-	/// throw; the money and a leader are given by hand after the start.
-	/// </summary>
+	/// <summary>The start as the player runs it, with a new game.</summary>
 	public class BaseScreenTests : IDisposable
 	{
-		private readonly string oldRoot_ = UnityEngine.Resources.root_;
-		private readonly string oldSaves_ = UnityEngine.Application.persistentDataPath;
 		private readonly GameMain app_;
 		private readonly AppData apdat_;
 
 		public BaseScreenTests()
 		{
-			UnityEngine.Resources.root_ = UnityEngine.Resources.DEFAULT_ROOT;
-			UnityEngine.Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "bririlin-tests-" + Path.GetRandomFileName());
-			// The pad is made once per process; a new start needs a new pad on its own canvas.
-			typeof(GamePad).GetField("instance_", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-			app_ = new GameMain();
-			app_.Awake();
+			app_ = TestApp.StartGame();
 			apdat_ = AppData.GetInstance();
 		}
 
 		public void Dispose()
 		{
-			UnityEngine.Resources.root_ = oldRoot_;
-			UnityEngine.Application.persistentDataPath = oldSaves_;
+			TestApp.Restore();
 		}
 
 		[Fact]

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>The dialogs' frame, run on the game's start class with a few hand-made data records.</summary>
+	/// <summary>The dialogs' frame, run on the game's start with its data and a new game.</summary>
 	public class DialogTests : IDisposable
 	{
 		private const int SOFT2 = 4194304;
@@ -19,66 +19,18 @@ namespace Tests
 		private readonly GameMain app_;
 		private readonly AppData apdat_;
 		private readonly Queue<string> answers_ = new Queue<string>();
-		private readonly object[] statics_ = { Character.STATUSNAME, Character.STATUSEXPLAIN, Character.STATUSICONS, Character.MAIN_STATUS, Character.GENDERNAMES, Character.EQUIP_TO_CATEGORY, Character.PC_HEADS, SubForm.configData_, AppData.softLabels_, AppData.BODY_PARAMS };
 
 		public DialogTests()
 		{
-			app_ = new GameMain();
-			app_.Awake();
+			app_ = TestApp.StartGame();
 			apdat_ = AppData.GetInstance();
-			SubForm.configData_ = new int[300][];
-			for (int i = 0; i < SubForm.configData_.Length; i++)
-			{
-				SubForm.configData_[i] = new int[6];
-			}
-			AppData.softLabels_ = new string[41];
-			AppData.softLabels_[Command.RETURN] = "戻る";
-			AppData.softLabels_[Command.RANDOM] = "ﾗﾝﾀﾞﾑ";
-			AppData.BODY_PARAMS = new int[30][];
-			for (int i = 0; i < AppData.BODY_PARAMS.Length; i++)
-			{
-				AppData.BODY_PARAMS[i] = new int[] { 4 };
-			}
-			Character.STATUSNAME = new[] { "力", "技", "速", "運", "知", "体", "命", "回" };
-			Character.STATUSEXPLAIN = Character.STATUSNAME;
-			Character.STATUSICONS = new int[8];
-			Character.MAIN_STATUS = new[] { 0, 1, 2, 3, 4, 5 };
-			Character.GENDERNAMES = new[] { "男", "女" };
-			Character.EQUIP_TO_CATEGORY = new[] { 0, 1 };
-			Character.PC_HEADS = new[] { new[] { 0, 1 }, new[] { 2, 3 } };
-			apdat_.jobData_ = new[] { Job(0, "戦士", 1), Job(1, "狙撃手", 1), Job(2, "隊長", 2) };
-			apdat_.skillData_ = new SkillData[0];
-			apdat_.characters_ = new Character[0];
-			foreach (ResourceManager res in new[] { apdat_.resCom_, apdat_.resBody_, apdat_.resHead_ })
-			{
-				res.seb = new Seb[256];
-				for (int i = 0; i < res.seb.Length; i++)
-				{
-					res.seb[i] = new Seb(new byte[] { 0, 2, 0, 0, 0, 0 });
-				}
-				res.img = new Image[0];
-			}
 			BririlinPlugin.ask_ = prompt => answers_.Count > 0 ? answers_.Dequeue() : null;
 		}
 
 		public void Dispose()
 		{
 			BririlinPlugin.ask_ = prompt => null;
-			Character.STATUSNAME = (string[])statics_[0];
-			Character.STATUSEXPLAIN = (string[])statics_[1];
-			Character.STATUSICONS = (int[])statics_[2];
-			Character.MAIN_STATUS = (int[])statics_[3];
-			Character.GENDERNAMES = (string[])statics_[4];
-			Character.EQUIP_TO_CATEGORY = (int[])statics_[5];
-			Character.PC_HEADS = (int[][])statics_[6];
-			SubForm.configData_ = (int[][])statics_[7];
-			AppData.softLabels_ = (string[])statics_[8];
-			AppData.BODY_PARAMS = (int[][])statics_[9];
-		}
-
-		private static JobData Job(int id, string name, int grade)
-		{
-			return new JobData { id_ = id, name_ = name, explain_ = name, grade_ = grade, status_ = new int[6] };
+			TestApp.Restore();
 		}
 
 		private void Key(int key)
@@ -117,7 +69,7 @@ namespace Tests
 			Key(KEY.A);
 			TestApp.Frame(app_);
 			Assert.Equal(1, dialog.result_);
-			Assert.Same(apdat_.frmGame_, app_.GetFormManager().GetTopForm());
+			Assert.Equal(SubForm.TYPE_KIYAKU, ((SubForm)app_.GetFormManager().GetTopForm()).type_);
 		}
 
 		[Fact]
@@ -130,13 +82,14 @@ namespace Tests
 			TestApp.Frame(app_);
 			Assert.Equal(14, dialog.type_);
 			Assert.Equal(0, dialog.result_);
-			Assert.Same(apdat_.frmGame_, app_.GetFormManager().GetTopForm());
+			Assert.Equal(SubForm.TYPE_KIYAKU, ((SubForm)app_.GetFormManager().GetTopForm()).type_);
 		}
 
 		[Fact]
 		public void TermsThenLeaderCreationRefusesAnEmptyNameAndStartsWithTheTypedOne()
 		{
-			SubForm terms = Open(new SubForm(SubForm.TYPE_KIYAKU));
+			TestApp.Frame(app_);
+			SubForm terms = (SubForm)app_.GetFormManager().GetTopForm();
 			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("同意してスタート"));
 			BririlinPlugin.opened_.Clear();
 			Tap(160, 90);
@@ -165,7 +118,7 @@ namespace Tests
 			Assert.Equal("ソラ", create.chara_.omit_);
 			Key(KEY.Up);
 			Key(KEY.Up);
-			int job = create.qlist1_[2][(create.clist1_[0][4][1] + 1) % 2];
+			int job = create.qlist1_[2][(create.clist1_[0][4][1] + 1) % create.qlist1_[2].Length];
 			Key(KEY.Right);
 			Key(KEY.Down);
 			Key(KEY.A);
@@ -199,7 +152,7 @@ namespace Tests
 		[Fact]
 		public void CreationBackGoesToThePreviousPageAndRandomRollsAgain()
 		{
-			Open(new SubForm(SubForm.TYPE_KIYAKU));
+			TestApp.Frame(app_);
 			Key(KEY.A);
 			TestApp.Frame(app_);
 			SubForm create = (SubForm)app_.GetFormManager().GetTopForm();

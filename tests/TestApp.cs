@@ -16,6 +16,29 @@ namespace Tests
             return app;
         }
 
+        /// <summary>
+        /// The game as the player starts it: its own resource folder and a new empty save folder,
+        /// so a new game starts. Restore puts the two folders back.
+        /// </summary>
+        public static main.GameMain StartGame()
+        {
+            UnityEngine.Resources.root_ = UnityEngine.Resources.DEFAULT_ROOT;
+            UnityEngine.Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "bririlin-tests-" + Path.GetRandomFileName());
+            // The pad is made once per process; a new start needs a new pad on its own canvas.
+            typeof(surface.GamePad).GetField("instance_", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+            main.GameMain app = new main.GameMain();
+            app.Awake();
+            return app;
+        }
+
+        public static void Restore()
+        {
+            UnityEngine.Resources.root_ = UnityEngine.Resources.DEFAULT_ROOT;
+            UnityEngine.Application.persistentDataPath = SAVES;
+        }
+
+        private static readonly string SAVES = UnityEngine.Application.persistentDataPath;
+
         public static void Frame(BririlinApp app)
         {
             app.Update();
