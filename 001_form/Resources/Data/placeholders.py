@@ -12,6 +12,14 @@ def seb(w, h, frames=1, layers=1):  # each frame: its sprite count, sprites {fla
 	return struct.pack('>h', frames) + (struct.pack('>h', layers) + struct.pack('>8h', 0, 0, 0, 0, w, h, 0, 0) * layers) * frames
 
 SLOTS = 256
+# resCom_'s number sheets (DrawNumImage styles): frame f is the character '0' + f, drawn from image
+# NUM_IMAGE + f, which is named after it, so that the printed frame reads as the number.
+NUM_STYLES = [20, 25, 29, 34, 35, 38, 72, 94, 121, 122, 138, 162, 197]
+NUM_IMAGE = 240
+def numseb():
+	return struct.pack('>h', 16) + b''.join(struct.pack('>h', 1) + struct.pack('>8h', 0, NUM_IMAGE + f, 0, 0, 8, 12, 0, 0) for f in range(16))
+def numname(f):
+	return 'num%d.png' % f if f < 10 else 'num%s.png' % ':;<=>?'[f - 10]
 # Sheets whose size the code shows (w, h, frames, layers): resCom_'s medal block (63 wide) and
 # point block (53 wide), and the frames and layers that the code takes from a sheet directly.
 SIZED = {'com': {0: (16, 16, 4, 1), 44: (16, 16, 2, 1), 48: (16, 16, 2, 1), 104: (63, 15, 1, 1), 107: (53, 15, 1, 1)},
@@ -23,12 +31,22 @@ for name in ['com', 'game', 'effect', 'lottery', 'battle', 'billing', 'body', 'b
 		z.writestr('blank.png', png(64, 16))
 		z.writestr('blank.seb', seb(16, 16))
 		sheets = []
+		if name == 'com':
+			z.writestr('num.seb', numseb())
+			for f in range(16):
+				z.writestr(numname(f), png(8, 12))
 		for i in range(SLOTS):
+			if name == 'com' and i in NUM_STYLES:
+				sheets.append('num.seb')
+				continue
 			size = SIZED.get(name, {}).get(i)
 			sheets.append('blank.seb' if size is None else 'blank%dx%dx%dx%d.seb' % size)
 			if size and sheets[-1] not in sheets[:-1]:
 				z.writestr(sheets[-1], seb(*size))
-		z.writestr('img.inf', '\n'.join(['blank.png'] * SLOTS) + '\n')
+		images = ['blank.png'] * SLOTS
+		if name == 'com':
+			images[NUM_IMAGE:] = [numname(f) for f in range(16)]
+		z.writestr('img.inf', '\n'.join(images) + '\n')
 		z.writestr('seb.inf', '\n'.join(sheets) + '\n')
 # The pad's images, as wide as GamePad.IMAGE_WIDTH and as high as its TEXTURES reach.
 with zipfile.ZipFile(os.path.join(here, 'pad.jar'), 'w') as z:

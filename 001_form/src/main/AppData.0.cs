@@ -877,7 +877,7 @@ namespace main
 		/// </summary>
 		public void DrawHuman(Graphics g, float x, float y, int body, int frame, Character chara, int a = 0, int b = 0, int c = -1)
 		{
-			foreach (int[] sprite in resBody_.seb[body].GetSprites(frame))
+			foreach (int[] sprite in resBody_.seb[body].GetSprites(frame % resBody_.seb[body].GetMaxFrame()))
 			{
 				Image[] images = resBody_.img;
 				int index = sprite[1];
