@@ -38,12 +38,12 @@ namespace Tests
 			Assert.Equal(SubForm.TYPE_KIYAKU, ((SubForm)app_.GetFormManager().GetTopForm()).type_);
 			var frame = Canvas.GetInstance().GetFrame();
 			Assert.Contains("rect 0,0 320x17 #000000", frame);
-			// Four digits of the money from x 12, then the medal block (63 wide) and the point block (53 wide).
-			foreach (int x in new[] { 12, 28, 44, 60 })
+			// The four digits of the money from x 12, then the medal block (63 wide) and the point block (53 wide).
+			string[] digits = { "1", "2", "3", "4" };
+			for (int i = 0; i < digits.Length; i++)
 			{
-				Assert.Contains("image " + x + ",1 16x16 blank.png [0,0 16x16]", frame);
+				Assert.Contains("image " + (12 + 8 * i) + ",1 8x12 num" + digits[i] + ".png [0,0 8x12]", frame);
 			}
-			Assert.DoesNotContain("image 76,1 16x16 blank.png [0,0 16x16]", frame);
 			Assert.Contains("image 204,1 63x15 blank.png [0,0 63x15]", frame);
 			Assert.Contains("image 267,1 53x15 blank.png [0,0 53x15]", frame);
 		}
@@ -88,13 +88,13 @@ namespace Tests
 		public void NumbersAnchorAndStripsTileCutAtTheirWidth()
 		{
 			Graphics g = Canvas.GetInstance().BeginPaint();
-			Assert.Equal(100 - 4 * 16, apdat_.DrawMoney(g, 100, 50, 1234, Graphics.RIGHT));
+			Assert.Equal(100 - 4 * 8, apdat_.DrawMoney(g, 100, 50, 1234, Graphics.RIGHT));
 			// The record box: 10-wide caps and the middle frame repeated over 40, cut at its end.
 			apdat_.DrawRirekiBox(g, 0, 80, 60);
 			Canvas.GetInstance().EndPaint();
 			var frame = Canvas.GetInstance().GetFrame();
-			Assert.Contains("image 36,50 16x16 blank.png [0,0 16x16]", frame);
-			Assert.Contains("image 84,50 16x16 blank.png [0,0 16x16]", frame);
+			Assert.Contains("image 68,50 8x12 num1.png [0,0 8x12]", frame);
+			Assert.Contains("image 92,50 8x12 num4.png [0,0 8x12]", frame);
 			Assert.Contains("image 42,80 16x16 blank.png [0,0 16x16] clip(10,80 40x16)", frame);
 			Assert.DoesNotContain("image 58,80 16x16 blank.png [0,0 16x16] clip(10,80 40x16)", frame);
 		}
