@@ -40,7 +40,7 @@ namespace data
 			Find();
 			if (popup)
 			{
-				throw new NotImplementedException();
+				main.AppData.GetInstance().AddPopupMessage(0, "『<co=60,100,200>" + name_ + "</co>』が追加");
 			}
 		}
 

@@ -7,5 +7,7 @@ namespace data
 		public static string[] stringTable_;
 
 		public int[][] execsScript_;
+		// The terms (AppData.CheckTermScript) under which the event runs; none runs it always.
+		public int[][] termsScript_;
 	}
 }

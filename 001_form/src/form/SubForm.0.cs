@@ -471,9 +471,24 @@ namespace form
 			return f;
 		}
 
+		/// <summary>The found resident talk named keyword: the talk of its script's talk line (opcode 2).</summary>
 		public static SubForm MakeTalkForm(string keyword, string args)
 		{
-			throw new System.NotImplementedException();
+			foreach (data.EventData talk in AppData.GetInstance().residentTalkData_)
+			{
+				if (talk == null || talk.state_ == 0 || talk.name_ != keyword)
+				{
+					continue;
+				}
+				foreach (int[] scr in talk.execsScript_)
+				{
+					if (scr[0] == 2)
+					{
+						return MakeTalkForm(scr[1], args);
+					}
+				}
+			}
+			return null;
 		}
 
 		/// <summary>Issue id of the Sky Journal.</summary>

@@ -570,10 +570,6 @@ namespace main
 
 		//============ 未実装 (データ読み込み・保存・スクリプト・描画)
 
-		public FormBase ExecEvent(int id, string args = null, int[] argi = null) { throw new NotImplementedException(); }
-		public void EndEvent(int id) { throw new NotImplementedException(); }
-		public FormBase ExecuteScript(int[][] script) { throw new NotImplementedException(); }
-		public FormBase ExecuteScript(int[][] script, bool popup, string args, int[] argi, int start) { throw new NotImplementedException(); }
 
 		public Character GetPupil() { throw new NotImplementedException(); }
 		public Character GetPupil(int number) { throw new NotImplementedException(); }
@@ -583,7 +579,6 @@ namespace main
 		public bool CheckFriend(long teamId) { throw new NotImplementedException(); }
 		public bool CheckMercenaryFriend(long friendId) { throw new NotImplementedException(); }
 		public bool CheckMercenaryFriend(long teamId, int number, int charaId) { throw new NotImplementedException(); }
-		public Fighter GetFieldFighter(Character chara) { throw new NotImplementedException(); }
 		public void RankUp(int num = 0) { throw new NotImplementedException(); }
 		public int GetNextRankPoint() { throw new NotImplementedException(); }
 		public void StartUpdateGuildRankOrTechnology() { throw new NotImplementedException(); }

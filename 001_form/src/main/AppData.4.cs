@@ -291,7 +291,7 @@ namespace main
 			n = StreamUtil.ReadInt(bin);
 			for (int i = 0; i < n; i++)
 			{
-				delayEvents_.AddElement(new DelayEvent());
+				delayEvents_.AddElement(new DelayEvent(bin));
 			}
 
 			bin = Block(34);

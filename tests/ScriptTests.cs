@@ -1,0 +1,98 @@
+using System;
+using data;
+using form;
+using main;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>Event scripts run through the game's frames. The talk window's input is another issue's, so a test closes a talk by hand (Pop).</summary>
+	public class ScriptTests : IDisposable
+	{
+		private readonly GameMain app_;
+		private readonly AppData apdat_;
+
+		public ScriptTests()
+		{
+			app_ = TestApp.StartGame();
+			apdat_ = AppData.GetInstance();
+			Character leader = new Character(0);
+			leader.type_ = 3;
+			leader.name_ = "ソラ";
+			apdat_.AddNewCharacter(leader);
+			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
+			TestApp.Frame(app_);
+		}
+
+		public void Dispose()
+		{
+			TestApp.Restore();
+		}
+
+		private SubForm Top()
+		{
+			return (SubForm)app_.GetFormManager().GetTopForm();
+		}
+
+		// Event 289 (a town's first visit): a talk, then 500 money.
+		[Fact]
+		public void ScriptStoppedOnATalkGoesOnAfterTheTalkCloses()
+		{
+			long money = (long)apdat_.save_.lngs[1];
+			SubForm talk = (SubForm)apdat_.ExecEvent(289, "はじまりの村");
+			TestApp.Frame(app_);
+			Assert.Same(talk, Top());
+			Assert.Equal(0, talk.type_);
+			Assert.Equal(money, (long)apdat_.save_.lngs[1]);
+			talk.Pop();
+			TestApp.Frame(app_);
+			Assert.Equal(money + 500, (long)apdat_.save_.lngs[1]);
+			Assert.Equal(0, apdat_.popupScriptBuffer_.Size());
+			Assert.Same(apdat_.frmGame_, app_.GetFormManager().GetTopForm());
+		}
+
+		[Fact]
+		public void MoneyEventSavedHalfwayGoesOnOnceAfterLoadGame()
+		{
+			long money = (long)apdat_.save_.lngs[1];
+			SubForm talk = (SubForm)apdat_.ExecEvent(289, "はじまりの村");
+			apdat_.OnSaveGame(false);
+			Assert.True(apdat_.LoadGame());
+			Assert.True(apdat_.CheckAlreadyEvent(289));
+			talk.Pop();
+			TestApp.Frame(app_);
+			TestApp.Frame(app_);
+			Assert.Equal(money + 500, (long)apdat_.save_.lngs[1]);
+			Assert.Equal(0, apdat_.popupScriptBuffer_.Size());
+			apdat_.OnSaveGame(false);
+			Assert.True(apdat_.LoadGame());
+			Assert.True(apdat_.CheckAlreadyEvent(289));
+			Assert.Equal(money + 500, (long)apdat_.save_.lngs[1]);
+		}
+
+		[Fact]
+		public void CustomisationListShowsItsHelpOnlyTheFirstTime()
+		{
+			SubForm list = new SubForm(34);
+			apdat_.frmGame_.Push(list);
+			TestApp.Frame(app_);
+			Assert.Equal(0, Top().type_);
+			Top().Pop();
+			TestApp.Frame(app_);
+			Assert.Same(list, Top());
+			list.Pop();
+			TestApp.Frame(app_);
+			SubForm again = new SubForm(34);
+			apdat_.frmGame_.Push(again);
+			TestApp.Frame(app_);
+			Assert.Same(again, Top());
+		}
+
+		[Fact]
+		public void AnEventWithoutARecordRunsNothing()
+		{
+			Assert.Null(apdat_.ExecEvent(204));
+			Assert.False(apdat_.CheckAlreadyEvent(204));
+		}
+	}
+}
