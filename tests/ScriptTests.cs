@@ -43,6 +43,7 @@ namespace Tests
 			TestApp.Frame(app_);
 			Assert.Same(talk, Top());
 			Assert.Equal(0, talk.type_);
+			Assert.Contains("text 30,71 \"会話ウィンドウ\" 12px #ffffff", bririlin.unity.ui.Canvas.GetInstance().GetFrame());
 			Assert.Equal(money, (long)apdat_.save_.lngs[1]);
 			talk.Pop();
 			TestApp.Frame(app_);
@@ -86,6 +87,20 @@ namespace Tests
 			apdat_.frmGame_.Push(again);
 			TestApp.Frame(app_);
 			Assert.Same(again, Top());
+		}
+
+		// The rest of event 289 from its money line, kept in the save, runs on the base once its time has come.
+		[Fact]
+		public void DelayedEventKeptInTheSaveRunsOnTheBaseWhenDue()
+		{
+			long money = (long)apdat_.save_.lngs[1];
+			apdat_.delayEvents_.AddElement(new game.DelayEvent(289, 1, null, null, AppData.GetTimeMillis() + 60000));
+			apdat_.delayEvents_.AddElement(new game.DelayEvent(289, 1, null, null, AppData.GetTimeMillis()));
+			apdat_.OnSaveGame(false);
+			Assert.True(apdat_.LoadGame());
+			TestApp.Frame(app_);
+			Assert.Equal(money + 500, (long)apdat_.save_.lngs[1]);
+			Assert.Equal(1, apdat_.delayEvents_.Size());
 		}
 
 		[Fact]

@@ -10,7 +10,7 @@ namespace main
 {
 	public partial class AppData : SaveRecorder
 	{
-		// A script line {6, seconds}: the lines after it run as a delayed event once the seconds pass.
+		// The opcode the line executor leaves free: {6, seconds} puts the lines after it off as a DelayEvent.
 		public const int SCRIPT_DELAY = 6;
 
 		/// <summary>The form the last stopped script waits on; its lines go on once the form has ended.</summary>
@@ -39,7 +39,7 @@ namespace main
 		/// <summary>
 		/// Runs the lines from start; a line that hands back a form stops the script, which is kept in
 		/// popupScriptBuffer_ as {owner (GetDelayId), next line, args, argi, script} and goes on in
-		/// UpdateScript once that form has ended. A nested script is kept above the one that ran it.
+		/// UpdateScript once that form has ended. A nested script goes on before the one that ran it.
 		/// </summary>
 		public FormBase ExecuteScript(int[][] script, bool popup, string args, int[] argi, int start)
 		{
