@@ -1118,26 +1118,6 @@ namespace form
 			throw new System.NotImplementedException();
 		}
 
-		private Vector GetRecruitNpcList(int num)
-		{
-			throw new System.NotImplementedException();
-		}
-
-		private Vector GetConsortNpcList(int num, int minLevel, int maxLevel)
-		{
-			throw new System.NotImplementedException();
-		}
-
-		private GameDataRecord[] GetLobbyList()
-		{
-			throw new System.NotImplementedException();
-		}
-
-		private GameDataRecord GetMyCoop()
-		{
-			throw new System.NotImplementedException();
-		}
-
 		private DataPack MakeLotteryItem(bool rare)
 		{
 			throw new System.NotImplementedException();

@@ -577,17 +577,12 @@ namespace main
 
 		public Character GetPupil() { throw new NotImplementedException(); }
 		public Character GetPupil(int number) { throw new NotImplementedException(); }
-		public Character[] GetMercenaries() { throw new NotImplementedException(); }
 		public void Employ(Character chara) { throw new NotImplementedException(); }
 		public void SetGuestChara(int id, bool on) { throw new NotImplementedException(); }
-		public bool CheckFriend(long teamId) { throw new NotImplementedException(); }
-		public bool CheckMercenaryFriend(long friendId) { throw new NotImplementedException(); }
-		public bool CheckMercenaryFriend(long teamId, int number, int charaId) { throw new NotImplementedException(); }
 		public Fighter GetFieldFighter(Character chara) { throw new NotImplementedException(); }
 		public void RankUp(int num = 0) { throw new NotImplementedException(); }
 		public int GetNextRankPoint() { throw new NotImplementedException(); }
 		public void StartUpdateGuildRankOrTechnology() { throw new NotImplementedException(); }
-		public string GetHttpErrorText() { throw new NotImplementedException(); }
 		/// <summary>True when a soft key was pressed while it showed the label's text.</summary>
 		public bool IsPushSoftLabel(int label)
 		{

@@ -1,4 +1,8 @@
 using System;
+using System.Collections.Generic;
+using System.Text;
+using bririlin.common.cfg;
+using bririlin.unity.io;
 using bririlin.unity.system;
 using bririlin.unity.util;
 using java.io;
@@ -63,33 +67,57 @@ namespace system
 		/// <summary>Registers the score and answers the player's ranks, as text.</summary>
 		public byte[] ConnectRegistScore(string page, string score, string option)
 		{
-			throw new NotImplementedException();
+			return Connect("regist", "page=" + page + "&score=" + score + "&option=" + option, "");
 		}
 
 		/// <summary>One page of the ranking of a period, as text.</summary>
 		public byte[] ConnectRanking(string page, string period, string pageIndex)
 		{
-			throw new NotImplementedException();
+			return Connect("ranking", "page=" + page + "&period=" + period + "&index=" + pageIndex, "");
 		}
 
 		public GameDataRecord ConnectGameData(GameDataRecord record)
 		{
-			throw new NotImplementedException();
+			return ConnectGameData("t_gamedata", record);
 		}
 
 		public GameDataRecord[] ConnectGameData(GameDataRecord[] records)
 		{
-			throw new NotImplementedException();
+			return ConnectGameData("t_gamedata", records);
 		}
 
 		public GameDataRecord ConnectGameData(string table, GameDataRecord record)
 		{
-			throw new NotImplementedException();
+			return ConnectGameData(table, new GameDataRecord[] { record })[0];
 		}
 
+		/// <summary>Writes the values of the records and reads back the columns they name, in the same records.</summary>
 		public GameDataRecord[] ConnectGameData(string table, GameDataRecord[] records)
 		{
-			throw new NotImplementedException();
+			if (records.Length == 0)
+			{
+				return records;
+			}
+			StringBuilder body = new StringBuilder();
+			foreach (GameDataRecord rec in records)
+			{
+				body.Append(rec.GetFriendId() == -1 ? GetFriendIdInt() : rec.GetFriendId()).Append(' ').Append(rec.GetNumber());
+				foreach (string key in rec.keys_)
+				{
+					body.Append(" ?").Append(key);
+				}
+				foreach (KeyValuePair<string, object> value in rec.values_)
+				{
+					body.Append(' ').Append(value.Key).Append('=').Append(Encode(value.Value));
+				}
+				body.Append('\n');
+			}
+			string[] lines = Lines(Connect("gamedata", "table=" + table, body.ToString()));
+			for (int i = 0; i < records.Length; i++)
+			{
+				Read(records[i], lines[i]);
+			}
+			return records;
 		}
 
 		/// <summary>
@@ -98,18 +126,88 @@ namespace system
 		/// </summary>
 		public GameDataRecord[] ConnectGameDataSearch(string keys, string condition, string order, string column, int value, int min, int max, string limit, int offset)
 		{
-			throw new NotImplementedException();
+			return ConnectGameDataSearch("t_gamedata", keys, condition, order, column, value, min, max, limit, offset);
 		}
 
 		public GameDataRecord[] ConnectGameDataSearch(string table, string keys, string condition, string order, string column, int value, int min, int max, string limit, int offset)
 		{
-			throw new NotImplementedException();
+			string body = keys + "\n" + condition + "\n" + column + "\n" + value + "\n" + min + "\n" + max + "\n" + limit + "\n" + offset + "\n";
+			string[] lines = Lines(Connect("search", "table=" + table, body));
+			GameDataRecord[] res = new GameDataRecord[lines.Length];
+			for (int i = 0; i < lines.Length; i++)
+			{
+				string[] ids = lines[i].Split(' ');
+				res[i] = new GameDataRecord(JInteger.ParseInt(ids[0]), JInteger.ParseInt(ids[1]));
+				Read(res[i], lines[i]);
+			}
+			return res;
 		}
 
 		/// <summary>Redeems a gift code and answers the gifts.</summary>
 		public byte[] ConnectGift(string password)
 		{
-			throw new NotImplementedException();
+			return Connect("gift", "code=" + Uri.EscapeDataString(password), "");
+		}
+
+		/// <summary>
+		/// Posts a call to the server, whose address is the environment's BRIRILIN_SERVER or else
+		/// the data's serverUrl_. A player without a friend id is given one by the server first.
+		/// </summary>
+		public byte[] Connect(string call, string query, string body)
+		{
+			if (friendId_ == null)
+			{
+				friendId_ = JString.New(Http.Post(GetServerUrl() + "user?pid=" + Config.PID, new byte[0]));
+				Save();
+			}
+			return Http.Post(GetServerUrl() + call + "?me=" + friendId_ + "&" + query, Encoding.UTF8.GetBytes(body));
+		}
+
+		private static string GetServerUrl()
+		{
+			return Environment.GetEnvironmentVariable("BRIRILIN_SERVER") ?? main.AppData.serverUrl_;
+		}
+
+		private static string[] Lines(byte[] reply)
+		{
+			return Encoding.UTF8.GetString(reply).Split(new char[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
+		}
+
+		/// <summary>A reply line "friendid number exist column=value ...".</summary>
+		private static void Read(GameDataRecord rec, string line)
+		{
+			string[] tokens = line.Split(' ');
+			rec.exist_ = tokens[2] == "1";
+			for (int i = 3; i < tokens.Length; i++)
+			{
+				int eq = tokens[i].IndexOf('=');
+				rec.values_[tokens[i].Substring(0, eq)] = Decode(tokens[i].Substring(eq + 1));
+			}
+		}
+
+		/// <summary>Values on the wire: n123 a number, s&lt;base64&gt; a string, b&lt;base64&gt; bytes, - none.</summary>
+		private static string Encode(object value)
+		{
+			if (value is byte[])
+			{
+				return "b" + Convert.ToBase64String((byte[])value);
+			}
+			if (value is string)
+			{
+				return "s" + Convert.ToBase64String(Encoding.UTF8.GetBytes((string)value));
+			}
+			return "n" + Convert.ToInt64(value);
+		}
+
+		private static object Decode(string text)
+		{
+			switch (text[0])
+			{
+			case 'n': return long.Parse(text.Substring(1));
+			case 's': return Encoding.UTF8.GetString(Convert.FromBase64String(text.Substring(1)));
+			case 'b': return Convert.FromBase64String(text.Substring(1));
+			}
+			return null;
 		}
 	}
 }

@@ -1,5 +1,5 @@
-using System;
 using bririlin.unity.ui;
+using bririlin.unity.util;
 
 namespace system.form
 {
@@ -8,9 +8,15 @@ namespace system.form
 		/// <summary>The pictures of the friends' screens.</summary>
 		public static ResourceManager resFriend_;
 
+		/// <summary>Loads the pictures once, from the archive "friend".</summary>
 		public static void LoadResource()
 		{
-			throw new NotImplementedException();
+			if (resFriend_ != null)
+			{
+				return;
+			}
+			resFriend_ = new ResourceManager();
+			resFriend_.Load(new JarInflater("friend"));
 		}
 	}
 }

@@ -58,13 +58,28 @@ namespace system.friend
 		/// <summary>Registers the team name with the friend server.</summary>
 		public void CgiRegistFriend(string teamName, int value)
 		{
-			throw new NotImplementedException();
+			ReadFriends(BririlinService.GetInstance().Connect("friend/regist", "name=" + Uri.EscapeDataString(teamName) + "&value=" + value, ""));
+			friSave_.strs[0] = teamName;
 		}
 
 		/// <summary>Sends a friend request to the team with this friend id.</summary>
 		public void CgiApplyFriend(long friendId)
 		{
-			throw new NotImplementedException();
+			ReadFriends(BririlinService.GetInstance().Connect("friend/apply", "to=" + friendId, ""));
+		}
+
+		/// <summary>The server's reply "friend id state" a line becomes friendList_.</summary>
+		private void ReadFriends(byte[] reply)
+		{
+			friendList_.RemoveAllElements();
+			foreach (string line in System.Text.Encoding.UTF8.GetString(reply).Split(new char[] { '\n' }, StringSplitOptions.RemoveEmptyEntries))
+			{
+				string[] cells = line.Split(' ');
+				Friend friend = new Friend();
+				friend.friendId_ = cells[0];
+				friend.state_ = JInteger.ParseInt(cells[1]);
+				friendList_.AddElement(friend);
+			}
 		}
 	}
 }
