@@ -127,6 +127,35 @@ namespace Tests
 		}
 
 		[Fact]
+		public void LobbyListsAPostedTeamAndThePosterSeesItsPartner()
+		{
+			data.StageData stage = new data.StageData { stageNo_ = 3 };
+			Run(3, f => f.text_ = "あおぞら");
+			Assert.Equal(2, Run(14, f => f.stage_ = stage).thState_);
+			Run(16);
+			byte[] saveA = BririlinService.GetInstance().WriteGame();
+			int a = BririlinService.GetInstance().GetFriendIdInt();
+
+			Player(null);
+			Run(3, f => f.text_ = "ゆうやけ");
+			object[] lobby = (object[])Run(14, f => f.stage_ = stage).thResult_;
+			GameDataRecord[] list = (GameDataRecord[])lobby[0];
+			Assert.Single(list);
+			game.LobbyPlayer host = new game.LobbyPlayer(list[0]);
+			Assert.Equal((a, apdat_.GetTeamName("あおぞら"), 0), (host.friendId_, host.teamName_, host.members_.Length));
+			// Joining as the partner, as battle's start does.
+			GameDataRecord join = new GameDataRecord(a, 0);
+			join.Add("signal_state", 2L);
+			join.Add("coop", (long)BririlinService.GetInstance().GetFriendIdInt());
+			BririlinService.GetInstance().ConnectGameData("t_gamedata_chal", join);
+			int b = BririlinService.GetInstance().GetFriendIdInt();
+
+			Player(saveA);
+			GameDataRecord coop = (GameDataRecord)Run(19).thResult_;
+			Assert.Equal((b, apdat_.GetTeamName("ゆうやけ")), (coop.GetFriendId(), coop.GetString("t_user.name")));
+		}
+
+		[Fact]
 		public void GiftCodeIsGivenOnce()
 		{
 			Assert.Equal("medal,300", Encoding.UTF8.GetString((byte[])Run(22, f => f.password_ = "SPRING").compensation_));
