@@ -20,6 +20,8 @@ namespace system
 		private static BririlinService instance_;
 
 		private string friendId_;
+		// The values each record was last given by the server, which are not sent back as writes.
+		private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<GameDataRecord, Dictionary<string, object>> read_ = new System.Runtime.CompilerServices.ConditionalWeakTable<GameDataRecord, Dictionary<string, object>>();
 
 		public static BririlinService GetInstance()
 		{
@@ -106,8 +108,13 @@ namespace system
 				{
 					body.Append(" ?").Append(key);
 				}
+				Dictionary<string, object> read = read_.GetOrCreateValue(rec);
 				foreach (KeyValuePair<string, object> value in rec.values_)
 				{
+					if (read.ContainsKey(value.Key) && ReferenceEquals(read[value.Key], value.Value))
+					{
+						continue;
+					}
 					body.Append(' ').Append(value.Key).Append('=').Append(Encode(value.Value));
 				}
 				body.Append('\n');
@@ -178,10 +185,12 @@ namespace system
 		{
 			string[] tokens = line.Split(' ');
 			rec.exist_ = tokens[2] == "1";
+			Dictionary<string, object> read = read_.GetOrCreateValue(rec);
 			for (int i = 3; i < tokens.Length; i++)
 			{
 				int eq = tokens[i].IndexOf('=');
-				rec.values_[tokens[i].Substring(0, eq)] = Decode(tokens[i].Substring(eq + 1));
+				string column = tokens[i].Substring(0, eq);
+				rec.values_[column] = read[column] = Decode(tokens[i].Substring(eq + 1));
 			}
 		}
 
