@@ -32,14 +32,20 @@ namespace system
 			return instance_;
 		}
 
+		/// <summary>The player's id; a player without one is given one by the server first.</summary>
 		public string GetFriendId()
 		{
+			if (friendId_ == null)
+			{
+				friendId_ = JString.New(Http.Post(GetServerUrl() + "user?pid=" + Config.PID, new byte[0]));
+				Save();
+			}
 			return friendId_;
 		}
 
 		public int GetFriendIdInt()
 		{
-			return JInteger.ParseInt(friendId_);
+			return JInteger.ParseInt(GetFriendId());
 		}
 
 		public void Save()
@@ -156,18 +162,10 @@ namespace system
 			return Connect("gift", "code=" + Uri.EscapeDataString(password), "");
 		}
 
-		/// <summary>
-		/// Posts a call to the server, whose address is the environment's BRIRILIN_SERVER or else
-		/// the data's serverUrl_. A player without a friend id is given one by the server first.
-		/// </summary>
+		/// <summary>Posts a call to the server, whose address is the environment's BRIRILIN_SERVER or else the data's serverUrl_.</summary>
 		public byte[] Connect(string call, string query, string body)
 		{
-			if (friendId_ == null)
-			{
-				friendId_ = JString.New(Http.Post(GetServerUrl() + "user?pid=" + Config.PID, new byte[0]));
-				Save();
-			}
-			return Http.Post(GetServerUrl() + call + "?me=" + friendId_ + "&" + query, Encoding.UTF8.GetBytes(body));
+			return Http.Post(GetServerUrl() + call + "?me=" + GetFriendId() + "&" + query, Encoding.UTF8.GetBytes(body));
 		}
 
 		private static string GetServerUrl()
