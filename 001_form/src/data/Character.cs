@@ -133,17 +133,29 @@ namespace data
 
 		public bool CheckJobChange()
 		{
-			throw new NotImplementedException();
+			int level = GetNextJobLevel();
+			return !IsMercenary() && level != -1 && level_ >= level;
 		}
 
+		// A job of the next grade opens at ten levels a grade; -1 when there is none.
 		public int GetNextJobLevel()
 		{
-			throw new NotImplementedException();
+			return GetNextJobs().Length == 0 ? -1 : (main.AppData.GetInstance().jobData_[job_].grade_ + 1) * 10;
 		}
 
+		/// <summary>The jobs one grade above the present one.</summary>
 		public int[] GetNextJobs()
 		{
-			throw new NotImplementedException();
+			JobData[] jobs = main.AppData.GetInstance().jobData_;
+			System.Collections.Generic.List<int> ids = new System.Collections.Generic.List<int>();
+			for (int i = 0; i < jobs.Length; i++)
+			{
+				if (jobs[i] != null && jobs[i].grade_ == jobs[job_].grade_ + 1)
+				{
+					ids.Add(i);
+				}
+			}
+			return ids.ToArray();
 		}
 
 		public int GetStatus(int status)

@@ -246,6 +246,21 @@ namespace form
 			new string[] { "見習いを作る", "新しい見習いを作ります" },
 			new string[] { "見習いを解雇する", "見習いの登録を削除します" },
 		};
+		// Menu ids (AddMenu): the label of each and the dialog type it opens; -1 opens none (unused ids, the sort keys the opener reads from result_).
+		public static readonly string[] MENUNAMES = {
+			"その他", "設定", "遊び方", "セーブ", "", "", "メンバーの一覧", "", "訓練", "",
+			"メンバー", "探検に出発", "基地の改造", "", "格納庫", "機体のｶｽﾀﾏｲｽﾞ", "施設", "依頼", "チームの情報", "飛行機の一覧",
+			"ペイント", "", "ｱｲﾃﾑの解析", "ﾃｸﾉﾛｼﾞｰの進化", "持ち物", "", "", "契約の解除", "名前順", "レベル順",
+			"速度順", "攻撃力順", "耐久力順", "積載量順", "入手順", "プレイ評価", "図鑑", "", "道具カフェ", "合成",
+			"飛行機の合成", "パーツの合成", "贈り物", "転職", "機体の回収", "機体の情報",
+		};
+		public static readonly int[] MENUTYPES = {
+			4, 8, 9, 10, -1, -1, 18, -1, TYPE_TRAINING, -1,
+			5, 26, TYPE_FLOOR_EDIT, -1, 6, 34, 3, 30, TYPE_TEAM_INFO, 28,
+			TYPE_PAINT_PLANE, -1, TYPE_ANALYZE, TYPE_LVUP_TECHNOLOGY_LIST, TYPE_BELONGINGS, -1, -1, 17, -1, -1,
+			-1, -1, -1, -1, -1, TYPE_MINSTREL, TYPE_AIRPLANE_BOOKLIST, -1, TYPE_USE_TOOL_SELECT, TYPE_COMPOSE_MENU,
+			TYPE_COMPOSE_PLANE_SELECT, TYPE_COMPOSE_PARTS_SELECT, TYPE_GIFT, 50, TYPE_LOST_PLANE, 19,
+		};
 		public static readonly string[][] MERCENARYREQUIRENAMES = {
 			new string[] { "募集期間", "傭兵を募集する期間を選びます" },
 			new string[] { "費用", "傭兵に支払う費用の目安を選びます" },
@@ -583,6 +598,40 @@ namespace form
 					return Pop(0);
 				}
 			}
+			else if (type_ == 2 || type_ == 3 || type_ == 4 || type_ == 5 || type_ == 6 || type_ == TYPE_COMPOSE_MENU
+				|| type_ == TYPE_LOST_COMMAND_MENU || type_ == TYPE_CHARA_COMMAND_MENU || type_ == TYPE_PLANE_SORT_MENU)
+			{
+				// The command menus leave Init before its SetSoftlabel.
+				if (frame_++ == 0)
+				{
+					SetSoftlabel();
+				}
+				int n = menus_ == null ? 0 : menus_.Length;
+				ScrollControl(n, n);
+				if (n > 0 && canvas_.CheckKeyPulse(CTRL.A))
+				{
+					int id = menus_[select_][0];
+					// A greyed row refuses.
+					if (menus_[select_][1] == -1)
+					{
+						return true;
+					}
+					apdat_.PlaySe(EnumSe.MENU_SELECT);
+					if (MENUTYPES[id] == -1)
+					{
+						return Pop(id);
+					}
+					SubForm f = new SubForm(MENUTYPES[id]);
+					f.text_ = MENUNAMES[id];
+					f.chara_ = chara_;
+					f.airplane_ = airplane_;
+					return Push(f);
+				}
+				if (apdat_.IsPushSoftLabel(Command.RETURN))
+				{
+					return Pop(-1);
+				}
+			}
 			else
 			{
 				return _update2();
@@ -835,9 +884,41 @@ namespace form
 			FillRect(g, x, rect[6] + 2 + h * scrollValue_ / num, 3, AppData.ClampMin(h * showMax / num, 4), AppData.COLOR_LINE);
 		}
 
+		/// <summary>
+		/// The rows of menus_, 25 pixels apart: style 0 a column at (x_, y_) (the main menu at the
+		/// top left), 1 a window in the middle titled text_, 2 a column rising from y_ whose rows'
+		/// y go to list2_. Greyed rows are grey; a tap on a row of the top menu picks it.
+		/// </summary>
 		private void DrawMenu(Graphics g, int style, bool cursor = true)
 		{
-			throw new System.NotImplementedException();
+			int n = menus_ == null ? 0 : menus_.Length;
+			int w = 96;
+			int x = x_ + 4;
+			int y = y_ + 8;
+			if (style == 1)
+			{
+				int[] r = DrawWindow(g, w + 24, 25 * n + 14, text_ == null ? "" : text_, 6, 6, 6);
+				x = r[9] + 6;
+				y = r[6] + 8;
+			}
+			else if (style == 2)
+			{
+				y = y_ - 25 * n - 4;
+			}
+			for (int i = 0; i < n; i++)
+			{
+				int yy = y + 25 * i;
+				if (style == 2)
+				{
+					list2_[i] = yy;
+				}
+				int color = menus_[i][1] == -1 ? Graphics.GetColorOfRGB(160, 160, 170) : -1;
+				int[] rect = DrawCommand(g, MENUNAMES[menus_[i][0]], x, yy, w, Graphics.LEFT | Graphics.TOP, i == select_, cursor && i == select_ && Active(), color);
+				if (Active())
+				{
+					surface.GameView.AddTouch(g, 11, rect[0], rect[1], rect[2], rect[3], TOUCH_LIST_SELECT | i);
+				}
+			}
 		}
 
 		private void DrawAirplaneView(Graphics g, float x, float y, float w, float h, object airplane, int scale)
@@ -1053,9 +1134,25 @@ namespace form
 		}
 
 		// Game rules that need the running game's data.
+		/// <summary>
+		/// Enables each lab row {LABOMENUTEXT index, enabled}: the room shown (floor_) must be idle,
+		/// and the work needs its material: a part, a plane, room for a pupil, or a pupil.
+		/// </summary>
 		private void UpdateLaboMenu()
 		{
-			throw new System.NotImplementedException();
+			bool idle = floor_ == null || (floor_.state_ == 0 && (floor_.laboTask_ == null || floor_.laboTask_.type_ == -1));
+			for (int i = 0; i < qlist1_.Length; i++)
+			{
+				bool ok = idle;
+				switch (qlist1_[i][0])
+				{
+					case 0: ok = ok && apdat_.parts_.Size() > 0; break;
+					case 1: ok = ok && apdat_.airplanes_.Size() > 0; break;
+					case 4: ok = apdat_.pupilList_.Size() < 3; break;
+					case 5: ok = apdat_.pupilList_.Size() > 0; break;
+				}
+				qlist1_[i][1] = ok ? 1 : 0;
+			}
 		}
 
 		private int GetRefuelCost()

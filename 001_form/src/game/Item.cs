@@ -144,9 +144,10 @@ namespace game
 			throw new NotImplementedException();
 		}
 
+		// The medal-exchange goods are not kept among the belongings.
 		public bool IsBelongings()
 		{
-			throw new NotImplementedException();
+			return !data_.IsMedalshopCategory();
 		}
 
 		public bool IsPurchase()

@@ -577,7 +577,20 @@ namespace main
 
 		public Character GetPupil() { throw new NotImplementedException(); }
 		public Character GetPupil(int number) { throw new NotImplementedException(); }
-		public Character[] GetMercenaries() { throw new NotImplementedException(); }
+		/// <summary>The members under contract.</summary>
+		public Character[] GetMercenaries()
+		{
+			System.Collections.Generic.List<Character> mercs = new System.Collections.Generic.List<Character>();
+			for (int i = 0; i < members_.Size(); i++)
+			{
+				Character chara = (Character)members_.ElementAt(i);
+				if (chara.IsMercenary())
+				{
+					mercs.Add(chara);
+				}
+			}
+			return mercs.ToArray();
+		}
 		public void Employ(Character chara) { throw new NotImplementedException(); }
 		public void SetGuestChara(int id, bool on) { throw new NotImplementedException(); }
 		public bool CheckFriend(long teamId) { throw new NotImplementedException(); }
@@ -607,7 +620,8 @@ namespace main
 		public int GetAcceptQuestNum() { throw new NotImplementedException(); }
 		public int GetAcquireDecorations() { throw new NotImplementedException(); }
 		public int GetAdvInventoryMax() { throw new NotImplementedException(); }
-		public int GetAirplaneMax() { throw new NotImplementedException(); }
+		// A built room for planes holds one plane.
+		public int GetAirplaneMax() { return hangar_.GetFloorNum(1, true); }
 		public int GetStoreItemMax() { throw new NotImplementedException(); }
 		public int GetStoreItemNum() { throw new NotImplementedException(); }
 		public int GetChallengeMedal() { throw new NotImplementedException(); }
