@@ -616,7 +616,6 @@ namespace form
 					{
 						return true;
 					}
-					apdat_.PlaySe(EnumSe.MENU_SELECT);
 					if (MENUTYPES[id] == -1)
 					{
 						return Pop(id);
@@ -625,6 +624,7 @@ namespace form
 					f.text_ = MENUNAMES[id];
 					f.chara_ = chara_;
 					f.airplane_ = airplane_;
+					f.ary1_ = ary1_;
 					return Push(f);
 				}
 				if (apdat_.IsPushSoftLabel(Command.RETURN))
@@ -1185,9 +1185,31 @@ namespace form
 			throw new System.NotImplementedException();
 		}
 
+		/// <summary>Orders packs by kind, then items by their sort order and the rest by their record id; equal ones keep their order.</summary>
 		private void DataSort(Vector data)
 		{
-			throw new System.NotImplementedException();
+			System.Collections.Generic.List<DataPack> packs = new System.Collections.Generic.List<DataPack>();
+			for (int i = 0; i < data.Size(); i++)
+			{
+				packs.Add((DataPack)data.ElementAt(i));
+			}
+			DataPack[] sorted = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.ThenBy(System.Linq.Enumerable.OrderBy(packs, p => p.type_), p => DataSortKey(p)));
+			data.RemoveAllElements();
+			foreach (DataPack p in sorted)
+			{
+				data.AddElement(p);
+			}
+		}
+
+		private static int DataSortKey(DataPack pack)
+		{
+			ItemData item = pack.GetItemData();
+			if (item != null)
+			{
+				return item.sort_;
+			}
+			PartsData parts = pack.GetPartsData();
+			return parts != null ? parts.id_ : 0;
 		}
 
 		private long GetPrice(DataPack pack)

@@ -1,0 +1,105 @@
+using System;
+using bririlin.unity.input.constant;
+using bririlin.unity.ui;
+using data;
+using form;
+using main;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>The menus over the base screen, on a new game with its leader.</summary>
+	public class MenuTests : IDisposable
+	{
+		private const int SOFT2 = 4194304;
+
+		private readonly GameMain app_;
+		private readonly AppData apdat_;
+
+		public MenuTests()
+		{
+			app_ = TestApp.StartGame();
+			apdat_ = AppData.GetInstance();
+			Character leader = new Character(0);
+			leader.type_ = 3;
+			leader.name_ = "ソラ";
+			apdat_.AddNewCharacter(leader);
+			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
+			TestApp.Frame(app_);
+		}
+
+		public void Dispose()
+		{
+			TestApp.Restore();
+		}
+
+		private void Key(int key)
+		{
+			Canvas canvas = Canvas.GetInstance();
+			app_.PostInput(() => canvas.KeyClick(key));
+			TestApp.Frame(app_);
+		}
+
+		private SubForm Top()
+		{
+			return app_.GetFormManager().GetTopForm() as SubForm;
+		}
+
+		[Fact]
+		public void FireOpensTheMainMenuARowOpensItsDialogAndBackReturns()
+		{
+			Key(KEY.A);
+			SubForm menu = Top();
+			Assert.Equal(2, menu.type_);
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("探検に出発"));
+			Key(KEY.Down);
+			Key(KEY.Down);
+			Assert.Equal(10, menu.menus_[menu.select_][0]);
+			Key(KEY.A);
+			Assert.Equal(5, Top().type_);
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("メンバーの一覧"));
+			Key(KEY.A);
+			Assert.Equal(18, Top().type_);
+			Key(SOFT2);
+			Assert.Equal(5, Top().type_);
+			Key(SOFT2);
+			Assert.Same(menu, Top());
+			Key(SOFT2);
+			Assert.Same(apdat_.frmGame_, app_.GetFormManager().GetTopForm());
+		}
+
+		[Fact]
+		public void AGreyedRowDoesNothing()
+		{
+			apdat_.On(2199023260736L);
+			foreach (ItemData tool in apdat_.toolCafes_)
+			{
+				tool.AddStock(-(int)tool.GetStock());
+			}
+			Key(KEY.A);
+			SubForm menu = Top();
+			while (menu.menus_[menu.select_][0] != 16)
+			{
+				Key(KEY.Down);
+			}
+			Key(KEY.A);
+			SubForm labo = Top();
+			Assert.Equal(3, labo.type_);
+			Assert.Equal(new[] { 38, -1 }, labo.menus_[0]);
+			Key(KEY.A);
+			Assert.Same(labo, Top());
+		}
+
+		[Fact]
+		public void ASortRowHandsItsKeyToTheOpener()
+		{
+			SubForm sort = new SubForm(SubForm.TYPE_PLANE_SORT_MENU);
+			app_.GetFormManager().Push(sort);
+			TestApp.Frame(app_);
+			Key(KEY.Down);
+			Key(KEY.A);
+			Assert.Equal(28, sort.result_);
+			Assert.Same(apdat_.frmGame_, app_.GetFormManager().GetTopForm());
+		}
+	}
+}
