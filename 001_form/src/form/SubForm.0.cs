@@ -621,7 +621,6 @@ namespace form
 						return Pop(id);
 					}
 					SubForm f = new SubForm(MENUTYPES[id]);
-					f.text_ = MENUNAMES[id];
 					f.chara_ = chara_;
 					f.airplane_ = airplane_;
 					f.ary1_ = ary1_;
@@ -886,8 +885,9 @@ namespace form
 
 		/// <summary>
 		/// The rows of menus_, 25 pixels apart: style 0 a column at (x_, y_) (the main menu at the
-		/// top left), 1 a window in the middle titled text_, 2 a column rising from y_ whose rows'
-		/// y go to list2_. Greyed rows are grey; a tap on a row of the top menu picks it.
+		/// top left), 1 a window in the middle titled with the row of the menu that opened it, 2 a
+		/// column rising from y_ whose rows' y go to list2_. Greyed rows are grey; a tap on a row
+		/// of the top menu picks it.
 		/// </summary>
 		private void DrawMenu(Graphics g, int style, bool cursor = true)
 		{
@@ -897,7 +897,9 @@ namespace form
 			int y = y_ + 8;
 			if (style == 1)
 			{
-				int[] r = DrawWindow(g, w + 24, 25 * n + 14, text_ == null ? "" : text_, 6, 6, 6);
+				SubForm opener = formMan_.GetForm(formMan_.GetFormIndex(this) - 1) as SubForm;
+				string title = opener != null && opener.IsMenu() ? MENUNAMES[opener.menus_[opener.select_][0]] : "";
+				int[] r = DrawWindow(g, w + 24, 25 * n + 14, title, 6, 6, 6);
 				x = r[9] + 6;
 				y = r[6] + 8;
 			}
