@@ -597,7 +597,8 @@ namespace main
 		public int GetAcceptQuestNum() { throw new NotImplementedException(); }
 		public int GetAcquireDecorations() { throw new NotImplementedException(); }
 		public int GetAdvInventoryMax() { throw new NotImplementedException(); }
-		public int GetAirplaneMax() { throw new NotImplementedException(); }
+		// A built room for planes holds one plane.
+		public int GetAirplaneMax() { return hangar_.GetFloorNum(1, true); }
 		public int GetStoreItemMax() { throw new NotImplementedException(); }
 		public int GetStoreItemNum() { throw new NotImplementedException(); }
 		public int GetChallengeMedal() { throw new NotImplementedException(); }
