@@ -234,6 +234,8 @@ namespace form
 			new string[] { "縦", "横", "自動" },
 		};
 		public static readonly bool[] CONFIG_VALUE_REVERSE = { false, false, false, false };
+		// The settings rows keep their values in the system save ints from here, one a row.
+		public const int CONFIG_SYSI = 24;
 		public static readonly string[][] CREATEPC_DEFAULT_NAMES = {
 			new string[] { "ユウキ", "ユウ" },
 			new string[] { "ミライ", "ミラ" },
@@ -590,9 +592,193 @@ namespace form
 			return true;
 		}
 
-		/// <summary>The types that no branch handles yet: the back label closes them with -1.</summary>
+		/// <summary>Settings, how to play, saving, messages and news; the back label closes the rest with -1.</summary>
 		private bool _update3()
 		{
+			if (type_ == 8)
+			{
+				ScrollControl(CONFIG_NAMES.Length, CONFIG_NAMES.Length);
+				int d = canvas_.CheckKeyRepeat(CTRL.LEFT) ? -1 : canvas_.CheckKeyRepeat(CTRL.RIGHT) ? 1 : 0;
+				if (d != 0)
+				{
+					int value = GetTouchValue(CONFIG_VALUES[select_], 0);
+					if (select_ == 0 || select_ == 1)
+					{
+						value = AppData.ClampMin(AppData.ClampMax(value + d, CONFIG_VALUE_NAMES[select_].Length - 1), 0);
+					}
+					else if (select_ == 2)
+					{
+						value = (value + 1) % 2;
+					}
+					else
+					{
+						value = value == -1 ? app_.GetOrientation() : -1;
+					}
+					SetTouchValue(CONFIG_VALUES[select_], value);
+				}
+				if (apdat_.IsPushSoftLabel(Command.RETURN))
+				{
+					apdat_.SaveSystem();
+					return Pop(-1);
+				}
+				return true;
+			}
+			else if (type_ == 9)
+			{
+				frame_++;
+				int page = page_;
+				int last = apdat_.manualTexts_.Length - 1;
+				if (page_ == 0)
+				{
+					ScrollControl(2, 2);
+				}
+				if (canvas_.CheckKeyRepeat(CTRL.LEFT))
+				{
+					page_ = AppData.ClampMin(page_ - 1, 0);
+				}
+				else if (canvas_.CheckKeyRepeat(CTRL.RIGHT))
+				{
+					page_ = AppData.ClampMax(page_ + 1, last);
+				}
+				else if (canvas_.CheckKeyPulse(CTRL.A))
+				{
+					if (page_ == last)
+					{
+						return Pop(0);
+					}
+					// "属性の相性表" opens the attribute table's page; "読み進める" and a tap on a page read on.
+					page_ = page_ == 0 && select_ == 1 ? AppData.ClampMax(System.Array.IndexOf(apdat_.manualTexts_, "(attr)"), last) : page_ + 1;
+				}
+				else if (apdat_.IsPushSoftLabel(Command.RETURN))
+				{
+					return Pop(-1);
+				}
+				if (page != page_)
+				{
+					textLay_.SetText(apdat_.manualTexts_[page_]);
+					textLay_.Flush();
+				}
+				return true;
+			}
+			else if (type_ == 10)
+			{
+				// The message shows for a frame, then the game is saved and OK closes.
+				if (saveState_ == 0)
+				{
+					saveState_ = 1;
+				}
+				else if (saveState_ == 1)
+				{
+					apdat_.SaveGame();
+					InitDialog("セーブしました", "OK");
+					saveState_ = 2;
+				}
+				else if (canvas_.CheckKeyPulse(CTRL.A))
+				{
+					return Pop(0);
+				}
+				return true;
+			}
+			else if (type_ == TYPE_AUTO_SAVE)
+			{
+				if (frame_++ > 0)
+				{
+					apdat_.AutoSave();
+					return Pop(0);
+				}
+				return true;
+			}
+			else if (type_ == 0 || type_ == 32)
+			{
+				// OK shows the whole text at once, then closes.
+				if (canvas_.CheckKeyPulse(CTRL.A))
+				{
+					if (type_ == 0 && !textLay_.IsEnd())
+					{
+						textLay_.Flush();
+						return true;
+					}
+					return Pop(0);
+				}
+				return true;
+			}
+			else if (type_ == 12)
+			{
+				return Pop();
+			}
+			else if (type_ == TYPE_DIALOG_STAMINA || type_ == TYPE_DIALOG_MONEY)
+			{
+				int n = selectButtons_.Length;
+				if (canvas_.CheckKeyRepeat(CTRL.LEFT))
+				{
+					select_ = (select_ - 1 + n) % n;
+				}
+				else if (canvas_.CheckKeyRepeat(CTRL.RIGHT))
+				{
+					select_ = (select_ + 1) % n;
+				}
+				if (canvas_.CheckKeyPulse(CTRL.A))
+				{
+					return Pop(select_);
+				}
+				return true;
+			}
+			else if (type_ == TYPE_LOGIN_NEWS)
+			{
+				frame_++;
+				if (mode_ == 0)
+				{
+					if (frame_ >= 5)
+					{
+						mode_ = 1;
+					}
+					return true;
+				}
+				// The text scrolls a line of 18 pixels at a time.
+				if (textLay_ != null)
+				{
+					int max = AppData.ClampMin(textLay_.GetHeight() - textLay_.GetRenderingHeight(), 0);
+					if (canvas_.CheckKeyRepeat(CTRL.UP))
+					{
+						scrollValue_ = AppData.ClampMin(scrollValue_ - 18, 0);
+					}
+					else if (canvas_.CheckKeyRepeat(CTRL.DOWN))
+					{
+						scrollValue_ = AppData.ClampMax(scrollValue_ + 18, max);
+					}
+				}
+				if (canvas_.CheckKeyPulse(CTRL.A))
+				{
+					return Pop(0);
+				}
+				return true;
+			}
+			else if (type_ == TYPE_DEBUG_TIMEADVANCE)
+			{
+				frame_++;
+				if (mode_ == 0)
+				{
+					if (frame_ >= 3)
+					{
+						mode_ = 1;
+					}
+					return true;
+				}
+				if (canvas_.CheckKeyRepeat(CTRL.LEFT))
+				{
+					value1_ = AppData.ClampMin(value1_ - 1, 0);
+				}
+				else if (canvas_.CheckKeyRepeat(CTRL.RIGHT))
+				{
+					value1_++;
+				}
+				else if (canvas_.CheckKeyPulse(CTRL.A))
+				{
+					// The hours added count as passed: the game's start mark moves back by them.
+					apdat_.save_.lngs[13] = (long)apdat_.save_.lngs[13] - value1_ * 3600000L;
+					return Pop(value1_);
+				}
+			}
 			if (apdat_.IsPushSoftLabel(Command.RETURN))
 			{
 				return Pop(-1);
@@ -607,6 +793,11 @@ namespace form
 			{
 				return select_;
 			}
+			int config = System.Array.IndexOf(CONFIG_VALUES, type & unchecked((int)0xffff0000));
+			if (type_ == 8 && config != -1)
+			{
+				return (int)apdat_.sysSave_.ints[CONFIG_SYSI + config];
+			}
 			return base.GetTouchValue(type, index);
 		}
 
@@ -615,6 +806,12 @@ namespace form
 			if ((type & unchecked((int)0xffff0000)) == TOUCH_LIST_SELECT)
 			{
 				select_ = value;
+				return;
+			}
+			int config = System.Array.IndexOf(CONFIG_VALUES, type & unchecked((int)0xffff0000));
+			if (type_ == 8 && config != -1)
+			{
+				apdat_.sysSave_.ints[CONFIG_SYSI + config] = value;
 				return;
 			}
 			base.SetTouchValue(type, value);

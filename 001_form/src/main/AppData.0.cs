@@ -583,7 +583,19 @@ namespace main
 		public bool CheckFriend(long teamId) { throw new NotImplementedException(); }
 		public bool CheckMercenaryFriend(long friendId) { throw new NotImplementedException(); }
 		public bool CheckMercenaryFriend(long teamId, int number, int charaId) { throw new NotImplementedException(); }
-		public Fighter GetFieldFighter(Character chara) { throw new NotImplementedException(); }
+		/// <summary>The fighter that the character pilots in the field, or null when it is not out.</summary>
+		public Fighter GetFieldFighter(Character chara)
+		{
+			for (int i = 0; i < fighters_.Size(); i++)
+			{
+				Fighter f = (Fighter)fighters_.ElementAt(i);
+				if (f.pilot_ == chara)
+				{
+					return f;
+				}
+			}
+			return null;
+		}
 		public void RankUp(int num = 0) { throw new NotImplementedException(); }
 		public int GetNextRankPoint() { throw new NotImplementedException(); }
 		public void StartUpdateGuildRankOrTechnology() { throw new NotImplementedException(); }

@@ -1,0 +1,147 @@
+using System;
+using System.Reflection;
+using bririlin.unity.input.constant;
+using bririlin.unity.ui;
+using data;
+using form;
+using main;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>Settings, how to play, saving and the talk window, on the game's start with a new game.</summary>
+	public class SettingsTests : IDisposable
+	{
+		private const int SOFT2 = 4194304;
+
+		private GameMain app_;
+		private AppData apdat_;
+
+		public SettingsTests()
+		{
+			app_ = TestApp.StartGame();
+			apdat_ = AppData.GetInstance();
+			Character leader = new Character(0);
+			leader.type_ = 3;
+			leader.name_ = "ソラ";
+			apdat_.AddNewCharacter(leader);
+			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
+		}
+
+		public void Dispose()
+		{
+			TestApp.Restore();
+		}
+
+		private void Key(int key)
+		{
+			Canvas canvas = Canvas.GetInstance();
+			app_.PostInput(() => canvas.KeyClick(key));
+			TestApp.Frame(app_);
+		}
+
+		private SubForm Open(SubForm dialog)
+		{
+			app_.GetFormManager().Push(dialog);
+			TestApp.Frame(app_);
+			TestApp.Frame(app_);
+			return dialog;
+		}
+
+		private object Top()
+		{
+			return app_.GetFormManager().GetTopForm();
+		}
+
+		/// <summary>A new start on the same save folder, as the player's next run.</summary>
+		private void Restart()
+		{
+			string saves = UnityEngine.Application.persistentDataPath;
+			typeof(surface.GamePad).GetField("instance_", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			app_ = new GameMain();
+			app_.Awake();
+			apdat_ = AppData.GetInstance();
+			Assert.Equal(saves, UnityEngine.Application.persistentDataPath);
+		}
+
+		[Fact]
+		public void SettingChangedAndClosedReadsBackAfterANewStart()
+		{
+			SubForm settings = Open(new SubForm(8));
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("画面の向き"));
+			Key(KEY.Right);
+			Key(KEY.Right);
+			Key(KEY.Down);
+			Key(KEY.Down);
+			Key(KEY.Right);
+			Assert.Equal(2, settings.GetTouchValue(SubForm.CONFIG_VALUES[0], 0));
+			Assert.Equal(1, settings.GetTouchValue(SubForm.CONFIG_VALUES[2], 0));
+			// The volume stops at its last value.
+			Key(KEY.Up);
+			Key(KEY.Up);
+			for (int i = 0; i < 10; i++)
+			{
+				Key(KEY.Right);
+			}
+			Assert.Equal(6, settings.GetTouchValue(SubForm.CONFIG_VALUES[0], 0));
+			Key(SOFT2);
+			Assert.Same(apdat_.frmGame_, Top());
+			Restart();
+			SubForm again = Open(new SubForm(8));
+			Assert.Equal(6, again.GetTouchValue(SubForm.CONFIG_VALUES[0], 0));
+			Assert.Equal(1, again.GetTouchValue(SubForm.CONFIG_VALUES[2], 0));
+		}
+
+		[Fact]
+		public void HowToPlayPagesThroughTheManualAndClosesOnTheLastPage()
+		{
+			SubForm manual = Open(new SubForm(9));
+			int pages = apdat_.manualTexts_.Length;
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("遊び方 1/" + pages));
+			Key(KEY.A);
+			Assert.Equal(1, manual.page_);
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("遊び方 2/" + pages));
+			Key(KEY.Left);
+			Assert.Equal(0, manual.page_);
+			// The second command opens the attribute table's page.
+			Key(KEY.Down);
+			Key(KEY.A);
+			Assert.Equal("(attr)", apdat_.manualTexts_[manual.page_]);
+			while (manual.page_ < pages - 1)
+			{
+				Key(KEY.Right);
+			}
+			Key(KEY.Right);
+			Assert.Equal(pages - 1, manual.page_);
+			Key(KEY.A);
+			Assert.Same(apdat_.frmGame_, Top());
+		}
+
+		[Fact]
+		public void TalkWindowShowsItsTextThenClosesOnOk()
+		{
+			SubForm talk = Open(SubForm.MakeTalkForm(0, new[] { "こんにちは", "よろしく" }, null));
+			Key(KEY.A);
+			Assert.True(talk.textLay_.IsEnd());
+			Assert.Same(talk, Top());
+			Key(KEY.A);
+			Assert.Same(apdat_.frmGame_, Top());
+		}
+
+		[Fact]
+		public void SaveDialogSavesAndTheNextStartLoadsIt()
+		{
+			apdat_.save_.lngs[1] = 4321;
+			SubForm save = Open(new SubForm(10));
+			TestApp.Frame(app_);
+			Assert.Equal(2, save.saveState_);
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("セーブしました"));
+			Key(KEY.A);
+			Assert.Same(apdat_.frmGame_, Top());
+			Assert.Equal("4321", (string)apdat_.sysSave_.strs[2 + apdat_.currentSaveSlot_]);
+			Restart();
+			Assert.Equal(4321L, (long)apdat_.save_.lngs[1]);
+			Assert.Equal("ソラ", apdat_.GetLeader().name_);
+		}
+	}
+}
