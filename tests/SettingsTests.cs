@@ -129,6 +129,20 @@ namespace Tests
 		}
 
 		[Fact]
+		public void EventPicturesTurnTheirPagesAndCloseAfterTheLast()
+		{
+			SubForm scene = Open(SubForm.MakeEvent("0&喜び\t1&悲しみ"));
+			Assert.Equal(new[] { 0, 1 }, scene.eventIds_);
+			Key(KEY.A);
+			Key(KEY.A);
+			Assert.Equal(1, scene.page_);
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("悲しみ"));
+			Key(KEY.A);
+			Key(KEY.A);
+			Assert.Same(apdat_.frmGame_, Top());
+		}
+
+		[Fact]
 		public void SaveDialogSavesAndTheNextStartLoadsIt()
 		{
 			apdat_.save_.lngs[1] = 4321;

@@ -706,6 +706,26 @@ namespace form
 			{
 				return Pop();
 			}
+			else if (type_ == 7)
+			{
+				// OK shows the page's text at once, then turns to the next page; the last one closes.
+				if (canvas_.CheckKeyPulse(CTRL.A))
+				{
+					if (frame_ < 17)
+					{
+						frame_ = 17;
+					}
+					else if (page_ + 1 < eventTexts_.Length)
+					{
+						SetEvent(page_ + 1);
+					}
+					else
+					{
+						return Pop(0);
+					}
+				}
+				return true;
+			}
 			else if (type_ == TYPE_DIALOG_STAMINA || type_ == TYPE_DIALOG_MONEY)
 			{
 				int n = selectButtons_.Length;
@@ -1280,9 +1300,35 @@ namespace form
 			SetSoftLabel(left, right);
 		}
 
+		/// <summary>
+		/// Shows page's picture (the archive event&lt;id&gt;, read once). An event scene's pages are "id&amp;text";
+		/// a page without an id shows picture 0. The three figures of pictures 0 and 1 start one by one.
+		/// </summary>
 		private void SetEvent(int page)
 		{
-			throw new System.NotImplementedException();
+			if (eventIds_ == null)
+			{
+				eventIds_ = new int[eventTexts_.Length];
+				for (int i = 0; i < eventTexts_.Length; i++)
+				{
+					int a = eventTexts_[i].IndexOf('&');
+					if (a != -1)
+					{
+						eventIds_[i] = JInteger.ParseInt(eventTexts_[i].Substring(0, a));
+						eventTexts_[i] = eventTexts_[i].Substring(a + 1);
+					}
+				}
+			}
+			page_ = page;
+			frame_ = 0;
+			frame2_ = 0;
+			eventAnim_ = new int[] { 0, -6, -12 };
+			int id = eventIds_[page];
+			if (resEvents_[id] == null)
+			{
+				resEvents_[id] = new ResourceManager();
+				resEvents_[id].Load(new JarInflater("event" + id));
+			}
 		}
 
 		private void DataSort(Vector data)
