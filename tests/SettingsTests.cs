@@ -143,6 +143,16 @@ namespace Tests
 		}
 
 		[Fact]
+		public void NewsShowsItsIssueAndCountsIt()
+		{
+			SubForm news = Open(SubForm.MakeNews(0, null));
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("創刊号"));
+			Key(KEY.A);
+			Assert.Same(apdat_.frmGame_, Top());
+			Assert.Equal(1, (int)apdat_.save_.ints[SubForm.TYPE_PAINT_COLOR]);
+		}
+
+		[Fact]
 		public void SaveDialogSavesAndTheNextStartLoadsIt()
 		{
 			apdat_.save_.lngs[1] = 4321;

@@ -484,6 +484,14 @@ namespace form
 			SubForm f = new SubForm(11);
 			f.value2_ = id;
 			f.text_ = args;
+			// Six lines of 18 pixels a page.
+			f.textLay_ = new TextLayout();
+			f.textLay_.SetSize(146f, 108f);
+			f.textLay_.SetLineSpace(6);
+			f.textLay_.SetColor(Graphics.GetColorOfRGB(0x1e, 0x1e, 0x1e));
+			f.textLay_.SetText(StringUtil.Replace(AppData.GetInstance().newsTexts_[id], args));
+			f.textLay_.Flush();
+			f.pagesNum_ = AppData.ClampMin((f.textLay_.GetHeight() + 107) / 108, 1);
 			return f;
 		}
 
@@ -705,6 +713,32 @@ namespace form
 			else if (type_ == 12)
 			{
 				return Pop();
+			}
+			else if (type_ == 11)
+			{
+				if (canvas_.CheckKeyRepeat(CTRL.LEFT))
+				{
+					page_ = AppData.ClampMin(page_ - 1, 0);
+				}
+				else if (canvas_.CheckKeyRepeat(CTRL.RIGHT))
+				{
+					page_ = AppData.ClampMax(page_ + 1, pagesNum_ - 1);
+				}
+				else if (canvas_.CheckKeyPulse(CTRL.A))
+				{
+					if (page_ + 1 < pagesNum_)
+					{
+						page_++;
+						return true;
+					}
+					// A new issue read counts: the next one shows the following number.
+					if (apdat_.newsTypes_[value2_] == 0)
+					{
+						apdat_.save_.ints[TYPE_PAINT_COLOR] = (int)apdat_.save_.ints[TYPE_PAINT_COLOR] + 1;
+					}
+					return Pop(0);
+				}
+				return true;
 			}
 			else if (type_ == 7)
 			{

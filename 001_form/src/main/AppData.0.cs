@@ -188,6 +188,7 @@ namespace main
 		public string[] eventMsgs_;
 		public string[] manualTexts_;
 		public int[] newsTypes_;
+		public string[] newsTexts_;
 
 		//============ ゲーム状態
 		public Character[] characters_;

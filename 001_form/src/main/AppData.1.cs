@@ -74,6 +74,16 @@ namespace main
 			talks_ = LoadTexts("talk.txt");
 			eventMsgs_ = LoadTexts("event_msg.txt");
 			manualTexts_ = LoadTexts("manual.txt");
+			// The Sky Journal's issues: "type<TAB>text" a line, type 0 being a new issue.
+			string[] news = LoadTexts("news.txt");
+			newsTypes_ = new int[news.Length];
+			newsTexts_ = new string[news.Length];
+			for (int i = 0; i < news.Length; i++)
+			{
+				int tab = news[i].IndexOf('\t');
+				newsTypes_[i] = int.Parse(news[i].Substring(0, tab));
+				newsTexts_[i] = news[i].Substring(tab + 1);
+			}
 			EventData.stringTable_ = LoadTexts("string.txt");
 
 			// Areas grouped by their landform, in table order.
