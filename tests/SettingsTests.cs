@@ -1,6 +1,8 @@
 using System;
 using System.Reflection;
 using bririlin.unity.input.constant;
+using bririlin.unity.native;
+using bririlin.unity.surface;
 using bririlin.unity.ui;
 using data;
 using form;
@@ -37,6 +39,15 @@ namespace Tests
 		{
 			Canvas canvas = Canvas.GetInstance();
 			app_.PostInput(() => canvas.KeyClick(key));
+			TestApp.Frame(app_);
+		}
+
+		private void Tap(float x, float y)
+		{
+			SurfaceManagerBase surfaces = Canvas.GetInstance().GetSurfaceManager();
+			float[] pos = { x, y };
+			app_.PostInput(() => surfaces.OnTouch(new MotionEvent(MotionEvent.ACTION_DOWN, new[] { 0 }, pos, null)));
+			app_.PostInput(() => surfaces.OnTouch(new MotionEvent(MotionEvent.ACTION_UP, new[] { 0 }, pos, null)));
 			TestApp.Frame(app_);
 		}
 
@@ -90,6 +101,30 @@ namespace Tests
 			SubForm again = Open(new SubForm(8));
 			Assert.Equal(6, again.GetTouchValue(SubForm.CONFIG_VALUES[0], 0));
 			Assert.Equal(1, again.GetTouchValue(SubForm.CONFIG_VALUES[2], 0));
+		}
+
+		[Fact]
+		public void TapOnASettingsChoiceSetsIt()
+		{
+			SubForm settings = Open(new SubForm(8));
+			Tap(180, 115);
+			Assert.Equal(1, settings.GetTouchValue(SubForm.CONFIG_VALUES[2], 0));
+			Assert.Same(settings, Top());
+		}
+
+		[Fact]
+		public void DebugTimeAdvanceMovesTheStartMarkBackByTheHours()
+		{
+			long start = apdat_.save_.lngs[13];
+			SubForm debug = Open(new SubForm(SubForm.TYPE_DEBUG_TIMEADVANCE));
+			TestApp.Frame(app_);
+			Key(KEY.Left);
+			Assert.Equal(0, debug.value1_);
+			Key(KEY.Right);
+			Key(KEY.Right);
+			Key(KEY.A);
+			Assert.Equal(start - 2 * 3600000L, (long)apdat_.save_.lngs[13]);
+			Assert.Same(apdat_.frmGame_, Top());
 		}
 
 		[Fact]
