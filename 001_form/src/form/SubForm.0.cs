@@ -775,7 +775,6 @@ namespace form
 				{
 					return Pop(select_);
 				}
-				return true;
 			}
 			else if (type_ == TYPE_LOGIN_NEWS)
 			{
@@ -805,7 +804,6 @@ namespace form
 				{
 					return Pop(0);
 				}
-				return true;
 			}
 			else if (type_ == TYPE_DEBUG_TIMEADVANCE)
 			{
