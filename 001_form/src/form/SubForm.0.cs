@@ -234,6 +234,8 @@ namespace form
 			new string[] { "縦", "横", "自動" },
 		};
 		public static readonly bool[] CONFIG_VALUE_REVERSE = { false, false, false, false };
+		// The settings rows keep their values in the system save ints from here, one a row.
+		public const int CONFIG_SYSI = 24;
 		public static readonly string[][] CREATEPC_DEFAULT_NAMES = {
 			new string[] { "ユウキ", "ユウ" },
 			new string[] { "ミライ", "ミラ" },
@@ -512,6 +514,14 @@ namespace form
 			SubForm f = new SubForm(11);
 			f.value2_ = id;
 			f.text_ = args;
+			// Six lines of 18 pixels a page.
+			f.textLay_ = new TextLayout();
+			f.textLay_.SetSize(146f, 108f);
+			f.textLay_.SetLineSpace(6);
+			f.textLay_.SetColor(Graphics.GetColorOfRGB(0x1e, 0x1e, 0x1e));
+			f.textLay_.SetText(StringUtil.Replace(AppData.GetInstance().newsTexts_[id], args));
+			f.textLay_.Flush();
+			f.pagesNum_ = AppData.ClampMin((f.textLay_.GetHeight() + 107) / 108, 1);
 			return f;
 		}
 
@@ -653,9 +663,237 @@ namespace form
 			return true;
 		}
 
-		/// <summary>The types that no branch handles yet: the back label closes them with -1.</summary>
+		/// <summary>Settings, how to play, saving, messages and news; the back label closes the rest with -1.</summary>
 		private bool _update3()
 		{
+			if (type_ == 8)
+			{
+				ScrollControl(CONFIG_NAMES.Length, CONFIG_NAMES.Length);
+				int d = canvas_.CheckKeyRepeat(CTRL.LEFT) ? -1 : canvas_.CheckKeyRepeat(CTRL.RIGHT) ? 1 : 0;
+				if (d != 0)
+				{
+					int value = GetTouchValue(CONFIG_VALUES[select_], 0);
+					if (select_ == 0 || select_ == 1)
+					{
+						value = AppData.ClampMin(AppData.ClampMax(value + d, CONFIG_VALUE_NAMES[select_].Length - 1), 0);
+					}
+					else if (select_ == 2)
+					{
+						value = (value + 1) % 2;
+					}
+					else
+					{
+						value = value == -1 ? app_.GetOrientation() : -1;
+					}
+					SetTouchValue(CONFIG_VALUES[select_], value);
+				}
+				if (apdat_.IsPushSoftLabel(Command.RETURN))
+				{
+					apdat_.SaveSystem();
+					return Pop(-1);
+				}
+				return true;
+			}
+			else if (type_ == 9)
+			{
+				frame_++;
+				int page = page_;
+				int last = apdat_.manualTexts_.Length - 1;
+				if (page_ == 0)
+				{
+					ScrollControl(2, 2);
+				}
+				if (canvas_.CheckKeyRepeat(CTRL.LEFT))
+				{
+					page_ = AppData.ClampMin(page_ - 1, 0);
+				}
+				else if (canvas_.CheckKeyRepeat(CTRL.RIGHT))
+				{
+					page_ = AppData.ClampMax(page_ + 1, last);
+				}
+				else if (canvas_.CheckKeyPulse(CTRL.A))
+				{
+					if (page_ == last)
+					{
+						return Pop(0);
+					}
+					// "属性の相性表" opens the attribute table's page; "読み進める" and a tap on a page read on.
+					page_ = page_ == 0 && select_ == 1 ? AppData.ClampMax(System.Array.IndexOf(apdat_.manualTexts_, "(attr)"), last) : page_ + 1;
+				}
+				else if (apdat_.IsPushSoftLabel(Command.RETURN))
+				{
+					return Pop(-1);
+				}
+				if (page != page_)
+				{
+					textLay_.SetText(apdat_.manualTexts_[page_]);
+					textLay_.Flush();
+				}
+				return true;
+			}
+			else if (type_ == 10)
+			{
+				// The message shows for a frame, then the game is saved and OK closes.
+				if (saveState_ == 0)
+				{
+					saveState_ = 1;
+				}
+				else if (saveState_ == 1)
+				{
+					apdat_.SaveGame();
+					InitDialog("セーブしました", "OK");
+					saveState_ = 2;
+				}
+				else if (canvas_.CheckKeyPulse(CTRL.A))
+				{
+					return Pop(0);
+				}
+				return true;
+			}
+			else if (type_ == TYPE_AUTO_SAVE)
+			{
+				if (frame_++ > 0)
+				{
+					apdat_.AutoSave();
+					return Pop(0);
+				}
+				return true;
+			}
+			else if (type_ == 0 || type_ == 32)
+			{
+				// OK shows the whole text at once, then closes.
+				if (canvas_.CheckKeyPulse(CTRL.A))
+				{
+					if (type_ == 0 && !textLay_.IsEnd())
+					{
+						textLay_.Flush();
+						return true;
+					}
+					return Pop(0);
+				}
+				return true;
+			}
+			else if (type_ == 12)
+			{
+				return Pop();
+			}
+			else if (type_ == 11)
+			{
+				if (canvas_.CheckKeyRepeat(CTRL.LEFT))
+				{
+					page_ = AppData.ClampMin(page_ - 1, 0);
+				}
+				else if (canvas_.CheckKeyRepeat(CTRL.RIGHT))
+				{
+					page_ = AppData.ClampMax(page_ + 1, pagesNum_ - 1);
+				}
+				else if (canvas_.CheckKeyPulse(CTRL.A))
+				{
+					if (page_ + 1 < pagesNum_)
+					{
+						page_++;
+						return true;
+					}
+					// A new issue read counts: the next one shows the following number.
+					if (apdat_.newsTypes_[value2_] == 0)
+					{
+						apdat_.save_.ints[TYPE_PAINT_COLOR] = (int)apdat_.save_.ints[TYPE_PAINT_COLOR] + 1;
+					}
+					return Pop(0);
+				}
+				return true;
+			}
+			else if (type_ == 7)
+			{
+				// OK shows the page's text at once, then turns to the next page; the last one closes.
+				if (canvas_.CheckKeyPulse(CTRL.A))
+				{
+					if (frame_ < 17)
+					{
+						frame_ = 17;
+					}
+					else if (page_ + 1 < eventTexts_.Length)
+					{
+						SetEvent(page_ + 1);
+					}
+					else
+					{
+						return Pop(0);
+					}
+				}
+				return true;
+			}
+			else if (type_ == TYPE_DIALOG_STAMINA || type_ == TYPE_DIALOG_MONEY)
+			{
+				int n = selectButtons_.Length;
+				if (canvas_.CheckKeyRepeat(CTRL.LEFT))
+				{
+					select_ = (select_ - 1 + n) % n;
+				}
+				else if (canvas_.CheckKeyRepeat(CTRL.RIGHT))
+				{
+					select_ = (select_ + 1) % n;
+				}
+				if (canvas_.CheckKeyPulse(CTRL.A))
+				{
+					return Pop(select_);
+				}
+			}
+			else if (type_ == TYPE_LOGIN_NEWS)
+			{
+				frame_++;
+				if (mode_ == 0)
+				{
+					if (frame_ >= 5)
+					{
+						mode_ = 1;
+					}
+					return true;
+				}
+				// The text scrolls a line of 18 pixels at a time.
+				if (textLay_ != null)
+				{
+					int max = AppData.ClampMin(textLay_.GetHeight() - textLay_.GetRenderingHeight(), 0);
+					if (canvas_.CheckKeyRepeat(CTRL.UP))
+					{
+						scrollValue_ = AppData.ClampMin(scrollValue_ - 18, 0);
+					}
+					else if (canvas_.CheckKeyRepeat(CTRL.DOWN))
+					{
+						scrollValue_ = AppData.ClampMax(scrollValue_ + 18, max);
+					}
+				}
+				if (canvas_.CheckKeyPulse(CTRL.A))
+				{
+					return Pop(0);
+				}
+			}
+			else if (type_ == TYPE_DEBUG_TIMEADVANCE)
+			{
+				frame_++;
+				if (mode_ == 0)
+				{
+					if (frame_ >= 3)
+					{
+						mode_ = 1;
+					}
+					return true;
+				}
+				if (canvas_.CheckKeyRepeat(CTRL.LEFT))
+				{
+					value1_ = AppData.ClampMin(value1_ - 1, 0);
+				}
+				else if (canvas_.CheckKeyRepeat(CTRL.RIGHT))
+				{
+					value1_++;
+				}
+				else if (canvas_.CheckKeyPulse(CTRL.A))
+				{
+					// The hours added count as passed: the game's start mark moves back by them.
+					apdat_.save_.lngs[13] = (long)apdat_.save_.lngs[13] - value1_ * 3600000L;
+					return Pop(value1_);
+				}
+			}
 			if (apdat_.IsPushSoftLabel(Command.RETURN))
 			{
 				return Pop(-1);
@@ -670,6 +908,11 @@ namespace form
 			{
 				return select_;
 			}
+			int config = System.Array.IndexOf(CONFIG_VALUES, type & unchecked((int)0xffff0000));
+			if (type_ == 8 && config != -1)
+			{
+				return (int)apdat_.sysSave_.ints[CONFIG_SYSI + config];
+			}
 			return base.GetTouchValue(type, index);
 		}
 
@@ -678,6 +921,12 @@ namespace form
 			if ((type & unchecked((int)0xffff0000)) == TOUCH_LIST_SELECT)
 			{
 				select_ = value;
+				return;
+			}
+			int config = System.Array.IndexOf(CONFIG_VALUES, type & unchecked((int)0xffff0000));
+			if (type_ == 8 && config != -1)
+			{
+				apdat_.sysSave_.ints[CONFIG_SYSI + config] = value;
 				return;
 			}
 			base.SetTouchValue(type, value);
@@ -1197,9 +1446,35 @@ namespace form
 			SetSoftLabel(left, right);
 		}
 
+		/// <summary>
+		/// Shows page's picture (the archive event&lt;id&gt;, read once). An event scene's pages are "id&amp;text";
+		/// a page without an id shows picture 0. The three figures of pictures 0 and 1 start one by one.
+		/// </summary>
 		private void SetEvent(int page)
 		{
-			throw new System.NotImplementedException();
+			if (eventIds_ == null)
+			{
+				eventIds_ = new int[eventTexts_.Length];
+				for (int i = 0; i < eventTexts_.Length; i++)
+				{
+					int a = eventTexts_[i].IndexOf('&');
+					if (a != -1)
+					{
+						eventIds_[i] = JInteger.ParseInt(eventTexts_[i].Substring(0, a));
+						eventTexts_[i] = eventTexts_[i].Substring(a + 1);
+					}
+				}
+			}
+			page_ = page;
+			frame_ = 0;
+			frame2_ = 0;
+			eventAnim_ = new int[] { 0, -6, -12 };
+			int id = eventIds_[page];
+			if (resEvents_[id] == null)
+			{
+				resEvents_[id] = new ResourceManager();
+				resEvents_[id].Load(new JarInflater("event" + id));
+			}
 		}
 
 		/// <summary>Orders packs by kind, then items by their sort order and the rest by their record id; equal ones keep their order.</summary>
