@@ -587,7 +587,6 @@ namespace main
 		public void RankUp(int num = 0) { throw new NotImplementedException(); }
 		public int GetNextRankPoint() { throw new NotImplementedException(); }
 		public void StartUpdateGuildRankOrTechnology() { throw new NotImplementedException(); }
-		public string GetHttpErrorText() { throw new NotImplementedException(); }
 		/// <summary>True when a soft key was pressed while it showed the label's text.</summary>
 		public bool IsPushSoftLabel(int label)
 		{
@@ -619,13 +618,9 @@ namespace main
 		public long GetPartsReinforceTime(Parts parts, int[][] slots) { throw new NotImplementedException(); }
 		public int GetComposeExp(DataPack pack) { throw new NotImplementedException(); }
 		public int[] GetCardComboLevel(int type, int value) { throw new NotImplementedException(); }
-		public int[] GetCalendar(long time, bool local) { throw new NotImplementedException(); }
 		public void SetCalendarBonus(int id, bool on) { throw new NotImplementedException(); }
 		public long GetPlayPoint() { throw new NotImplementedException(); }
 		public long[][] GetPlayPointDetails() { throw new NotImplementedException(); }
-		public static string GetTimeText(long millis, bool second = true) { throw new NotImplementedException(); }
-		public static string GetTimeTextUnit(long millis) { throw new NotImplementedException(); }
-		public string GetWeight(int weight) { throw new NotImplementedException(); }
 
 		public Item GetItem(int itemId, int quality) { throw new NotImplementedException(); }
 		public int GetItemIndex(int itemId, int quality) { throw new NotImplementedException(); }
@@ -754,7 +749,6 @@ namespace main
 			g.DrawLine(x + w, y + 2, x + w, y + h - 2);
 		}
 
-		public void DrawConnecting(Graphics g, int x, int y) { throw new NotImplementedException(); }
 
 		/// <summary>Draws the money in the counters' digits (style 38) and returns the left x of the number.</summary>
 		public int DrawMoney(Graphics g, int x, int y, long money, int anchor)
@@ -809,7 +803,6 @@ namespace main
 			return w;
 		}
 
-		public void DrawNew(Graphics g, float x, float y, int anchor, float scale) { throw new NotImplementedException(); }
 
 		/// <summary>Draws the frame cut off at now/max of its width from the left, as a gauge fills.</summary>
 		public void DrawSeb(Graphics g, float x, float y, Seb seb, Image[] img, int frame, int now, int max)
@@ -836,8 +829,6 @@ namespace main
 			g.PopClip();
 		}
 
-		public void DrawSebShine(Graphics g, float x, float y, Seb seb, int frame, int shine, float scale = 1f) { throw new NotImplementedException(); }
-		public void DrawFukidashi(Graphics g, float x, float y, int type, int frame) { throw new NotImplementedException(); }
 		/// <summary>
 		/// A speech bubble whose content, w wide and 16 high, sits centred on x just above y, kept
 		/// inside [left, left + width] when a width is given; the arrow points down at target (at x
@@ -863,9 +854,6 @@ namespace main
 			}
 			return r;
 		}
-		public void DrawFukidashiWindow2(Graphics g, int x, int y, int w, bool arrow, int target) { throw new NotImplementedException(); }
-		public void DrawSideFukidashi(Graphics g, int x, int y, int w) { throw new NotImplementedException(); }
-		public void DrawVariableFukidashi(Graphics g, int x, int y, int left, int right, string text) { throw new NotImplementedException(); }
 		public void DrawHuman(Graphics g, float x, float y, int body, int frame, int charaId, int a = 0, int b = 0, int c = -1)
 		{
 			DrawHuman(g, x, y, body, frame, characters_[charaId], a, b, c);
@@ -902,53 +890,12 @@ namespace main
 		{
 			DrawHuman(g, x, y, body, frame, chara, a, b, c);
 		}
-		public void DrawResident(Graphics g, float x, float y, int posture, int frame, Character chara) { throw new NotImplementedException(); }
 		/// <summary>The pose's frame at the tick: each frame lasts BODY_PARAMS[body][0] ticks.</summary>
 		public int GetBodyFrame(int body, int frame)
 		{
 			return frame / BODY_PARAMS[body][0] % resBody_.seb[body].GetMaxFrame();
 		}
-		public int GetResidentBodyFrame(int posture, int frame) { throw new NotImplementedException(); }
-		public void DrawAirplane(Graphics g, int x, int y, int a, int b, Airplane plane, int c, Character pilot, int frame, int scale, bool d = true, int e = 0, bool f = false) { throw new NotImplementedException(); }
-		public void DrawAirplane(Graphics g, int x, int y, int a, int b, AirplaneData plane, int c, int d, Character pilot, int frame, int scale, bool e, int f, bool h) { throw new NotImplementedException(); }
-		public void DrawAirplane(Graphics g, int x, int y, int a, int b, Airplane plane, int c, int d, Character pilot, int frame, int scale, bool e, int f, bool h) { throw new NotImplementedException(); }
-		public void DrawScaledAirplane(Graphics g, int x, int y, Airplane plane, int a, int left, int top, int right, int bottom, bool b, int c) { throw new NotImplementedException(); }
-		public void DrawIcon(Graphics g, float x, float y, Item item, bool a = false, bool b = false) { throw new NotImplementedException(); }
-		public void DrawIcon(Graphics g, float x, float y, ItemData item, bool a = false, bool b = false) { throw new NotImplementedException(); }
-		public void DrawIcon(Graphics g, float x, float y, int icon, bool a) { throw new NotImplementedException(); }
-		public void DrawIcon(Graphics g, float x, float y, PartsCategoryData category) { throw new NotImplementedException(); }
-		public void DrawIcon(Graphics g, float x, float y, TechnologyData technology) { throw new NotImplementedException(); }
-		public void DrawIcon(Graphics g, float x, float y, SkillData skill, int level, bool usable) { throw new NotImplementedException(); }
-		public void DrawIcon(Graphics g, float x, float y, Parts parts, bool a = false, bool b = true, bool c = true, bool d = true, Airplane plane = null) { throw new NotImplementedException(); }
-		public void DrawIcon(Graphics g, float x, float y, Parts parts, bool a, Airplane plane) { throw new NotImplementedException(); }
-		public void DrawIcon(Graphics g, float x, float y, PartsData parts, bool a, Airplane plane) { throw new NotImplementedException(); }
-		public void DrawIcon(Graphics g, float x, float y, PartsData parts, bool a, int b, Airplane plane) { throw new NotImplementedException(); }
-		public void DrawIcon(Graphics g, float x, float y, Airplane plane, bool a, bool b, bool c, int w, int h) { throw new NotImplementedException(); }
-		public void DrawItemIcon(Graphics g, int x, int y, ItemData item) { throw new NotImplementedException(); }
-		public void DrawIconMagazine(Graphics g, int x, int y, Parts parts, bool a, bool b, bool c, Airplane plane) { throw new NotImplementedException(); }
-		public void DrawEmblem(Graphics g, int x, int y, int emblem, int a, int anchor) { throw new NotImplementedException(); }
 		public void DrawEnchantIcon(Graphics g, int x, int y, Fighter.Enchant enchant) { throw new NotImplementedException(); }
-		public void DrawSkillLevel(Graphics g, float x, float y, SkillData skill, int level, int anchor) { throw new NotImplementedException(); }
-		public void DrawSpeicalEffectIcon(Graphics g, int x, int y, int id, int level, bool active) { throw new NotImplementedException(); }
 		public void DrawCardMini(Graphics g, int x, int y, int type, int value, int anchor) { throw new NotImplementedException(); }
-		public void DrawDecoration(Graphics g, int x, int y, DecorationData deco, int rank, bool a, int frame = 0) { throw new NotImplementedException(); }
-		public void DrawDecoCase(Graphics g, int x, int y, int h, bool front) { throw new NotImplementedException(); }
-		public int[] DrawPhotoFrame(Graphics g, int x, int y, Image image, int w, int h) { throw new NotImplementedException(); }
-		public void DrawWorkInfo(Graphics g, int x, int y, HangarFloor floor, int anchor) { throw new NotImplementedException(); }
-		public void DrawReinforceSlot(Graphics g, int x, int y, Parts.ReinforceSlot slot, Item item = null) { throw new NotImplementedException(); }
-		public void DrawReinforceSlot(Graphics g, int x, int y, Parts.ReinforceSlot slot, int itemId, int quality) { throw new NotImplementedException(); }
-		public void DrawArmsShotNum(Graphics g, int x, int y, int num) { throw new NotImplementedException(); }
-		public void DrawBulletMeter(Graphics g, int x, int y, int max, int num, int anchor) { throw new NotImplementedException(); }
-		public void DrawPayload(Graphics g, string label, int x, int y, int right, int weightParts, int weightArms, int payload, Parts before, Parts after, bool a, int b, bool c) { throw new NotImplementedException(); }
-		public void DrawPayloadGauge(Graphics g, int x, int y, int w, int weightParts, int weightArms, int payload, bool a, int b) { throw new NotImplementedException(); }
-		public void DrawWideAreaCompati(Graphics g, int x, int y, bool down, int compati, int w) { throw new NotImplementedException(); }
-		public void DrawDurabilityGauge(Graphics g, int x, int y, int w, Airplane plane, bool a = false, int anchor = 0) { throw new NotImplementedException(); }
-		public void DrawStatusGauge(Graphics g, int x, int y, int w, Airplane plane, int status) { throw new NotImplementedException(); }
-		public void DrawPowerupGauge(Graphics g, int x, int y, int w, Character chara, int status) { throw new NotImplementedException(); }
-		public void DrawEnergyGauge(Graphics g, int x, int y, int w, int energy, int max, int a, int anchor) { throw new NotImplementedException(); }
-		public void DrawExpGauge(Graphics g, int x, int y, int w, long exp, long next, long base_) { throw new NotImplementedException(); }
-		public void DrawGauge(Graphics g, int x, int y, int w, int value, int max, int type, int color = 0) { throw new NotImplementedException(); }
-		public void DrawPhotoGauge(Graphics g, int x, int y, int w, int value, int max, int anchor) { throw new NotImplementedException(); }
-		public void DrawRankGauge(Graphics g, int x, int y, int w, int point) { throw new NotImplementedException(); }
 	}
 }
