@@ -840,51 +840,11 @@ namespace form
 			throw new System.NotImplementedException();
 		}
 
-		private void DrawAirplaneView(Graphics g, float x, float y, float w, float h, object airplane, int scale)
-		{
-			throw new System.NotImplementedException();
-		}
-
-		private void DrawAirplaneView(Graphics g, float x, float y, float w, float h, float groundY, object airplane, int scale)
-		{
-			throw new System.NotImplementedException();
-		}
-
-		private void DrawAirplaneView(Graphics g, float x, float y, float w, float h, float groundY, object airplane, bool shadow, float ox, int scale)
-		{
-			throw new System.NotImplementedException();
-		}
-
-		private void DrawCharaList(Graphics g, int[] rect, int tab, int[] list, int rows)
-		{
-			throw new System.NotImplementedException();
-		}
-
 		/// <summary>The bar below a window that holds a line of comment and a figure under it.</summary>
 		private void DrawCommentBar(Graphics g, float x, float y, float w)
 		{
 			// Two rows of text: 30 pixels.
 			FillRect2(g, x, y, w, 30, AppData.COLOR_LINE, Graphics.GetColorOfRGB(255, 250, 230));
-		}
-
-		private void DrawContainer(Graphics g, float x, float y, int kind)
-		{
-			throw new System.NotImplementedException();
-		}
-
-		private void DrawContainerFloor(Graphics g, float x, float y, int kind)
-		{
-			throw new System.NotImplementedException();
-		}
-
-		private void DrawContainerShadow(Graphics g, float x, float y, DataPack pack)
-		{
-			throw new System.NotImplementedException();
-		}
-
-		private void DrawContainerWall(Graphics g, float x, float y, int kind, int open)
-		{
-			throw new System.NotImplementedException();
 		}
 
 		/// <summary>A dotted line: two pixels on, two off.</summary>
@@ -899,112 +859,7 @@ namespace form
 			}
 		}
 
-		private void DrawFieldBar(Graphics g, float x, float y, float w, object field, bool select)
-		{
-			throw new System.NotImplementedException();
-		}
-
-		private int[] DrawFieldBarImage(Graphics g, float x, float y, float w, object field, bool select)
-		{
-			throw new System.NotImplementedException();
-		}
-
-		private void DrawFieldIcon(Graphics g, float x, float y, object field)
-		{
-			throw new System.NotImplementedException();
-		}
-
-		private int[] DrawFloorView(Graphics g, float x, float y, float w, float h, HangarFloor floor, DataPack pack = null)
-		{
-			throw new System.NotImplementedException();
-		}
-
-		private void DrawGetItemBox(Graphics g, float x, float y, DataPack pack, bool open, int kind)
-		{
-			throw new System.NotImplementedException();
-		}
-
-		private void DrawGetItemWindow(Graphics g, float x, float y, float w, float h, int frame, Vector packs, bool open)
-		{
-			throw new System.NotImplementedException();
-		}
-
-		private int[] DrawGetWindow(Graphics g, string title, string subtitle, string text, bool open)
-		{
-			throw new System.NotImplementedException();
-		}
-
-		private void DrawGradation(Graphics g, float x, float y, float ox, float oy, float w, float h, int steps, int r1, int g1, int b1, int r2, int g2)
-		{
-			throw new System.NotImplementedException();
-		}
-
-		private void DrawHanger(Graphics g, float x, float y, float w, float h, float groundY, float scale, bool shadow)
-		{
-			throw new System.NotImplementedException();
-		}
-
-		private void DrawIcon(Graphics g, DataPack pack, float x, float y, int size, bool gray, bool count)
-		{
-			throw new System.NotImplementedException();
-		}
-
-		private void DrawInputValue(Graphics g, float x, float y, int value, bool input, bool medal, int digits)
-		{
-			throw new System.NotImplementedException();
-		}
-
-		private void DrawLobbyPlayer(Graphics g, float x, float y, LobbyPlayer player, bool select)
-		{
-			throw new System.NotImplementedException();
-		}
-
-		private int DrawMiniMap(Graphics g, float x, float y, int w, int h, int ox, int oy, StageData stage, int[][] chips)
-		{
-			throw new System.NotImplementedException();
-		}
-
-		private void DrawMiniMapFrame(Graphics g, float x, float y, float w, float h)
-		{
-			throw new System.NotImplementedException();
-		}
-
-		private void DrawPartsInfo(Graphics g, float x, float y, float w, object parts, object data = null, int size = 0)
-		{
-			throw new System.NotImplementedException();
-		}
-
 		private Parts DrawPartsTable(Graphics g, int[] rect, int kind, Vector parts, int tab, Airplane airplane = null, bool equip = false)
-		{
-			throw new System.NotImplementedException();
-		}
-
-		private void DrawQuestPrize(Graphics g, float x, float y, object quest, int style = 0)
-		{
-			throw new System.NotImplementedException();
-		}
-
-		private void DrawReinforceEffect(Graphics g, object slot, object item, int quality, Parts parts, float x, float y, float w, float h, bool select)
-		{
-			throw new System.NotImplementedException();
-		}
-
-		private void DrawReinforceEffect(Graphics g, object slot, Parts parts, float x, float y, float w, float h, bool select, int style = 0, int[] colType = null)
-		{
-			throw new System.NotImplementedException();
-		}
-
-		private void DrawSpecialEffect(Graphics g, float x, float y, object target, int a, int b, int c = 0, int d = 0)
-		{
-			throw new System.NotImplementedException();
-		}
-
-		private void DrawSpecialEffect(Graphics g, float x, float y, object target, PartsData data, int a, int b, int c)
-		{
-			throw new System.NotImplementedException();
-		}
-
-		private void DrawTable(Graphics g, float x, float y, float w, float h, int[] rows, int[] cols)
 		{
 			throw new System.NotImplementedException();
 		}
@@ -1045,11 +900,6 @@ namespace form
 			AppData.FillGradientRect(g, r[0] + 1, r[1] + 1, r[2] - 2, r[3] / 2 - 1, color1, color2, 0);
 			AppData.FillGradientRect(g, r[0] + 1, r[1] + r[3] / 2, r[2] - 2, r[3] - r[3] / 2 - 1, color3, color4, 0);
 			return r;
-		}
-
-		private void AddShineRopeEffect(float x, float y, float groundY, bool rare)
-		{
-			throw new System.NotImplementedException();
 		}
 
 		// Game rules that need the running game's data.
