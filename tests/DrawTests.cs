@@ -1,0 +1,57 @@
+using System;
+using bririlin.unity.ui;
+using main;
+using Xunit;
+using Graphics = bririlin.unity.ui.Graphics;
+
+namespace Tests
+{
+	/// <summary>The drawing helpers' rules, drawn with the started game's resources.</summary>
+	public class DrawTests : IDisposable
+	{
+		private readonly main.GameMain app_ = TestApp.StartGame();
+		private readonly AppData apdat_ = AppData.GetInstance();
+		private readonly Graphics g_ = new Graphics();
+
+		public void Dispose()
+		{
+			TestApp.Restore();
+		}
+
+		[Fact]
+		public void TimesReadAsHoursMinutesSecondsOrTheirLargestUnit()
+		{
+			Assert.Equal("1:02:03", AppData.GetTimeText(3723000));
+			Assert.Equal("26:00", AppData.GetTimeText(26 * 3600000L + 59000, false));
+			Assert.Equal("0:00:00", AppData.GetTimeText(-5000));
+			Assert.Equal("1時間", AppData.GetTimeTextUnit(5400000));
+			Assert.Equal("2日", AppData.GetTimeTextUnit(2 * 86400000L + 1));
+			Assert.Equal("59秒", AppData.GetTimeTextUnit(59999));
+		}
+
+		[Fact]
+		public void CalendarGivesTheDateThenTheTimeFromIndexFour()
+		{
+			long time = new DateTimeOffset(2026, 3, 4, 5, 6, 7, TimeSpan.Zero).ToUnixTimeMilliseconds();
+			Assert.Equal(new[] { 2026, 3, 4, (int)DayOfWeek.Wednesday, 5, 6, 7 }, apdat_.GetCalendar(time, false));
+		}
+
+		[Fact]
+		public void GaugesFillInProportionAndStopAtTheirMaximum()
+		{
+			apdat_.DrawGauge(g_, 10, 20, 100, 50, 200, 0);
+			apdat_.DrawExpGauge(g_, 0, 0, 80, 150, 200, 100);
+			apdat_.DrawPhotoGauge(g_, 100, 0, 40, 9, 3, Graphics.RIGHT);
+			Assert.Contains(g_.drawn_, s => s.StartsWith("rect 10,20 25x3"));
+			Assert.Contains(g_.drawn_, s => s.StartsWith("rect 0,0 40x3"));
+			Assert.Contains(g_.drawn_, s => s.StartsWith("rect 60,0 40x4 #"));
+		}
+
+		[Fact]
+		public void PhotoFrameGivesThePhotosPlaceInside()
+		{
+			Assert.Equal(new[] { 4, 4, 72, 144 }, apdat_.DrawPhotoFrame(g_, 10, 10, null, 72, 144));
+			Assert.Contains(g_.drawn_, s => s.StartsWith("rect 10,10 80x152"));
+		}
+	}
+}
