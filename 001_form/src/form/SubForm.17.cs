@@ -256,8 +256,13 @@ namespace form
 		private void DrawHanger(Graphics g, float x, float y, float w, float h, float groundY, float scale, bool shadow)
 		{
 			g.ClipRect(x, y, w, h, true);
-			g.PushMatrix(Matrix.Scale(scale, scale, x, y));
-			apdat_.DrawSebRepeat(g, apdat_.resHangar_, (int)x, (int)y, SEB_HANGAR, 0, (int)(w / scale), (int)((groundY - y) / scale));
+			short[] r = apdat_.resHangar_.seb[SEB_HANGAR].GetBoundingRect(0);
+			g.PushMatrix(Matrix.Scale(scale, scale));
+			for (float dy = 0; dy < groundY - y; dy += r[3] * scale)
+			{
+				for (float dx = 0; dx < w; dx += r[2] * scale)
+					apdat_.resHangar_.DrawSeb(g, x + dx, y + dy, SEB_HANGAR, 0);
+			}
 			g.PopMatrix();
 			FillRect(g, x, groundY, w, y + h - groundY, Graphics.GetColorOfRGB(150, 150, 140));
 			if (shadow)

@@ -88,7 +88,7 @@ namespace main
 
 		public void DrawNew(Graphics g, float x, float y, int anchor, float scale)
 		{
-			g.PushMatrix(Matrix.Scale(scale, scale, x, y));
+			g.PushMatrix(Matrix.Scale(scale, scale));
 			resCom_.DrawSebAnchor(g, x, y, SEB_NEW, 0, anchor);
 			g.PopMatrix();
 		}
@@ -96,7 +96,7 @@ namespace main
 		/// <summary>The frame scaled from x, y, drawn again added while shine is in the first ticks of its period.</summary>
 		public void DrawSebShine(Graphics g, float x, float y, Seb seb, int frame, int shine, float scale = 1f)
 		{
-			g.PushMatrix(Matrix.Scale(scale, scale, x, y));
+			g.PushMatrix(Matrix.Scale(scale, scale));
 			seb.DrawFrame(g, x, y, seb.GetManager().img, frame % seb.GetMaxFrame());
 			if (shine >= 0 && shine % SHINE_PERIOD < SHINE_LENGTH)
 			{
@@ -162,7 +162,7 @@ namespace main
 		/// <summary>The model's plane (resGame_'s plane sheet, frame its id) at scale percent, its pilot's face over it.</summary>
 		public void DrawAirplane(Graphics g, int x, int y, int a, int b, AirplaneData plane, int c, int d, Character pilot, int frame, int scale, bool e, int f, bool h)
 		{
-			g.PushMatrix(Matrix.Scale(scale / 100f, scale / 100f, x, y));
+			g.PushMatrix(Matrix.Scale(scale / 100f, scale / 100f));
 			resGame_.DrawSebAnchor(g, x, y, SEB_AIRPLANE, plane.id_, Graphics.BOTTOM | Graphics.HCENTER);
 			if (pilot != null)
 				g.DrawImage(resHead_.img[pilot.head_], x - 8, y - 24);
