@@ -45,6 +45,10 @@ namespace Tests
 			Assert.Contains(g_.drawn_, s => s.StartsWith("rect 10,20 25x3"));
 			Assert.Contains(g_.drawn_, s => s.StartsWith("rect 0,0 40x3"));
 			Assert.Contains(g_.drawn_, s => s.StartsWith("rect 60,0 40x4 #"));
+			// The payload gauge: the parts' weight, then the arms' after it, of the payload.
+			apdat_.DrawPayloadGauge(g_, 0, 50, 100, 20, 30, 100, true, 0);
+			Assert.Contains("rect 0,50 20x4 #3cb43c", g_.drawn_);
+			Assert.Contains("rect 20,50 30x4 #f0a028", g_.drawn_);
 		}
 
 		[Fact]
