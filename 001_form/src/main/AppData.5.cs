@@ -417,7 +417,7 @@ namespace main
 			return fill;
 		}
 
-		/// <summary>The plane's durability of its maximum; a adds the numbers under it.</summary>
+		/// <summary>The plane's durability of its maximum, red below a quarter; a adds the numbers under it.</summary>
 		public void DrawDurabilityGauge(Graphics g, int x, int y, int w, Airplane plane, bool a = false, int anchor = 0)
 		{
 			float[] p = Graphics.GetAnchorPositionF(x, y, w, 4, anchor);
