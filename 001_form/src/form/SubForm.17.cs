@@ -18,13 +18,13 @@ namespace form
 		private const int SE_ICON_STEP = 16;
 		private const int MINIMAP_CELL = 6;
 		// resLottery_'s sheets of the container (frame its kind), its floor, its wall, its shadow, and the prize box.
-		private const int SEB_CONTAINER = 3;
-		private const int SEB_CONTAINER_FLOOR = 4;
-		private const int SEB_CONTAINER_WALL = 5;
-		private const int SEB_CONTAINER_SHADOW = 6;
-		private const int SEB_ITEM_BOX = 7;
+		private const int SEB_CONTAINER = 7;
+		private const int SEB_CONTAINER_FLOOR = 8;
+		private const int SEB_CONTAINER_WALL = 10;
+		private const int SEB_CONTAINER_SHADOW = 13;
+		private const int SEB_ITEM_BOX = 16;
 		// resField_'s sheet of the field bars (frame the landform) and resCom_'s of the field icons.
-		private const int SEB_FIELD_BAR = 0;
+		private const int SEB_FIELD_BAR = 20;
 		private const int SEB_FIELD_ICON = 54;
 		// resHangar_'s sheet of the hangar's wall.
 		private const int SEB_HANGAR = 0;

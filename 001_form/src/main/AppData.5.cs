@@ -16,12 +16,13 @@ namespace main
 		public const int SEB_TECHNOLOGY_ICON = 49;
 		public const int SEB_EMBLEM = 50;
 		public const int SEB_SE_ICON = 51;
-		public const int SEB_REINFORCE_SLOT = 52;
+		public const int SEB_REINFORCE_SLOT = 56;
 		public const int SEB_COMPATI = 53;
 		// resGame_'s sheet of the planes: frame is the model's id.
 		public const int SEB_AIRPLANE = 60;
-		// resDeco_'s sheet of the case the decorations stand in.
-		public const int SEB_DECO_CASE = 0;
+		// resDeco_'s sheet of the case the decorations stand in, and the first of the decorations' (one per id).
+		public const int SEB_DECO_CASE = 4;
+		public const int SEB_DECORATION = 10;
 		public const int DECO_CASE_WIDTH = 216;
 		// A resident's frame lasts this many ticks, as the callers' loopCounter_ / 11.
 		public const int RESIDENT_FRAME_TICKS = 11;
@@ -287,10 +288,10 @@ namespace main
 				DrawGrayIcon(g, x, y);
 		}
 
-		/// <summary>The decoration's sheet (resDeco_, one per decoration) at the rank's frame; shine makes it sparkle with the tick.</summary>
+		/// <summary>The decoration's sheet (resDeco_'s from SEB_DECORATION, one per decoration) at the rank's frame; shine makes it sparkle with the tick.</summary>
 		public void DrawDecoration(Graphics g, int x, int y, DecorationData deco, int rank, bool shine, int frame = 0)
 		{
-			DrawSebShine(g, x, y, resDeco_.seb[deco.id_], rank, shine ? frame : -1);
+			DrawSebShine(g, x, y, resDeco_.seb[SEB_DECORATION + deco.id_], rank, shine ? frame : -1);
 		}
 
 		/// <summary>The case the decorations stand in, h high: its back, or its glass front.</summary>
