@@ -63,13 +63,6 @@ namespace main
 			return weight + "kg";
 		}
 
-		/// <summary>The message of the last connection's error: no connection, or the error code.</summary>
-		public string GetHttpErrorText()
-		{
-			int code = bririlin.unity.io.Http.GetErrorCode();
-			return code == -1 ? "通信できませんでした" : "通信エラーが発生しました(" + code + ")";
-		}
-
 		/// <summary>{year, month, day, day of the week (0 Sunday), hour, minute, second} of the time, local or UTC.</summary>
 		public int[] GetCalendar(long time, bool local)
 		{
