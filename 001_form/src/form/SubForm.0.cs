@@ -226,7 +226,8 @@ namespace form
 		public static readonly string[] ADVRESULTTEXT = { "ターン数", "ランク", "探索率", "賞金" };
 		public static readonly string[] CAMPMENUTEXT = { "宿屋", "燃料の補給", "話しかける", "あいさつする", "出発する" };
 		public static readonly string[] CONFIG_NAMES = { "BGM", "効果音", "バイブ", "画面の向き" };
-		public static readonly int[] CONFIG_VALUES = { 0x10000, 0x20000, 0x30000, 0x40000 };
+		// Touch value kinds no other area of SubForm uses: 0x20000 is the cursor's row, 0x10000 a key.
+		public static readonly int[] CONFIG_VALUES = { 0x50000, 0x60000, 0x70000, 0x80000 };
 		public static readonly string[][] CONFIG_VALUE_NAMES = {
 			new string[] { "0", "1", "2", "3", "4", "5", "6" },
 			new string[] { "0", "1", "2", "3", "4", "5", "6" },

@@ -109,9 +109,11 @@ namespace surface
 		}
 
 		/// <summary>
-		/// A tap on a form's area: a value with a kind in its high bits (0x20000 and a row) goes to
-		/// the top form's SetTouchValue, then the area acts as its keys, or 26 and 27 as left and
-		/// right and any other as OK.
+		/// A tap on a form's area. Its value and extend value are kind &lt;&lt; 16 | value: kind 1 presses
+		/// the key of that code (a key's bit is 1 &lt;&lt; code), another goes to the top form's
+		/// SetTouchValue (0x20000 and a row moves the cursor). Then the area presses its keys; id 5
+		/// the key of its value's code, 26 and 27 left and right, and any other area that pressed no
+		/// key by its values OK.
 		/// </summary>
 		protected override void OnTouchEvent(TouchEvent evt)
 		{
@@ -120,21 +122,44 @@ namespace surface
 				return;
 			}
 			TouchComponent c = evt.component;
-			form.MyFormBase top = form.FormManager.GetInstance().GetTopForm() as form.MyFormBase;
-			if (top != null && (c.value & unchecked((int)0xffff0000)) != 0)
-			{
-				top.SetTouchValue(c.value, c.value & 0xffff);
-			}
 			Canvas canvas = Canvas.GetInstance();
+			bool pressed = ApplyTouchValue(c.value) | ApplyTouchValue(c.option.extendValues);
 			if (c.option.keys != null)
 			{
 				foreach (int key in c.option.keys)
 				{
 					canvas.KeyClick(key);
 				}
-				return;
 			}
-			canvas.KeyClick(c.id == 26 ? KeyPad.KEY_LEFT : c.id == 27 ? KeyPad.KEY_RIGHT : KeyPad.KEY_FIRE);
+			else if (c.id == 5)
+			{
+				canvas.KeyClick(c.value == 0 ? KeyPad.KEY_FIRE : 1 << c.value);
+			}
+			else if (c.id == 26 || c.id == 27)
+			{
+				canvas.KeyClick(c.id == 26 ? KeyPad.KEY_LEFT : KeyPad.KEY_RIGHT);
+			}
+			else if (!pressed)
+			{
+				canvas.KeyClick(KeyPad.KEY_FIRE);
+			}
+		}
+
+		/// <summary>True when the value pressed a key.</summary>
+		private static bool ApplyTouchValue(int value)
+		{
+			int kind = (int)((uint)value >> 16);
+			if (kind == 1)
+			{
+				Canvas.GetInstance().KeyClick(1 << (value & 0xffff));
+				return true;
+			}
+			form.MyFormBase top = form.FormManager.GetInstance().GetTopForm() as form.MyFormBase;
+			if (kind != 0 && top != null)
+			{
+				top.SetTouchValue(value, value & 0xffff);
+			}
+			return false;
 		}
 
 		private void Regist(int id, int x, int y, int width, int height, int value, TouchOption option)

@@ -112,19 +112,23 @@ namespace bririlin.unity.surface
 		{
 		}
 
-		/// <summary>The component at the screen point; the one registered last lies on top.</summary>
+		/// <summary>
+		/// The component at the screen point: the smallest there, so that a row lies over the area
+		/// that catches the rest of the screen; of two the same size, the one registered last.
+		/// </summary>
 		internal TouchComponent HitTest(float x, float y)
 		{
 			float ux = x * 100 / scaleRatio_;
 			float uy = y * 100 / scaleRatio_;
-			for (int i = components_.Count - 1; i >= 0; i--)
+			TouchComponent hit = null;
+			foreach (TouchComponent c in components_)
 			{
-				if (components_[i].Contains(ux, uy))
+				if (c.Contains(ux, uy) && (hit == null || (long)c.width * c.height <= (long)hit.width * hit.height))
 				{
-					return components_[i];
+					hit = c;
 				}
 			}
-			return null;
+			return hit;
 		}
 
 		internal void Press(int pointer, TouchComponent component, float x, float y)
