@@ -94,7 +94,7 @@ namespace Tests
 			Assert.Equal(SoundBase.STATE_PLAY, sound.GetState());
 			SoundPlayer.GetInstance().Stop(sound);
 			Assert.NotEqual(SoundBase.STATE_PLAY, sound.GetState());
-			Assert.Contains("bgm.ogg", SoundPlayer.GetInstance().played_);
+			Assert.Contains("play bgm.ogg loop", UnityEngine.AudioSource.played_);
 		}
 
 		[Fact]

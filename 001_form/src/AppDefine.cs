@@ -54,5 +54,5 @@ public static class AppDefine
 	public const int MS_GIRL_FRIEND_QUEST = 1;
 	public const int PAINTCOLOR_NUM = 8;
 	public const int SOUND_TYPE_TMP_MEDAL = 1;
-	public const int BGM_WH02 = 1;
+	public const int BGM_WH02 = 4;
 }

@@ -1,7 +1,8 @@
 // Stand-in for the Unity player: it does the host's part and no more. It creates the start
 // class that the scene would hold, calls Awake and Start, then for each frame Update and
 // OnRenderObject, feeds the game the key presses of an input script and prints what each
-// frame drew when it differs from the frame before.
+// frame drew when it differs from the frame before, and each sound that the frame started or
+// stopped ("sound play bgm01.ogg loop").
 //
 //   UnityPlayer [--start CLASS] [--resources DIR] [SCRIPT]
 //
@@ -157,6 +158,14 @@ namespace UnityPlayer
                 Console.WriteLine("frame " + frame_ + ":");
                 Print(drawn);
                 shown_ = drawn;
+            }
+            lock (UnityEngine.AudioSource.played_)
+            {
+                foreach (string played in UnityEngine.AudioSource.played_)
+                {
+                    Console.WriteLine("sound " + played);
+                }
+                UnityEngine.AudioSource.played_.Clear();
             }
         }
 

@@ -85,6 +85,52 @@ public class DebugForm : MyFormBase, java.lang.JRunnable {
 	public DebugForm() : base(8) {
 	}
 
+	/// <summary>
+	/// The lists the rows step through: the floors, the guests (none first), the items, the
+	/// characters, the planes, the emblems ({set, image, image id}), the heads of the characters
+	/// by rows across the view ({head, gender}), the creatures ({id, patterns}), and the sounds
+	/// by the kind their file names begin with (bgm, jingle, and the effects).
+	/// </summary>
+	public override bool Init() {
+		base.Init();
+		floors_ = apdat_.floorData_.Where(f => f != null).ToArray();
+		beginGuestChara_ = apdat_.save_.ints[AppDefine.IS_GUEST_CHARA];
+		guestList_ = new int[]{-1}.Concat(AppData.GUESTCHARAS.Select(row => row[0])).ToArray();
+		guestIndex_ = Math.Max(Array.IndexOf(guestList_, beginGuestChara_), 0);
+		itemList_ = Enumerable.Range(0, apdat_.itemData_.Length).Where(i => apdat_.itemData_[i] != null).ToArray();
+		charaList_ = Enumerable.Range(0, apdat_.characters_.Length).Where(i => apdat_.characters_[i] != null).ToArray();
+		airplanes_ = apdat_.airplaneData_.Where(d => d != null).Select(d => new Airplane(d)).ToArray();
+		List<int[]> emblems = new List<int[]>();
+		for (int i = 0;i < apdat_.emblemData_.Length;i++) {if (apdat_.emblemData_[i] != null) {
+			for (int j = 0;j < apdat_.emblemData_[i].images_.Length;j++) {
+				emblems.Add(new int[]{i, j, apdat_.emblemData_[i].images_[j]});
+			}
+		}}
+		emblemList_ = emblems.ToArray();
+		emblem_ = new int[2];
+		int[][] heads = charaList_.Select(i => new int[]{apdat_.characters_[i].head_, apdat_.characters_[i].gender_}).ToArray();
+		int columns = (view_.GetGameWidth() - 8) / 16;
+		headTable_ = new int[(heads.Length + columns - 1) / columns][][];
+		for (int y = 0;y < headTable_.Length;y++) {
+			headTable_[y] = heads.Skip(y * columns).Take(columns).ToArray();
+		}
+		creatureList_ = apdat_.creatureData_.Where(c => c != null).Select(c => new int[]{c.id_, c.actionData_ == null ? 0 : c.actionData_.Length}).ToArray();
+		fieldResourceFiles_ = new java.util.Vector();
+		creatureResourceFiles_ = new java.util.Vector();
+		viewport_ = new Viewport();
+		group_ = new FieldGroup();
+		string[] kinds = {"bgm", "jingle"};
+		for (int j = 0;j < sounds_.Length;j++) {
+			sounds_[j] = new List<SoundBase>();
+		}
+		foreach (SoundBase sound in apdat_.resSound_.sound) {if (sound != null) {
+			int kind = Array.FindIndex(kinds, k => sound.GetName().StartsWith(k));
+			sounds_[kind == -1 ? 2 : kind].Add(sound);
+		}}
+		SetSoftLabel("", AppData.softLabels_[1]);
+		return true;
+	}
+
 	int select_;
 	int state_;
 	int frame_;

@@ -30,6 +30,7 @@ namespace form
 		{
 			base.PreUpdate();
 			loopCounter_ = (loopCounter_ + 1) % int.MaxValue;
+			main.AppData.GetInstance().UpdateSound();
 		}
 
 		protected override void Drawn()

@@ -32,10 +32,12 @@ namespace form
 			// The base offers no soft key: FIRE or a touch opens the main menu.
 			SetSoftLabel("", "");
 			ResetOffscreen();
+			// The base's music, which the jingles over it go back to.
+			apdat_.PlayBgm(EnumBgm.LOBBY);
 			return true;
 		}
 
-		/// <summary>A reserved auto save is made once the base is on top again; FIRE opens the main menu.</summary>
+		/// <summary>A reserved auto save is made once the base is on top again; FIRE opens the main menu, the debug key the debug menu.</summary>
 		public override bool Update()
 		{
 			base.Update();
@@ -47,6 +49,11 @@ namespace form
 			if (canvas_.CheckKeyPulse(KEY.A))
 			{
 				return Push(new SubForm(2));
+			}
+			// The debug build's debug button on the pad opens the debug menu.
+			if (bririlin.common.cfg.Config.DEBUG && canvas_.CheckKeyPulse(GamePad.KEY_DEBUG))
+			{
+				return Push(new DebugForm());
 			}
 			return true;
 		}

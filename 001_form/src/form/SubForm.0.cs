@@ -234,6 +234,8 @@ namespace form
 			new string[] { "縦", "横", "自動" },
 		};
 		public static readonly bool[] CONFIG_VALUE_REVERSE = { false, false, false, false };
+		// The settings rows keep their values in the system save ints from here, one a row.
+		public const int CONFIG_SYSI = 24;
 		public static readonly string[][] CREATEPC_DEFAULT_NAMES = {
 			new string[] { "ユウキ", "ユウ" },
 			new string[] { "ミライ", "ミラ" },

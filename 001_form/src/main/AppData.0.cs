@@ -275,8 +275,6 @@ namespace main
 		public bool reservedAllInit_;
 		public bool updateStoreEnable_ = true;
 
-		private SoundBase bgm_;
-
 		public AppData() : base(true)
 		{
 		}
@@ -549,25 +547,6 @@ namespace main
 			SaveGame(true);
 		}
 
-		//============ サウンド
-		public void PlaySe(int id)
-		{
-			SoundPlayer.GetInstance().Play(resSound_.sound[id], false);
-		}
-
-		public void PlayBgm(int id)
-		{
-			if (bgm_ != null)
-				SoundPlayer.GetInstance().Stop(bgm_);
-			bgm_ = resSound_.sound[id];
-			SoundPlayer.GetInstance().Play(bgm_, true);
-		}
-
-		public void PlayJingle(int id, int nextBgm)
-		{
-			throw new NotImplementedException();
-		}
-
 		//============ 未実装 (データ読み込み・保存・スクリプト・描画)
 
 		public FormBase ExecEvent(int id, string args = null, int[] argi = null) { throw new NotImplementedException(); }
@@ -586,7 +565,6 @@ namespace main
 		public Fighter GetFieldFighter(Character chara) { throw new NotImplementedException(); }
 		public void RankUp(int num = 0) { throw new NotImplementedException(); }
 		public int GetNextRankPoint() { throw new NotImplementedException(); }
-		public void StartUpdateGuildRankOrTechnology() { throw new NotImplementedException(); }
 		public string GetHttpErrorText() { throw new NotImplementedException(); }
 		/// <summary>True when a soft key was pressed while it showed the label's text.</summary>
 		public bool IsPushSoftLabel(int label)

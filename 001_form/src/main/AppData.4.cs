@@ -54,6 +54,9 @@ namespace main
 			if (sysSave_ == null)
 			{
 				sysSave_ = new SaveData(SYS_INT_NUM, SYS_LNG_NUM, SYS_STR_NUM, 0, 0);
+				// A new system save has the music and the effects at their top volume.
+				sysSave_.ints[form.SubForm.CONFIG_SYSI] = form.SubForm.CONFIG_VALUE_NAMES[0].Length - 1;
+				sysSave_.ints[form.SubForm.CONFIG_SYSI + 1] = form.SubForm.CONFIG_VALUE_NAMES[1].Length - 1;
 			}
 			save_ = new SaveData(SAVE_INT_NUM, SAVE_LNG_NUM, SAVE_STR_NUM, SAVE_BIN_NUM, 1);
 			InitGameState();

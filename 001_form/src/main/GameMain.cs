@@ -12,7 +12,7 @@ namespace main
 	/// </summary>
 	public class GameMain : BririlinApp
 	{
-		// The archives under Data/ of resCom_, resGame_, ... as Awake lists them; the sounds are not loaded here.
+		// The archives under Data/ of resCom_, resGame_, ... as Awake lists them.
 		private static readonly string[] RESOURCES = { "com", "game", "effect", "lottery", "battle", "billing", "body", "bullet",
 			"deco", "field", "hangar", "head", "lobby", "mapchip", "pub", "resident", "runway", "stage" };
 
@@ -40,6 +40,8 @@ namespace main
 			{
 				res[i].Load(RESOURCES[i]);
 			}
+			// The sound list; its sounds are files beside it, in Data/sound/.
+			apdat.resSound_.Load("sound/sound");
 			GamePad.Load(new JarInflater("pad"));
 			apdat.LoadData();
 			formManager_.Push(apdat.frmGame_);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using UnityEngine;
 
 namespace bririlin.unity.ui
 {
@@ -16,6 +17,7 @@ namespace bririlin.unity.ui
 		internal int state_ = STATE_STOP;
 		internal bool loop_;
 		internal long playBegin_;
+		private AudioSource source_;
 
 		public void SetName(string name)
 		{
@@ -35,6 +37,18 @@ namespace bririlin.unity.ui
 				state_ = STATE_STOP;
 			}
 			return state_;
+		}
+
+		/// <summary>The engine's source that plays this sound, made at its first play.</summary>
+		internal AudioSource GetSource()
+		{
+			if (source_ == null)
+			{
+				source_ = new AudioSource();
+				// The length in milliseconds, as samples at 1000 a second.
+				source_.clip = AudioClip.Create(name_, (int)length_, 1, 1000, false);
+			}
+			return source_;
 		}
 
 		public void Dispose()
@@ -90,15 +104,14 @@ namespace bririlin.unity.ui
 	}
 
 	/// <summary>
-	/// Plays the sounds. There is no audio device: the player keeps the names of what it played
-	/// in played_. While suspended, nothing is heard.
+	/// Plays the sounds through the engine's audio, one source a sound. While suspended, the
+	/// playing sounds are paused.
 	/// </summary>
 	public class SoundPlayer
 	{
 		private static SoundPlayer instance_;
 		private bool suspended_;
-
-		public readonly List<string> played_ = new List<string>();
+		private readonly List<SoundBase> playing_ = new List<SoundBase>();
 
 		public static SoundPlayer GetInstance()
 		{
@@ -115,15 +128,35 @@ namespace bririlin.unity.ui
 			sound.state_ = SoundBase.STATE_PLAY;
 			sound.loop_ = loop;
 			sound.playBegin_ = Environment.TickCount64;
-			lock (played_)
+			AudioSource source = sound.GetSource();
+			source.loop = loop;
+			source.Play();
+			if (suspended_)
 			{
-				played_.Add(sound.GetName());
+				source.Pause();
+			}
+			lock (playing_)
+			{
+				// Sounds that have run their length are no longer kept.
+				playing_.RemoveAll(s => s == sound || s.GetState() != SoundBase.STATE_PLAY);
+				playing_.Add(sound);
 			}
 		}
 
 		public void Stop(SoundBase sound)
 		{
 			sound.state_ = SoundBase.STATE_STOP;
+			sound.GetSource().Stop();
+			lock (playing_)
+			{
+				playing_.Remove(sound);
+			}
+		}
+
+		/// <summary>The volume of the sound, in percent.</summary>
+		public void SetVolume(SoundBase sound, int volume)
+		{
+			sound.GetSource().volume = volume / 100f;
 		}
 
 		public bool IsSuspended()
@@ -133,12 +166,32 @@ namespace bririlin.unity.ui
 
 		public void Suspend()
 		{
-			suspended_ = true;
+			if (!suspended_)
+			{
+				suspended_ = true;
+				lock (playing_)
+				{
+					foreach (SoundBase sound in playing_)
+					{
+						sound.GetSource().Pause();
+					}
+				}
+			}
 		}
 
 		public void Resume()
 		{
-			suspended_ = false;
+			if (suspended_)
+			{
+				suspended_ = false;
+				lock (playing_)
+				{
+					foreach (SoundBase sound in playing_)
+					{
+						sound.GetSource().UnPause();
+					}
+				}
+			}
 		}
 	}
 }

@@ -6,7 +6,8 @@ namespace bririlin.common.cfg
 	/// </summary>
 	public static class Config
 	{
-		public static bool DEBUG = false;
+		/// <summary>The debug build: started with the environment variable BRIRILIN_DEBUG=1.</summary>
+		public static bool DEBUG = System.Environment.GetEnvironmentVariable("BRIRILIN_DEBUG") == "1";
 		public static bool PRINT = true;
 		public static bool COUNT_ENABLE = false;
 

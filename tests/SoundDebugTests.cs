@@ -1,0 +1,99 @@
+using System;
+using System.Linq;
+using bririlin.common.cfg;
+using bririlin.unity.ui;
+using data;
+using form;
+using main;
+using surface;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>The sounds and the debug menu of a new game at its base.</summary>
+	public class SoundDebugTests : IDisposable
+	{
+		private readonly GameMain app_;
+		private readonly AppData apdat_;
+
+		public SoundDebugTests()
+		{
+			AudioSource.played_.Clear();
+			app_ = TestApp.StartGame();
+			apdat_ = AppData.GetInstance();
+			Character leader = new Character(0);
+			leader.type_ = 3;
+			leader.name_ = "ソラ";
+			apdat_.AddNewCharacter(leader);
+			// As a saved team holds its leader.
+			apdat_.members_.AddElement(leader);
+			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
+			TestApp.Frame(app_);
+		}
+
+		public void Dispose()
+		{
+			Config.DEBUG = false;
+			TestApp.Restore();
+		}
+
+		private void Key(int key)
+		{
+			Canvas.GetInstance().KeyClick(key);
+			TestApp.Frame(app_);
+		}
+
+		[Fact]
+		public void TheBaseMusicPlaysAndAJingleIsFollowedByItsMusic()
+		{
+			Assert.Equal(new[] { "play bgm_lobby.ogg loop" }, AudioSource.played_);
+			apdat_.PlayJingle(EnumBgm.SUCCESS, EnumBgm.LOBBY);
+			TestApp.Frame(app_);
+			Assert.Equal(new[] { "play bgm_lobby.ogg loop", "stop bgm_lobby.ogg", "play jingle_success.ogg", "play bgm_lobby.ogg loop" }, AudioSource.played_);
+		}
+
+		[Fact]
+		public void AMutedVolumePlaysNothing()
+		{
+			apdat_.sysSave_.ints[SubForm.CONFIG_SYSI] = 0;
+			apdat_.sysSave_.ints[SubForm.CONFIG_SYSI + 1] = 0;
+			TestApp.Frame(app_);
+			apdat_.PlaySe(EnumSe.MENU_SELECT);
+			apdat_.PlayJingle(EnumBgm.SUCCESS, EnumBgm.LOBBY);
+			TestApp.Frame(app_);
+			Assert.Equal(new[] { "play bgm_lobby.ogg loop", "stop bgm_lobby.ogg" }, AudioSource.played_);
+		}
+
+		[Fact]
+		public void TheDebugBuildsDebugKeyOpensTheMenuWhoseMedalRowAddsMedals()
+		{
+			Config.DEBUG = true;
+			int medals = apdat_.GetMedal();
+			// The pad's debug button gives this key (GamePad.KEY_DEBUG).
+			Key(KeyPad.KEY_NUM0);
+			Assert.IsType<DebugForm>(app_.GetFormManager().GetTopForm());
+			// The rows: 経過時間, 資金, ﾏｲﾙﾎﾟｲﾝﾄ, メダル.
+			for (int i = 0; i < 3; i++)
+			{
+				Key(KeyPad.KEY_DOWN);
+			}
+			Key(KeyPad.KEY_RIGHT);
+			Assert.Equal(medals + 10, apdat_.GetMedal());
+			// The right soft key (SOFT2) shows the leave label.
+			Key(4194304);
+			TestApp.Frame(app_);
+			Assert.Same(apdat_.frmGame_, app_.GetFormManager().GetTopForm());
+			// The header's medal digits.
+			Assert.Contains("image 248,2 8x12 num2.png [0,0 8x12]", Canvas.GetInstance().GetFrame());
+		}
+
+		[Fact]
+		public void TheReleaseBuildsDebugKeyOpensNothing()
+		{
+			// The pad's debug button gives this key (GamePad.KEY_DEBUG).
+			Key(KeyPad.KEY_NUM0);
+			Assert.Same(apdat_.frmGame_, app_.GetFormManager().GetTopForm());
+		}
+	}
+}
