@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using bririlin.common.cfg;
+using bririlin.unity.surface;
 using bririlin.unity.ui;
 using data;
 using form;
@@ -44,6 +45,16 @@ namespace Tests
 			TestApp.Frame(app_);
 		}
 
+		/// <summary>A touch at the screen point, let go at once, as the player's "tap" gives it.</summary>
+		private void Tap(float x, float y)
+		{
+			float[] pos = { x, y };
+			SurfaceManagerBase surfaces = Canvas.GetInstance().GetSurfaceManager();
+			surfaces.OnTouch(new MotionEvent(MotionEvent.ACTION_DOWN, new[] { 0 }, pos, null));
+			surfaces.OnTouch(new MotionEvent(MotionEvent.ACTION_UP, new[] { 0 }, pos, null));
+			TestApp.Frame(app_);
+		}
+
 		[Fact]
 		public void TheBaseMusicPlaysAndAJingleIsFollowedByItsMusic()
 		{
@@ -70,8 +81,9 @@ namespace Tests
 		{
 			Config.DEBUG = true;
 			int medals = apdat_.GetMedal();
-			// The pad's debug button gives this key (GamePad.KEY_DEBUG).
-			Key(KeyPad.KEY_NUM0);
+			// The pad draws its debug bar; its "debug" button lies at 3,300 (28x15) on the screen.
+			TestApp.Frame(app_);
+			Tap(15, 307);
 			Assert.IsType<DebugForm>(app_.GetFormManager().GetTopForm());
 			// The rows: 経過時間, 資金, ﾏｲﾙﾎﾟｲﾝﾄ, メダル.
 			for (int i = 0; i < 3; i++)
@@ -91,7 +103,7 @@ namespace Tests
 		[Fact]
 		public void TheReleaseBuildsDebugKeyOpensNothing()
 		{
-			// The pad's debug button gives this key (GamePad.KEY_DEBUG).
+			// The key that the debug build's debug button gives (GamePad.KEY_DEBUG); the release pad has no such button.
 			Key(KeyPad.KEY_NUM0);
 			Assert.Same(apdat_.frmGame_, app_.GetFormManager().GetTopForm());
 		}
