@@ -473,9 +473,24 @@ namespace form
 			return f;
 		}
 
+		/// <summary>The found resident talk named keyword: the talk of its script's talk line (opcode 2).</summary>
 		public static SubForm MakeTalkForm(string keyword, string args)
 		{
-			throw new System.NotImplementedException();
+			foreach (data.EventData talk in AppData.GetInstance().residentTalkData_)
+			{
+				if (talk == null || talk.state_ == 0 || talk.name_ != keyword)
+				{
+					continue;
+				}
+				foreach (int[] scr in talk.execsScript_)
+				{
+					if (scr[0] == 2)
+					{
+						return MakeTalkForm(scr[1], args);
+					}
+				}
+			}
+			return null;
 		}
 
 		/// <summary>Issue id of the Sky Journal.</summary>
@@ -1116,26 +1131,6 @@ namespace form
 		}
 
 		private HangarFloor[][] GetFloorEditTable()
-		{
-			throw new System.NotImplementedException();
-		}
-
-		private Vector GetRecruitNpcList(int num)
-		{
-			throw new System.NotImplementedException();
-		}
-
-		private Vector GetConsortNpcList(int num, int minLevel, int maxLevel)
-		{
-			throw new System.NotImplementedException();
-		}
-
-		private GameDataRecord[] GetLobbyList()
-		{
-			throw new System.NotImplementedException();
-		}
-
-		private GameDataRecord GetMyCoop()
 		{
 			throw new System.NotImplementedException();
 		}
