@@ -276,8 +276,6 @@ namespace main
 		public bool reservedAllInit_;
 		public bool updateStoreEnable_ = true;
 
-		private SoundBase bgm_;
-
 		public AppData() : base(true)
 		{
 		}
@@ -550,25 +548,6 @@ namespace main
 			SaveGame(true);
 		}
 
-		//============ サウンド
-		public void PlaySe(int id)
-		{
-			SoundPlayer.GetInstance().Play(resSound_.sound[id], false);
-		}
-
-		public void PlayBgm(int id)
-		{
-			if (bgm_ != null)
-				SoundPlayer.GetInstance().Stop(bgm_);
-			bgm_ = resSound_.sound[id];
-			SoundPlayer.GetInstance().Play(bgm_, true);
-		}
-
-		public void PlayJingle(int id, int nextBgm)
-		{
-			throw new NotImplementedException();
-		}
-
 		//============ 未実装 (データ読み込み・保存・スクリプト・描画)
 
 
@@ -578,7 +557,6 @@ namespace main
 		public void SetGuestChara(int id, bool on) { throw new NotImplementedException(); }
 		public void RankUp(int num = 0) { throw new NotImplementedException(); }
 		public int GetNextRankPoint() { throw new NotImplementedException(); }
-		public void StartUpdateGuildRankOrTechnology() { throw new NotImplementedException(); }
 		/// <summary>True when a soft key was pressed while it showed the label's text.</summary>
 		public bool IsPushSoftLabel(int label)
 		{
