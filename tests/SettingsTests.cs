@@ -80,12 +80,13 @@ namespace Tests
 		{
 			SubForm settings = Open(new SubForm(8));
 			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("画面の向き"));
-			Key(KEY.Right);
-			Key(KEY.Right);
+			// A new system save starts the volumes at 6.
+			Key(KEY.Left);
+			Key(KEY.Left);
 			Key(KEY.Down);
 			Key(KEY.Down);
 			Key(KEY.Right);
-			Assert.Equal(2, settings.GetTouchValue(SubForm.CONFIG_VALUES[0], 0));
+			Assert.Equal(4, settings.GetTouchValue(SubForm.CONFIG_VALUES[0], 0));
 			Assert.Equal(1, settings.GetTouchValue(SubForm.CONFIG_VALUES[2], 0));
 			// The volume stops at its last value.
 			Key(KEY.Up);

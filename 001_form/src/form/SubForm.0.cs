@@ -621,6 +621,7 @@ namespace form
 				if (page_ == 1 && clist1_[1][select_][0] == 5 && value1_ <= 0 && canvas_.CheckKeyPulse(CTRL.A))
 				{
 					apdat_.AddNewCharacter(chara_);
+					apdat_.members_.AddElement(chara_);
 					return Pop(0);
 				}
 			}
