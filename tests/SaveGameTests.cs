@@ -79,6 +79,9 @@ namespace Tests
                 Assert.Equal(3, loadedPlane.parts_[1][0].useNum_);
                 Assert.Equal(7, ((Card)second.cards_.ElementAt(0)).value_);
                 Assert.Equal(("ルイ", 2, 0), ((string)second.sysSave_.strs[7], (int)second.sysSave_.ints[14], (int)second.sysSave_.ints[AppData.SYSI_TAKE_SLOT]));
+                // A continued game saves again.
+                second.SaveGame(false, true);
+                Assert.True(NewAppData().LoadGame());
             });
         }
 

@@ -68,21 +68,11 @@ namespace main
 			{
 				hangar_.floors_[0][i] = new HangarFloor(NEWGAME_FLOORS[i]);
 			}
-			defSaveI_ = new int[SAVE_INT_NUM];
-			string text = ((UnityEngine.TextAsset)UnityEngine.Resources.Load("Data/defsave")).text;
-			foreach (string line in text.Split('\n'))
+			foreach (string[] cols in LoadDefSave())
 			{
-				string[] cols = line.TrimEnd('\r').Split('\t');
-				if (cols.Length < 3 || cols[0].StartsWith("#"))
-				{
-					continue;
-				}
 				int index = int.Parse(cols[1]);
 				switch (cols[0])
 				{
-					case "ints":
-						defSaveI_[index] = int.Parse(cols[2]);
-						break;
 					case "lngs":
 						save_.lngs[index] = long.Parse(cols[2]);
 						break;
@@ -112,6 +102,28 @@ namespace main
 			long now = GetTimeMillis();
 			save_.lngs[13] = now;
 			save_.lngs[14] = now;
+		}
+
+		/// <summary>The rows {kind, index, value} of Data/defsave; its ints go to defSaveI_, which a save reads too.</summary>
+		private System.Collections.Generic.List<string[]> LoadDefSave()
+		{
+			System.Collections.Generic.List<string[]> rows = new System.Collections.Generic.List<string[]>();
+			defSaveI_ = new int[SAVE_INT_NUM];
+			string text = ((UnityEngine.TextAsset)UnityEngine.Resources.Load("Data/defsave")).text;
+			foreach (string line in text.Split('\n'))
+			{
+				string[] cols = line.TrimEnd('\r').Split('\t');
+				if (cols.Length < 3 || cols[0].StartsWith("#"))
+				{
+					continue;
+				}
+				if (cols[0] == "ints")
+				{
+					defSaveI_[int.Parse(cols[1])] = int.Parse(cols[2]);
+				}
+				rows.Add(cols);
+			}
+			return rows;
 		}
 
 		/// <summary>The lists and arrays of a game, empty, in the sizes the save reads them back.</summary>
@@ -198,6 +210,7 @@ namespace main
 			{
 				return false;
 			}
+			LoadDefSave();
 			if (sysSave_ == null)
 			{
 				sysSave_ = new SaveData(SYS_INT_NUM, SYS_LNG_NUM, SYS_STR_NUM, 0, 0);
