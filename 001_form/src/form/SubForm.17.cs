@@ -385,11 +385,12 @@ namespace form
 		private void DrawSpecialEffect(Graphics g, float x, float y, object target, int a, int b, int c = 0, int d = 0)
 		{
 			Vector effects = new Vector();
+			// A model's record (the encyclopedia's rows) carries no parts, so its slots show empty.
 			if (target is Parts p)
 				effects = p.specialEffects_;
-			else
+			else if (target is Airplane plane)
 			{
-				foreach (Parts[] slots in ((Airplane)target).parts_)
+				foreach (Parts[] slots in plane.parts_)
 				{
 					foreach (Parts ps in slots)
 					{
