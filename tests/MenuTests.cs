@@ -45,6 +45,30 @@ namespace Tests
 			return app_.GetFormManager().GetTopForm() as SubForm;
 		}
 
+		private void Tap(float x, float y)
+		{
+			bririlin.unity.surface.SurfaceManagerBase surfaces = Canvas.GetInstance().GetSurfaceManager();
+			float[] pos = { x, y };
+			app_.PostInput(() => surfaces.OnTouch(new bririlin.unity.surface.MotionEvent(bririlin.unity.surface.MotionEvent.ACTION_DOWN, new[] { 0 }, pos, null)));
+			app_.PostInput(() => surfaces.OnTouch(new bririlin.unity.surface.MotionEvent(bririlin.unity.surface.MotionEvent.ACTION_UP, new[] { 0 }, pos, null)));
+			TestApp.Frame(app_);
+			TestApp.Frame(app_);
+		}
+
+		[Fact]
+		public void TapsOpenTheMenuAndARowAndATapBesideGoesBack()
+		{
+			Tap(100, 100);
+			Assert.Equal(2, Top().type_);
+			// The row "その他" is drawn at y 108.
+			Tap(40, 110);
+			Assert.Equal(4, Top().type_);
+			Tap(300, 200);
+			Assert.Equal(2, Top().type_);
+			Tap(300, 200);
+			Assert.Same(apdat_.frmGame_, app_.GetFormManager().GetTopForm());
+		}
+
 		[Fact]
 		public void FireOpensTheMainMenuARowOpensItsDialogAndBackReturns()
 		{

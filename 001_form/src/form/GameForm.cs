@@ -68,7 +68,9 @@ namespace form
 				Offscreen.Render(apdat_.imgOffScreen_, DrawRooms);
 			}
 			g.DrawImage(apdat_.imgOffScreen_, 0, VIEW_Y);
-			GameView.AddTouch(g, TOUCH_BASE, 0, VIEW_Y, w, h, 0, TouchOption.Create().Keys(new int[] { KEY.A }));
+			// Like the medal's touch, the base takes taps only while no form lies over it.
+			if (apdat_.IsTopForm(this))
+				GameView.AddTouch(g, TOUCH_BASE, 0, VIEW_Y, w, h, 0, TouchOption.Create().Keys(new int[] { KEY.A }));
 
 			// The title bar: the money on the left, the medals and points on the right.
 			g.SetColor(0, 0, 0);
