@@ -78,7 +78,8 @@ namespace data
 		/// <summary>The compatibility grade (gauge frame) of a compatibility spec value.</summary>
 		public static int GetCompatiFromValue(int value)
 		{
-			throw new NotImplementedException();
+			// Grades of 50 points: 0 poor, 1 fair, 2 good.
+			return Math.Min(value / 50, 2);
 		}
 
 		public override void Serialize(ByteArrayOutputStream bout)

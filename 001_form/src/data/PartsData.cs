@@ -14,6 +14,7 @@ namespace data
 		public int category_;
 		public bool arms_;
 		public int[] targetArea_;
+		public int[] specks_;
 		public int seSlotMax_;
 		public int haveCount_;
 		public bool isEnable_;
@@ -49,12 +50,13 @@ namespace data
 
 		public bool CheckAcquirePossible()
 		{
-			throw new NotImplementedException();
+			return isEnable_;
 		}
 
+		/// <summary>The name with its level as "+n" after it.</summary>
 		public string GetName(int quality, int level)
 		{
-			throw new NotImplementedException();
+			return level > 0 ? name_ + "+" + level : name_;
 		}
 
 		public void StartShopSale(bool popup)

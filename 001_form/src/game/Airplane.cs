@@ -12,6 +12,13 @@ namespace game
 		private const int PARTS_EQUIP = 0;
 		private const int PARTS_ARMS = 1;
 		private const int ARMS_MAX = 3;
+		private const int SPECK_DURABILITY = 9;
+		// Parts specs that add to plane specs: {parts spec, plane spec} (speed, turn, armour to durability).
+		private static readonly int[][] PARTS_TO_PLANE = { new int[] { 7, 0 }, new int[] { 8, 1 }, new int[] { 9, SPECK_DURABILITY } };
+		// Money: a repair costs this per durability point, a merge this per experience point, a plane this per rarity.
+		private const int REPAIR_COST_PER_POINT = 2;
+		private const int COMPOSE_COST_PER_EXP = 1;
+		private const int PRICE_PER_RARE = 1000;
 
 		public int id_;
 		public int modelId_;
@@ -183,67 +190,99 @@ namespace game
 
 		public int GetSpeck(int speck)
 		{
-			throw new NotImplementedException();
+			return GetSpeck(speck, true);
 		}
 
 		public int GetSpeck(int speck, bool withParts)
 		{
-			throw new NotImplementedException();
+			int value = data_.GetSpeck(speck);
+			if (!withParts)
+			{
+				return value;
+			}
+			foreach (Parts[] slots in parts_)
+			{
+				foreach (Parts p in slots)
+				{
+					if (p == null)
+					{
+						continue;
+					}
+					for (int i = 0; i < PARTS_TO_PLANE.Length; i++)
+					{
+						if (PARTS_TO_PLANE[i][1] == speck)
+						{
+							value += p.GetSpeck(PARTS_TO_PLANE[i][0]);
+						}
+					}
+				}
+			}
+			return value;
 		}
 
 		public int GetPartsMax(int category)
 		{
-			throw new NotImplementedException();
+			// A category may fill every slot of its group: the arms' slots or the equipment slots.
+			foreach (data.PartsData d in main.AppData.GetInstance().partsData_)
+			{
+				if (d != null && d.category_ == category)
+				{
+					return d.IsArms() ? ARMS_MAX : parts_[PARTS_EQUIP].Length;
+				}
+			}
+			return 0;
 		}
 
 		public bool CheckEquipPossible(Parts parts)
 		{
-			throw new NotImplementedException();
+			int free = GetSpeck(data.AirplaneData.SPECK_CHARGE) - GetWeightParts() - GetWeightArms();
+			return parts.GetSpeck(0) <= free;
 		}
 
 		public bool IsArmsBonus(Parts parts)
 		{
-			throw new NotImplementedException();
+			// A bomber carries ground arms to advantage.
+			return GetPlaneType() == 1 && parts.IsArms() && parts.GetData().IsAttackToGround() && !parts.GetData().IsAttackToAir();
 		}
 
 		public int GetDurabilityMax(bool withParts)
 		{
-			throw new NotImplementedException();
+			return GetSpeck(SPECK_DURABILITY, withParts);
 		}
 
 		public int GetNextExp()
 		{
-			throw new NotImplementedException();
+			return Parts.GetNextExp(level_);
 		}
 
 		public int[] GetLevelUpInfo(int exp)
 		{
-			throw new NotImplementedException();
+			return Parts.GetLevelUpInfo(level_, exp_, exp);
 		}
 
 		public int GetComposeCost(DataPack material)
 		{
-			throw new NotImplementedException();
+			return main.AppData.GetInstance().GetComposeExp(material) * COMPOSE_COST_PER_EXP;
 		}
 
 		public long GetPrice()
 		{
-			throw new NotImplementedException();
+			return (long)PRICE_PER_RARE * data_.rare_ * (quality_ + 1) * (level_ + 1);
 		}
 
 		public long GetPurchasePrice()
 		{
-			throw new NotImplementedException();
+			return GetPrice() / 2;
 		}
 
 		public int GetRepairCost()
 		{
-			throw new NotImplementedException();
+			return (GetDurabilityMax(true) - durability_) * REPAIR_COST_PER_POINT;
 		}
 
 		public long GetSalvageCost()
 		{
-			throw new NotImplementedException();
+			return GetPrice() / 10;
 		}
 
 		public string GetSalvageTimeLimitDate()
@@ -253,17 +292,34 @@ namespace game
 
 		public data.Character GetLastPilot()
 		{
-			throw new NotImplementedException();
+			foreach (data.Character chara in main.AppData.GetInstance().characters_)
+			{
+				if (chara != null && chara.plane_ == this)
+				{
+					return chara;
+				}
+			}
+			return null;
 		}
 
 		public game.room.HangarFloor GetWorkshop()
 		{
-			throw new NotImplementedException();
+			foreach (game.room.HangarFloor[] row in main.AppData.GetInstance().hangar_.floors_)
+			{
+				foreach (game.room.HangarFloor floor in row)
+				{
+					if (floor != null && floor.laboTask_ != null && floor.laboTask_.type_ != -1 && floor.laboTask_.target_ != null && floor.laboTask_.target_.GetPlane() == this)
+					{
+						return floor;
+					}
+				}
+			}
+			return null;
 		}
 
 		public bool IsWorking()
 		{
-			throw new NotImplementedException();
+			return GetWorkshop() != null;
 		}
 
 		public RenderData GetRenderData()
@@ -285,17 +341,43 @@ namespace game
 
 		public Fighter.ShapePattern GetShapePattern(int pattern)
 		{
-			throw new NotImplementedException();
+			Fighter.ShapePattern shape = new Fighter.ShapePattern();
+			shape.frame_ = pattern;
+			return shape;
 		}
 
 		public int[][] GetSpecialEffectRenderTable()
 		{
-			throw new NotImplementedException();
+			java.util.Vector effects = new java.util.Vector();
+			foreach (Parts[] slots in parts_)
+			{
+				foreach (Parts p in slots)
+				{
+					for (int i = 0; p != null && i < p.specialEffects_.Size(); i++)
+					{
+						effects.AddElement(p.specialEffects_.ElementAt(i));
+					}
+				}
+			}
+			int[][] table = new int[effects.Size()][];
+			for (int i = 0; i < table.Length; i++)
+			{
+				table[i] = (int[])effects.ElementAt(i);
+			}
+			return table;
 		}
 
 		public void Regist()
 		{
-			throw new NotImplementedException();
+			int id = 0;
+			java.util.Vector planes = main.AppData.GetInstance().airplanes_;
+			for (int i = 0; i < planes.Size(); i++)
+			{
+				id = Math.Max(id, ((Airplane)planes.ElementAt(i)).id_ + 1);
+			}
+			id_ = id;
+			modelId_ = data_.id_;
+			durability_ = GetDurabilityMax(true);
 		}
 
 		public void Serialize(ByteArrayOutputStream bout)

@@ -198,7 +198,8 @@ namespace game
 
 		public static int[] GetRenderRect(ShapePattern pattern, int direction, float scale, float rotate, bool mirror)
 		{
-			throw new NotImplementedException();
+			// Every pattern is drawn in a 32x24 box about its centre.
+			return new int[] { (int)(-16 * scale), (int)(-12 * scale), (int)(32 * scale), (int)(24 * scale) };
 		}
 
 		public void Render(float originX, float originY)

@@ -9,6 +9,10 @@ namespace game
 	{
 		public const int QUALITY_RANK_MAX = 5;
 		private const int SPECK_REINFORCE_SLOT = 11;
+		// Money: a merge costs this per experience point, a part this per unit of weight.
+		private const int COMPOSE_COST_PER_EXP = 1;
+		private const int PRICE_PER_WEIGHT = 10;
+		private static readonly Random random_ = new Random();
 
 		public int modelId_;
 		public int attribute_;
@@ -69,6 +73,26 @@ namespace game
 		public void Init(data.PartsData d)
 		{
 			data_ = d;
+			UpdateRainforseSlots();
+		}
+
+		/// <summary>Experience to the next level: a hundred per level.</summary>
+		public static int GetNextExp(int level)
+		{
+			return (level + 1) * 100;
+		}
+
+		/// <summary>{levels gained, experience after} when gaining gain from level and exp.</summary>
+		public static int[] GetLevelUpInfo(int level, int exp, int gain)
+		{
+			int up = 0;
+			exp += gain;
+			while (exp >= GetNextExp(level + up))
+			{
+				exp -= GetNextExp(level + up);
+				up++;
+			}
+			return new int[] { up, exp };
 		}
 
 		public data.PartsData GetData()
@@ -129,83 +153,126 @@ namespace game
 
 		public int GetSpecialEffectSlot()
 		{
-			throw new NotImplementedException();
+			return data_.seSlotMax_;
 		}
 
 		public int GetSpeck(int speck)
 		{
-			throw new NotImplementedException();
+			int value = speck < data_.specks_.Length ? data_.specks_[speck] : 0;
+			if (speck == 0 || speck == 1 || speck == SPECK_REINFORCE_SLOT)
+			{
+				return value;
+			}
+			// Each level and each quality rank adds a tenth of the base value.
+			value += value * (level_ + quality_) / 10;
+			foreach (ReinforceSlot slot in reinforceSlot_)
+			{
+				if (slot.itemId_ >= 0)
+				{
+					foreach (int[] eff in GetReinforce(slot.type_, main.AppData.GetInstance().itemData_[slot.itemId_], slot.quality_, slot.bonus_))
+					{
+						if (eff[0] == speck)
+						{
+							value += eff[1];
+						}
+					}
+				}
+			}
+			return value;
 		}
 
 		public string GetSpeckText(int speck)
 		{
-			throw new NotImplementedException();
+			return data.PartsData.SPECKNAMES[speck] + " " + GetSpeck(speck);
 		}
 
 		public int GetHitRank()
 		{
-			throw new NotImplementedException();
+			// Accuracy (spec 3) in ranks of 20.
+			return Math.Min(GetSpeck(3) / 20, QUALITY_RANK_MAX - 1);
 		}
 
 		public int GetIconBg()
 		{
-			throw new NotImplementedException();
+			return quality_;
 		}
 
 		public bool HasLevel()
 		{
-			throw new NotImplementedException();
+			return IsReinforce();
 		}
 
 		public int GetNextExp()
 		{
-			throw new NotImplementedException();
+			return GetNextExp(level_);
 		}
 
 		public int[] GetLevelUpInfo(int exp)
 		{
-			throw new NotImplementedException();
+			return GetLevelUpInfo(level_, exp_, exp);
 		}
 
 		public int GetComposeCost(DataPack material)
 		{
-			throw new NotImplementedException();
+			return main.AppData.GetInstance().GetComposeExp(material) * COMPOSE_COST_PER_EXP;
 		}
 
 		public int GetImproveCost()
 		{
-			throw new NotImplementedException();
+			return (int)(GetPrice() / 10);
 		}
 
 		public long GetPrice()
 		{
-			throw new NotImplementedException();
+			return (long)PRICE_PER_WEIGHT * Math.Max(data_.specks_[0], 1) * (quality_ + 1) * (level_ + 1);
 		}
 
 		/// <summary>The spec changes a reinforcement slot gives with the item (null when empty) set in it.</summary>
 		public int[][] GetReinforce(int type, data.ItemData item, int quality, int bonus)
 		{
-			throw new NotImplementedException();
+			if (item == null)
+			{
+				return new int[0][];
+			}
+			// The slot's item raises the slot's spec by its quality rank plus one, and the slot's bonus.
+			return new int[][] { new int[] { type, quality + 1 + bonus } };
 		}
 
 		public void UpdateRainforseSlots()
 		{
-			throw new NotImplementedException();
+			ReinforceSlot[] slots = new ReinforceSlot[GetSpeck(SPECK_REINFORCE_SLOT)];
+			for (int i = 0; i < slots.Length; i++)
+			{
+				slots[i] = i < reinforceSlot_.Length ? reinforceSlot_[i] : new ReinforceSlot();
+				// Slots take turns over the spec rows the category shows, weights excluded.
+				slots[i].type_ = i < reinforceSlot_.Length ? reinforceSlot_[i].type_ : GetCategory().specks_[1 + i % (GetCategory().specks_.Length - 1)];
+			}
+			reinforceSlot_ = slots;
 		}
 
 		public bool IsWorking()
 		{
-			throw new NotImplementedException();
+			foreach (game.room.HangarFloor[] row in main.AppData.GetInstance().hangar_.floors_)
+			{
+				foreach (game.room.HangarFloor floor in row)
+				{
+					if (floor != null && floor.laboTask_ != null && floor.laboTask_.type_ != -1 && floor.laboTask_.target_ != null && floor.laboTask_.target_.GetParts() == this)
+					{
+						return true;
+					}
+				}
+			}
+			return false;
 		}
 
 		public void SetRandomAttribute()
 		{
-			throw new NotImplementedException();
+			attribute_ = random_.Next(main.AppData.GetInstance().attributeData_.Length);
 		}
 
 		public void SetRandomQuality()
 		{
-			throw new NotImplementedException();
+			quality_ = random_.Next(QUALITY_RANK_MAX);
 		}
 
 		public void Serialize(ByteArrayOutputStream bout)

@@ -607,9 +607,6 @@ namespace main
 		public int GetRevisePriceRatio() { throw new NotImplementedException(); }
 		public int GetRevisePurchaseRatio() { throw new NotImplementedException(); }
 		public int GetReviseSkillPointRatio() { throw new NotImplementedException(); }
-		public long GetAirplaneImproveTime(Airplane plane, java.util.Vector items) { throw new NotImplementedException(); }
-		public long GetPartsReinforceTime(Parts parts, int[][] slots) { throw new NotImplementedException(); }
-		public int GetComposeExp(DataPack pack) { throw new NotImplementedException(); }
 		public int[] GetCardComboLevel(int type, int value) { throw new NotImplementedException(); }
 		public void SetCalendarBonus(int id, bool on) { throw new NotImplementedException(); }
 		public long GetPlayPoint() { throw new NotImplementedException(); }

@@ -98,6 +98,12 @@ namespace main
 					case "item":
 						itemData_[index].AddStock(int.Parse(cols[2]));
 						break;
+					case "parts":
+						for (int n = 0; n < int.Parse(cols[2]); n++)
+						{
+							parts_.AddElement(new Parts(partsData_[index]));
+						}
+						break;
 				}
 			}
 			// A room for planes holds one plane: the first one.

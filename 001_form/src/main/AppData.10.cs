@@ -1,0 +1,38 @@
+using game;
+
+namespace main
+{
+	public partial class AppData
+	{
+		// Work times in milliseconds: an improvement takes this per material, a reinforcement this per slot filled.
+		private const long IMPROVE_TIME_PER_ITEM = 60 * 1000;
+		private const long REINFORCE_TIME_PER_SLOT = 60 * 1000;
+		// Merge experience per level of the material, plus one level.
+		private const int COMPOSE_EXP_PER_LEVEL = 50;
+
+		public long GetAirplaneImproveTime(Airplane plane, java.util.Vector items)
+		{
+			return IMPROVE_TIME_PER_ITEM * (items.Size() + plane.level_);
+		}
+
+		/// <summary>slots[i][0] is the item queued in slot i (-1 none).</summary>
+		public long GetPartsReinforceTime(Parts parts, int[][] slots)
+		{
+			long time = 0;
+			foreach (int[] slot in slots)
+			{
+				if (slot != null && slot[0] != -1)
+				{
+					time += REINFORCE_TIME_PER_SLOT;
+				}
+			}
+			return time;
+		}
+
+		public int GetComposeExp(DataPack pack)
+		{
+			int level = pack.GetPlane() != null ? pack.GetPlane().level_ : pack.GetParts() != null ? pack.GetParts().level_ : 0;
+			return COMPOSE_EXP_PER_LEVEL * (level + 1);
+		}
+	}
+}
