@@ -666,6 +666,7 @@ namespace form
 		/// <summary>Settings, how to play, saving, messages and news; the back label closes the rest with -1.</summary>
 		private bool _update3()
 		{
+			if (System.Array.IndexOf(PLANE_TYPES, type_) != -1) return _updatePlane();
 			if (type_ == 8)
 			{
 				ScrollControl(CONFIG_NAMES.Length, CONFIG_NAMES.Length);
@@ -1206,11 +1207,6 @@ namespace form
 			}
 		}
 
-		private Parts DrawPartsTable(Graphics g, int[] rect, int kind, Vector parts, int tab, Airplane airplane = null, bool equip = false)
-		{
-			throw new System.NotImplementedException();
-		}
-
 		private void FillRect(Graphics g, float x, float y, float w, float h, int color)
 		{
 			g.SetColor(color);
@@ -1269,11 +1265,6 @@ namespace form
 				}
 				qlist1_[i][1] = ok ? 1 : 0;
 			}
-		}
-
-		private int GetRefuelCost()
-		{
-			throw new System.NotImplementedException();
 		}
 
 		/// <summary>The creation screens offer random (and back from page 1); messages none; the rest back.</summary>
@@ -1369,11 +1360,6 @@ namespace form
 			throw new System.NotImplementedException();
 		}
 
-		private Vector GetPartsTable(Vector parts, bool equip)
-		{
-			throw new System.NotImplementedException();
-		}
-
 		private HangarFloor[][] GetFloorEditTable()
 		{
 			throw new System.NotImplementedException();
@@ -1452,11 +1438,6 @@ namespace form
 				}
 			}
 			ScrollUpdate(num, rows);
-		}
-
-		private void ScrollUpdatePartstable()
-		{
-			throw new System.NotImplementedException();
 		}
 
 		private void lotteryDecide()

@@ -195,7 +195,7 @@ namespace game
 
 		public int GetSpeck(int speck, bool withParts)
 		{
-			int value = data_.GetSpeck(speck);
+			int value = speck < data_.specks_.Length ? data_.GetSpeck(speck) : 0;
 			if (!withParts)
 			{
 				return value;

@@ -12,7 +12,6 @@ namespace game
 		// Money: a merge costs this per experience point, a part this per unit of weight.
 		private const int COMPOSE_COST_PER_EXP = 1;
 		private const int PRICE_PER_WEIGHT = 10;
-		private static readonly Random random_ = new Random();
 
 		public int modelId_;
 		public int attribute_;
@@ -267,12 +266,12 @@ namespace game
 
 		public void SetRandomAttribute()
 		{
-			attribute_ = random_.Next(main.AppData.GetInstance().attributeData_.Length);
+			attribute_ = main.Util.Random(main.AppData.GetInstance().attributeData_.Length);
 		}
 
 		public void SetRandomQuality()
 		{
-			quality_ = random_.Next(QUALITY_RANK_MAX);
+			quality_ = main.Util.Random(QUALITY_RANK_MAX);
 		}
 
 		public void Serialize(ByteArrayOutputStream bout)
