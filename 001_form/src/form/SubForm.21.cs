@@ -17,6 +17,7 @@ namespace form
 		};
 		// Rows of the parts table on screen.
 		private const int PARTS_TABLE_ROWS = 6;
+		private const int PARTS_TABLE_SPECKS = 3;
 		// Money per unit of fuel refilled.
 		private const int REFUEL_COST_PER_FUEL = 1;
 		// Medals to take back a lost plane (its money price is Airplane.GetSalvageCost).
@@ -464,11 +465,13 @@ namespace form
 			g.SetColor(60, 100, 200);
 			g.DrawString(category.name_, x + 10, y);
 			int right = rect[7] - 10;
+			// Tab 0 shows the first specs after the weight, as many as fit.
+			int specks = System.Math.Min(category.specks_.Length, PARTS_TABLE_SPECKS + 1);
 			if (tab == 0)
 			{
-				for (int j = 1; j < category.specks_.Length; j++)
+				for (int j = 1; j < specks; j++)
 				{
-					g.DrawString(PartsData.SPECKNAMES[category.specks_[j]], right - (category.specks_.Length - 1 - j) * 30, y, Graphics.RIGHT);
+					g.DrawString(PartsData.SPECKNAMES[category.specks_[j]], right - (specks - 1 - j) * 36, y, Graphics.RIGHT);
 				}
 			}
 			else
@@ -511,9 +514,9 @@ namespace form
 					g.SetColor(col);
 					if (tab == 0)
 					{
-						for (int j = 1; j < category.specks_.Length; j++)
+						for (int j = 1; j < specks; j++)
 						{
-							g.DrawString(p.GetSpeck(category.specks_[j]), right - (category.specks_.Length - 1 - j) * 30, y, Graphics.RIGHT);
+							g.DrawString(p.GetSpeck(category.specks_[j]), right - (specks - 1 - j) * 36, y, Graphics.RIGHT);
 						}
 					}
 					else if (tab == 1)

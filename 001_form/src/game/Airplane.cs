@@ -94,6 +94,7 @@ namespace game
 		{
 			data_ = d;
 			parts_ = new Parts[][] { new Parts[d.GetSpeck(data.AirplaneData.SPECK_EQUIPMENT)], new Parts[ARMS_MAX] };
+			durability_ = d.GetSpeck(SPECK_DURABILITY);
 		}
 
 		public void Init(data.AirplaneData d, int color)

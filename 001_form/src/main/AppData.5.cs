@@ -220,9 +220,11 @@ namespace main
 				DrawGrayIcon(g, x, y);
 		}
 
+		/// <summary>An empty slot (null) draws nothing.</summary>
 		public void DrawIcon(Graphics g, float x, float y, Parts parts, bool a = false, bool b = true, bool c = true, bool d = true, Airplane plane = null)
 		{
-			DrawIcon(g, x, y, parts.GetData(), a, plane);
+			if (parts != null)
+				DrawIcon(g, x, y, parts.GetData(), a, plane);
 		}
 
 		public void DrawIcon(Graphics g, float x, float y, Parts parts, bool a, Airplane plane)
@@ -256,7 +258,7 @@ namespace main
 		public void DrawIconMagazine(Graphics g, int x, int y, Parts parts, bool a, bool b, bool c, Airplane plane)
 		{
 			DrawIcon(g, x, y, parts, a, b, c, true, plane);
-			if (parts.IsArms())
+			if (parts != null && parts.IsArms())
 				DrawArmsShotNum(g, x + 15, y + 8, parts.useNum_);
 		}
 
