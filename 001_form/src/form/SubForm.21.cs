@@ -30,6 +30,12 @@ namespace form
 			frame_++;
 			if (type_ == 28)
 			{
+				if (dialog_ != null)
+				{
+					dialog_ = null;
+					list1_ = GetPlaneList();
+					select_ = System.Math.Min(select_, list1_.Length - 1);
+				}
 				ScrollControl(list1_.Length, 6);
 				if (canvas_.CheckKeyRepeat(CTRL.LEFT))
 				{
@@ -46,6 +52,7 @@ namespace form
 					f.airplane_ = GetListPlane(list1_[select_]);
 					f.ary1_ = new Vector();
 					f.ary1_.AddElement(f.airplane_);
+					dialog_ = f;
 					return Push(f);
 				}
 			}
@@ -159,6 +166,17 @@ namespace form
 			return true;
 		}
 
+		/// <summary>The plane list's values: the lost planes (TYPE_PAWN_SHOP and up), then the owned ones.</summary>
+		private int[] GetPlaneList()
+		{
+			int[] list = new int[apdat_.salvageAirplanes_.Size() + apdat_.airplanes_.Size()];
+			for (int i = 0; i < list.Length; i++)
+			{
+				list[i] = i < apdat_.salvageAirplanes_.Size() ? TYPE_PAWN_SHOP + i : i - apdat_.salvageAirplanes_.Size();
+			}
+			return list;
+		}
+
 		/// <summary>The plane at a list1_ value: owned below TYPE_PAWN_SHOP, lost above.</summary>
 		private Airplane GetListPlane(int index)
 		{
@@ -175,6 +193,12 @@ namespace form
 			{
 				bool done = dialog_.result_ == 0 && type_ != 19;
 				dialog_ = null;
+				if (type_ == 19)
+				{
+					// A merge may have used up a plane.
+					list1_ = GetPlaneList();
+					page_ = System.Math.Max(System.Array.IndexOf(list1_, apdat_.airplanes_.IndexOf(airplane_)), 0);
+				}
 				if (done || list1_.Length == 0)
 				{
 					return Pop(0);
@@ -281,6 +305,7 @@ namespace form
 				{
 					f = new SubForm(TYPE_COMPOSE_MATERIAL);
 					f.airplane_ = plane;
+					dialog_ = f;
 					return Push(f);
 				}
 				int cost = plane.GetRepairCost();

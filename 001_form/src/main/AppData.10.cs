@@ -29,8 +29,13 @@ namespace main
 			return time;
 		}
 
+		/// <summary>An empty material slot (null) gives none.</summary>
 		public int GetComposeExp(DataPack pack)
 		{
+			if (pack == null)
+			{
+				return 0;
+			}
 			int level = pack.GetPlane() != null ? pack.GetPlane().level_ : pack.GetParts() != null ? pack.GetParts().level_ : 0;
 			return COMPOSE_EXP_PER_LEVEL * (level + 1);
 		}
