@@ -14,8 +14,17 @@ namespace Tests
             AppData apdat = new AppData();
             apdat.eventData_ = new EventData[4];
             apdat.itemData_ = new[] { new ItemData { id_ = 0 }, new ItemData { id_ = 1 } };
-            apdat.airplaneData_ = new[] { new AirplaneData { id_ = 0, specks_ = new int[11] } };
-            apdat.partsData_ = new[] { new PartsData { id_ = 0 } };
+            // As many planes and parts as the new game's stock names (defsave.tsv).
+            apdat.airplaneData_ = new AirplaneData[3];
+            for (int i = 0; i < apdat.airplaneData_.Length; i++)
+            {
+                apdat.airplaneData_[i] = new AirplaneData { id_ = i, specks_ = new int[11] };
+            }
+            apdat.partsData_ = new PartsData[6];
+            for (int i = 0; i < apdat.partsData_.Length; i++)
+            {
+                apdat.partsData_[i] = new PartsData { id_ = i, specks_ = new int[12] };
+            }
             apdat.floorData_ = new[] { new FloorData { id_ = 0 }, new FloorData { id_ = 1 } };
             apdat.stageData_ = new StageData[0];
             apdat.mapEventData_ = new MapEventData[0];

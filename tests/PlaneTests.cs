@@ -1,0 +1,225 @@
+using System;
+using bririlin.unity.input.constant;
+using bririlin.unity.ui;
+using data;
+using form;
+using game;
+using main;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>The planes and parts on a new game: its two planes and the parts of its starting stock.</summary>
+	public class PlaneTests : IDisposable
+	{
+		private readonly GameMain app_;
+		private readonly AppData apdat_;
+
+		public PlaneTests()
+		{
+			app_ = TestApp.StartGame();
+			apdat_ = AppData.GetInstance();
+			Character leader = new Character(0);
+			leader.type_ = 3;
+			leader.name_ = "ソラ";
+			apdat_.AddNewCharacter(leader);
+			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
+			TestApp.Frame(app_);
+		}
+
+		public void Dispose()
+		{
+			TestApp.Restore();
+		}
+
+		private void Key(int key)
+		{
+			Canvas canvas = Canvas.GetInstance();
+			app_.PostInput(() => canvas.KeyClick(key));
+			TestApp.Frame(app_);
+		}
+
+		private SubForm Top()
+		{
+			return app_.GetFormManager().GetTopForm() as SubForm;
+		}
+
+		private SubForm Open(int type, Airplane plane)
+		{
+			SubForm f = new SubForm(type);
+			f.airplane_ = plane;
+			app_.GetFormManager().Push(f);
+			TestApp.Frame(app_);
+			return f;
+		}
+
+		private Airplane Plane(int index)
+		{
+			return (Airplane)apdat_.airplanes_.ElementAt(index);
+		}
+
+		private Parts Stock(string name)
+		{
+			for (int i = 0; i < apdat_.parts_.Size(); i++)
+			{
+				if (((Parts)apdat_.parts_.ElementAt(i)).GetName() == name)
+					return (Parts)apdat_.parts_.ElementAt(i);
+			}
+			return null;
+		}
+
+		[Fact]
+		public void AnArmFitsWithinThePayloadAndOneTooHeavyIsRefused()
+		{
+			Airplane plane = Plane(0);
+			Parts gun = Stock("7.7mm機銃");
+			Open(19, plane);
+			Key(KEY.A);
+			Assert.Equal(25, Top().type_);
+			Key(KEY.A);
+			Assert.Equal(19, Top().type_);
+			Assert.Same(gun, plane.parts_[1][0]);
+			Assert.Null(Stock("7.7mm機銃"));
+			Assert.Equal(gun.GetSpeck(0) * gun.GetUseMax(), plane.GetWeightArms());
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("7.7mm機銃"));
+
+			Key(KEY.Down);
+			Key(KEY.A);
+			Assert.Equal(25, Top().type_);
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("大型爆弾"));
+			Key(KEY.A);
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("積載量が足りません"));
+			Assert.Null(plane.parts_[1][1]);
+			Assert.NotNull(Stock("大型爆弾"));
+		}
+
+		[Fact]
+		public void APartRaisesThePlanesSpecsAndItsWeightCountsAgainstThePayload()
+		{
+			Airplane plane = Plane(0);
+			int speed = plane.GetSpeck(AirplaneData.SPECK_SPEED);
+			Parts engine = Stock("小型エンジン");
+			Assert.True(plane.CheckEquipPossible(engine));
+			plane.parts_[0][0] = engine;
+			Assert.Equal(speed + engine.GetSpeck(7), plane.GetSpeck(AirplaneData.SPECK_SPEED));
+			Assert.Equal(speed, plane.GetSpeck(AirplaneData.SPECK_SPEED, false));
+			Assert.Equal(engine.GetSpeck(0), plane.GetWeightParts());
+			Assert.False(plane.CheckEquipPossible(Stock("大型エンジン")));
+		}
+
+		[Fact]
+		public void RepairCostsTheLostDurabilityAndIsRefusedWithoutTheMoney()
+		{
+			Airplane plane = Plane(0);
+			plane.durability_ -= 50;
+			Assert.Equal(100, plane.GetRepairCost());
+			Open(19, plane);
+			Key(KEY.Down);
+			Key(KEY.Down);
+			Key(KEY.Down);
+			Key(KEY.Left);
+			long money = (long)apdat_.save_.lngs[1];
+			apdat_.save_.lngs[1] = 99L;
+			Key(KEY.A);
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("お金が足りません"));
+			Assert.Equal(plane.GetDurabilityMax(true) - 50, plane.durability_);
+			Key(KEY.A);
+			apdat_.save_.lngs[1] = money;
+			Key(KEY.A);
+			Assert.Equal(SubForm.TYPE_REPAIR_FINISH, Top().type_);
+			Assert.Equal(plane.GetDurabilityMax(true), plane.durability_);
+			Assert.Equal(money - 100, (long)apdat_.save_.lngs[1]);
+		}
+
+		[Fact]
+		public void APaintIsPaidAndAppliedAfterTheWork()
+		{
+			Airplane plane = Plane(0);
+			long money = (long)apdat_.save_.lngs[1];
+			SubForm color = Open(SubForm.TYPE_PAINT_COLOR, plane);
+			Key(KEY.Down);
+			int paint = color.qlist1_[color.select_][0];
+			Key(KEY.A);
+			SubForm exec = Top();
+			Assert.Equal(SubForm.TYPE_PAINT_EXEC, exec.type_);
+			Assert.Equal(money - color.qlist1_[1][1], (long)apdat_.save_.lngs[1]);
+			for (int i = 0; i < 1000 && exec.mode_ != 2; i++)
+			{
+				System.Threading.Thread.Sleep(5);
+				TestApp.Frame(app_);
+			}
+			Assert.Equal(AirplaneData.PAINTCOLOR[paint][plane.GetData().colorPattern_], plane.color_);
+			Key(KEY.A);
+			Assert.Same(apdat_.frmGame_, app_.GetFormManager().GetTopForm());
+		}
+
+		[Fact]
+		public void ReinforceSlotsFollowTheSpecAndAnItemRaisesItsSpec()
+		{
+			Parts engine = Stock("小型エンジン");
+			Assert.Equal(engine.GetSpeck(11), engine.reinforceSlot_.Length);
+			Parts.ReinforceSlot slot = engine.reinforceSlot_[0];
+			int before = engine.GetSpeck(slot.type_);
+			slot.itemId_ = 1;
+			slot.quality_ = 2;
+			Assert.Equal(before + 3, engine.GetSpeck(slot.type_));
+			Assert.Equal(0, apdat_.GetPartsReinforceTime(engine, new int[][] { new[] { -1, 0 }, new[] { -1, 0 } }));
+			Assert.True(apdat_.GetPartsReinforceTime(engine, new int[][] { new[] { 1, 0 }, new[] { -1, 0 } }) > 0);
+		}
+
+		[Fact]
+		public void MergingUsesTheMaterialPaysItsCostAndGivesExperience()
+		{
+			Airplane target = Plane(1);
+			Airplane material = Plane(0);
+			long money = (long)apdat_.save_.lngs[1];
+			int exp = apdat_.GetComposeExp(new DataPack(material));
+			Open(SubForm.TYPE_COMPOSE_MATERIAL, target);
+			Key(KEY.Right);
+			Key(KEY.Down);
+			Key(KEY.A);
+			SubForm exec = Top();
+			Assert.Equal(SubForm.TYPE_COMPOSE_EXECUTE, exec.type_);
+			for (int i = 0; i < 30; i++)
+			{
+				TestApp.Frame(app_);
+			}
+			Assert.Equal(exp, target.exp_);
+			Assert.Equal(1, apdat_.airplanes_.Size());
+			Assert.Equal(money - target.GetComposeCost(new DataPack(material)), (long)apdat_.save_.lngs[1]);
+			Key(KEY.A);
+			Assert.Same(apdat_.frmGame_, app_.GetFormManager().GetTopForm());
+		}
+
+		[Fact]
+		public void ExperienceCarriesOverLevels()
+		{
+			Assert.Equal(new[] { 0, 50 }, Parts.GetLevelUpInfo(0, 0, 50));
+			Assert.Equal(new[] { 2, 10 }, Parts.GetLevelUpInfo(0, 0, 310));
+			Assert.Equal(new[] { 1, 0 }, Parts.GetLevelUpInfo(1, 150, 50));
+		}
+
+		[Fact]
+		public void FittedPartsAndPaintSurviveASave()
+		{
+			Airplane plane = Plane(0);
+			Parts gun = Stock("7.7mm機銃");
+			apdat_.parts_.RemoveElement(gun);
+			gun.SetUseMax(5);
+			gun.level_ = 2;
+			plane.parts_[1][0] = gun;
+			plane.SetColor(3);
+			plane.durability_ = 10;
+			apdat_.SaveGame();
+			Assert.True(apdat_.LoadGame());
+			Airplane loaded = Plane(0);
+			Assert.NotSame(plane, loaded);
+			Assert.Equal("7.7mm機銃", loaded.parts_[1][0].GetName());
+			Assert.Equal(5, loaded.parts_[1][0].GetUseMax());
+			Assert.Equal(2, loaded.parts_[1][0].level_);
+			Assert.Equal(3, loaded.color_);
+			Assert.Equal(10, loaded.durability_);
+			Assert.Null(Stock("7.7mm機銃"));
+		}
+	}
+}
