@@ -192,6 +192,36 @@ namespace Tests
 		}
 
 		[Fact]
+		public void AnImprovementTakesTimeForEachSlotChanged()
+		{
+			Airplane plane = Plane(0);
+			java.util.Vector layout = new java.util.Vector();
+			layout.AddElement(null);
+			layout.AddElement(null);
+			Assert.Equal(0, apdat_.GetAirplaneImproveTime(plane, layout));
+			layout.SetElementAt(Stock("小型エンジン"), 0);
+			long one = apdat_.GetAirplaneImproveTime(plane, layout);
+			Assert.True(one > 0);
+			layout.SetElementAt(Stock("軽装甲"), 1);
+			Assert.Equal(2 * one, apdat_.GetAirplaneImproveTime(plane, layout));
+		}
+
+		[Fact]
+		public void TheChosenAttributeGoesToThePart()
+		{
+			Parts gun = Stock("7.7mm機銃");
+			SubForm f = new SubForm(SubForm.TYPE_CHOOSE_PARTS_ATTRIBUTE);
+			f.parts_ = gun;
+			f.list1_ = new[] { 1, 2 };
+			app_.GetFormManager().Push(f);
+			TestApp.Frame(app_);
+			Key(KEY.Down);
+			Key(KEY.A);
+			Assert.Equal(2, gun.GetAttribute());
+			Assert.Equal(1, f.result_);
+		}
+
+		[Fact]
 		public void ExperienceCarriesOverLevels()
 		{
 			Assert.Equal(new[] { 0, 50 }, Parts.GetLevelUpInfo(0, 0, 50));

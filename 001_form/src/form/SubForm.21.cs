@@ -14,6 +14,7 @@ namespace form
 		private static readonly int[] PLANE_TYPES = {
 			19, 23, 28, 34, 24, 25, TYPE_PAINT_PLANE, TYPE_PAINT_COLOR, TYPE_PAINT_EXEC, TYPE_REPAIR_FINISH, TYPE_LOST_PLANE,
 			TYPE_COMPOSE_PLANE_SELECT, TYPE_COMPOSE_PARTS_SELECT, TYPE_COMPOSE_MATERIAL, TYPE_COMPOSE_EXECUTE,
+			TYPE_CHOOSE_PARTS_SE, TYPE_CHOOSE_PARTS_ATTRIBUTE, TYPE_FIGHTER_STATUS,
 		};
 		// Rows of the parts table on screen.
 		private const int PARTS_TABLE_ROWS = 6;
@@ -158,6 +159,37 @@ namespace form
 					return Pop(0);
 				}
 				return true;
+			}
+			else if (type_ == TYPE_CHOOSE_PARTS_SE || type_ == TYPE_CHOOSE_PARTS_ATTRIBUTE)
+			{
+				// The choice is made for the part: a special effect of qlist1_ or an attribute of list1_.
+				int n = type_ == TYPE_CHOOSE_PARTS_SE ? qlist1_.Length : list1_.Length;
+				ScrollControl(n, n);
+				if (n > 0 && canvas_.CheckKeyPulse(CTRL.A))
+				{
+					if (type_ == TYPE_CHOOSE_PARTS_SE)
+					{
+						parts_.specialEffects_.AddElement(qlist1_[select_]);
+					}
+					else
+					{
+						parts_.attribute_ = list1_[select_];
+					}
+					value1_ = select_;
+					return Pop(select_);
+				}
+				return true;
+			}
+			else if (type_ == TYPE_FIGHTER_STATUS)
+			{
+				if (canvas_.CheckKeyRepeat(CTRL.LEFT))
+				{
+					page_ = (page_ - 1 + fighters_.Length) % fighters_.Length;
+				}
+				else if (canvas_.CheckKeyRepeat(CTRL.RIGHT))
+				{
+					page_ = (page_ + 1) % fighters_.Length;
+				}
 			}
 			if (apdat_.IsPushSoftLabel(Command.RETURN))
 			{
