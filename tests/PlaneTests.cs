@@ -222,6 +222,32 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ALostPlaneIsRecoveredForItsPrice()
+		{
+			Airplane plane = Plane(1);
+			apdat_.airplanes_.RemoveElement(plane);
+			plane.state_ = 1;
+			apdat_.salvageAirplanes_.AddElement(plane);
+			long money = (long)apdat_.save_.lngs[1];
+			SubForm f = new SubForm(SubForm.TYPE_LOST_PLANE);
+			f.ary1_ = new java.util.Vector();
+			f.ary1_.AddElement(plane);
+			f.airplane_ = plane;
+			app_.GetFormManager().Push(f);
+			TestApp.Frame(app_);
+			while (Top() != f)
+			{
+				Key(KEY.A);
+			}
+			Key(KEY.A);
+			Assert.Equal(money - plane.GetSalvageCost(), (long)apdat_.save_.lngs[1]);
+			Assert.True(apdat_.airplanes_.Contains(plane));
+			Assert.Equal(0, apdat_.salvageAirplanes_.Size());
+			Assert.Equal(0, plane.state_);
+			Assert.Equal(SubForm.TYPE_SALVAGE, Top().type_);
+		}
+
+		[Fact]
 		public void ExperienceCarriesOverLevels()
 		{
 			Assert.Equal(new[] { 0, 50 }, Parts.GetLevelUpInfo(0, 0, 50));
