@@ -182,7 +182,8 @@ namespace game
 
 		public string GetSpeckText(int speck)
 		{
-			return data.PartsData.SPECKNAMES[speck] + " " + GetSpeck(speck);
+			// Specs 0 and 1 are weights.
+			return speck == 0 || speck == 1 ? main.AppData.GetInstance().GetWeight(GetSpeck(speck)) : GetSpeck(speck).ToString();
 		}
 
 		public int GetHitRank()
