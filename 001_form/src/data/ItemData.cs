@@ -151,13 +151,14 @@ namespace data
 			shopSale_ = true;
 			if (popup)
 			{
-				throw new NotImplementedException();
+				main.AppData.GetInstance().AddPopupMessage(0, name_ + "が店に並びました");
 			}
 		}
 
+		/// <summary>Shown in the medal shop until its purchase limit (-1 none) is reached.</summary>
 		public bool IsExhibitMedalshop()
 		{
-			throw new NotImplementedException();
+			return medalshopMax_ == -1 || buyNum_ < medalshopMax_;
 		}
 
 		/// <summary>The time a use takes, shortened by the given number of medals.</summary>

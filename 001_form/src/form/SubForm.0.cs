@@ -666,6 +666,7 @@ namespace form
 		/// <summary>Settings, how to play, saving, messages and news; the back label closes the rest with -1.</summary>
 		private bool _update3()
 		{
+			if (System.Array.IndexOf(SHOP_TYPES, type_) != -1) return _updateShop();
 			if (type_ == 8)
 			{
 				ScrollControl(CONFIG_NAMES.Length, CONFIG_NAMES.Length);
@@ -1354,11 +1355,6 @@ namespace form
 			return parts != null ? parts.id_ : 0;
 		}
 
-		private long GetPrice(DataPack pack)
-		{
-			throw new System.NotImplementedException();
-		}
-
 		private int GetMercenaryRequireCost()
 		{
 			return GetMercenaryRequireCost(list1_[0], list1_[1]);
@@ -1375,11 +1371,6 @@ namespace form
 		}
 
 		private HangarFloor[][] GetFloorEditTable()
-		{
-			throw new System.NotImplementedException();
-		}
-
-		private DataPack MakeLotteryItem(bool rare)
 		{
 			throw new System.NotImplementedException();
 		}
@@ -1455,16 +1446,6 @@ namespace form
 		}
 
 		private void ScrollUpdatePartstable()
-		{
-			throw new System.NotImplementedException();
-		}
-
-		private void lotteryDecide()
-		{
-			throw new System.NotImplementedException();
-		}
-
-		private void lotteryRun()
 		{
 			throw new System.NotImplementedException();
 		}

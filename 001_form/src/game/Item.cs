@@ -83,24 +83,27 @@ namespace game
 			AddStock(1);
 		}
 
+		/// <summary>The data record keeps the stock of every quality together.</summary>
 		public void AddStock(int num)
 		{
 			stock_ += num;
+			data_.AddStock(num);
 		}
 
 		public void SetRandomQuality()
 		{
-			throw new NotImplementedException();
+			SetRandomQuality(0);
 		}
 
+		// One in four comes one quality better than the base.
 		public void SetRandomQuality(int baseQuality)
 		{
-			throw new NotImplementedException();
+			quality_ = Math.Min(baseQuality + (main.Util.Random(4) == 0 ? 1 : 0), Parts.QUALITY_RANK_MAX - 1);
 		}
 
 		public int GetRank()
 		{
-			throw new NotImplementedException();
+			return data_.GetRank();
 		}
 
 		public int GetAnalyzeCost()
@@ -150,9 +153,10 @@ namespace game
 			return !data_.IsMedalshopCategory();
 		}
 
+		/// <summary>The pawn shop buys belongings that have a price.</summary>
 		public bool IsPurchase()
 		{
-			throw new NotImplementedException();
+			return IsBelongings() && data_.price_ > 0;
 		}
 
 		public void Serialize(ByteArrayOutputStream bout)

@@ -597,15 +597,8 @@ namespace main
 		public int GetAcceptQuestMax() { throw new NotImplementedException(); }
 		public int GetAcceptQuestNum() { throw new NotImplementedException(); }
 		public int GetAcquireDecorations() { throw new NotImplementedException(); }
-		public int GetAdvInventoryMax() { throw new NotImplementedException(); }
 		// A built room for planes holds one plane.
 		public int GetAirplaneMax() { return hangar_.GetFloorNum(1, true); }
-		public int GetStoreItemMax() { throw new NotImplementedException(); }
-		public int GetStoreItemNum() { throw new NotImplementedException(); }
-		public int GetChallengeMedal() { throw new NotImplementedException(); }
-		public int GetReviseMoneyRatio() { throw new NotImplementedException(); }
-		public int GetRevisePriceRatio() { throw new NotImplementedException(); }
-		public int GetRevisePurchaseRatio() { throw new NotImplementedException(); }
 		public int GetReviseSkillPointRatio() { throw new NotImplementedException(); }
 		public long GetAirplaneImproveTime(Airplane plane, java.util.Vector items) { throw new NotImplementedException(); }
 		public long GetPartsReinforceTime(Parts parts, int[][] slots) { throw new NotImplementedException(); }
@@ -615,13 +608,6 @@ namespace main
 		public long GetPlayPoint() { throw new NotImplementedException(); }
 		public long[][] GetPlayPointDetails() { throw new NotImplementedException(); }
 
-		public Item GetItem(int itemId, int quality) { throw new NotImplementedException(); }
-		public int GetItemIndex(int itemId, int quality) { throw new NotImplementedException(); }
-		public void AddStockItem(int itemId, int quality, int num) { throw new NotImplementedException(); }
-		public void SubStockItem(int id, long num) { throw new NotImplementedException(); }
-		public void AddStockParts(Parts parts, bool popup = false) { throw new NotImplementedException(); }
-		public void AddShopGoods(DataPack pack, int price) { throw new NotImplementedException(); }
-		public DataPack MakeRandomItem(int id, int rank, int attribute, bool popup, StageData stage) { throw new NotImplementedException(); }
 		public BattleTarget[][] MakeTargetMap(FieldUnit unit, SkillData skill, Parts parts, int index, ItemData item) { throw new NotImplementedException(); }
 
 		public void AddAuraGauge(Character pilot, int value, bool popup, Card card) { throw new NotImplementedException(); }

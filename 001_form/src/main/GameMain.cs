@@ -1,4 +1,5 @@
 using bririlin.unity.form;
+using bririlin.unity.io;
 using bririlin.unity.ui;
 using bririlin.unity.util;
 using form;
@@ -41,6 +42,11 @@ namespace main
 				res[i].Load(RESOURCES[i]);
 			}
 			GamePad.Load(new JarInflater("pad"));
+			// The lobby and the lottery read their resources as records 23 and 24 of store 1, kept from the jars.
+			RecordStore store = RecordStore.OpenRecordStore(1);
+			store.WriteRecord(23, AssetReader.GetData("lobby.jar"));
+			store.WriteRecord(24, AssetReader.GetData("lottery.jar"));
+			store.CloseRecordStore();
 			apdat.LoadData();
 			formManager_.Push(apdat.frmGame_);
 			// Without a saved game a new one starts with the terms, whose dialog goes on to the leader's creation.

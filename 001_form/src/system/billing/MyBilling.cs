@@ -1,5 +1,5 @@
-// Stand-in for the app store: it has no purchases, so every item it is asked about answers "not
-// purchased" (state 0) until a caller sets the item's state_. Its talks with the store throw.
+// Stand-in for the app store: it lists its medal packs, and every item it is asked about answers
+// "not purchased" (state 0) until a caller sets the item's state_; a purchase flow ends unpaid.
 using System;
 using System.Collections.Generic;
 using system.billing.ui;
@@ -35,26 +35,44 @@ namespace system.billing
 			return item;
 		}
 
+		// The store's medal packs: {item id, medals, price in yen}.
+		private static readonly int[][] MEDAL_PACKS = { new int[] { 10, 100, 120 }, new int[] { 11, 550, 600 } };
+
 		/// <summary>The store's items on sale.</summary>
 		public java.util.Vector GetItemList(bool update)
 		{
-			throw new NotImplementedException();
+			if (update)
+			{
+				UpdateBillingItems(true);
+			}
+			java.util.Vector list = new java.util.Vector();
+			foreach (int[] pack in MEDAL_PACKS)
+			{
+				BillingItem item = GetItem(pack[0]);
+				item.name_ = "青空ﾒﾀﾞﾙ|枚";
+				item.explain_ = "青空ﾒﾀﾞﾙ" + pack[1] + "枚のセット";
+				item.price_ = pack[2] + "円";
+				item.provisionType_ = "medal";
+				item.provisionValue_ = pack[1];
+				item.flags_ = BillingItem.FLAGS_MEDAL;
+				list.AddElement(item);
+			}
+			return list;
 		}
 
+		/// <summary>The stand-in store has nothing new to tell.</summary>
 		public void UpdateBillingItems(bool wait)
 		{
-			throw new NotImplementedException();
 		}
 
-		/// <summary>Delivers the purchases the store has not delivered yet.</summary>
+		/// <summary>Delivers the purchases the store has not delivered yet: the stand-in has none.</summary>
 		public void UpdateApplyTask(bool wait)
 		{
-			throw new NotImplementedException();
 		}
 
+		/// <summary>The stand-in store takes no payment: the item stays unpaid.</summary>
 		public void LaunchPurchaseFlow(BillingItem item)
 		{
-			throw new NotImplementedException();
 		}
 	}
 }

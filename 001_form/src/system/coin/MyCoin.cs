@@ -69,7 +69,7 @@ namespace system.coin
 		/// <summary>Medals given by the game rather than bought.</summary>
 		public int GetFreeCoin()
 		{
-			throw new NotImplementedException();
+			return Math.Max(main.AppData.GetInstance().GetMedal() - GetPayCoin(), 0);
 		}
 
 		/// <summary>Adds a set of num paid medals bought as item, and logs it.</summary>

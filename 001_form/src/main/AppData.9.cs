@@ -1,0 +1,123 @@
+using System;
+using data;
+using game;
+
+namespace main
+{
+	public partial class AppData
+	{
+		// Room in the storage and the expedition's bags: one each, until a room or a tool enlarges them.
+		private const int STORE_ITEM_MAX = 50;
+		private const int ADV_INVENTORY_MAX = 4;
+		// Price, buy-back and prize money at their base ratio (percent); nothing in the data raises them yet.
+		private const int REVISE_RATIO_BASE = 100;
+		// A challenge entry costs this many medals.
+		private const int CHALLENGE_MEDAL = 5;
+
+		public Item GetItem(int itemId, int quality)
+		{
+			return itemTable_[itemId][quality];
+		}
+
+		public int GetItemIndex(int itemId, int quality)
+		{
+			return Array.IndexOf(items_, GetItem(itemId, quality));
+		}
+
+		public void AddStockItem(int itemId, int quality, int num)
+		{
+			GetItem(itemId, quality).AddStock(num);
+		}
+
+		/// <summary>Takes num of the item id away, the lowest quality first.</summary>
+		public void SubStockItem(int id, long num)
+		{
+			for (int q = 0; q < itemTable_[id].Length && num > 0; q++)
+			{
+				Item item = itemTable_[id][q];
+				long n = Math.Min(item.GetStock(), num);
+				item.AddStock((int)-n);
+				num -= n;
+			}
+		}
+
+		public void AddStockParts(Parts parts, bool popup = false)
+		{
+			parts_.AddElement(parts);
+			if (popup)
+			{
+				AddPopupMessage(0, parts.GetName() + "を入手しました");
+			}
+		}
+
+		/// <summary>Puts goods on the general store's shelf at price.</summary>
+		public void AddShopGoods(DataPack pack, int price)
+		{
+			pack.optL_[0] = price;
+			shopGoods_.AddElement(pack);
+		}
+
+		/// <summary>
+		/// An item of the packed id given as a prize; a rank above 0 picks instead a random
+		/// item of that rank. Null when nothing fits.
+		/// </summary>
+		public DataPack MakeRandomItem(int id, int rank, int attribute, bool popup, StageData stage)
+		{
+			DataPack pack = UnpackElements(id, 0, attribute);
+			if (rank > 0)
+			{
+				ItemData[] list = Array.FindAll(itemData_, d => d != null && d.GetRank() == rank && !d.IsMedalshopCategory());
+				pack = list.Length == 0 ? null : new DataPack(GetItem(list[Util.Random(list.Length)].id_, 0));
+			}
+			if (pack != null && popup)
+			{
+				AddPopupMessage(0, pack.GetName() + "を入手しました");
+			}
+			return pack;
+		}
+
+		public int GetStoreItemMax()
+		{
+			return STORE_ITEM_MAX;
+		}
+
+		/// <summary>Kinds of belongings held, each part one.</summary>
+		public int GetStoreItemNum()
+		{
+			int num = parts_.Size();
+			foreach (Item item in items_)
+			{
+				if (item != null && item.GetStock() > 0 && item.IsBelongings())
+				{
+					num++;
+				}
+			}
+			return num;
+		}
+
+		public int GetAdvInventoryMax()
+		{
+			return ADV_INVENTORY_MAX;
+		}
+
+		public int GetChallengeMedal()
+		{
+			return CHALLENGE_MEDAL;
+		}
+
+		public int GetRevisePriceRatio()
+		{
+			return REVISE_RATIO_BASE;
+		}
+
+		public int GetRevisePurchaseRatio()
+		{
+			return REVISE_RATIO_BASE;
+		}
+
+		public int GetReviseMoneyRatio()
+		{
+			return REVISE_RATIO_BASE;
+		}
+	}
+}

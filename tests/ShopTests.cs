@@ -1,0 +1,201 @@
+using System;
+using bririlin.unity.input.constant;
+using bririlin.unity.ui;
+using data;
+using form;
+using game;
+using main;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>The shops, the belongings, the medal shop and the lottery, on a new game with its leader.</summary>
+	public class ShopTests : IDisposable
+	{
+		private const int SOFT2 = 4194304;
+
+		private readonly GameMain app_;
+		private readonly AppData apdat_;
+
+		public ShopTests()
+		{
+			app_ = TestApp.StartGame();
+			apdat_ = AppData.GetInstance();
+			Character leader = new Character(0);
+			leader.type_ = 3;
+			leader.name_ = "ソラ";
+			apdat_.AddNewCharacter(leader);
+			// The shops' owners are residents of the base (character ids up to 31).
+			while (apdat_.characters_.Length < 32)
+			{
+				Character resident = new Character(0);
+				resident.name_ = "店主";
+				apdat_.AddNewCharacter(resident);
+			}
+			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
+			TestApp.Frame(app_);
+		}
+
+		public void Dispose()
+		{
+			system.billing.MyBilling.GetInstance().GetItem(10).state_ = 0;
+			TestApp.Restore();
+		}
+
+		private void Key(int key)
+		{
+			Canvas canvas = Canvas.GetInstance();
+			app_.PostInput(() => canvas.KeyClick(key));
+			TestApp.Frame(app_);
+		}
+
+		private SubForm Top()
+		{
+			return app_.GetFormManager().GetTopForm() as SubForm;
+		}
+
+		private SubForm Open(SubForm dialog)
+		{
+			app_.GetFormManager().Push(dialog);
+			TestApp.Frame(app_);
+			TestApp.Frame(app_);
+			return dialog;
+		}
+
+		private bool Shows(string text)
+		{
+			return Canvas.GetInstance().GetFrame().Exists(d => d.Contains(text));
+		}
+
+		[Fact]
+		public void TheStoreSellsTwoGoodsAtTheirPricesAndRefusesWithoutMoney()
+		{
+			apdat_.AddShopGoods(new DataPack(new Item(apdat_.itemData_[1])), 100);
+			apdat_.AddShopGoods(new DataPack(new Item(apdat_.itemData_[3])), 500);
+			apdat_.save_.lngs[1] = 700;
+			SubForm shop = Open(new SubForm(21));
+			Assert.True(Shows("回復薬") && Shows("飛行帽"));
+			Key(KEY.A);
+			Assert.Contains("買いますか", Top().text_);
+			Key(KEY.A);
+			TestApp.Frame(app_);
+			Key(KEY.Down);
+			Key(KEY.A);
+			Key(KEY.A);
+			TestApp.Frame(app_);
+			Assert.Equal(100L, (long)apdat_.save_.lngs[1]);
+			Assert.Equal(1L, apdat_.GetItem(1, 0).GetStock());
+			Assert.Equal(1L, apdat_.GetItem(3, 0).GetStock());
+			Key(KEY.A);
+			Assert.Equal("お金が足りません", Top().text_);
+			Assert.Equal(100L, (long)apdat_.save_.lngs[1]);
+		}
+
+		[Fact]
+		public void SellingOneGivesHalfItsPrice()
+		{
+			apdat_.AddStockItem(3, 0, 2);
+			apdat_.save_.lngs[1] = 0;
+			SubForm pawn = new SubForm(SubForm.TYPE_PAWN_SHOP);
+			pawn.chara_ = apdat_.characters_[4];
+			Open(pawn);
+			Assert.True(Shows("飛行帽"));
+			Key(KEY.A);
+			Key(KEY.A);
+			TestApp.Frame(app_);
+			Assert.Equal(250L, (long)apdat_.save_.lngs[1]);
+			Assert.Equal(1L, apdat_.GetItem(3, 0).GetStock());
+			Assert.Equal(1L, apdat_.itemData_[3].GetStock());
+		}
+
+		[Fact]
+		public void TheBelongingsListTheItemsHeld()
+		{
+			apdat_.AddStockItem(4, 0, 1);
+			Key(KEY.A);
+			Key(KEY.Down);
+			Key(KEY.A);
+			Assert.Equal(6, Top().type_);
+			Key(KEY.Down);
+			Key(KEY.Down);
+			Key(KEY.A);
+			Assert.Equal(SubForm.TYPE_BELONGINGS, Top().type_);
+			TestApp.Frame(app_);
+			Assert.True(Shows("飛行服"));
+		}
+
+		[Fact]
+		public void AMedalPackEndsUnpaidWithTheMedalsUnchanged()
+		{
+			int medals = apdat_.GetMedal();
+			SubForm shop = Open(new SubForm(SubForm.TYPE_MEDAL_SHOP));
+			TestApp.Frame(app_);
+			Key(KEY.Down);
+			Key(KEY.A);
+			TestApp.Frame(app_);
+			TestApp.Frame(app_);
+			Assert.Equal(1, shop.mode_);
+			Assert.True(Shows("青空ﾒﾀﾞﾙ"));
+			Key(KEY.A);
+			SubForm buy = Top();
+			Assert.Equal(SubForm.TYPE_BUY_BILLING_ITEM, buy.type_);
+			Key(KEY.Down);
+			Key(KEY.A);
+			while (buy.thState_ == 1)
+			{
+				System.Threading.Thread.Sleep(10);
+			}
+			TestApp.Frame(app_);
+			Assert.Same(buy, Top());
+			Assert.Equal(0, buy.billingItem_.GetState());
+			Assert.Equal(medals, apdat_.GetMedal());
+		}
+
+		[Fact]
+		public void APaidMedalPackIsDelivered()
+		{
+			int medals = apdat_.GetMedal();
+			SubForm buy = new SubForm(SubForm.TYPE_BUY_BILLING_ITEM);
+			buy.billingItem_ = (system.billing.ui.BillingItem)system.billing.MyBilling.GetInstance().GetItemList(false).ElementAt(0);
+			buy.billingItem_.state_ = 1;
+			Open(buy);
+			while (buy.thState_ == 1)
+			{
+				System.Threading.Thread.Sleep(10);
+			}
+			TestApp.Frame(app_);
+			Assert.Equal(medals + buy.billingItem_.GetProvisionValue(), apdat_.GetMedal());
+			Assert.Equal(SubForm.TYPE_RECEIVED_MARKET, Top().type_);
+		}
+
+		[Fact]
+		public void TheLotteryTakesItsCostAndAddsThePrizeItShows()
+		{
+			apdat_.save_.ints[15] = 1000;
+			SubForm lottery = new SubForm(SubForm.TYPE_LOTTERY);
+			lottery.lot_ = apdat_.lotData_[0];
+			Open(lottery);
+			for (int i = 0; i < 20; i++)
+			{
+				TestApp.Frame(app_);
+			}
+			Assert.Equal(1, lottery.mode_);
+			Key(KEY.Right);
+			Key(KEY.A);
+			Assert.Equal(900, (int)apdat_.save_.ints[15]);
+			for (int i = 0; i < 10; i++)
+			{
+				TestApp.Frame(app_);
+			}
+			Key(KEY.A);
+			Assert.Equal(4, lottery.mode_);
+			Parts prize = ((DataPack)((object[])((java.util.Vector)lottery.ary3_.ElementAt(0)).ElementAt(0))[0]).GetParts();
+			for (int i = 0; i < 200 && lottery.mode_ != 1; i++)
+			{
+				TestApp.Frame(app_);
+			}
+			Assert.Equal(1, apdat_.parts_.Size());
+			Assert.Same(prize, apdat_.parts_.ElementAt(0));
+		}
+	}
+}
