@@ -130,7 +130,6 @@ namespace Tests
 			int medals = apdat_.GetMedal();
 			SubForm shop = Open(new SubForm(SubForm.TYPE_MEDAL_SHOP));
 			TestApp.Frame(app_);
-			Key(KEY.Down);
 			Key(KEY.A);
 			TestApp.Frame(app_);
 			TestApp.Frame(app_);
@@ -172,16 +171,33 @@ namespace Tests
 		public void TheLotteryTakesItsCostAndAddsThePrizeItShows()
 		{
 			apdat_.save_.ints[15] = 1000;
-			SubForm lottery = new SubForm(SubForm.TYPE_LOTTERY);
-			lottery.lot_ = apdat_.lotData_[0];
-			Open(lottery);
+			int planes = apdat_.airplanes_.Size();
+			// No sound is loaded yet: silent slots stand in for the lottery's music and effects.
+			apdat_.resSound_.sound = new bririlin.unity.ui.SoundBase[256];
+			for (int i = 0; i < apdat_.resSound_.sound.Length; i++)
+			{
+				apdat_.resSound_.sound[i] = new bririlin.unity.ui.SoundBase();
+			}
+			Open(new SubForm(SubForm.TYPE_LOTTERY_SELECT));
+			for (int i = 0; i < 6; i++)
+			{
+				TestApp.Frame(app_);
+			}
+			Key(KEY.A);
+			SubForm lottery = Top();
+			Assert.Same(apdat_.lotData_[0], lottery.lot_);
 			for (int i = 0; i < 20; i++)
 			{
 				TestApp.Frame(app_);
 			}
 			Assert.Equal(1, lottery.mode_);
-			Key(KEY.Right);
+			// The start button's column, as a tap on "ｽﾀｰﾄ" chooses it.
+			lottery.selects_[0] = 1;
 			Key(KEY.A);
+			// A parts lot asks first when the hangars have no room; "続行" goes on.
+			Assert.StartsWith("格納庫に空きがありません", Top().text_);
+			Key(KEY.A);
+			TestApp.Frame(app_);
 			Assert.Equal(900, (int)apdat_.save_.ints[15]);
 			for (int i = 0; i < 10; i++)
 			{
@@ -189,13 +205,13 @@ namespace Tests
 			}
 			Key(KEY.A);
 			Assert.Equal(4, lottery.mode_);
-			Parts prize = ((DataPack)((object[])((java.util.Vector)lottery.ary3_.ElementAt(0)).ElementAt(0))[0]).GetParts();
+			Airplane prize = ((DataPack)((object[])((java.util.Vector)lottery.ary3_.ElementAt(0)).ElementAt(0))[0]).GetPlane();
 			for (int i = 0; i < 200 && lottery.mode_ != 1; i++)
 			{
 				TestApp.Frame(app_);
 			}
-			Assert.Equal(1, apdat_.parts_.Size());
-			Assert.Same(prize, apdat_.parts_.ElementAt(0));
+			Assert.Equal(planes + 1, apdat_.airplanes_.Size());
+			Assert.Same(prize, apdat_.airplanes_.ElementAt(planes));
 		}
 	}
 }

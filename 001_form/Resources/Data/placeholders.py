@@ -23,7 +23,7 @@ def numname(f):
 # Sheets whose size the code shows (w, h, frames, layers): resCom_'s medal block (63 wide) and
 # point block (53 wide), and the frames and layers that the code takes from a sheet directly.
 SIZED = {'com': {0: (16, 16, 4, 1), 44: (16, 16, 2, 1), 48: (16, 16, 2, 1), 104: (63, 15, 1, 1), 107: (53, 15, 1, 1)},
-	'game': {59: (16, 16, 2, 1), 123: (16, 16, 2, 1)}, 'lottery': {0: (16, 16, 2, 1), 2: (16, 16, 1, 2)},
+	'game': {59: (16, 16, 2, 1), 123: (16, 16, 2, 1)}, 'lottery': {0: (16, 16, 3, 1), 2: (16, 16, 5, 2)},
 	'friend': {4: (16, 16, 3, 1), 18: (16, 16, 3, 1)}}
 here = os.path.dirname(os.path.abspath(__file__))
 for name in ['com', 'game', 'effect', 'lottery', 'battle', 'billing', 'body', 'bullet', 'deco', 'field', 'friend',
@@ -48,6 +48,9 @@ for name in ['com', 'game', 'effect', 'lottery', 'battle', 'billing', 'body', 'b
 		if name == 'com':
 			images[NUM_IMAGE:] = [numname(f) for f in range(16)]
 		z.writestr('img.inf', '\n'.join(images) + '\n')
+		if name == 'lottery':
+			# The lottery's choice screen reads its images from img2.inf.
+			z.writestr('img2.inf', '\n'.join(images) + '\n')
 		z.writestr('seb.inf', '\n'.join(sheets) + '\n')
 # The event pictures (SubForm.SetEvent): sheet 0 the picture, 1 its three figures, 2 and 3 its sides.
 for i in range(7):

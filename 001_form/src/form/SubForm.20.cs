@@ -413,23 +413,21 @@ namespace form
 			return true;
 		}
 
-		// A rare lot's prize is drawn among the goods of rank 2 and above, a common one among rank 1.
+		// A plane lot draws among the planes, another among the items; a rare cell's prize is of rank 2 and above, and marked rare.
 		private DataPack MakeLotteryItem(bool rare)
 		{
 			DataPack pack;
 			if (lot_.type_ == TYPE_PARTS)
 			{
-				System.Collections.Generic.List<PartsData> list = new System.Collections.Generic.List<PartsData>();
-				foreach (PartsData d in apdat_.partsData_)
+				System.Collections.Generic.List<AirplaneData> list = new System.Collections.Generic.List<AirplaneData>();
+				foreach (AirplaneData d in apdat_.airplaneData_)
 				{
-					if (d != null && d.isEnable_)
+					if (d != null)
 					{
 						list.Add(d);
 					}
 				}
-				Parts parts = new Parts(list[Util.Random(list.Count)]);
-				parts.SetQuality(rare ? 1 : 0);
-				pack = new DataPack(parts);
+				pack = new DataPack(new Airplane(list[Util.Random(list.Count)]));
 			}
 			else
 			{
@@ -443,6 +441,7 @@ namespace form
 				}
 				pack = new DataPack(apdat_.GetItem(list[Util.Random(list.Count)].id_, 0));
 			}
+			pack.optL_[0] = rare ? 1 : 0;
 			apdat_.lotteryGiftBuffer_.Add(pack);
 			return pack;
 		}
