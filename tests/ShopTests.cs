@@ -213,5 +213,43 @@ namespace Tests
 			Assert.Equal(planes + 1, apdat_.airplanes_.Size());
 			Assert.Same(prize, apdat_.airplanes_.ElementAt(planes));
 		}
+
+		[Fact]
+		public void AFullStorageRefusesMoreGoods()
+		{
+			apdat_.AddShopGoods(new DataPack(new Item(apdat_.itemData_[1])), 100);
+			apdat_.save_.lngs[1] = 1000;
+			for (int i = 0; i < apdat_.GetStoreItemMax(); i++)
+			{
+				apdat_.AddStockParts(new Parts(apdat_.partsData_[0]));
+			}
+			Open(new SubForm(21));
+			Key(KEY.A);
+			Assert.Equal("持ち物がいっぱいです", Top().text_);
+			Assert.Equal(1000L, (long)apdat_.save_.lngs[1]);
+		}
+
+		[Fact]
+		public void MedalGoodsCostTheirMedalsAndAreRefusedWithTooFew()
+		{
+			SubForm shop = Open(new SubForm(SubForm.TYPE_MEDAL_SHOP));
+			TestApp.Frame(app_);
+			Key(KEY.Down);
+			Key(KEY.A);
+			TestApp.Frame(app_);
+			TestApp.Frame(app_);
+			ItemData goods = apdat_.itemData_[14];
+			apdat_.SubMedal(apdat_.GetMedal(), 0);
+			apdat_.AddMedal(goods.GetMedalCost() - 1, 0);
+			Key(KEY.A);
+			Assert.Equal(SubForm.TYPE_DIALOG_MEDAL, Top().type_);
+			Key(KEY.A);
+			apdat_.AddMedal(1, 0);
+			Key(KEY.A);
+			Key(KEY.A);
+			TestApp.Frame(app_);
+			Assert.Equal(0, apdat_.GetMedal());
+			Assert.Equal(1L, goods.GetStock());
+		}
 	}
 }

@@ -316,8 +316,16 @@ namespace form
 					}
 					else
 					{
-						// The i-th category row opens the goods of group i+1.
-						page_ = AppData.ClampMax(select_ + 1, aryList_.Length - 1);
+						// The other category rows open the goods groups in their order, from group 1.
+						int group = 1;
+						for (int i = 0; i < select_; i++)
+						{
+							if (((DataPack)list.ElementAt(i)).GetItemData().data_[DataPack.DAT_MEDALSHOP_GROUP][0] != MEDALSHOP_GOODS_BILLING)
+							{
+								group++;
+							}
+						}
+						page_ = AppData.ClampMax(group, aryList_.Length - 1);
 					}
 					value2_ = select_;
 					select_ = 0;
