@@ -293,6 +293,8 @@ namespace form
 				}
 				return true;
 			}
+			// The owner's greeting plays on the frames of the category list.
+			frame_++;
 			ScrollControl(list.Size(), SHOW_MEDALSHOP_H);
 			if (canvas_.CheckKeyPulse(CTRL.A) && select_ < list.Size())
 			{
