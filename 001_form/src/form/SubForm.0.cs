@@ -669,6 +669,7 @@ namespace form
 		private bool _update3()
 		{
 			if (System.Array.IndexOf(PLANE_TYPES, type_) != -1) return _updatePlane();
+			if (System.Array.IndexOf(SHOP_TYPES, type_) != -1) return _updateShop();
 			if (type_ == 8)
 			{
 				ScrollControl(CONFIG_NAMES.Length, CONFIG_NAMES.Length);
@@ -1347,11 +1348,6 @@ namespace form
 			return parts != null ? parts.id_ : 0;
 		}
 
-		private long GetPrice(DataPack pack)
-		{
-			throw new System.NotImplementedException();
-		}
-
 		private int GetMercenaryRequireCost()
 		{
 			return GetMercenaryRequireCost(list1_[0], list1_[1]);
@@ -1363,11 +1359,6 @@ namespace form
 		}
 
 		private HangarFloor[][] GetFloorEditTable()
-		{
-			throw new System.NotImplementedException();
-		}
-
-		private DataPack MakeLotteryItem(bool rare)
 		{
 			throw new System.NotImplementedException();
 		}
@@ -1440,16 +1431,6 @@ namespace form
 				}
 			}
 			ScrollUpdate(num, rows);
-		}
-
-		private void lotteryDecide()
-		{
-			throw new System.NotImplementedException();
-		}
-
-		private void lotteryRun()
-		{
-			throw new System.NotImplementedException();
 		}
 	}
 }
