@@ -22,6 +22,12 @@ namespace data
 		public static string[] QUESTTYPENAMES;
 
 		public int icon_;
+		// The quest's kind, its target values (Quest.questData_), prizes {kind, packed element, count}, stamina and stage.
+		public int questType_;
+		public int[] questData_;
+		public int[][] prizes_;
+		public int stamina_;
+		public int stage_;
 		public int client_;
 		public int completeClient_;
 		public long completeDate_;

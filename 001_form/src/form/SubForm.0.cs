@@ -666,6 +666,7 @@ namespace form
 		/// <summary>Settings, how to play, saving, messages and news; the back label closes the rest with -1.</summary>
 		private bool _update3()
 		{
+			if (System.Array.IndexOf(BASE_TYPES, type_) != -1) return _updateBase();
 			if (type_ == 8)
 			{
 				ScrollControl(CONFIG_NAMES.Length, CONFIG_NAMES.Length);
@@ -1385,11 +1386,6 @@ namespace form
 		}
 
 		private int[] MakePrizeObject(int type, int id, int x, int y, int h, int layer, int frame)
-		{
-			throw new System.NotImplementedException();
-		}
-
-		private void MakeQuestList()
 		{
 			throw new System.NotImplementedException();
 		}

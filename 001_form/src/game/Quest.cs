@@ -54,55 +54,73 @@ namespace game
 
 		public string GetExplain()
 		{
-			throw new NotImplementedException();
+			return data_.explain_;
 		}
 
 		/// <summary>Index of the character the quest is about.</summary>
 		public int GetChara()
 		{
-			throw new NotImplementedException();
+			return client_;
 		}
 
 		public data.AreaData GetField()
 		{
-			throw new NotImplementedException();
+			return main.AppData.GetInstance().areaData_[questData_[data.QuestData.ARRAY_TARGET_NUM]];
 		}
 
 		public data.StageData GetStage()
 		{
-			throw new NotImplementedException();
+			return main.AppData.GetInstance().stageData_[data_.stage_];
 		}
 
 		public int GetStaminaCost()
 		{
-			throw new NotImplementedException();
+			return data_.stamina_;
 		}
 
 		/// <summary>Prizes as {kind, packed element, count} rows.</summary>
 		public int[][] GetPrizeList()
 		{
-			throw new NotImplementedException();
+			return data_.prizes_;
 		}
 
 		public long GetInvestTimeLength()
 		{
-			throw new NotImplementedException();
+			// A fund quest's questData_ is {money, minutes of investment}.
+			return questData_[1] * 60000L;
 		}
 
 		/// <summary>Time left on the board, -1 when unlimited.</summary>
 		public long GetPostedRemainingTime()
 		{
-			throw new NotImplementedException();
+			// Quests stay on the board until taken.
+			return -1;
 		}
 
 		public bool CheckClear()
 		{
-			throw new NotImplementedException();
+			if (questType_ == data.QuestData.TYPE_ITEM)
+			{
+				return main.AppData.GetInstance().itemData_[questData_[data.QuestData.ARRAY_TARGET_NUM]].GetStock() >= questData_[data.QuestData.ARRAY_COUNT];
+			}
+			if (questType_ == data.QuestData.TYPE_MONEY)
+			{
+				return state_ == 2 ? main.AppData.GetTimeMillis() - investStartTime_ >= GetInvestTimeLength() : main.AppData.GetInstance().CheckMoney(questData_[0]);
+			}
+			return state_ == 3;
 		}
 
 		public void AcquirePrize()
 		{
-			throw new NotImplementedException();
+			main.AppData apdat = main.AppData.GetInstance();
+			foreach (int[] prize in GetPrizeList())
+			{
+				apdat.ExecuteScript(new int[] { 27, prize[1], prize[2] }, false, null, null, null);
+			}
+			state_ = 3;
+			data_.completeClient_ = client_;
+			data_.completeDate_ = main.AppData.GetTimeMillis();
+			apdat.questList_.RemoveElement(this);
 		}
 
 		public void Serialize(ByteArrayOutputStream bout)

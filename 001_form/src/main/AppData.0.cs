@@ -593,9 +593,6 @@ namespace main
 			return false;
 		}
 
-		public Quest GetQuest(int id) { throw new NotImplementedException(); }
-		public int GetAcceptQuestMax() { throw new NotImplementedException(); }
-		public int GetAcceptQuestNum() { throw new NotImplementedException(); }
 		public int GetAcquireDecorations() { throw new NotImplementedException(); }
 		public int GetAdvInventoryMax() { throw new NotImplementedException(); }
 		// A built room for planes holds one plane.
