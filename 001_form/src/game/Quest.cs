@@ -115,7 +115,15 @@ namespace game
 			main.AppData apdat = main.AppData.GetInstance();
 			foreach (int[] prize in GetPrizeList())
 			{
-				apdat.ExecuteScript(new int[] { 27, prize[1], prize[2] }, false, null, null, null);
+				DataPack dp = apdat.UnpackElements(prize[1]);
+				if (dp.type_ == EnumPType.ITEM)
+				{
+					apdat.AddStockItem(dp.GetItem().GetItemId(), dp.GetItem().GetQuality(), prize[2]);
+				}
+				else if (dp.type_ == EnumPType.PARTS)
+				{
+					apdat.AddStockParts(dp.GetParts());
+				}
 			}
 			state_ = 3;
 			data_.completeClient_ = client_;

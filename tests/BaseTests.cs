@@ -1,0 +1,115 @@
+using System;
+using bririlin.unity.input.constant;
+using bririlin.unity.ui;
+using data;
+using form;
+using game;
+using main;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>The base's jobs (quests, research, rooms, pilots), run from the menus on a new game with its leader.</summary>
+	public class BaseTests : IDisposable
+	{
+		private const int SOFT2 = 4194304;
+
+		private readonly GameMain app_;
+		private readonly AppData apdat_;
+		private readonly Character leader_;
+
+		public BaseTests()
+		{
+			app_ = TestApp.StartGame();
+			apdat_ = AppData.GetInstance();
+			leader_ = new Character(0);
+			leader_.type_ = 3;
+			leader_.name_ = "ソラ";
+			leader_.NewGame();
+			apdat_.AddNewCharacter(leader_);
+			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
+			TestApp.Frame(app_);
+		}
+
+		public void Dispose()
+		{
+			TestApp.Restore();
+		}
+
+		private void Key(int key)
+		{
+			Canvas canvas = Canvas.GetInstance();
+			app_.PostInput(() => canvas.KeyClick(key));
+			TestApp.Frame(app_);
+		}
+
+		private SubForm Top()
+		{
+			return app_.GetFormManager().GetTopForm() as SubForm;
+		}
+
+		private SubForm Open(int type)
+		{
+			SubForm f = new SubForm(type);
+			app_.GetFormManager().Push(f);
+			TestApp.Frame(app_);
+			TestApp.Frame(app_);
+			return f;
+		}
+
+		[Fact]
+		public void AQuestIsTakenListedAndDoneOnceItsItemsAreHeld()
+		{
+			QuestData iron = apdat_.questData_[2];
+			ItemData target = apdat_.itemData_[iron.questData_[QuestData.ARRAY_TARGET_NUM]];
+			target.AddStock(-(int)target.GetStock());
+			SubForm board = Open(30);
+			Assert.Equal(1, board.page_);
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("おつかい"));
+			Key(KEY.Down);
+			Key(KEY.Down);
+			Key(KEY.A);
+			Assert.Equal(31, Top().type_);
+			Key(KEY.A);
+			Assert.Same(board, Top());
+			Assert.Equal(1, apdat_.GetAcceptQuestNum());
+			Key(KEY.Left);
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("1件の依頼を受注しています"));
+
+			target.AddStock(iron.questData_[QuestData.ARRAY_COUNT]);
+			Key(KEY.A);
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("依頼品を渡す"));
+			Key(KEY.A);
+			Assert.Same(board, Top());
+			Assert.Null(apdat_.GetQuest(iron.id_));
+			Assert.NotEqual(0L, iron.completeDate_);
+			Assert.Equal(0L, target.GetStock());
+			Key(KEY.Right);
+			Key(KEY.Right);
+			Assert.Equal(2, board.page_);
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("全  1件"));
+		}
+
+		[Fact]
+		public void AFundQuestWithoutTheMoneyIsRefusedAndWithItRunsOnTheClock()
+		{
+			apdat_.SubMoney(long.MaxValue / 2);
+			SubForm board = Open(30);
+			Key(KEY.Down);
+			Key(KEY.A);
+			Quest quest = (Quest)Top().ary1_.ElementAt(Top().page_);
+			Assert.Equal(QuestData.TYPE_MONEY, quest.questType_);
+			Key(KEY.A);
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("資金が足りません"));
+			Assert.Equal(0, quest.state_);
+			Key(KEY.A);
+			apdat_.AddMoney(quest.questData_[0]);
+			Key(KEY.A);
+			Assert.Same(board, Top());
+			Assert.Equal(2, quest.state_);
+			Assert.False(quest.CheckClear());
+			quest.investStartTime_ -= quest.GetInvestTimeLength();
+			Assert.True(quest.CheckClear());
+		}
+	}
+}
