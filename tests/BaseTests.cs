@@ -111,5 +111,43 @@ namespace Tests
 			quest.investStartTime_ -= quest.GetInvestTimeLength();
 			Assert.True(quest.CheckClear());
 		}
+
+		[Fact]
+		public void APilotLearnsASkillForItsPointsAndEquipsIt()
+		{
+			SkillData skill = apdat_.skillData_[1];
+			apdat_.AddPoint(1000);
+			int points = apdat_.save_.ints[15];
+			SubForm info = Open(15);
+			info.chara_ = leader_;
+			Key(KEY.Right);
+			Key(KEY.Right);
+			Key(KEY.A);
+			Assert.Equal(SubForm.TYPE_ACQUIRE_SKILL, Top().type_);
+			Key(KEY.Right);
+			Assert.Equal(skill.id_, Top().qlist1_[1][0]);
+			Key(KEY.A);
+			SubForm attempt = Top();
+			Assert.Equal(SubForm.TYPE_ACQUIRE_SKILL_TRY, attempt.type_);
+			Key(KEY.A);
+			Assert.Equal(points - skill.GetAcquirePoint(1), (int)apdat_.save_.ints[15]);
+			for (int i = 0; i < 150; i++)
+			{
+				TestApp.Frame(app_);
+			}
+			Assert.Equal(SubForm.TYPE_ACQUIRE_SKILL_TRY, Top().type_);
+			Key(KEY.A);
+			Assert.Equal(1, leader_.skillLevel_[skill.id_]);
+			Assert.Equal(SubForm.TYPE_ACQUIRE_SKILL, Top().type_);
+			Key(SOFT2);
+			Assert.Same(info, Top());
+			Key(KEY.Left);
+			Key(KEY.Left);
+			Key(KEY.A);
+			Assert.Equal(SubForm.TYPE_EQUIP_SKILL, Top().type_);
+			Key(KEY.A);
+			Assert.Same(info, Top());
+			Assert.True(leader_.CheckEquipSkill(skill.id_));
+		}
 	}
 }

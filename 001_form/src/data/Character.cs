@@ -106,6 +106,10 @@ namespace data
 			jobRank_ = new int[apdat.jobData_.Length];
 			skillLevel_ = new int[apdat.skillData_.Length];
 			skillLevelMax_ = new int[apdat.skillData_.Length];
+			for (int i = 0; i < skillLevelMax_.Length; i++)
+			{
+				skillLevelMax_[i] = apdat.skillData_[i].GetLevelMax();
+			}
 			equipSkill_ = new int[EQUIP_SKILL_SLOTS];
 			for (int i = 0; i < equipSkill_.Length; i++)
 			{
@@ -118,7 +122,12 @@ namespace data
 
 		public void LevelUp()
 		{
-			throw new NotImplementedException();
+			level_++;
+			// Each level adds one to every main status.
+			foreach (int status in MAIN_STATUS)
+			{
+				status_[status]++;
+			}
 		}
 
 		/// <summary>Takes up the job: a job never held starts at rank 1, and reset starts it over at 1.</summary>
@@ -160,57 +169,97 @@ namespace data
 
 		public int GetStatus(int status)
 		{
-			throw new NotImplementedException();
+			// The base and coached values by the job's percent, then the equipment's percents and values.
+			int value = (status_[status] + powerupStatus_[status]) * GetJob().status_[status] / 100;
+			int ratio = 100;
+			for (int i = 0; equips_ != null && i < equips_.Length; i++)
+			{
+				foreach (int[] st in equips_[i] == null ? new int[0][] : equips_[i].GetData().equipStatus_)
+				{
+					if (st[0] == status && st[1] == 1)
+					{
+						ratio += st[2];
+					}
+					else if (st[0] == status)
+					{
+						value += st[2];
+					}
+				}
+			}
+			return value * ratio / 100;
 		}
 
 		public int GetEquipSkillMax()
 		{
-			throw new NotImplementedException();
+			// One slot, and one more each ten levels.
+			return Math.Min(1 + level_ / 10, EQUIP_SKILL_SLOTS);
 		}
 
 		public int[][] GetSkillTable()
 		{
-			throw new NotImplementedException();
+			// Every skill of the data is open to a pilot, abilities and skills to equip alike.
+			int[] ids = new int[main.AppData.GetInstance().skillData_.Length];
+			for (int i = 0; i < ids.Length; i++)
+			{
+				ids[i] = i;
+			}
+			return new int[][] { ids };
 		}
 
 		public int[] GetAcquireSkillRatio(int skillId, int value)
 		{
-			throw new NotImplementedException();
+			// {success percent, medals entered}: 100 less 20 a level already learned, 5 more a medal.
+			int ratio = Math.Max(Math.Min(100 - skillLevel_[skillId] * 20 + value * 5, 100), 0);
+			return new int[] { ratio, value };
 		}
 
 		public int GetEnergyMax()
 		{
-			throw new NotImplementedException();
+			// Energy grows with the stamina status (体力).
+			return 50 + GetStatus(0);
 		}
 
 		public long GetEnergyHealTime()
 		{
-			throw new NotImplementedException();
+			// One energy heals each minute.
+			return 60000L;
 		}
 
 		public int GetMercenaryCost()
 		{
-			throw new NotImplementedException();
+			// A hundred a level, and the job's cost.
+			return level_ * 100 + GetJob().cost_;
 		}
 
 		public int GetHelperRank()
 		{
-			throw new NotImplementedException();
+			// One rank each ten levels.
+			return level_ / 10;
 		}
 
 		public int GetEstimateRating()
 		{
-			throw new NotImplementedException();
+			if (estimation_ == null || estimation_.Length == 0)
+			{
+				return 0;
+			}
+			int sum = 0;
+			foreach (int e in estimation_)
+			{
+				sum += e;
+			}
+			return sum / estimation_.Length;
 		}
 
 		public int GetHeadOffset()
 		{
-			throw new NotImplementedException();
+			// A head stands as its sheet draws it.
+			return 0;
 		}
 
 		public string GetTypeName()
 		{
-			throw new NotImplementedException();
+			return type_ == 3 ? "リーダー" : type_ == 4 ? "弟子" : IsMercenary() ? "傭兵" : "メンバー";
 		}
 
 		public Airplane MakeDefaultAirplane(bool npc)

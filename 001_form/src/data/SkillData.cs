@@ -100,9 +100,10 @@ namespace data
 			throw new NotImplementedException();
 		}
 
+		/// <summary>The skill's text; the data has one text for every level and target.</summary>
 		public string GetExplain(int level, object target)
 		{
-			throw new NotImplementedException();
+			return explain_;
 		}
 
 		/// <summary>Whether any effect entry of a potence table has the given potence id (its first value).</summary>

@@ -2,6 +2,7 @@ using java.util;
 using bririlin.unity.input.constant;
 using data;
 using game;
+using bririlin.unity.util;
 using main;
 
 namespace form
@@ -9,7 +10,7 @@ namespace form
 	public partial class SubForm
 	{
 		// The base's dialogs (research, rooms, pilots, pupils, quests, encyclopedias) whose input is here.
-		private static readonly int[] BASE_TYPES = { 30, 31 };
+		private static readonly int[] BASE_TYPES = { 30, 31, 18, 15, TYPE_CHARA_JOB, 50, TYPE_EQUIP_SKILL, TYPE_EQUIP_ITEM, TYPE_ACQUIRE_SKILL, TYPE_ACQUIRE_SKILL_TRY };
 
 		private bool _updateBase()
 		{
@@ -60,9 +61,257 @@ namespace form
 					return UpdateQuestCommand(quest);
 				}
 			}
+			else if (type_ == 18)
+			{
+				// Left and right turn the tabs; a pilot opens its information, on the job tab its commands.
+				page_ = (page_ + tabs_.Length + (canvas_.CheckKeyRepeat(CTRL.RIGHT) ? 1 : canvas_.CheckKeyRepeat(CTRL.LEFT) ? -1 : 0)) % tabs_.Length;
+				ScrollControl(list1_.Length, 6);
+				if (list1_.Length > 0 && canvas_.CheckKeyPulse(CTRL.A))
+				{
+					SubForm f = new SubForm(tabs_[page_] == 1 ? TYPE_CHARA_COMMAND_MENU : 15);
+					f.chara_ = apdat_.characters_[list1_[select_]];
+					f.list1_ = list1_;
+					return Push(f);
+				}
+			}
+			else if (type_ == 15)
+			{
+				return UpdateCharaInfo();
+			}
+			else if (type_ == TYPE_CHARA_JOB)
+			{
+				page_ = (page_ + list1_.Length + (canvas_.CheckKeyRepeat(CTRL.RIGHT) ? 1 : canvas_.CheckKeyRepeat(CTRL.LEFT) ? -1 : 0)) % list1_.Length;
+				Character chara = apdat_.characters_[list1_[page_]];
+				// "転職先を選ぶ" shows only when the pilot may change job.
+				if (chara.CheckJobChange() && canvas_.CheckKeyPulse(CTRL.A))
+				{
+					SubForm f = new SubForm(50);
+					f.chara_ = chara;
+					return Push(f);
+				}
+			}
+			else if (type_ == 50)
+			{
+				return UpdateJobChange();
+			}
+			else if (type_ == TYPE_EQUIP_SKILL)
+			{
+				ScrollControl(list1_.Length, 6);
+				if (list1_.Length > 0 && canvas_.CheckKeyPulse(CTRL.A))
+				{
+					chara_.equipSkill_[arg1_] = list1_[select_];
+					return Pop(0);
+				}
+			}
+			else if (type_ == TYPE_EQUIP_ITEM)
+			{
+				ScrollControl(ary1_.Size(), 6);
+				if (ary1_.Size() > 0 && canvas_.CheckKeyPulse(CTRL.A))
+				{
+					DataPack pack = (DataPack)ary1_.ElementAt(select_);
+					// The item taken off goes back to the stock, the one put on leaves it.
+					if (chara_.equips_[arg1_] != null)
+					{
+						chara_.equips_[arg1_].AddStock(1);
+					}
+					chara_.equips_[arg1_] = pack == null ? null : pack.GetItem();
+					if (pack != null)
+					{
+						pack.GetItem().AddStock(-1);
+					}
+					apdat_.EndEvent(529);
+					return Pop(0);
+				}
+			}
+			else if (type_ == TYPE_ACQUIRE_SKILL)
+			{
+				int page = page_;
+				page_ = (page_ + qlist1_.Length + (canvas_.CheckKeyRepeat(CTRL.RIGHT) ? 1 : canvas_.CheckKeyRepeat(CTRL.LEFT) ? -1 : 0)) % qlist1_.Length;
+				if (page != page_)
+				{
+					select_ = 0;
+					scrollValue_ = 0;
+				}
+				ScrollControl(qlist1_[page_].Length, 5);
+				if (qlist1_[page_].Length > 0 && canvas_.CheckKeyPulse(CTRL.A))
+				{
+					SkillData skill = apdat_.skillData_[qlist1_[page_][select_]];
+					if (chara_.skillLevel_[skill.id_] >= chara_.skillLevelMax_[skill.id_])
+					{
+						return true;
+					}
+					if (GetAcquireSkillCost(skill) > (int)apdat_.save_.ints[15])
+					{
+						return Push("ポイントが足りません");
+					}
+					SubForm f = new SubForm(TYPE_ACQUIRE_SKILL_TRY);
+					f.chara_ = chara_;
+					f.skill_ = skill;
+					return Push(f);
+				}
+			}
+			else if (type_ == TYPE_ACQUIRE_SKILL_TRY)
+			{
+				return UpdateAcquireSkillTry();
+			}
 			if (apdat_.IsPushSoftLabel(Command.RETURN))
 			{
 				return Pop(-1);
+			}
+			return true;
+		}
+
+		/// <summary>A pilot's information: tab 0 its skill slots, tab 1 its equipment, then "スキルを成長" and "訓練する"; tab 2 its skills.</summary>
+		private bool UpdateCharaInfo()
+		{
+			Character chara = apdat_.characters_[list1_[page_]];
+			int tab = tabs_[scrollValue_];
+			int rows = tab == 0 ? chara.GetEquipSkillMax() : tab == 1 ? chara.equips_.Length : 0;
+			if (focus_ == 1 && tab != 2 && (canvas_.CheckKeyRepeat(CTRL.LEFT) || canvas_.CheckKeyRepeat(CTRL.RIGHT)))
+			{
+				select2_ = 1 - select2_;
+			}
+			else if (canvas_.CheckKeyRepeat(CTRL.LEFT) || canvas_.CheckKeyRepeat(CTRL.RIGHT))
+			{
+				scrollValue_ = (scrollValue_ + tabs_.Length + (canvas_.CheckKeyRepeat(CTRL.RIGHT) ? 1 : -1)) % tabs_.Length;
+				scrollSelect_ = 0;
+				focus_ = 0;
+			}
+			else if (canvas_.CheckKeyRepeat(CTRL.DOWN))
+			{
+				if (focus_ == 0 && scrollSelect_ + 1 < rows)
+				{
+					scrollSelect_++;
+				}
+				else
+				{
+					focus_ = 1;
+				}
+			}
+			else if (canvas_.CheckKeyRepeat(CTRL.UP))
+			{
+				if (focus_ == 1)
+				{
+					focus_ = 0;
+				}
+				else if (scrollSelect_ > 0)
+				{
+					scrollSelect_--;
+				}
+			}
+			else if (canvas_.CheckKeyPulse(CTRL.A) && !chara.IsMercenary())
+			{
+				SubForm f;
+				if (tab == 2 || (focus_ == 1 && select2_ == 0))
+				{
+					f = new SubForm(TYPE_ACQUIRE_SKILL);
+				}
+				else if (focus_ == 1)
+				{
+					f = new SubForm(TYPE_TRAINING);
+				}
+				else if (tab == 0)
+				{
+					f = new SubForm(TYPE_EQUIP_SKILL);
+					f.skill_ = chara.equipSkill_[scrollSelect_] == -1 ? null : apdat_.skillData_[chara.equipSkill_[scrollSelect_]];
+				}
+				else
+				{
+					f = new SubForm(TYPE_EQUIP_ITEM);
+					f.item_ = chara.equips_[scrollSelect_];
+				}
+				f.chara_ = chara;
+				f.arg1_ = scrollSelect_;
+				return Push(f);
+			}
+			if (apdat_.IsPushSoftLabel(Command.RETURN))
+			{
+				return Pop(-1);
+			}
+			return true;
+		}
+
+		/// <summary>Mode 0 picks the job, paid in points; mode 1 plays the change; mode 2 shows it done.</summary>
+		private bool UpdateJobChange()
+		{
+			frame_++;
+			if (mode_ == 0)
+			{
+				ScrollControl(list1_.Length, list1_.Length);
+				if (canvas_.CheckKeyPulse(CTRL.A))
+				{
+					JobData job = apdat_.jobData_[list1_[select_]];
+					if (job.cost_ > (int)apdat_.save_.ints[15])
+					{
+						return Push("ポイントが足りません");
+					}
+					apdat_.AddPoint(-job.cost_);
+					chara_.ChangeJob(job.id_, false);
+					mode_ = 1;
+					frame_ = 0;
+				}
+				else if (apdat_.IsPushSoftLabel(Command.RETURN))
+				{
+					return Pop(-1);
+				}
+			}
+			else if (mode_ == 1)
+			{
+				if (frame_ >= TYPE_NEW_FIELD || canvas_.CheckKeyPulse(CTRL.A))
+				{
+					mode_ = 2;
+					frame_ = 0;
+				}
+			}
+			else if (canvas_.CheckKeyPulse(CTRL.A))
+			{
+				return Pop(0);
+			}
+			return true;
+		}
+
+		// The points a skill's next level takes, by the research bonus's percent.
+		private int GetAcquireSkillCost(SkillData skill)
+		{
+			return skill.GetAcquirePoint(chara_.skillLevel_[skill.id_] + 1) * apdat_.GetReviseSkillPointRatio() / 100;
+		}
+
+		/// <summary>Mode 0 takes medals (left, right) for the rate and tries; mode 1 plays it and OK gives the level on success.</summary>
+		private bool UpdateAcquireSkillTry()
+		{
+			if (mode_ == 0)
+			{
+				if (canvas_.CheckKeyRepeat(CTRL.RIGHT))
+				{
+					value3_ = AppData.ClampMax(value3_ + 1, apdat_.GetMedal());
+				}
+				else if (canvas_.CheckKeyRepeat(CTRL.LEFT))
+				{
+					value3_ = AppData.ClampMin(value3_ - 1, 0);
+				}
+				else if (canvas_.CheckKeyPulse(CTRL.A))
+				{
+					apdat_.AddPoint(-GetAcquireSkillCost(skill_));
+					apdat_.AddMedal(-value3_, 0);
+					value1_ = Util.Random(100) < chara_.GetAcquireSkillRatio(skill_.id_, value3_)[0] ? 1 : 0;
+					mode_ = 1;
+					frame_ = 0;
+				}
+				else if (apdat_.IsPushSoftLabel(Command.RETURN))
+				{
+					return Pop(-1);
+				}
+				return true;
+			}
+			frame_++;
+			// "了解" shows twenty frames into the result.
+			if (frame_ >= TYPE_CARD_SELECT + 20 && canvas_.CheckKeyPulse(CTRL.A))
+			{
+				if (value1_ == 1)
+				{
+					chara_.skillLevel_[skill_.id_]++;
+				}
+				return Pop(value1_);
 			}
 			return true;
 		}

@@ -421,16 +421,6 @@ namespace main
 			save_.ints[25] = ClampMin((int)save_.ints[25] + value, 0);
 		}
 
-		public int GetStaminaMax()
-		{
-			throw new NotImplementedException();
-		}
-
-		public int GetStaminaMax(int rank)
-		{
-			throw new NotImplementedException();
-		}
-
 		public long GetHighScore()
 		{
 			return playPointHighScore_;
@@ -603,7 +593,6 @@ namespace main
 		public int GetReviseMoneyRatio() { throw new NotImplementedException(); }
 		public int GetRevisePriceRatio() { throw new NotImplementedException(); }
 		public int GetRevisePurchaseRatio() { throw new NotImplementedException(); }
-		public int GetReviseSkillPointRatio() { throw new NotImplementedException(); }
 		public long GetAirplaneImproveTime(Airplane plane, java.util.Vector items) { throw new NotImplementedException(); }
 		public long GetPartsReinforceTime(Parts parts, int[][] slots) { throw new NotImplementedException(); }
 		public int GetComposeExp(DataPack pack) { throw new NotImplementedException(); }

@@ -41,5 +41,22 @@ namespace main
 			}
 			return num;
 		}
+
+		/// <summary>The percent of its points a skill costs; 100 until research lowers it.</summary>
+		public int GetReviseSkillPointRatio()
+		{
+			return 100;
+		}
+
+		public int GetStaminaMax()
+		{
+			return GetStaminaMax(save_.ints[24]);
+		}
+
+		// Ten stamina, and two more each team rank.
+		public int GetStaminaMax(int rank)
+		{
+			return 10 + rank * 2;
+		}
 	}
 }

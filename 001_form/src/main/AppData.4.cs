@@ -587,6 +587,15 @@ namespace main
 			chara.id_ = characters_.Length;
 			charas[chara.id_] = chara;
 			characters_ = charas;
+			// The leader joins the team's members, a pupil the pupils.
+			if (chara.type_ == 3)
+			{
+				members_.AddElement(chara);
+			}
+			else if (chara.type_ == 4)
+			{
+				pupilList_.AddElement(chara);
+			}
 		}
 
 		public int GetMedal()
