@@ -51,6 +51,7 @@ namespace Tests
 		private SubForm Open(int type)
 		{
 			SubForm f = new SubForm(type);
+			f.chara_ = leader_;
 			app_.GetFormManager().Push(f);
 			TestApp.Frame(app_);
 			TestApp.Frame(app_);
@@ -119,7 +120,6 @@ namespace Tests
 			apdat_.AddPoint(1000);
 			int points = apdat_.save_.ints[15];
 			SubForm info = Open(15);
-			info.chara_ = leader_;
 			Key(KEY.Right);
 			Key(KEY.Right);
 			Key(KEY.A);
@@ -148,6 +148,33 @@ namespace Tests
 			Key(KEY.A);
 			Assert.Same(info, Top());
 			Assert.True(leader_.CheckEquipSkill(skill.id_));
+		}
+
+		[Fact]
+		public void AJobChangeWaitsForItsLevelAndPoints()
+		{
+			SubForm menu = Open(SubForm.TYPE_CHARA_COMMAND_MENU);
+			Assert.True(menu.menus_ == null || menu.menus_.Length == 0);
+			Key(SOFT2);
+			leader_.level_ = leader_.GetNextJobLevel();
+			menu = Open(SubForm.TYPE_CHARA_COMMAND_MENU);
+			Key(KEY.A);
+			SubForm change = Top();
+			Assert.Equal(50, change.type_);
+			JobData job = apdat_.jobData_[change.list1_[0]];
+			apdat_.AddPoint(-(int)apdat_.save_.ints[15]);
+			Key(KEY.A);
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("ポイントが足りません"));
+			Assert.Equal(0, leader_.job_);
+			Key(KEY.A);
+			apdat_.AddPoint(job.cost_);
+			Key(KEY.A);
+			Assert.Equal(job.id_, leader_.job_);
+			Assert.Equal(1, leader_.jobRank_[job.id_]);
+			Assert.Equal(0, (int)apdat_.save_.ints[15]);
+			Key(KEY.A);
+			Key(KEY.A);
+			Assert.Same(menu, Top());
 		}
 	}
 }
