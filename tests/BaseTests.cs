@@ -26,6 +26,7 @@ namespace Tests
 			leader_.type_ = 3;
 			leader_.name_ = "ソラ";
 			leader_.NewGame();
+			leader_.ChangeJob(0, false);
 			apdat_.AddNewCharacter(leader_);
 			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
 			TestApp.Frame(app_);

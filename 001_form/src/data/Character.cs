@@ -106,10 +106,6 @@ namespace data
 			jobRank_ = new int[apdat.jobData_.Length];
 			skillLevel_ = new int[apdat.skillData_.Length];
 			skillLevelMax_ = new int[apdat.skillData_.Length];
-			for (int i = 0; i < skillLevelMax_.Length; i++)
-			{
-				skillLevelMax_[i] = apdat.skillData_[i].GetLevelMax();
-			}
 			equipSkill_ = new int[EQUIP_SKILL_SLOTS];
 			for (int i = 0; i < equipSkill_.Length; i++)
 			{
@@ -130,13 +126,18 @@ namespace data
 			}
 		}
 
-		/// <summary>Takes up the job: a job never held starts at rank 1, and reset starts it over at 1.</summary>
+		/// <summary>Takes up the job: a job never held starts at rank 1, and reset starts it over at 1; its skills open.</summary>
 		public void ChangeJob(int job, bool reset)
 		{
 			job_ = job;
 			if (reset || jobRank_[job] == 0)
 			{
 				jobRank_[job] = 1;
+			}
+			// A job opens every skill up to the skill's own maximum level (the data gives jobs no skill lists).
+			for (int i = 0; i < skillLevelMax_.Length; i++)
+			{
+				skillLevelMax_[i] = Math.Max(skillLevelMax_[i], main.AppData.GetInstance().skillData_[i].GetLevelMax());
 			}
 		}
 
