@@ -177,5 +177,29 @@ namespace Tests
 			Key(KEY.A);
 			Assert.Same(menu, Top());
 		}
+
+		[Fact]
+		public void ThePlaneBookOpensThePlanesSeenOnly()
+		{
+			SubForm book = Open(SubForm.TYPE_AIRPLANE_BOOKLIST);
+			int[] ids = book.qlist1_[0];
+			int seen = 0;
+			int unseen = 1;
+			apdat_.airplaneData_[ids[seen]].isAcquire_ = true;
+			apdat_.airplaneData_[ids[unseen]].isAcquire_ = false;
+			for (int i = 0; i < unseen; i++)
+			{
+				Key(KEY.Down);
+			}
+			Key(KEY.A);
+			Assert.Same(book, Top());
+			for (int i = unseen; i > seen; i--)
+			{
+				Key(KEY.Up);
+			}
+			Key(KEY.A);
+			Assert.Equal(SubForm.TYPE_AIRPLANE_BOOK, Top().type_);
+			Assert.Equal(ids[seen], Top().list1_[Top().page_]);
+		}
 	}
 }

@@ -381,15 +381,15 @@ namespace form
 			}
 		}
 
-		/// <summary>The special effects of a part, or of every part of a plane, as icons in b slots (at least as many as the effects).</summary>
+		/// <summary>The special effects of a part, or of every part of a plane (none for a plane's data), as icons in b slots (at least as many as the effects).</summary>
 		private void DrawSpecialEffect(Graphics g, float x, float y, object target, int a, int b, int c = 0, int d = 0)
 		{
 			Vector effects = new Vector();
 			if (target is Parts p)
 				effects = p.specialEffects_;
-			else
+			else if (target is Airplane plane)
 			{
-				foreach (Parts[] slots in ((Airplane)target).parts_)
+				foreach (Parts[] slots in plane.parts_)
 				{
 					foreach (Parts ps in slots)
 					{

@@ -10,7 +10,8 @@ namespace form
 	public partial class SubForm
 	{
 		// The base's dialogs (research, rooms, pilots, pupils, quests, encyclopedias) whose input is here.
-		private static readonly int[] BASE_TYPES = { 30, 31, 18, 15, TYPE_CHARA_JOB, 50, TYPE_EQUIP_SKILL, TYPE_EQUIP_ITEM, TYPE_ACQUIRE_SKILL, TYPE_ACQUIRE_SKILL_TRY };
+		private static readonly int[] BASE_TYPES = { 30, 31, 18, 15, TYPE_CHARA_JOB, 50, TYPE_EQUIP_SKILL, TYPE_EQUIP_ITEM, TYPE_ACQUIRE_SKILL, TYPE_ACQUIRE_SKILL_TRY,
+			TYPE_AIRPLANE_BOOKLIST, TYPE_AIRPLANE_BOOK };
 
 		private bool _updateBase()
 		{
@@ -153,6 +154,44 @@ namespace form
 			else if (type_ == TYPE_ACQUIRE_SKILL_TRY)
 			{
 				return UpdateAcquireSkillTry();
+			}
+			else if (type_ == TYPE_AIRPLANE_BOOKLIST)
+			{
+				int page = page_;
+				page_ = (page_ + list1_.Length + (canvas_.CheckKeyRepeat(CTRL.RIGHT) ? 1 : canvas_.CheckKeyRepeat(CTRL.LEFT) ? -1 : 0)) % list1_.Length;
+				if (page != page_)
+				{
+					select_ = 0;
+					scrollValue_ = 0;
+				}
+				int[] ids = qlist1_[page_];
+				ScrollControl(ids.Length, 8);
+				// A plane seen opens its page, with the others seen of its kind to turn to.
+				if (canvas_.CheckKeyPulse(CTRL.A) && ids[select_] != NOT_FOUND && apdat_.airplaneData_[ids[select_]].isAcquire_)
+				{
+					Vector seen = new Vector();
+					for (int i = 0; i < ids.Length; i++)
+					{
+						if (ids[i] != NOT_FOUND && apdat_.airplaneData_[ids[i]].isAcquire_)
+						{
+							seen.AddElement(new java.lang.JInteger(ids[i]));
+						}
+					}
+					SubForm f = new SubForm(TYPE_AIRPLANE_BOOK);
+					f.list1_ = Util.IntegerVectorToIntAry(seen);
+					f.page_ = System.Array.IndexOf(f.list1_, ids[select_]);
+					return Push(f);
+				}
+			}
+			else if (type_ == TYPE_AIRPLANE_BOOK)
+			{
+				int page = page_;
+				page_ = (page_ + list1_.Length + (canvas_.CheckKeyRepeat(CTRL.RIGHT) ? 1 : canvas_.CheckKeyRepeat(CTRL.LEFT) ? -1 : 0)) % list1_.Length;
+				if (page != page_)
+				{
+					airplane_ = new Airplane();
+					airplane_.Init(apdat_.airplaneData_[list1_[page_]]);
+				}
 			}
 			if (apdat_.IsPushSoftLabel(Command.RETURN))
 			{
