@@ -562,9 +562,6 @@ namespace main
 		//============ 未実装 (データ読み込み・保存・スクリプト・描画)
 
 
-		public Character GetPupil() { throw new NotImplementedException(); }
-		public Character GetPupil(int number) { throw new NotImplementedException(); }
-		public void Employ(Character chara) { throw new NotImplementedException(); }
 		public void SetGuestChara(int id, bool on) { throw new NotImplementedException(); }
 		public void RankUp(int num = 0) { throw new NotImplementedException(); }
 		public int GetNextRankPoint() { throw new NotImplementedException(); }

@@ -1,5 +1,6 @@
 using data;
 using game;
+using form;
 
 namespace main
 {
@@ -57,6 +58,36 @@ namespace main
 		public int GetStaminaMax(int rank)
 		{
 			return 10 + rank * 2;
+		}
+
+		/// <summary>The pupil at hand (its id in the save), or null.</summary>
+		public Character GetPupil()
+		{
+			int id = save_.ints[SubForm.TYPE_TOWN];
+			return id == -1 ? null : characters_[id];
+		}
+
+		/// <summary>The pupil of the number, or null.</summary>
+		public Character GetPupil(int number)
+		{
+			for (int i = 0; i < pupilList_.Size(); i++)
+			{
+				Character chara = (Character)pupilList_.ElementAt(i);
+				if (chara.pupilNumber_ == number)
+				{
+					return chara;
+				}
+			}
+			return null;
+		}
+
+		/// <summary>The character joins the team's members.</summary>
+		public void Employ(Character chara)
+		{
+			if (!members_.Contains(chara))
+			{
+				members_.AddElement(chara);
+			}
 		}
 	}
 }
