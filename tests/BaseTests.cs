@@ -201,5 +201,25 @@ namespace Tests
 			Assert.Equal(SubForm.TYPE_AIRPLANE_BOOK, Top().type_);
 			Assert.Equal(ids[seen], Top().list1_[Top().page_]);
 		}
+
+		[Fact]
+		public void TakenQuestsAndAPilotsJobAndSkillsSurviveASave()
+		{
+			Open(30);
+			Key(KEY.A);
+			Key(KEY.A);
+			leader_.ChangeJob(1, false);
+			leader_.skillLevel_[1] = 2;
+			leader_.equipSkill_[0] = 1;
+			apdat_.SaveGame(false, true);
+
+			AppData second = new AppData();
+			second.LoadData();
+			Assert.True(second.LoadGame());
+			Assert.Equal(1, second.GetAcceptQuestNum());
+			Character loaded = second.GetLeader();
+			Assert.Equal((1, 2, 1), (loaded.job_, loaded.skillLevel_[1], loaded.equipSkill_[0]));
+			Assert.Same(loaded, second.members_.ElementAt(0));
+		}
 	}
 }
