@@ -621,7 +621,6 @@ namespace form
 				if (page_ == 1 && clist1_[1][select_][0] == 5 && value1_ <= 0 && canvas_.CheckKeyPulse(CTRL.A))
 				{
 					apdat_.AddNewCharacter(chara_);
-					apdat_.members_.AddElement(chara_);
 					return Pop(0);
 				}
 			}
@@ -670,6 +669,7 @@ namespace form
 		{
 			if (System.Array.IndexOf(PLANE_TYPES, type_) != -1) return _updatePlane();
 			if (System.Array.IndexOf(SHOP_TYPES, type_) != -1) return _updateShop();
+			if (System.Array.IndexOf(BASE_TYPES, type_) != -1) return _updateBase();
 			if (type_ == 8)
 			{
 				ScrollControl(CONFIG_NAMES.Length, CONFIG_NAMES.Length);
@@ -1364,11 +1364,6 @@ namespace form
 		}
 
 		private int[] MakePrizeObject(int type, int id, int x, int y, int h, int layer, int frame)
-		{
-			throw new System.NotImplementedException();
-		}
-
-		private void MakeQuestList()
 		{
 			throw new System.NotImplementedException();
 		}

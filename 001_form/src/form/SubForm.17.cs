@@ -381,7 +381,7 @@ namespace form
 			}
 		}
 
-		/// <summary>The special effects of a part, or of every part of a plane, as icons in b slots (at least as many as the effects).</summary>
+		/// <summary>The special effects of a part, or of every part of a plane (none for a plane's data), as icons in b slots (at least as many as the effects).</summary>
 		private void DrawSpecialEffect(Graphics g, float x, float y, object target, int a, int b, int c = 0, int d = 0)
 		{
 			Vector effects = new Vector();

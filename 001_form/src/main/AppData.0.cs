@@ -419,16 +419,6 @@ namespace main
 			save_.ints[25] = ClampMin((int)save_.ints[25] + value, 0);
 		}
 
-		public int GetStaminaMax()
-		{
-			throw new NotImplementedException();
-		}
-
-		public int GetStaminaMax(int rank)
-		{
-			throw new NotImplementedException();
-		}
-
 		public long GetHighScore()
 		{
 			return playPointHighScore_;
@@ -551,9 +541,6 @@ namespace main
 		//============ 未実装 (データ読み込み・保存・スクリプト・描画)
 
 
-		public Character GetPupil() { throw new NotImplementedException(); }
-		public Character GetPupil(int number) { throw new NotImplementedException(); }
-		public void Employ(Character chara) { throw new NotImplementedException(); }
 		public void SetGuestChara(int id, bool on) { throw new NotImplementedException(); }
 		public void RankUp(int num = 0) { throw new NotImplementedException(); }
 		public int GetNextRankPoint() { throw new NotImplementedException(); }
@@ -571,13 +558,9 @@ namespace main
 			return false;
 		}
 
-		public Quest GetQuest(int id) { throw new NotImplementedException(); }
-		public int GetAcceptQuestMax() { throw new NotImplementedException(); }
-		public int GetAcceptQuestNum() { throw new NotImplementedException(); }
 		public int GetAcquireDecorations() { throw new NotImplementedException(); }
 		// A built room for planes holds one plane.
 		public int GetAirplaneMax() { return hangar_.GetFloorNum(1, true); }
-		public int GetReviseSkillPointRatio() { throw new NotImplementedException(); }
 		public int[] GetCardComboLevel(int type, int value) { throw new NotImplementedException(); }
 		public void SetCalendarBonus(int id, bool on) { throw new NotImplementedException(); }
 		public long GetPlayPoint() { throw new NotImplementedException(); }

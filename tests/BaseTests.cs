@@ -1,0 +1,225 @@
+using System;
+using bririlin.unity.input.constant;
+using bririlin.unity.ui;
+using data;
+using form;
+using game;
+using main;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>The base's jobs (quests, research, rooms, pilots), run from the menus on a new game with its leader.</summary>
+	public class BaseTests : IDisposable
+	{
+		private const int SOFT2 = 4194304;
+
+		private readonly GameMain app_;
+		private readonly AppData apdat_;
+		private readonly Character leader_;
+
+		public BaseTests()
+		{
+			app_ = TestApp.StartGame();
+			apdat_ = AppData.GetInstance();
+			leader_ = new Character(0);
+			leader_.type_ = 3;
+			leader_.name_ = "ソラ";
+			leader_.NewGame();
+			leader_.ChangeJob(0, false);
+			apdat_.AddNewCharacter(leader_);
+			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
+			TestApp.Frame(app_);
+		}
+
+		public void Dispose()
+		{
+			TestApp.Restore();
+		}
+
+		private void Key(int key)
+		{
+			Canvas canvas = Canvas.GetInstance();
+			app_.PostInput(() => canvas.KeyClick(key));
+			TestApp.Frame(app_);
+		}
+
+		private SubForm Top()
+		{
+			return app_.GetFormManager().GetTopForm() as SubForm;
+		}
+
+		private SubForm Open(int type)
+		{
+			SubForm f = new SubForm(type);
+			f.chara_ = leader_;
+			app_.GetFormManager().Push(f);
+			TestApp.Frame(app_);
+			TestApp.Frame(app_);
+			return f;
+		}
+
+		[Fact]
+		public void AQuestIsTakenListedAndDoneOnceItsItemsAreHeld()
+		{
+			QuestData iron = apdat_.questData_[2];
+			ItemData target = apdat_.itemData_[iron.questData_[QuestData.ARRAY_TARGET_NUM]];
+			target.AddStock(-(int)target.GetStock());
+			SubForm board = Open(30);
+			Assert.Equal(1, board.page_);
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("おつかい"));
+			Key(KEY.Down);
+			Key(KEY.Down);
+			Key(KEY.A);
+			Assert.Equal(31, Top().type_);
+			Key(KEY.A);
+			Assert.Same(board, Top());
+			Assert.Equal(1, apdat_.GetAcceptQuestNum());
+			Key(KEY.Left);
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("1件の依頼を受注しています"));
+
+			target.AddStock(iron.questData_[QuestData.ARRAY_COUNT]);
+			Key(KEY.A);
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("依頼品を渡す"));
+			Key(KEY.A);
+			Assert.Same(board, Top());
+			Assert.Null(apdat_.GetQuest(iron.id_));
+			Assert.NotEqual(0L, iron.completeDate_);
+			Assert.Equal(0L, target.GetStock());
+			Key(KEY.Right);
+			Key(KEY.Right);
+			Assert.Equal(2, board.page_);
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("全  1件"));
+		}
+
+		[Fact]
+		public void AFundQuestWithoutTheMoneyIsRefusedAndWithItRunsOnTheClock()
+		{
+			apdat_.SubMoney(long.MaxValue / 2);
+			SubForm board = Open(30);
+			Key(KEY.Down);
+			Key(KEY.A);
+			Quest quest = (Quest)Top().ary1_.ElementAt(Top().page_);
+			Assert.Equal(QuestData.TYPE_MONEY, quest.questType_);
+			Key(KEY.A);
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("資金が足りません"));
+			Assert.Equal(0, quest.state_);
+			Key(KEY.A);
+			apdat_.AddMoney(quest.questData_[0]);
+			Key(KEY.A);
+			Assert.Same(board, Top());
+			Assert.Equal(2, quest.state_);
+			Assert.False(quest.CheckClear());
+			quest.investStartTime_ -= quest.GetInvestTimeLength();
+			Assert.True(quest.CheckClear());
+		}
+
+		[Fact]
+		public void APilotLearnsASkillForItsPointsAndEquipsIt()
+		{
+			SkillData skill = apdat_.skillData_[1];
+			apdat_.AddPoint(1000);
+			int points = apdat_.save_.ints[15];
+			SubForm info = Open(15);
+			Key(KEY.Right);
+			Key(KEY.Right);
+			Key(KEY.A);
+			Assert.Equal(SubForm.TYPE_ACQUIRE_SKILL, Top().type_);
+			Key(KEY.Right);
+			Assert.Equal(skill.id_, Top().qlist1_[1][0]);
+			Key(KEY.A);
+			SubForm attempt = Top();
+			Assert.Equal(SubForm.TYPE_ACQUIRE_SKILL_TRY, attempt.type_);
+			Key(KEY.A);
+			Assert.Equal(points - skill.GetAcquirePoint(1), (int)apdat_.save_.ints[15]);
+			for (int i = 0; i < 150; i++)
+			{
+				TestApp.Frame(app_);
+			}
+			Assert.Equal(SubForm.TYPE_ACQUIRE_SKILL_TRY, Top().type_);
+			Key(KEY.A);
+			Assert.Equal(1, leader_.skillLevel_[skill.id_]);
+			Assert.Equal(SubForm.TYPE_ACQUIRE_SKILL, Top().type_);
+			Key(SOFT2);
+			Assert.Same(info, Top());
+			Key(KEY.Left);
+			Key(KEY.Left);
+			Key(KEY.A);
+			Assert.Equal(SubForm.TYPE_EQUIP_SKILL, Top().type_);
+			Key(KEY.A);
+			Assert.Same(info, Top());
+			Assert.True(leader_.CheckEquipSkill(skill.id_));
+		}
+
+		[Fact]
+		public void AJobChangeWaitsForItsLevelAndPoints()
+		{
+			SubForm menu = Open(SubForm.TYPE_CHARA_COMMAND_MENU);
+			Assert.True(menu.menus_ == null || menu.menus_.Length == 0);
+			Key(SOFT2);
+			leader_.level_ = leader_.GetNextJobLevel();
+			menu = Open(SubForm.TYPE_CHARA_COMMAND_MENU);
+			Key(KEY.A);
+			SubForm change = Top();
+			Assert.Equal(50, change.type_);
+			JobData job = apdat_.jobData_[change.list1_[0]];
+			apdat_.AddPoint(-(int)apdat_.save_.ints[15]);
+			Key(KEY.A);
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("ポイントが足りません"));
+			Assert.Equal(0, leader_.job_);
+			Key(KEY.A);
+			apdat_.AddPoint(job.cost_);
+			Key(KEY.A);
+			Assert.Equal(job.id_, leader_.job_);
+			Assert.Equal(1, leader_.jobRank_[job.id_]);
+			Assert.Equal(0, (int)apdat_.save_.ints[15]);
+			Key(KEY.A);
+			Key(KEY.A);
+			Assert.Same(menu, Top());
+		}
+
+		[Fact]
+		public void ThePlaneBookOpensThePlanesSeenOnly()
+		{
+			SubForm book = Open(SubForm.TYPE_AIRPLANE_BOOKLIST);
+			int[] ids = book.qlist1_[0];
+			int seen = 0;
+			int unseen = 1;
+			apdat_.airplaneData_[ids[seen]].isAcquire_ = true;
+			apdat_.airplaneData_[ids[unseen]].isAcquire_ = false;
+			for (int i = 0; i < unseen; i++)
+			{
+				Key(KEY.Down);
+			}
+			Key(KEY.A);
+			Assert.Same(book, Top());
+			for (int i = unseen; i > seen; i--)
+			{
+				Key(KEY.Up);
+			}
+			Key(KEY.A);
+			Assert.Equal(SubForm.TYPE_AIRPLANE_BOOK, Top().type_);
+			Assert.Equal(ids[seen], Top().list1_[Top().page_]);
+		}
+
+		[Fact]
+		public void TakenQuestsAndAPilotsJobAndSkillsSurviveASave()
+		{
+			Open(30);
+			Key(KEY.A);
+			Key(KEY.A);
+			leader_.ChangeJob(1, false);
+			leader_.skillLevel_[1] = 2;
+			leader_.equipSkill_[0] = 1;
+			apdat_.SaveGame(false, true);
+
+			AppData second = new AppData();
+			second.LoadData();
+			Assert.True(second.LoadGame());
+			Assert.Equal(1, second.GetAcceptQuestNum());
+			Character loaded = second.GetLeader();
+			Assert.Equal((1, 2, 1), (loaded.job_, loaded.skillLevel_[1], loaded.equipSkill_[0]));
+			Assert.Same(loaded, second.members_.ElementAt(0));
+		}
+	}
+}
