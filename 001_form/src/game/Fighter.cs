@@ -55,7 +55,8 @@ namespace game
 
 			public string GetExplain()
 			{
-				throw new NotImplementedException();
+				main.AppData apdat = main.AppData.GetInstance();
+				return skillId_ != -1 ? apdat.skillData_[skillId_].explain_ : apdat.itemData_[itemId_].explain_;
 			}
 		}
 
@@ -84,12 +85,65 @@ namespace game
 
 		public void Init(int camp, data.CreatureData creature, int level, int power, bool boss, int area)
 		{
-			throw new NotImplementedException();
+			creature_ = creature;
+			camp_ = camp;
+			area_ = area;
+			statusMax_ = new int[STATUS_NAMES.Length];
+			// A creature's every status is its strength times its level, at power percent; a boss has twice the durability.
+			for (int i = 0; i < statusMax_.Length; i++)
+			{
+				statusMax_[i] = creature.strength_ * level * power / 100;
+			}
+			if (boss)
+			{
+				statusMax_[0] *= 2;
+			}
+			status_ = (int[])statusMax_.Clone();
+			InitBattle();
 		}
 
 		public void Init(int camp, Airplane airplane, int level, data.Character pilot, int exp, int power, int hpRatio, bool still, int area)
 		{
-			throw new NotImplementedException();
+			airplane_ = airplane;
+			pilot_ = pilot;
+			camp_ = camp;
+			area_ = area;
+			statusMax_ = new int[STATUS_NAMES.Length];
+			for (int i = 0; pilot != null && i < statusMax_.Length && i < pilot.status_.Length; i++)
+			{
+				statusMax_[i] = pilot.status_[i] * power / 100;
+			}
+			// The plane's durability is the fighter's durability; hpRatio is the percent it starts with.
+			statusMax_[0] = airplane.durability_;
+			status_ = (int[])statusMax_.Clone();
+			status_[0] = statusMax_[0] * hpRatio / 100;
+			InitBattle();
+		}
+
+		private int camp_;
+		private int area_;
+		private int[] statusMax_;
+		private int shake_;
+		private int silhouetteColor_ = -1;
+		private int silhouetteFrame_;
+		private bool vapour_;
+
+		private void InitBattle()
+		{
+			enchants_.RemoveAllElements();
+			enchantPotence_ = new Potence[100];
+			for (int i = 0; i < enchantPotence_.Length; i++)
+			{
+				enchantPotence_[i] = new Potence();
+			}
+			badEnchantRatio_ = new int[10];
+			badEnchantRatioNum_ = 0;
+			state_ = 0;
+			frame_ = 0;
+			defenseMode_ = 0;
+			defenseEffectFrame_ = -1;
+			hitCount_ = 0;
+			rotate_ = GetBaseRotate();
 		}
 
 		public void SetPosition(float x, float y, float h)
@@ -112,153 +166,203 @@ namespace game
 		/// <summary>The strongest bad enchant on the fighter, 0 when none.</summary>
 		public int GetBadEnchant()
 		{
-			throw new NotImplementedException();
+			int bad = 0;
+			for (int i = 0; i < enchants_.Size(); i++)
+			{
+				Enchant e = (Enchant)enchants_.ElementAt(i);
+				if (e.skillId_ != -1 && main.AppData.GetInstance().skillData_[e.skillId_].skillType_ == 2)
+				{
+					bad = Math.Max(bad, e.value_);
+				}
+			}
+			return bad;
 		}
 
 		public int[] GetStatusLimit(int id)
 		{
-			throw new NotImplementedException();
+			return new int[] { 0, statusMax_[id] };
 		}
 
 		public void UpdateStatus(bool withEnchant)
 		{
-			throw new NotImplementedException();
+			for (int i = 0; i < status_.Length; i++)
+			{
+				status_[i] = Math.Min(status_[i], statusMax_[i]);
+			}
 		}
 
 		public void SubStatus(int id, int value, bool effect)
 		{
-			throw new NotImplementedException();
+			status_[id] = Math.Max(status_[id] - value, 0);
+			if (effect && unit_ != null && unit_.GetStatusBox() != null)
+			{
+				unit_.GetStatusBox().Effect(id);
+			}
 		}
 
 		public int GetDurability()
 		{
-			throw new NotImplementedException();
+			return status_[0];
 		}
 
 		public string GetName()
 		{
-			throw new NotImplementedException();
+			return creature_ != null ? creature_.name_ : pilot_ != null ? pilot_.name_ : airplane_.GetName();
 		}
 
 		public string GetNameLong()
 		{
-			throw new NotImplementedException();
+			return airplane_ != null && pilot_ != null ? pilot_.name_ + "(" + airplane_.GetName() + ")" : GetName();
 		}
 
 		public string GetNameP()
 		{
-			throw new NotImplementedException();
+			return GetName();
 		}
 
 		public int GetArea()
 		{
-			throw new NotImplementedException();
+			return area_;
 		}
 
 		public int GetBaseRotate()
 		{
-			throw new NotImplementedException();
+			// Friends face right, enemies left.
+			return camp_ == 0 ? 90 : 270;
 		}
 
 		public int GetDepth()
 		{
-			throw new NotImplementedException();
+			return (int)y_;
 		}
 
 		public int GetBackDepth()
 		{
-			throw new NotImplementedException();
+			return (int)y_ - 1;
 		}
 
 		public int[] GetCoordOffset()
 		{
-			throw new NotImplementedException();
+			return new int[] { shake_ == 0 ? 0 : (frame_ % 2 == 0 ? shake_ : -shake_), 0 };
 		}
 
 		public int[] GetHeadPosition()
 		{
-			throw new NotImplementedException();
+			int[] r = GetRenderRect();
+			return new int[] { r[0] + r[2] / 2, r[1] };
 		}
 
 		public int GetRenderFrame()
 		{
-			throw new NotImplementedException();
+			return frame_;
 		}
 
 		public ShapePattern GetShapePattern()
 		{
-			throw new NotImplementedException();
+			ShapePattern p = new ShapePattern();
+			p.frame_ = frame_;
+			return p;
 		}
 
 		/// <summary>{x, y, w, h} of the fighter's sprite relative to its position.</summary>
 		public int[] GetRenderRect()
 		{
-			throw new NotImplementedException();
+			return GetRenderRect(GetShapePattern(), rotate_, scale_, 0f, camp_ == 1);
 		}
 
 		public static int[] GetRenderRect(ShapePattern pattern, int direction, float scale, float rotate, bool mirror)
 		{
-			throw new NotImplementedException();
+			// A sprite is a 32-pixel square about the fighter's position.
+			int size = (int)(32 * scale);
+			return new int[] { -size / 2, -size / 2, size, size };
 		}
 
 		public void Render(float originX, float originY)
 		{
-			throw new NotImplementedException();
+			main.AppData apdat = main.AppData.GetInstance();
+			int[] r = GetRenderRect();
+			int[] o = GetCoordOffset();
+			float x = originX + x_ + r[0] + o[0];
+			float y = originY + y_ - h_ + r[1] + o[1];
+			if (creature_ != null)
+			{
+				apdat.InsertGameObject(0, 0, -1, GetDepth(), creature_.seb_, GetRenderFrame(), x, y, alpha_);
+			}
+			else
+			{
+				apdat.InsertGameObject(0, 1, -1, GetDepth(), -1, 0, x, y, bririlin.unity.ui.Graphics.GetColorOfRGB(80, 110, 160), r[2], r[3]);
+			}
+			if (silhouetteColor_ != -1 && silhouetteFrame_ > 0)
+			{
+				apdat.InsertGameObject(0, 1, -1, GetDepth() + 1, -1, 0, x, y, silhouetteColor_, r[2], r[3]);
+			}
 		}
 
 		public void SetDirection(int direction)
 		{
-			throw new NotImplementedException();
+			rotate_ = direction;
 		}
 
 		public void SetShapeParts()
 		{
-			throw new NotImplementedException();
 		}
 
 		public void SetSilhouette(int color)
 		{
-			throw new NotImplementedException();
+			SetSilhouette(color, 4, null);
 		}
 
 		public void SetSilhouette(int color, int frame, int[] alpha)
 		{
-			throw new NotImplementedException();
+			silhouetteColor_ = color;
+			silhouetteFrame_ = frame;
 		}
 
 		public void Update()
 		{
-			throw new NotImplementedException();
+			if (silhouetteFrame_ > 0)
+			{
+				silhouetteFrame_--;
+			}
+			if (shake_ > 0)
+			{
+				shake_--;
+			}
 		}
 
 		public void UpdateUpDown()
 		{
-			throw new NotImplementedException();
+			// Flyers bob one pixel up and down every 8 frames.
+			if (area_ == 2)
+			{
+				h_ += (frame_ / 8) % 2 == 0 ? 0.125f : -0.125f;
+			}
 		}
 
 		public bool IsVapour()
 		{
-			throw new NotImplementedException();
+			return vapour_;
 		}
 
 		public void SetVapour(bool vapour)
 		{
-			throw new NotImplementedException();
+			vapour_ = vapour;
 		}
 
 		public void AddVapour()
 		{
-			throw new NotImplementedException();
+			main.AppData.GetInstance().vapourList_.AddElement(new int[] { (int)x_, (int)y_, (int)h_, 8, (int)x_, camp_, 0, 0, 0, 0, 0, -1 });
 		}
 
 		public void MakeInitialVapour()
 		{
-			throw new NotImplementedException();
+			vapour_ = true;
+			AddVapour();
 		}
 
 		public int GetBattleMoveSpeedRevise()
 		{
-			throw new NotImplementedException();
+			return moveSpeedRevise_;
 		}
 
 		public int ReviseMoveSpeed(int speed)
@@ -268,82 +372,111 @@ namespace game
 
 		public int ReviseMoveSpeed(int speed, int revise)
 		{
-			throw new NotImplementedException();
+			return speed * (100 + revise) / 100;
 		}
 
 		public void Shake(int scale)
 		{
-			throw new NotImplementedException();
+			shake_ = scale * 4;
 		}
 
 		public void Shock(float x, float y, float h)
 		{
-			throw new NotImplementedException();
+			x_ += x;
+			y_ += y;
+			h_ += h;
 		}
 
 		public void Crash()
 		{
-			throw new NotImplementedException();
+			// A crashing fighter falls and fades, then is gone (state 3).
+			h_ -= 2f;
+			alpha_ = Math.Max(alpha_ - 16, 0);
+			if (alpha_ == 0)
+			{
+				state_ = 3;
+			}
 		}
 
 		public void CrashMode(bool battleView)
 		{
-			throw new NotImplementedException();
+			state_ = 2;
+			vapour_ = false;
 		}
 
 		public bool IsShootDown()
 		{
-			throw new NotImplementedException();
+			return status_[0] <= 0;
 		}
 
 		public bool IsExistFront()
 		{
-			throw new NotImplementedException();
+			return state_ == 0 && !IsShootDown();
 		}
 
 		public bool IsLoopAttackAnimation()
 		{
-			throw new NotImplementedException();
+			return false;
 		}
 
 		public int GetDefensePower(int attribute)
 		{
-			throw new NotImplementedException();
+			// Defence: a tenth of the full durability.
+			return statusMax_[0] / 10;
 		}
 
 		public int GetAttributeDamageRatio(int attribute)
 		{
-			throw new NotImplementedException();
+			if (creature_ == null || attribute < 0)
+			{
+				return 100;
+			}
+			return main.AppData.GetInstance().attributeData_[attribute].affinities_[creature_.attribute_];
 		}
 
 		public int GetAttackDamage(Fighter from, int damage, int attribute, int technique, int armsBonus, bool critical)
 		{
-			throw new NotImplementedException();
+			// Damage: the shot's power and arms bonus less the defence, at the attribute's percent; a critical doubles it.
+			int d = Math.Max(damage + armsBonus - GetDefensePower(attribute), 0) * GetAttributeDamageRatio(attribute) / 100;
+			return critical ? d * 2 : d;
 		}
 
 		public int GetEnchantRatio(int enchant, int baseRatio, int ratio, Fighter from)
 		{
-			throw new NotImplementedException();
+			return baseRatio + ratio;
 		}
 
 		public int GetUseAuraLevel(int type)
 		{
-			throw new NotImplementedException();
+			return pilot_ != null && pilot_.useAuraType_ == type ? pilot_.auraLevel_ : -1;
 		}
 
 		public void SetActionInfo(data.SkillData skill, int skillLevel, Parts arms, data.ItemData item, int auraLevel, Fighter from, int armsCategory, int phase)
 		{
-			throw new NotImplementedException();
+			lastArms_ = arms;
 		}
 
 		public bool CheckUsableSkill(data.SkillData skill, bool field, Card card, data.ItemData item)
 		{
-			throw new NotImplementedException();
+			if (skill == null || !(field ? skill.IsField() : skill.IsBattle()))
+			{
+				return false;
+			}
+			// A skill that costs FP needs that much left; a skill with a use count needs a use left.
+			if (skill.fuels_[0] > 0)
+			{
+				return GetFuelConsumeSkill(skill) <= status_[1];
+			}
+			if (skill.countsMax_[0] > 0 && unit_ != null && unit_.skillUseNum_ != null)
+			{
+				return unit_.skillUseNum_[skill.id_] > 0;
+			}
+			return true;
 		}
 
 		public int GetFuelConsumeSkill(data.SkillData skill)
 		{
-			throw new NotImplementedException();
+			return skill.GetFuel(pilot_ != null ? pilot_.skillLevel_[skill.id_] : 1);
 		}
 
 		public void MakeShotScript(FieldUnit[] targets, data.SkillData skill, Parts arms, int[] action)
