@@ -26,9 +26,17 @@ namespace game
 			comboLevel_ = StreamUtil.ReadInt(input);
 		}
 
+		/// <summary>The colour of each card type.</summary>
+		public static readonly int[] TYPE_COLORS = { Graphics.GetColorOfRGB(200, 60, 60), Graphics.GetColorOfRGB(60, 120, 200), Graphics.GetColorOfRGB(60, 170, 80), Graphics.GetColorOfRGB(200, 160, 40) };
+
+		/// <summary>A card: a 32×40 frame in its type's colour with its value.</summary>
 		public static void DrawCard(Graphics g, int x, int y, int type, int value)
 		{
-			throw new NotImplementedException();
+			g.SetColor(TYPE_COLORS[type]);
+			g.FillRect(x, y, 32, 40);
+			g.SetColor(255, 255, 255);
+			g.DrawRect(x, y, 32, 40);
+			g.DrawString("" + value, x + 16, y + 14, Graphics.HCENTER);
 		}
 
 		public void Serialize(ByteArrayOutputStream bout)

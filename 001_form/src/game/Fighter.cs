@@ -290,7 +290,7 @@ namespace game
 			}
 			else
 			{
-				apdat.InsertGameObject(0, 1, -1, GetDepth(), -1, 0, x, y, bririlin.unity.ui.Graphics.GetColorOfRGB(80, 110, 160), r[2], r[3]);
+				apdat.InsertGameObject(0, 0, -1, GetDepth(), main.AppData.SEB_AIRPLANE, airplane_.modelId_, x, y, alpha_);
 			}
 			if (silhouetteColor_ != -1 && silhouetteFrame_ > 0)
 			{

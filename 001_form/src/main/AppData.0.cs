@@ -588,7 +588,6 @@ namespace main
 		public long GetAirplaneImproveTime(Airplane plane, java.util.Vector items) { throw new NotImplementedException(); }
 		public long GetPartsReinforceTime(Parts parts, int[][] slots) { throw new NotImplementedException(); }
 		public int GetComposeExp(DataPack pack) { throw new NotImplementedException(); }
-		public int[] GetCardComboLevel(int type, int value) { throw new NotImplementedException(); }
 		public void SetCalendarBonus(int id, bool on) { throw new NotImplementedException(); }
 		public long GetPlayPoint() { throw new NotImplementedException(); }
 		public long[][] GetPlayPointDetails() { throw new NotImplementedException(); }
@@ -600,30 +599,7 @@ namespace main
 		public void AddStockParts(Parts parts, bool popup = false) { throw new NotImplementedException(); }
 		public void AddShopGoods(DataPack pack, int price) { throw new NotImplementedException(); }
 		public DataPack MakeRandomItem(int id, int rank, int attribute, bool popup, StageData stage) { throw new NotImplementedException(); }
-		public BattleTarget[][] MakeTargetMap(FieldUnit unit, SkillData skill, Parts parts, int index, ItemData item) { throw new NotImplementedException(); }
 
-		public void AddAuraGauge(Character pilot, int value, bool popup, Card card) { throw new NotImplementedException(); }
-		public void UpdateAuraGauge() { throw new NotImplementedException(); }
-		public void DelEnchant(Fighter fighter, int skillId) { throw new NotImplementedException(); }
-		public void DelEnchant(Fighter fighter, Fighter.Enchant enchant) { throw new NotImplementedException(); }
-		public void UpdatePhotoBonus() { throw new NotImplementedException(); }
-		public Effect AddEffectObject(Viewport view, Fighter fighter, int[] effects, int x, int y, int z, int h, int type = 0, float[] rotate = null) { throw new NotImplementedException(); }
-		public Effect AddEffectObject(Viewport view, Fighter fighter, int effect, int x, int y, int z, int h, int type = 0, float[] rotate = null, int scale = 100, int option = 0) { throw new NotImplementedException(); }
-		public void AddEffectMiss(Viewport view, Fighter fighter, int x, int y, int z, int h) { throw new NotImplementedException(); }
-		public void AddEffectDamage(Viewport view, Fighter fighter, int damage, bool critical, int x, int y, int z, int h, int dx, int dy, int life) { throw new NotImplementedException(); }
-		public void UpdateEffectObjects() { throw new NotImplementedException(); }
-		public void RenderEffectObjects(Viewport view, int originX, int originY) { throw new NotImplementedException(); }
-		public void ClearEffect3D() { throw new NotImplementedException(); }
-		public void UpdateEffect3D() { throw new NotImplementedException(); }
-		public void DrawEffect3D(Viewport view, int originX, int originY) { throw new NotImplementedException(); }
-		public void ClearVapour(Viewport view) { throw new NotImplementedException(); }
-		public void UpdateVapour() { throw new NotImplementedException(); }
-		public void RenderVapour(Viewport view, int originX, int originY) { throw new NotImplementedException(); }
-		public void RenderZBackGround(Viewport view, Field field, int frame) { throw new NotImplementedException(); }
-		public void ClearZSortObjects(int layer = -1) { throw new NotImplementedException(); }
-		public void InsertGameObject(int layer, int type, int id, int z, int seb, int frame, float x, float y, int a = 0, int b = 0, int c = 0) { throw new NotImplementedException(); }
-		public void Zsort(int layer) { throw new NotImplementedException(); }
-		public void DrawZSortObjects(Graphics g, int layer, bool clear) { throw new NotImplementedException(); }
 
 		//============ 描画
 		/// <summary>Fills from color1 to color2 in bands: direction 0 top to bottom, otherwise left to right.</summary>
@@ -866,7 +842,5 @@ namespace main
 		{
 			return frame / BODY_PARAMS[body][0] % resBody_.seb[body].GetMaxFrame();
 		}
-		public void DrawEnchantIcon(Graphics g, int x, int y, Fighter.Enchant enchant) { throw new NotImplementedException(); }
-		public void DrawCardMini(Graphics g, int x, int y, int type, int value, int anchor) { throw new NotImplementedException(); }
 	}
 }
