@@ -12,6 +12,9 @@ namespace game
 		public static int[][] STATUSSEB;
 
 		private game.field.FieldUnit unit_;
+		// Per STATUSTABLE row, the frames its bar still flashes.
+		private int[] effect_ = new int[STATUSTABLE.Length];
+		private int shock_;
 
 		public void SetUnit(game.field.FieldUnit unit)
 		{
@@ -20,23 +23,66 @@ namespace game
 
 		public void Update()
 		{
-			throw new NotImplementedException();
+			for (int i = 0; i < effect_.Length; i++)
+			{
+				if (effect_[i] > 0)
+				{
+					effect_[i]--;
+				}
+			}
+			if (shock_ > 0)
+			{
+				shock_--;
+			}
 		}
 
+		/// <summary>The bar of value out of max, drawMax pixels wide at full, with its number.</summary>
 		public static void DrawStatusBar(Graphics g, int x, int y, int value, int max, int drawMax, int status)
 		{
-			throw new NotImplementedException();
+			g.SetColor(40, 40, 40);
+			g.FillRect(x, y, drawMax, 4);
+			g.SetColor(status == 0 ? Graphics.GetColorOfRGB(80, 220, 80) : Graphics.GetColorOfRGB(80, 160, 255));
+			g.FillRect(x, y, max <= 0 ? 0 : drawMax * Math.Max(value, 0) / max, 4);
+			g.SetColor(255, 255, 255);
+			g.DrawString("" + value, x + drawMax, y - 10, Graphics.RIGHT);
 		}
 
 		/// <summary>Flashes the bar of a status that changed.</summary>
 		public void Effect(int status)
 		{
-			throw new NotImplementedException();
+			int row = Array.IndexOf(STATUSTABLE, status);
+			if (row != -1)
+			{
+				effect_[row] = 8;
+			}
 		}
 
 		public void Shock(int scale)
 		{
-			throw new NotImplementedException();
+			shock_ = scale * 4;
+		}
+
+		/// <summary>The unit's name and its bars; the box shakes while shocked.</summary>
+		public void Draw(Graphics g, int x, int y)
+		{
+			if (unit_ == null)
+			{
+				return;
+			}
+			Fighter f = unit_.fighter_;
+			x += shock_ % 2 == 0 ? 0 : 2;
+			g.SetColor(255, 255, 255);
+			g.DrawString(f.GetName(), x, y);
+			for (int i = 0; i < STATUSTABLE.Length; i++)
+			{
+				int s = STATUSTABLE[i];
+				DrawStatusBar(g, x, y + 24 + i * 14, f.GetStatus(s), f.GetStatusLimit(s)[1], 60, s);
+				if (effect_[i] > 0)
+				{
+					g.SetColor(255, 255, 255);
+					g.DrawRect(x - 1, y + 23 + i * 14, 62, 6);
+				}
+			}
 		}
 	}
 }
