@@ -52,45 +52,62 @@ public class Bullet
 		return Array.IndexOf(targets_, fighter) != -1;
 	}
 
+	/// <summary>The move of one frame, set when the shot is made.</summary>
+	public float[] move_ = new float[3];
+
 	public void Update()
 	{
-		throw new NotImplementedException();
+		if (state_ != 3)
+		{
+			frame_++;
+		}
 	}
 
+	/// <summary>A flying shot (state 1) moves one step; a piercing one flies on after its hit.</summary>
 	public void Move()
 	{
-		throw new NotImplementedException();
+		if (state_ == 1)
+		{
+			x_ += move_[0];
+			y_ += move_[1];
+			h_ += move_[2];
+		}
 	}
 
 	public void Render(int x, int y)
 	{
-		throw new NotImplementedException();
+		if (state_ == 1)
+		{
+			main.AppData.GetInstance().InsertGameObject(0, 1, -1, depth_, -1, 0, x + x_ - 2, y + y_ - h_ - 1, GetAttributeColor(), 4, 2);
+		}
 	}
 
 	/// <summary>The move of one frame of flight: {x, y, h}.</summary>
 	public float[] GetMoveVector()
 	{
-		throw new NotImplementedException();
+		return move_;
 	}
 
 	/// <summary>Per hit effect on <paramref name="target"/>: {effect, wait, se}, -1 for none.</summary>
 	public int[][] GetHitInfo(Fighter target)
 	{
-		throw new NotImplementedException();
+		// One spark (effect 0) at once, with the hit sound 9.
+		return new int[][] { new int[] { 0, 0, 9 } };
 	}
 
 	public int GetArmsCategory()
 	{
-		throw new NotImplementedException();
+		return parts_ != null ? parts_.GetCategoryId() : -1;
 	}
 
 	public int GetAttributeColor()
 	{
-		throw new NotImplementedException();
+		return attribute_ == 1 ? bririlin.unity.ui.Graphics.GetColorOfRGB(255, 120, 40) : attribute_ == 2 ? bririlin.unity.ui.Graphics.GetColorOfRGB(120, 200, 255) : bririlin.unity.ui.Graphics.GetColorOfRGB(255, 255, 160);
 	}
 
+	/// <summary>A critical shakes twice as hard.</summary>
 	public int GetShakeScale()
 	{
-		throw new NotImplementedException();
+		return Array.IndexOf(critical_, true) != -1 ? 2 : 1;
 	}
 }
