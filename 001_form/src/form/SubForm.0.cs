@@ -668,6 +668,7 @@ namespace form
 		/// <summary>Settings, how to play, saving, messages and news; the back label closes the rest with -1.</summary>
 		private bool _update3()
 		{
+			if (System.Array.IndexOf(BATTLE_TYPES, type_) != -1) return _updateBattle();
 			if (type_ == 8)
 			{
 				ScrollControl(CONFIG_NAMES.Length, CONFIG_NAMES.Length);

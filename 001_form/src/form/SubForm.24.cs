@@ -1,0 +1,162 @@
+using System;
+using data;
+using game;
+using game.field;
+
+namespace form
+{
+	public partial class SubForm
+	{
+		// The battle's command dialogs: 155 the command (attack or skill), 53 a skill card, 51 an arms card.
+		private static readonly int[] BATTLE_TYPES = { TYPE_SKILL_CHARA, TYPE_SKILL_SELECT, TYPE_ARMS_SELECT, TYPE_TARGET_SELECT, TYPE_CARD_SELECT, TYPE_CARD_REPAINT, 51, 53, 155 };
+
+		/// <summary>
+		/// The battle's command dialogs. Each passes its child's answer up: a chosen target comes back
+		/// with result 0 and the command in the CommandBox, -1 is back.
+		/// </summary>
+		private bool _updateBattle()
+		{
+			CommandBox box = CommandBox.GetInstance();
+			if ((object)dialog_ != null)
+			{
+				int result = dialog_.result_;
+				dialog_ = null;
+				if (result != -1 || type_ == 51 || type_ == 53 || type_ == 155)
+				{
+					return Pop(result);
+				}
+			}
+			if (type_ == 51 || type_ == 53 || type_ == 155)
+			{
+				// 155 opens the arms (select_ 0) or the skills (1); a card opens its own list.
+				if (canvas_.CheckKeyRepeat(CTRL.UP) || canvas_.CheckKeyRepeat(CTRL.DOWN))
+				{
+					select_ = 1 - select_;
+				}
+				if (type_ == 155 && !canvas_.CheckKeyPulse(CTRL.A) && !apdat_.IsPushSoftLabel(Command.RETURN))
+				{
+					return true;
+				}
+				if (type_ == 155 && apdat_.IsPushSoftLabel(Command.RETURN))
+				{
+					return Pop(-1);
+				}
+				bool arms = type_ == 51 || (type_ == 155 && select_ == 0);
+				return PushBattle(arms ? TYPE_ARMS_SELECT : TYPE_SKILL_SELECT);
+			}
+			if (apdat_.IsPushSoftLabel(Command.RETURN))
+			{
+				if (type_ == TYPE_TARGET_SELECT || type_ == TYPE_CARD_SELECT)
+				{
+					box.SetMode(value1_);
+				}
+				return Pop(-1);
+			}
+			if (type_ == TYPE_SKILL_CHARA)
+			{
+				int n = Array.IndexOf(fighters_, null);
+				ScrollControl(n == -1 ? fighters_.Length : n, 4);
+				if (canvas_.CheckKeyPulse(CTRL.A))
+				{
+					fighter_ = fighters_[select_];
+					return PushBattle(TYPE_SKILL_SELECT);
+				}
+			}
+			else if (type_ == TYPE_SKILL_SELECT)
+			{
+				ScrollControl(list1_.Length, list1_.Length);
+				if (canvas_.CheckKeyPulse(CTRL.A))
+				{
+					skill_ = list1_[select_] == -1 ? null : apdat_.skillData_[list1_[select_]];
+					// A greyed skill (too few FP or uses, or not for here) refuses.
+					if (!fighter_.CheckUsableSkill(skill_, formMan_.GetForm(0) == apdat_.frmField_, card_, null))
+					{
+						return true;
+					}
+					return PushBattle(skill_.armsCategories_.Length > 0 ? TYPE_ARMS_SELECT : TYPE_TARGET_SELECT);
+				}
+			}
+			else if (type_ == TYPE_ARMS_SELECT)
+			{
+				ScrollControl(qlist1_.Length, qlist1_.Length);
+				if (canvas_.CheckKeyPulse(CTRL.A))
+				{
+					// A greyed weapon refuses.
+					if (qlist1_[select_][1] != 1)
+					{
+						return true;
+					}
+					parts_ = fighter_.airplane_.parts_[1][qlist1_[select_][0]];
+					return PushBattle(TYPE_TARGET_SELECT);
+				}
+			}
+			else if (type_ == TYPE_TARGET_SELECT)
+			{
+				BattleTarget[] targets = box.GetTargets();
+				int d = canvas_.CheckKeyRepeat(CTRL.LEFT) || canvas_.CheckKeyRepeat(CTRL.UP) ? -1 : canvas_.CheckKeyRepeat(CTRL.RIGHT) || canvas_.CheckKeyRepeat(CTRL.DOWN) ? 1 : 0;
+				// The cursor skips the slots nobody stands in.
+				for (int i = 0; d != 0 && i < targets.Length; i++)
+				{
+					box.select_ = (box.select_ + d + targets.Length) % targets.Length;
+					if (targets[box.select_].units_.Size() > 0)
+					{
+						break;
+					}
+				}
+				if (canvas_.CheckKeyPulse(CTRL.A) && targets[box.select_].units_.Size() > 0)
+				{
+					box.target_ = targets[box.select_];
+					box.skillUnit_ = fighter_.unit_;
+					box.skill_ = skill_;
+					box.parts_ = parts_;
+					box.item_ = itemData_;
+					box.SetMode(value1_);
+					return Pop(0);
+				}
+			}
+			else if (type_ == TYPE_CARD_SELECT)
+			{
+				int n = apdat_.cards_.Size();
+				if (canvas_.CheckKeyRepeat(CTRL.LEFT))
+				{
+					box.select_ = (box.select_ + n - 1) % n;
+				}
+				else if (canvas_.CheckKeyRepeat(CTRL.RIGHT))
+				{
+					box.select_ = (box.select_ + 1) % n;
+				}
+				else if (canvas_.CheckKeyPulse(CTRL.A))
+				{
+					card_ = (Card)apdat_.cards_.ElementAt(box.select_);
+					int chosen = box.select_;
+					box.skillCard_ = card_;
+					box.SetMode(value1_);
+					return Pop(chosen);
+				}
+			}
+			else if (type_ == TYPE_CARD_REPAINT)
+			{
+				ScrollControl(list1_.Length, list1_.Length);
+				if (canvas_.CheckKeyPulse(CTRL.A))
+				{
+					card_.type_ = list1_[select_];
+					return Pop(select_);
+				}
+			}
+			return true;
+		}
+
+		/// <summary>Opens the next command dialog with this one's choice so far.</summary>
+		private bool PushBattle(int type)
+		{
+			SubForm f = new SubForm(type);
+			f.fighter_ = fighter_;
+			f.skill_ = skill_;
+			f.parts_ = parts_;
+			f.card_ = card_;
+			f.itemData_ = itemData_;
+			dialog_ = f;
+			return Push(f);
+		}
+	}
+}
