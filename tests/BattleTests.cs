@@ -1,0 +1,245 @@
+using System;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using bririlin.unity.input.constant;
+using bririlin.unity.ui;
+using data;
+using form;
+using game;
+using game.field;
+using main;
+using Xunit;
+using Graphics = bririlin.unity.ui.Graphics;
+
+namespace Tests
+{
+	/// <summary>The battle and its result, on a field built as the worker's mode 1 builds it: a friend plane and an enemy creature.</summary>
+	public class BattleTests : IDisposable
+	{
+		private readonly GameMain app_ = TestApp.StartGame();
+		private readonly AppData apdat_ = AppData.GetInstance();
+		private readonly Graphics g_ = new Graphics();
+		private FieldUnit friend_;
+		private FieldUnit enemy_;
+
+		public void Dispose()
+		{
+			TestApp.Restore();
+		}
+
+		private static FieldGroup Group(int type, FieldUnit unit)
+		{
+			FieldGroup group = new FieldGroup();
+			group.units_ = new FieldUnit[3];
+			typeof(FieldGroup).GetField("type_", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(group, type);
+			group.SetFrontUnit(unit, 0);
+			return group;
+		}
+
+		/// <summary>A pilot with 操縦 10, 射撃 30 in a plane of durability 50, against a ワタリドリ of strength 10.</summary>
+		private BattleForm StartBattle()
+		{
+			Character pilot = new Character(0);
+			pilot.NewGame();
+			pilot.name_ = "アオイ";
+			pilot.status_[1] = 3;
+			pilot.status_[2] = 10;
+			pilot.status_[3] = 30;
+			Airplane plane = new Airplane();
+			plane.durability_ = 50;
+			Fighter f = new Fighter();
+			f.Init(0, plane, 1, pilot, 0, 100, 100, false, 2);
+			friend_ = new FieldUnit();
+			friend_.Init(1, f);
+			Fighter e = new Fighter();
+			e.Init(1, apdat_.creatureData_[0], 1, 100, false, 2);
+			enemy_ = new FieldUnit();
+			enemy_.Init(2, e);
+			Field field = new Field();
+			field.myGroup_ = Group(0, friend_);
+			field.myGroup_.target_ = Group(1, enemy_);
+			field.myGroup_.target_.target_ = field.myGroup_;
+			apdat_.field_ = field;
+			BattleForm battle = apdat_.frmBattle_;
+			battle.Init();
+			return battle;
+		}
+
+		private static object Call(object o, string name, params object[] args)
+		{
+			return o.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, args);
+		}
+
+		[Fact]
+		public void BattleShowsBothSidesWithTheirDurability()
+		{
+			BattleForm battle = StartBattle();
+			battle.Draw(g_);
+			Assert.Contains(g_.drawn_, s => s.Contains("アオイ"));
+			Assert.Contains(g_.drawn_, s => s.Contains("ワタリドリ"));
+			Assert.Contains(g_.drawn_, s => s.Contains("\"50\""));
+			Assert.Contains(g_.drawn_, s => s.Contains("\"10\""));
+		}
+
+		[Fact]
+		public void AShotAtTheChosenTargetLowersTheEnemysShownDurability()
+		{
+			BattleForm battle = StartBattle();
+			Fighter e = enemy_.fighter_;
+			// The shot's power is the pilot's 射撃 30, less the enemy's defence (a tenth of 10).
+			int damage = e.GetAttackDamage(friend_.fighter_, friend_.fighter_.GetStatus(3), 0, 0, 0, false);
+			Assert.Equal(29, damage);
+			Assert.Equal(58, e.GetAttackDamage(friend_.fighter_, 30, 0, 0, 0, true));
+			e.SubStatus(0, 4, false);
+			battle.Draw(g_);
+			Assert.Contains(g_.drawn_, s => s.Contains("\"6\""));
+			e.SubStatus(0, damage, false);
+			Assert.True(e.IsShootDown());
+			// Nobody left on the enemies' side wins the battle.
+			e.CrashMode(true);
+			e.state_ = 3;
+			Assert.False((bool)Call(battle, "CheckCrashUnit"));
+			Assert.Equal(0, typeof(BattleForm).GetField("battleResult_", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(battle));
+		}
+
+		[Fact]
+		public void FireAgainstAFireCreatureDoesHalf()
+		{
+			StartBattle();
+			Fighter lizard = new Fighter();
+			lizard.Init(1, apdat_.creatureData_[2], 1, 100, false, 0);
+			Assert.Equal(50, lizard.GetAttributeDamageRatio(1));
+			Assert.Equal((40 - 3) * 50 / 100, lizard.GetAttackDamage(friend_.fighter_, 40, 1, 0, 0, false));
+		}
+
+		[Fact]
+		public void ASkillWithTooFewPointsIsRefused()
+		{
+			StartBattle();
+			Fighter f = friend_.fighter_;
+			SkillData focus = apdat_.skillData_[1];
+			f.pilot_.skillLevel_[1] = 1;
+			Assert.Equal(6, f.GetFuelConsumeSkill(focus));
+			Assert.False(f.CheckUsableSkill(focus, false, null, null));
+			f.AddStatus(1, 3);
+			Assert.True(f.CheckUsableSkill(focus, false, null, null));
+			// Not a field skill.
+			Assert.False(f.CheckUsableSkill(focus, true, null, null));
+		}
+
+		[Fact]
+		public void AnEnemysTurnShootsTheFriend()
+		{
+			BattleForm battle = StartBattle();
+			BattleTarget t = (BattleTarget)RuntimeHelpers.GetUninitializedObject(typeof(BattleTarget));
+			t.units_ = new java.util.Vector();
+			t.units_.AddElement(friend_);
+			Call(battle, "ExecuteSkill", enemy_, null, null, t, -1, null);
+			Assert.Equal(1, apdat_.bullets_.Size());
+			Bullet b = (Bullet)apdat_.bullets_.ElementAt(0);
+			Assert.Same(friend_.fighter_, b.target_);
+			Assert.Equal(10, b.damage_[0]);
+			Assert.Equal(1, enemy_.records_[5]);
+		}
+
+		[Fact]
+		public void WinningShowsTheExperienceAndItemsAndGivesThem()
+		{
+			StartBattle();
+			ResultForm result = new ResultForm();
+			result.Start(apdat_.frmField_, 0, null, null, null);
+			result.AddUnit(friend_, 5);
+			result.SetExp(20);
+			result.AddItem(new DataPack(apdat_.itemData_[1]));
+			app_.GetFormManager().Push(result);
+			TestApp.Frame(app_);
+			result.Draw(g_);
+			Assert.Contains(g_.drawn_, s => s.Contains("経験値 +25"));
+			Assert.Contains(g_.drawn_, s => s.Contains("回復薬 を手に入れた"));
+			result.items_.RemoveAllElements();
+			long money = apdat_.save_.lngs[1];
+			result.Give();
+			result.Give();
+			Assert.Equal(25, friend_.fighter_.airplane_.exp_);
+			Assert.Equal(money + 20 * ResultForm.MONEY_PER_EXP, (long)apdat_.save_.lngs[1]);
+		}
+
+		[Fact]
+		public void CommandBoxOffersTheCardsThenWaitAndCommand()
+		{
+			StartBattle();
+			apdat_.cards_.RemoveAllElements();
+			apdat_.cards_.AddElement(new Card());
+			CommandBox box = CommandBox.GetInstance();
+			box.SetMode(2);
+			Canvas canvas = Canvas.GetInstance();
+			canvas.KeyClick(KEY.A);
+			canvas.DecideKeyState();
+			Assert.Equal(new[] { 6, 0 }, box.Update(true));
+			box.select_ = 1;
+			Assert.Equal(new[] { 7, 0 }, box.Update(true));
+			box.select_ = 2;
+			Assert.Equal(new[] { 8, 0 }, box.Update(true));
+			Assert.Null(box.Update(false));
+		}
+
+		[Fact]
+		public void EffectsAndObjectsAreDrawnFarToNear()
+		{
+			StartBattle();
+			Viewport view = new Viewport();
+			apdat_.ClearZSortObjects();
+			apdat_.AddEffectDamage(view, null, 29, false, 10, 20, 0, 0, 0, 0, 10);
+			apdat_.RenderEffectObjects(view, 0, 0);
+			apdat_.InsertGameObject(0, 1, -1, -5, -1, 0, 0, 0, 0, 8, 8);
+			apdat_.DrawZSortObjects(g_, 0, true);
+			int rect = g_.drawn_.FindIndex(s => s.StartsWith("rect 0,0 8x8"));
+			int text = g_.drawn_.FindIndex(s => s.Contains("\"29\""));
+			Assert.True(rect != -1 && rect < text);
+			for (int i = 0; i < 30; i++)
+			{
+				apdat_.UpdateEffectObjects();
+			}
+			Assert.Equal(0, apdat_.effectObjects_.Size());
+		}
+
+		[Fact]
+		public void CardsComboAndFillTheAuraGauge()
+		{
+			StartBattle();
+			apdat_.cards_.RemoveAllElements();
+			for (int i = 0; i < 3; i++)
+			{
+				Card c = new Card();
+				c.type_ = i < 2 ? 2 : 3;
+				apdat_.cards_.AddElement(c);
+			}
+			Assert.Equal(new[] { 2, 1 }, apdat_.GetCardComboLevel(2, 1));
+			Assert.Equal(new[] { 1, 0 }, apdat_.GetCardComboLevel(3, 1));
+			Character chara = friend_.fighter_.pilot_;
+			apdat_.characters_ = new Character[] { chara };
+			int level = chara.auraLevel_;
+			apdat_.AddAuraGauge(chara, AppData.AURA_GAUGE_MAX, false, null);
+			apdat_.UpdateAuraGauge();
+			Assert.Equal(level + 1, chara.auraLevel_);
+		}
+
+		[Fact]
+		public void RunwayLandsTheNewPlane()
+		{
+			RunwayForm runway = new RunwayForm(0);
+			runway.airplane_ = new Airplane(apdat_.airplaneData_[0]);
+			app_.GetFormManager().Push(runway);
+			for (int i = 0; i < 45; i++)
+			{
+				TestApp.Frame(app_);
+			}
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("到着した"));
+			Canvas canvas = Canvas.GetInstance();
+			app_.PostInput(() => canvas.KeyClick(KEY.A));
+			TestApp.Frame(app_);
+			TestApp.Frame(app_);
+			Assert.NotSame(runway, app_.GetFormManager().GetTopForm());
+		}
+	}
+}
