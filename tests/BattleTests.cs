@@ -241,5 +241,27 @@ namespace Tests
 			TestApp.Frame(app_);
 			Assert.NotSame(runway, app_.GetFormManager().GetTopForm());
 		}
+
+		[Fact]
+		public void ARewardAnnouncementClosesOnATapOnceItsTextIsUp()
+		{
+			SubForm lunch = new SubForm(SubForm.TYPE_NEW_LUNCH);
+			lunch.itemData_ = apdat_.itemData_[1];
+			app_.GetFormManager().Push(lunch);
+			TestApp.Frame(app_);
+			Canvas canvas = Canvas.GetInstance();
+			app_.PostInput(() => canvas.KeyClick(KEY.A));
+			TestApp.Frame(app_);
+			Assert.Same(lunch, app_.GetFormManager().GetTopForm());
+			for (int i = 0; i < 20; i++)
+			{
+				TestApp.Frame(app_);
+			}
+			app_.PostInput(() => canvas.KeyClick(KEY.A));
+			TestApp.Frame(app_);
+			TestApp.Frame(app_);
+			Assert.Equal(0, lunch.result_);
+			Assert.NotSame(lunch, app_.GetFormManager().GetTopForm());
+		}
 	}
 }

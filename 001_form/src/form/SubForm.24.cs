@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using data;
 using game;
 using game.field;
@@ -7,8 +8,15 @@ namespace form
 {
 	public partial class SubForm
 	{
+		// The rewards' announcements: a tap closes them once their text is up.
+		private static readonly int[] REWARD_TYPES = { TYPE_RANKUP, TYPE_NEW_AIRPLANE, TYPE_NEW_PARTS, TYPE_NEW_LUNCH, TYPE_GIFT, TYPE_WAIRO_GIFT, TYPE_PHOTO_BONUS, TYPE_GUEST, TYPE_ADV_SPECIAL_BONUS, TYPE_TOWN_GROWTH, TYPE_ACQUIRE_DECORATION, TYPE_RATING_UP, TYPE_DECORATION_INFO };
+		// The announcements whose draw counts frame_ up to their text.
+		private static readonly int[] ANNOUNCE_TYPES = { TYPE_RANKUP, TYPE_NEW_AIRPLANE, TYPE_NEW_PARTS, TYPE_NEW_LUNCH, TYPE_GIFT, TYPE_WAIRO_GIFT, TYPE_PHOTO_BONUS, TYPE_GUEST };
+		// The frame the announcements' text shows from, as their draw counts it.
+		private const int REWARD_TEXT_FRAME = 17;
 		// The battle's command dialogs: 155 the command (attack or skill), 53 a skill card, 51 an arms card.
-		private static readonly int[] BATTLE_TYPES = { TYPE_SKILL_CHARA, TYPE_SKILL_SELECT, TYPE_ARMS_SELECT, TYPE_TARGET_SELECT, TYPE_CARD_SELECT, TYPE_CARD_REPAINT, 51, 53, 155 };
+		private static readonly int[] COMMAND_TYPES = { TYPE_SKILL_CHARA, TYPE_SKILL_SELECT, TYPE_ARMS_SELECT, TYPE_TARGET_SELECT, TYPE_CARD_SELECT, TYPE_CARD_REPAINT, 51, 53, 155 };
+		private static readonly int[] BATTLE_TYPES = COMMAND_TYPES.Concat(REWARD_TYPES).ToArray();
 
 		/// <summary>
 		/// The battle's command dialogs. Each passes its child's answer up: a chosen target comes back
@@ -17,6 +25,10 @@ namespace form
 		private bool _updateBattle()
 		{
 			CommandBox box = CommandBox.GetInstance();
+			if (Array.IndexOf(REWARD_TYPES, type_) != -1)
+			{
+				return _updateReward();
+			}
 			if ((object)dialog_ != null)
 			{
 				int result = dialog_.result_;
@@ -142,6 +154,31 @@ namespace form
 					card_.type_ = list1_[select_];
 					return Pop(select_);
 				}
+			}
+			return true;
+		}
+
+		/// <summary>The medal info pages with left and right; the others close on a tap once shown; back closes all.</summary>
+		private bool _updateReward()
+		{
+			if (type_ == TYPE_DECORATION_INFO)
+			{
+				if (canvas_.CheckKeyRepeat(CTRL.LEFT))
+				{
+					page_ = (page_ + list1_.Length - 1) % list1_.Length;
+				}
+				else if (canvas_.CheckKeyRepeat(CTRL.RIGHT))
+				{
+					page_ = (page_ + 1) % list1_.Length;
+				}
+			}
+			else if (canvas_.CheckKeyPulse(CTRL.A) && (frame_ >= REWARD_TEXT_FRAME || Array.IndexOf(ANNOUNCE_TYPES, type_) == -1))
+			{
+				return Pop(0);
+			}
+			if (apdat_.IsPushSoftLabel(Command.RETURN))
+			{
+				return Pop(-1);
 			}
 			return true;
 		}
