@@ -263,5 +263,54 @@ namespace Tests
 			Assert.Equal(0, lunch.result_);
 			Assert.NotSame(lunch, app_.GetFormManager().GetTopForm());
 		}
+
+		[Fact]
+		public void ALostSideEndsTheBattleAsWipedOut()
+		{
+			BattleForm battle = StartBattle();
+			friend_.fighter_.CrashMode(true);
+			Assert.True((bool)Call(battle, "CheckCrashUnit"));
+			friend_.fighter_.state_ = 3;
+			Assert.False((bool)Call(battle, "CheckCrashUnit"));
+			Assert.Equal(1, typeof(BattleForm).GetField("battleResult_", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(battle));
+		}
+
+		[Fact]
+		public void CardChoiceAndRepaint()
+		{
+			StartBattle();
+			apdat_.cards_.RemoveAllElements();
+			for (int i = 0; i < 2; i++)
+			{
+				Card c = new Card();
+				c.value_ = i + 1;
+				apdat_.cards_.AddElement(c);
+			}
+			CommandBox.GetInstance().SetMode(2);
+			SubForm choice = new SubForm(SubForm.TYPE_CARD_SELECT);
+			choice.fighter_ = friend_.fighter_;
+			app_.GetFormManager().Push(choice);
+			TestApp.Frame(app_);
+			Assert.Equal(6, CommandBox.GetInstance().mode_);
+			Canvas canvas = Canvas.GetInstance();
+			app_.PostInput(() => canvas.KeyClick(KEY.Right));
+			TestApp.Frame(app_);
+			app_.PostInput(() => canvas.KeyClick(KEY.A));
+			TestApp.Frame(app_);
+			Assert.Equal(1, choice.result_);
+			Assert.Equal(2, choice.card_.value_);
+			Assert.Equal(2, CommandBox.GetInstance().mode_);
+
+			SubForm repaint = new SubForm(SubForm.TYPE_CARD_REPAINT);
+			repaint.card_ = choice.card_;
+			app_.GetFormManager().Push(repaint);
+			TestApp.Frame(app_);
+			TestApp.Frame(app_);
+			int type = repaint.list1_[0];
+			app_.PostInput(() => canvas.KeyClick(KEY.A));
+			TestApp.Frame(app_);
+			Assert.Equal(type, choice.card_.type_);
+			Assert.NotEqual(0, type);
+		}
 	}
 }
