@@ -140,6 +140,7 @@ namespace Tests
 			Assert.Same(friend_.fighter_, b.target_);
 			Assert.Equal(10, b.damage_[0]);
 			Assert.Equal(1, enemy_.records_[5]);
+			Assert.Equal(4, b.data_.hitStruckDelay_);
 		}
 
 		[Fact]

@@ -572,7 +572,6 @@ public partial class BattleForm : MyFormBase {
 				continue;
 			}
 			Bullet b = new Bullet();
-			b.data_ = SHOT;
 			b.from_ = from;
 			b.target_ = tgt;
 			b.targets_ = new Fighter[]{tgt};
@@ -586,6 +585,8 @@ public partial class BattleForm : MyFormBase {
 			b.influence_ = new int[]{100};
 			b.badEnchantRatio_ = new int[tgt.badEnchantRatio_.Length];
 			b.attribute_ = parts!=null ? parts.GetAttribute() : from.creature_!=null ? from.creature_.attribute_ : 0;
+			// A shot of attribute n flies as bullet n.
+			b.data_ = apdat_.GetBulletData(b.attribute_);
 			b.parts_ = parts;
 			b.view_ = GetRenderView(tu);
 			int[] pos = GetEffectPosition(tu);
@@ -604,9 +605,6 @@ public partial class BattleForm : MyFormBase {
 		}
 		ChangeState(6);
 		}
-
-	// The shot every attack fires: no sounds or effects of its own, the hit shown 4 frames.
-	private static readonly data.BulletData SHOT = new data.BulletData{hitExplodeEffect_ = new int[0], hitStruckEffect_ = new int[0], hitStruckDelay_ = 4};
 
 	private int GetCardAuraGaugeUp(Card card) {
 		// A card fills the aura gauge ten per point of its value.

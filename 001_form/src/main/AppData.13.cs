@@ -20,6 +20,18 @@ namespace main
 		// The aura gauge of each character id in the battle.
 		private int[] auraGauge_;
 
+		public BulletData[] bulletData_;
+
+		/// <summary>The bullet kind, read from Data/bullet.tsv on first use.</summary>
+		public BulletData GetBulletData(int id)
+		{
+			if (bulletData_ == null)
+			{
+				bulletData_ = LoadTable<BulletData>("bullet.tsv");
+			}
+			return bulletData_[id];
+		}
+
 		/// <summary>For each side (0 the unit's own, 1 the one it fights), a target per front slot.</summary>
 		public BattleTarget[][] MakeTargetMap(FieldUnit unit, SkillData skill, Parts parts, int index, ItemData item)
 		{
