@@ -579,8 +579,8 @@ public partial class BattleForm : MyFormBase {
 			bool hit = Util.Random(100) < AppData.Clamp(80+from.GetStatus(2)-tgt.GetStatus(4), 5, 95);
 			b.hit_ = new bool[]{hit};
 			b.critical_ = new bool[]{hit && Util.Random(20)==0};
-			// The shot's power: the value given (a card's), else the shooter's 射撃.
-			b.damage_ = new int[]{value>0 ? value : from.GetStatus(3)};
+			// The shot's power: the shooter's 射撃, plus the value of the card it was chosen with.
+			b.damage_ = new int[]{from.GetStatus(3)+AppData.ClampMin(value, 0)};
 			b.attackTechnique_ = new int[]{from.GetStatus(2)};
 			b.influence_ = new int[]{100};
 			b.badEnchantRatio_ = new int[tgt.badEnchantRatio_.Length];
