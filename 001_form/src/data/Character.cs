@@ -135,9 +135,13 @@ namespace data
 				jobRank_[job] = 1;
 			}
 			// A job opens every skill up to the skill's own maximum level (the data gives jobs no skill lists).
+			SkillData[] skills = main.AppData.GetInstance().skillData_;
 			for (int i = 0; i < skillLevelMax_.Length; i++)
 			{
-				skillLevelMax_[i] = Math.Max(skillLevelMax_[i], main.AppData.GetInstance().skillData_[i].GetLevelMax());
+				if (skills[i] != null)
+				{
+					skillLevelMax_[i] = Math.Max(skillLevelMax_[i], skills[i].GetLevelMax());
+				}
 			}
 		}
 
@@ -199,12 +203,16 @@ namespace data
 		public int[][] GetSkillTable()
 		{
 			// Every skill of the data is open to a pilot, abilities and skills to equip alike.
-			int[] ids = new int[main.AppData.GetInstance().skillData_.Length];
-			for (int i = 0; i < ids.Length; i++)
+			java.util.Vector ids = new java.util.Vector();
+			SkillData[] skills = main.AppData.GetInstance().skillData_;
+			for (int i = 0; i < skills.Length; i++)
 			{
-				ids[i] = i;
+				if (skills[i] != null)
+				{
+					ids.AddElement(new java.lang.JInteger(i));
+				}
 			}
-			return new int[][] { ids };
+			return new int[][] { main.Util.IntegerVectorToIntAry(ids) };
 		}
 
 		public int[] GetAcquireSkillRatio(int skillId, int value)

@@ -670,6 +670,7 @@ namespace form
 			if (System.Array.IndexOf(PLANE_TYPES, type_) != -1) return _updatePlane();
 			if (System.Array.IndexOf(SHOP_TYPES, type_) != -1) return _updateShop();
 			if (System.Array.IndexOf(BASE_TYPES, type_) != -1) return _updateBase();
+			if (System.Array.IndexOf(BATTLE_TYPES, type_) != -1) return _updateBattle();
 			if (type_ == 8)
 			{
 				ScrollControl(CONFIG_NAMES.Length, CONFIG_NAMES.Length);

@@ -561,35 +561,11 @@ namespace main
 		public int GetAcquireDecorations() { throw new NotImplementedException(); }
 		// A built room for planes holds one plane.
 		public int GetAirplaneMax() { return hangar_.GetFloorNum(1, true); }
-		public int[] GetCardComboLevel(int type, int value) { throw new NotImplementedException(); }
 		public void SetCalendarBonus(int id, bool on) { throw new NotImplementedException(); }
 		public long GetPlayPoint() { throw new NotImplementedException(); }
 		public long[][] GetPlayPointDetails() { throw new NotImplementedException(); }
 
-		public BattleTarget[][] MakeTargetMap(FieldUnit unit, SkillData skill, Parts parts, int index, ItemData item) { throw new NotImplementedException(); }
 
-		public void AddAuraGauge(Character pilot, int value, bool popup, Card card) { throw new NotImplementedException(); }
-		public void UpdateAuraGauge() { throw new NotImplementedException(); }
-		public void DelEnchant(Fighter fighter, int skillId) { throw new NotImplementedException(); }
-		public void DelEnchant(Fighter fighter, Fighter.Enchant enchant) { throw new NotImplementedException(); }
-		public void UpdatePhotoBonus() { throw new NotImplementedException(); }
-		public Effect AddEffectObject(Viewport view, Fighter fighter, int[] effects, int x, int y, int z, int h, int type = 0, float[] rotate = null) { throw new NotImplementedException(); }
-		public Effect AddEffectObject(Viewport view, Fighter fighter, int effect, int x, int y, int z, int h, int type = 0, float[] rotate = null, int scale = 100, int option = 0) { throw new NotImplementedException(); }
-		public void AddEffectMiss(Viewport view, Fighter fighter, int x, int y, int z, int h) { throw new NotImplementedException(); }
-		public void AddEffectDamage(Viewport view, Fighter fighter, int damage, bool critical, int x, int y, int z, int h, int dx, int dy, int life) { throw new NotImplementedException(); }
-		public void UpdateEffectObjects() { throw new NotImplementedException(); }
-		public void RenderEffectObjects(Viewport view, int originX, int originY) { throw new NotImplementedException(); }
-		public void ClearEffect3D() { throw new NotImplementedException(); }
-		public void UpdateEffect3D() { throw new NotImplementedException(); }
-		public void DrawEffect3D(Viewport view, int originX, int originY) { throw new NotImplementedException(); }
-		public void ClearVapour(Viewport view) { throw new NotImplementedException(); }
-		public void UpdateVapour() { throw new NotImplementedException(); }
-		public void RenderVapour(Viewport view, int originX, int originY) { throw new NotImplementedException(); }
-		public void RenderZBackGround(Viewport view, Field field, int frame) { throw new NotImplementedException(); }
-		public void ClearZSortObjects(int layer = -1) { throw new NotImplementedException(); }
-		public void InsertGameObject(int layer, int type, int id, int z, int seb, int frame, float x, float y, int a = 0, int b = 0, int c = 0) { throw new NotImplementedException(); }
-		public void Zsort(int layer) { throw new NotImplementedException(); }
-		public void DrawZSortObjects(Graphics g, int layer, bool clear) { throw new NotImplementedException(); }
 
 		//============ 描画
 		/// <summary>Fills from color1 to color2 in bands: direction 0 top to bottom, otherwise left to right.</summary>
@@ -832,7 +808,5 @@ namespace main
 		{
 			return frame / BODY_PARAMS[body][0] % resBody_.seb[body].GetMaxFrame();
 		}
-		public void DrawEnchantIcon(Graphics g, int x, int y, Fighter.Enchant enchant) { throw new NotImplementedException(); }
-		public void DrawCardMini(Graphics g, int x, int y, int type, int value, int anchor) { throw new NotImplementedException(); }
 	}
 }
