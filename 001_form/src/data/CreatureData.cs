@@ -61,13 +61,17 @@ namespace data
 
 		public Seb GetSeb()
 		{
-			throw new NotImplementedException();
+			return main.AppData.GetInstance().resField_.seb[seb_];
 		}
 
 		/// <summary>Prepares the creature's resources for a battle.</summary>
 		public void Use()
 		{
-			throw new NotImplementedException();
+			// Met on a field: the book shows it from now on.
+			if (state_ == 0)
+			{
+				ChangeState(1);
+			}
 		}
 
 		public override void Serialize(ByteArrayOutputStream bout)

@@ -64,23 +64,39 @@ namespace data
 
 		public int GetLevel()
 		{
-			throw new NotImplementedException();
+			// Five levels an area number, one a stage number and one a bell rung.
+			return GetArea().number_ * 5 + stageNo_ + bellUseNum_;
 		}
 
 		/// <summary>The stage's casket info; [3] is the number of caskets.</summary>
 		public int[] GetCasketInfo()
 		{
-			throw new NotImplementedException();
+			// {opened, still closed, 0, all}: the caskets are the map events of type 0 on the map.
+			int[] info = new int[4];
+			foreach (int[][] row in mapchips_)
+			{
+				foreach (int[] chip in row)
+				{
+					if (chip[2] >= 100 && main.AppData.GetInstance().mapEventData_[chip[2] - 100].type_ == 0)
+					{
+						info[main.AppData.GetInstance().mapEventData_[chip[2] - 100].state_ == 2 ? 0 : 1]++;
+						info[3]++;
+					}
+				}
+			}
+			return info;
 		}
 
 		public int GetStaminaCost()
 		{
-			throw new NotImplementedException();
+			// Stamina: two a level.
+			return GetLevel() * 2;
 		}
 
 		public long GetDepartCost()
 		{
-			throw new NotImplementedException();
+			// The departure fee: 100 a level.
+			return GetLevel() * 100L;
 		}
 
 		public long GetBellCost()
@@ -90,32 +106,57 @@ namespace data
 
 		public long GetPrizeGold()
 		{
-			throw new NotImplementedException();
+			// The goal's prize money: 500 a level.
+			return GetLevel() * 500L;
 		}
 
 		public int GetPrizeRankPoint()
 		{
-			throw new NotImplementedException();
+			// The goal's rank points: 10 a level.
+			return GetLevel() * 10;
 		}
 
 		public int GetClearBonusRatio(int turn)
 		{
-			throw new NotImplementedException();
+			// Percent of the prize: 100, plus up to 100 more for the turns left of the time limit.
+			return 100 + Math.Max(timeLimit_ - turn, 0) * 100 / Math.Max(timeLimit_, 1);
 		}
 
 		public int CalcAchieveRatio()
 		{
-			throw new NotImplementedException();
+			// The explored share of the ground cells, in hundredths of a percent; it never goes down.
+			int ground = 0;
+			int seen = 0;
+			for (int y = 0; y < mapchips_.Length; y++)
+			{
+				for (int x = 0; x < mapchips_[y].Length; x++)
+				{
+					if (mapchips_[y][x][1] != -1)
+					{
+						ground++;
+						seen += visibleMapChips_[y][x] > 0 ? 1 : 0;
+					}
+				}
+			}
+			return Math.Max(ground == 0 ? 0 : seen * 10000 / ground, achieveRatio_);
 		}
 
 		public int[][][] GetMap()
 		{
-			throw new NotImplementedException();
+			return mapchips_;
 		}
 
 		public void UpdateMap()
 		{
-			throw new NotImplementedException();
+			// The explored cells follow the map's size; a new stage has explored none.
+			if (visibleMapChips_ == null || visibleMapChips_.Length != mapchips_.Length)
+			{
+				visibleMapChips_ = new int[mapchips_.Length][];
+				for (int y = 0; y < mapchips_.Length; y++)
+				{
+					visibleMapChips_[y] = new int[mapchips_[y].Length];
+				}
+			}
 		}
 
 		/// <summary>

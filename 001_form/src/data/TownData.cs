@@ -38,7 +38,8 @@ namespace data
 
 		public int GetRenderFrame()
 		{
-			throw new NotImplementedException();
+			// The town's picture grows a frame every quarter of its growth.
+			return GetGrowth() / 2500;
 		}
 
 		public int GetItemMax(int index)

@@ -419,16 +419,6 @@ namespace main
 			save_.ints[25] = ClampMin((int)save_.ints[25] + value, 0);
 		}
 
-		public int GetStaminaMax()
-		{
-			throw new NotImplementedException();
-		}
-
-		public int GetStaminaMax(int rank)
-		{
-			throw new NotImplementedException();
-		}
-
 		public long GetHighScore()
 		{
 			return playPointHighScore_;
@@ -575,7 +565,6 @@ namespace main
 		public int GetAcceptQuestMax() { throw new NotImplementedException(); }
 		public int GetAcceptQuestNum() { throw new NotImplementedException(); }
 		public int GetAcquireDecorations() { throw new NotImplementedException(); }
-		public int GetAdvInventoryMax() { throw new NotImplementedException(); }
 		// A built room for planes holds one plane.
 		public int GetAirplaneMax() { return hangar_.GetFloorNum(1, true); }
 		public int GetStoreItemMax() { throw new NotImplementedException(); }
@@ -590,7 +579,6 @@ namespace main
 		public int GetComposeExp(DataPack pack) { throw new NotImplementedException(); }
 		public int[] GetCardComboLevel(int type, int value) { throw new NotImplementedException(); }
 		public void SetCalendarBonus(int id, bool on) { throw new NotImplementedException(); }
-		public long GetPlayPoint() { throw new NotImplementedException(); }
 		public long[][] GetPlayPointDetails() { throw new NotImplementedException(); }
 
 		public Item GetItem(int itemId, int quality) { throw new NotImplementedException(); }

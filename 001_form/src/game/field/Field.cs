@@ -6,6 +6,9 @@ namespace game.field
 	/// <summary>The field map of one stage or quest, with the player's group on it.</summary>
 	public class Field
 	{
+		/// <summary>The width and height of a map cell on the screen.</summary>
+		public const int CELL_SIZE = 30;
+
 		public AreaData data_;
 		public StageData stage_;
 		public Quest quest_;
@@ -22,7 +25,58 @@ namespace game.field
 
 		public void Init(AreaData area, StageData stage)
 		{
-			throw new NotImplementedException();
+			data_ = area;
+			stage_ = stage;
+			quest_ = null;
+			landform_ = area.baseLandform_;
+			defeatEnemies_ = 0;
+			turn_ = 0;
+			stage.UpdateMap();
+			int[][][] map = stage.GetMap();
+			mapchips_ = new FieldChip[map.Length][];
+			for (int y = 0; y < map.Length; y++)
+			{
+				mapchips_[y] = new FieldChip[map[y].Length];
+				for (int x = 0; x < map[y].Length; x++)
+				{
+					// Cells without ground have no chip.
+					if (map[y][x][1] == -1)
+					{
+						continue;
+					}
+					mapchips_[y][x] = new FieldChip();
+					if (map[y][x][2] >= 100)
+					{
+						mapchips_[y][x].eventId_ = map[y][x][2];
+					}
+				}
+			}
+			// The team that departs: each member of battleTeam_ in its plane, as a unit of the player's group.
+			main.AppData apdat = main.AppData.GetInstance();
+			FieldUnit[] units = new FieldUnit[apdat.battleTeam_.Length];
+			for (int k = 0; k < units.Length; k++)
+			{
+				Character chara = apdat.battleTeam_[k];
+				if (chara == null || chara.plane_ == null)
+				{
+					continue;
+				}
+				Fighter fighter = new Fighter();
+				fighter.Init(2, chara.plane_, 1, chara, 0, 100, 100, false, 0);
+				fighter.SetShapeParts();
+				fighter.SetPosition(0f, 0f, 3000f);
+				units[k] = new FieldUnit();
+				units[k].Init(0, fighter);
+			}
+			myGroup_ = new FieldGroup();
+			myGroup_.Init(this, units, 0);
+			for (int k = 0; k < units.Length; k++)
+			{
+				if (units[k] != null)
+				{
+					units[k].Ready();
+				}
+			}
 		}
 
 		public int GetTurn()
@@ -30,15 +84,44 @@ namespace game.field
 			return turn_;
 		}
 
+		/// <summary>A move of the group takes a turn.</summary>
+		public void NextTurn()
+		{
+			turn_++;
+		}
+
 		/// <summary>The stage image sprites the map chips use; -1 marks an unused entry.</summary>
 		public int[] GetUsingSebList()
 		{
-			throw new NotImplementedException();
+			int[][][] map = stage_.GetMap();
+			java.util.Vector vec = new java.util.Vector();
+			for (int y = 0; y < map.Length; y++)
+			{
+				for (int x = 0; x < map[y].Length; x++)
+				{
+					vec.AddElement(new java.lang.JInteger(mapchips_[y][x] == null ? -1 : map[y][x][0]));
+				}
+			}
+			return main.Util.IntegerVectorToIntAry(vec);
 		}
 
 		public CreatureData[] GetUsingCreatureList()
 		{
-			throw new NotImplementedException();
+			// The creatures that live on the field's landform.
+			java.util.Vector vec = new java.util.Vector();
+			foreach (CreatureData creature in main.AppData.GetInstance().creatureData_)
+			{
+				if (creature != null && creature.GetHabitatRatio(landform_) > 0)
+				{
+					vec.AddElement(creature);
+				}
+			}
+			CreatureData[] list = new CreatureData[vec.Size()];
+			for (int i = 0; i < list.Length; i++)
+			{
+				list[i] = (CreatureData)vec.ElementAt(i);
+			}
+			return list;
 		}
 
 		public int GetGroundArea()
@@ -54,7 +137,7 @@ namespace game.field
 		/// <summary>Screen position {x, y} of map cell (x, y).</summary>
 		public static int[] GetCellPosition(int x, int y)
 		{
-			throw new NotImplementedException();
+			return new int[] { x * CELL_SIZE, y * CELL_SIZE };
 		}
 	}
 }

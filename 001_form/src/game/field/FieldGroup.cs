@@ -23,7 +23,12 @@ namespace game.field
 
 		public void Init(Field field, FieldUnit[] units, int type)
 		{
-			throw new NotImplementedException();
+			type_ = type;
+			units_ = units;
+			for (int i = 0; i < units.Length; i++)
+			{
+				SetUnit(units[i]);
+			}
 		}
 
 		/// <summary>Adds a unit to the group; null is ignored.</summary>
@@ -45,17 +50,34 @@ namespace game.field
 
 		public FieldUnit GetMainUnit()
 		{
-			throw new NotImplementedException();
+			// The first unit in front.
+			for (int i = 0; i < units_.Length; i++)
+			{
+				if (units_[i] != null)
+				{
+					return units_[i];
+				}
+			}
+			return null;
 		}
 
 		public FieldUnit GetLeader()
 		{
-			throw new NotImplementedException();
+			// The unit the team's leader flies, else the main unit.
+			for (int i = 0; i < units_.Length; i++)
+			{
+				if (units_[i] != null && units_[i].fighter_.pilot_ == main.AppData.GetInstance().GetLeader())
+				{
+					return units_[i];
+				}
+			}
+			return GetMainUnit();
 		}
 
 		public string GetGroupName()
 		{
-			throw new NotImplementedException();
+			FieldUnit unit = GetMainUnit();
+			return unit == null ? "" : unit.GetName();
 		}
 
 		/// <summary>Percent added to a town's growth.</summary>

@@ -35,7 +35,12 @@ namespace game.field
 
 		public void Ready()
 		{
-			throw new NotImplementedException();
+			// A new sortie: its records and gains start from nothing.
+			records_ = new int[9];
+			accumulatedDamage_ = 0;
+			acquireExp_ = 0;
+			skillUseNum_ = new int[main.AppData.GetInstance().skillData_.Length];
+			fukidashi_ = -1;
 		}
 
 		public string GetName()
@@ -56,12 +61,13 @@ namespace game.field
 
 		public bool IsExistField()
 		{
-			throw new NotImplementedException();
+			// On the field while it holds a front slot of its group.
+			return group_ != null && System.Array.IndexOf(group_.units_, this) != -1;
 		}
 
 		public StatusBox GetStatusBox()
 		{
-			throw new NotImplementedException();
+			return main.AppData.GetInstance().statusBox_[System.Array.IndexOf(group_.units_, this)];
 		}
 
 		/// <summary>Shows speech bubble <paramref name="id"/> from its first frame; -1 hides it.</summary>
@@ -73,7 +79,10 @@ namespace game.field
 
 		public void UpdateFukidashi()
 		{
-			throw new NotImplementedException();
+			if (fukidashi_ != -1)
+			{
+				fukidashiFrame_++;
+			}
 		}
 	}
 }
