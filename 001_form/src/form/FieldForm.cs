@@ -1,6 +1,10 @@
 using System;
+using bririlin.unity.input.constant;
+using bririlin.unity.ui;
+using data;
 using game;
 using game.field;
+using main;
 
 namespace form
 {
@@ -9,25 +13,312 @@ namespace form
 	{
 		/// <summary>The top of the view under the title bar.</summary>
 		public const int VIEW_Y = 17;
+		// Percent of the steps on plain ground that meet an enemy.
+		public const int ENCOUNTER_RATIO = 20;
 
 		public FieldGroup myGroup_;
 		/// <summary>Set when a battle ends, so the field goes on from it.</summary>
 		public bool returnFromBattle_;
+		/// <summary>The group's cell on the map.</summary>
+		public int x_;
+		public int y_;
+		/// <summary>How the expedition ended (-1 not yet): 0 the goal, 1 wiped out, 2 retreated.</summary>
+		public int result_ = -1;
+		private int resultStep_;
 
 		public FieldForm()
 			: base(3)
 		{
 		}
 
+		public override bool Init()
+		{
+			base.Init();
+			SetSoftLabel(AppData.softLabels_[5], AppData.softLabels_[Command.RETURN]);
+			if (returnFromBattle_)
+			{
+				return true;
+			}
+			Field field = apdat_.field_;
+			myGroup_ = field.myGroup_;
+			result_ = -1;
+			resultStep_ = 0;
+			int[][][] map = field.stage_.GetMap();
+			for (int y = 0; y < map.Length; y++)
+			{
+				for (int x = 0; x < map[y].Length; x++)
+				{
+					if (map[y][x][2] == 1)
+					{
+						x_ = x;
+						y_ = y;
+					}
+				}
+			}
+			Look();
+			return true;
+		}
+
+		/// <summary>The cells next to the group are seen.</summary>
+		private void Look()
+		{
+			StageData stage = apdat_.field_.stage_;
+			for (int y = y_ - 1; y <= y_ + 1; y++)
+			{
+				for (int x = x_ - 1; x <= x_ + 1; x++)
+				{
+					if (y >= 0 && y < stage.mapchips_.Length && x >= 0 && x < stage.mapchips_[y].Length)
+					{
+						stage.visibleMapChips_[y][x] = 1;
+					}
+				}
+			}
+		}
+
+		public override bool Update()
+		{
+			base.Update();
+			if (returnFromBattle_)
+			{
+				returnFromBattle_ = false;
+				if (myGroup_.GetMainUnit() == null)
+				{
+					ChangeResult(1);
+				}
+			}
+			if (dialog_ != null)
+			{
+				SubForm d = dialog_;
+				dialog_ = null;
+				if (d.type_ == SubForm.TYPE_ESCAPE_SELECT && d.result_ >= 0)
+				{
+					// The chosen unit goes back to town; with nobody left the expedition ends.
+					FieldUnit unit = d.fighters_[d.result_].unit_;
+					myGroup_.units_[Array.IndexOf(myGroup_.units_, unit)] = null;
+					if (myGroup_.GetMainUnit() == null)
+					{
+						ChangeResult(2);
+					}
+				}
+			}
+			if (result_ != -1)
+			{
+				return UpdateResult();
+			}
+			int dx = canvas_.CheckKeyRepeat(KEY.Left) ? -1 : canvas_.CheckKeyRepeat(KEY.Right) ? 1 : 0;
+			int dy = dx != 0 ? 0 : canvas_.CheckKeyRepeat(KEY.Up) ? -1 : canvas_.CheckKeyRepeat(KEY.Down) ? 1 : 0;
+			if (dx != 0 || dy != 0)
+			{
+				return Move(x_ + dx, y_ + dy);
+			}
+			if (apdat_.IsPushSoftLabel(Command.RETURN))
+			{
+				SubForm f = new SubForm(SubForm.TYPE_ESCAPE_SELECT);
+				f.fighters_ = GetFieldFighters();
+				dialog_ = f;
+				return Push(f);
+			}
+			if (apdat_.IsPushSoftLabel(5))
+			{
+				SubForm f = new SubForm(SubForm.TYPE_FIGHTER_STATUS_LIST);
+				return Push(f);
+			}
+			return true;
+		}
+
+		/// <summary>The fighters of the units on the field, in their slots' order.</summary>
+		private Fighter[] GetFieldFighters()
+		{
+			java.util.Vector vec = new java.util.Vector();
+			foreach (FieldUnit unit in myGroup_.units_)
+			{
+				if (unit != null && unit.IsExistField())
+				{
+					vec.AddElement(unit.fighter_);
+				}
+			}
+			Fighter[] fighters = new Fighter[vec.Size()];
+			for (int i = 0; i < fighters.Length; i++)
+			{
+				fighters[i] = (Fighter)vec.ElementAt(i);
+			}
+			return fighters;
+		}
+
+		/// <summary>
+		/// The group steps onto a cell: ground takes a turn and may meet an enemy, an event runs
+		/// at its chip, the stage's exit (3) is its town and the goal (7) ends the expedition.
+		/// </summary>
+		public bool Move(int x, int y)
+		{
+			Field field = apdat_.field_;
+			StageData stage = field.stage_;
+			if (y < 0 || y >= stage.mapchips_.Length || x < 0 || x >= stage.mapchips_[y].Length)
+			{
+				return true;
+			}
+			int[] chip = stage.mapchips_[y][x];
+			if (chip[2] == 3)
+			{
+				TownData town = stage.GetTown();
+				if (town == null)
+				{
+					return true;
+				}
+				SubForm f = new SubForm(SubForm.TYPE_TOWN);
+				f.area_ = field.data_;
+				f.stage_ = stage;
+				f.town_ = town;
+				return Push(f);
+			}
+			if (field.mapchips_[y][x] == null)
+			{
+				return true;
+			}
+			x_ = x;
+			y_ = y;
+			field.NextTurn();
+			Look();
+			if (chip[2] == 7)
+			{
+				stage.clearCnt_++;
+				ChangeResult(0);
+				return true;
+			}
+			if (chip[2] >= 100)
+			{
+				MapEventData ev = apdat_.mapEventData_[chip[2] - 100];
+				if (ev.state_ != 2)
+				{
+					ev.ChangeState(2);
+					// The master of the place (type 2) is fought; the other events run their script.
+					if (ev.type_ == 2)
+					{
+						return StartBattle(ev);
+					}
+					apdat_.ExecuteScript(ev.execsScript_);
+				}
+				return true;
+			}
+			if (Util.Random(100) < ENCOUNTER_RATIO)
+			{
+				return StartBattle(null);
+			}
+			return true;
+		}
+
+		/// <summary>A creature of the field meets the group (the event's master when given) and the battle starts.</summary>
+		private bool StartBattle(MapEventData ev)
+		{
+			Field field = apdat_.field_;
+			CreatureData[] creatures = field.GetUsingCreatureList();
+			int total = 0;
+			foreach (CreatureData c in creatures)
+			{
+				total += c.GetHabitatRatio(field.landform_);
+			}
+			int r = Util.Random(total);
+			CreatureData creature = creatures[0];
+			foreach (CreatureData c in creatures)
+			{
+				r -= c.GetHabitatRatio(field.landform_);
+				if (r < 0)
+				{
+					creature = c;
+					break;
+				}
+			}
+			Fighter fighter = new Fighter();
+			fighter.Init(1, creature, field.stage_.GetLevel(), 100, ev != null, 0);
+			FieldUnit unit = new FieldUnit();
+			unit.Init(2, fighter);
+			FieldGroup enemy = new FieldGroup();
+			enemy.Init(field, new FieldUnit[] { unit }, 1);
+			enemy.battleScriptEvent_ = ev;
+			enemy.dropExp_ = creature.strength_;
+			enemy.target_ = myGroup_;
+			myGroup_.target_ = enemy;
+			unit.Ready();
+			apdat_.frmBattle_.groups_ = new FieldGroup[] { myGroup_, enemy };
+			returnFromBattle_ = false;
+			return formMan_.ChangeCurrentForm(apdat_.frmBattle_);
+		}
+
+		/// <summary>Ends the expedition: 0 the goal, 1 wiped out, 2 retreated.</summary>
 		public void ChangeResult(int result)
 		{
-			throw new NotImplementedException();
+			result_ = result;
+			resultStep_ = 0;
+		}
+
+		/// <summary>The banner of a failed expedition, then the expedition's result, then the base.</summary>
+		private bool UpdateResult()
+		{
+			resultStep_++;
+			if (resultStep_ == 1 && result_ != 0)
+			{
+				SubForm banner = new SubForm(32, 0, VIEW_Y + 80);
+				banner.arg1_ = result_ == 1 ? 1 : 0;
+				banner.text_ = result_ == 1 ? "全滅しました…" : "撤退しました";
+				return Push(banner);
+			}
+			if (resultStep_ <= 2)
+			{
+				SubForm f = new SubForm(SubForm.TYPE_ADVENTURE_RESULT);
+				f.object_ = myGroup_;
+				f.arg1_ = result_ == 0 ? 0 : 1;
+				if (result_ != 0)
+				{
+					// Nothing is won; the counters only keep what the save holds.
+					StageData stage = apdat_.field_.stage_;
+					f.qlist2_ = new int[][] {
+						new int[] { stage.highscoreTurn_, 0, 0, 1, 0, 0, 0 },
+						new int[] { (int)apdat_.save_.ints[EnumISave.ADVENTURE_STAR.num_], 0, 0, 1, 0, 0, 0 },
+						new int[] { stage.achieveRatio_, 0, 0, 1, 0, 0, 0 },
+						new int[] { 0, 0, 0, 1, 0, 0, 0 },
+					};
+				}
+				resultStep_ = 2;
+				return Push(f);
+			}
+			return formMan_.ChangeCurrentForm(apdat_.frmGame_);
+		}
+
+		public override void Draw(Graphics g)
+		{
+			int w = view_.GetGameWidth();
+			Field field = apdat_.field_;
+			StageData stage = field.stage_;
+			g.SetColor(40, 60, 100);
+			g.FillRect(0, VIEW_Y, w, view_.GetGameHeight() - VIEW_Y);
+			int ox = (w - stage.mapchips_[0].Length * Field.CELL_SIZE) / 2;
+			int oy = VIEW_Y + 30;
+			for (int y = 0; y < stage.mapchips_.Length; y++)
+			{
+				for (int x = 0; x < stage.mapchips_[y].Length; x++)
+				{
+					int[] pos = Field.GetCellPosition(x, y);
+					if (stage.visibleMapChips_[y][x] > 0 && stage.mapchips_[y][x][1] != -1)
+					{
+						apdat_.resMapChip_.DrawSeb(g, ox + pos[0], oy + pos[1], 0, stage.mapchips_[y][x][0]);
+					}
+				}
+			}
+			int[] at = Field.GetCellPosition(x_, y_);
+			// The group's mark on the map, as the mini maps mark it.
+			apdat_.resMapChip_.DrawSeb(g, ox + at[0], oy + at[1], 0, 204);
+			g.SetColor(0, 0, 0);
+			g.FillRect(0, 0, w, VIEW_Y);
+			apdat_.DrawMoney(g, 12, 1, (long)apdat_.save_.lngs[1], Graphics.LEFT);
+			g.SetColor(255, 255, 255);
+			g.DrawString(stage.name_, w - 4, 2, Graphics.RIGHT);
+			g.DrawString(field.GetTurn() + "ﾀｰﾝ", 4, oy + stage.mapchips_.Length * Field.CELL_SIZE + 8);
 		}
 
 		/// <summary>The scale a unit is drawn at on the field.</summary>
 		public static float GetUnitScale(Fighter token)
 		{
-			throw new NotImplementedException();
+			return 1f;
 		}
 	}
 }

@@ -668,6 +668,7 @@ namespace form
 		/// <summary>Settings, how to play, saving, messages and news; the back label closes the rest with -1.</summary>
 		private bool _update3()
 		{
+			if (System.Array.IndexOf(FIELD_TYPES, type_) != -1) return _updateField();
 			if (type_ == 8)
 			{
 				ScrollControl(CONFIG_NAMES.Length, CONFIG_NAMES.Length);
@@ -1392,11 +1393,6 @@ namespace form
 		}
 
 		private void MakeQuestList()
-		{
-			throw new System.NotImplementedException();
-		}
-
-		private void RegistLoadImage(Seb seb, string[] imageFiles, bool[] loadList)
 		{
 			throw new System.NotImplementedException();
 		}

@@ -16,6 +16,12 @@ namespace main
 			return 20 + rank * 2;
 		}
 
+		/// <summary>The rank points to the next rank: 100 a rank reached.</summary>
+		public int GetNextRankPoint()
+		{
+			return ((int)save_.ints[EnumISave.STAR_RANK.num_] + 1) * 100;
+		}
+
 		/// <summary>The tools a sortie carries at most.</summary>
 		public int GetAdvInventoryMax()
 		{

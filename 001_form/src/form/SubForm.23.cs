@@ -1,0 +1,414 @@
+using bririlin.unity.ui;
+using data;
+using game;
+using main;
+
+namespace form
+{
+	public partial class SubForm
+	{
+		// The expedition's dialogs whose input _updateField takes.
+		private static readonly int[] FIELD_TYPES = {
+			26, 27, TYPE_ADVENTURE_PLAN, TYPE_LUNCH_SELECT, TYPE_INVENTORY_SELECT, 45, TYPE_USE_INVENTORY_SELECT,
+			TYPE_FIGHTER_STATUS_LIST, TYPE_ESCAPE_SELECT, TYPE_CONTACT, TYPE_NEW_FIELD,
+		};
+
+		/// <summary>Planning a sortie (area, stage, team, tools, lunch, helper) and the field's own dialogs.</summary>
+		private bool _updateField()
+		{
+			if (type_ == 26)
+			{
+				int[] list = qlist1_[page_];
+				ScrollControl(list.Length, 4);
+				if (canvas_.CheckKeyPulse(CTRL.A) && select_ < list.Length && list[select_] != -1)
+				{
+					SubForm f = new SubForm(27);
+					f.area_ = apdat_.areaData_[list[select_]];
+					return Push(f);
+				}
+			}
+			else if (type_ == 27)
+			{
+				if (canvas_.CheckKeyRepeat(CTRL.LEFT))
+				{
+					page_ = (page_ - 1 + list1_.Length) % list1_.Length;
+				}
+				else if (canvas_.CheckKeyRepeat(CTRL.RIGHT))
+				{
+					page_ = (page_ + 1) % list1_.Length;
+				}
+				else if (canvas_.CheckKeyPulse(CTRL.A))
+				{
+					SubForm f = new SubForm(TYPE_ADVENTURE_PLAN);
+					f.area_ = area_;
+					f.stage_ = apdat_.stageData_[list1_[page_]];
+					return Push(f);
+				}
+			}
+			else if (type_ == TYPE_ADVENTURE_PLAN)
+			{
+				return UpdateAdventurePlan();
+			}
+			else if (type_ == TYPE_LUNCH_SELECT)
+			{
+				ScrollControl(list1_.Length, 5);
+				if (canvas_.CheckKeyPulse(CTRL.A) && list1_.Length > 0)
+				{
+					ItemData lunch = list1_[select_] == -1 ? null : apdat_.itemData_[list1_[select_]];
+					// A lunch still being made (state 4) cannot be taken.
+					if (lunch != null && lunch.state_ == 4)
+					{
+						return true;
+					}
+					itemData_ = lunch;
+					return Pop(select_);
+				}
+			}
+			else if (type_ == TYPE_INVENTORY_SELECT)
+			{
+				ScrollControl(list1_.Length, 6);
+				if (canvas_.CheckKeyPulse(CTRL.A) && list1_.Length > 0)
+				{
+					int[] slot = (int[])object_;
+					// The tool loaded before goes back to the stock; a tool out of stock is bought at departure (1).
+					if (slot[0] != -1 && slot[1] == 0)
+					{
+						apdat_.itemData_[slot[0]].AddStock(1);
+					}
+					slot[0] = list1_[select_];
+					slot[1] = 0;
+					if (slot[0] != -1 && apdat_.GetStockItem(slot[0]) > 0)
+					{
+						apdat_.itemData_[slot[0]].AddStock(-1);
+					}
+					else if (slot[0] != -1)
+					{
+						slot[1] = 1;
+					}
+					return Pop(select_);
+				}
+			}
+			else if (type_ == 45)
+			{
+				ScrollControl(consortList_.Length, consortList_.Length);
+				if (canvas_.CheckKeyPulse(CTRL.A) && consortList_.Length > 0)
+				{
+					return Pop(select_);
+				}
+			}
+			else if (type_ == TYPE_USE_INVENTORY_SELECT || type_ == TYPE_CONTACT)
+			{
+				ScrollControl(list1_ == null ? CONTACT_COMMANDS : list1_.Length, 6);
+				if (canvas_.CheckKeyPulse(CTRL.A))
+				{
+					return Pop(select_);
+				}
+			}
+			else if (type_ == TYPE_FIGHTER_STATUS_LIST || type_ == TYPE_ESCAPE_SELECT)
+			{
+				int n = 0;
+				while (n < fighters_.Length && fighters_[n] != null)
+				{
+					n++;
+				}
+				ScrollControl(n, n);
+				if (canvas_.CheckKeyPulse(CTRL.A) && n > 0)
+				{
+					if (type_ == TYPE_ESCAPE_SELECT)
+					{
+						return Pop(select_);
+					}
+					SubForm f = new SubForm(TYPE_FIGHTER_STATUS);
+					f.fighter_ = fighters_[select_];
+					f.unit_ = fighters_[select_].unit_;
+					return Push(f);
+				}
+			}
+			else if (type_ == TYPE_NEW_FIELD)
+			{
+				frame_++;
+				if (canvas_.CheckKeyPulse(CTRL.A))
+				{
+					return Pop(0);
+				}
+				return true;
+			}
+			if (apdat_.IsPushSoftLabel(Command.RETURN))
+			{
+				if (type_ == TYPE_ADVENTURE_PLAN)
+				{
+					ReturnAdventureInventory();
+				}
+				return Pop(-1);
+			}
+			return true;
+		}
+
+		// The rows a contact with another team offers: あいさつする, 話しかける, 出発する.
+		private const int CONTACT_COMMANDS = 3;
+
+		/// <summary>
+		/// 探検準備: selects_ is {slot, row}, the rows the plane, the pilot, the tools and lunch, and "出発する".
+		/// Departing asks the server for helpers (thread 0), offers them (45), then builds the field (thread 1).
+		/// </summary>
+		private bool UpdateAdventurePlan()
+		{
+			if (thState_ == 1)
+			{
+				return true;
+			}
+			if (thState_ == 2 || thState_ == 3)
+			{
+				int mode = thMode_;
+				bool ok = thState_ == 2;
+				thState_ = 0;
+				if (mode == 0)
+				{
+					// With no helpers the sortie goes on without one.
+					if (!ok)
+					{
+						dialog_ = SubForm.MakeDialog(apdat_.GetHttpErrorText());
+						return Push(dialog_);
+					}
+					consortList_ = (Character[])thResult_;
+					dialog_ = new SubForm(45);
+					dialog_.area_ = area_;
+					dialog_.consortList_ = consortList_;
+					return Push(dialog_);
+				}
+				if (!ok)
+				{
+					return Push(apdat_.GetHttpErrorText());
+				}
+				Depart();
+				return formMan_.ChangeCurrentForm(apdat_.frmField_);
+			}
+			if (dialog_ != null)
+			{
+				SubForm d = dialog_;
+				dialog_ = null;
+				if (d.type_ == TYPE_LUNCH_SELECT && d.result_ != -1)
+				{
+					itemData_ = d.itemData_;
+					value3_ = 0;
+				}
+				else if (d.type_ == 45 || d.type_ == 1)
+				{
+					// The helper flies in the team's last slot, where the battle start looks for it.
+					Character helper = d.type_ == 45 && d.result_ != -1 ? consortList_[d.result_] : null;
+					apdat_.battleTeam_[apdat_.battleTeam_.Length - 1] = helper ?? apdat_.battleTeam_[apdat_.battleTeam_.Length - 1];
+					ThreadStart(1);
+				}
+				return true;
+			}
+			int row = selects_[1];
+			int count = GetPlanSlots(row);
+			if (canvas_.CheckKeyRepeat(CTRL.UP))
+			{
+				selects_[1] = AppData.ClampMin(row - 1, 0);
+			}
+			else if (canvas_.CheckKeyRepeat(CTRL.DOWN))
+			{
+				selects_[1] = AppData.ClampMax(row + 1, 3);
+			}
+			else if (canvas_.CheckKeyRepeat(CTRL.LEFT))
+			{
+				selects_[0] = (selects_[0] - 1 + count) % count;
+			}
+			else if (canvas_.CheckKeyRepeat(CTRL.RIGHT))
+			{
+				selects_[0] = (selects_[0] + 1) % count;
+			}
+			else if (canvas_.CheckKeyPulse(CTRL.A))
+			{
+				int slot = selects_[0];
+				if (row == 0 || row == 1)
+				{
+					qlist1_[slot][row] = NextPlanChoice(slot, row);
+				}
+				else if (row == 2 && slot < adventureInventory_.Length)
+				{
+					SubForm f = new SubForm(TYPE_INVENTORY_SELECT);
+					f.object_ = adventureInventory_[slot];
+					return Push(f);
+				}
+				else if (row == 2)
+				{
+					dialog_ = new SubForm(TYPE_LUNCH_SELECT);
+					dialog_.itemData_ = itemData_;
+					return Push(dialog_);
+				}
+				else
+				{
+					return StartAdventure();
+				}
+			}
+			selects_[0] = AppData.ClampMax(selects_[0], GetPlanSlots(selects_[1]) - 1);
+			return true;
+		}
+
+		/// <summary>The slots of a row of 探検準備: the team's, the tools and the lunch (when it is open), the one command.</summary>
+		private int GetPlanSlots(int row)
+		{
+			if (row == 2)
+			{
+				return adventureInventory_.Length + (apdat_.Check(0x20000L) ? 1 : 0);
+			}
+			return row == 3 ? 1 : qlist1_.Length;
+		}
+
+		/// <summary>The next free plane (row 0: an index of airplanes_) or member (row 1: a character id) after the slot's, or -1 for none.</summary>
+		private int NextPlanChoice(int slot, int row)
+		{
+			java.util.Vector vec = new java.util.Vector();
+			vec.AddElement(new java.lang.JInteger(-1));
+			int num = row == 0 ? apdat_.airplanes_.Size() : apdat_.members_.Size();
+			for (int i = 0; i < num; i++)
+			{
+				int id = i;
+				if (row == 0 && ((Airplane)apdat_.airplanes_.ElementAt(i)).IsWorking())
+				{
+					continue;
+				}
+				if (row == 1)
+				{
+					Character chara = (Character)apdat_.members_.ElementAt(i);
+					if (chara.state_ != 2)
+					{
+						continue;
+					}
+					id = chara.id_;
+				}
+				bool used = false;
+				for (int n = 0; n < qlist1_.Length; n++)
+				{
+					used |= n != slot && qlist1_[n][row] == id;
+				}
+				if (!used)
+				{
+					vec.AddElement(new java.lang.JInteger(id));
+				}
+			}
+			int[] ids = Util.IntegerVectorToIntAry(vec);
+			return ids[(System.Array.IndexOf(ids, qlist1_[slot][row]) + 1) % ids.Length];
+		}
+
+		/// <summary>The cost of departing: the fee, a lunch paid in money and the tools bought for the trip.</summary>
+		private long GetAdventureCost()
+		{
+			long cost = stage_.GetDepartCost();
+			if (itemData_ != null && value3_ == 0)
+			{
+				cost += itemData_.GetPrice();
+			}
+			for (int n = 0; n < adventureInventory_.Length; n++)
+			{
+				if (adventureInventory_[n][0] != -1 && adventureInventory_[n][1] == 1)
+				{
+					cost += apdat_.itemData_[adventureInventory_[n][0]].GetPrice();
+				}
+			}
+			return cost;
+		}
+
+		/// <summary>"出発する": a team with pilots in planes, the stamina and the money; then the helpers are asked for.</summary>
+		private bool StartAdventure()
+		{
+			int pilots = 0;
+			for (int n = 0; n < qlist1_.Length; n++)
+			{
+				if (qlist1_[n][0] != -1 && qlist1_[n][1] == -1)
+				{
+					return Push("搭乗機を選んでください");
+				}
+				pilots += qlist1_[n][0] != -1 ? 1 : 0;
+			}
+			if (pilots == 0)
+			{
+				return Push("パイロットを選んでください");
+			}
+			if (stage_.GetStaminaCost() > (int)apdat_.save_.ints[25])
+			{
+				return Push("スタミナが足りません");
+			}
+			if (!apdat_.CheckMoney(GetAdventureCost()))
+			{
+				return Push("お金が足りません");
+			}
+			for (int n = 0; n < apdat_.battleTeam_.Length; n++)
+			{
+				apdat_.sortiePilots_[n] = n < qlist1_.Length && qlist1_[n][0] != -1 ? apdat_.characters_[qlist1_[n][0]] : null;
+				apdat_.sortiePlanes_[n] = n < qlist1_.Length && qlist1_[n][1] != -1 ? (Airplane)apdat_.airplanes_.ElementAt(qlist1_[n][1]) : null;
+				apdat_.battleTeam_[n] = apdat_.sortiePilots_[n];
+				if (apdat_.battleTeam_[n] != null)
+				{
+					apdat_.battleTeam_[n].plane_ = apdat_.sortiePlanes_[n];
+					apdat_.battleTeam_[n].lastPlaneId_ = apdat_.sortiePlanes_[n].id_;
+				}
+			}
+			if (area_.IsChallenge() || apdat_.battleTeam_[apdat_.battleTeam_.Length - 1] != null)
+			{
+				ThreadStart(1);
+			}
+			else
+			{
+				ThreadStart(0);
+			}
+			return true;
+		}
+
+		/// <summary>The field is built: the stamina, the money, the lunch and the tools go with the team.</summary>
+		private void Depart()
+		{
+			apdat_.SubMoney(GetAdventureCost());
+			apdat_.AddStamina(-stage_.GetStaminaCost());
+			if (itemData_ != null)
+			{
+				if (value3_ == 1)
+				{
+					apdat_.itemData_[5].AddStock(-1);
+				}
+				itemData_.ChangeState(4);
+				itemData_.lunchReadyBegin_ = AppData.GetTimeMillis();
+			}
+			apdat_.advInventory_ = new ItemData[adventureInventory_.Length];
+			apdat_.advInventoryRecord_ = new int[adventureInventory_.Length];
+			for (int n = 0; n < adventureInventory_.Length; n++)
+			{
+				int id = adventureInventory_[n][0];
+				apdat_.advInventory_[n] = id == -1 ? null : apdat_.itemData_[id];
+				apdat_.advInventoryRecord_[n] = id;
+			}
+			stage_.tryCnt_++;
+		}
+
+		/// <summary>Leaving 探検準備 puts the tools taken out for it back in the stock.</summary>
+		private void ReturnAdventureInventory()
+		{
+			for (int n = 0; n < adventureInventory_.Length; n++)
+			{
+				if (adventureInventory_[n][0] != -1 && adventureInventory_[n][1] == 0)
+				{
+					apdat_.itemData_[adventureInventory_[n][0]].AddStock(1);
+				}
+			}
+		}
+
+		private void RegistLoadImage(Seb seb, string[] imageFiles, bool[] loadList)
+		{
+			int max = seb.GetMaxFrame();
+			for (int i = 0; i < max; i++)
+			{
+				int[][] sprites = seb.GetSprites(i);
+				for (int j = 0; j < sprites.Length; j++)
+				{
+					int index = sprites[j][1];
+					if (0 <= index && index < imageFiles.Length && imageFiles[index] != null)
+					{
+						loadList[index] = true;
+					}
+				}
+			}
+		}
+	}
+}
