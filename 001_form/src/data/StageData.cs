@@ -64,8 +64,8 @@ namespace data
 
 		public int GetLevel()
 		{
-			// Five levels an area number, one a stage number and one a bell rung.
-			return GetArea().number_ * 5 + stageNo_ + bellUseNum_;
+			// Five levels an area after the first, one a stage number and one a bell rung.
+			return (GetArea().number_ - 1) * 5 + stageNo_ + bellUseNum_;
 		}
 
 		/// <summary>The stage's casket info; [3] is the number of caskets.</summary>
@@ -89,8 +89,8 @@ namespace data
 
 		public int GetStaminaCost()
 		{
-			// Stamina: two a level.
-			return GetLevel() * 2;
+			// Stamina: 4, and one a level.
+			return 4 + GetLevel();
 		}
 
 		public long GetDepartCost()

@@ -200,7 +200,8 @@ namespace form
 				}
 				return true;
 			}
-			if (Util.Random(100) < ENCOUNTER_RATIO)
+			// Only where creatures live is an enemy met.
+			if (field.GetUsingCreatureList().Length > 0 && Util.Random(100) < ENCOUNTER_RATIO)
 			{
 				return StartBattle(null);
 			}
@@ -212,22 +213,12 @@ namespace form
 		{
 			Field field = apdat_.field_;
 			CreatureData[] creatures = field.GetUsingCreatureList();
-			int total = 0;
-			foreach (CreatureData c in creatures)
+			int[] ratios = new int[creatures.Length];
+			for (int i = 0; i < creatures.Length; i++)
 			{
-				total += c.GetHabitatRatio(field.landform_);
+				ratios[i] = creatures[i].GetHabitatRatio(field.landform_);
 			}
-			int r = Util.Random(total);
-			CreatureData creature = creatures[0];
-			foreach (CreatureData c in creatures)
-			{
-				r -= c.GetHabitatRatio(field.landform_);
-				if (r < 0)
-				{
-					creature = c;
-					break;
-				}
-			}
+			CreatureData creature = creatures[Util.RandomChoice(ratios)];
 			Fighter fighter = new Fighter();
 			fighter.Init(1, creature, field.stage_.GetLevel(), 100, ev != null, 0);
 			FieldUnit unit = new FieldUnit();

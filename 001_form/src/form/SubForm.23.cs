@@ -45,7 +45,7 @@ namespace form
 					return Push(f);
 				}
 			}
-			else if (type_ == TYPE_ADVENTURE_PLAN)
+			else if (type_ == TYPE_ADVENTURE_PLAN && (thState_ != 0 || !apdat_.IsPushSoftLabel(Command.RETURN)))
 			{
 				return UpdateAdventurePlan();
 			}
@@ -224,7 +224,7 @@ namespace form
 				int slot = selects_[0];
 				if (row == 0 || row == 1)
 				{
-					qlist1_[slot][row] = NextPlanChoice(slot, row);
+					qlist1_[slot][1 - row] = NextPlanChoice(slot, row);
 				}
 				else if (row == 2 && slot < adventureInventory_.Length)
 				{
@@ -257,7 +257,7 @@ namespace form
 			return row == 3 ? 1 : qlist1_.Length;
 		}
 
-		/// <summary>The next free plane (row 0: an index of airplanes_) or member (row 1: a character id) after the slot's, or -1 for none.</summary>
+		/// <summary>The next free plane (row 0: an index of airplanes_, column 1) or member (row 1: a character id, column 0) after the slot's, or -1 for none.</summary>
 		private int NextPlanChoice(int slot, int row)
 		{
 			java.util.Vector vec = new java.util.Vector();
@@ -282,7 +282,7 @@ namespace form
 				bool used = false;
 				for (int n = 0; n < qlist1_.Length; n++)
 				{
-					used |= n != slot && qlist1_[n][row] == id;
+					used |= n != slot && qlist1_[n][1 - row] == id;
 				}
 				if (!used)
 				{
@@ -290,7 +290,7 @@ namespace form
 				}
 			}
 			int[] ids = Util.IntegerVectorToIntAry(vec);
-			return ids[(System.Array.IndexOf(ids, qlist1_[slot][row]) + 1) % ids.Length];
+			return ids[(System.Array.IndexOf(ids, qlist1_[slot][1 - row]) + 1) % ids.Length];
 		}
 
 		/// <summary>The cost of departing: the fee, a lunch paid in money and the tools bought for the trip.</summary>

@@ -1,0 +1,228 @@
+using System;
+using bririlin.unity.input.constant;
+using bririlin.unity.ui;
+using data;
+using form;
+using game;
+using game.field;
+using main;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>Expeditions: planning a sortie, the field and its end, on a new game with its leader.</summary>
+	public class FieldTests : IDisposable
+	{
+		private const int SOFT2 = 4194304;
+
+		private readonly GameMain app_;
+		private readonly AppData apdat_;
+		private readonly Character leader_;
+		private readonly Airplane plane_;
+
+		public FieldTests()
+		{
+			app_ = TestApp.StartGame();
+			apdat_ = AppData.GetInstance();
+			leader_ = new Character(0);
+			leader_.type_ = 3;
+			leader_.name_ = "ソラ";
+			apdat_.AddNewCharacter(leader_);
+			apdat_.members_.AddElement(leader_);
+			leader_.ChangeState(2);
+			// Airplane's members are another issue's: the plan starts with the plane out of the list.
+			plane_ = (Airplane)apdat_.airplanes_.ElementAt(0);
+			apdat_.airplanes_.RemoveAllElements();
+			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
+			TestApp.Frame(app_);
+		}
+
+		public void Dispose()
+		{
+			TestApp.Restore();
+		}
+
+		private void Key(int key)
+		{
+			Canvas canvas = Canvas.GetInstance();
+			app_.PostInput(() => canvas.KeyClick(key));
+			TestApp.Frame(app_);
+		}
+
+		private SubForm Top()
+		{
+			return app_.GetFormManager().GetTopForm() as SubForm;
+		}
+
+		private SubForm OpenPlan()
+		{
+			SubForm areas = new SubForm(26);
+			app_.GetFormManager().Push(areas);
+			TestApp.Frame(app_);
+			Key(KEY.A);
+			Assert.Equal(27, Top().type_);
+			Key(KEY.A);
+			TestApp.Frame(app_);
+			Assert.Equal(SubForm.TYPE_ADVENTURE_PLAN, Top().type_);
+			return Top();
+		}
+
+		/// <summary>Frames until the dialog's worker has ended.</summary>
+		private void WaitThread(SubForm dialog)
+		{
+			for (int i = 0; i < 200 && dialog.thState_ == 1; i++)
+			{
+				System.Threading.Thread.Sleep(20);
+			}
+			TestApp.Frame(app_);
+			TestApp.Frame(app_);
+		}
+
+		/// <summary>The field of stage 0 with the leader's unit in front, made by hand (Fighter is another issue's).</summary>
+		private Field OpenField()
+		{
+			foreach (CreatureData creature in apdat_.creatureData_)
+			{
+				creature.habitats_[0] = 0;
+			}
+			Field field = new Field();
+			field.Init(apdat_.areaData_[0], apdat_.stageData_[0]);
+			Fighter fighter = new Fighter();
+			fighter.pilot_ = leader_;
+			fighter.airplane_ = plane_;
+			FieldUnit unit = new FieldUnit();
+			unit.fighter_ = fighter;
+			fighter.unit_ = unit;
+			field.myGroup_.SetFrontUnit(unit, 0);
+			unit.Ready();
+			apdat_.battleTeam_[0] = leader_;
+			apdat_.field_ = field;
+			app_.GetFormManager().ChangeCurrentForm(apdat_.frmField_);
+			TestApp.Frame(app_);
+			return field;
+		}
+
+		[Fact]
+		public void TheAreaThenTheStageOpenThePlanningOfTheSortie()
+		{
+			SubForm plan = OpenPlan();
+			Assert.Same(apdat_.stageData_[0], plan.stage_);
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("探検準備"));
+			Key(SOFT2);
+			Assert.Equal(27, Top().type_);
+		}
+
+		[Fact]
+		public void DepartingWithNoPilotIsRefused()
+		{
+			SubForm plan = OpenPlan();
+			Assert.Equal(3, plan.selects_[1]);
+			Key(KEY.A);
+			Assert.Equal(1, Top().type_);
+			Assert.Equal("パイロットを選んでください", Top().text_);
+			Assert.Equal(0, plan.thState_);
+		}
+
+		[Fact]
+		public void APilotChosenDepartsAndTheHelpersWithNoServerEndInTheConnectionError()
+		{
+			SubForm plan = OpenPlan();
+			apdat_.airplanes_.AddElement(plane_);
+			Key(KEY.Up);
+			Key(KEY.Up);
+			Key(KEY.A);
+			Assert.Equal(leader_.id_, plan.qlist1_[0][0]);
+			plan.qlist1_[0][1] = 0;
+			Key(KEY.Down);
+			Key(KEY.Down);
+			Key(KEY.A);
+			Assert.Same(leader_, apdat_.sortiePilots_[0]);
+			Assert.Same(plane_, leader_.plane_);
+			WaitThread(plan);
+			Assert.Equal(1, Top().type_);
+			Assert.StartsWith("通信に失敗しました", Top().text_);
+		}
+
+		[Fact]
+		public void TheGroupMovesOverTheMapAndTheCasketGivesItsItem()
+		{
+			Field field = OpenField();
+			FieldForm form = apdat_.frmField_;
+			Assert.Same(field.myGroup_, form.myGroup_);
+			Assert.Equal(0, form.x_);
+			long stock = apdat_.itemData_[1].GetStock();
+			Key(KEY.Down);
+			Assert.Equal(0, form.y_);
+			Key(KEY.Right);
+			Key(KEY.Right);
+			Assert.Equal(2, form.x_);
+			Assert.Equal(2, field.GetTurn());
+			Assert.Equal(stock + 1, apdat_.itemData_[1].GetStock());
+			Assert.Equal(2, apdat_.mapEventData_[0].state_);
+			Assert.Equal(1, field.stage_.visibleMapChips_[1][3]);
+		}
+
+		[Fact]
+		public void TheExitChipOpensTheTown()
+		{
+			OpenField();
+			for (int i = 0; i < 4; i++)
+			{
+				Key(KEY.Right);
+			}
+			SubForm town = null;
+			for (int i = 0; i < app_.GetFormManager().GetFormsNum(); i++)
+			{
+				SubForm f = app_.GetFormManager().GetForm(i) as SubForm;
+				town = f != null && f.type_ == SubForm.TYPE_TOWN ? f : town;
+			}
+			Assert.Equal(SubForm.TYPE_TOWN, town.type_);
+			Assert.Same(apdat_.townData_[0], town.town_);
+			Assert.Equal(3, apdat_.frmField_.x_);
+		}
+
+		[Fact]
+		public void RetreatingEndsInTheResultAndBackAtTheBase()
+		{
+			Field field = OpenField();
+			Key(SOFT2);
+			SubForm escape = Top();
+			Assert.Equal(SubForm.TYPE_ESCAPE_SELECT, escape.type_);
+			Key(KEY.A);
+			TestApp.Frame(app_);
+			Assert.Equal(32, Top().type_);
+			Assert.Equal("撤退しました", Top().text_);
+			Key(KEY.A);
+			TestApp.Frame(app_);
+			SubForm result = Top();
+			Assert.Equal(SubForm.TYPE_ADVENTURE_RESULT, result.type_);
+			Assert.Equal(1, result.arg1_);
+			for (int i = 0; i < 80 && Top() == result; i++)
+			{
+				Key(KEY.A);
+			}
+			while (Top() != null)
+			{
+				Top().Pop();
+				TestApp.Frame(app_);
+			}
+			TestApp.Frame(app_);
+			Assert.Same(apdat_.frmGame_, app_.GetFormManager().GetTopForm());
+			Assert.Equal(0, field.stage_.clearCnt_);
+		}
+
+		[Fact]
+		public void StageCostsAndTheExploredShareFollowTheStage()
+		{
+			StageData stage = apdat_.stageData_[0];
+			Assert.Equal(4 + stage.GetLevel(), stage.GetStaminaCost());
+			Assert.True(stage.GetStaminaCost() <= (int)apdat_.save_.ints[25]);
+			Assert.True(stage.GetStaminaCost() <= apdat_.GetStaminaMax());
+			Assert.Equal(apdat_.GetStaminaMax(0) + 2, apdat_.GetStaminaMax(1));
+			stage.UpdateMap();
+			Assert.Equal(0, stage.CalcAchieveRatio());
+			stage.visibleMapChips_[0][0] = 1;
+			Assert.Equal(10000 / 8, stage.CalcAchieveRatio());
+		}
+	}
+}
