@@ -1274,11 +1274,6 @@ namespace form
 			}
 		}
 
-		private int GetRefuelCost()
-		{
-			throw new System.NotImplementedException();
-		}
-
 		/// <summary>The creation screens offer random (and back from page 1); messages none; the rest back.</summary>
 		private void SetSoftlabel()
 		{

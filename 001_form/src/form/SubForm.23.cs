@@ -394,6 +394,14 @@ namespace form
 			}
 		}
 
+		// The town's fuel: yen a barrel.
+		private const int REFUEL_PRICE = 2;
+
+		private int GetRefuelCost()
+		{
+			return GetRefuelSize() * REFUEL_PRICE;
+		}
+
 		private void RegistLoadImage(Seb seb, string[] imageFiles, bool[] loadList)
 		{
 			int max = seb.GetMaxFrame();

@@ -83,13 +83,24 @@ namespace game.field
 		/// <summary>Percent added to a town's growth.</summary>
 		public int GetIndustry()
 		{
-			throw new NotImplementedException();
+			return GetFrontBonus();
 		}
 
 		/// <summary>Percent added to the rank points won.</summary>
 		public int GetRankPointBonus()
 		{
-			throw new NotImplementedException();
+			return GetFrontBonus();
+		}
+
+		/// <summary>A team flies better together: 5 percent for each unit in front after the first.</summary>
+		private int GetFrontBonus()
+		{
+			int num = 0;
+			for (int i = 0; i < units_.Length; i++)
+			{
+				num += units_[i] != null ? 1 : 0;
+			}
+			return Math.Max(num - 1, 0) * 5;
 		}
 	}
 }
