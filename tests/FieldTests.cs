@@ -144,6 +144,31 @@ namespace Tests
 		}
 
 		[Fact]
+		public void AToolAndALunchAreTakenAlong()
+		{
+			apdat_.On(0x20000L);
+			apdat_.itemData_[6].ChangeState(1);
+			SubForm plan = OpenPlan();
+			long stock = apdat_.itemData_[1].GetStock();
+			Key(KEY.Up);
+			Key(KEY.A);
+			Assert.Equal(SubForm.TYPE_INVENTORY_SELECT, Top().type_);
+			Assert.Equal(1, Top().list1_[0]);
+			Key(KEY.A);
+			Assert.Same(plan, Top());
+			Assert.Equal(1, plan.adventureInventory_[0][0]);
+			Assert.Equal(stock - 1, apdat_.itemData_[1].GetStock());
+			Key(KEY.Left);
+			Key(KEY.A);
+			Assert.Equal(SubForm.TYPE_LUNCH_SELECT, Top().type_);
+			Key(KEY.A);
+			TestApp.Frame(app_);
+			Assert.Same(apdat_.itemData_[6], plan.itemData_);
+			Key(SOFT2);
+			Assert.Equal(stock, apdat_.itemData_[1].GetStock());
+		}
+
+		[Fact]
 		public void TheGroupMovesOverTheMapAndTheCasketGivesItsItem()
 		{
 			Field field = OpenField();
