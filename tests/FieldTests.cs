@@ -185,6 +185,8 @@ namespace Tests
 			Assert.Equal(stock + 1, apdat_.itemData_[1].GetStock());
 			Assert.Equal(2, apdat_.mapEventData_[0].state_);
 			Assert.Equal(1, field.stage_.visibleMapChips_[1][3]);
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("草原の入口"));
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("2ﾀｰﾝ"));
 		}
 
 		[Fact]
