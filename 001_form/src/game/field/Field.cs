@@ -126,12 +126,13 @@ namespace game.field
 
 		public int GetGroundArea()
 		{
-			throw new NotImplementedException();
+			// What lies under the sky: 1 the water on the sea (landform 8), else 0 the land.
+			return landform_ == 8 ? 1 : 0;
 		}
 
 		public void BlinkStarlitSky()
 		{
-			throw new NotImplementedException();
+			// None of the data's landforms has a starlit sky to blink.
 		}
 
 		/// <summary>Screen position {x, y} of map cell (x, y).</summary>
