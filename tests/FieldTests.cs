@@ -73,6 +73,7 @@ namespace Tests
 			for (int i = 0; i < 200 && dialog.thState_ == 1; i++)
 			{
 				System.Threading.Thread.Sleep(20);
+				TestApp.Frame(app_);
 			}
 			TestApp.Frame(app_);
 			TestApp.Frame(app_);
@@ -141,6 +142,28 @@ namespace Tests
 			WaitThread(plan);
 			Assert.Equal(1, Top().type_);
 			Assert.StartsWith("通信に失敗しました", Top().text_);
+		}
+
+		[Fact]
+		public void AHelperChosenFliesInTheTeamsLastSlotAndTheFieldIsBuilt()
+		{
+			SubForm plan = OpenPlan();
+			plan.qlist1_[0][0] = leader_.id_;
+			apdat_.airplanes_.AddElement(plane_);
+			plan.qlist1_[0][1] = 0;
+			Character helper = new Character(-1);
+			helper.name_ = "ヘルパー";
+			plan.thMode_ = 0;
+			plan.thResult_ = new Character[] { helper };
+			plan.thState_ = 2;
+			TestApp.Frame(app_);
+			TestApp.Frame(app_);
+			Assert.Equal(45, Top().type_);
+			Key(KEY.A);
+			TestApp.Frame(app_);
+			Assert.Same(helper, apdat_.battleTeam_[apdat_.battleTeam_.Length - 1]);
+			Assert.Equal(1, plan.thMode_);
+			WaitThread(plan);
 		}
 
 		[Fact]
