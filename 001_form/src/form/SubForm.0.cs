@@ -671,6 +671,7 @@ namespace form
 			if (System.Array.IndexOf(SHOP_TYPES, type_) != -1) return _updateShop();
 			if (System.Array.IndexOf(BASE_TYPES, type_) != -1) return _updateBase();
 			if (System.Array.IndexOf(BATTLE_TYPES, type_) != -1) return _updateBattle();
+			if (System.Array.IndexOf(FIELD_TYPES, type_) != -1) return _updateField();
 			if (type_ == 8)
 			{
 				ScrollControl(CONFIG_NAMES.Length, CONFIG_NAMES.Length);
@@ -1365,11 +1366,6 @@ namespace form
 		}
 
 		private int[] MakePrizeObject(int type, int id, int x, int y, int h, int layer, int frame)
-		{
-			throw new System.NotImplementedException();
-		}
-
-		private void RegistLoadImage(Seb seb, string[] imageFiles, bool[] loadList)
 		{
 			throw new System.NotImplementedException();
 		}

@@ -543,7 +543,6 @@ namespace main
 
 		public void SetGuestChara(int id, bool on) { throw new NotImplementedException(); }
 		public void RankUp(int num = 0) { throw new NotImplementedException(); }
-		public int GetNextRankPoint() { throw new NotImplementedException(); }
 		/// <summary>True when a soft key was pressed while it showed the label's text.</summary>
 		public bool IsPushSoftLabel(int label)
 		{
@@ -562,7 +561,6 @@ namespace main
 		// A built room for planes holds one plane.
 		public int GetAirplaneMax() { return hangar_.GetFloorNum(1, true); }
 		public void SetCalendarBonus(int id, bool on) { throw new NotImplementedException(); }
-		public long GetPlayPoint() { throw new NotImplementedException(); }
 		public long[][] GetPlayPointDetails() { throw new NotImplementedException(); }
 
 

@@ -6,9 +6,8 @@ namespace main
 {
 	public partial class AppData
 	{
-		// Room in the storage and the expedition's bags: one each, until a room or a tool enlarges them.
+		// Room in the storage, until a room or a tool enlarges it.
 		private const int STORE_ITEM_MAX = 50;
-		private const int ADV_INVENTORY_MAX = 4;
 		// Price, buy-back and prize money at their base ratio (percent); nothing in the data raises them yet.
 		private const int REVISE_RATIO_BASE = 100;
 		// A challenge entry costs this many medals.
@@ -97,7 +96,7 @@ namespace main
 
 		public int GetAdvInventoryMax()
 		{
-			return ADV_INVENTORY_MAX;
+			return ADV_INVENTORY_SLOTS;
 		}
 
 		public int GetChallengeMedal()

@@ -23,7 +23,12 @@ namespace game.field
 
 		public void Init(Field field, FieldUnit[] units, int type)
 		{
-			throw new NotImplementedException();
+			type_ = type;
+			units_ = units;
+			for (int i = 0; i < units.Length; i++)
+			{
+				SetUnit(units[i]);
+			}
 		}
 
 		/// <summary>Adds a unit to the group; null is ignored.</summary>
@@ -45,29 +50,57 @@ namespace game.field
 
 		public FieldUnit GetMainUnit()
 		{
-			throw new NotImplementedException();
+			// The first unit in front.
+			for (int i = 0; i < units_.Length; i++)
+			{
+				if (units_[i] != null)
+				{
+					return units_[i];
+				}
+			}
+			return null;
 		}
 
 		public FieldUnit GetLeader()
 		{
-			throw new NotImplementedException();
+			// The unit the team's leader flies, else the main unit.
+			for (int i = 0; i < units_.Length; i++)
+			{
+				if (units_[i] != null && units_[i].fighter_.pilot_ == main.AppData.GetInstance().GetLeader())
+				{
+					return units_[i];
+				}
+			}
+			return GetMainUnit();
 		}
 
 		public string GetGroupName()
 		{
-			throw new NotImplementedException();
+			FieldUnit unit = GetMainUnit();
+			return unit == null ? "" : unit.GetName();
 		}
 
 		/// <summary>Percent added to a town's growth.</summary>
 		public int GetIndustry()
 		{
-			throw new NotImplementedException();
+			return GetFrontBonus();
 		}
 
 		/// <summary>Percent added to the rank points won.</summary>
 		public int GetRankPointBonus()
 		{
-			throw new NotImplementedException();
+			return GetFrontBonus();
+		}
+
+		/// <summary>A team flies better together: 5 percent for each unit in front after the first.</summary>
+		private int GetFrontBonus()
+		{
+			int num = 0;
+			for (int i = 0; i < units_.Length; i++)
+			{
+				num += units_[i] != null ? 1 : 0;
+			}
+			return Math.Max(num - 1, 0) * 5;
 		}
 	}
 }
