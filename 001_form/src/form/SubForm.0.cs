@@ -576,7 +576,7 @@ namespace form
 				}
 				return true;
 			}
-			if (type_ == 1 || type_ == 14)
+			if (type_ == 1 || type_ == 14 || type_ == TYPE_DIALOG_STAMINA || type_ == TYPE_DIALOG_MONEY)
 			{
 				int n = selectButtons_.Length;
 				if (canvas_.CheckKeyRepeat(CTRL.LEFT))
@@ -828,22 +828,6 @@ namespace form
 					}
 				}
 				return true;
-			}
-			else if (type_ == TYPE_DIALOG_STAMINA || type_ == TYPE_DIALOG_MONEY)
-			{
-				int n = selectButtons_.Length;
-				if (canvas_.CheckKeyRepeat(CTRL.LEFT))
-				{
-					select_ = (select_ - 1 + n) % n;
-				}
-				else if (canvas_.CheckKeyRepeat(CTRL.RIGHT))
-				{
-					select_ = (select_ + 1) % n;
-				}
-				if (canvas_.CheckKeyPulse(CTRL.A))
-				{
-					return Pop(select_);
-				}
 			}
 			else if (type_ == TYPE_LOGIN_NEWS)
 			{
