@@ -89,6 +89,41 @@ namespace Tests
 			Assert.Same(again, Top());
 		}
 
+		// The same through the menus: 施設 shows on a new game, and its labs let 機体のｶｽﾀﾏｲｽﾞ open.
+		[Fact]
+		public void CustomisationFromTheFacilitiesMenuShowsItsHelpOnce()
+		{
+			Key(bririlin.unity.input.constant.KEY.A);
+			for (int i = 0; i < 3; i++)
+			{
+				Key(bririlin.unity.input.constant.KEY.Down);
+			}
+			Key(bririlin.unity.input.constant.KEY.A);
+			SubForm menu = Top();
+			Assert.Equal(3, menu.type_);
+			while (menu.menus_[menu.select_][0] != 15)
+			{
+				Key(bririlin.unity.input.constant.KEY.Down);
+			}
+			Key(bririlin.unity.input.constant.KEY.A);
+			Assert.Equal(0, Top().type_);
+			Top().Pop();
+			TestApp.Frame(app_);
+			Assert.Equal(34, Top().type_);
+			Top().Pop();
+			TestApp.Frame(app_);
+			Assert.Same(menu, Top());
+			Key(bririlin.unity.input.constant.KEY.A);
+			Assert.Equal(34, Top().type_);
+		}
+
+		private void Key(int key)
+		{
+			bririlin.unity.ui.Canvas canvas = bririlin.unity.ui.Canvas.GetInstance();
+			app_.PostInput(() => canvas.KeyClick(key));
+			TestApp.Frame(app_);
+		}
+
 		// The rest of event 289 from its money line, kept in the save, runs on the base once its time has come.
 		[Fact]
 		public void DelayedEventKeptInTheSaveRunsOnTheBaseWhenDue()

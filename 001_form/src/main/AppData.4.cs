@@ -41,8 +41,8 @@ namespace main
 		private const int LOG_ENTRY_NUM = 4;
 		/// <summary>recordReports_[this or last month][kind][count, value]; the save writes no lengths.</summary>
 		private static readonly int[] RECORD_REPORT_SIZE = { 2, 8, 2 };
-		/// <summary>The rooms of a new game's hangar: one for planes, a slot to build on and one to expand.</summary>
-		private static readonly int[] NEWGAME_FLOORS = { 1, 0, -1 };
+		/// <summary>The rooms of a new game's hangar: one for planes, a heavy lab, a research lab, a slot to build on and one to expand.</summary>
+		private static readonly int[] NEWGAME_FLOORS = { 1, 2, 3, 0, -1 };
 
 		/// <summary>
 		/// A new game: the save from the defaults of Data/defsave (ints, longs and strings of the

@@ -28,6 +28,8 @@ namespace game.room
 		{
 			modelId_ = modelId;
 			data_ = modelId > 0 ? main.AppData.GetInstance().floorData_[modelId] : null;
+			// The labs always have their work, idle at first.
+			laboTask_ = modelId == 2 || modelId == 3 ? new LaboTask() : null;
 		}
 
 		/// <summary>Reads a room as Serialize wrote it; its planes are found among the owned planes.</summary>
