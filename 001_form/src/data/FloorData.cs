@@ -12,6 +12,10 @@ namespace data
 		public int haveNum_;
 		public long buildCost_;
 
+		// A room takes a minute for each 100 of its cost; each medal takes ten minutes off (a tool's use too).
+		private const long BUILD_TIME_PER_COST = 600L;
+		public const long MEDAL_TIME = 600000L;
+
 		public bool IsUnique()
 		{
 			return unique_;
@@ -25,7 +29,7 @@ namespace data
 		/// <summary>The build time, shortened by the given number of medals.</summary>
 		public long GetBuildTimeLength(int medals)
 		{
-			throw new NotImplementedException();
+			return Math.Max(0L, buildCost_ * BUILD_TIME_PER_COST - medals * MEDAL_TIME);
 		}
 
 		public override void Serialize(ByteArrayOutputStream bout)

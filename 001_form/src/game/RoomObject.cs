@@ -9,7 +9,9 @@ public class RoomObject
 	/// <summary>The speech bubble a visiting guest shows, or -1.</summary>
 	public static int GetGuestFukidashi(int charaId)
 	{
-		throw new NotImplementedException();
+		// A guest with something to say greets; the others stay silent.
+		int[][] script = main.AppData.GetInstance().characters_[charaId].execsScript_;
+		return script != null && script.Length > 0 ? main.AppData.FUKIDASHI_HELLO : -1;
 	}
 
 	public data.Character GetChara()

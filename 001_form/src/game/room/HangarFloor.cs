@@ -96,7 +96,8 @@ namespace game.room
 		/// <summary>Where the worker stands for lab work of the given type (-1 idle).</summary>
 		public int[] GetWorkerOffset(int laboType)
 		{
-			throw new NotImplementedException();
+			// {x from the view's middle, y from its floor, lift}: idle on the left, at the bench when working.
+			return laboType == -1 ? new int[] { -45, 0, 0 } : new int[] { 25, 0, 0 };
 		}
 	}
 }
