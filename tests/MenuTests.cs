@@ -60,8 +60,8 @@ namespace Tests
 		{
 			Tap(100, 100);
 			Assert.Equal(2, Top().type_);
-			// The row "その他" is drawn at y 108.
-			Tap(40, 110);
+			// The row "その他" is drawn at y 133, under "施設" and "依頼".
+			Tap(40, 135);
 			Assert.Equal(4, Top().type_);
 			Tap(300, 200);
 			Assert.Equal(2, Top().type_);

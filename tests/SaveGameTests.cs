@@ -25,7 +25,7 @@ namespace Tests
             {
                 apdat.partsData_[i] = new PartsData { id_ = i, specks_ = new int[12] };
             }
-            apdat.floorData_ = new[] { new FloorData { id_ = 0 }, new FloorData { id_ = 1 } };
+            apdat.floorData_ = new[] { new FloorData { id_ = 0 }, new FloorData { id_ = 1 }, new FloorData { id_ = 2 }, new FloorData { id_ = 3 } };
             apdat.stageData_ = new StageData[0];
             apdat.mapEventData_ = new MapEventData[0];
             return apdat;

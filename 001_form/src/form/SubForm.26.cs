@@ -231,7 +231,7 @@ namespace form
 				// A gift in stock pays for the expansion; else its cost.
 				if (gift.GetStock() > 0L)
 				{
-					gift.AddStock(-1);
+					apdat_.SubStockItem(gift.id_, 1);
 				}
 				else if (!apdat_.CheckMoney(apdat_.hangar_.GetExpandCost()))
 				{

@@ -16,7 +16,7 @@ namespace main
 		/// <summary>Uses a tool up: the items of its data_ rows {item, count} come into the stock; returns them as packs. A running tool is done.</summary>
 		public java.util.Vector UseTool(ItemData item)
 		{
-			item.AddStock(-1);
+			SubStockItem(item.id_, 1);
 			if ((int)save_.ints[form.SubForm.TYPE_ADD_FLOOR] == item.id_)
 			{
 				save_.ints[form.SubForm.TYPE_ADD_FLOOR] = -1;
@@ -24,8 +24,9 @@ namespace main
 			java.util.Vector packs = new java.util.Vector();
 			foreach (int[] row in item.data_)
 			{
-				items_[row[0]].AddStock(row[1]);
-				packs.AddElement(new DataPack(items_[row[0]]));
+				Item got = GetItem(row[0], 0);
+				got.AddStock(row[1]);
+				packs.AddElement(new DataPack(got));
 			}
 			return packs;
 		}

@@ -1,0 +1,157 @@
+using System;
+using bririlin.unity.input.constant;
+using bririlin.unity.ui;
+using data;
+using form;
+using game.room;
+using main;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>The base's rooms and the tool cafe, on a new game with its leader and the base's residents.</summary>
+	public class RoomTests : IDisposable
+	{
+		private readonly GameMain app_;
+		private readonly AppData apdat_;
+
+		public RoomTests()
+		{
+			app_ = TestApp.StartGame();
+			apdat_ = AppData.GetInstance();
+			Character leader = new Character(0);
+			leader.type_ = 3;
+			leader.name_ = "ソラ";
+			apdat_.AddNewCharacter(leader);
+			// The builder (15) and the others are residents of the base (character ids up to 31).
+			while (apdat_.characters_.Length < 32)
+			{
+				apdat_.AddNewCharacter(new Character(0) { name_ = "住人" });
+			}
+			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
+			TestApp.Frame(app_);
+		}
+
+		public void Dispose()
+		{
+			TestApp.Restore();
+		}
+
+		private void Key(int key)
+		{
+			Canvas canvas = Canvas.GetInstance();
+			app_.PostInput(() => canvas.KeyClick(key));
+			TestApp.Frame(app_);
+		}
+
+		private SubForm Top()
+		{
+			return app_.GetFormManager().GetTopForm() as SubForm;
+		}
+
+		private SubForm OpenFloorEdit()
+		{
+			SubForm edit = new SubForm(SubForm.TYPE_FLOOR_EDIT);
+			apdat_.frmGame_.Push(edit);
+			TestApp.Frame(app_);
+			return edit;
+		}
+
+		// The rows of two: {plane room, heavy lab}, {research lab, slot to build on}, {expansion}.
+		[Fact]
+		public void ARoomBuiltOnTheClockIsDoneOnceItsTimeHasPassed()
+		{
+			SubForm edit = OpenFloorEdit();
+			Key(KEY.Down);
+			Key(KEY.Right);
+			Key(KEY.A);
+			Assert.Equal(SubForm.TYPE_CREATE_FLOOR_SELECT, Top().type_);
+			// The first room on offer (the heavy lab, 5000) is more than the money.
+			Key(KEY.A);
+			Assert.Equal(1, Top().type_);
+			Top().Pop();
+			TestApp.Frame(app_);
+			Key(KEY.Right);
+			Key(KEY.A);
+			Assert.Equal(SubForm.TYPE_BUILD_CONFIRM, Top().type_);
+			Key(KEY.A);
+			TestApp.Frame(app_);
+			Assert.Same(edit, Top());
+			HangarFloor room = apdat_.hangar_.floors_[0][3];
+			Assert.Equal(4, room.modelId_);
+			Assert.Equal(1, room.state_);
+			Assert.Equal(apdat_.floorData_[4].GetBuildTimeLength(0), room.buildTimeLength_);
+			Assert.Equal(1000L, (long)apdat_.save_.lngs[1]);
+			for (int i = 0; i < 30; i++)
+			{
+				TestApp.Frame(app_);
+			}
+			Assert.Same(edit, Top());
+			room.buildTimeBegin_ -= room.buildTimeLength_;
+			TestApp.Frame(app_);
+			Assert.Equal(SubForm.TYPE_BUILD_FINISH, Top().type_);
+			Assert.Equal(0, room.state_);
+			for (int i = 0; i < 20; i++)
+			{
+				TestApp.Frame(app_);
+			}
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("建築完了"));
+			Key(KEY.A);
+			Assert.Same(edit, Top());
+		}
+
+		[Fact]
+		public void AnExpansionIsRefusedWithoutTheMoneyAndMadeWithIt()
+		{
+			SubForm edit = OpenFloorEdit();
+			long cost = apdat_.hangar_.GetExpandCost();
+			Assert.True(cost > (long)apdat_.save_.lngs[1]);
+			Key(KEY.Down);
+			Key(KEY.Down);
+			Key(KEY.A);
+			Assert.Equal(1, Top().type_);
+			Assert.Equal(3, edit.floorTable_.Length);
+			Top().Pop();
+			TestApp.Frame(app_);
+			apdat_.AddMoney(cost);
+			long money = (long)apdat_.save_.lngs[1];
+			Key(KEY.A);
+			Assert.Same(edit, Top());
+			Assert.Equal(money - cost, (long)apdat_.save_.lngs[1]);
+			// The expansion slot is a slot to build on now, and a new one follows it.
+			Assert.Equal(0, edit.floorTable_[2][0].modelId_);
+			Assert.Equal(-1, edit.floorTable_[2][1].modelId_);
+			Assert.Equal(2, apdat_.hangar_.floors_.Length);
+		}
+
+		// The drone (item 9) takes 30 minutes and brings 3 scrap and a potion.
+		[Fact]
+		public void AToolUsedAtTheToolCafeBringsItsItemsOnceItsTimeHasPassed()
+		{
+			ItemData drone = apdat_.itemData_[9];
+			apdat_.AddStockItem(9, 0, 1);
+			long scrap = apdat_.itemData_[2].GetStock();
+			SubForm select = new SubForm(SubForm.TYPE_USE_TOOL_SELECT);
+			apdat_.frmGame_.Push(select);
+			TestApp.Frame(app_);
+			Key(KEY.A);
+			Assert.Equal(SubForm.TYPE_USE_TOOL, Top().type_);
+			Key(KEY.A);
+			TestApp.Frame(app_);
+			Assert.Equal(9, (int)apdat_.save_.ints[SubForm.TYPE_ADD_FLOOR]);
+			Assert.Same(apdat_.frmGame_, app_.GetFormManager().GetTopForm());
+			select = new SubForm(SubForm.TYPE_USE_TOOL_SELECT);
+			apdat_.frmGame_.Push(select);
+			TestApp.Frame(app_);
+			// Not yet: the cafe's list takes no tap on the running tool.
+			Key(KEY.A);
+			Assert.Same(select, Top());
+			apdat_.save_.lngs[22] = (long)apdat_.save_.lngs[22] - (long)apdat_.save_.lngs[23];
+			Key(KEY.A);
+			Assert.Equal(SubForm.TYPE_USE_TOOL, Top().type_);
+			Assert.Equal(scrap + 3, apdat_.itemData_[2].GetStock());
+			Assert.Equal(0L, drone.GetStock());
+			Assert.Equal(-1, (int)apdat_.save_.ints[SubForm.TYPE_ADD_FLOOR]);
+		}
+	}
+}
