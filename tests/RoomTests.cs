@@ -124,6 +124,25 @@ namespace Tests
 			Assert.Equal(2, apdat_.hangar_.floors_.Length);
 		}
 
+		[Fact]
+		public void AnIdleLabsInfoOpensItsWork()
+		{
+			OpenFloorEdit();
+			Key(KEY.Right);
+			Key(KEY.A);
+			SubForm info = Top();
+			Assert.Equal(SubForm.TYPE_FLOOR_INFO, info.type_);
+			Assert.Equal(2, info.floor_.modelId_);
+			Key(KEY.Right);
+			Key(KEY.A);
+			// The customisation's help runs first, over its list.
+			Assert.Equal(0, Top().type_);
+			Top().Pop();
+			TestApp.Frame(app_);
+			Assert.Equal(34, Top().type_);
+			Assert.Same(info.floor_, Top().floor_);
+		}
+
 		// The drone (item 9) takes 30 minutes and brings 3 scrap and a potion.
 		[Fact]
 		public void AToolUsedAtTheToolCafeBringsItsItemsOnceItsTimeHasPassed()
