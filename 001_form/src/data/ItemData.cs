@@ -164,7 +164,8 @@ namespace data
 		/// <summary>The time a use takes, shortened by the given number of medals.</summary>
 		public long GetUseItemTime(int medals)
 		{
-			throw new NotImplementedException();
+			// A use takes an hour a rank; a medal takes an hour off, as the work's speed-up.
+			return System.Math.Max((rank_ - medals) * 3600000L, 0L);
 		}
 
 		/// <summary>The main status an equip category raises.</summary>

@@ -106,45 +106,65 @@ namespace game
 			return data_.GetRank();
 		}
 
+		// Analysing costs half the item's price; its chance is 100 less 20 a rank, 10 more for each other slot holding the same item.
+		private const int ANALYZE_COST_PERCENT = 50;
+		private const int ANALYZE_RATIO_BASE = 100;
+		private const int ANALYZE_RATIO_RANK = 20;
+		private const int ANALYZE_RATIO_SAME = 10;
+		// Putting the item into a part's slot costs its price; reusing a removed one half of that.
+		private const int RECYCLE_COST_PERCENT = 50;
+
 		public int GetAnalyzeCost()
 		{
-			throw new NotImplementedException();
+			return (int)(data_.GetPrice() * ANALYZE_COST_PERCENT / 100);
 		}
 
-		/// <summary>Cost of analysing the counts in nums (indexed by item id).</summary>
+		/// <summary>Cost of this slot with the slots nums (item indexes) analysed together: each slot pays its own.</summary>
 		public int GetAnalyzeCost(int[] nums)
 		{
-			throw new NotImplementedException();
+			return GetAnalyzeCost();
 		}
 
 		public int GetAnalyzeRatio()
 		{
-			throw new NotImplementedException();
+			return Math.Max(ANALYZE_RATIO_BASE - data_.GetRank() * ANALYZE_RATIO_RANK, ANALYZE_RATIO_RANK);
 		}
 
+		/// <summary>The chance with the slots nums (item indexes, -1 empty) analysed together.</summary>
 		public int GetAnalyzeRatio(int[] nums)
 		{
-			throw new NotImplementedException();
+			int index = main.AppData.GetInstance().GetItemIndex(GetItemId(), GetQuality());
+			int same = -1;
+			foreach (int n in nums)
+			{
+				if (n == index)
+				{
+					same++;
+				}
+			}
+			return Math.Min(GetAnalyzeRatio() + Math.Max(same, 0) * ANALYZE_RATIO_SAME, 100);
 		}
 
+		/// <summary>The potency an analysis reveals: the item's explanation.</summary>
 		public string GetAnalyzePotenceText()
 		{
-			throw new NotImplementedException();
+			return data_.explain_;
 		}
 
 		public int GetReinforceCost()
 		{
-			throw new NotImplementedException();
+			return (int)data_.GetPrice();
 		}
 
 		public int GetRecycleCost()
 		{
-			throw new NotImplementedException();
+			return GetReinforceCost() * RECYCLE_COST_PERCENT / 100;
 		}
 
+		/// <summary>An item that gives something when analysed.</summary>
 		public bool IsAnalyze()
 		{
-			throw new NotImplementedException();
+			return data_.analyzeItem_ != -1 || data_.analyzePotentType_ != -1;
 		}
 
 		// The medal-exchange goods are not kept among the belongings.

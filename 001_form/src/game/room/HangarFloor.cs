@@ -28,6 +28,7 @@ namespace game.room
 		{
 			modelId_ = modelId;
 			data_ = modelId > 0 ? main.AppData.GetInstance().floorData_[modelId] : null;
+			laboTask_ = modelId == 2 || modelId == 3 ? new LaboTask() : null;
 		}
 
 		/// <summary>Reads a room as Serialize wrote it; its planes are found among the owned planes.</summary>
@@ -94,7 +95,13 @@ namespace game.room
 		/// <summary>Where the worker stands for lab work of the given type (-1 idle).</summary>
 		public int[] GetWorkerOffset(int laboType)
 		{
-			throw new NotImplementedException();
+			return WORKER_OFFSETS[laboType + 1];
 		}
+
+		// {x, y, lift} from the room's bottom left, by lab work type + 1: idle by the door, working at the bench.
+		private static readonly int[][] WORKER_OFFSETS = {
+			new int[] { 45, -2, 0 }, new int[] { 70, -2, 0 }, new int[] { 90, -2, 4 },
+			new int[] { 45, -2, 0 }, new int[] { 70, -2, 0 }, new int[] { 90, -2, 0 },
+		};
 	}
 }

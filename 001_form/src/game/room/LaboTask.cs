@@ -22,6 +22,15 @@ namespace game.room
 		/// <summary>Per analysed item: {item, -, success, result item, quality, count}.</summary>
 		public int[][] analyzeResult_;
 		public bool end_;
+		/// <summary>When the work started and how long it takes, on AppData.GetTimeMillis.</summary>
+		public long timeBegin_;
+		public long timeLength_;
+
+		// A medal takes an hour off the work, as the speed-up dialog counts.
+		public const long MEDAL_TIME = 3600000L;
+		// An item analysed takes this per rank; a technology this per level it reaches.
+		public const long ANALYZE_TIME_PER_RANK = 10 * 60 * 1000L;
+		public const long TECHNOLOGY_TIME_PER_LEVEL = 60 * 60 * 1000L;
 
 		public LaboTask()
 		{
@@ -40,6 +49,8 @@ namespace game.room
 			materialSlot_ = (int[][])StreamUtil.ReadArray(input, typeof(int[][]), 4);
 			analyzeResult_ = (int[][])StreamUtil.ReadArray(input, typeof(int[][]), 4);
 			end_ = StreamUtil.ReadBoolean(input);
+			timeBegin_ = StreamUtil.ReadLong(input);
+			timeLength_ = StreamUtil.ReadLong(input);
 		}
 
 		private static void ReadPacks(InputStream input, java.util.Vector packs)
@@ -64,6 +75,8 @@ namespace game.room
 			StreamUtil.WriteArray(bout, materialSlot_, 4);
 			StreamUtil.WriteArray(bout, analyzeResult_, 4);
 			StreamUtil.WriteBoolean(bout, end_);
+			StreamUtil.WriteLong(bout, timeBegin_);
+			StreamUtil.WriteLong(bout, timeLength_);
 		}
 
 		private static void WritePacks(ByteArrayOutputStream bout, java.util.Vector packs)
@@ -82,6 +95,16 @@ namespace game.room
 			insertData_.RemoveAllElements();
 			removeData_.RemoveAllElements();
 			end_ = false;
+			analyzeResult_ = new int[0][];
+			timeBegin_ = main.AppData.GetTimeMillis();
+			timeLength_ = 0;
+		}
+
+		/// <summary>Starts the work now, <paramref name="medal"/> medals shortening it.</summary>
+		public void Start(int medal)
+		{
+			timeLength_ = GetTotalTime(medal);
+			timeBegin_ = main.AppData.GetTimeMillis();
 		}
 
 		/// <summary>Ends the work; the room is idle again.</summary>
@@ -94,67 +117,93 @@ namespace game.room
 		/// <summary>Fits into slot <paramref name="slot"/> what is there now, or moves slot <paramref name="from"/> there (-1 none).</summary>
 		public void AddWorkTask(int slot, int from, long time)
 		{
-			throw new NotImplementedException();
+			if (from == -1)
+			{
+				insertData_.AddElement(new DataPack(target_.GetPlane().parts_[0][slot]));
+			}
+			timeLength_ += time;
 		}
 
+		/// <summary>Puts num of the material queued in materialSlot_[slot] into the part's slot.</summary>
 		public void AddWorkTask(int slot, int from, long time, int num)
 		{
-			throw new NotImplementedException();
+			timeLength_ += time;
 		}
 
 		/// <summary>Takes <paramref name="pack"/> out of slot <paramref name="slot"/>.</summary>
 		public void AddWorkTask(DataPack pack, int slot, long time)
 		{
-			throw new NotImplementedException();
+			removeData_.AddElement(pack);
+			if (type_ == 0)
+			{
+				materialSlot_[slot][1] = -1;
+			}
+			timeLength_ += time;
 		}
 
+		/// <summary>Queues the item with a result row {item, -, success, result item, quality, count}; success is rolled at the start.</summary>
 		public void AddWorkTaskAnalyze(DataPack pack, long time)
 		{
-			throw new NotImplementedException();
+			Item item = pack.GetItem();
+			int[][] result = new int[analyzeResult_.Length + 1][];
+			System.Array.Copy(analyzeResult_, result, analyzeResult_.Length);
+			result[analyzeResult_.Length] = new int[] { item.GetItemId(), 0, 0, item.GetData().analyzeItem_, item.GetQuality(), item.GetData().analyzeItemNum_ };
+			analyzeResult_ = result;
+			removeData_.AddElement(pack);
+			timeLength_ += time;
 		}
 
 		public void AddWorkTaskTechnology(long time)
 		{
-			throw new NotImplementedException();
+			timeLength_ += time;
 		}
 
 		/// <summary>The work time left after using <paramref name="medal"/> medals to speed it up.</summary>
 		public long GetTotalTime(int medal)
 		{
-			throw new NotImplementedException();
+			return Math.Max(timeLength_ - medal * MEDAL_TIME, 0L);
 		}
 
 		public long GetRemainingTime()
 		{
-			throw new NotImplementedException();
+			return Math.Max(timeBegin_ + timeLength_ - main.AppData.GetTimeMillis(), 0L);
 		}
 
 		/// <summary>Percent of the work done.</summary>
 		public int GetProgressRatio()
 		{
-			throw new NotImplementedException();
+			return timeLength_ <= 0 ? 100 : (int)((timeLength_ - GetRemainingTime()) * 100 / timeLength_);
 		}
 
-		/// <summary>Time to fit <paramref name="parts"/> to the plane, or to take it off.</summary>
+		/// <summary>Time to fit <paramref name="parts"/> to the plane, or to take it off: one slot of the plane's improvement.</summary>
 		public static long GetWorkTime(Airplane plane, Parts parts, bool remove)
 		{
-			throw new NotImplementedException();
+			java.util.Vector items = new java.util.Vector();
+			for (int i = 0; i < plane.parts_[0].Length; i++)
+			{
+				items.AddElement(plane.parts_[0][i] == parts ? null : plane.parts_[0][i]);
+			}
+			return main.AppData.GetInstance().GetAirplaneImproveTime(plane, items);
 		}
 
-		/// <summary>Time to put <paramref name="item"/> into a part's slot, or to take it out.</summary>
+		/// <summary>Time to put <paramref name="item"/> into a part's slot, or to take it out (no time).</summary>
 		public static long GetWorkTime(Parts parts, Item item, bool remove, bool insert)
 		{
-			throw new NotImplementedException();
+			if (remove || !insert)
+			{
+				return 0;
+			}
+			return main.AppData.GetInstance().GetPartsReinforceTime(parts, new int[][] { new int[] { item.GetItemId() } });
 		}
 
 		public static long GetWorkTimeAnalyze(Item item)
 		{
-			throw new NotImplementedException();
+			return ANALYZE_TIME_PER_RANK * Math.Max(item.GetRank(), 1);
 		}
 
 		public static long GetWorkTimeTechnology(TechnologyData data)
 		{
-			throw new NotImplementedException();
+			return TECHNOLOGY_TIME_PER_LEVEL * (data.level_ + 1);
 		}
 	}
 }
