@@ -46,6 +46,12 @@ namespace form
 				ReserveAutoSave = false;
 				apdat_.AutoSave();
 			}
+			// A lab's work whose time has passed shows its finish.
+			SubForm labo = apdat_.GetLaboFinishForm();
+			if (labo != null)
+			{
+				return Push(labo);
+			}
 			if (canvas_.CheckKeyPulse(KEY.A))
 			{
 				return Push(new SubForm(2));

@@ -2234,10 +2234,11 @@ namespace form {
                     game.DataPack pack = (game.DataPack)task.insertData_.ElementAt(n);
                     for (int i = 0; i < pls.Length; i++)
                     {
-                        if (pls[i] != null && pls[i].modelId_ == pls[i].modelId_)
+                        if (pls[i] != null && pls[i].modelId_ == pack.GetParts().modelId_)
                         {
                             vec.AddElement(new JInteger(i));
                             pls[i] = null;
+                            break;
                         }
                     }
                 }

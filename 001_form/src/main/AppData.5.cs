@@ -316,10 +316,10 @@ namespace main
 			return new int[] { 4, 4, w, h };
 		}
 
-		/// <summary>The time the floor's building still takes, in a bubble placed by anchor.</summary>
+		/// <summary>The time the floor's building, or its lab's work, still takes, in a bubble placed by anchor.</summary>
 		public void DrawWorkInfo(Graphics g, int x, int y, HangarFloor floor, int anchor)
 		{
-			string text = GetTimeText(floor.buildTimeLength_ - (GetTimeMillis() - floor.buildTimeBegin_));
+			string text = GetTimeText(floor.state_ == 1 ? floor.buildTimeLength_ - (GetTimeMillis() - floor.buildTimeBegin_) : floor.laboTask_.GetRemainingTime());
 			int w = g.StringWidth(text);
 			float[] p = Graphics.GetAnchorPositionF(x, y, w, 16, anchor);
 			int[] r = DrawFukidashiWindow(g, p[0] + w / 2, p[1] + 16, w, true);
