@@ -269,6 +269,10 @@ namespace form
 					qlist1_[select_] = new int[] { -1, 0, 0 };
 					ary1_.AddElement(new int[] { select_, 0, r });
 				}
+				else if (dialog_.type_ == TYPE_REINFORCE_CONFIRM && r == 0)
+				{
+					return Pop(0);
+				}
 				dialog_ = null;
 			}
 			if (canvas_.CheckKeyRepeat(CTRL.UP))

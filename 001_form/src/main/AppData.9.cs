@@ -18,9 +18,10 @@ namespace main
 			return itemTable_[itemId][quality];
 		}
 
+		/// <summary>-1 for no item (id -1), as an empty reinforce slot has.</summary>
 		public int GetItemIndex(int itemId, int quality)
 		{
-			return Array.IndexOf(items_, GetItem(itemId, quality));
+			return itemId < 0 ? -1 : Array.IndexOf(items_, GetItem(itemId, quality));
 		}
 
 		public void AddStockItem(int itemId, int quality, int num)

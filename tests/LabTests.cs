@@ -1,0 +1,245 @@
+using System;
+using bririlin.unity.input.constant;
+using bririlin.unity.ui;
+using data;
+using form;
+using game;
+using game.room;
+using main;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>The labs on a new game with a heavy lab (2) and a research lab (3) put in the hangar.</summary>
+	public class LabTests : IDisposable
+	{
+		private readonly GameMain app_;
+		private readonly AppData apdat_;
+		private readonly HangarFloor heavy_;
+		private readonly HangarFloor research_;
+
+		public LabTests()
+		{
+			app_ = TestApp.StartGame();
+			apdat_ = AppData.GetInstance();
+			Character leader = new Character(0);
+			leader.type_ = 3;
+			leader.name_ = "ソラ";
+			apdat_.AddNewCharacter(leader);
+			heavy_ = new HangarFloor(2);
+			research_ = new HangarFloor(3);
+			apdat_.hangar_.floors_ = new HangarFloor[][] { new HangarFloor[] { new HangarFloor(1), heavy_, research_ } };
+			apdat_.AddMoney(10000);
+			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
+			TestApp.Frame(app_);
+		}
+
+		public void Dispose()
+		{
+			TestApp.Restore();
+		}
+
+		private void Key(int key)
+		{
+			Canvas canvas = Canvas.GetInstance();
+			app_.PostInput(() => canvas.KeyClick(key));
+			TestApp.Frame(app_);
+		}
+
+		private object Top()
+		{
+			return app_.GetFormManager().GetTopForm();
+		}
+
+		private int TopType()
+		{
+			return Top() is SubForm f ? f.type_ : -1;
+		}
+
+		/// <summary>Presses A on event talk over the dialog until a dialog of type is on top.</summary>
+		private void Until(int type)
+		{
+			for (int i = 0; i < 40 && TopType() != type; i++)
+			{
+				Key(KEY.A);
+			}
+			Assert.Equal(type, TopType());
+		}
+
+		private SubForm Open(SubForm f)
+		{
+			app_.GetFormManager().Push(f);
+			TestApp.Frame(app_);
+			return f;
+		}
+
+		/// <summary>The work's time passes; the base shows its finish.</summary>
+		private void Pass(LaboTask task)
+		{
+			Assert.True(task.GetRemainingTime() > 0);
+			task.timeBegin_ -= task.timeLength_;
+			Assert.Equal(100, task.GetProgressRatio());
+			TestApp.Frame(app_);
+			TestApp.Frame(app_);
+		}
+
+		private void Frames(int n)
+		{
+			for (int i = 0; i < n; i++)
+			{
+				TestApp.Frame(app_);
+			}
+		}
+
+		[Fact]
+		public void AnAnalysisFinishesOnTheClockAndGivesItsItem()
+		{
+			ItemData charm = apdat_.itemData_[11];
+			apdat_.AddStockItem(11, 0, 2);
+			long blueprints = apdat_.itemData_[12].GetStock();
+			long money = (long)apdat_.save_.lngs[1];
+			Open(new SubForm(SubForm.TYPE_ANALYZE));
+			Key(KEY.A);
+			Until(SubForm.TYPE_ANALYZE_ITEM);
+			Key(KEY.A);
+			Key(KEY.Down);
+			Key(KEY.A);
+			Until(SubForm.TYPE_ANALYZE_CONFIRM);
+			Key(KEY.A);
+			LaboTask task = research_.laboTask_;
+			Assert.Equal(3, task.type_);
+			Assert.Equal(1, charm.GetStock());
+			Assert.Equal(money - apdat_.items_[apdat_.GetItemIndex(11, 0)].GetAnalyzeCost(), (long)apdat_.save_.lngs[1]);
+			Frames(3);
+			Assert.Same(apdat_.frmGame_, Top());
+			Assert.Equal(0, apdat_.hangar_.GetIdleFloors(3));
+
+			Pass(task);
+			Assert.Equal(SubForm.TYPE_ANALYZE_FINISH, TopType());
+			bool won = task.analyzeResult_[0][2] == 1;
+			Frames(80);
+			Key(KEY.A);
+			Assert.Equal(-1, task.type_);
+			Assert.Equal(won ? blueprints + 1 : blueprints, apdat_.itemData_[12].GetStock());
+			Assert.Equal(won, charm.analyzed_);
+		}
+
+		[Fact]
+		public void ATechnologyRisesALevelWhenItsResearchEnds()
+		{
+			TechnologyData tech = apdat_.technologyData_[0];
+			apdat_.itemData_[2].AddStock(5);
+			long stock = apdat_.itemData_[2].GetStock();
+			Open(new SubForm(SubForm.TYPE_LVUP_TECHNOLOGY_LIST));
+			Key(KEY.A);
+			Until(SubForm.TYPE_LVUP_TECHNOLOGY_CONFIRM);
+			Key(KEY.A);
+			Assert.Equal(4, research_.laboTask_.type_);
+			Assert.Equal(stock - tech.levelups_[0][1], apdat_.itemData_[2].GetStock());
+			Frames(3);
+			Pass(research_.laboTask_);
+			Assert.Equal(SubForm.TYPE_TECHNOLOGY_LVUP, TopType());
+			Assert.Equal(1, tech.level_);
+			Assert.Equal(-1, research_.laboTask_.type_);
+			Frames(LAB_FRAMES);
+			Key(KEY.A);
+			Assert.Same(apdat_.frmGame_, Top());
+		}
+
+		private const int LAB_FRAMES = 25;
+
+		[Fact]
+		public void APlanesNewLayoutIsFittedWhenItsImprovementEnds()
+		{
+			Airplane plane = (Airplane)apdat_.airplanes_.ElementAt(0);
+			Assert.Null(plane.parts_[0][0]);
+			Open(new SubForm(34));
+			Until(34);
+			Key(KEY.A);
+			Until(35);
+			SubForm layout = (SubForm)Top();
+			Key(KEY.A);
+			Parts part = (Parts)layout.ary1_.ElementAt(0);
+			Assert.NotNull(part);
+			Key(KEY.Up);
+			Key(KEY.A);
+			Until(SubForm.TYPE_IMPROVE_CONFIRM);
+			Key(KEY.A);
+			Assert.Equal(36, TopType());
+			Key(KEY.A);
+			Frames(3);
+			Assert.Same(apdat_.frmGame_, Top());
+			Assert.True(plane.IsWorking());
+			Assert.Same(part, plane.parts_[0][0]);
+			Assert.False(apdat_.parts_.Contains(part));
+
+			Pass(heavy_.laboTask_);
+			Assert.Equal(SubForm.TYPE_IMPROVE_FINISH, TopType());
+			Frames(LAB_FRAMES);
+			Key(KEY.A);
+			Assert.Same(part, plane.parts_[0][0]);
+			Assert.False(plane.IsWorking());
+			Assert.Equal(-1, heavy_.laboTask_.type_);
+		}
+
+		private Parts Engine()
+		{
+			for (int i = 0; i < apdat_.parts_.Size(); i++)
+			{
+				Parts p = (Parts)apdat_.parts_.ElementAt(i);
+				if (p.IsReinforce())
+					return p;
+			}
+			return null;
+		}
+
+		private void QueueScrap()
+		{
+			apdat_.AddStockItem(2, 0, 3);
+			Open(new SubForm(37));
+			Until(37);
+			Key(KEY.A);
+			Until(39);
+			Key(KEY.A);
+			Until(38);
+			Key(KEY.A);
+			Until(39);
+			Key(KEY.Up);
+			Key(KEY.A);
+		}
+
+		[Fact]
+		public void APartsSlotTakesItsMaterialWhenTheReinforcementEnds()
+		{
+			Parts engine = Engine();
+			long scrap = apdat_.itemData_[2].GetStock() + 3;
+			QueueScrap();
+			Until(SubForm.TYPE_REINFORCE_CONFIRM);
+			Key(KEY.A);
+			Assert.Equal(36, TopType());
+			Key(KEY.A);
+			Frames(3);
+			Assert.Same(apdat_.frmGame_, Top());
+			Assert.Equal(0, heavy_.laboTask_.type_);
+			Assert.Equal(scrap - 1, apdat_.itemData_[2].GetStock());
+
+			Pass(heavy_.laboTask_);
+			Assert.Equal(41, TopType());
+			Frames(LAB_FRAMES);
+			Key(KEY.A);
+			Assert.Equal(2, engine.reinforceSlot_[0].itemId_);
+			Assert.Equal(-1, heavy_.laboTask_.type_);
+		}
+
+		[Fact]
+		public void AReinforcementWithoutTheMoneyIsRefused()
+		{
+			Parts engine = Engine();
+			apdat_.save_.lngs[1] = 0L;
+			QueueScrap();
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("お金が足りません"));
+			Assert.Equal(-1, heavy_.laboTask_.type_);
+			Assert.Equal(-1, engine.reinforceSlot_[0].itemId_);
+		}
+	}
+}
