@@ -355,15 +355,34 @@ namespace form
 					inserts.AddElement(new int[] { i, qlist1_[i][0], 1 });
 				}
 			}
+			// A removed item chosen for reuse (40) goes back to the stock for its recycle cost in points.
+			Vector reuse = new Vector();
+			int points = 0;
+			for (int i = 0; i < ary1_.Size(); i++)
+			{
+				int[] a = (int[])ary1_.ElementAt(i);
+				int now = removes[a[0]][0];
+				if (a[2] == 1 && now != -1 && qlist1_[a[0]][1] == 0)
+				{
+					reuse.AddElement(new JInteger(now));
+					points += apdat_.items_[now].GetRecycleCost();
+				}
+			}
 			if (!apdat_.CheckMoney(cost))
 			{
 				return Push("お金が足りません");
+			}
+			if ((int)apdat_.save_.ints[15] < points)
+			{
+				return Push("ポイントが足りません");
 			}
 			floor_.laboTask_.materialSlot_ = material;
 			dialog_ = new SubForm(TYPE_REINFORCE_CONFIRM);
 			dialog_.floor_ = floor_;
 			dialog_.parts_ = parts_;
 			dialog_.value1_ = cost;
+			dialog_.value2_ = points;
+			dialog_.ary1_ = reuse;
 			dialog_.qlist1_ = removes;
 			dialog_.qlist2_ = new int[inserts.Size()][];
 			for (int i = 0; i < inserts.Size(); i++)
@@ -398,6 +417,11 @@ namespace form
 				{
 					apdat_.items_[row[1]].AddStock(-row[2]);
 				}
+				for (int i = 0; i < ary1_.Size(); i++)
+				{
+					apdat_.items_[((JInteger)ary1_.ElementAt(i)).IntValue()].AddStock(1);
+				}
+				apdat_.AddPoint(-value2_);
 			}
 			else if (task.type_ == 3)
 			{
