@@ -173,13 +173,20 @@ namespace Tests
 			Assert.Same(part, plane.parts_[0][0]);
 			Assert.False(apdat_.parts_.Contains(part));
 
-			Pass(heavy_.laboTask_);
+			// The work and the new layout survive a save and a new start.
+			apdat_.SaveGame(false, true);
+			Assert.True(apdat_.LoadGame());
+			plane = (Airplane)apdat_.airplanes_.ElementAt(0);
+			HangarFloor heavy = apdat_.hangar_.floors_[0][1];
+			Assert.True(plane.IsWorking());
+			Assert.Equal(part.modelId_, plane.parts_[0][0].modelId_);
+			Pass(heavy.laboTask_);
 			Assert.Equal(SubForm.TYPE_IMPROVE_FINISH, TopType());
 			Frames(LAB_FRAMES);
 			Key(KEY.A);
-			Assert.Same(part, plane.parts_[0][0]);
+			Assert.Equal(part.modelId_, plane.parts_[0][0].modelId_);
 			Assert.False(plane.IsWorking());
-			Assert.Equal(-1, heavy_.laboTask_.type_);
+			Assert.Equal(-1, heavy.laboTask_.type_);
 		}
 
 		private Parts Engine()
@@ -223,12 +230,18 @@ namespace Tests
 			Assert.Equal(0, heavy_.laboTask_.type_);
 			Assert.Equal(scrap - 1, apdat_.itemData_[2].GetStock());
 
-			Pass(heavy_.laboTask_);
+			int at = apdat_.parts_.IndexOf(engine);
+			apdat_.SaveGame(false, true);
+			Assert.True(apdat_.LoadGame());
+			engine = (Parts)apdat_.parts_.ElementAt(at);
+			HangarFloor heavy = apdat_.hangar_.floors_[0][1];
+			Assert.Same(engine, heavy.laboTask_.target_.GetParts());
+			Pass(heavy.laboTask_);
 			Assert.Equal(41, TopType());
 			Frames(LAB_FRAMES);
 			Key(KEY.A);
 			Assert.Equal(2, engine.reinforceSlot_[0].itemId_);
-			Assert.Equal(-1, heavy_.laboTask_.type_);
+			Assert.Equal(-1, heavy.laboTask_.type_);
 		}
 
 		[Fact]

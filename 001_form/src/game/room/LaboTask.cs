@@ -51,6 +51,17 @@ namespace game.room
 			end_ = StreamUtil.ReadBoolean(input);
 			timeBegin_ = StreamUtil.ReadLong(input);
 			timeLength_ = StreamUtil.ReadLong(input);
+			// The target is the owned plane or part, found where LocateParts put it.
+			main.AppData apdat = main.AppData.GetInstance();
+			int[] at = (int[])StreamUtil.ReadArray(input, typeof(int[]), 4);
+			if (at != null)
+			{
+				target_ = new DataPack(at[0] == -1 ? (Parts)apdat.parts_.ElementAt(at[1]) : apdat.SearchAirplane(at[0]).parts_[at[1]][at[2]]);
+			}
+			else if (target_ != null && target_.GetPlane() != null)
+			{
+				target_ = new DataPack(apdat.SearchAirplane(target_.GetPlane().id_));
+			}
 		}
 
 		private static void ReadPacks(InputStream input, java.util.Vector packs)
@@ -77,6 +88,28 @@ namespace game.room
 			StreamUtil.WriteBoolean(bout, end_);
 			StreamUtil.WriteLong(bout, timeBegin_);
 			StreamUtil.WriteLong(bout, timeLength_);
+			StreamUtil.WriteArray(bout, target_ != null && target_.GetParts() != null ? LocateParts(target_.GetParts()) : null, 4);
+		}
+
+		/// <summary>Where a part is: {plane id, parts row, slot} on a plane, or {-1, its index in the stock}.</summary>
+		private static int[] LocateParts(Parts parts)
+		{
+			main.AppData apdat = main.AppData.GetInstance();
+			for (int n = 0; n < apdat.airplanes_.Size(); n++)
+			{
+				Airplane plane = (Airplane)apdat.airplanes_.ElementAt(n);
+				for (int i = 0; i < plane.parts_.Length; i++)
+				{
+					for (int j = 0; j < plane.parts_[i].Length; j++)
+					{
+						if (plane.parts_[i][j] == parts)
+						{
+							return new int[] { plane.id_, i, j };
+						}
+					}
+				}
+			}
+			return new int[] { -1, apdat.parts_.IndexOf(parts), 0 };
 		}
 
 		private static void WritePacks(ByteArrayOutputStream bout, java.util.Vector packs)
