@@ -148,6 +148,33 @@ namespace Tests
 
 		private const int LAB_FRAMES = 25;
 
+		/// <summary>Moves the menu's cursor to the row of menu id and opens it.</summary>
+		private void Choose(int id)
+		{
+			SubForm menu = (SubForm)Top();
+			int row = Array.FindIndex(menu.menus_, m => m[0] == id);
+			Assert.True(row >= 0);
+			while (menu.select_ != row)
+			{
+				Key(KEY.Down);
+			}
+			Key(KEY.A);
+		}
+
+		[Fact]
+		public void TheFacilitiesMenuReachesTheLabsOnceTheirFlagsAreOn()
+		{
+			apdat_.On(2199023260736L);
+			Key(KEY.A);
+			Until(2);
+			Choose(16);
+			Until(3);
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("ｱｲﾃﾑの解析"));
+			Choose(22);
+			Assert.Equal(SubForm.TYPE_ANALYZE, TopType());
+			Assert.Same(research_, ((SubForm)Top()).floor_);
+		}
+
 		[Fact]
 		public void APlanesNewLayoutIsFittedWhenItsImprovementEnds()
 		{
