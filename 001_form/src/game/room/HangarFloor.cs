@@ -96,8 +96,13 @@ namespace game.room
 		/// <summary>Where the worker stands for lab work of the given type (-1 idle).</summary>
 		public int[] GetWorkerOffset(int laboType)
 		{
-			// {x from the view's middle, y from its floor, lift}: idle on the left, at the bench when working.
-			return laboType == -1 ? new int[] { -45, 0, 0 } : new int[] { 25, 0, 0 };
+			return WORKER_OFFSETS[laboType + 1];
 		}
+
+		// {x, y, lift} from the room's bottom left, by lab work type + 1: idle by the door, working at the bench.
+		private static readonly int[][] WORKER_OFFSETS = {
+			new int[] { 45, -2, 0 }, new int[] { 70, -2, 0 }, new int[] { 90, -2, 4 },
+			new int[] { 45, -2, 0 }, new int[] { 70, -2, 0 }, new int[] { 90, -2, 0 },
+		};
 	}
 }
