@@ -374,14 +374,56 @@ namespace data
 			estimation_ = (int[])StreamUtil.ReadArray(input, typeof(int[]), 4);
 		}
 
+		/// <summary>The pilot as another team sees it: its looks, job, level, statuses, skills and equipment (format UPLOAD_CODE).</summary>
 		public void SerializeUpload(ByteArrayOutputStream bout)
 		{
-			throw new NotImplementedException();
+			StreamUtil.WriteString(bout, name_);
+			StreamUtil.WriteInt(bout, gender_);
+			StreamUtil.WriteInt(bout, head_);
+			StreamUtil.WriteInt(bout, bodyEmbelm_);
+			StreamUtil.WriteInt(bout, wingEmbelm_);
+			StreamUtil.WriteInt(bout, job_);
+			StreamUtil.WriteArray(bout, jobRank_, 4);
+			StreamUtil.WriteInt(bout, level_);
+			StreamUtil.WriteArray(bout, status_, 2);
+			StreamUtil.WriteArray(bout, powerupStatus_, 4);
+			StreamUtil.WriteArray(bout, skillLevel_, 4);
+			StreamUtil.WriteArray(bout, skillLevelMax_, 4);
+			StreamUtil.WriteArray(bout, equipSkill_, 4);
+			StreamUtil.WriteInt(bout, equips_ == null ? -1 : equips_.Length);
+			for (int i = 0; equips_ != null && i < equips_.Length; i++)
+			{
+				StreamUtil.WriteInt(bout, equips_[i] == null ? -1 : equips_[i].id_);
+				StreamUtil.WriteInt(bout, equips_[i] == null ? 0 : equips_[i].GetQuality());
+			}
+			StreamUtil.WriteArray(bout, estimation_, 4);
 		}
 
 		public void DeserializeUpload(InputStream din)
 		{
-			throw new NotImplementedException();
+			main.AppData apdat = main.AppData.GetInstance();
+			name_ = StreamUtil.ReadString(din);
+			gender_ = StreamUtil.ReadInt(din);
+			head_ = StreamUtil.ReadInt(din);
+			bodyEmbelm_ = StreamUtil.ReadInt(din);
+			wingEmbelm_ = StreamUtil.ReadInt(din);
+			job_ = StreamUtil.ReadInt(din);
+			jobRank_ = (int[])StreamUtil.ReadArray(din, typeof(int[]), 4);
+			level_ = StreamUtil.ReadInt(din);
+			status_ = (short[])StreamUtil.ReadArray(din, typeof(short[]), 2);
+			powerupStatus_ = (int[])StreamUtil.ReadArray(din, typeof(int[]), 4);
+			skillLevel_ = (int[])StreamUtil.ReadArray(din, typeof(int[]), 4);
+			skillLevelMax_ = (int[])StreamUtil.ReadArray(din, typeof(int[]), 4);
+			equipSkill_ = (int[])StreamUtil.ReadArray(din, typeof(int[]), 4);
+			int n = StreamUtil.ReadInt(din);
+			equips_ = n == -1 ? null : new Item[n];
+			for (int i = 0; i < n; i++)
+			{
+				int item = StreamUtil.ReadInt(din);
+				int quality = StreamUtil.ReadInt(din);
+				equips_[i] = item == -1 ? null : apdat.itemTable_[item][quality];
+			}
+			estimation_ = (int[])StreamUtil.ReadArray(din, typeof(int[]), 4);
 		}
 	}
 }

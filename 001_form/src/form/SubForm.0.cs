@@ -646,6 +646,7 @@ namespace form
 					{
 						return Pop(id);
 					}
+					if (MENUTYPES[id] == TYPE_GIFT) return PushGiftCode();
 					SubForm f = new SubForm(MENUTYPES[id]);
 					f.chara_ = chara_;
 					f.airplane_ = airplane_;
@@ -667,6 +668,7 @@ namespace form
 		/// <summary>Settings, how to play, saving, messages and news; the back label closes the rest with -1.</summary>
 		private bool _update3()
 		{
+			if (System.Array.IndexOf(ONLINE_TYPES, type_) != -1 && (type_ != TYPE_GIFT || thState_ != 0)) return _updateOnline();
 			if (System.Array.IndexOf(PLANE_TYPES, type_) != -1) return _updatePlane();
 			if (System.Array.IndexOf(SHOP_TYPES, type_) != -1) return _updateShop();
 			if (System.Array.IndexOf(BASE_TYPES, type_) != -1) return _updateBase();
@@ -1353,11 +1355,6 @@ namespace form
 		private int GetMercenaryRequireCost()
 		{
 			return GetMercenaryRequireCost(list1_[0], list1_[1]);
-		}
-
-		private int GetMercenaryRequireCost(int period, int cost)
-		{
-			throw new System.NotImplementedException();
 		}
 
 		private HangarFloor[][] GetFloorEditTable()

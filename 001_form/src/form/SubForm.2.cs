@@ -31,6 +31,7 @@ namespace form
             int j;
             int k;
 
+            if (thState_ != 0 && System.Array.IndexOf(ONLINE_THREAD_TYPES, type_) != -1) return _updateOnline();
 
             if (type_ == TYPE_ADVENTURE_RESULT)
             {

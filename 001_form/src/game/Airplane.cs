@@ -408,14 +408,23 @@ namespace game
 			}
 		}
 
+		/// <summary>The plane as another team borrows it: the save's record.</summary>
 		public void SerializeUpload(ByteArrayOutputStream bout)
 		{
-			throw new NotImplementedException();
+			Serialize(bout);
 		}
 
 		public void DeserializeUpload(InputStream input)
 		{
-			throw new NotImplementedException();
+			Airplane plane = new Airplane(input);
+			data_ = plane.data_;
+			modelId_ = plane.modelId_;
+			color_ = plane.color_;
+			quality_ = plane.quality_;
+			level_ = plane.level_;
+			exp_ = plane.exp_;
+			durability_ = plane.durability_;
+			parts_ = plane.parts_;
 		}
 	}
 }

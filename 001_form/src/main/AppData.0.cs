@@ -424,16 +424,6 @@ namespace main
 			return playPointHighScore_;
 		}
 
-		public long GetNetHighScore()
-		{
-			throw new NotImplementedException();
-		}
-
-		public void SetNetHighScore(long score)
-		{
-			throw new NotImplementedException();
-		}
-
 		public void SetUpdateStore(bool enable)
 		{
 			updateStoreEnable_ = enable;
@@ -561,7 +551,6 @@ namespace main
 		// A built room for planes holds one plane.
 		public int GetAirplaneMax() { return hangar_.GetFloorNum(1, true); }
 		public void SetCalendarBonus(int id, bool on) { throw new NotImplementedException(); }
-		public long[][] GetPlayPointDetails() { throw new NotImplementedException(); }
 
 
 
