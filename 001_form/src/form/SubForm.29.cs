@@ -193,6 +193,7 @@ namespace form
 			}
 			if (thMode_ == 9)
 			{
+				apdat_.SetNetHighScore(valueL1_);
 				RankForm f = new RankForm();
 				f.arg_ = new object[] { new JInteger(0), thResult_ };
 				return Push(f);

@@ -1,0 +1,223 @@
+using System;
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text;
+using bririlin.unity.input.constant;
+using bririlin.unity.native;
+using bririlin.unity.system;
+using bririlin.unity.ui;
+using form;
+using main;
+using system;
+using system.friend;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>The online dialogs, played with keys against the server's stand-in on a free loopback port.</summary>
+	public class OnlineDialogTests : IDisposable
+	{
+		private readonly GameMain app_;
+		private readonly AppData apdat_;
+		private readonly GameServer.Server server_;
+		private readonly string giftFile_ = System.IO.Path.GetTempFileName();
+		private readonly Queue<string> answers_ = new Queue<string>();
+
+		public OnlineDialogTests()
+		{
+			app_ = TestApp.StartGame();
+			apdat_ = AppData.GetInstance();
+			apdat_.NewGame();
+			data.Character leader = new data.Character(apdat_.characters_.Length) { type_ = 3, name_ = "ルイ", level_ = 2, state_ = 2 };
+			leader.NewGame();
+			leader.type_ = 3;
+			apdat_.AddNewCharacter(leader);
+			apdat_.battleTeam_[0] = leader;
+			apdat_.AddMoney(100000);
+			// The town's residents up to the minstrel (16), whom the play rating shows.
+			while (apdat_.characters_.Length <= 16)
+			{
+				apdat_.AddNewCharacter(new data.Character(0) { name_ = "住人" });
+			}
+			System.IO.File.WriteAllText(giftFile_, "SPRING\tmedal,300\n");
+			TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+			l.Start();
+			int port = ((IPEndPoint)l.LocalEndpoint).Port;
+			l.Stop();
+			server_ = new GameServer.Server(port, giftFile_);
+			server_.Start();
+			Environment.SetEnvironmentVariable("BRIRILIN_SERVER", "http://127.0.0.1:" + port + "/");
+			Player(null);
+			BririlinPlugin.ask_ = prompt => answers_.Count > 0 ? answers_.Dequeue() : null;
+		}
+
+		public void Dispose()
+		{
+			server_.Stop();
+			BririlinPlugin.ask_ = prompt => null;
+			Environment.SetEnvironmentVariable("BRIRILIN_SERVER", null);
+			Player(null);
+			bririlin.unity.io.Http.errorCode_ = 0;
+			TestApp.Restore();
+		}
+
+		private static void Player(byte[] save)
+		{
+			typeof(BririlinService).GetField("instance_", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			typeof(MyFriend).GetField("instance_", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			if (save != null)
+			{
+				BririlinService.GetInstance().ReadGame(save);
+			}
+		}
+
+		private void Key(int key)
+		{
+			Canvas canvas = Canvas.GetInstance();
+			app_.PostInput(() => canvas.KeyClick(key));
+			TestApp.Frame(app_);
+		}
+
+		private SubForm Open(SubForm dialog)
+		{
+			app_.GetFormManager().Push(dialog);
+			TestApp.Frame(app_);
+			TestApp.Frame(app_);
+			return dialog;
+		}
+
+		/// <summary>Frames until the worker of the dialog has ended and its end is read.</summary>
+		private void Wait(SubForm dialog)
+		{
+			for (int i = 0; i < 500 && dialog.thState_ != 0; i++)
+			{
+				System.Threading.Thread.Sleep(10);
+				TestApp.Frame(app_);
+			}
+			TestApp.Frame(app_);
+		}
+
+		private object Top()
+		{
+			return app_.GetFormManager().GetTopForm();
+		}
+
+		private SubForm RegisterTeam(string name)
+		{
+			SubForm regist = Open(new SubForm(SubForm.TYPE_TEAM_REGIST));
+			answers_.Enqueue(name);
+			Key(KEY.A);
+			Key(KEY.Up);
+			Key(KEY.A);
+			Key(KEY.A);
+			Wait(regist);
+			Assert.NotSame(regist, Top());
+			Assert.Equal(0, regist.result_);
+			return regist;
+		}
+
+		[Fact]
+		public void TwoTeamsRegisterAndOneHiresTheOthersPilotAsAMercenary()
+		{
+			SubForm regist = RegisterTeam("あおぞら");
+			Assert.Equal((regist.list1_[0], regist.list1_[1]), (apdat_.GetLeader().bodyEmbelm_, apdat_.GetLeader().wingEmbelm_));
+			BririlinService ser = BririlinService.GetInstance();
+			int a = ser.GetFriendIdInt();
+			// A's pilot on its record 1, as a sortie leaves it.
+			data.Character pilot = apdat_.GetLeader();
+			java.io.ByteArrayOutputStream bout = new java.io.ByteArrayOutputStream();
+			pilot.SerializeUpload(bout);
+			GameDataRecord rec = new GameDataRecord(1);
+			rec.Add("chara_id", 7L);
+			rec.Add("mercenary_cost", (long)pilot.GetMercenaryCost());
+			rec.Add("is_alive", 1L);
+			rec.Add("d0", bout.ToByteArray());
+			ser.ConnectGameData(rec);
+			byte[] saveA = ser.WriteGame();
+
+			Player(null);
+			RegisterTeam("ゆうやけ");
+			MyFriend.GetInstance().CgiApplyFriend(a);
+			long money = (long)apdat_.save_.lngs[1];
+			SubForm require = Open(new SubForm(SubForm.TYPE_MERCENARY_REQUIRE));
+			int cost = (int)typeof(SubForm).GetMethod("GetMercenaryRequireCost", BindingFlags.NonPublic | BindingFlags.Instance, null, Type.EmptyTypes, null).Invoke(require, null);
+			Key(KEY.Up);
+			Key(KEY.A);
+			Key(KEY.A);
+			Wait(require);
+			Assert.Equal(money - cost, (long)apdat_.save_.lngs[1]);
+			Assert.Single(apdat_.recruitEntry_);
+
+			SubForm list = Open(new SubForm(SubForm.TYPE_RECRUIT_LIST));
+			data.Character hired = ((game.DataPack)list.ary1_.ElementAt(0)).GetChara();
+			Assert.Equal((a, "ルイ"), (hired.belongTeamId_, hired.name_));
+			Key(KEY.A);
+			SubForm contract = (SubForm)Top();
+			Key(KEY.A);
+			Key(KEY.A);
+			Wait(contract);
+			Assert.Equal(new[] { hired }, apdat_.GetMercenaries());
+			Assert.True(apdat_.CheckMercenaryFriend(a, 1, 7));
+
+			Player(saveA);
+			GameDataRecord own = new GameDataRecord(1);
+			own.Add("mercenary");
+			own.Add("gift_medal");
+			own.Add("gift_gold");
+			BririlinService.GetInstance().ConnectGameData(own);
+			Assert.Equal(new long[] { 1, 300, hired.GetMercenaryCost() / SubForm.TYPE_PAWN_SHOP }, new[] { own.GetValue("mercenary"), own.GetValue("gift_medal"), own.GetValue("gift_gold") });
+		}
+
+		[Fact]
+		public void AGiftCodeIsGivenOnceThroughTheMenu()
+		{
+			apdat_.save_.ints[SubForm.TYPE_GIFT] = 1;
+			int medal = apdat_.GetMedal();
+			for (int i = 0; i < 2; i++)
+			{
+				Open(new SubForm(6));
+				for (int k = 0; k < 4; k++)
+				{
+					Key(KEY.Down);
+				}
+				answers_.Enqueue("SPRING");
+				Key(KEY.A);
+				Wait((SubForm)Top());
+			}
+			Assert.Equal(medal + 300, apdat_.GetMedal());
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("このコードは使用できません"));
+		}
+
+		[Fact]
+		public void ThePlayRatingRegistersTheScoreAndOpensTheRanking()
+		{
+			RegisterTeam("あおぞら");
+			SubForm rating = Open(new SubForm(SubForm.TYPE_MINSTREL));
+			rating.valueL1_ = 1200;
+			Key(KEY.A);
+			Key(KEY.A);
+			Key(KEY.Right);
+			Key(KEY.A);
+			Wait(rating);
+			Assert.IsType<RankForm>(Top());
+			Assert.Equal("1|1,1|1,1|1,1|1", Encoding.UTF8.GetString((byte[])((object[])((RankForm)Top()).arg_)[1]));
+			Assert.Equal(1200, apdat_.GetNetHighScore());
+		}
+
+		[Fact]
+		public void WithTheServerStoppedTheDialogShowsTheConnectionError()
+		{
+			server_.Stop();
+			SubForm rating = Open(new SubForm(SubForm.TYPE_MINSTREL));
+			Key(KEY.A);
+			Key(KEY.A);
+			Key(KEY.Right);
+			Key(KEY.A);
+			Wait(rating);
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("通信に失敗しました"));
+			Assert.Same(rating, app_.GetFormManager().GetForm(app_.GetFormManager().GetFormsNum() - 2));
+		}
+	}
+}
