@@ -170,22 +170,28 @@ namespace Tests
 			Assert.Equal(new long[] { 1, 300, hired.GetMercenaryCost() / SubForm.TYPE_PAWN_SHOP }, new[] { own.GetValue("mercenary"), own.GetValue("gift_medal"), own.GetValue("gift_gold") });
 		}
 
+		private void RedeemThroughTheMenu(string code)
+		{
+			Open(new SubForm(6));
+			for (int k = 0; k < 4; k++)
+			{
+				Key(KEY.Down);
+			}
+			answers_.Enqueue(code);
+			Key(KEY.A);
+			Wait((SubForm)Top());
+		}
+
 		[Fact]
 		public void AGiftCodeIsGivenOnceThroughTheMenu()
 		{
 			apdat_.save_.ints[SubForm.TYPE_GIFT] = 1;
 			int medal = apdat_.GetMedal();
-			for (int i = 0; i < 2; i++)
-			{
-				Open(new SubForm(6));
-				for (int k = 0; k < 4; k++)
-				{
-					Key(KEY.Down);
-				}
-				answers_.Enqueue("SPRING");
-				Key(KEY.A);
-				Wait((SubForm)Top());
-			}
+			RedeemThroughTheMenu("SPRING");
+			SubForm gift = (SubForm)Top();
+			Assert.Equal((SubForm.TYPE_GIFT, EnumItem.MEDAL, 300), (gift.type_, gift.data_.GetItemData(true).id_, gift.data_.opt_[0]));
+			Assert.Equal(medal + 300, apdat_.GetMedal());
+			RedeemThroughTheMenu("SPRING");
 			Assert.Equal(medal + 300, apdat_.GetMedal());
 			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("このコードは使用できません"));
 		}

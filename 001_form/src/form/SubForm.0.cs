@@ -668,7 +668,7 @@ namespace form
 		/// <summary>Settings, how to play, saving, messages and news; the back label closes the rest with -1.</summary>
 		private bool _update3()
 		{
-			if (System.Array.IndexOf(ONLINE_TYPES, type_) != -1 && (type_ != TYPE_GIFT || thState_ != 0)) return _updateOnline();
+			if (System.Array.IndexOf(ONLINE_TYPES, type_) != -1 && (type_ != TYPE_GIFT || data_ == null)) return _updateOnline();
 			if (System.Array.IndexOf(PLANE_TYPES, type_) != -1) return _updatePlane();
 			if (System.Array.IndexOf(SHOP_TYPES, type_) != -1) return _updateShop();
 			if (System.Array.IndexOf(BASE_TYPES, type_) != -1) return _updateBase();

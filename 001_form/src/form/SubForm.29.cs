@@ -35,12 +35,22 @@ namespace form
 			}
 			SubForm f = new SubForm(TYPE_GIFT);
 			f.password_ = code;
-			f.ThreadStart(22);
+			f.untilActiveHide_ = true;
 			return Push(f);
 		}
 
 		private bool _updateOnline()
 		{
+			if (type_ == TYPE_GIFT)
+			{
+				// The gift draws nothing until the code's gift is known.
+				untilActiveHide_ = true;
+				if (thState_ == 0)
+				{
+					ThreadStart(22);
+					return true;
+				}
+			}
 			if (thState_ == 1)
 			{
 				return true;
@@ -208,7 +218,7 @@ namespace form
 					continue;
 				}
 				int kind = System.Array.IndexOf(GIFT_KINDS, g[0]);
-				DataPack pack = new DataPack(apdat_.itemData_[kind != -1 ? GIFT_ITEMS[kind] : JInteger.ParseInt(g[0])]).SetOption(JInteger.ParseInt(g[1]));
+				DataPack pack = new DataPack(apdat_.itemTable_[kind != -1 ? GIFT_ITEMS[kind] : JInteger.ParseInt(g[0])][0]).SetOption(JInteger.ParseInt(g[1]));
 				GiveGift(pack);
 				data_ = data_ ?? pack;
 			}
@@ -217,6 +227,7 @@ namespace form
 				formMan_.Push(this, MakeDialog("このコードは使用できません"));
 				return Pop(-1);
 			}
+			untilActiveHide_ = false;
 			apdat_.AutoSave();
 			return true;
 		}
