@@ -18,9 +18,10 @@ namespace data
 			return (int)main.AppData.GetInstance().sysSave_.ints[AppDefine.IS_S_FLAG_WAPPEN_LAYOUT + id_] != 0;
 		}
 
+		/// <summary>The wappen that a billing item provides: its provision value is the wappen's id.</summary>
 		public static WappenData GetWappen(system.billing.ui.BillingItem item)
 		{
-			throw new NotImplementedException();
+			return main.AppData.GetInstance().wappenData_[item.provisionValue_];
 		}
 	}
 }
