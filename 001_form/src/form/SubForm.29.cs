@@ -9,7 +9,7 @@ namespace form
 	public partial class SubForm
 	{
 		// The online dialogs (mercenaries, the play rating, gift codes) whose input is here.
-		private static readonly int[] ONLINE_TYPES = { TYPE_RECRUIT_LIST, 16, 17, TYPE_MERCENARY_EXPIRED, TYPE_MINSTREL, TYPE_GIFT };
+		private static readonly int[] ONLINE_TYPES = { TYPE_RECRUIT_LIST, 16, 17, TYPE_MERCENARY_EXPIRED, TYPE_MINSTREL, TYPE_GIFT, TYPE_CONSORT_RESULT };
 		// The dialogs of _update2 whose worker's end is read here.
 		private static readonly int[] ONLINE_THREAD_TYPES = { TYPE_MERCENARY_REQUIRE, TYPE_TEAM_REGIST };
 		// The sorties a hired mercenary flies, as the script's hire (AppData.2, case 13) gives.
@@ -158,6 +158,33 @@ namespace form
 			{
 				return UpdateMinstrel();
 			}
+			else if (type_ == TYPE_CONSORT_RESULT)
+			{
+				// The helper's result: its rating (row 0, 0 to 3) and "フレンド申請" / "評価を送信" (row 1).
+				select_ = (select_ + 2 + (canvas_.CheckKeyRepeat(CTRL.DOWN) ? 1 : canvas_.CheckKeyRepeat(CTRL.UP) ? -1 : 0)) % 2;
+				int d = canvas_.CheckKeyRepeat(CTRL.RIGHT) ? 1 : canvas_.CheckKeyRepeat(CTRL.LEFT) ? -1 : 0;
+				if (select_ == 0)
+				{
+					value1_ = AppData.ClampMin(AppData.ClampMax(value1_ + d, 3), 0);
+				}
+				else
+				{
+					select2_ = (select2_ + 2 + d) % 2;
+				}
+				if (select_ == 1 && canvas_.CheckKeyPulse(CTRL.A))
+				{
+					if (select2_ == 1)
+					{
+						ThreadStart(8);
+					}
+					// A request goes only to a team that has none from us yet, as the draw greys it.
+					else if (chara_.belongTeamId_ != -1 && system.friend.MyFriend.GetInstance().GetFriend(chara_.GetBelongTeamId()) == null)
+					{
+						ThreadStart(7);
+					}
+				}
+				return true;
+			}
 			if (apdat_.IsPushSoftLabel(Command.RETURN))
 			{
 				return Pop(-1);
@@ -199,6 +226,14 @@ namespace form
 					}
 				}
 				apdat_.AutoSave();
+				return Pop(0);
+			}
+			if (thMode_ == 7)
+			{
+				return true;
+			}
+			if (thMode_ == 8)
+			{
 				return Pop(0);
 			}
 			if (thMode_ == 9)
