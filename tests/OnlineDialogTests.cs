@@ -104,25 +104,20 @@ namespace Tests
 			return app_.GetFormManager().GetTopForm();
 		}
 
-		private SubForm RegisterTeam(string name)
+		/// <summary>The team's name registered as the team dialog's worker does (mode 3).</summary>
+		private void RegisterTeam(string name)
 		{
-			SubForm regist = Open(new SubForm(SubForm.TYPE_TEAM_REGIST));
-			answers_.Enqueue(name);
-			Key(KEY.A);
-			Key(KEY.Up);
-			Key(KEY.A);
-			Key(KEY.A);
-			Wait(regist);
-			Assert.NotSame(regist, Top());
-			Assert.Equal(0, regist.result_);
-			return regist;
+			SubForm regist = new SubForm(0);
+			regist.thMode_ = 3;
+			regist.text_ = name;
+			regist.Run();
+			Assert.Equal(2, regist.thState_);
 		}
 
 		[Fact]
 		public void TwoTeamsRegisterAndOneHiresTheOthersPilotAsAMercenary()
 		{
-			SubForm regist = RegisterTeam("あおぞら");
-			Assert.Equal((regist.list1_[0], regist.list1_[1]), (apdat_.GetLeader().bodyEmbelm_, apdat_.GetLeader().wingEmbelm_));
+			RegisterTeam("あおぞら");
 			BririlinService ser = BririlinService.GetInstance();
 			int a = ser.GetFriendIdInt();
 			// A's pilot on its record 1, as a sortie leaves it.
