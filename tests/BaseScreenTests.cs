@@ -85,6 +85,17 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ColouredTextTakesDecimalAndHexColours()
+		{
+			Graphics g = Canvas.GetInstance().BeginPaint();
+			g.DrawString2("a<co=255,0,0>b</co><co=3c64c8>c</co>", 0, 0);
+			Canvas.GetInstance().EndPaint();
+			string line = Canvas.GetInstance().GetFrame().Find(d => d.StartsWith("text"));
+			Assert.Contains("#ff0000", line);
+			Assert.Contains("#3c64c8", line);
+		}
+
+		[Fact]
 		public void NumbersAnchorAndStripsTileCutAtTheirWidth()
 		{
 			Graphics g = Canvas.GetInstance().BeginPaint();

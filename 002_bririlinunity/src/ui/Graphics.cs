@@ -418,7 +418,7 @@ namespace bririlin.unity.ui
 			return fields[i][0] == '+' || fields[i][0] == '-' || i > 0 ? value + n : n;
 		}
 
-		/// <summary>Draws text whose parts between &lt;co=r,g,b&gt; and &lt;/co&gt; have that colour.</summary>
+		/// <summary>Draws text whose parts between &lt;co=r,g,b&gt; (or &lt;co=rrggbb&gt;) and &lt;/co&gt; have that colour.</summary>
 		public void DrawString2(string text, float x, float y)
 		{
 			DrawString2(text, x, y, LEFT | TOP);
@@ -471,8 +471,9 @@ namespace bririlin.unity.ui
 				int end = text.IndexOf('>', i);
 				if (end > 0 && string.CompareOrdinal(text, i, "<co=", 0, 4) == 0)
 				{
+					// r,g,b in decimal, or rrggbb in hex.
 					string[] c = text.Substring(i + 4, end - i - 4).Split(',');
-					color = GetColorOfRGB(int.Parse(c[0]), int.Parse(c[1]), int.Parse(c[2]));
+					color = c.Length == 3 ? GetColorOfRGB(int.Parse(c[0]), int.Parse(c[1]), int.Parse(c[2])) : System.Convert.ToInt32(c[0], 16);
 					i = end;
 				}
 				else if (string.CompareOrdinal(text, i, "</co>", 0, 5) == 0)
