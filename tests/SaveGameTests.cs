@@ -12,6 +12,8 @@ namespace Tests
         private static AppData NewAppData()
         {
             AppData apdat = new AppData();
+            // The game's data first: a new game's residents are read and sized from them.
+            apdat.LoadData();
             apdat.eventData_ = new EventData[4];
             apdat.itemData_ = new[] { new ItemData { id_ = 0 }, new ItemData { id_ = 1 } };
             // As many planes and parts as the new game's stock names (defsave.tsv).
@@ -78,7 +80,7 @@ namespace Tests
                 AppData second = NewAppData();
                 Assert.True(second.LoadGame());
                 Character loaded = second.GetLeader();
-                Assert.Equal(("ルイ", 2, 0), (loaded.name_, loaded.level_, loaded.id_));
+                Assert.Equal(("ルイ", 2, leader.id_), (loaded.name_, loaded.level_, loaded.id_));
                 Assert.Same(loaded, second.battleTeam_[0]);
                 Assert.Equal(3500L, (long)second.save_.lngs[1]);
                 Assert.Equal(15, second.GetMedal());

@@ -67,6 +67,11 @@ namespace data
 			id_ = id;
 		}
 
+		// A resident read from Data/character.tsv.
+		public Character()
+		{
+		}
+
 		public bool IsMercenary()
 		{
 			return type_ == 1 || type_ == 2;
@@ -102,7 +107,8 @@ namespace data
 		public void NewGame()
 		{
 			main.AppData apdat = main.AppData.GetInstance();
-			level_ = 1;
+			// A resident keeps the level its record gives.
+			level_ = Math.Max(level_, 1);
 			jobRank_ = new int[apdat.jobData_.Length];
 			skillLevel_ = new int[apdat.skillData_.Length];
 			skillLevelMax_ = new int[apdat.skillData_.Length];

@@ -43,6 +43,8 @@ namespace main
 		private static readonly int[] RECORD_REPORT_SIZE = { 2, 8, 2 };
 		/// <summary>The rooms of a new game's hangar: one for planes, a slot to build on and one to expand.</summary>
 		private static readonly int[] NEWGAME_FLOORS = { 1, 0, -1 };
+		/// <summary>The residents, characters 0 on, that a new game starts with.</summary>
+		private const string RESIDENT_FILE = "character.tsv";
 
 		/// <summary>
 		/// A new game: the save from the defaults of Data/defsave (ints, longs and strings of the
@@ -60,7 +62,12 @@ namespace main
 			}
 			save_ = new SaveData(SAVE_INT_NUM, SAVE_LNG_NUM, SAVE_STR_NUM, SAVE_BIN_NUM, 1);
 			InitGameState();
-			characters_ = new Character[0];
+			// The residents come first; the leader, added later, gets the next index.
+			characters_ = LoadTable<Character>(RESIDENT_FILE);
+			foreach (Character chara in characters_)
+			{
+				chara.NewGame();
+			}
 			eventNum_ = new int[eventData_.Length];
 			hangar_ = new Hangar();
 			hangar_.floors_ = new HangarFloor[][] { new HangarFloor[NEWGAME_FLOORS.Length] };
@@ -108,6 +115,19 @@ namespace main
 			long now = GetTimeMillis();
 			save_.lngs[13] = now;
 			save_.lngs[14] = now;
+		}
+
+		/// <summary>The residents' talks, which the save does not keep, from their records.</summary>
+		private void LoadResidentTalks()
+		{
+			Character[] residents = LoadTable<Character>(RESIDENT_FILE);
+			for (int i = 0; i < residents.Length && i < characters_.Length; i++)
+			{
+				if (characters_[i] != null)
+				{
+					characters_[i].talk_ = residents[i].talk_;
+				}
+			}
 		}
 
 		/// <summary>The rows {kind, index, value} of Data/defsave; its ints go to defSaveI_, which a save reads too.</summary>
@@ -292,6 +312,7 @@ namespace main
 					characters_[i].Deserialize(bin);
 				}
 			}
+			LoadResidentTalks();
 
 			bin = Block(16);
 			n = StreamUtil.ReadInt(bin);
