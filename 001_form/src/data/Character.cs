@@ -277,9 +277,13 @@ namespace data
 			return type_ == 3 ? "リーダー" : type_ == 4 ? "弟子" : IsMercenary() ? "傭兵" : "メンバー";
 		}
 
+		/// <summary>A plane of the first model for a pilot with none of its own; an owned one (npc false) takes the next plane id.</summary>
 		public Airplane MakeDefaultAirplane(bool npc)
 		{
-			throw new NotImplementedException();
+			main.AppData apdat = main.AppData.GetInstance();
+			Airplane plane = new Airplane(apdat.airplaneData_[0]);
+			plane.id_ = npc ? -1 : apdat.airplanes_.Size();
+			return plane;
 		}
 
 		/// <summary>

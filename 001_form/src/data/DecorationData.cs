@@ -38,12 +38,30 @@ namespace data
 		/// <summary>The player's current value and the goal of the next rank.</summary>
 		public long[] GetAcquireValue()
 		{
-			throw new NotImplementedException();
+			main.AppData apdat = main.AppData.GetInstance();
+			long value = 0;
+			// Medal 0 counts the stages cleared, medal 1 the photos taken (their explain_ texts).
+			if (id_ == 0)
+			{
+				foreach (StageData stage in apdat.stageData_)
+				{
+					value += stage == null ? 0 : stage.clearCnt_;
+				}
+			}
+			else if (id_ == 1)
+			{
+				foreach (CreatureData creature in apdat.creatureData_)
+				{
+					value += creature == null ? 0 : creature.photoCount_;
+				}
+			}
+			return new long[] { value, acquireValues_[Math.Min(acquireRank_, GetRankMax() - 1)] };
 		}
 
+		/// <summary>What the next rank asks: the counted thing and its goal.</summary>
 		public string GetAcquireTermsText()
 		{
-			throw new NotImplementedException();
+			return explain_ + "が" + GetAcquireValue()[1] + "以上";
 		}
 
 		public override void Serialize(ByteArrayOutputStream bout)

@@ -258,7 +258,7 @@ namespace form
 			"飛行機の合成", "パーツの合成", "贈り物", "転職", "機体の回収", "機体の情報",
 		};
 		public static readonly int[] MENUTYPES = {
-			4, 8, 9, 10, -1, -1, 18, -1, TYPE_TRAINING, -1,
+			4, 8, 9, 10, -1, -1, 18, -1, 44, -1,
 			5, 26, TYPE_FLOOR_EDIT, -1, 6, 34, 3, 30, TYPE_TEAM_INFO, 28,
 			TYPE_PAINT_PLANE, -1, TYPE_ANALYZE, TYPE_LVUP_TECHNOLOGY_LIST, TYPE_BELONGINGS, -1, -1, 17, -1, -1,
 			-1, -1, -1, -1, -1, TYPE_MINSTREL, TYPE_AIRPLANE_BOOKLIST, -1, TYPE_USE_TOOL_SELECT, TYPE_COMPOSE_MENU,
@@ -667,6 +667,7 @@ namespace form
 		/// <summary>Settings, how to play, saving, messages and news; the back label closes the rest with -1.</summary>
 		private bool _update3()
 		{
+			if (System.Array.IndexOf(PEOPLE_TYPES, type_) != -1) return _updatePeople();
 			if (System.Array.IndexOf(PLANE_TYPES, type_) != -1) return _updatePlane();
 			if (System.Array.IndexOf(SHOP_TYPES, type_) != -1) return _updateShop();
 			if (System.Array.IndexOf(BASE_TYPES, type_) != -1) return _updateBase();
@@ -1365,10 +1366,6 @@ namespace form
 			throw new System.NotImplementedException();
 		}
 
-		private int[] MakePrizeObject(int type, int id, int x, int y, int h, int layer, int frame)
-		{
-			throw new System.NotImplementedException();
-		}
 
 		/// <summary>Rolls anew each status that a creation row names and gives back the points placed on it.</summary>
 		private void ResetPcStatus()

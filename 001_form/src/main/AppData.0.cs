@@ -541,8 +541,6 @@ namespace main
 		//============ 未実装 (データ読み込み・保存・スクリプト・描画)
 
 
-		public void SetGuestChara(int id, bool on) { throw new NotImplementedException(); }
-		public void RankUp(int num = 0) { throw new NotImplementedException(); }
 		/// <summary>True when a soft key was pressed while it showed the label's text.</summary>
 		public bool IsPushSoftLabel(int label)
 		{
@@ -557,11 +555,8 @@ namespace main
 			return false;
 		}
 
-		public int GetAcquireDecorations() { throw new NotImplementedException(); }
 		// A built room for planes holds one plane.
 		public int GetAirplaneMax() { return hangar_.GetFloorNum(1, true); }
-		public void SetCalendarBonus(int id, bool on) { throw new NotImplementedException(); }
-		public long[][] GetPlayPointDetails() { throw new NotImplementedException(); }
 
 
 

@@ -1,0 +1,165 @@
+using System;
+using bririlin.unity.input.constant;
+using data;
+using main;
+
+namespace form
+{
+	public partial class SubForm
+	{
+		// The pilots' training and its pilot choice (44 "操縦者の選択"), whose input is here.
+		private static readonly int[] PEOPLE_TYPES = { 44, TYPE_TRAINING, TYPE_NEW_TRAINING };
+		// A training's big success (its gains doubled) comes one time in this many.
+		private const int TRAINING_BIG_BONUS_ODDS = 10;
+		// The training's rows on a page, as its draw shows them.
+		private const int TRAINING_ROWS = 5;
+
+		private bool _updatePeople()
+		{
+			if (type_ == 44)
+			{
+				// Left and right turn the pilots; A trains the one shown, in this dialog's place.
+				page_ = (page_ + list1_.Length + (canvas_.CheckKeyRepeat(CTRL.RIGHT) ? 1 : canvas_.CheckKeyRepeat(CTRL.LEFT) ? -1 : 0)) % list1_.Length;
+				if (canvas_.CheckKeyPulse(CTRL.A))
+				{
+					SubForm f = new SubForm(TYPE_TRAINING);
+					f.chara_ = apdat_.characters_[list1_[page_]];
+					formMan_.Push(this, f);
+					return Pop(0);
+				}
+			}
+			else if (type_ == TYPE_TRAINING)
+			{
+				return UpdateTraining();
+			}
+			else if (type_ == TYPE_NEW_TRAINING && canvas_.CheckKeyPulse(CTRL.A))
+			{
+				return Pop(0);
+			}
+			if (apdat_.IsPushSoftLabel(Command.RETURN))
+			{
+				return Pop(-1);
+			}
+			return true;
+		}
+
+		/// <summary>Mode 0 picks a training, 1 plays it, 2 shows the gains until A; the gains go on then.</summary>
+		private bool UpdateTraining()
+		{
+			HealEnergy(chara_);
+			if (mode_ == 0)
+			{
+				int pages = Math.Max((list1_.Length + TRAINING_ROWS - 1) / TRAINING_ROWS, 1);
+				if (canvas_.CheckKeyRepeat(CTRL.UP))
+				{
+					select_ = (select_ + TRAINING_ROWS - 1) % TRAINING_ROWS;
+				}
+				else if (canvas_.CheckKeyRepeat(CTRL.DOWN))
+				{
+					select_ = (select_ + 1) % TRAINING_ROWS;
+				}
+				else if (canvas_.CheckKeyRepeat(CTRL.LEFT) || canvas_.CheckKeyRepeat(CTRL.RIGHT))
+				{
+					page_ = (page_ + pages + (canvas_.CheckKeyRepeat(CTRL.RIGHT) ? 1 : -1)) % pages;
+				}
+				else if (apdat_.IsPushSoftLabel(Command.RETURN))
+				{
+					return Pop(-1);
+				}
+				int index = page_ * TRAINING_ROWS + select_;
+				if (index < list1_.Length && canvas_.CheckKeyPulse(CTRL.A))
+				{
+					TrainingData t = apdat_.trainingData_[list1_[index]];
+					// A greyed row (too little energy) or a cost beyond the money refuses.
+					if (chara_.energy_ - t.energy_ < 0 || (t.cost_ >= 0 && !apdat_.CheckMoney(t.cost_)))
+					{
+						return true;
+					}
+					StartTraining(t);
+				}
+			}
+			else if (mode_ == 1)
+			{
+				// The draw's progress gauge runs 40 ticks, 80 for animation 2.
+				if (++frame_ >= (training_.animation_ == 2 ? 80 : 40))
+				{
+					mode_ = 2;
+					frame_ = 0;
+				}
+			}
+			else if (mode_ == 2)
+			{
+				frame_++;
+				// The marker shows once the new totals have slid in.
+				switch1_ = frame_ > 56;
+				if (canvas_.CheckKeyPulse(CTRL.A))
+				{
+					for (int i = 0; i < list3_.Length; i++)
+					{
+						chara_.status_[i] = (short)(chara_.status_[i] + list3_[i]);
+					}
+					mode_ = 0;
+					switch1_ = false;
+					training_ = null;
+				}
+			}
+			return true;
+		}
+
+		/// <summary>Pays the training and its energy and rolls its gains into list3_, value2_ their sum.</summary>
+		private void StartTraining(TrainingData t)
+		{
+			training_ = t;
+			if (chara_.energy_ >= chara_.GetEnergyMax())
+			{
+				chara_.energyHealTime_ = AppData.GetTimeMillis();
+			}
+			chara_.energy_ -= t.energy_;
+			value3_ = 0;
+			if (t.cost_ >= 0)
+			{
+				apdat_.SubMoney(t.cost_);
+			}
+			else
+			{
+				value3_ = -t.cost_;
+				apdat_.AddMoney(value3_);
+			}
+			trainingBigBonus_ = main.Util.Random(TRAINING_BIG_BONUS_ODDS) == 0;
+			// The calendar's bonus 0 (訓練の効果が2倍!) doubles the gains, and so does a big success.
+			int ratio = ((apdat_.calendarBonus_ & 1) != 0 ? 2 : 1) * (trainingBigBonus_ ? 2 : 1);
+			list3_ = new int[chara_.status_.Length];
+			value2_ = 0;
+			for (int i = 0; i < list3_.Length; i++)
+			{
+				list3_[i] = t.status_[i] * ratio;
+				value2_ += list3_[i];
+			}
+			mode_ = 1;
+			frame_ = 0;
+		}
+
+		/// <summary>
+		/// A figure of the prize scenes: {type, character id (-1 none), x, y, height, option, layer,
+		/// frame}, then three values its motion may use; the scenes' draw reads the first eight.
+		/// </summary>
+		private int[] MakePrizeObject(int type, int id, int x, int y, int h, int layer, int frame)
+		{
+			return new int[] { type, id, x, y, h, 0, layer, frame, 0, 0, 0 };
+		}
+
+		/// <summary>The pilot's energy comes back one a GetEnergyHealTime since energyHealTime_.</summary>
+		private static void HealEnergy(Character chara)
+		{
+			long now = AppData.GetTimeMillis();
+			long heal = chara.GetEnergyHealTime();
+			int max = chara.GetEnergyMax();
+			if (chara.energy_ < max && now - chara.energyHealTime_ >= heal)
+			{
+				long ticks = (now - chara.energyHealTime_) / heal;
+				chara.energy_ = (int)Math.Min(max, chara.energy_ + ticks);
+				chara.energyHealTime_ += ticks * heal;
+			}
+		}
+	}
+}

@@ -1,0 +1,88 @@
+using bririlin.unity.util;
+using data;
+using form;
+using java.util;
+
+namespace main
+{
+	public partial class AppData
+	{
+		/// <summary>The team climbs num ranks (one when none is given).</summary>
+		public void RankUp(int num = 0)
+		{
+			save_.ints[EnumISave.STAR_RANK.num_] = (SecureInt)((int)save_.ints[EnumISave.STAR_RANK.num_] + System.Math.Max(num, 1));
+		}
+
+		/// <summary>A guest of GUESTCHARAS (by character id) comes to the base or leaves: its row's bit, and the guest at hand.</summary>
+		public void SetGuestChara(int id, bool on)
+		{
+			int bits = (int)save_.ints[SubForm.TYPE_NEW_PARTS];
+			foreach (int[] row in GUESTCHARAS)
+			{
+				if (row[0] == id)
+				{
+					bits = on ? bits | 1 << row[2] : bits & ~(1 << row[2]);
+				}
+			}
+			save_.ints[SubForm.TYPE_NEW_PARTS] = (SecureInt)bits;
+			if (on || (int)save_.ints[AppDefine.IS_GUEST_CHARA] == id)
+			{
+				save_.ints[AppDefine.IS_GUEST_CHARA] = (SecureInt)(on ? id : -1);
+			}
+		}
+
+		/// <summary>The medals (decorations) of which at least one rank is earned.</summary>
+		public int GetAcquireDecorations()
+		{
+			int count = 0;
+			foreach (DecorationData deco in decorationData_)
+			{
+				if (deco != null && deco.acquireRank_ > 0)
+				{
+					count++;
+				}
+			}
+			return count;
+		}
+
+		/// <summary>The day's bonus (a bit of calendarBonus_ by CALBONUSTEXT row) on or off.</summary>
+		public void SetCalendarBonus(int id, bool on)
+		{
+			calendarBonus_ = on ? calendarBonus_ | 1 << id : calendarBonus_ & ~(1 << id);
+		}
+
+		/// <summary>{count, point} of each PLAYPOINTTEXTS row: stages cleared, photos, towns' growth, medals.</summary>
+		public long[][] GetPlayPointDetails()
+		{
+			long[][] details = JTool.MakeArray<long[][]>(PLAYPOINTTEXTS.Length, PLAYPOINT_DETAIL_NUM);
+			foreach (StageData stage in stageData_)
+			{
+				if (stage != null)
+				{
+					details[0][0] += stage.clearCnt_;
+				}
+			}
+			details[0][1] = GetPlayPoint();
+			foreach (CreatureData creature in creatureData_)
+			{
+				if (creature != null)
+				{
+					details[1][0] += creature.photoCount_;
+					details[1][1] += creature.photoPoint_;
+				}
+			}
+			foreach (TownData town in townData_)
+			{
+				if (town != null)
+				{
+					// A point each percent a town has grown.
+					details[2][0] += town.GetGrowth() / 100;
+				}
+			}
+			details[2][1] = details[2][0];
+			details[3][0] = GetAcquireDecorations();
+			details[3][1] = details[3][0];
+			return details;
+		}
+	}
+}
