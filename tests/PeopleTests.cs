@@ -1,0 +1,170 @@
+using System;
+using System.Collections.Generic;
+using bririlin.unity.input.constant;
+using bririlin.unity.native;
+using bririlin.unity.ui;
+using data;
+using form;
+using main;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>The residents, pupils, training and rank, on a new game with its leader over the base.</summary>
+	public class PeopleTests : IDisposable
+	{
+		private const int RESIDENTS = 32;
+
+		private readonly GameMain app_;
+		private readonly AppData apdat_;
+		private readonly Character leader_;
+		private readonly Queue<string> answers_ = new Queue<string>();
+
+		public PeopleTests()
+		{
+			app_ = TestApp.StartGame();
+			apdat_ = AppData.GetInstance();
+			BririlinPlugin.ask_ = prompt => answers_.Count > 0 ? answers_.Dequeue() : null;
+			leader_ = new Character(apdat_.characters_.Length);
+			leader_.type_ = 3;
+			leader_.name_ = "ソラ";
+			leader_.NewGame();
+			apdat_.AddNewCharacter(leader_);
+			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
+			TestApp.Frame(app_);
+		}
+
+		public void Dispose()
+		{
+			BririlinPlugin.ask_ = prompt => null;
+			TestApp.Restore();
+		}
+
+		private void Key(int key)
+		{
+			Canvas canvas = Canvas.GetInstance();
+			app_.PostInput(() => canvas.KeyClick(key));
+			TestApp.Frame(app_);
+		}
+
+		private SubForm Top()
+		{
+			return app_.GetFormManager().GetTopForm() as SubForm;
+		}
+
+		/// <summary>The main menu, メンバー, 訓練, and the pilot shown first: the training of the leader.</summary>
+		private SubForm OpenTraining()
+		{
+			Key(KEY.A);
+			Key(KEY.Down);
+			Key(KEY.Down);
+			Key(KEY.A);
+			Key(KEY.Down);
+			Key(KEY.A);
+			Assert.Equal(44, Top().type_);
+			Key(KEY.A);
+			TestApp.Frame(app_);
+			SubForm training = Top();
+			Assert.Equal(SubForm.TYPE_TRAINING, training.type_);
+			Assert.Same(leader_, training.chara_);
+			return training;
+		}
+
+		[Fact]
+		public void ResidentsComeFirstTheLeaderAfterThemAndQuestsAndGuestsPointAtThem()
+		{
+			Assert.Equal(RESIDENTS, leader_.id_);
+			Assert.Same(leader_, apdat_.GetLeader());
+			for (int i = 0; i < RESIDENTS; i++)
+			{
+				Assert.Equal(i, apdat_.characters_[i].id_);
+				Assert.NotEqual(-1, apdat_.characters_[i].talk_);
+			}
+			Assert.Equal("アイコ", apdat_.characters_[ResidentConst.SEB_ID.AIKO_MECHANIC].name_);
+			foreach (QuestData quest in apdat_.questData_)
+			{
+				Assert.InRange(quest.client_, 0, RESIDENTS - 1);
+			}
+			foreach (int[] guest in AppData.GUESTCHARAS)
+			{
+				Assert.InRange(guest[0], 0, RESIDENTS - 1);
+			}
+		}
+
+		[Fact]
+		public void APupilIsCreatedWithItsNameAfterTheOthers()
+		{
+			int id = apdat_.characters_.Length;
+			SubForm create = new SubForm(SubForm.TYPE_CREATE_PUPIL);
+			app_.GetFormManager().Push(create);
+			TestApp.Frame(app_);
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("弟子の作成"));
+			answers_.Enqueue("ミナ");
+			Key(KEY.A);
+			Assert.Equal("ミナ", create.chara_.name_);
+			Key(KEY.Up);
+			Key(KEY.A);
+			Assert.Equal(1, create.page_);
+			Key(KEY.Down);
+			for (int i = 0; i < SubForm.CREATEPC_POINTS; i++)
+			{
+				Key(KEY.Right);
+			}
+			Key(KEY.Up);
+			Key(KEY.Up);
+			Key(KEY.A);
+			TestApp.Frame(app_);
+			Assert.Equal(id, create.chara_.id_);
+			Assert.Same(create.chara_, apdat_.characters_[id]);
+			Assert.Same(create.chara_, apdat_.pupilList_.ElementAt(0));
+		}
+
+		[Fact]
+		public void ATrainingOfTheChosenPilotCostsItsMoneyAndEnergyAndRaisesItsStatus()
+		{
+			SubForm training = OpenTraining();
+			long money = (long)apdat_.save_.lngs[1];
+			int energy = leader_.energy_;
+			short power = leader_.status_[0];
+			Assert.Equal(leader_.GetEnergyMax(), energy);
+			Key(KEY.A);
+			Assert.Equal(1, training.mode_);
+			Assert.Equal(money - 100, (long)apdat_.save_.lngs[1]);
+			Assert.Equal(energy - 10, leader_.energy_);
+			for (int i = 0; i < 100; i++)
+			{
+				TestApp.Frame(app_);
+			}
+			Assert.Equal(2, training.mode_);
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("完了") || d.Contains("大成功!!"));
+			Key(KEY.A);
+			Assert.Equal(0, training.mode_);
+			Assert.Equal(power + (training.trainingBigBonus_ ? 4 : 2), leader_.status_[0]);
+		}
+
+		[Fact]
+		public void ATrainingBeyondThePilotsEnergyIsRefused()
+		{
+			SubForm training = OpenTraining();
+			leader_.energy_ = 5;
+			leader_.energyHealTime_ = AppData.GetTimeMillis();
+			long money = (long)apdat_.save_.lngs[1];
+			Key(KEY.A);
+			Assert.Equal(0, training.mode_);
+			Assert.Equal(money, (long)apdat_.save_.lngs[1]);
+			Assert.Equal(5, leader_.energy_);
+		}
+
+		[Fact]
+		public void ThePromotionScriptRaisesTheRankAndTheStaminaMax()
+		{
+			int rank = (int)apdat_.save_.ints[EnumISave.STAR_RANK.num_];
+			int stamina = apdat_.GetStaminaMax();
+			apdat_.ExecuteScript(new int[][] { new int[] { 16, 2 } });
+			TestApp.Frame(app_);
+			Assert.Equal(rank + 2, (int)apdat_.save_.ints[EnumISave.STAR_RANK.num_]);
+			Assert.True(apdat_.GetStaminaMax() > stamina);
+			Assert.Equal(SubForm.TYPE_RANKUP, Top().type_);
+		}
+	}
+}
