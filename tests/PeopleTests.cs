@@ -120,6 +120,30 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ThePupilManagerDeletesAPupil()
+		{
+			Character pupil = new Character(0) { type_ = 4, name_ = "ミナ" };
+			pupil.NewGame();
+			apdat_.AddNewCharacter(pupil);
+			SubForm manager = new SubForm(SubForm.TYPE_PUPIL_MANAGER);
+			app_.GetFormManager().Push(manager);
+			TestApp.Frame(app_);
+			TestApp.Frame(app_);
+			Assert.Equal(SubForm.TYPE_PUPIL_MANAGER, Top().type_);
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("弟子の管理"));
+			Key(KEY.Right);
+			Key(KEY.A);
+			TestApp.Frame(app_);
+			Assert.Equal(SubForm.TYPE_PUPIL_DELETE, Top().type_);
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("どの弟子を削除しますか？"));
+			Key(KEY.A);
+			TestApp.Frame(app_);
+			Assert.Same(manager, Top());
+			Assert.Equal(0, apdat_.pupilList_.Size());
+			Assert.Equal(3, pupil.state_);
+		}
+
+		[Fact]
 		public void ATrainingOfTheChosenPilotCostsItsMoneyAndEnergyAndRaisesItsStatus()
 		{
 			SubForm training = OpenTraining();

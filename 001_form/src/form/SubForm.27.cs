@@ -1,5 +1,6 @@
 using System;
 using bririlin.unity.input.constant;
+using bririlin.unity.util;
 using data;
 using main;
 
@@ -7,8 +8,8 @@ namespace form
 {
 	public partial class SubForm
 	{
-		// The pilots' training and its pilot choice (44 "操縦者の選択"), whose input is here.
-		private static readonly int[] PEOPLE_TYPES = { 44, TYPE_TRAINING, TYPE_NEW_TRAINING };
+		// The pilots' training and its pilot choice (44 "操縦者の選択"), and the pupils' dialogs, whose input is here.
+		private static readonly int[] PEOPLE_TYPES = { 44, TYPE_TRAINING, TYPE_NEW_TRAINING, TYPE_PUPIL_MANAGER, TYPE_PUPIL_SELECT, TYPE_PUPIL_DELETE };
 		// A training's big success (its gains doubled) comes one time in this many.
 		private const int TRAINING_BIG_BONUS_ODDS = 10;
 		// The training's rows on a page, as its draw shows them.
@@ -35,6 +36,43 @@ namespace form
 			else if (type_ == TYPE_NEW_TRAINING && canvas_.CheckKeyPulse(CTRL.A))
 			{
 				return Pop(0);
+			}
+			else if (type_ == TYPE_PUPIL_MANAGER)
+			{
+				// Left and right choose 見習いを作る or 見習いを解雇する; a greyed one refuses.
+				UpdateLaboMenu();
+				select_ = (select_ + qlist1_.Length + (canvas_.CheckKeyRepeat(CTRL.RIGHT) ? 1 : canvas_.CheckKeyRepeat(CTRL.LEFT) ? -1 : 0)) % qlist1_.Length;
+				if (qlist1_[select_][1] == 1 && canvas_.CheckKeyPulse(CTRL.A))
+				{
+					return Push(new SubForm(qlist1_[select_][0] == 4 ? TYPE_CREATE_PUPIL : TYPE_PUPIL_DELETE));
+				}
+			}
+			else if (type_ == TYPE_PUPIL_SELECT || type_ == TYPE_PUPIL_DELETE)
+			{
+				// Left and right turn the pupils; A calls the one shown back to hand, or deletes it.
+				if (list1_.Length == 0)
+				{
+					return Pop(-1);
+				}
+				page_ = (page_ + list1_.Length + (canvas_.CheckKeyRepeat(CTRL.RIGHT) ? 1 : canvas_.CheckKeyRepeat(CTRL.LEFT) ? -1 : 0)) % list1_.Length;
+				int id = list1_[page_];
+				if (type_ == TYPE_PUPIL_SELECT && id != (int)apdat_.save_.ints[TYPE_TOWN] && canvas_.CheckKeyPulse(CTRL.A))
+				{
+					apdat_.save_.ints[TYPE_TOWN] = (SecureInt)id;
+					return Pop(0);
+				}
+				if (type_ == TYPE_PUPIL_DELETE && canvas_.CheckKeyPulse(CTRL.A))
+				{
+					// The save leaves out a character of state 3.
+					Character pupil = apdat_.characters_[id];
+					pupil.ChangeState(3);
+					apdat_.pupilList_.RemoveElement(pupil);
+					if (id == (int)apdat_.save_.ints[TYPE_TOWN])
+					{
+						apdat_.save_.ints[TYPE_TOWN] = (SecureInt)(-1);
+					}
+					return Pop(0);
+				}
 			}
 			if (apdat_.IsPushSoftLabel(Command.RETURN))
 			{
