@@ -180,6 +180,30 @@ namespace Tests
 		}
 
 		[Fact]
+		public void TheCreatureListShowsTheCreaturesPhotographedAndOpensTheirAlbum()
+		{
+			CreatureData seen = Array.Find(apdat_.creatureData_, c => c != null);
+			seen.photoBestRank_ = 0;
+			try
+			{
+				SubForm list = new SubForm(SubForm.TYPE_CREATURE_LIST);
+				app_.GetFormManager().Push(list);
+				TestApp.Frame(app_);
+				TestApp.Frame(app_);
+				Assert.Equal(new[] { seen.id_ }, list.qlist1_[list.page_]);
+				Key(KEY.A);
+				TestApp.Frame(app_);
+				Assert.Equal(SubForm.TYPE_CREATURE_BOOK, Top().type_);
+				Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("アルバム"));
+				Assert.Equal(seen.id_, Top().list1_[Top().page_]);
+			}
+			finally
+			{
+				seen.photoBestRank_ = -1;
+			}
+		}
+
+		[Fact]
 		public void ThePromotionScriptRaisesTheRankAndTheStaminaMax()
 		{
 			int rank = (int)apdat_.save_.ints[EnumISave.STAR_RANK.num_];

@@ -8,8 +8,11 @@ namespace form
 {
 	public partial class SubForm
 	{
-		// The pilots' training and its pilot choice (44 "操縦者の選択"), and the pupils' dialogs, whose input is here.
-		private static readonly int[] PEOPLE_TYPES = { 44, TYPE_TRAINING, TYPE_NEW_TRAINING, TYPE_PUPIL_MANAGER, TYPE_PUPIL_SELECT, TYPE_PUPIL_DELETE };
+		// The pilots' training and its pilot choice (44 "操縦者の選択"), the pupils' dialogs and the encyclopedias, whose input is here.
+		private static readonly int[] PEOPLE_TYPES = { 44, TYPE_TRAINING, TYPE_NEW_TRAINING, TYPE_PUPIL_MANAGER, TYPE_PUPIL_SELECT, TYPE_PUPIL_DELETE,
+			TYPE_CREATURE_LIST, TYPE_CREATURE_BOOK, TYPE_SE_BOOK, TYPE_ATTRIBUTE_CHART };
+		// The rows of the encyclopedias' lists that their draw shows at once.
+		private const int BOOK_ROWS = 6;
 		// A training's big success (its gains doubled) comes one time in this many.
 		private const int TRAINING_BIG_BONUS_ODDS = 10;
 		// The training's rows on a page, as its draw shows them.
@@ -73,6 +76,33 @@ namespace form
 					}
 					return Pop(0);
 				}
+			}
+			else if (type_ == TYPE_CREATURE_LIST)
+			{
+				// Left and right turn the attributes; A opens the album at the creature chosen.
+				int page = page_;
+				page_ = (page_ + list1_.Length + (canvas_.CheckKeyRepeat(CTRL.RIGHT) ? 1 : canvas_.CheckKeyRepeat(CTRL.LEFT) ? -1 : 0)) % list1_.Length;
+				if (page != page_)
+				{
+					select_ = 0;
+					scrollValue_ = 0;
+				}
+				ScrollControl(qlist1_[page_].Length, BOOK_ROWS);
+				if (qlist1_[page_].Length > 0 && canvas_.CheckKeyPulse(CTRL.A))
+				{
+					SubForm f = new SubForm(TYPE_CREATURE_BOOK);
+					f.list1_ = qlist1_[page_];
+					f.page_ = select_;
+					return Push(f);
+				}
+			}
+			else if (type_ == TYPE_CREATURE_BOOK)
+			{
+				page_ = (page_ + list1_.Length + (canvas_.CheckKeyRepeat(CTRL.RIGHT) ? 1 : canvas_.CheckKeyRepeat(CTRL.LEFT) ? -1 : 0)) % list1_.Length;
+			}
+			else if (type_ == TYPE_SE_BOOK || type_ == TYPE_ATTRIBUTE_CHART)
+			{
+				ScrollControl(list1_.Length, BOOK_ROWS);
 			}
 			if (apdat_.IsPushSoftLabel(Command.RETURN))
 			{
