@@ -204,6 +204,32 @@ namespace Tests
 		}
 
 		[Fact]
+		public void CoachingPutsThePlacedPointsOnTheLeadersStatus()
+		{
+			apdat_.save_.ints[15] = (bririlin.unity.util.SecureInt)3;
+			SubForm plan = new SubForm(SubForm.TYPE_POWERUP_CHARA_PLAN);
+			app_.GetFormManager().Push(plan);
+			TestApp.Frame(app_);
+			TestApp.Frame(app_);
+			Assert.Same(plan, Top());
+			Key(KEY.Up);
+			Key(KEY.A);
+			Assert.Same(plan, Top());
+			Key(KEY.Down);
+			Key(KEY.Right);
+			Key(KEY.Right);
+			Assert.Equal(1, (int)apdat_.save_.ints[15]);
+			Key(KEY.Up);
+			Key(KEY.A);
+			TestApp.Frame(app_);
+			Assert.Equal(SubForm.TYPE_POWERUP_CHARA_EXEC, Top().type_);
+			Key(KEY.A);
+			TestApp.Frame(app_);
+			Assert.Equal(2, leader_.powerupStatus_[Character.MAIN_STATUS[0]]);
+			Assert.Equal(1, (int)apdat_.save_.ints[15]);
+		}
+
+		[Fact]
 		public void ThePromotionScriptRaisesTheRankAndTheStaminaMax()
 		{
 			int rank = (int)apdat_.save_.ints[EnumISave.STAR_RANK.num_];

@@ -10,7 +10,9 @@ namespace form
 	{
 		// The pilots' training and its pilot choice (44 "操縦者の選択"), the pupils' dialogs and the encyclopedias, whose input is here.
 		private static readonly int[] PEOPLE_TYPES = { 44, TYPE_TRAINING, TYPE_NEW_TRAINING, TYPE_PUPIL_MANAGER, TYPE_PUPIL_SELECT, TYPE_PUPIL_DELETE,
-			TYPE_CREATURE_LIST, TYPE_CREATURE_BOOK, TYPE_SE_BOOK, TYPE_ATTRIBUTE_CHART };
+			TYPE_CREATURE_LIST, TYPE_CREATURE_BOOK, TYPE_SE_BOOK, TYPE_ATTRIBUTE_CHART, TYPE_POWERUP_CHARA_PLAN, TYPE_POWERUP_CHARA_EXEC };
+		// The start command's row of the coaching plan, as its draw numbers it.
+		private const int POWERUP_START_ROW = 8;
 		// The rows of the encyclopedias' lists that their draw shows at once.
 		private const int BOOK_ROWS = 6;
 		// A training's big success (its gains doubled) comes one time in this many.
@@ -104,6 +106,20 @@ namespace form
 			{
 				ScrollControl(list1_.Length, BOOK_ROWS);
 			}
+			else if (type_ == TYPE_POWERUP_CHARA_PLAN)
+			{
+				return UpdatePowerupPlan();
+			}
+			else if (type_ == TYPE_POWERUP_CHARA_EXEC && canvas_.CheckKeyPulse(CTRL.A))
+			{
+				// The coaching's points go on the pilot's coached statuses, and its aura comes back.
+				foreach (int[] row in qlist1_)
+				{
+					chara_.powerupStatus_[row[1]] += row[0];
+				}
+				chara_.auraLevel_ = value1_;
+				return Pop(0);
+			}
 			if (apdat_.IsPushSoftLabel(Command.RETURN))
 			{
 				return Pop(-1);
@@ -170,6 +186,58 @@ namespace form
 					switch1_ = false;
 					training_ = null;
 				}
+			}
+			return true;
+		}
+
+		/// <summary>
+		/// Up and down choose a status row or the start row; right moves one of the coaching points
+		/// (save int 15) onto the status, left takes it back; start coaches with them, back returns them.
+		/// </summary>
+		private bool UpdatePowerupPlan()
+		{
+			int rows = Character.MAIN_STATUS.Length;
+			int row = select_ == POWERUP_START_ROW ? rows : select_;
+			if (canvas_.CheckKeyRepeat(CTRL.UP) || canvas_.CheckKeyRepeat(CTRL.DOWN))
+			{
+				row = (row + rows + 1 + (canvas_.CheckKeyRepeat(CTRL.DOWN) ? 1 : -1)) % (rows + 1);
+				select_ = row == rows ? POWERUP_START_ROW : row;
+			}
+			else if (row < rows && canvas_.CheckKeyRepeat(CTRL.RIGHT) && (int)apdat_.save_.ints[15] > 0)
+			{
+				list1_[Character.MAIN_STATUS[row]]++;
+				apdat_.save_.ints[15] = (SecureInt)((int)apdat_.save_.ints[15] - 1);
+			}
+			else if (row < rows && canvas_.CheckKeyRepeat(CTRL.LEFT) && list1_[Character.MAIN_STATUS[row]] > 0)
+			{
+				list1_[Character.MAIN_STATUS[row]]--;
+				apdat_.save_.ints[15] = (SecureInt)((int)apdat_.save_.ints[15] + 1);
+			}
+			else if (apdat_.IsPushSoftLabel(Command.RETURN))
+			{
+				apdat_.save_.ints[15] = (SecureInt)value1_;
+				return Pop(-1);
+			}
+			else if (select_ == POWERUP_START_ROW && canvas_.CheckKeyPulse(CTRL.A))
+			{
+				// The coaching takes rows {points, status} of the statuses given points.
+				System.Collections.Generic.List<int[]> plan = new System.Collections.Generic.List<int[]>();
+				for (int i = 0; i < list1_.Length; i++)
+				{
+					if (list1_[i] > 0)
+					{
+						plan.Add(new int[] { list1_[i], i });
+					}
+				}
+				if (plan.Count == 0)
+				{
+					return true;
+				}
+				SubForm f = new SubForm(TYPE_POWERUP_CHARA_EXEC);
+				f.chara_ = chara_;
+				f.qlist1_ = plan.ToArray();
+				formMan_.Push(this, f);
+				return Pop(0);
 			}
 			return true;
 		}
