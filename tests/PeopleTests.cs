@@ -230,6 +230,20 @@ namespace Tests
 		}
 
 		[Fact]
+		public void TheTeamsMedalPageShowsTheNextRanksTerms()
+		{
+			apdat_.decorationData_[0].acquireRank_ = 1;
+			SubForm info = new SubForm(SubForm.TYPE_TEAM_INFO);
+			app_.GetFormManager().Push(info);
+			TestApp.Frame(app_);
+			Key(KEY.Left);
+			TestApp.Frame(app_);
+			Assert.Equal(1, apdat_.GetAcquireDecorations());
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("受賞条件"));
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("ステージをクリアした回数が10以上"));
+		}
+
+		[Fact]
 		public void ThePromotionScriptRaisesTheRankAndTheStaminaMax()
 		{
 			int rank = (int)apdat_.save_.ints[EnumISave.STAR_RANK.num_];
