@@ -244,6 +244,23 @@ namespace Tests
 		}
 
 		[Fact]
+		public void APupilChosenFromTheListIsTakenToHand()
+		{
+			Character pupil = new Character(0) { type_ = 4, name_ = "ミナ" };
+			pupil.NewGame();
+			apdat_.AddNewCharacter(pupil);
+			SubForm list = new SubForm(SubForm.TYPE_PUPIL_SELECT_LIST);
+			app_.GetFormManager().Push(list);
+			TestApp.Frame(app_);
+			TestApp.Frame(app_);
+			Assert.Equal(new[] { pupil.id_, -1 }, list.list1_);
+			Key(KEY.A);
+			TestApp.Frame(app_);
+			Assert.Equal(pupil.id_, (int)apdat_.save_.ints[SubForm.TYPE_TOWN]);
+			Assert.Same(pupil, apdat_.GetPupil());
+		}
+
+		[Fact]
 		public void ThePromotionScriptRaisesTheRankAndTheStaminaMax()
 		{
 			int rank = (int)apdat_.save_.ints[EnumISave.STAR_RANK.num_];

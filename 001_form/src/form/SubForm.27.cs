@@ -9,7 +9,7 @@ namespace form
 	public partial class SubForm
 	{
 		// The pilots' training and its pilot choice (44 "操縦者の選択"), the pupils' dialogs and the encyclopedias, whose input is here.
-		private static readonly int[] PEOPLE_TYPES = { 44, TYPE_TRAINING, TYPE_NEW_TRAINING, TYPE_PUPIL_MANAGER, TYPE_PUPIL_SELECT, TYPE_PUPIL_DELETE,
+		private static readonly int[] PEOPLE_TYPES = { 44, TYPE_TRAINING, TYPE_NEW_TRAINING, TYPE_PUPIL_MANAGER, TYPE_PUPIL_SELECT, TYPE_PUPIL_DELETE, TYPE_PUPIL_SELECT_LIST, TYPE_PUPIL_DELETE_LIST,
 			TYPE_CREATURE_LIST, TYPE_CREATURE_BOOK, TYPE_SE_BOOK, TYPE_ATTRIBUTE_CHART, TYPE_POWERUP_CHARA_PLAN, TYPE_POWERUP_CHARA_EXEC };
 		// The start command's row of the coaching plan, as its draw numbers it.
 		private const int POWERUP_START_ROW = 8;
@@ -68,13 +68,32 @@ namespace form
 				}
 				if (type_ == TYPE_PUPIL_DELETE && canvas_.CheckKeyPulse(CTRL.A))
 				{
-					// The save leaves out a character of state 3.
-					Character pupil = apdat_.characters_[id];
-					pupil.ChangeState(3);
-					apdat_.pupilList_.RemoveElement(pupil);
-					if (id == (int)apdat_.save_.ints[TYPE_TOWN])
+					DeletePupil(id);
+					return Pop(0);
+				}
+			}
+			else if (type_ == TYPE_PUPIL_SELECT_LIST || type_ == TYPE_PUPIL_DELETE_LIST)
+			{
+				// Left and right turn the tabs; A takes the pupil chosen to hand (the empty row makes
+				// one), or deletes it.
+				page_ = (page_ + tabs_.Length + (canvas_.CheckKeyRepeat(CTRL.RIGHT) ? 1 : canvas_.CheckKeyRepeat(CTRL.LEFT) ? -1 : 0)) % tabs_.Length;
+				ScrollControl(list1_.Length, BOOK_ROWS);
+				if (list1_.Length > 0 && canvas_.CheckKeyPulse(CTRL.A))
+				{
+					int id = list1_[select_];
+					if (id == -1)
 					{
-						apdat_.save_.ints[TYPE_TOWN] = (SecureInt)(-1);
+						SubForm f = new SubForm(TYPE_CREATE_PUPIL);
+						formMan_.Push(this, f);
+						return Pop(0);
+					}
+					if (type_ == TYPE_PUPIL_DELETE_LIST)
+					{
+						DeletePupil(id);
+					}
+					else
+					{
+						apdat_.save_.ints[TYPE_TOWN] = (SecureInt)id;
 					}
 					return Pop(0);
 				}
@@ -188,6 +207,18 @@ namespace form
 				}
 			}
 			return true;
+		}
+
+		/// <summary>A pupil leaves the pupils and the hand; the save leaves out its character (state 3).</summary>
+		private void DeletePupil(int id)
+		{
+			Character pupil = apdat_.characters_[id];
+			pupil.ChangeState(3);
+			apdat_.pupilList_.RemoveElement(pupil);
+			if (id == (int)apdat_.save_.ints[TYPE_TOWN])
+			{
+				apdat_.save_.ints[TYPE_TOWN] = (SecureInt)(-1);
+			}
 		}
 
 		/// <summary>
