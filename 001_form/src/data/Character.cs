@@ -67,6 +67,11 @@ namespace data
 			id_ = id;
 		}
 
+		// A resident read from Data/character.tsv.
+		public Character()
+		{
+		}
+
 		public bool IsMercenary()
 		{
 			return type_ == 1 || type_ == 2;
@@ -102,7 +107,8 @@ namespace data
 		public void NewGame()
 		{
 			main.AppData apdat = main.AppData.GetInstance();
-			level_ = 1;
+			// A resident keeps the level its record gives.
+			level_ = Math.Max(level_, 1);
 			jobRank_ = new int[apdat.jobData_.Length];
 			skillLevel_ = new int[apdat.skillData_.Length];
 			skillLevelMax_ = new int[apdat.skillData_.Length];
@@ -271,9 +277,13 @@ namespace data
 			return type_ == 3 ? "リーダー" : type_ == 4 ? "弟子" : IsMercenary() ? "傭兵" : "メンバー";
 		}
 
+		/// <summary>A plane of the first model for a pilot with none of its own; an owned one (npc false) takes the next plane id.</summary>
 		public Airplane MakeDefaultAirplane(bool npc)
 		{
-			throw new NotImplementedException();
+			main.AppData apdat = main.AppData.GetInstance();
+			Airplane plane = new Airplane(apdat.airplaneData_[0]);
+			plane.id_ = npc ? -1 : apdat.airplanes_.Size();
+			return plane;
 		}
 
 		/// <summary>
