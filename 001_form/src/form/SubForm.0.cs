@@ -485,6 +485,10 @@ namespace form
 			SubForm f = new SubForm(0);
 			f.humanCharaIndex_ = chara;
 			f.textLay_ = new TextLayout();
+			// Four lines between the talk box's edge (26-213) and the speaker drawn at y 158.
+			f.textLay_.SetSize(166f, 66f);
+			f.textLay_.SetLineSpace(6);
+			f.textLay_.SetColor(Graphics.GetColorOfRGB(0x1e, 0x1e, 0x1e));
 			f.textLay_.SetText(args == null ? text : StringUtil.Replace(text, args));
 			return f;
 		}
