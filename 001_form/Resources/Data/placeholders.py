@@ -52,6 +52,14 @@ for name in ['com', 'game', 'effect', 'lottery', 'battle', 'billing', 'body', 'b
 			# The lottery's choice screen reads its images from img2.inf.
 			z.writestr('img2.inf', '\n'.join(images) + '\n')
 		z.writestr('seb.inf', '\n'.join(sheets) + '\n')
+		if name == 'stage':
+			# The field's stage images (app_static's stageImageFiles_), read from record 4 of store 1.
+			for f in ['stage0.png', 'stage1.png']:
+				z.writestr(f, png(64, 16))
+# The field's creature pictures: app_static's creatureImageFiles_, creatureN.png where that is empty.
+with zipfile.ZipFile(os.path.join(here, 'creature.jar'), 'w') as z:
+	for f in ['creature_bird.png', 'creature1.png', 'creature2.png']:
+		z.writestr(f, png(64, 16))
 # The event pictures (SubForm.SetEvent): sheet 0 the picture, 1 its three figures, 2 and 3 its sides.
 for i in range(7):
 	with zipfile.ZipFile(os.path.join(here, 'event%d.jar' % i), 'w') as z:

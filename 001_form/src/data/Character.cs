@@ -271,9 +271,21 @@ namespace data
 			return type_ == 3 ? "リーダー" : type_ == 4 ? "弟子" : IsMercenary() ? "傭兵" : "メンバー";
 		}
 
+		/// <summary>A stand-in plane of the first plane data, full and loaded; an npc's is no plane of the hangar (id -1).</summary>
 		public Airplane MakeDefaultAirplane(bool npc)
 		{
-			throw new NotImplementedException();
+			Airplane plane = new Airplane(main.AppData.GetInstance().airplaneData_[0]);
+			if (npc)
+			{
+				plane.id_ = -1;
+			}
+			else
+			{
+				plane.Regist();
+			}
+			plane.AdjustAllMagazines();
+			plane.durability_ = plane.GetDurabilityMax(true);
+			return plane;
 		}
 
 		/// <summary>

@@ -609,10 +609,11 @@ namespace main
 			chara.id_ = characters_.Length;
 			charas[chara.id_] = chara;
 			characters_ = charas;
-			// The leader joins the team's members, a pupil the pupils.
+			// The leader joins the team's members (state 2, as the sortie reads it), a pupil the pupils.
 			if (chara.type_ == 3)
 			{
 				members_.AddElement(chara);
+				chara.ChangeState(2);
 			}
 			else if (chara.type_ == 4)
 			{

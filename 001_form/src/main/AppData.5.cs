@@ -184,7 +184,8 @@ namespace main
 		/// <summary>The item's icon (resCom_'s sheet 9); gray dims it.</summary>
 		public void DrawIcon(Graphics g, float x, float y, ItemData item, bool gray = false, bool b = false)
 		{
-			DrawIcon(g, x, y, item.icon_, gray);
+			// An empty slot (null) draws nothing.
+			if (item != null) DrawIcon(g, x, y, item.icon_, gray);
 		}
 
 		public void DrawIcon(Graphics g, float x, float y, int icon, bool gray)

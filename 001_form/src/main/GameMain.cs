@@ -44,8 +44,9 @@ namespace main
 			// The sound list; its sounds are files beside it, in Data/sound/.
 			apdat.resSound_.Load("sound/sound");
 			GamePad.Load(new JarInflater("pad"));
-			// The lobby and the lottery read their resources as records 23 and 24 of store 1, kept from the jars.
+			// The field's stage images, the lobby and the lottery read their resources as records 4, 23 and 24 of store 1, kept from the jars.
 			RecordStore store = RecordStore.OpenRecordStore(1);
+			store.WriteRecord(4, AssetReader.GetData("stage.jar"));
 			store.WriteRecord(23, AssetReader.GetData("lobby.jar"));
 			store.WriteRecord(24, AssetReader.GetData("lottery.jar"));
 			store.CloseRecordStore();
