@@ -80,14 +80,16 @@ namespace data
 			return auraRevType_ != -1;
 		}
 
+		/// <summary>Skills of type 2 put a bad enchant on their target (as Fighter.GetBadEnchant reads them).</summary>
 		public bool IsBadEnchant()
 		{
-			throw new NotImplementedException();
+			return skillType_ == 2;
 		}
 
+		/// <summary>The shots in percent with the aura: half again for each aura level from 0.</summary>
 		public int GetAuraRevShot(int auraLevel)
 		{
-			throw new NotImplementedException();
+			return 100 + (auraLevel + 1) * 50;
 		}
 
 		public int GetEnchantTurn(bool revise)
@@ -95,9 +97,11 @@ namespace data
 			return GetEnchantTurn(0, revise);
 		}
 
+		/// <summary>The enchant's turns from the table by index; revised, a turn is at least 1.</summary>
 		public int GetEnchantTurn(int index, bool revise)
 		{
-			throw new NotImplementedException();
+			int turn = enchantTurn_[Math.Min(index, enchantTurn_.Length - 1)];
+			return revise ? Math.Max(turn, 1) : turn;
 		}
 
 		/// <summary>The skill's text; the data has one text for every level and target.</summary>

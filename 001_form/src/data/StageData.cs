@@ -101,7 +101,8 @@ namespace data
 
 		public long GetBellCost()
 		{
-			throw new NotImplementedException();
+			// The bell's fee: 50 a level.
+			return GetLevel() * 50L;
 		}
 
 		public long GetPrizeGold()

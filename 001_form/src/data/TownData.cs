@@ -42,16 +42,24 @@ namespace data
 			return GetGrowth() / 2500;
 		}
 
+		/// <summary>The stock of a good, items_[index][2].</summary>
 		public int GetItemMax(int index)
 		{
-			throw new NotImplementedException();
+			return items_[index][2];
 		}
 
-		/// <summary>Restocks the shop goods for the time that has passed.</summary>
+		/// <summary>Restocks the shop goods for the time that has passed: a new day clears what was bought.</summary>
 		public void UpdateSaleItems()
 		{
-			throw new NotImplementedException();
+			long day = main.AppData.GetTimeMillis() / (24L * 60 * 60 * 1000);
+			if (day != saleDay_)
+			{
+				saleDay_ = day;
+				buyItemNum_ = new int[items_.Length];
+			}
 		}
+
+		private long saleDay_;
 
 		public override void Serialize(ByteArrayOutputStream bout)
 		{

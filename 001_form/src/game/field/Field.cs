@@ -18,9 +18,11 @@ namespace game.field
 		public int defeatEnemies_;
 		private int turn_;
 
+		/// <summary>A quest's field: the map of the quest's stage, with the quest kept.</summary>
 		public void Init(AreaData area, Quest quest)
 		{
-			throw new NotImplementedException();
+			Init(area, quest.GetStage());
+			quest_ = quest;
 		}
 
 		public void Init(AreaData area, StageData stage)

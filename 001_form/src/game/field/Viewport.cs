@@ -101,14 +101,21 @@ namespace game.field
 			shake_ = scale;
 		}
 
+		/// <summary>A frame's drawing starts: a shake puts the camera a step aside, which EndUpdate takes back.</summary>
 		public void BeginUpdate()
 		{
-			throw new NotImplementedException();
+			camera_[0] += GetShakeOffset();
 		}
 
 		public void EndUpdate()
 		{
-			throw new NotImplementedException();
+			camera_[0] -= GetShakeOffset();
+			shake_ = Math.Max(shake_ - 1, 0);
+		}
+
+		private int GetShakeOffset()
+		{
+			return shake_ % 2 == 0 ? shake_ : -shake_;
 		}
 	}
 }
