@@ -29,6 +29,8 @@ namespace game.field
 		{
 			type_ = type;
 			fighter_ = fighter;
+			// The figure drawn for the unit is its fighter.
+			token_ = fighter;
 			fighter.unit_ = this;
 			area_ = fighter.GetArea();
 		}
