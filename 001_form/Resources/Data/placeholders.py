@@ -76,7 +76,7 @@ with zipfile.ZipFile(os.path.join(here, 'pad.jar'), 'w') as z:
 # for each sound, beside it in sound/: the ids that the code names (EnumSe, EnumBgm, AppDefine.BGM_WH02,
 # Sound, and the bare numbers of its PlaySe and PlayJingle calls).
 SOUNDS = {0: 'se_menu_select', 1: 'se_opened', 2: 'se_parts_decide', 3: 'se_sheriff', 4: 'bgm_wh02', 5: 'bgm_lobby',
-	6: 'se_seisyun2', 7: 'se07', 8: 'se08', 12: 'se12', 20: 'bgm20', 43: 'se43', 45: 'se45', 50: 'jingle_success', 107: 'se107'}
+	6: 'se_seisyun2', 7: 'se07', 8: 'se08', 9: 'se09', 12: 'se12', 20: 'bgm20', 30: 'se30', 43: 'se43', 45: 'se45', 50: 'jingle_success', 107: 'se107'}
 os.makedirs(os.path.join(here, 'sound'), exist_ok=True)
 with zipfile.ZipFile(os.path.join(here, 'sound', 'sound.jar'), 'w') as z:
 	z.writestr('snd.inf', ''.join('%d\t%s.ogg\n' % (i, f) for i, f in sorted(SOUNDS.items())))
