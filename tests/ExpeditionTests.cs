@@ -1,0 +1,121 @@
+using System;
+using System.Reflection;
+using bririlin.unity.input.constant;
+using bririlin.unity.ui;
+using data;
+using form;
+using main;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>The expedition end to end through the game's own forms and keys: plan, field, battle, result, retreat.</summary>
+	public class ExpeditionTests : IDisposable
+	{
+		private const int SOFT2 = 4194304;
+
+		private readonly GameMain app_;
+		private readonly AppData apdat_;
+
+		public ExpeditionTests()
+		{
+			app_ = TestApp.StartGame();
+			apdat_ = AppData.GetInstance();
+			// The residents are another job's; the battle start reads characters_[1].
+			for (int i = 0; i < 24; i++)
+			{
+				Character resident = new Character(i);
+				resident.NewGame();
+				apdat_.AddNewCharacter(resident);
+			}
+			Character leader = new Character(0);
+			leader.NewGame();
+			leader.type_ = 3;
+			leader.name_ = "ソラ";
+			apdat_.AddNewCharacter(leader);
+			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
+			TestApp.Frame(app_);
+		}
+
+		public void Dispose()
+		{
+			TestApp.Restore();
+		}
+
+		private void Key(int key)
+		{
+			Canvas canvas = Canvas.GetInstance();
+			app_.PostInput(() => canvas.KeyClick(key));
+			TestApp.Frame(app_);
+		}
+
+		private object Top()
+		{
+			return app_.GetFormManager().GetTopForm();
+		}
+
+		private bool Shows(string text)
+		{
+			return Canvas.GetInstance().GetFrame().Exists(d => d.Contains(text));
+		}
+
+		/// <summary>Frames (with time for the worker) until the condition holds.</summary>
+		private void Until(Func<bool> done)
+		{
+			for (int i = 0; i < 300 && !done(); i++)
+			{
+				System.Threading.Thread.Sleep(10);
+				TestApp.Frame(app_);
+			}
+		}
+
+		/// <summary>The main menu's 探検に出発, the area, the stage, the leader as pilot in the first plane, and 出発する.</summary>
+		private void Depart()
+		{
+			Key(KEY.A);
+			Key(KEY.A);
+			Key(KEY.A);
+			Key(KEY.A);
+			TestApp.Frame(app_);
+			Assert.Equal(SubForm.TYPE_ADVENTURE_PLAN, ((SubForm)Top()).type_);
+			Key(KEY.Up);
+			Key(KEY.Up);
+			Key(KEY.A);
+			Key(KEY.Down);
+			Key(KEY.Down);
+			Key(KEY.A);
+			// No server: the helpers end in the connection error, and the sortie goes on without one.
+			Until(() => Top() is SubForm s && s.type_ == 1);
+			Key(KEY.A);
+			Until(() => Top() == apdat_.frmField_);
+			TestApp.Frame(app_);
+		}
+
+		/// <summary>Steps back and forth by the start until an enemy meets the group.</summary>
+		private BattleForm MeetEnemy()
+		{
+			for (int i = 0; i < 200 && Top() != apdat_.frmBattle_; i++)
+			{
+				Key(i % 2 == 0 ? KEY.Right : KEY.Left);
+			}
+			Assert.Same(apdat_.frmBattle_, Top());
+			return apdat_.frmBattle_;
+		}
+
+		[Fact]
+		public void APlannedSortieShowsTheFieldAndMeetsAnEnemyInBattle()
+		{
+			int stamina = (int)apdat_.save_.ints[25];
+			Depart();
+			Assert.True(Shows("草原の入口"));
+			Assert.Equal(stamina - apdat_.stageData_[0].GetStaminaCost(), (int)apdat_.save_.ints[25]);
+			MeetEnemy();
+			for (int i = 0; i < 60; i++)
+			{
+				TestApp.Frame(app_);
+			}
+			Assert.True(Shows("ソラ"));
+			Assert.True(Shows("ワタリドリ") || Shows("イワガメ") || Shows("ヒノトカゲ"));
+		}
+	}
+}
