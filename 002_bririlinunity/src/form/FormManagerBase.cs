@@ -846,14 +846,15 @@ namespace bririlin.unity.form
                 }
 			}
 
-            // After a draw, the top form goes back to PREUPDATE so it updates on the next step;
-            // forms still initialising or finishing keep their mode.
+            // After a draw, the top form goes back to PREUPDATE so it updates on the next step,
+            // its count of updates without a draw from 0; forms still initialising or finishing keep their mode.
             if (formStack_.Size() > 0)
 			{
                 FormBase form = (FormBase)formStack_.LastElement();
                 if (form.formProcMode_ != MODE_INIT && form.formProcMode_ != MODE_FINISH)
 				{
 					form.formProcMode_ = MODE_PREUPDATE;
+					form.continuousUpdate_ = 0;
 				}
 			}
 
