@@ -69,6 +69,14 @@ namespace Tests
 			}
 		}
 
+		private void Frames(int n)
+		{
+			for (int i = 0; i < n; i++)
+			{
+				TestApp.Frame(app_);
+			}
+		}
+
 		/// <summary>The main menu's 探検に出発, the area, the stage, the leader as pilot in the first plane, and 出発する.</summary>
 		private void Depart()
 		{
@@ -116,6 +124,31 @@ namespace Tests
 			}
 			Assert.True(Shows("ソラ"));
 			Assert.True(Shows("ワタリドリ") || Shows("イワガメ") || Shows("ヒノトカゲ"));
+		}
+
+		[Fact]
+		public void TheCommandAndATargetShootTheEnemy()
+		{
+			Depart();
+			MeetEnemy();
+			game.field.FieldUnit enemy = apdat_.field_.myGroup_.target_.units_[0];
+			// The talk of the first battle, then the friend's turn.
+			Frames(300);
+			Key(KEY.A);
+			Frames(300);
+			// コマンド, the first command, the enemy as target.
+			Key(KEY.Right);
+			Key(KEY.A);
+			Frames(30);
+			Key(KEY.A);
+			Frames(30);
+			Key(KEY.A);
+			Frames(30);
+			Key(KEY.A);
+			Func<bool> shot = () => apdat_.bullets_.Size() > 0 && ((global::Bullet)apdat_.bullets_.ElementAt(0)).targets_[0] == enemy.fighter_;
+			Until(shot);
+			Assert.True(shot());
+			Assert.True(Shows("ソラの攻撃!!"));
 		}
 	}
 }
