@@ -55,7 +55,8 @@ namespace main
 		public const int FUKIDASHI_DOKIDOKI = 2;
 		public const int FUKIDASHI_DOT3 = 3;
 		public const int FUKIDASHI_DOUZO = 4;
-		public const int FUKIDASHI_END = 5;
+		// The count of the bubbles (the sizes of their tables), after the last one.
+		public const int FUKIDASHI_END = 29;
 		public const int FUKIDASHI_FUFUFU = 6;
 		public const int FUKIDASHI_GANBARUZO = 7;
 		public const int FUKIDASHI_GYAA = 8;
