@@ -39,6 +39,8 @@ namespace Tests
 
 		public void Dispose()
 		{
+			// The workers' connections that failed end before the save folder is put back.
+			System.Threading.Thread.Sleep(500);
 			TestApp.Restore();
 		}
 
