@@ -52,6 +52,14 @@ for name in ['com', 'game', 'effect', 'lottery', 'battle', 'billing', 'body', 'b
 			# The lottery's choice screen reads its images from img2.inf.
 			z.writestr('img2.inf', '\n'.join(images) + '\n')
 		z.writestr('seb.inf', '\n'.join(sheets) + '\n')
+		if name == 'stage':
+			# The field's stage images (app_static's stageImageFiles_), read from record 4 of store 1.
+			for f in ['stage0.png', 'stage1.png']:
+				z.writestr(f, png(64, 16))
+# The field's creature pictures: app_static's creatureImageFiles_, creatureN.png where that is empty.
+with zipfile.ZipFile(os.path.join(here, 'creature.jar'), 'w') as z:
+	for f in ['creature_bird.png', 'creature1.png', 'creature2.png']:
+		z.writestr(f, png(64, 16))
 # The event pictures (SubForm.SetEvent): sheet 0 the picture, 1 its three figures, 2 and 3 its sides.
 for i in range(7):
 	with zipfile.ZipFile(os.path.join(here, 'event%d.jar' % i), 'w') as z:
@@ -68,7 +76,7 @@ with zipfile.ZipFile(os.path.join(here, 'pad.jar'), 'w') as z:
 # for each sound, beside it in sound/: the ids that the code names (EnumSe, EnumBgm, AppDefine.BGM_WH02,
 # Sound, and the bare numbers of its PlaySe and PlayJingle calls).
 SOUNDS = {0: 'se_menu_select', 1: 'se_opened', 2: 'se_parts_decide', 3: 'se_sheriff', 4: 'bgm_wh02', 5: 'bgm_lobby',
-	6: 'se_seisyun2', 7: 'se07', 8: 'se08', 12: 'se12', 20: 'bgm20', 43: 'se43', 45: 'se45', 50: 'jingle_success', 107: 'se107'}
+	6: 'se_seisyun2', 7: 'se07', 8: 'se08', 9: 'se09', 12: 'se12', 20: 'bgm20', 30: 'se30', 43: 'se43', 45: 'se45', 50: 'jingle_success', 107: 'se107'}
 os.makedirs(os.path.join(here, 'sound'), exist_ok=True)
 with zipfile.ZipFile(os.path.join(here, 'sound', 'sound.jar'), 'w') as z:
 	z.writestr('snd.inf', ''.join('%d\t%s.ogg\n' % (i, f) for i, f in sorted(SOUNDS.items())))

@@ -277,12 +277,20 @@ namespace data
 			return type_ == 3 ? "リーダー" : type_ == 4 ? "弟子" : IsMercenary() ? "傭兵" : "メンバー";
 		}
 
-		/// <summary>A plane of the first model for a pilot with none of its own; an owned one (npc false) takes the next plane id.</summary>
+		/// <summary>A stand-in plane of the first plane data, full and loaded; an npc's is no plane of the hangar (id -1).</summary>
 		public Airplane MakeDefaultAirplane(bool npc)
 		{
-			main.AppData apdat = main.AppData.GetInstance();
-			Airplane plane = new Airplane(apdat.airplaneData_[0]);
-			plane.id_ = npc ? -1 : apdat.airplanes_.Size();
+			Airplane plane = new Airplane(main.AppData.GetInstance().airplaneData_[0]);
+			if (npc)
+			{
+				plane.id_ = -1;
+			}
+			else
+			{
+				plane.Regist();
+			}
+			plane.AdjustAllMagazines();
+			plane.durability_ = plane.GetDurabilityMax(true);
 			return plane;
 		}
 
