@@ -10,7 +10,7 @@
 //   key NAME      press and release a key (UP DOWN LEFT RIGHT FIRE SOFT1-SOFT4 NUM0-NUM9, or a number)
 //   hold NAME     press a key and keep it down; release NAME lets it go
 //   tap X Y       touch the screen at pixel X, Y and let go (the screen is UnityEngine.Screen's size)
-//   wait N        run N frames
+//   wait N        run N frames (60 a second)
 //   screen        print the last frame in full
 //   hide / show   send the application to the back or bring it to the front
 //   quit          ask the game to end (the game shows its quit confirmation)
@@ -149,6 +149,9 @@ namespace UnityPlayer
 
         private static void Frame(IApplication app)
         {
+            // Frames come at a device's pace (60 a second), so that the game's worker threads
+            // (connections, loading) take as many frames as they would on one.
+            System.Threading.Thread.Sleep(16);
             frame_++;
             Call(app, "Update");
             Call(app, "OnRenderObject");
