@@ -70,6 +70,8 @@ namespace UnityEngine
     {
         public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
         public static string persistentDataPath = Path.Combine(Path.GetTempPath(), "unityplayer");
+        /// <summary>The frames a second the player runs at.</summary>
+        public static int targetFrameRate = 60;
 
         /// <summary>
         /// Writes the screen as a PNG file. Nothing is rendered, so the picture is blank. A

@@ -149,9 +149,10 @@ namespace UnityPlayer
 
         private static void Frame(IApplication app)
         {
-            // Frames come at a device's pace (60 a second), so that the game's worker threads
-            // (connections, loading) take as many frames as they would on one.
-            System.Threading.Thread.Sleep(16);
+            // Frames come at a device's pace (the game's target frame rate, 60 a second unless it
+            // sets another), so that its worker threads (connections, loading) take as many frames
+            // as they would on one.
+            System.Threading.Thread.Sleep(1000 / UnityEngine.Application.targetFrameRate);
             frame_++;
             Call(app, "Update");
             Call(app, "OnRenderObject");

@@ -65,7 +65,7 @@ namespace data
 			shopSale_ = true;
 			if (popup)
 			{
-				throw new NotImplementedException();
+				main.AppData.GetInstance().AddPopupMessage(0, name_ + "が店に並びました");
 			}
 		}
 

@@ -11,6 +11,8 @@ namespace data
 		// Category names and icons; filled from the data files.
 		public static string[] CATEGORYNAMES;
 		public static int[] CATEGORYICONS;
+		// The status each category's equipment mainly raises (-1 none); filled from the data files.
+		public static int[] EQUIPMAINSTATUS;
 
 		public int category_;
 		public int icon_;
@@ -170,7 +172,7 @@ namespace data
 		/// <summary>The main status an equip category raises.</summary>
 		public static int GetEquipMainStatus(int category)
 		{
-			throw new NotImplementedException();
+			return EQUIPMAINSTATUS[category];
 		}
 
 		/// <summary>Compares item with the equipped one on a status: 1 better, -1 worse, 0 the same.</summary>

@@ -53,9 +53,10 @@ namespace form
 			return fps_;
 		}
 
+		/// <summary>The frames a second the host runs the game at.</summary>
 		public void SetTargetFps(int fps)
 		{
-			throw new NotImplementedException();
+			UnityEngine.Application.targetFrameRate = fps;
 		}
 	}
 }
