@@ -42,6 +42,22 @@ namespace Tests
 			TestApp.Restore();
 		}
 
+		[Fact]
+		public void AChallengeStageIsMadeFromTheLastFixedOneAndASaveWithItLoads()
+		{
+			AreaData area = apdat_.areaData_[0];
+			int fixedStages = area.stages_.Length;
+			StageData last = apdat_.stageData_[area.stages_[fixedStages - 1]];
+			area.MakeChallengeStage(fixedStages);
+			StageData made = apdat_.stageData_[area.stages_[fixedStages]];
+			Assert.Equal((apdat_.stageData_.Length - 1, fixedStages, last.mapchips_), (made.id_, made.stageNo_, made.mapchips_));
+			area.type_ = 1;
+			apdat_.SaveGame(false, true);
+			// A new start has the data's stages only; the made stage's record is passed over.
+			apdat_.LoadData();
+			Assert.True(apdat_.LoadGame());
+		}
+
 		private void Key(int key)
 		{
 			Canvas canvas = Canvas.GetInstance();

@@ -22,7 +22,31 @@ namespace data
 		/// <summary>Makes the challenge stage at the given index past the area's fixed stages.</summary>
 		public void MakeChallengeStage(int index)
 		{
-			throw new NotImplementedException();
+			// The new stage takes the map and attribute of the area's last fixed stage, one stage number on.
+			main.AppData apdat = main.AppData.GetInstance();
+			StageData last = apdat.stageData_[stages_[stages_.Length - 1]];
+			StageData stage = new StageData();
+			stage.id_ = apdat.stageData_.Length;
+			stage.name_ = name_ + " " + (index + 1);
+			stage.area_ = id_;
+			stage.stageNo_ = index;
+			stage.attribute_ = last.attribute_;
+			stage.timeLimit_ = last.timeLimit_;
+			stage.mapchips_ = last.mapchips_;
+			stage.visibleMapChips_ = java.util.JTool.MakeArray<int[][]>(last.visibleMapChips_.Length, last.visibleMapChips_[0].Length);
+			stage.fieldDropItems_ = new java.util.Vector();
+			stage.state_ = 1;
+			StageData[] table = new StageData[stage.id_ + 1];
+			Array.Copy(apdat.stageData_, table, stage.id_);
+			table[stage.id_] = stage;
+			apdat.stageData_ = table;
+			int[] stages = new int[index + 1];
+			Array.Copy(stages_, stages, Math.Min(stages_.Length, index));
+			for (int i = stages_.Length; i <= index; i++)
+			{
+				stages[i] = stage.id_;
+			}
+			stages_ = stages;
 		}
 
 		public TownData GetTown()

@@ -323,9 +323,12 @@ namespace game
 			return GetWorkshop() != null;
 		}
 
+		/// <summary>The sheet the plane is drawn from: resGame_'s plane sheet, a frame a model.</summary>
 		public RenderData GetRenderData()
 		{
-			throw new NotImplementedException();
+			RenderData data = new RenderData();
+			data.seb_ = main.AppData.GetInstance().resGame_.seb[main.AppData.SEB_AIRPLANE];
+			return data;
 		}
 
 		/// <summary>The shape loaded for the plane's shape index (AppData.LoadShapeData).</summary>

@@ -479,14 +479,47 @@ namespace game
 			return skill.GetFuel(pilot_ != null ? pilot_.skillLevel_[skill.id_] : 1);
 		}
 
+		// The frames a shot of the motion test takes to reach its target.
+		private const int SHOT_FRAMES = 10;
+		private java.util.Vector shots_ = new java.util.Vector();
+
+		/// <summary>The shots of an action: a bullet a target, flying from this fighter to it (a target none stays put).</summary>
 		public void MakeShotScript(FieldUnit[] targets, data.SkillData skill, Parts arms, int[] action)
 		{
-			throw new NotImplementedException();
+			shots_ = new java.util.Vector();
+			foreach (FieldUnit target in targets)
+			{
+				Bullet b = new Bullet();
+				b.from_ = this;
+				b.target_ = target == null ? null : target.fighter_;
+				b.parts_ = arms;
+				b.attribute_ = arms != null ? arms.GetAttribute() : creature_ != null ? creature_.attribute_ : 0;
+				b.x_ = x_;
+				b.y_ = y_;
+				b.baseH_ = b.h_ = h_;
+				if (b.target_ != null)
+				{
+					b.move_ = new float[] { (b.target_.x_ - x_) / SHOT_FRAMES, (b.target_.y_ - y_) / SHOT_FRAMES, (b.target_.h_ - h_) / SHOT_FRAMES };
+				}
+				b.ChangeState(1);
+				shots_.AddElement(b);
+			}
 		}
 
+		/// <summary>Moves and draws the shots a frame; true once they have all arrived.</summary>
 		public bool ExecuteShotScript(data.SkillData skill, Parts arms, int[] action, int frame)
 		{
-			throw new NotImplementedException();
+			for (int i = 0; i < shots_.Size(); i++)
+			{
+				Bullet b = (Bullet)shots_.ElementAt(i);
+				b.Move();
+				b.Render(0, 0);
+				if (frame + 1 >= SHOT_FRAMES)
+				{
+					b.ChangeState(Bullet.STATE_REMOVE);
+				}
+			}
+			return frame + 1 >= SHOT_FRAMES;
 		}
 	}
 }

@@ -270,7 +270,12 @@ namespace main
 				for (int i = 0; i < n; i++)
 				{
 					int id = StreamUtil.ReadShort(bin);
-					baseData[id].Deserialize(new ByteArrayInputStream(StreamUtil.ReadBytes(bin)));
+					byte[] bytes = StreamUtil.ReadBytes(bin);
+					// A record past the data's table (a made challenge stage) is skipped by its length.
+					if (id < baseData.Length)
+					{
+						baseData[id].Deserialize(new ByteArrayInputStream(bytes));
+					}
 				}
 			}
 
@@ -512,7 +517,9 @@ namespace main
 			n = StreamUtil.ReadInt(bin);
 			for (int i = 0; i < n; i++)
 			{
-				stageData_[StreamUtil.ReadInt(bin)].LoadChallenge(bin);
+				// A stage made past the data (AreaData.MakeChallengeStage) is made again when reached.
+				int id = StreamUtil.ReadInt(bin);
+				(id < stageData_.Length ? stageData_[id] : new StageData()).LoadChallenge(bin);
 			}
 			bin = Block(48);
 			n = StreamUtil.ReadInt(bin);

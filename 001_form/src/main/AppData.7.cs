@@ -22,8 +22,29 @@ namespace main
 		{
 			if (!Config.TRIAL_VERSION)
 			{
-				// The game server takes no guild rating yet.
-				throw new System.NotImplementedException();
+				// The team's record (number 0) gets its rank and the sum of its technologies' levels.
+				bririlin.unity.system.GameDataRecord rec = new bririlin.unity.system.GameDataRecord(0);
+				rec.Add("rank", (long)(int)save_.ints[24]);
+				long technology = 0;
+				foreach (data.TechnologyData t in technologyData_)
+				{
+					if (t != null)
+					{
+						technology += t.level_;
+					}
+				}
+				rec.Add("technology", technology);
+				new java.lang.JThread(() =>
+				{
+					try
+					{
+						system.BririlinService.GetInstance().ConnectGameData(rec);
+					}
+					catch (System.Exception e)
+					{
+						bririlin.unity.util.Log.Error("guild rating", e);
+					}
+				}).Start();
 			}
 		}
 
