@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using bririlin.unity.ui;
 using Xunit;
 
@@ -33,6 +34,12 @@ namespace Tests
 
         public static void Restore()
         {
+            // A dialog's worker thread still running would go on with the next test's game.
+            bririlin.unity.form.FormManagerBase forms = IApplication.GetCurrentApp().GetFormManager();
+            for (int wait = 0; wait < 200 && System.Linq.Enumerable.Range(0, forms.GetFormsNum()).Any(i => (forms.GetForm(i) as form.SubForm)?.thState_ == 1); wait++)
+            {
+                System.Threading.Thread.Sleep(10);
+            }
             UnityEngine.Resources.root_ = UnityEngine.Resources.DEFAULT_ROOT;
             UnityEngine.Application.persistentDataPath = SAVES;
         }
