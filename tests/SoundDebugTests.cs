@@ -65,6 +65,14 @@ namespace Tests
 		}
 
 		[Fact]
+		public void AMenuMovePlaysItsEffect()
+		{
+			Key(KeyPad.KEY_FIRE);
+			Key(KeyPad.KEY_DOWN);
+			Assert.Equal("play se_menu_select.ogg", AudioSource.played_.Last());
+		}
+
+		[Fact]
 		public void AMutedVolumePlaysNothing()
 		{
 			apdat_.sysSave_.ints[SubForm.CONFIG_SYSI] = 0;

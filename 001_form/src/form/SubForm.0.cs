@@ -1392,6 +1392,7 @@ namespace form
 		{
 			if (num > 0)
 			{
+				int select = select_;
 				if (canvas_.CheckKeyRepeat(CTRL.UP))
 				{
 					select_ = (select_ - 1 + num) % num;
@@ -1399,6 +1400,10 @@ namespace form
 				else if (canvas_.CheckKeyRepeat(CTRL.DOWN))
 				{
 					select_ = (select_ + 1) % num;
+				}
+				if (select_ != select)
+				{
+					apdat_.PlaySe(EnumSe.MENU_SELECT);
 				}
 			}
 			ScrollUpdate(num, rows);
