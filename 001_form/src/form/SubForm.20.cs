@@ -432,7 +432,8 @@ namespace form
 				System.Collections.Generic.List<AirplaneData> list = new System.Collections.Generic.List<AirplaneData>();
 				foreach (AirplaneData d in apdat_.airplaneData_)
 				{
-					if (d != null)
+					// The team's plane (the one TYPE_TEAM_REGIST shows) is no prize.
+					if (d != null && d.id_ != TYPE_LOGIN)
 					{
 						list.Add(d);
 					}

@@ -76,6 +76,11 @@ namespace form
 				dialog_ = null;
 				if (d.result_ == 0)
 				{
+					if (type_ == TYPE_MINSTREL)
+					{
+						ThreadStart(9);
+						return true;
+					}
 					if (type_ == TYPE_RECRUIT_LIST)
 					{
 						ary1_.RemoveElementAt(d.page_);
@@ -197,7 +202,10 @@ namespace form
 		{
 			if (thMode_ == 3)
 			{
-				// The team's emblems are the leader's, on the body and the wings.
+				// The team's name and its emblems on the body and the wings, in the save slots the draw previews.
+				apdat_.save_.strs[0] = (bririlin.unity.util.SecureString)text_;
+				apdat_.save_.ints[TYPE_SKILL_SELECT] = (bririlin.unity.util.SecureInt)list1_[0];
+				apdat_.save_.ints[TYPE_SKILL_CHARA] = (bririlin.unity.util.SecureInt)list1_[1];
 				Character leader = apdat_.GetLeader();
 				leader.bodyEmbelm_ = list1_[0];
 				leader.wingEmbelm_ = list1_[1];
@@ -332,6 +340,12 @@ namespace form
 					RankForm f = new RankForm();
 					f.arg_ = new object[] { new JInteger(1) };
 					return Push(f);
+				}
+				// The ranking shows the team's name: a team not registered yet registers first.
+				if (!system.friend.MyFriend.GetInstance().CheckRegistFriend())
+				{
+					dialog_ = new SubForm(TYPE_TEAM_REGIST);
+					return Push(dialog_);
 				}
 				ThreadStart(9);
 				return true;

@@ -53,7 +53,7 @@ namespace system
 			BririlinBase.GetInstance().Save();
 		}
 
-		/// <summary>The service's part of the game save.</summary>
+		/// <summary>The service's part of the game save, with the friend server's registration and friends.</summary>
 		public byte[] WriteGame()
 		{
 			ByteArrayOutputStream bout = new ByteArrayOutputStream();
@@ -62,6 +62,7 @@ namespace system
 			{
 				StreamUtil.WriteString(bout, friendId_);
 			}
+			system.friend.MyFriend.GetInstance().Write(bout);
 			return bout.ToByteArray();
 		}
 
@@ -70,6 +71,7 @@ namespace system
 		{
 			ByteArrayInputStream bin = new ByteArrayInputStream(data);
 			friendId_ = StreamUtil.ReadBoolean(bin) ? StreamUtil.ReadString(bin) : null;
+			system.friend.MyFriend.GetInstance().Read(bin);
 		}
 
 		/// <summary>Registers the score and answers the player's ranks, as text.</summary>

@@ -1,5 +1,6 @@
 using System;
 using bririlin.unity.system;
+using bririlin.unity.util;
 using java.lang;
 using system.friend.ui;
 
@@ -66,6 +67,37 @@ namespace system.friend
 		public void CgiApplyFriend(long friendId)
 		{
 			ReadFriends(BririlinService.GetInstance().Connect("friend/apply", "to=" + friendId, ""));
+		}
+
+		/// <summary>The registration and the friends, kept with the game save.</summary>
+		public void Write(java.io.ByteArrayOutputStream output)
+		{
+			StreamUtil.Write(output, friSave_.ToByteArray(), true);
+			StreamUtil.WriteInt(output, friendList_.Size());
+			for (int i = 0; i < friendList_.Size(); i++)
+			{
+				Friend friend = (Friend)friendList_.ElementAt(i);
+				StreamUtil.WriteString(output, friend.friendId_.Get());
+				StreamUtil.WriteInt(output, friend.state_);
+			}
+		}
+
+		/// <summary>Reads back what Write wrote; a save from before it keeps none.</summary>
+		public void Read(java.io.ByteArrayInputStream input)
+		{
+			friendList_.RemoveAllElements();
+			if (input.Available() == 0)
+			{
+				return;
+			}
+			friSave_ = new SaveData(StreamUtil.ReadBytes(input));
+			for (int n = StreamUtil.ReadInt(input); n > 0; n--)
+			{
+				Friend friend = new Friend();
+				friend.friendId_ = StreamUtil.ReadString(input);
+				friend.state_ = StreamUtil.ReadInt(input);
+				friendList_.AddElement(friend);
+			}
 		}
 
 		/// <summary>The server's reply "friend id state" a line becomes friendList_.</summary>

@@ -13,8 +13,8 @@ namespace bririlin.common.cfg
 
 		/// <summary>The debug key commands of the dialogs.</summary>
 		public static bool DEBUG_CMD = false;
-		/// <summary>The play-point build.</summary>
-		public static bool PTW = false;
+		/// <summary>The play-point build: started with the environment variable BRIRILIN_PTW=1.</summary>
+		public static bool PTW = System.Environment.GetEnvironmentVariable("BRIRILIN_PTW") == "1";
 		/// <summary>The trial build: the online ranking is off and the credits say so.</summary>
 		public static bool TRIAL_VERSION = true;
 		public static bool ADMOB_ENABLE = false;
