@@ -192,16 +192,25 @@ namespace Tests
 		}
 
 		[Fact]
-		public void ThePlayRatingRegistersTheScoreAndOpensTheRanking()
+		public void ThePlayRatingRegistersTheTeamAndTheScoreAndOpensTheRanking()
 		{
-			RegisterTeam("あおぞら");
 			SubForm rating = Open(new SubForm(SubForm.TYPE_MINSTREL));
 			rating.valueL1_ = 1200;
 			Key(KEY.A);
 			Key(KEY.A);
 			Key(KEY.Right);
 			Key(KEY.A);
+			// A team not registered yet registers first: its name, then 確定する and はい.
+			SubForm regist = (SubForm)Top();
+			Assert.Equal(SubForm.TYPE_TEAM_REGIST, regist.type_);
+			answers_.Enqueue("あおぞら");
+			Key(KEY.A);
+			Key(KEY.Up);
+			Key(KEY.A);
+			Key(KEY.A);
+			Wait(regist);
 			Wait(rating);
+			Assert.Equal(("あおぞら", regist.list1_[0]), ((string)apdat_.save_.strs[0], (int)apdat_.save_.ints[SubForm.TYPE_SKILL_SELECT]));
 			Assert.IsType<RankForm>(Top());
 			Assert.Equal("1|1,1|1,1|1,1|1", Encoding.UTF8.GetString((byte[])((object[])((RankForm)Top()).arg_)[1]));
 			Assert.Equal(1200, apdat_.GetNetHighScore());
@@ -211,6 +220,7 @@ namespace Tests
 		public void WithTheServerStoppedTheDialogShowsTheConnectionError()
 		{
 			server_.Stop();
+			MyFriend.GetInstance().friSave_.strs[0] = "あおぞら";
 			SubForm rating = Open(new SubForm(SubForm.TYPE_MINSTREL));
 			Key(KEY.A);
 			Key(KEY.A);

@@ -206,6 +206,8 @@ namespace form
 				apdat_.save_.strs[0] = (bririlin.unity.util.SecureString)text_;
 				apdat_.save_.ints[TYPE_SKILL_SELECT] = (bririlin.unity.util.SecureInt)list1_[0];
 				apdat_.save_.ints[TYPE_SKILL_CHARA] = (bririlin.unity.util.SecureInt)list1_[1];
+				// A team known to the server may redeem gift codes (menu 42 "贈り物").
+				apdat_.save_.ints[TYPE_GIFT] = (bririlin.unity.util.SecureInt)1;
 				Character leader = apdat_.GetLeader();
 				leader.bodyEmbelm_ = list1_[0];
 				leader.wingEmbelm_ = list1_[1];
