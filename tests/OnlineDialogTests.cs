@@ -165,6 +165,98 @@ namespace Tests
 			Assert.Equal(new long[] { 1, 300, hired.GetMercenaryCost() / SubForm.TYPE_PAWN_SHOP }, new[] { own.GetValue("mercenary"), own.GetValue("gift_medal"), own.GetValue("gift_gold") });
 		}
 
+		private SubForm OpenLobby()
+		{
+			SubForm lobby = new SubForm(SubForm.TYPE_LOBBY);
+			lobby.area_ = apdat_.areaData_[2];
+			lobby.stage_ = apdat_.stageData_[4];
+			Open(lobby);
+			for (int i = 0; i < 30; i++)
+			{
+				Wait(lobby);
+			}
+			return lobby;
+		}
+
+		[Fact]
+		public void TheLobbyPostsARequestAnotherTeamJoinsItAndThePosterDepartsWithIt()
+		{
+			RegisterTeam("あおぞら");
+			SubForm lobby = OpenLobby();
+			Assert.Empty(lobby.lobbyList_);
+			// 他ﾁｰﾑへ協力要請: our request is posted.
+			Key(KEY.A);
+			Wait(lobby);
+			Assert.Equal(1, (int)apdat_.save_.ints[SubForm.TYPE_CARD_REPAINT]);
+			byte[] saveA = BririlinService.GetInstance().WriteGame();
+			int a = BririlinService.GetInstance().GetFriendIdInt();
+			lobby.Pop(-1);
+
+			Player(null);
+			apdat_.save_.ints[SubForm.TYPE_CARD_REPAINT] = 0;
+			RegisterTeam("ゆうやけ");
+			lobby = OpenLobby();
+			Assert.Equal(new[] { a }, Array.ConvertAll(lobby.lobbyList_, p => p.friendId_));
+			// The team listed: we join it as its partner and depart.
+			Key(KEY.A);
+			Wait(lobby);
+			Assert.NotSame(lobby, Top());
+			Assert.Equal(0, lobby.result_);
+			int b = BririlinService.GetInstance().GetFriendIdInt();
+
+			Player(saveA);
+			apdat_.save_.ints[SubForm.TYPE_CARD_REPAINT] = 1;
+			lobby = OpenLobby();
+			Assert.Equal(b, lobby.lobbyCoop_.friendId_);
+			TestApp.Frame(app_);
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("と共同作戦を取ります!!"));
+			// 出発 with the partner.
+			Key(KEY.A);
+			Wait(lobby);
+			Assert.Equal((0, 0), (lobby.result_, (int)apdat_.save_.ints[SubForm.TYPE_CARD_REPAINT]));
+		}
+
+		[Fact]
+		public void ABellRungOnAClearedStageRaisesItsLevelForItsCost()
+		{
+			data.StageData stage = apdat_.stageData_[0];
+			stage.state_ = 2;
+			SubForm field = Open(new SubForm(SubForm.TYPE_BELL_FIELD));
+			Key(KEY.A);
+			SubForm where = (SubForm)Top();
+			Assert.Equal(SubForm.TYPE_BELL_STAGE, where.type_);
+			long money = (long)apdat_.save_.lngs[1];
+			long cost = stage.GetBellCost();
+			int level = stage.GetLevel();
+			where.page_ = 0;
+			Key(KEY.A);
+			Assert.Equal((SubForm.TYPE_BELL_EXEC, money - cost, level + 1), (((SubForm)Top()).type_, (long)apdat_.save_.lngs[1], stage.GetLevel()));
+			Key(KEY.A);
+			Key(KEY.A);
+			TestApp.Frame(app_);
+			Assert.NotSame(field, Top());
+			// Without the money the bell refuses.
+			apdat_.save_.lngs[1] = 0;
+			Open(new SubForm(SubForm.TYPE_BELL_FIELD));
+			Key(KEY.A);
+			((SubForm)Top()).page_ = 0;
+			Key(KEY.A);
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("お金が足りません"));
+		}
+
+		[Fact]
+		public void TheChallengeAreaTakesAStageAndAStartPointToTheSortiesPlan()
+		{
+			apdat_.challengeArea_ = apdat_.areaData_[2];
+			SubForm challenge = new SubForm(SubForm.TYPE_CHALLENGE_AREA);
+			challenge.area_ = apdat_.challengeArea_;
+			Open(challenge);
+			Key(KEY.A);
+			SubForm plan = (SubForm)Top();
+			Assert.Equal((SubForm.TYPE_ADVENTURE_PLAN, apdat_.stageData_[4]), (plan.type_, plan.stage_));
+			Assert.Equal((4, -1), (apdat_.challengeStage_, apdat_.challengeStart_));
+		}
+
 		private void RedeemThroughTheMenu(string code)
 		{
 			Open(new SubForm(6));

@@ -1,3 +1,4 @@
+using bririlin.unity.input.constant;
 using bririlin.unity.system;
 using data;
 using java.util;
@@ -8,6 +9,255 @@ namespace form
 	{
 		// The teams listed in the co-op lobby at most.
 		private const int LOBBY_LIST_MAX = 10;
+		// The lobby's opening and closing fades, in frames, as its draw runs them.
+		private const int LOBBY_FADE_FRAMES = 20;
+		// A posted request asks the server for its partner this often, in frames (two seconds).
+		private const int LOBBY_POLL_FRAMES = 120;
+		// The new challenge stage's title has faded by this frame, as its draw runs it.
+		private const int CHALLENGE_TITLE_FRAMES = 50;
+		// The bell's result has counted up by this frame, as its draw runs it.
+		private const int BELL_RESULT_FRAMES = 98;
+		// The bells and the challenge dungeon, whose input is here.
+		private static readonly int[] CHALLENGE_TYPES = { TYPE_BELL_FIELD, TYPE_BELL_STAGE, TYPE_BELL_EXEC, TYPE_CHALLENGE_AREA };
+
+		/// <summary>
+		/// The co-op lobby of a challenge stage (stage_, area_ and the team set by its opener): the
+		/// list of teams asking for a partner (join one, post our own request, or go alone), or our
+		/// request waiting for a partner (出発 with it, or 中止). A departure builds the field (worker
+		/// mode 1) and closes with 0.
+		/// </summary>
+		private bool UpdateLobby()
+		{
+			frame_++;
+			bool posted = (int)apdat_.save_.ints[TYPE_CARD_REPAINT] == 1;
+			if (lobbyCoop_ != null)
+			{
+				lobbyCoopFrame_++;
+			}
+			if (thState_ == 1)
+			{
+				return true;
+			}
+			if (thState_ == 2 || thState_ == 3)
+			{
+				bool ok = thState_ == 2;
+				thState_ = 0;
+				if (!ok)
+				{
+					if (mode_ == 0)
+					{
+						formMan_.Push(this, MakeDialog(apdat_.GetHttpErrorText()));
+						return Pop(-1);
+					}
+					return Push(apdat_.GetHttpErrorText());
+				}
+				return LobbyDone();
+			}
+			if (mode_ == 0)
+			{
+				if (frame_ == 1)
+				{
+					// The opening shows an empty list until the server's comes.
+					lobbyList_ = new game.LobbyPlayer[0];
+					ThreadStart(14);
+				}
+				else if (frame_ >= LOBBY_FADE_FRAMES)
+				{
+					mode_ = 1;
+				}
+				return true;
+			}
+			if (mode_ == 2)
+			{
+				return frame_ < LOBBY_FADE_FRAMES || Pop(-1);
+			}
+			if (posted)
+			{
+				// Left and right choose 出発 (with a partner only) or 中止.
+				select2_ = (select2_ + 2 + (canvas_.CheckKeyRepeat(CTRL.RIGHT) ? 1 : canvas_.CheckKeyRepeat(CTRL.LEFT) ? -1 : 0)) % 2;
+				if (apdat_.IsPushSoftLabel(Command.RETURN) || canvas_.CheckKeyPulse(CTRL.A) && select2_ == 1)
+				{
+					ThreadStart(17);
+				}
+				else if (canvas_.CheckKeyPulse(CTRL.A) && lobbyCoop_ != null)
+				{
+					ThreadStart(1, new object[] { 0, lobbyCoop_ });
+				}
+				else if (lobbyCoop_ == null && frame_ % LOBBY_POLL_FRAMES == 0)
+				{
+					ThreadStart(19);
+				}
+				return true;
+			}
+			// The rows are the teams, then the two buttons, which left and right choose between.
+			int n = lobbyList_.Length;
+			ScrollControl(n + 1, 7);
+			focus_ = select_ < n ? 0 : 1;
+			select2_ = (select2_ + 2 + (canvas_.CheckKeyRepeat(CTRL.RIGHT) ? 1 : canvas_.CheckKeyRepeat(CTRL.LEFT) ? -1 : 0)) % 2;
+			if (canvas_.CheckKeyPulse(CTRL.A))
+			{
+				if (focus_ == 0)
+				{
+					ThreadStart(1, new object[] { 1, lobbyList_[select_] });
+				}
+				else if (select2_ == 0)
+				{
+					ThreadStart(16);
+				}
+				else
+				{
+					ThreadStart(1);
+				}
+				return true;
+			}
+			if (apdat_.IsPushSoftLabel(Command.RETURN))
+			{
+				mode_ = 2;
+				frame_ = 0;
+			}
+			return true;
+		}
+
+		/// <summary>The end of a lobby worker's job that went well.</summary>
+		private bool LobbyDone()
+		{
+			if (thMode_ == 14 || thMode_ == 15)
+			{
+				object[] res = (object[])thResult_;
+				GameDataRecord[] list = (GameDataRecord[])res[0];
+				lobbyList_ = new game.LobbyPlayer[list.Length];
+				for (int c = 0; c < list.Length; ++c)
+				{
+					lobbyList_[c] = new game.LobbyPlayer(list[c]);
+				}
+				SetLobbyCoop((GameDataRecord)res[1]);
+				select_ = 0;
+				scrollValue_ = 0;
+			}
+			else if (thMode_ == 16)
+			{
+				apdat_.save_.ints[TYPE_CARD_REPAINT] = (bririlin.unity.util.SecureInt)1;
+				lobbyCoop_ = null;
+				frame_ = 0;
+			}
+			else if (thMode_ == 17)
+			{
+				apdat_.save_.ints[TYPE_CARD_REPAINT] = (bririlin.unity.util.SecureInt)0;
+				lobbyCoop_ = null;
+				ThreadStart(15);
+			}
+			else if (thMode_ == 18 || thMode_ == 19)
+			{
+				SetLobbyCoop((GameDataRecord)thResult_);
+			}
+			else if (thMode_ == 1)
+			{
+				// The request ends with the departure; the opener goes on to the field.
+				apdat_.save_.ints[TYPE_CARD_REPAINT] = (bririlin.unity.util.SecureInt)0;
+				return Pop(0);
+			}
+			return true;
+		}
+
+		private void SetLobbyCoop(GameDataRecord rec)
+		{
+			if (rec != null && lobbyCoop_ == null)
+			{
+				lobbyCoop_ = new game.LobbyPlayer(rec);
+				lobbyCoopFrame_ = 0;
+			}
+		}
+
+		/// <summary>
+		/// The bells: the area (BELL_FIELD), the stage where the bell rings for its cost (BELL_STAGE,
+		/// "実行する" on a cleared stage), its result (BELL_EXEC); the challenge dungeon's stage and
+		/// start point (CHALLENGE_AREA, "次へ進む" opens the sortie's plan).
+		/// </summary>
+		private bool UpdateChallenge()
+		{
+			frame_++;
+			if (type_ == TYPE_BELL_EXEC)
+			{
+				switch1_ = frame_ >= BELL_RESULT_FRAMES;
+				if (canvas_.CheckKeyPulse(CTRL.A))
+				{
+					if (!switch1_)
+					{
+						frame_ = BELL_RESULT_FRAMES;
+						return true;
+					}
+					return Pop(0);
+				}
+				return true;
+			}
+			if (type_ == TYPE_CHALLENGE_AREA && mode_ == 1)
+			{
+				if (frame_ >= CHALLENGE_TITLE_FRAMES || canvas_.CheckKeyPulse(CTRL.A))
+				{
+					mode_ = 0;
+				}
+				return true;
+			}
+			if (dialog_ != null)
+			{
+				SubForm d = dialog_;
+				dialog_ = null;
+				// A bell rung closes the choice of where.
+				if (d.type_ != TYPE_ADVENTURE_PLAN && d.result_ == 0)
+				{
+					return Pop(0);
+				}
+				return true;
+			}
+			if (type_ == TYPE_BELL_FIELD)
+			{
+				int[] list = qlist1_[0];
+				ScrollControl(list.Length, 4);
+				if (list.Length > 0 && canvas_.CheckKeyPulse(CTRL.A))
+				{
+					dialog_ = new SubForm(TYPE_BELL_STAGE);
+					dialog_.area_ = apdat_.areaData_[list[select_]];
+					return Push(dialog_);
+				}
+			}
+			else
+			{
+				page_ = (page_ + list1_.Length + (canvas_.CheckKeyRepeat(CTRL.RIGHT) ? 1 : canvas_.CheckKeyRepeat(CTRL.LEFT) ? -1 : 0)) % list1_.Length;
+				StageData stage = apdat_.stageData_[list1_[page_]];
+				if (type_ == TYPE_CHALLENGE_AREA)
+				{
+					// Up and down choose the start point.
+					int points = clist2_[page_].Length;
+					list3_[page_] = (list3_[page_] + points + (canvas_.CheckKeyRepeat(CTRL.DOWN) ? 1 : canvas_.CheckKeyRepeat(CTRL.UP) ? -1 : 0)) % points;
+					if (canvas_.CheckKeyPulse(CTRL.A))
+					{
+						apdat_.challengeStage_ = stage.id_;
+						apdat_.challengeStart_ = clist2_[page_][list3_[page_]][0];
+						dialog_ = new SubForm(TYPE_ADVENTURE_PLAN);
+						dialog_.area_ = area_;
+						dialog_.stage_ = stage;
+						return Push(dialog_);
+					}
+				}
+				else if (stage.state_ == 2 && canvas_.CheckKeyPulse(CTRL.A))
+				{
+					if (!apdat_.CheckMoney(stage.GetBellCost()))
+					{
+						return Push("お金が足りません");
+					}
+					apdat_.SubMoney(stage.GetBellCost());
+					dialog_ = new SubForm(TYPE_BELL_EXEC);
+					dialog_.area_ = area_;
+					dialog_.stage_ = stage;
+					return Push(dialog_);
+				}
+			}
+			if (apdat_.IsPushSoftLabel(Command.RETURN))
+			{
+				return Pop(-1);
+			}
+			return true;
+		}
 
 		/// <summary>NPC mercenaries for the applicants' list, at the leader's level.</summary>
 		private Vector GetRecruitNpcList(int num)

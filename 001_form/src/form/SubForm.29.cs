@@ -8,8 +8,9 @@ namespace form
 {
 	public partial class SubForm
 	{
-		// The online dialogs (mercenaries, the play rating, gift codes) whose input is here.
-		private static readonly int[] ONLINE_TYPES = { TYPE_RECRUIT_LIST, 16, 17, TYPE_MERCENARY_EXPIRED, TYPE_MINSTREL, TYPE_GIFT, TYPE_CONSORT_RESULT };
+		// The online dialogs (mercenaries, the play rating, gift codes, the lobby) and the bells and challenge, whose input is here or in SubForm.19.
+		private static readonly int[] ONLINE_TYPES = { TYPE_RECRUIT_LIST, 16, 17, TYPE_MERCENARY_EXPIRED, TYPE_MINSTREL, TYPE_GIFT, TYPE_CONSORT_RESULT,
+			TYPE_LOBBY, TYPE_BELL_FIELD, TYPE_BELL_STAGE, TYPE_BELL_EXEC, TYPE_CHALLENGE_AREA };
 		// The dialogs of _update2 whose worker's end is read here.
 		private static readonly int[] ONLINE_THREAD_TYPES = { TYPE_MERCENARY_REQUIRE, TYPE_TEAM_REGIST };
 		// The sorties a hired mercenary flies, as the script's hire (AppData.2, case 13) gives.
@@ -41,6 +42,14 @@ namespace form
 
 		private bool _updateOnline()
 		{
+			if (type_ == TYPE_LOBBY)
+			{
+				return UpdateLobby();
+			}
+			if (System.Array.IndexOf(CHALLENGE_TYPES, type_) != -1)
+			{
+				return UpdateChallenge();
+			}
 			if (type_ == TYPE_GIFT)
 			{
 				// The gift draws nothing until the code's gift is known.
