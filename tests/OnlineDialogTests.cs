@@ -144,6 +144,7 @@ namespace Tests
 			Wait(require);
 			Assert.Equal(money - cost, (long)apdat_.save_.lngs[1]);
 			Assert.Single(apdat_.recruitEntry_);
+			Assert.True(apdat_.recruitRun_);
 
 			SubForm list = Open(new SubForm(SubForm.TYPE_RECRUIT_LIST));
 			data.Character hired = ((game.DataPack)list.ary1_.ElementAt(0)).GetChara();

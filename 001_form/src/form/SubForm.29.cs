@@ -225,6 +225,8 @@ namespace form
 			}
 			if (thMode_ == 4)
 			{
+				// The posting runs (and is saved) until its applicants' list opens.
+				apdat_.recruitRun_ = true;
 				apdat_.AddMoney(-GetMercenaryRequireCost());
 				apdat_.AutoSave();
 				return Pop(0);
