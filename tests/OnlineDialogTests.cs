@@ -206,6 +206,8 @@ namespace Tests
 			int b = BririlinService.GetInstance().GetFriendIdInt();
 
 			Player(saveA);
+			// The save keeps the team's registration with the friend server.
+			Assert.True(MyFriend.GetInstance().CheckRegistFriend());
 			apdat_.save_.ints[SubForm.TYPE_CARD_REPAINT] = 1;
 			lobby = OpenLobby();
 			Assert.Equal(b, lobby.lobbyCoop_.friendId_);
