@@ -13,8 +13,8 @@ namespace form
 	{
 		/// <summary>The top of the view under the title bar.</summary>
 		public const int VIEW_Y = 17;
-		// Percent of the steps on plain ground that meet an enemy.
-		public const int ENCOUNTER_RATIO = 20;
+		// Every fourth turn taken on plain ground meets an enemy.
+		public const int ENCOUNTER_TURNS = 4;
 
 		public FieldGroup myGroup_;
 		/// <summary>Set when a battle ends, so the field goes on from it.</summary>
@@ -201,7 +201,7 @@ namespace form
 				return true;
 			}
 			// Only where creatures live is an enemy met.
-			if (field.GetUsingCreatureList().Length > 0 && Util.Random(100) < ENCOUNTER_RATIO)
+			if (field.GetUsingCreatureList().Length > 0 && field.GetTurn() % ENCOUNTER_TURNS == 0)
 			{
 				return StartBattle(null);
 			}
@@ -304,6 +304,29 @@ namespace form
 			g.SetColor(255, 255, 255);
 			g.DrawString(stage.name_, w - 4, 2, Graphics.RIGHT);
 			g.DrawString(field.GetTurn() + "ﾀｰﾝ", 4, oy + stage.mapchips_.Length * Field.CELL_SIZE + 8);
+			DrawPopupMessage(g, w);
+		}
+
+		// Frames a popup message (what a map event gave) stays on the field.
+		private const int POPUP_FRAMES = 90;
+		private int popupFrame_;
+
+		/// <summary>The oldest popup message at the foot of the view, then the next.</summary>
+		private void DrawPopupMessage(Graphics g, int w)
+		{
+			if (apdat_.popupMessages_.Size() == 0)
+			{
+				return;
+			}
+			object[] message = (object[])apdat_.popupMessages_.FirstElement();
+			g.SetColor(0, 0, 0);
+			g.FillRect(0, view_.GetGameHeight() - 24, w, 20);
+			TextLayout.Draw(g, (string)message[1], 0, view_.GetGameHeight() - 20, w, 14, Graphics.GetColorOfRGB(255, 255, 255), 0, Graphics.HCENTER);
+			if (++popupFrame_ >= POPUP_FRAMES)
+			{
+				popupFrame_ = 0;
+				apdat_.popupMessages_.RemoveElementAt(0);
+			}
 		}
 
 		/// <summary>The scale a unit is drawn at on the field.</summary>

@@ -8,8 +8,8 @@ namespace game
 	{
 		/// <summary>The statuses shown as bars: durability (0) and fuel (1).</summary>
 		public static readonly int[] STATUSTABLE = { 0, 1 };
-		/// <summary>Per STATUSTABLE row: {icon sprite, number font}.</summary>
-		public static int[][] STATUSSEB;
+		/// <summary>Per STATUSTABLE row: {icon sprite of resField_, number font of resCom_}.</summary>
+		public static int[][] STATUSSEB = { new int[] { 21, 20 }, new int[] { 22, 20 } };
 
 		private game.field.FieldUnit unit_;
 		// Per STATUSTABLE row, the frames its bar still flashes.
