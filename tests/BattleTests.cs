@@ -166,6 +166,18 @@ namespace Tests
 		}
 
 		[Fact]
+		public void AShotDownCreatureGivesItsStrengthAndDropsItsItems()
+		{
+			BattleForm battle = StartBattle();
+			Call(battle, "ShootDown", friend_, enemy_);
+			Assert.Equal(10, friend_.acquireExp_);
+			java.util.Vector drops = enemy_.group_.dropItems_;
+			Assert.Equal(2, drops.Size());
+			Assert.Equal((2, 1), (((DataPack)drops.ElementAt(0)).GetItemData(true).id_, ((DataPack)drops.ElementAt(1)).GetItemData(true).id_));
+			Assert.True(apdat_.creatureData_[0].findDropItems_[0]);
+		}
+
+		[Fact]
 		public void CommandBoxOffersTheCardsThenWaitAndCommand()
 		{
 			StartBattle();
@@ -274,6 +286,38 @@ namespace Tests
 			friend_.fighter_.state_ = 3;
 			Assert.False((bool)Call(battle, "CheckCrashUnit"));
 			Assert.Equal(1, typeof(BattleForm).GetField("battleResult_", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(battle));
+		}
+
+		[Fact]
+		public void AWipedOutTeamsPlaneIsLostWhereItFellAndTheSaveKeepsWhen()
+		{
+			BattleForm battle = StartBattle();
+			Airplane plane = (Airplane)apdat_.airplanes_.ElementAt(0);
+			friend_.fighter_.airplane_ = plane;
+			apdat_.field_.data_ = apdat_.areaData_[0];
+			friend_.fighter_.SubStatus(0, 1000, false);
+			friend_.fighter_.state_ = 3;
+			Call(battle, "CheckCrashUnit");
+			battle.Finish();
+			TestApp.Frame(app_);
+			// The list of the lost planes, under the event's message.
+			SubForm lost = (SubForm)app_.GetFormManager().GetForm(app_.GetFormManager().GetFormsNum() - 2);
+			Assert.Equal(SubForm.TYPE_LOST_PLANE, lost.type_);
+			Assert.Same(plane, lost.ary1_.ElementAt(0));
+			Assert.Equal((1, 0), (plane.state_, plane.fallField_));
+			Assert.False(apdat_.airplanes_.Contains(plane));
+			Assert.True(apdat_.salvageAirplanes_.Contains(plane));
+			// Ninety minutes before the three days are up.
+			plane.lostTime_ -= Airplane.SALVAGE_TIME_LIMIT - 90 * 60000L;
+			Assert.Equal("1時間", plane.GetSalvageTimeLimitDate());
+			// The pilot as the team's leader, whom a save names.
+			friend_.fighter_.pilot_.type_ = 3;
+			apdat_.AddNewCharacter(friend_.fighter_.pilot_);
+			apdat_.SaveGame(false, true);
+			apdat_.LoadData();
+			Assert.True(apdat_.LoadGame());
+			Airplane loaded = (Airplane)apdat_.salvageAirplanes_.ElementAt(0);
+			Assert.Equal((1, plane.lostTime_), (loaded.state_, loaded.lostTime_));
 		}
 
 		[Fact]

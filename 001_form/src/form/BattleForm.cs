@@ -231,6 +231,15 @@ public partial class BattleForm : MyFormBase {
 		offLeft_ = null;
 		if(imgBuffer_!=null) imgBuffer_.Dispose();
 		imgBuffer_ = null;
+		// A wiped-out team leaves its planes where they fell; the base shows them lost.
+		if(battleResult_==1) {
+			Vector lost = apdat_.LoseAirplanes(groups_[0], field_.data_.id_);
+			if(lost.Size()>0) {
+				SubForm f = new SubForm(SubForm.TYPE_LOST_PLANE);
+				f.ary1_ = lost;
+				formMan_.Push(f);
+			}
+		}
 		return true;
 	}
 
@@ -623,9 +632,16 @@ public partial class BattleForm : MyFormBase {
 		from.records_[8]++;
 		if(target.GetGroupType()==1) {
 			field_.defeatEnemies_++;
-			// A shot-down enemy gives its shooter the enemy's strength in experience.
-			if(target.fighter_.creature_!=null) {
-				from.acquireExp_ += target.fighter_.creature_.strength_;
+			// A shot-down enemy gives its shooter the enemy's strength in experience, and drops the items of its list (eggs and seeds, below 0, aside).
+			data.CreatureData creature = target.fighter_.creature_;
+			if(creature!=null) {
+				from.acquireExp_ += creature.strength_;
+				for(int i=0;i<creature.dropItemList_.Length;i++) {
+					if(creature.dropItemList_[i]>=0) {
+						target.group_.dropItems_.AddElement(new DataPack(new Item(apdat_.itemData_[creature.dropItemList_[i]])));
+						creature.findDropItems_[i] = true;
+					}
+				}
 			}
 		}
 		}

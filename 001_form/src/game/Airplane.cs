@@ -29,6 +29,8 @@ namespace game
 		public int durability_;
 		public int state_;
 		public int fallField_;
+		/// <summary>When a lost plane (state 1) fell.</summary>
+		public long lostTime_;
 		public Parts[][] parts_;
 		private data.AirplaneData data_;
 
@@ -76,6 +78,7 @@ namespace game
 			durability_ = StreamUtil.ReadInt(input);
 			state_ = StreamUtil.ReadInt(input);
 			fallField_ = StreamUtil.ReadInt(input);
+			lostTime_ = StreamUtil.ReadLong(input);
 			parts_ = new Parts[StreamUtil.ReadInt(input)][];
 			for (int i = 0; i < parts_.Length; i++)
 			{
@@ -286,9 +289,13 @@ namespace game
 			return GetPrice() / 10;
 		}
 
+		// A lost plane waits three days where it fell for its salvage.
+		public const long SALVAGE_TIME_LIMIT = 3L * 24 * 60 * 60 * 1000;
+
+		/// <summary>The time left to salvage the lost plane.</summary>
 		public string GetSalvageTimeLimitDate()
 		{
-			throw new NotImplementedException();
+			return main.AppData.GetTimeTextUnit(lostTime_ + SALVAGE_TIME_LIMIT - main.AppData.GetTimeMillis());
 		}
 
 		public data.Character GetLastPilot()
@@ -396,6 +403,7 @@ namespace game
 			StreamUtil.WriteInt(bout, durability_);
 			StreamUtil.WriteInt(bout, state_);
 			StreamUtil.WriteInt(bout, fallField_);
+			StreamUtil.WriteLong(bout, lostTime_);
 			StreamUtil.WriteInt(bout, parts_.Length);
 			foreach (Parts[] slots in parts_)
 			{

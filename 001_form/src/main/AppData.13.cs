@@ -32,6 +32,27 @@ namespace main
 			return bulletData_[id];
 		}
 
+		/// <summary>A wiped-out group's planes shot down in the area are lost (state 1): out of the hangar into the salvage list.</summary>
+		public Vector LoseAirplanes(FieldGroup group, int area)
+		{
+			Vector lost = new Vector();
+			foreach (FieldUnit unit in group.units_)
+			{
+				Airplane plane = unit == null ? null : unit.fighter_.airplane_;
+				if (plane == null || !unit.fighter_.IsShootDown() || !airplanes_.Contains(plane))
+				{
+					continue;
+				}
+				plane.state_ = 1;
+				plane.fallField_ = area;
+				plane.lostTime_ = GetTimeMillis();
+				airplanes_.RemoveElement(plane);
+				salvageAirplanes_.AddElement(plane);
+				lost.AddElement(plane);
+			}
+			return lost;
+		}
+
 		/// <summary>For each side (0 the unit's own, 1 the one it fights), a target per front slot.</summary>
 		public BattleTarget[][] MakeTargetMap(FieldUnit unit, SkillData skill, Parts parts, int index, ItemData item)
 		{
