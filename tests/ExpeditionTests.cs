@@ -120,6 +120,8 @@ namespace Tests
 			Assert.True(Shows("草原の入口"));
 			Assert.Equal(stamina - apdat_.stageData_[0].GetStaminaCost(), (int)apdat_.save_.ints[25]);
 			MeetEnemy();
+			// Every fourth turn on plain ground meets an enemy.
+			Assert.Equal(FieldForm.ENCOUNTER_TURNS, apdat_.field_.GetTurn());
 			for (int i = 0; i < 60; i++)
 			{
 				TestApp.Frame(app_);

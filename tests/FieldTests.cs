@@ -226,6 +226,8 @@ namespace Tests
 			Assert.Equal(1, field.stage_.visibleMapChips_[1][3]);
 			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("草原の入口"));
 			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("2ﾀｰﾝ"));
+			// What the casket gave shows at the foot of the field.
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("』を入手しました"));
 		}
 
 		[Fact]
@@ -237,14 +239,20 @@ namespace Tests
 				Key(KEY.Right);
 			}
 			SubForm town = null;
+			SubForm lunch = null;
 			for (int i = 0; i < app_.GetFormManager().GetFormsNum(); i++)
 			{
 				SubForm f = app_.GetFormManager().GetForm(i) as SubForm;
 				town = f != null && f.type_ == SubForm.TYPE_TOWN ? f : town;
+				lunch = f != null && f.type_ == SubForm.TYPE_NEW_LUNCH ? f : lunch;
 			}
 			Assert.Equal(SubForm.TYPE_TOWN, town.type_);
 			Assert.Same(apdat_.townData_[0], town.town_);
 			Assert.Equal(3, apdat_.frmField_.x_);
+			// The first visit's script puts the lunches on sale and opens the plan's lunch slot.
+			Assert.Same(apdat_.itemData_[6], lunch.itemData_);
+			Assert.Equal(1, apdat_.itemData_[6].state_);
+			Assert.True(apdat_.Check(0x20000L));
 		}
 
 		[Fact]
