@@ -631,6 +631,7 @@ namespace form
 			else if (type_ == 2 || type_ == 3 || type_ == 4 || type_ == 5 || type_ == 6 || type_ == TYPE_COMPOSE_MENU
 				|| type_ == TYPE_LOST_COMMAND_MENU || type_ == TYPE_CHARA_COMMAND_MENU || type_ == TYPE_PLANE_SORT_MENU)
 			{
+				if (type_ == 2 && canvas_.CheckKeyPulse(KEY_PICK)) return OpenGuestShop();
 				// The command menus leave Init before its SetSoftlabel.
 				if (frame_++ == 0)
 				{

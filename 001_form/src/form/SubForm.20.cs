@@ -17,8 +17,18 @@ namespace form
 			TYPE_BILLING_ERR, TYPE_RECEIVED_MARKET, TYPE_RECEIVED_INSTALLBONUS, TYPE_DIALOG_MEDAL,
 			TYPE_WAPPEN_DETAIL, 22,
 		};
-		// A medal-shop category row whose goods type is this lists the store's medal packs.
+		// The goods type of a medal-shop category row: a group of goods, the store's medal packs, the lottery.
+		private const int MEDALSHOP_GOODS_GROUP = 0;
 		private const int MEDALSHOP_GOODS_BILLING = 1;
+		private const int MEDALSHOP_GOODS_LOTTERY = 2;
+		// A touch on a guest of the main menu or on the medal dialog's button (SubForm.5, 15) presses this key; a guest's id is kept under TOUCH_GUEST.
+		private const int KEY_PICK = 33554432;
+		private const int TOUCH_GUEST = 786432;
+		// {resident, the shop the resident keeps}, as the shops' Init names their owners.
+		private static readonly int[][] SHOP_OWNERS = {
+			new int[] { 4, 21 }, new int[] { 9, TYPE_MEDAL_SHOP }, new int[] { 12, TYPE_PLANE_SHOP }, new int[] { 13, TYPE_WEAPON_SHOP },
+			new int[] { 25, 99 }, new int[] { 26, TYPE_TOOL_SHOP }, new int[] { 31, TYPE_MEDAL_SHOP2 },
+		};
 		// Frames of the medal shop's fade between its category list and its goods.
 		private const int MEDALSHOP_FADE_FRAMES = 2;
 
@@ -46,6 +56,10 @@ namespace form
 				else if (canvas_.CheckKeyPulse(CTRL.A))
 				{
 					return Pop(select_);
+				}
+				else if (canvas_.CheckKeyPulse(KEY_PICK))
+				{
+					return Push(new SubForm(TYPE_MEDAL_SHOP2));
 				}
 				return true;
 			}
@@ -77,6 +91,20 @@ namespace form
 			if (apdat_.IsPushSoftLabel(Command.RETURN))
 			{
 				return Pop(-1);
+			}
+			return true;
+		}
+
+		/// <summary>The guest touched on the main menu opens the shop it keeps.</summary>
+		private bool OpenGuestShop()
+		{
+			int id = GetTouchValue(TOUCH_GUEST, 0);
+			foreach (int[] owner in SHOP_OWNERS)
+			{
+				if (owner[0] == id)
+				{
+					return Push(new SubForm(owner[1]));
+				}
 			}
 			return true;
 		}
@@ -302,6 +330,10 @@ namespace form
 				if (mode_ == 0)
 				{
 					ItemData category = pack.GetItemData();
+					if (category.data_[DataPack.DAT_MEDALSHOP_GROUP][0] == MEDALSHOP_GOODS_LOTTERY)
+					{
+						return Push(new SubForm(TYPE_LOTTERY_SELECT));
+					}
 					if (category.data_[DataPack.DAT_MEDALSHOP_GROUP][0] == MEDALSHOP_GOODS_BILLING)
 					{
 						Vector packs = new Vector();
@@ -322,7 +354,7 @@ namespace form
 						int group = 1;
 						for (int i = 0; i < select_; i++)
 						{
-							if (((DataPack)list.ElementAt(i)).GetItemData().data_[DataPack.DAT_MEDALSHOP_GROUP][0] != MEDALSHOP_GOODS_BILLING)
+							if (((DataPack)list.ElementAt(i)).GetItemData().data_[DataPack.DAT_MEDALSHOP_GROUP][0] == MEDALSHOP_GOODS_GROUP)
 							{
 								group++;
 							}
