@@ -153,7 +153,7 @@ namespace form
 				long price = GetPrice(pack);
 				if (type_ == TYPE_PAWN_SHOP)
 				{
-					return Push(pack.GetName() + "を" + price + "Gで売りますか？", "はい\tいいえ");
+					return Push(pack.GetName() + "を" + YEN(price) + "で売りますか？", "はい\tいいえ");
 				}
 				if (type_ == TYPE_TOWN_SHOP && pack.opt_[DataPack.OPT_LEVEL] <= 0)
 				{
@@ -174,7 +174,7 @@ namespace form
 				{
 					return Push("持ち物がいっぱいです");
 				}
-				return Push(pack.GetName() + "を" + price + "Gで買いますか？", "はい\tいいえ");
+				return Push(pack.GetName() + "を" + YEN(price) + "で買いますか？", "はい\tいいえ");
 			}
 			if (apdat_.IsPushSoftLabel(Command.RETURN))
 			{
