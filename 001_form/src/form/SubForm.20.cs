@@ -314,7 +314,12 @@ namespace form
 			Vector list = aryList_[page_];
 			if (mode_ == 2 || mode_ == 3)
 			{
-				if (++frame_ >= MEDALSHOP_FADE_FRAMES)
+				// The draw shows the old list on the fade's first frame and the new one from the next.
+				if (++frame_ == 1)
+				{
+					page_ = value3_;
+				}
+				if (frame_ >= MEDALSHOP_FADE_FRAMES)
 				{
 					mode_ = mode_ == 2 ? 1 : 0;
 					frame_ = 0;
@@ -346,7 +351,7 @@ namespace form
 						System.Array.Copy(aryList_, pages, aryList_.Length);
 						pages[aryList_.Length] = packs;
 						aryList_ = pages;
-						page_ = aryList_.Length - 1;
+						value3_ = aryList_.Length - 1;
 					}
 					else
 					{
@@ -359,7 +364,7 @@ namespace form
 								group++;
 							}
 						}
-						page_ = AppData.ClampMax(group, aryList_.Length - 1);
+						value3_ = AppData.ClampMax(group, aryList_.Length - 1);
 					}
 					value2_ = select_;
 					select_ = 0;
@@ -391,7 +396,7 @@ namespace form
 				{
 					return Pop(-1);
 				}
-				page_ = 0;
+				value3_ = 0;
 				select_ = value2_;
 				mode_ = 3;
 				frame_ = 0;

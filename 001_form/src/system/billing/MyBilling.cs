@@ -49,7 +49,7 @@ namespace system.billing
 			foreach (int[] pack in MEDAL_PACKS)
 			{
 				BillingItem item = GetItem(pack[0]);
-				item.name_ = "青空ﾒﾀﾞﾙ|枚";
+				item.name_ = "青空ﾒﾀﾞﾙ|枚|枚セット";
 				item.explain_ = "青空ﾒﾀﾞﾙ" + pack[1] + "枚のセット";
 				item.price_ = pack[2] + "円";
 				item.provisionType_ = "medal";
