@@ -918,6 +918,7 @@ namespace form
 
 		public override void SetTouchValue(int type, int value)
 		{
+			if ((type & unchecked((int)0xffff0000)) == TOUCH_SELECTS && selects_ != null) { selects_ = BitUtil.Split((short)value); return; }
 			if ((type & unchecked((int)0xffff0000)) == TOUCH_LIST_SELECT)
 			{
 				select_ = value;

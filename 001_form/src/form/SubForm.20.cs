@@ -24,6 +24,8 @@ namespace form
 		// A touch on a guest of the main menu or on the medal dialog's button (SubForm.5, 15) presses this key; a guest's id is kept under TOUCH_GUEST.
 		private const int KEY_PICK = 33554432;
 		private const int TOUCH_GUEST = 786432;
+		// A touch of this kind carries a column and a row (BitUtil.Join), as the lottery's count and ｽﾀｰﾄ give them.
+		private const int TOUCH_SELECTS = 0xF0000;
 		// {resident, the shop the resident keeps}, as the shops' Init names their owners.
 		private static readonly int[][] SHOP_OWNERS = {
 			new int[] { 4, 21 }, new int[] { 9, TYPE_MEDAL_SHOP }, new int[] { 12, TYPE_PLANE_SHOP }, new int[] { 13, TYPE_WEAPON_SHOP },
@@ -34,6 +36,12 @@ namespace form
 
 		private bool _updateShop()
 		{
+			if (type_ == 22 && value4_ == 0)
+			{
+				// A new plane's sheet opens with the jingle its Init names (jingle_), then the base's music.
+				value4_ = 1;
+				apdat_.PlayJingle(jingle_, EnumBgm.LOBBY);
+			}
 			if (type_ == TYPE_MEDAL_SHOP || type_ == TYPE_MEDAL_SHOP2)
 			{
 				return UpdateMedalShop();
@@ -513,6 +521,8 @@ namespace form
 			{
 				qlist1_[i][3] = i < lot_.rare_ ? 1 : 0;
 			}
+			// The draw reads the stage timer (list1_[3]) from the cells' shuffle on.
+			list1_ = new int[4];
 			list2_ = new int[count];
 			for (int i = 0; i < count; i++)
 			{
