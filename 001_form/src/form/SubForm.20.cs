@@ -15,7 +15,7 @@ namespace form
 			21, 99, TYPE_WEAPON_SHOP, TYPE_PLANE_SHOP, TYPE_TOOL_SHOP, TYPE_TOWN_SHOP, TYPE_PAWN_SHOP,
 			TYPE_TOWN_INFO, TYPE_MEDAL_SHOP, TYPE_MEDAL_SHOP2, TYPE_BUY_BILLING_ITEM, TYPE_MARKET_RIREKI,
 			TYPE_BILLING_ERR, TYPE_RECEIVED_MARKET, TYPE_RECEIVED_INSTALLBONUS, TYPE_DIALOG_MEDAL,
-			TYPE_WAPPEN_DETAIL, 22,
+			TYPE_WAPPEN_DETAIL, 22, TYPE_BUY_PLANE_SELECT, TYPE_SALE_PLANE_SELECT, TYPE_SALEPLANE_LIST,
 		};
 		// The goods type of a medal-shop category row: a group of goods, the store's medal packs, the lottery.
 		private const int MEDALSHOP_GOODS_GROUP = 0;
@@ -49,6 +49,10 @@ namespace form
 			if (type_ == TYPE_BUY_BILLING_ITEM)
 			{
 				return UpdateBuyBillingItem();
+			}
+			if (type_ == TYPE_BUY_PLANE_SELECT || type_ == TYPE_SALE_PLANE_SELECT || type_ == TYPE_SALEPLANE_LIST)
+			{
+				return UpdatePlaneTrade();
 			}
 			if (type_ == TYPE_DIALOG_MEDAL)
 			{
@@ -154,8 +158,27 @@ namespace form
 				DataPack pack = (DataPack)list.ElementAt(select_);
 				if (pack.type_ == -1)
 				{
-					SubForm f = new SubForm(type_ == TYPE_PLANE_SHOP ? TYPE_SALE_PLANE_SELECT : TYPE_PAWN_SHOP);
+					SubForm f = new SubForm(type_ == TYPE_PLANE_SHOP ? TYPE_SALEPLANE_LIST : TYPE_PAWN_SHOP);
 					f.chara_ = chara_;
+					return Push(f);
+				}
+				if (type_ == TYPE_PLANE_SHOP)
+				{
+					// The dealer's planes open on their sheet, paged through the list.
+					SubForm f = new SubForm(TYPE_BUY_PLANE_SELECT);
+					f.ary1_ = new Vector();
+					for (int i = 0; i < list.Size(); i++)
+					{
+						DataPack goods = (DataPack)list.ElementAt(i);
+						if (goods.type_ != -1)
+						{
+							if (goods == pack)
+							{
+								f.page_ = f.ary1_.Size();
+							}
+							f.ary1_.AddElement(goods.GetPlane());
+						}
+					}
 					return Push(f);
 				}
 				long price = GetPrice(pack);
@@ -265,6 +288,119 @@ namespace form
 				select_ = AppData.ClampMin(AppData.ClampMax(select_, list.Size() - 1), 0);
 			}
 			return true;
+		}
+
+		/// <summary>
+		/// The plane dealer's sheets: LEFT and RIGHT page the planes, UP and DOWN their tabs, A buys or
+		/// sells the one shown after a yes; the sale list opens the sale sheet of the row chosen.
+		/// </summary>
+		private bool UpdatePlaneTrade()
+		{
+			if (type_ == TYPE_SALEPLANE_LIST)
+			{
+				if (dialog_ != null)
+				{
+					dialog_ = null;
+					list1_ = new int[apdat_.airplanes_.Size()];
+					for (int i = 0; i < list1_.Length; i++)
+					{
+						list1_[i] = i;
+					}
+					select_ = AppData.ClampMin(AppData.ClampMax(select_, list1_.Length - 1), 0);
+				}
+				ScrollControl(list1_.Length, 6);
+				if (canvas_.CheckKeyRepeat(CTRL.LEFT))
+				{
+					page_ = (page_ - 1 + tabs_.Length) % tabs_.Length;
+				}
+				else if (canvas_.CheckKeyRepeat(CTRL.RIGHT))
+				{
+					page_ = (page_ + 1) % tabs_.Length;
+				}
+				else if (list1_.Length > 0 && canvas_.CheckKeyPulse(CTRL.A))
+				{
+					// arg1_ 1: the list has played the sale's event already.
+					dialog_ = new SubForm(TYPE_SALE_PLANE_SELECT);
+					dialog_.airplane_ = (Airplane)apdat_.airplanes_.ElementAt(list1_[select_]);
+					dialog_.arg1_ = 1;
+					return Push(dialog_);
+				}
+				else if (apdat_.IsPushSoftLabel(Command.RETURN))
+				{
+					return Pop(-1);
+				}
+				return true;
+			}
+			bool buy = type_ == TYPE_BUY_PLANE_SELECT;
+			int n = buy ? ary1_.Size() : list1_.Length;
+			if (dialog_ != null)
+			{
+				bool yes = dialog_.result_ == 0;
+				dialog_ = null;
+				if (yes)
+				{
+					TradePlane(buy ? (Airplane)ary1_.ElementAt(page_) : (Airplane)apdat_.airplanes_.ElementAt(list1_[page_]));
+					if (!buy)
+					{
+						return Pop(0);
+					}
+				}
+				return true;
+			}
+			if (n > 0 && (canvas_.CheckKeyRepeat(CTRL.LEFT) || canvas_.CheckKeyRepeat(CTRL.RIGHT)))
+			{
+				page_ = (page_ + n + (canvas_.CheckKeyRepeat(CTRL.LEFT) ? -1 : 1)) % n;
+			}
+			else if (canvas_.CheckKeyRepeat(CTRL.UP) || canvas_.CheckKeyRepeat(CTRL.DOWN))
+			{
+				scrollValue_ = (scrollValue_ + tabs_.Length + (canvas_.CheckKeyRepeat(CTRL.UP) ? -1 : 1)) % tabs_.Length;
+			}
+			else if (n > 0 && canvas_.CheckKeyPulse(CTRL.A))
+			{
+				if (!buy)
+				{
+					Airplane sale = (Airplane)apdat_.airplanes_.ElementAt(list1_[page_]);
+					return Push(sale.GetName() + "を" + YEN(sale.GetPurchasePrice()) + "で売却しますか？", "はい\tいいえ");
+				}
+				Airplane plane = (Airplane)ary1_.ElementAt(page_);
+				if (!apdat_.CheckMoney(plane.GetPrice()))
+				{
+					return Push("お金が足りません");
+				}
+				if (apdat_.airplanes_.Size() >= apdat_.GetAirplaneMax())
+				{
+					return Push("格納庫に空きがありません\n機体の売却が必要です");
+				}
+				return Push(plane.GetData().GetName() + "を" + YEN(plane.GetPrice()) + "で購入しますか？", "はい\tいいえ");
+			}
+			else if (apdat_.IsPushSoftLabel(Command.RETURN))
+			{
+				return Pop(-1);
+			}
+			return true;
+		}
+
+		/// <summary>Buys a new plane of the one shown, or sells the owned one: its pilot is left without it.</summary>
+		private void TradePlane(Airplane plane)
+		{
+			if (type_ == TYPE_BUY_PLANE_SELECT)
+			{
+				apdat_.SubMoney(plane.GetPrice());
+				Airplane bought = new Airplane(plane.GetData());
+				bought.GetData().SetAcquire();
+				bought.Regist();
+				apdat_.AddAirplane(bought);
+				return;
+			}
+			apdat_.AddMoney(plane.GetPurchasePrice());
+			apdat_.airplanes_.RemoveElement(plane);
+			foreach (Character chara in apdat_.characters_)
+			{
+				if (chara != null && chara.plane_ == plane)
+				{
+					chara.plane_ = null;
+				}
+			}
 		}
 
 		// A sale brings half the price, by the purchase ratio; buying pays the price by the price ratio.
