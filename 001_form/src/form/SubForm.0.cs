@@ -605,7 +605,7 @@ namespace form
 					if (select_ == 100)
 					{
 						select_ = 0;
-						return Push(new SubForm(TYPE_MARKET_NOTES));
+						return Push(MakeMarketNotes());
 					}
 					SubForm f = new SubForm(TYPE_CREATE_PC);
 					f.arg1_ = 0;

@@ -15,8 +15,10 @@ namespace form
 			21, 99, TYPE_WEAPON_SHOP, TYPE_PLANE_SHOP, TYPE_TOOL_SHOP, TYPE_TOWN_SHOP, TYPE_PAWN_SHOP,
 			TYPE_TOWN_INFO, TYPE_MEDAL_SHOP, TYPE_MEDAL_SHOP2, TYPE_BUY_BILLING_ITEM, TYPE_MARKET_RIREKI,
 			TYPE_BILLING_ERR, TYPE_RECEIVED_MARKET, TYPE_RECEIVED_INSTALLBONUS, TYPE_DIALOG_MEDAL,
-			TYPE_WAPPEN_DETAIL, 22, TYPE_BUY_PLANE_SELECT, TYPE_SALE_PLANE_SELECT, TYPE_SALEPLANE_LIST,
+			TYPE_WAPPEN_DETAIL, 22, TYPE_BUY_PLANE_SELECT, TYPE_SALE_PLANE_SELECT, TYPE_SALEPLANE_LIST, TYPE_MARKET_NOTES,
 		};
+		// The notes on buying (subform_static.tsv), a page a text.
+		public static string[] MARKETNOTES;
 		// The goods type of a medal-shop category row: a group of goods, the store's medal packs, the lottery.
 		private const int MEDALSHOP_GOODS_GROUP = 0;
 		private const int MEDALSHOP_GOODS_BILLING = 1;
@@ -75,7 +77,28 @@ namespace form
 				}
 				return true;
 			}
-			if (type_ == TYPE_TOWN_INFO || type_ == TYPE_MARKET_RIREKI)
+			if (type_ == TYPE_MARKET_NOTES)
+			{
+				int page = page_;
+				if (canvas_.CheckKeyRepeat(CTRL.LEFT))
+				{
+					page_ = (page_ - 1 + marketNotes_.Length) % marketNotes_.Length;
+				}
+				else if (canvas_.CheckKeyRepeat(CTRL.RIGHT))
+				{
+					page_ = (page_ + 1) % marketNotes_.Length;
+				}
+				else if (canvas_.CheckKeyPulse(CTRL.A))
+				{
+					return Pop(0);
+				}
+				if (page != page_)
+				{
+					textLay_.SetText(marketNotes_[page_]);
+					textLay_.Flush();
+				}
+			}
+			else if (type_ == TYPE_TOWN_INFO || type_ == TYPE_MARKET_RIREKI)
 			{
 				int pages = type_ == TYPE_TOWN_INFO ? list1_.Length : 2;
 				if (canvas_.CheckKeyRepeat(CTRL.LEFT))
@@ -105,6 +128,14 @@ namespace form
 				return Pop(-1);
 			}
 			return true;
+		}
+
+		/// <summary>The notes on buying, from the terms and the medal store.</summary>
+		private static SubForm MakeMarketNotes()
+		{
+			SubForm f = new SubForm(TYPE_MARKET_NOTES);
+			f.marketNotes_ = MARKETNOTES;
+			return f;
 		}
 
 		/// <summary>The guest touched on the main menu opens the shop it keeps.</summary>
@@ -592,7 +623,7 @@ namespace form
 			{
 				if (select_ == 0)
 				{
-					return Push(new SubForm(TYPE_MARKET_NOTES));
+					return Push(MakeMarketNotes());
 				}
 				ThreadStart(21);
 				return true;
