@@ -13,6 +13,9 @@ namespace Tests
 	public class ShopTests : IDisposable
 	{
 		private const int SOFT2 = 4194304;
+		// The key a tap on a guest presses, and the kind of value that names the guest.
+		private const int PICK = 33554432;
+		private const int TOUCH_GUEST = 786432;
 
 		private readonly GameMain app_;
 		private readonly AppData apdat_;
@@ -193,8 +196,8 @@ namespace Tests
 				TestApp.Frame(app_);
 			}
 			Assert.Equal(1, lottery.mode_);
-			// The start button's column, as a tap on "ｽﾀｰﾄ" chooses it.
-			lottery.selects_[0] = 1;
+			// A tap on "ｽﾀｰﾄ" gives its column and row.
+			lottery.SetTouchValue(0xF0000 | bririlin.unity.util.BitUtil.Join(1, 0), bririlin.unity.util.BitUtil.Join(1, 0));
 			Key(KEY.A);
 			// A parts lot asks first when the hangars have no room; "続行" goes on.
 			Assert.StartsWith("格納庫に空きがありません", Top().text_);
@@ -252,6 +255,88 @@ namespace Tests
 			TestApp.Frame(app_);
 			Assert.Equal(0, apdat_.GetMedal());
 			Assert.Equal(1L, goods.GetStock());
+		}
+
+		[Fact]
+		public void AGuestOnTheMainMenuOpensTheShopItKeeps()
+		{
+			apdat_.SetGuestChara(26, true);
+			Key(KEY.A);
+			Top().SetTouchValue(TOUCH_GUEST | 26, 26);
+			Key(PICK);
+			Assert.Equal(SubForm.TYPE_TOOL_SHOP, Top().type_);
+			TestApp.Frame(app_);
+			Assert.True(Shows("煙幕弾") && Shows("300円"));
+		}
+
+		[Fact]
+		public void TheMedalShopsLastRowOpensTheLottery()
+		{
+			Open(new SubForm(SubForm.TYPE_MEDAL_SHOP));
+			TestApp.Frame(app_);
+			Key(KEY.Down);
+			Key(KEY.Down);
+			Key(KEY.A);
+			Assert.Equal(SubForm.TYPE_LOTTERY_SELECT, Top().type_);
+		}
+
+		[Fact]
+		public void ThePlaneDealerBuysBackAPlaneAndSellsOneWhereThereIsRoom()
+		{
+			apdat_.save_.lngs[1] = 0;
+			Airplane sold = (Airplane)apdat_.airplanes_.ElementAt(0);
+			int planes = apdat_.airplanes_.Size();
+			Open(new SubForm(SubForm.TYPE_PLANE_SHOP));
+			Key(KEY.A);
+			Assert.Equal(SubForm.TYPE_SALEPLANE_LIST, Top().type_);
+			Key(KEY.A);
+			Assert.Equal(SubForm.TYPE_SALE_PLANE_SELECT, Top().type_);
+			Key(KEY.A);
+			Key(KEY.A);
+			TestApp.Frame(app_);
+			Assert.Equal(sold.GetPurchasePrice(), (long)apdat_.save_.lngs[1]);
+			Assert.Equal(planes - 1, apdat_.airplanes_.Size());
+			Assert.Equal(SubForm.TYPE_SALEPLANE_LIST, Top().type_);
+			Key(SOFT2);
+			Key(KEY.Down);
+			Key(KEY.A);
+			SubForm sheet = Top();
+			Assert.Equal(SubForm.TYPE_BUY_PLANE_SELECT, sheet.type_);
+			long price = ((Airplane)sheet.ary1_.ElementAt(0)).GetPrice();
+			Key(KEY.A);
+			Assert.Equal("お金が足りません", Top().text_);
+			Key(KEY.A);
+			apdat_.airplanes_.RemoveAllElements();
+			apdat_.save_.lngs[1] = price;
+			Key(KEY.A);
+			Key(KEY.A);
+			TestApp.Frame(app_);
+			Assert.Equal(0L, (long)apdat_.save_.lngs[1]);
+			Assert.Equal(1, apdat_.airplanes_.Size());
+		}
+
+		[Fact]
+		public void TheNotesOnBuyingTurnTheirPages()
+		{
+			// The build that shows the notes itself rather than the browser's page.
+			bririlin.common.cfg.Config.APPLI_TYPE = 0;
+			try
+			{
+				SubForm buy = new SubForm(SubForm.TYPE_BUY_BILLING_ITEM);
+				buy.billingItem_ = (system.billing.ui.BillingItem)system.billing.MyBilling.GetInstance().GetItemList(false).ElementAt(0);
+				Open(buy);
+				Key(KEY.A);
+				Assert.Equal(SubForm.TYPE_MARKET_NOTES, Top().type_);
+				Assert.True(Shows("1/3"));
+				Key(KEY.Right);
+				Assert.True(Shows("2/3"));
+				Key(KEY.A);
+				Assert.Same(buy, Top());
+			}
+			finally
+			{
+				bririlin.common.cfg.Config.APPLI_TYPE = 2;
+			}
 		}
 	}
 }
