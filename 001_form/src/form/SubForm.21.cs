@@ -16,6 +16,8 @@ namespace form
 			TYPE_COMPOSE_PLANE_SELECT, TYPE_COMPOSE_PARTS_SELECT, TYPE_COMPOSE_MATERIAL, TYPE_COMPOSE_EXECUTE,
 			TYPE_CHOOSE_PARTS_SE, TYPE_CHOOSE_PARTS_ATTRIBUTE, TYPE_FIGHTER_STATUS,
 		};
+		// The plane list's left soft label (メニュー) opens its sort menu.
+		private const int LABEL_MENU = 5;
 		// Rows of the parts table on screen.
 		private const int PARTS_TABLE_ROWS = 6;
 		private const int PARTS_TABLE_SPECKS = 3;
@@ -31,13 +33,27 @@ namespace form
 			frame_++;
 			if (type_ == 28)
 			{
+				if (frame_ == 1)
+				{
+					SetSoftLabel(AppData.softLabels_[LABEL_MENU], AppData.softLabels_[Command.RETURN]);
+				}
 				if (dialog_ != null)
 				{
+					// The sort menu's result is the sort key (its menu id), kept in value1_.
+					if (dialog_.type_ == TYPE_PLANE_SORT_MENU && dialog_.result_ > 0)
+					{
+						value1_ = dialog_.result_;
+					}
 					dialog_ = null;
-					list1_ = GetPlaneList();
+					list1_ = SortPlaneList(GetPlaneList(), value1_);
 					select_ = System.Math.Min(select_, list1_.Length - 1);
 				}
 				ScrollControl(list1_.Length, 6);
+				if (apdat_.IsPushSoftLabel(LABEL_MENU))
+				{
+					dialog_ = new SubForm(TYPE_PLANE_SORT_MENU);
+					return Push(dialog_);
+				}
 				if (canvas_.CheckKeyRepeat(CTRL.LEFT))
 				{
 					page_ = (page_ - 1 + tabs_.Length) % tabs_.Length;
@@ -207,6 +223,37 @@ namespace form
 				list[i] = i < apdat_.salvageAirplanes_.Size() ? TYPE_PAWN_SHOP + i : i - apdat_.salvageAirplanes_.Size();
 			}
 			return list;
+		}
+
+		/// <summary>
+		/// The plane list in the order of a sort key (menu ids 28-34 of TYPE_PLANE_SORT_MENU): names and
+		/// acquisition up, the rest highest first; 0 leaves it as it is.
+		/// </summary>
+		private int[] SortPlaneList(int[] list, int key)
+		{
+			if (key == 28)
+			{
+				return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.OrderBy(list, i => GetListPlane(i).GetName(), System.StringComparer.Ordinal));
+			}
+			return key == 0 ? list : System.Linq.Enumerable.ToArray(System.Linq.Enumerable.OrderBy(list, i => GetPlaneSortValue(GetListPlane(i), key)));
+		}
+
+		private static int GetPlaneSortValue(Airplane plane, int key)
+		{
+			int attack = 0;
+			foreach (Parts p in plane.parts_[1])
+			{
+				attack += p == null ? 0 : p.GetSpeck(2);
+			}
+			switch (key)
+			{
+				case 29: return -plane.level_;
+				case 30: return -plane.GetSpeck(AirplaneData.SPECK_SPEED);
+				case 31: return -attack;
+				case 32: return -plane.durability_;
+				case 33: return -plane.GetSpeck(AirplaneData.SPECK_CHARGE);
+				default: return plane.id_;
+			}
 		}
 
 		/// <summary>The plane at a list1_ value: owned below TYPE_PAWN_SHOP, lost above.</summary>

@@ -13,9 +13,10 @@ namespace main
 		// A challenge entry costs this many medals.
 		private const int CHALLENGE_MEDAL = 5;
 
+		/// <summary>An empty slot's item id (-1) gives none.</summary>
 		public Item GetItem(int itemId, int quality)
 		{
-			return itemTable_[itemId][quality];
+			return itemId < 0 ? null : itemTable_[itemId][quality];
 		}
 
 		/// <summary>-1 for no item (id -1), as an empty reinforce slot has.</summary>
