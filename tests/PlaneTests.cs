@@ -12,6 +12,7 @@ namespace Tests
 	/// <summary>The planes and parts on a new game: its two planes and the parts of its starting stock.</summary>
 	public class PlaneTests : IDisposable
 	{
+		private const int SOFT1 = 2097152;
 		private readonly GameMain app_;
 		private readonly AppData apdat_;
 
@@ -184,11 +185,38 @@ namespace Tests
 			{
 				TestApp.Frame(app_);
 			}
-			Assert.Equal(exp, target.exp_);
+			Assert.Equal(exp * (exec.value1_ + 1), exec.list1_[0]);
+			Assert.Equal(Parts.GetLevelUpInfo(0, 0, exec.list1_[0]), new[] { target.level_, target.exp_ });
 			Assert.Equal(1, apdat_.airplanes_.Size());
 			Assert.Equal(money - target.GetComposeCost(new DataPack(material)), (long)apdat_.save_.lngs[1]);
 			Key(KEY.A);
 			Assert.Same(apdat_.frmGame_, app_.GetFormManager().GetTopForm());
+		}
+
+		[Fact]
+		public void TwoPartsMergedGiveTheFirstTheOthersExperience()
+		{
+			Parts engine = Stock("小型エンジン");
+			Parts armour = Stock("軽装甲");
+			SubForm f = new SubForm(SubForm.TYPE_COMPOSE_MATERIAL);
+			f.parts_ = engine;
+			app_.GetFormManager().Push(f);
+			TestApp.Frame(app_);
+			// Every part of the stock is listed, an empty reinforce slot drawn as none.
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("大型爆弾"));
+			Key(KEY.Right);
+			Key(KEY.Up);
+			Key(KEY.A);
+			SubForm exec = Top();
+			Assert.Equal(SubForm.TYPE_COMPOSE_EXECUTE, exec.type_);
+			for (int i = 0; i < 30; i++)
+			{
+				TestApp.Frame(app_);
+			}
+			// A great success (value1_) doubles the experience.
+			Assert.Equal(apdat_.GetComposeExp(new DataPack(armour)) * (exec.value1_ + 1), exec.list1_[0]);
+			Assert.Equal(Parts.GetLevelUpInfo(0, 0, exec.list1_[0]), new[] { engine.level_, engine.exp_ });
+			Assert.Null(Stock("軽装甲"));
 		}
 
 		[Fact]
@@ -245,6 +273,22 @@ namespace Tests
 			Assert.Equal(0, apdat_.salvageAirplanes_.Size());
 			Assert.Equal(0, plane.state_);
 			Assert.Equal(SubForm.TYPE_SALVAGE, Top().type_);
+		}
+
+		[Fact]
+		public void TheListsLeftSoftKeyOpensTheSortMenuAndItsKeyOrdersThePlanes()
+		{
+			SubForm list = Open(28, null);
+			Assert.Same(Plane(0), apdat_.airplanes_.ElementAt(list.list1_[0]));
+			Key(SOFT1);
+			Assert.Equal(SubForm.TYPE_PLANE_SORT_MENU, Top().type_);
+			while (Top().menus_[Top().select_][0] != 32)
+			{
+				Key(KEY.Up);
+			}
+			Key(KEY.A);
+			Assert.Same(list, Top());
+			Assert.Same(Plane(1), apdat_.airplanes_.ElementAt(list.list1_[0]));
 		}
 
 		[Fact]

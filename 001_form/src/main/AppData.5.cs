@@ -178,7 +178,7 @@ namespace main
 
 		public void DrawIcon(Graphics g, float x, float y, Item item, bool a = false, bool b = false)
 		{
-			DrawIcon(g, x, y, item.GetData(), a, b);
+			DrawIcon(g, x, y, item == null ? null : item.GetData(), a, b);
 		}
 
 		/// <summary>The item's icon (resCom_'s sheet 9); gray dims it.</summary>
