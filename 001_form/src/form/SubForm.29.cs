@@ -8,8 +8,9 @@ namespace form
 {
 	public partial class SubForm
 	{
-		// The online dialogs (mercenaries, the play rating, gift codes) whose input is here.
-		private static readonly int[] ONLINE_TYPES = { TYPE_RECRUIT_LIST, 16, 17, TYPE_MERCENARY_EXPIRED, TYPE_MINSTREL, TYPE_GIFT, TYPE_CONSORT_RESULT };
+		// The online dialogs (mercenaries, the play rating, gift codes, the lobby) and the bells and challenge, whose input is here or in SubForm.19.
+		private static readonly int[] ONLINE_TYPES = { TYPE_RECRUIT_LIST, 16, 17, TYPE_MERCENARY_EXPIRED, TYPE_MINSTREL, TYPE_GIFT, TYPE_CONSORT_RESULT,
+			TYPE_LOBBY, TYPE_BELL_FIELD, TYPE_BELL_STAGE, TYPE_BELL_EXEC, TYPE_CHALLENGE_AREA };
 		// The dialogs of _update2 whose worker's end is read here.
 		private static readonly int[] ONLINE_THREAD_TYPES = { TYPE_MERCENARY_REQUIRE, TYPE_TEAM_REGIST };
 		// The sorties a hired mercenary flies, as the script's hire (AppData.2, case 13) gives.
@@ -41,6 +42,14 @@ namespace form
 
 		private bool _updateOnline()
 		{
+			if (type_ == TYPE_LOBBY)
+			{
+				return UpdateLobby();
+			}
+			if (System.Array.IndexOf(CHALLENGE_TYPES, type_) != -1)
+			{
+				return UpdateChallenge();
+			}
 			if (type_ == TYPE_GIFT)
 			{
 				// The gift draws nothing until the code's gift is known.
@@ -76,6 +85,11 @@ namespace form
 				dialog_ = null;
 				if (d.result_ == 0)
 				{
+					if (type_ == TYPE_MINSTREL)
+					{
+						ThreadStart(9);
+						return true;
+					}
 					if (type_ == TYPE_RECRUIT_LIST)
 					{
 						ary1_.RemoveElementAt(d.page_);
@@ -197,7 +211,12 @@ namespace form
 		{
 			if (thMode_ == 3)
 			{
-				// The team's emblems are the leader's, on the body and the wings.
+				// The team's name and its emblems on the body and the wings, in the save slots the draw previews.
+				apdat_.save_.strs[0] = (bririlin.unity.util.SecureString)text_;
+				apdat_.save_.ints[TYPE_SKILL_SELECT] = (bririlin.unity.util.SecureInt)list1_[0];
+				apdat_.save_.ints[TYPE_SKILL_CHARA] = (bririlin.unity.util.SecureInt)list1_[1];
+				// A team known to the server may redeem gift codes (menu 42 "贈り物").
+				apdat_.save_.ints[TYPE_GIFT] = (bririlin.unity.util.SecureInt)1;
 				Character leader = apdat_.GetLeader();
 				leader.bodyEmbelm_ = list1_[0];
 				leader.wingEmbelm_ = list1_[1];
@@ -206,6 +225,8 @@ namespace form
 			}
 			if (thMode_ == 4)
 			{
+				// The posting runs (and is saved) until its applicants' list opens.
+				apdat_.recruitRun_ = true;
 				apdat_.AddMoney(-GetMercenaryRequireCost());
 				apdat_.AutoSave();
 				return Pop(0);
@@ -332,6 +353,12 @@ namespace form
 					RankForm f = new RankForm();
 					f.arg_ = new object[] { new JInteger(1) };
 					return Push(f);
+				}
+				// The ranking shows the team's name: a team not registered yet registers first.
+				if (!system.friend.MyFriend.GetInstance().CheckRegistFriend())
+				{
+					dialog_ = new SubForm(TYPE_TEAM_REGIST);
+					return Push(dialog_);
 				}
 				ThreadStart(9);
 				return true;
