@@ -289,6 +289,20 @@ namespace Tests
 		}
 
 		[Fact]
+		public void TheBattlesDamageStaysOnThePlaneAndOneShotDownKeepsOne()
+		{
+			BattleForm battle = StartBattle();
+			Airplane plane = (Airplane)apdat_.airplanes_.ElementAt(0);
+			friend_.fighter_.airplane_ = plane;
+			friend_.fighter_.SubStatus(0, 10, false);
+			battle.Finish();
+			Assert.Equal(40, plane.durability_);
+			friend_.fighter_.SubStatus(0, 1000, false);
+			battle.Finish();
+			Assert.Equal(1, plane.durability_);
+		}
+
+		[Fact]
 		public void AWipedOutTeamsPlaneIsLostWhereItFellAndTheSaveKeepsWhen()
 		{
 			BattleForm battle = StartBattle();

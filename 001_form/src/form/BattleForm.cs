@@ -231,6 +231,12 @@ public partial class BattleForm : MyFormBase {
 		offLeft_ = null;
 		if(imgBuffer_!=null) imgBuffer_.Dispose();
 		imgBuffer_ = null;
+		// The battle's damage stays on the team's planes; one shot down keeps 1.
+		foreach(FieldUnit unit in groups_[0].units_) {
+			if(unit!=null && apdat_.airplanes_.Contains(unit.fighter_.airplane_)) {
+				unit.fighter_.airplane_.durability_ = Math.Max(unit.fighter_.GetStatus(0), 1);
+			}
+		}
 		// A wiped-out team leaves its planes where they fell; the base shows them lost.
 		if(battleResult_==1) {
 			Vector lost = apdat_.LoseAirplanes(groups_[0], field_.data_.id_);

@@ -372,6 +372,15 @@ namespace form
 				plane.state_ = 0;
 				plane.durability_ = 1;
 				apdat_.AddAirplane(plane);
+				// The plane list under this dialog lists the plane among the owned ones now.
+				for (int i = 0; i < formMan_.GetFormsNum(); i++)
+				{
+					SubForm list = formMan_.GetForm(i) as SubForm;
+					if (list != null && list.type_ == 28)
+					{
+						list.list1_ = list.SortPlaneList(list.GetPlaneList(), list.value1_);
+					}
+				}
 				f = new SubForm(TYPE_SALVAGE);
 				f.ary1_ = new Vector();
 				f.ary1_.AddElement(plane);
