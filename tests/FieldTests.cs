@@ -249,10 +249,11 @@ namespace Tests
 			Assert.Equal(SubForm.TYPE_TOWN, town.type_);
 			Assert.Same(apdat_.townData_[0], town.town_);
 			Assert.Equal(3, apdat_.frmField_.x_);
-			// The first visit's script puts the lunches on sale and opens the plan's lunch slot.
+			// The first visit's script puts the lunches on sale and opens the plan's lunch slot and the menu's 合成.
 			Assert.Same(apdat_.itemData_[6], lunch.itemData_);
 			Assert.Equal(1, apdat_.itemData_[6].state_);
 			Assert.True(apdat_.Check(0x20000L));
+			Assert.True(apdat_.Check(17592186044416L));
 		}
 
 		[Fact]
