@@ -254,6 +254,7 @@ namespace Tests
 			Assert.Equal(1, apdat_.itemData_[6].state_);
 			Assert.True(apdat_.Check(0x20000L));
 			Assert.True(apdat_.Check(17592186044416L));
+			Assert.Equal(12, (int)apdat_.save_.ints[AppDefine.IS_GUEST_CHARA]);
 		}
 
 		[Fact]
