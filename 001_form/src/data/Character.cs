@@ -21,6 +21,8 @@ namespace data
 		public const int UPLOAD_CODE = 1;
 		// The skill slots a pilot has; GetEquipSkillMax says how many are open.
 		public const int EQUIP_SKILL_SLOTS = 4;
+		// The ratings a helper gets: a count of each, one to three stars.
+		public const int ESTIMATION_STARS = 3;
 
 		public int type_;
 		public string omit_;
@@ -120,6 +122,7 @@ namespace data
 			status_ = new short[STATUSNAME.Length];
 			powerupStatus_ = new int[STATUSNAME.Length];
 			equips_ = new Item[EQUIP_TO_CATEGORY.Length];
+			estimation_ = new int[ESTIMATION_STARS];
 		}
 
 		public void LevelUp()
@@ -258,12 +261,15 @@ namespace data
 			{
 				return 0;
 			}
+			// The mean of the stars, in hundredths.
 			int sum = 0;
-			foreach (int e in estimation_)
+			int num = 0;
+			for (int i = 0; i < estimation_.Length; i++)
 			{
-				sum += e;
+				sum += (i + 1) * estimation_[i];
+				num += estimation_[i];
 			}
-			return sum / estimation_.Length;
+			return num == 0 ? 0 : sum * 100 / num;
 		}
 
 		public int GetHeadOffset()

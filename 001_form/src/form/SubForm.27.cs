@@ -10,7 +10,8 @@ namespace form
 	{
 		// The pilots' training and its pilot choice (44 "操縦者の選択"), the pupils' dialogs and the encyclopedias, whose input is here.
 		private static readonly int[] PEOPLE_TYPES = { 44, TYPE_TRAINING, TYPE_NEW_TRAINING, TYPE_PUPIL_MANAGER, TYPE_PUPIL_SELECT, TYPE_PUPIL_DELETE, TYPE_PUPIL_SELECT_LIST, TYPE_PUPIL_DELETE_LIST,
-			TYPE_CREATURE_LIST, TYPE_CREATURE_BOOK, TYPE_SE_BOOK, TYPE_ATTRIBUTE_CHART, TYPE_POWERUP_CHARA_PLAN, TYPE_POWERUP_CHARA_EXEC };
+			TYPE_CREATURE_LIST, TYPE_CREATURE_BOOK, TYPE_SE_BOOK, TYPE_ATTRIBUTE_CHART, TYPE_POWERUP_CHARA_PLAN, TYPE_POWERUP_CHARA_EXEC,
+			TYPE_EMPLOY, TYPE_CONTRACT_CONTINUE };
 		// The start command's row of the coaching plan, as its draw numbers it.
 		private const int POWERUP_START_ROW = 8;
 		// The rows of the encyclopedias' lists that their draw shows at once.
@@ -42,14 +43,34 @@ namespace form
 			{
 				return Pop(0);
 			}
+			else if (type_ == TYPE_EMPLOY || type_ == TYPE_CONTRACT_CONTINUE)
+			{
+				// The announcement closes once its text is out (the draw counts frame_).
+				if (frame_ >= ROOM_TEXT_FRAME && canvas_.CheckKeyPulse(CTRL.A))
+				{
+					return Pop(0);
+				}
+				return true;
+			}
 			else if (type_ == TYPE_PUPIL_MANAGER)
 			{
+				// A pupil made here joins with its announcement.
+				if (dialog_ != null)
+				{
+					bool made = dialog_.type_ == TYPE_CREATE_PUPIL && dialog_.result_ == 0;
+					dialog_ = null;
+					if (made)
+					{
+						return Push(MakeEmployForm((Character)apdat_.pupilList_.LastElement(), 1));
+					}
+				}
 				// Left and right choose 見習いを作る or 見習いを解雇する; a greyed one refuses.
 				UpdateLaboMenu();
 				select_ = (select_ + qlist1_.Length + (canvas_.CheckKeyRepeat(CTRL.RIGHT) ? 1 : canvas_.CheckKeyRepeat(CTRL.LEFT) ? -1 : 0)) % qlist1_.Length;
 				if (qlist1_[select_][1] == 1 && canvas_.CheckKeyPulse(CTRL.A))
 				{
-					return Push(new SubForm(qlist1_[select_][0] == 4 ? TYPE_CREATE_PUPIL : TYPE_PUPIL_DELETE));
+					dialog_ = new SubForm(qlist1_[select_][0] == 4 ? TYPE_CREATE_PUPIL : TYPE_PUPIL_DELETE);
+					return Push(dialog_);
 				}
 			}
 			else if (type_ == TYPE_PUPIL_SELECT || type_ == TYPE_PUPIL_DELETE)
@@ -170,6 +191,13 @@ namespace form
 					return Pop(-1);
 				}
 				int index = page_ * TRAINING_ROWS + select_;
+				// The row without a training (-1) is "スキルを成長".
+				if (index < list1_.Length && list1_[index] == -1 && canvas_.CheckKeyPulse(CTRL.A))
+				{
+					SubForm f = new SubForm(TYPE_ACQUIRE_SKILL);
+					f.chara_ = chara_;
+					return Push(f);
+				}
 				if (index < list1_.Length && canvas_.CheckKeyPulse(CTRL.A))
 				{
 					TrainingData t = apdat_.trainingData_[list1_[index]];
@@ -207,6 +235,18 @@ namespace form
 				}
 			}
 			return true;
+		}
+
+		/// <summary>The announcement that chara joins (arg 1 a new pupil, 0 one called back), set up as its scene needs.</summary>
+		private SubForm MakeEmployForm(Character chara, int arg)
+		{
+			SubForm f = new SubForm(TYPE_EMPLOY);
+			f.chara_ = chara;
+			f.arg1_ = arg;
+			f.resEvents_ = new bririlin.unity.ui.ResourceManager[7];
+			f.eventIds_ = new int[] { 2 };
+			f.SetEvent(0);
+			return f;
 		}
 
 		/// <summary>A pupil leaves the pupils and the hand; the save leaves out its character (state 3).</summary>

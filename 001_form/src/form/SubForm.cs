@@ -150,6 +150,7 @@ namespace form {
             {
                 AddMenu(6, 1);
                 AddMenu(8, 1);
+                AddMenu(37, 1);
             }
             else if (type_ == 0)
             {

@@ -29,7 +29,7 @@ namespace game.room
 		// A medal takes an hour off the work, as the speed-up dialog counts.
 		public const long MEDAL_TIME = 3600000L;
 		// An item analysed takes this per rank; a technology this per level it reaches.
-		public const long ANALYZE_TIME_PER_RANK = 10 * 60 * 1000L;
+		public const long ANALYZE_TIME_PER_RANK = 60 * 1000L;
 		public const long TECHNOLOGY_TIME_PER_LEVEL = 60 * 60 * 1000L;
 
 		public LaboTask()
