@@ -64,14 +64,15 @@ namespace form
 			}
 			else if (type_ == 18)
 			{
-				// Left and right turn the tabs; a pilot opens its information, on the job tab its commands.
+				// Left and right turn the tabs; a pilot opens its information, on the job tab its job change.
 				page_ = (page_ + tabs_.Length + (canvas_.CheckKeyRepeat(CTRL.RIGHT) ? 1 : canvas_.CheckKeyRepeat(CTRL.LEFT) ? -1 : 0)) % tabs_.Length;
 				ScrollControl(list1_.Length, 6);
 				if (list1_.Length > 0 && canvas_.CheckKeyPulse(CTRL.A))
 				{
-					SubForm f = new SubForm(tabs_[page_] == 1 ? TYPE_CHARA_COMMAND_MENU : 15);
+					SubForm f = new SubForm(tabs_[page_] == 1 ? TYPE_CHARA_JOB : 15);
 					f.chara_ = apdat_.characters_[list1_[select_]];
 					f.list1_ = list1_;
+					f.page_ = select_;
 					return Push(f);
 				}
 			}
@@ -285,7 +286,18 @@ namespace form
 						return Push("ポイントが足りません");
 					}
 					apdat_.AddPoint(-job.cost_);
+					// qlist1_[status] {before, after, change} for the draw of the change done.
+					qlist1_ = new int[chara_.status_.Length][];
+					for (int i = 0; i < qlist1_.Length; i++)
+					{
+						qlist1_[i] = new int[] { chara_.GetStatus(i), 0, 0 };
+					}
 					chara_.ChangeJob(job.id_, false);
+					foreach (int[] st in qlist1_)
+					{
+						st[1] = chara_.GetStatus(System.Array.IndexOf(qlist1_, st));
+						st[2] = st[1] - st[0];
+					}
 					mode_ = 1;
 					frame_ = 0;
 				}
