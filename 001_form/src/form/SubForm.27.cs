@@ -144,6 +144,11 @@ namespace form
 			}
 			else if (type_ == TYPE_SE_BOOK || type_ == TYPE_ATTRIBUTE_CHART)
 			{
+				// Their Init leaves before its SetSoftlabel.
+				if (frame_++ == 0)
+				{
+					SetSoftlabel();
+				}
 				ScrollControl(list1_.Length, BOOK_ROWS);
 			}
 			else if (type_ == TYPE_POWERUP_CHARA_PLAN)
