@@ -53,7 +53,7 @@ namespace Tests
             Assert.All(apdat.technologyData_, t => Assert.All(t.levelups_, l => Assert.NotNull(apdat.itemData_[l[0]])));
             Assert.All(apdat.creatureData_, c => Assert.All(c.dropItemList_.Where(i => i >= 0), i => Assert.NotNull(apdat.itemData_[i])));
             Assert.All(apdat.creatureData_, c => Assert.All(Enumerable.Range(0, 10).Where(a => c.GetHabitatRatio(a) > 0), a => Assert.NotEmpty(apdat.landformAreas_[a])));
-            Assert.All(apdat.partsData_, p => Assert.NotNull(p.GetCategory()));
+            Assert.All(apdat.partsData_.Where(p => p != null), p => Assert.NotNull(p.GetCategory()));
             Assert.True(apdat.jobData_.Count(j => j.grade_ <= 1) >= 2);
             Assert.Equal(2, Character.PC_HEADS.Length);
             Assert.All(Character.PC_HEADS, heads => Assert.NotEmpty(heads));

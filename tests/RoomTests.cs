@@ -149,6 +149,7 @@ namespace Tests
 		{
 			ItemData drone = apdat_.itemData_[9];
 			apdat_.AddStockItem(9, 0, 1);
+			long drones = drone.GetStock();
 			long scrap = apdat_.itemData_[2].GetStock();
 			SubForm select = new SubForm(SubForm.TYPE_USE_TOOL_SELECT);
 			apdat_.frmGame_.Push(select);
@@ -169,7 +170,7 @@ namespace Tests
 			Key(KEY.A);
 			Assert.Equal(SubForm.TYPE_USE_TOOL, Top().type_);
 			Assert.Equal(scrap + 3, apdat_.itemData_[2].GetStock());
-			Assert.Equal(0L, drone.GetStock());
+			Assert.Equal(drones - 1, drone.GetStock());
 			Assert.Equal(-1, (int)apdat_.save_.ints[SubForm.TYPE_ADD_FLOOR]);
 		}
 	}

@@ -15,7 +15,12 @@ namespace Tests
             // The game's data first: a new game's residents are read and sized from them.
             apdat.LoadData();
             apdat.eventData_ = new EventData[4];
-            apdat.itemData_ = new[] { new ItemData { id_ = 0 }, new ItemData { id_ = 1 } };
+            // As many items as the new game's stock names (defsave.tsv).
+            apdat.itemData_ = new ItemData[10];
+            for (int i = 0; i < apdat.itemData_.Length; i++)
+            {
+                apdat.itemData_[i] = new ItemData { id_ = i };
+            }
             // As many planes and parts as the new game's stock names (defsave.tsv).
             apdat.airplaneData_ = new AirplaneData[3];
             for (int i = 0; i < apdat.airplaneData_.Length; i++)

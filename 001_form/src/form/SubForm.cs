@@ -127,11 +127,11 @@ namespace form {
                 AddMenu(20, 1);
                 AddMenu(24, 1);
                 AddMenu(36, 1);
+                if ((int)apdat_.save_.ints[TYPE_GIFT] > 0)
+                    AddMenu(42, 1);
                 AddMenu(4, 1);
                 AddMenu(5, 1);
                 AddMenu(7, 1);
-                if ((int)apdat_.save_.ints[TYPE_GIFT] > 0)
-                    AddMenu(42, 1);
             }
             else if (type_ == TYPE_COMPOSE_MENU)
             {
