@@ -203,6 +203,62 @@ namespace Tests
 		}
 
 		[Fact]
+		public void AQuestsSuccessScriptGivesItsPointsAndPrizes()
+		{
+			QuestData scrap = apdat_.questData_[0];
+			ItemData charm = apdat_.itemData_[11];
+			long charms = charm.GetStock();
+			int points = (int)apdat_.save_.ints[15];
+			SubForm board = Open(30);
+			Key(KEY.A);
+			Key(KEY.A);
+			apdat_.itemData_[scrap.questData_[QuestData.ARRAY_TARGET_NUM]].AddStock(scrap.questData_[QuestData.ARRAY_COUNT]);
+			Key(KEY.Left);
+			Key(KEY.A);
+			Key(KEY.A);
+			Assert.Same(board, Top());
+			Assert.Equal(points + scrap.successScript_[0][1], (int)apdat_.save_.ints[15]);
+			Assert.Equal(charms + 2, charm.GetStock());
+			Assert.NotEqual(0L, scrap.completeDate_);
+		}
+
+		[Fact]
+		public void TheJobTabRefusesAJobChangeBelowItsLevel()
+		{
+			Open(18);
+			Key(KEY.Right);
+			Key(KEY.A);
+			Assert.Equal(SubForm.TYPE_CHARA_JOB, Top().type_);
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("で転職可能"));
+			Key(KEY.A);
+			Assert.Equal(SubForm.TYPE_CHARA_JOB, Top().type_);
+			Key(SOFT2);
+			leader_.level_ = leader_.GetNextJobLevel();
+			Key(KEY.A);
+			Key(KEY.A);
+			Assert.Equal(50, Top().type_);
+		}
+
+		[Fact]
+		public void TheHangarMenuOpensTheOtherBooks()
+		{
+			Open(6);
+			for (int i = 0; i < 4; i++)
+			{
+				Key(KEY.Down);
+			}
+			foreach (int type in new[] { SubForm.TYPE_CREATURE_LIST, SubForm.TYPE_SE_BOOK, SubForm.TYPE_ATTRIBUTE_CHART })
+			{
+				Key(KEY.A);
+				TestApp.Frame(app_);
+				Assert.Equal(type, Top().type_);
+				Key(SOFT2);
+				Key(KEY.Down);
+			}
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("属性相性"));
+		}
+
+		[Fact]
 		public void TakenQuestsAndAPilotsJobAndSkillsSurviveASave()
 		{
 			Open(30);

@@ -92,11 +92,21 @@ namespace Tests
 		}
 
 		[Fact]
-		public void APupilIsCreatedWithItsNameAfterTheOthers()
+		public void APupilIsCreatedWithItsNameFromTheMembersMenu()
 		{
 			int id = apdat_.characters_.Length;
-			SubForm create = new SubForm(SubForm.TYPE_CREATE_PUPIL);
-			app_.GetFormManager().Push(create);
+			Key(KEY.A);
+			Key(KEY.Down);
+			Key(KEY.Down);
+			Key(KEY.A);
+			Key(KEY.Down);
+			Key(KEY.Down);
+			Key(KEY.A);
+			SubForm manager = Top();
+			Assert.Equal(SubForm.TYPE_PUPIL_MANAGER, manager.type_);
+			Key(KEY.A);
+			SubForm create = Top();
+			Assert.Equal(SubForm.TYPE_CREATE_PUPIL, create.type_);
 			TestApp.Frame(app_);
 			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("弟子の作成"));
 			answers_.Enqueue("ミナ");
@@ -117,6 +127,25 @@ namespace Tests
 			Assert.Equal(id, create.chara_.id_);
 			Assert.Same(create.chara_, apdat_.characters_[id]);
 			Assert.Same(create.chara_, apdat_.pupilList_.ElementAt(0));
+			Assert.Equal((SubForm.TYPE_EMPLOY, 1), (Top().type_, Top().arg1_));
+			Assert.Same(create.chara_, Top().chara_);
+			for (int i = 0; i < 20; i++)
+			{
+				TestApp.Frame(app_);
+			}
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("弟子に取りました!!"));
+			Key(KEY.A);
+			Assert.Same(manager, Top());
+		}
+
+		[Fact]
+		public void TheTrainingsSkillRowOpensTheSkills()
+		{
+			SubForm training = OpenTraining();
+			training.list1_[0] = -1;
+			Key(KEY.A);
+			Assert.Equal(SubForm.TYPE_ACQUIRE_SKILL, Top().type_);
+			Assert.Same(leader_, Top().chara_);
 		}
 
 		[Fact]
