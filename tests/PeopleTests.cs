@@ -270,6 +270,11 @@ namespace Tests
 			Assert.Equal(1, apdat_.GetAcquireDecorations());
 			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("受賞条件"));
 			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("ステージをクリアした回数が10以上"));
+			Key(KEY.A);
+			TestApp.Frame(app_);
+			Assert.Equal(SubForm.TYPE_DECORATION_INFO, Top().type_);
+			// The earned rank's date is drawn before the case's front and its title.
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("受賞歴"));
 		}
 
 		[Fact]
