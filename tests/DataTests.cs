@@ -76,6 +76,7 @@ namespace Tests
             apdat.stageData_[3].acquireFirstPrize_ = true;
             apdat.townData_[1].buyItemNum_[2] = 1;
             apdat.decorationData_[0].acquireDate_ = new long[] { 1234567890123L };
+            apdat.decorationData_[1].acquireDate_ = null;
             apdat.creatureData_[0].findDropItems_[1] = true;
             apdat.technologyData_[0].level_ = 2;
             apdat.stageData_[3].visibleMapChips_[1][2] = 1;
