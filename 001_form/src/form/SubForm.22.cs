@@ -293,10 +293,10 @@ namespace form
 						qlist1_[i] = new int[] { chara_.GetStatus(i), 0, 0 };
 					}
 					chara_.ChangeJob(job.id_, false);
-					foreach (int[] st in qlist1_)
+					for (int i = 0; i < qlist1_.Length; i++)
 					{
-						st[1] = chara_.GetStatus(System.Array.IndexOf(qlist1_, st));
-						st[2] = st[1] - st[0];
+						qlist1_[i][1] = chara_.GetStatus(i);
+						qlist1_[i][2] = qlist1_[i][1] - qlist1_[i][0];
 					}
 					mode_ = 1;
 					frame_ = 0;
