@@ -129,6 +129,9 @@ namespace form {
                 AddMenu(36, 1);
                 if ((int)apdat_.save_.ints[TYPE_GIFT] > 0)
                     AddMenu(42, 1);
+                AddMenu(4, 1);
+                AddMenu(5, 1);
+                AddMenu(7, 1);
             }
             else if (type_ == TYPE_COMPOSE_MENU)
             {
@@ -150,6 +153,7 @@ namespace form {
             {
                 AddMenu(6, 1);
                 AddMenu(8, 1);
+                AddMenu(37, 1);
             }
             else if (type_ == 0)
             {
