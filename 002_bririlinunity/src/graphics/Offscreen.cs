@@ -25,6 +25,7 @@ namespace bririlin.unity.graphics
 		private int interval_;
 		private int renderedFrame_ = int.MinValue;
 		private bool rendering_;
+		private System.Collections.Generic.List<string> staticDrawn_ = new System.Collections.Generic.List<string>();
 
 		private Offscreen(Image image)
 		{
@@ -82,10 +83,22 @@ namespace bririlin.unity.graphics
 			try
 			{
 				bool drawn = first != null && first(g, this);
+				int firstLines = g.drawn_.Count;
 				drawn |= second != null && second(g, this);
 				if (drawn)
 				{
 					IsEmpty = false;
+					// The image holds the static render's draws under the latest dynamic one's.
+					if (first != null)
+					{
+						staticDrawn_ = g.drawn_.GetRange(0, firstLines);
+						image_.drawn_ = new System.Collections.Generic.List<string>(g.drawn_);
+					}
+					else
+					{
+						image_.drawn_ = new System.Collections.Generic.List<string>(staticDrawn_);
+						image_.drawn_.AddRange(g.drawn_);
+					}
 				}
 			}
 			finally

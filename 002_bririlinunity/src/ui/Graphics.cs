@@ -513,6 +513,23 @@ namespace bririlin.unity.ui
 		{
 			Pass(image);
 			Record("image " + Box(x, y, image.GetWidth(), image.GetHeight()) + " " + image.GetName());
+			RecordContents(image);
+		}
+
+		/// <summary>An image drawn into off screen is followed by what was drawn into it, indented.</summary>
+		private void RecordContents(Image image)
+		{
+			if (image.drawn_ == null)
+			{
+				return;
+			}
+			lock (drawn_)
+			{
+				foreach (string line in image.drawn_)
+				{
+					drawn_.Add("  " + line);
+				}
+			}
 		}
 
 		/// <summary>Draws the part sx, sy, width, height of the image at x, y.</summary>
@@ -530,6 +547,7 @@ namespace bririlin.unity.ui
 			Pass(image);
 			Record("image " + Box(dx, dy, System.Math.Abs(dw), System.Math.Abs(dh)) + " " + image.GetName()
 				+ " [" + sx + "," + sy + " " + sw + "x" + sh + "]" + (dw < 0 ? " mirror" : "") + (dh < 0 ? " flip" : ""));
+			RecordContents(image);
 		}
 
 		/// <summary>

@@ -16,6 +16,8 @@ namespace bririlin.unity.ui
 		public enum Filter { Default, Point, Bilinear, Trilinear, kAll, NEAREST = Point }
 
 		public bool IsDisposed;
+		/// <summary>What was drawn into the image off screen, printed under each draw of it.</summary>
+		public System.Collections.Generic.List<string> drawn_;
 
 		private Texture2D texture_;
 		private string name_ = "";
