@@ -96,7 +96,7 @@ namespace Tests
                     return bout.ToByteArray();
                 }).ToArray();
             }
-            Assert.Equal(Enumerable.Range(60, 18), list.Select(e => ((JInteger)e[1]).IntValue()).Where(i => i != -1));
+            Assert.Equal(Enumerable.Range(60, 19), list.Select(e => ((JInteger)e[1]).IntValue()).Where(i => i != -1));
 
             AppData loaded = Load();
             object[][] list2 = loaded.GetDataList();

@@ -250,6 +250,21 @@ namespace Tests
 		}
 
 		[Fact]
+		public void AChosenSpecialEffectGoesToThePartAndIntoItsBook()
+		{
+			Parts gun = Stock("7.7mm機銃");
+			SubForm f = new SubForm(SubForm.TYPE_CHOOSE_PARTS_SE);
+			f.parts_ = gun;
+			f.qlist1_ = new[] { new[] { 1, 5, 0, 0 } };
+			app_.GetFormManager().Push(f);
+			TestApp.Frame(app_);
+			Key(KEY.A);
+			Assert.Equal(1, gun.specialEffects_.Size());
+			SubForm book = Open(SubForm.TYPE_SE_BOOK, null);
+			Assert.Equal(new[] { 1 }, book.list1_);
+		}
+
+		[Fact]
 		public void ALostPlaneIsRecoveredForItsPrice()
 		{
 			Airplane plane = Plane(1);

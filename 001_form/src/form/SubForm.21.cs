@@ -186,6 +186,8 @@ namespace form
 					if (type_ == TYPE_CHOOSE_PARTS_SE)
 					{
 						parts_.specialEffects_.AddElement(qlist1_[select_]);
+						// 特性図鑑 lists the effects found.
+						apdat_.specialEffectData_[qlist1_[select_][0]].state_ = 1;
 					}
 					else
 					{

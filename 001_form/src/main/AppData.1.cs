@@ -256,7 +256,7 @@ namespace main
 				new object[] { eventData_, new JInteger(-1) },
 
 				new object[] { partsCategoryData_, new JInteger(-1) },
-				new object[] { specialEffectData_, new JInteger(-1) },
+				new object[] { specialEffectData_, new JInteger(78) },
 				new object[] { wappenData_, new JInteger(-1) },
 			};
 		}
