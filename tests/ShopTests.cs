@@ -62,6 +62,11 @@ namespace Tests
 			app_.GetFormManager().Push(dialog);
 			TestApp.Frame(app_);
 			TestApp.Frame(app_);
+			// The medal shop takes no key while its worker reads the store.
+			while (dialog.thState_ == 1)
+			{
+				System.Threading.Thread.Sleep(10);
+			}
 			return dialog;
 		}
 
