@@ -121,31 +121,32 @@ namespace form
 		}
 
 		/// <summary>
-		/// The characters of list (-1 the slot of a new pupil) in rows from scrollValue_ inside the box of rect:
+		/// The characters of list (-1 the slot of a new pupil; null: the applicants' DataPacks in ary1_) in rows from scrollValue_ inside the box of rect:
 		/// the face, the name and the tab's column (0 level, 1 job, 2 energy, else the type); each row a touch area.
 		/// </summary>
 		private void DrawCharaList(Graphics g, int[] rect, int tab, int[] list, int rows)
 		{
 			float px = rect[9] + 10;
 			float py = rect[6] + 6;
-			for (int i = scrollValue_; i < scrollValue_ + rows && i < list.Length; i++, py += LIST_ROW_HEIGHT)
+			int count = list != null ? list.Length : ary1_.Size();
+			for (int i = scrollValue_; i < scrollValue_ + rows && i < count; i++, py += LIST_ROW_HEIGHT)
 			{
 				if (select_ == i)
 					FillRect(g, px - 1, py - 2, rect[7] - 10 - px + 2, LIST_ROW_HEIGHT - 2, AppData.COLOR_SELECT_BG);
 				g.SetColor(select_ == i ? AppData.COLOR_SELECT_TEXT : AppData.COLOR_FONT_BLACK);
 				surface.GameView.AddTouch(g, 12, (int)px - 1, (int)py - 2, rect[7] - 10 - (int)px + 2, LIST_ROW_HEIGHT - 2, TOUCH_LIST_SELECT | i);
-				if (list[i] == -1)
+				if (list != null && list[i] == -1)
 				{
 					g.DrawString("新しい弟子", px + 20, py);
 					continue;
 				}
-				Character chara = apdat_.characters_[list[i]];
+				Character chara = list != null ? apdat_.characters_[list[i]] : ((DataPack)ary1_.ElementAt(i)).GetChara();
 				g.DrawImage(apdat_.resHead_.img[chara.head_], px, py - 2);
 				g.DrawString(chara.name_, px + 20, py);
 				string col = tab == 0 ? "Lv" + chara.level_ : tab == 1 ? chara.GetJob().name_ : tab == 2 ? chara.energy_ + "/" + chara.GetEnergyMax() : chara.GetTypeName();
 				g.DrawString(col, rect[7] - 10, py, Graphics.RIGHT);
 			}
-			DrawScroll(g, rect, list.Length, rows, 0, TOUCH_LIST_SELECT);
+			DrawScroll(g, rect, count, rows, 0, TOUCH_LIST_SELECT);
 		}
 
 		/// <summary>The lottery's container of the kind (resLottery_'s container sheet, frame the kind), standing on x, y.</summary>

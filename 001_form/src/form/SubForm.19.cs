@@ -118,6 +118,15 @@ namespace form
 			return true;
 		}
 
+		/// <summary>The plan's "待合室へ" on a challenge stage: the lobby, whose departure (0) the plan ends with.</summary>
+		private bool PushLobby()
+		{
+			dialog_ = new SubForm(TYPE_LOBBY);
+			dialog_.area_ = area_;
+			dialog_.stage_ = stage_;
+			return Push(dialog_);
+		}
+
 		/// <summary>The end of a lobby worker's job that went well.</summary>
 		private bool LobbyDone()
 		{

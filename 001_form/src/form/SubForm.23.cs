@@ -22,7 +22,7 @@ namespace form
 				ScrollControl(list.Length, 4);
 				if (canvas_.CheckKeyPulse(CTRL.A) && select_ < list.Length && list[select_] != -1)
 				{
-					SubForm f = new SubForm(27);
+					SubForm f = new SubForm(apdat_.areaData_[list[select_]].IsChallenge() ? TYPE_CHALLENGE_AREA : 27);
 					f.area_ = apdat_.areaData_[list[select_]];
 					return Push(f);
 				}
@@ -192,6 +192,11 @@ namespace form
 					itemData_ = d.itemData_;
 					value3_ = 0;
 				}
+				else if (d.type_ == TYPE_LOBBY && d.result_ == 0)
+				{
+					Depart();
+					return formMan_.ChangeCurrentForm(apdat_.frmField_);
+				}
 				else if (d.type_ == 45 || d.type_ == 1)
 				{
 					// The helper flies in the team's last slot, where the battle start looks for it.
@@ -346,7 +351,11 @@ namespace form
 					apdat_.battleTeam_[n].lastPlaneId_ = apdat_.sortiePlanes_[n].id_;
 				}
 			}
-			if (area_.IsChallenge() || apdat_.battleTeam_[apdat_.battleTeam_.Length - 1] != null)
+			if (area_.IsChallenge())
+			{
+				return PushLobby();
+			}
+			if (apdat_.battleTeam_[apdat_.battleTeam_.Length - 1] != null)
 			{
 				ThreadStart(1);
 			}

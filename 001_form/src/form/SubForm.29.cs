@@ -25,6 +25,13 @@ namespace form
 			return value1_ * (period + 1) * (cost + 2) / 2 / 50 * 50;
 		}
 
+		/// <summary>Menu 7 "傭兵募集": the applicants' list while a posting runs (within its period, recruitTimeMax_), else a new posting.</summary>
+		private SubForm MakeMercenaryForm()
+		{
+			bool running = apdat_.recruitRun_ && AppData.GetTimeMillis() - apdat_.recruitBegin_ < apdat_.recruitTimeMax_;
+			return new SubForm(running ? TYPE_RECRUIT_LIST : TYPE_MERCENARY_REQUIRE);
+		}
+
 		/// <summary>Menu 42 "贈り物": asks for a gift code and opens the gift it gives (worker mode 22).</summary>
 		private bool PushGiftCode()
 		{

@@ -48,6 +48,8 @@ namespace main
 
 			airplaneData_ = LoadTable<AirplaneData>("airplane.tsv");
 			areaData_ = LoadTable<AreaData>("area.tsv");
+			// The challenge dungeon is the table's area of type 1.
+			challengeArea_ = Array.Find(areaData_, a => a != null && a.IsChallenge());
 			attributeData_ = LoadTable<AttributeData>("attribute.tsv");
 			creatureData_ = LoadTable<CreatureData>("creature.tsv");
 			decorationData_ = LoadTable<DecorationData>("decoration.tsv");
