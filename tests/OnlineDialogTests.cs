@@ -112,6 +112,7 @@ namespace Tests
 			regist.text_ = name;
 			regist.Run();
 			Assert.Equal(2, regist.thState_);
+			apdat_.save_.strs[0] = (bririlin.unity.util.SecureString)name;
 		}
 
 		[Fact]
@@ -164,6 +165,97 @@ namespace Tests
 			own.Add("gift_gold");
 			BririlinService.GetInstance().ConnectGameData(own);
 			Assert.Equal(new long[] { 1, 300, hired.GetMercenaryCost() / SubForm.TYPE_PAWN_SHOP }, new[] { own.GetValue("mercenary"), own.GetValue("gift_medal"), own.GetValue("gift_gold") });
+		}
+
+		[Fact]
+		public void TheMembersMenuPostsAMercenaryThenOpensItsApplicantsWhileItRuns()
+		{
+			SubForm members = Open(new SubForm(5));
+			Key(KEY.Down);
+			Key(KEY.Down);
+			Key(KEY.A);
+			SubForm require = (SubForm)Top();
+			Assert.Equal(SubForm.TYPE_MERCENARY_REQUIRE, require.type_);
+			Key(KEY.Up);
+			Key(KEY.A);
+			Key(KEY.A);
+			Wait(require);
+			Assert.Same(members, Top());
+			Key(KEY.A);
+			SubForm list = (SubForm)Top();
+			Assert.Equal(SubForm.TYPE_RECRUIT_LIST, list.type_);
+			TestApp.Frame(app_);
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains(((game.DataPack)list.ary1_.ElementAt(0)).GetChara().name_));
+			// A posting past its period has lapsed: the menu posts anew.
+			list.Pop(-1);
+			apdat_.recruitRun_ = true;
+			apdat_.recruitBegin_ = AppData.GetTimeMillis() - apdat_.recruitTimeMax_;
+			TestApp.Frame(app_);
+			Key(KEY.A);
+			Assert.Equal(SubForm.TYPE_MERCENARY_REQUIRE, ((SubForm)Top()).type_);
+		}
+
+		[Fact]
+		public void AnotherTeamsPupilUploadedAtItsDepartureIsOfferedAsAHelper()
+		{
+			RegisterTeam("あおぞら");
+			int a = BririlinService.GetInstance().GetFriendIdInt();
+			data.Character pupil = new data.Character(0) { name_ = "ミナ" };
+			pupil.NewGame();
+			pupil.type_ = 4;
+			pupil.level_ = 10;
+			apdat_.AddNewCharacter(pupil);
+			apdat_.save_.ints[SubForm.TYPE_TOWN] = pupil.id_;
+			// Its plane's gun loaded: a helper with no bullets is not offered.
+			game.Parts gun = new game.Parts(apdat_.partsData_[2]);
+			gun.SetUseMax(10);
+			((game.Airplane)apdat_.airplanes_.ElementAt(0)).parts_[1][0] = gun;
+			// A's sortie with its pupil at hand: the helpers are asked for, one is taken and the departure uploads the pupil.
+			SubForm plan = new SubForm(SubForm.TYPE_ADVENTURE_PLAN) { area_ = apdat_.areaData_[0], stage_ = apdat_.stageData_[0] };
+			Open(plan);
+			plan.qlist1_[0] = new[] { pupil.id_, 0 };
+			Key(KEY.A);
+			Wait(plan);
+			Key(KEY.A);
+			Wait(plan);
+			Assert.Same(apdat_.frmField_, app_.GetFormManager().GetForm(0));
+
+			Player(null);
+			RegisterTeam("ゆうやけ");
+			SubForm helpers = new SubForm(0) { area_ = apdat_.areaData_[0], thMode_ = 0 };
+			helpers.Run();
+			data.Character helper = Array.Find((data.Character[])helpers.thResult_, c => c.belongTeamId_ == a);
+			Assert.Equal(("ミナ", "あおぞら", pupil.id_), (helper.name_, helper.belongTeam_, helper.belongCharaId_));
+		}
+
+		[Fact]
+		public void TheChallengeAreaFromTheAreaListDepartsThroughTheLobby()
+		{
+			RegisterTeam("あおぞら");
+			apdat_.areaData_[2].state_ = 1;
+			Open(new SubForm(26));
+			// The challenge area is listed first.
+			Key(KEY.A);
+			Assert.Equal(SubForm.TYPE_CHALLENGE_AREA, ((SubForm)Top()).type_);
+			Key(KEY.A);
+			SubForm plan = (SubForm)Top();
+			plan.qlist1_[0][1] = 0;
+			long money = (long)apdat_.save_.lngs[1];
+			int stamina = (int)apdat_.save_.ints[25];
+			Key(KEY.A);
+			SubForm lobby = (SubForm)Top();
+			Assert.Equal(SubForm.TYPE_LOBBY, lobby.type_);
+			for (int i = 0; i < 30; i++)
+			{
+				Wait(lobby);
+			}
+			// 自ﾁｰﾑのみで出発.
+			Key(KEY.Right);
+			Key(KEY.A);
+			Wait(lobby);
+			TestApp.Frame(app_);
+			Assert.Same(apdat_.frmField_, app_.GetFormManager().GetForm(0));
+			Assert.Equal((money - plan.stage_.GetDepartCost(), stamina - plan.stage_.GetStaminaCost()), ((long)apdat_.save_.lngs[1], (int)apdat_.save_.ints[25]));
 		}
 
 		private SubForm OpenLobby()
@@ -281,6 +373,7 @@ namespace Tests
 			SubForm gift = (SubForm)Top();
 			Assert.Equal((SubForm.TYPE_GIFT, EnumItem.MEDAL, 300), (gift.type_, gift.data_.GetItemData(true).id_, gift.data_.opt_[0]));
 			Assert.Equal(medal + 300, apdat_.GetMedal());
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("メダル"));
 			RedeemThroughTheMenu("SPRING");
 			Assert.Equal(medal + 300, apdat_.GetMedal());
 			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("このコードは使用できません"));

@@ -149,8 +149,8 @@ namespace form {
             else if (type_ == 5)
             {
                 AddMenu(6, 1);
-                AddMenu(7, 1);
                 AddMenu(8, 1);
+                AddMenu(7, 1);
             }
             else if (type_ == 0)
             {
