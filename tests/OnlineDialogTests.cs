@@ -196,7 +196,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void AnotherTeamsPupilUploadedAtItsDepartureIsOfferedAsAHelper()
+		public void AnotherTeamsPupilUploadedAtItsDepartureIsOfferedAsAHelperAndAnApplicant()
 		{
 			RegisterTeam("あおぞら");
 			int a = BririlinService.GetInstance().GetFriendIdInt();
@@ -226,6 +226,16 @@ namespace Tests
 			helpers.Run();
 			data.Character helper = Array.Find((data.Character[])helpers.thResult_, c => c.belongTeamId_ == a);
 			Assert.Equal(("ミナ", "あおぞら", pupil.id_), (helper.name_, helper.belongTeam_, helper.belongCharaId_));
+			// A friend's posting has the same pupil among its applicants.
+			MyFriend.GetInstance().CgiApplyFriend(a);
+			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
+			SubForm require = Open(new SubForm(SubForm.TYPE_MERCENARY_REQUIRE));
+			Key(KEY.Up);
+			Key(KEY.A);
+			Key(KEY.A);
+			Wait(require);
+			SubForm list = Open(new SubForm(SubForm.TYPE_RECRUIT_LIST));
+			Assert.Equal((a, "ミナ"), (((game.DataPack)list.ary1_.ElementAt(0)).GetChara().belongTeamId_, ((game.DataPack)list.ary1_.ElementAt(0)).GetChara().name_));
 		}
 
 		[Fact]
