@@ -195,8 +195,8 @@ namespace Tests
 			Assert.Equal(SubForm.TYPE_MERCENARY_REQUIRE, ((SubForm)Top()).type_);
 		}
 
-		[Fact]
-		public void AnotherTeamsPupilUploadedAtItsDepartureIsOfferedAsAHelperAndAnApplicant()
+		/// <summary>Team A's sortie with its pupil at hand, whose departure uploads the pupil; A's friend id.</summary>
+		private int DepartWithAPupil()
 		{
 			RegisterTeam("あおぞら");
 			int a = BririlinService.GetInstance().GetFriendIdInt();
@@ -219,7 +219,14 @@ namespace Tests
 			Key(KEY.A);
 			Wait(plan);
 			Assert.Same(apdat_.frmField_, app_.GetFormManager().GetForm(0));
+			return a;
+		}
 
+		[Fact]
+		public void AnotherTeamsPupilUploadedAtItsDepartureIsOfferedAsAHelperAndAnApplicant()
+		{
+			int a = DepartWithAPupil();
+			data.Character pupil = apdat_.GetPupil();
 			Player(null);
 			RegisterTeam("ゆうやけ");
 			SubForm helpers = new SubForm(0) { area_ = apdat_.areaData_[0], thMode_ = 0 };
@@ -236,6 +243,38 @@ namespace Tests
 			Wait(require);
 			SubForm list = Open(new SubForm(SubForm.TYPE_RECRUIT_LIST));
 			Assert.Equal((a, "ミナ"), (((game.DataPack)list.ary1_.ElementAt(0)).GetChara().belongTeamId_, ((game.DataPack)list.ary1_.ElementAt(0)).GetChara().name_));
+		}
+
+		[Fact]
+		public void AfterTheExpeditionAnotherTeamsHelperIsAskedToBeAFriend()
+		{
+			int a = DepartWithAPupil();
+			Player(null);
+			RegisterTeam("ゆうやけ");
+			apdat_.save_.ints[SubForm.TYPE_TOWN] = -1;
+			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
+			SubForm plan = Open(new SubForm(SubForm.TYPE_ADVENTURE_PLAN) { area_ = apdat_.areaData_[0], stage_ = apdat_.stageData_[0] });
+			plan.qlist1_[0] = new[] { apdat_.GetLeader().id_, 0 };
+			Key(KEY.A);
+			Wait(plan);
+			SubForm choice = (SubForm)Top();
+			choice.select_ = Array.FindIndex(choice.consortList_, c => c.belongTeamId_ == a);
+			Key(KEY.A);
+			Wait(plan);
+			// Retreat: the banner, the result, then the helper's.
+			apdat_.frmField_.ChangeResult(2);
+			for (int i = 0; i < 150 && ((Top() as SubForm)?.type_ ?? 0) != SubForm.TYPE_CONSORT_RESULT; i++)
+			{
+				Key(KEY.A);
+			}
+			SubForm consort = (SubForm)Top();
+			Assert.Equal(a, consort.chara_.belongTeamId_);
+			// フレンド申請.
+			Key(KEY.Down);
+			Key(KEY.Left);
+			Key(KEY.A);
+			Wait(consort);
+			Assert.NotNull(MyFriend.GetInstance().GetFriend(a));
 		}
 
 		[Fact]

@@ -272,6 +272,18 @@ namespace form
 				resultStep_ = 2;
 				return Push(f);
 			}
+			// Another team's helper who flew with us: its rating and a friend request.
+			Character helper = apdat_.battleTeam_[apdat_.battleTeam_.Length - 1];
+			for (int i = 0; resultStep_ == 3 && helper != null && helper.belongTeamId_ != -1 && i < myGroup_.unitList_.Size(); i++)
+			{
+				FieldUnit unit = (FieldUnit)myGroup_.unitList_.ElementAt(i);
+				if (unit.fighter_ != null && unit.fighter_.pilot_ == helper)
+				{
+					SubForm consort = new SubForm(SubForm.TYPE_CONSORT_RESULT);
+					consort.unit_ = unit;
+					return Push(consort);
+				}
+			}
 			return formMan_.ChangeCurrentForm(apdat_.frmGame_);
 		}
 
