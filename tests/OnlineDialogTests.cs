@@ -171,8 +171,7 @@ namespace Tests
 		public void TheMembersMenuPostsAMercenaryThenOpensItsApplicantsWhileItRuns()
 		{
 			SubForm members = Open(new SubForm(5));
-			Key(KEY.Down);
-			Key(KEY.Down);
+			members.select_ = Array.FindIndex(members.menus_, m => m[0] == 9);
 			Key(KEY.A);
 			SubForm require = (SubForm)Top();
 			Assert.Equal(SubForm.TYPE_MERCENARY_REQUIRE, require.type_);

@@ -251,14 +251,14 @@ namespace form
 		};
 		// Menu ids (AddMenu): the label of each and the dialog type it opens; -1 opens none (unused ids, the sort keys the opener reads from result_).
 		public static readonly string[] MENUNAMES = {
-			"その他", "設定", "遊び方", "セーブ", "", "", "メンバーの一覧", "傭兵募集", "訓練", "",
+			"その他", "設定", "遊び方", "セーブ", "", "", "メンバーの一覧", "", "訓練", "傭兵募集",
 			"メンバー", "探検に出発", "基地の改造", "", "格納庫", "機体のｶｽﾀﾏｲｽﾞ", "施設", "依頼", "チームの情報", "飛行機の一覧",
 			"ペイント", "", "ｱｲﾃﾑの解析", "ﾃｸﾉﾛｼﾞｰの進化", "持ち物", "", "", "契約の解除", "名前順", "レベル順",
 			"速度順", "攻撃力順", "耐久力順", "積載量順", "入手順", "プレイ評価", "図鑑", "", "道具カフェ", "合成",
 			"飛行機の合成", "パーツの合成", "贈り物", "転職", "機体の回収", "機体の情報",
 		};
 		public static readonly int[] MENUTYPES = {
-			4, 8, 9, 10, -1, -1, 18, TYPE_MERCENARY_REQUIRE, 44, -1,
+			4, 8, 9, 10, -1, -1, 18, -1, 44, TYPE_MERCENARY_REQUIRE,
 			5, 26, TYPE_FLOOR_EDIT, -1, 6, 34, 3, 30, TYPE_TEAM_INFO, 28,
 			TYPE_PAINT_PLANE, -1, TYPE_ANALYZE, TYPE_LVUP_TECHNOLOGY_LIST, TYPE_BELONGINGS, -1, -1, 17, -1, -1,
 			-1, -1, -1, -1, -1, TYPE_MINSTREL, TYPE_AIRPLANE_BOOKLIST, -1, TYPE_USE_TOOL_SELECT, TYPE_COMPOSE_MENU,

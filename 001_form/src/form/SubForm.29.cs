@@ -25,7 +25,7 @@ namespace form
 			return value1_ * (period + 1) * (cost + 2) / 2 / 50 * 50;
 		}
 
-		/// <summary>Menu 7 "傭兵募集": the applicants' list while a posting runs (within its period, recruitTimeMax_), else a new posting.</summary>
+		/// <summary>Menu 9 "傭兵募集": the applicants' list while a posting runs (within its period, recruitTimeMax_), else a new posting.</summary>
 		private SubForm MakeMercenaryForm()
 		{
 			bool running = apdat_.recruitRun_ && AppData.GetTimeMillis() - apdat_.recruitBegin_ < apdat_.recruitTimeMax_;

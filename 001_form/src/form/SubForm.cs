@@ -150,7 +150,7 @@ namespace form {
             {
                 AddMenu(6, 1);
                 AddMenu(8, 1);
-                AddMenu(7, 1);
+                AddMenu(9, 1);
             }
             else if (type_ == 0)
             {
