@@ -202,7 +202,6 @@ namespace Tests
 			data.Character pupil = new data.Character(0) { name_ = "ミナ" };
 			pupil.NewGame();
 			pupil.type_ = 4;
-			pupil.level_ = 10;
 			apdat_.AddNewCharacter(pupil);
 			apdat_.save_.ints[SubForm.TYPE_TOWN] = pupil.id_;
 			// Its plane's gun loaded: a helper with no bullets is not offered.
