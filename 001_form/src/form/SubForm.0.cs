@@ -605,7 +605,7 @@ namespace form
 					if (select_ == 100)
 					{
 						select_ = 0;
-						return Push(new SubForm(TYPE_MARKET_NOTES));
+						return Push(MakeMarketNotes());
 					}
 					SubForm f = new SubForm(TYPE_CREATE_PC);
 					f.arg1_ = 0;
@@ -631,6 +631,7 @@ namespace form
 			else if (type_ == 2 || type_ == 3 || type_ == 4 || type_ == 5 || type_ == 6 || type_ == TYPE_COMPOSE_MENU
 				|| type_ == TYPE_LOST_COMMAND_MENU || type_ == TYPE_CHARA_COMMAND_MENU || type_ == TYPE_PLANE_SORT_MENU)
 			{
+				if (type_ == 2 && canvas_.CheckKeyPulse(KEY_PICK)) return OpenGuestShop();
 				// The command menus leave Init before its SetSoftlabel.
 				if (frame_++ == 0)
 				{
@@ -918,6 +919,7 @@ namespace form
 
 		public override void SetTouchValue(int type, int value)
 		{
+			if ((type & unchecked((int)0xffff0000)) == TOUCH_SELECTS && selects_ != null) { selects_ = BitUtil.Split((short)value); return; }
 			if ((type & unchecked((int)0xffff0000)) == TOUCH_LIST_SELECT)
 			{
 				select_ = value;

@@ -15,15 +15,35 @@ namespace form
 			21, 99, TYPE_WEAPON_SHOP, TYPE_PLANE_SHOP, TYPE_TOOL_SHOP, TYPE_TOWN_SHOP, TYPE_PAWN_SHOP,
 			TYPE_TOWN_INFO, TYPE_MEDAL_SHOP, TYPE_MEDAL_SHOP2, TYPE_BUY_BILLING_ITEM, TYPE_MARKET_RIREKI,
 			TYPE_BILLING_ERR, TYPE_RECEIVED_MARKET, TYPE_RECEIVED_INSTALLBONUS, TYPE_DIALOG_MEDAL,
-			TYPE_WAPPEN_DETAIL, 22,
+			TYPE_WAPPEN_DETAIL, 22, TYPE_BUY_PLANE_SELECT, TYPE_SALE_PLANE_SELECT, TYPE_SALEPLANE_LIST, TYPE_MARKET_NOTES,
 		};
-		// A medal-shop category row whose goods type is this lists the store's medal packs.
+		// The notes on buying (subform_static.tsv), a page a text.
+		public static string[] MARKETNOTES;
+		// The goods type of a medal-shop category row: a group of goods, the store's medal packs, the lottery.
+		private const int MEDALSHOP_GOODS_GROUP = 0;
 		private const int MEDALSHOP_GOODS_BILLING = 1;
+		private const int MEDALSHOP_GOODS_LOTTERY = 2;
+		// A touch on a guest of the main menu or on the medal dialog's button (SubForm.5, 15) presses this key; a guest's id is kept under TOUCH_GUEST.
+		private const int KEY_PICK = 33554432;
+		private const int TOUCH_GUEST = 786432;
+		// A touch of this kind carries a column and a row (BitUtil.Join), as the lottery's count and ｽﾀｰﾄ give them.
+		private const int TOUCH_SELECTS = 0xF0000;
+		// {resident, the shop the resident keeps}, as the shops' Init names their owners.
+		private static readonly int[][] SHOP_OWNERS = {
+			new int[] { 4, 21 }, new int[] { 9, TYPE_MEDAL_SHOP }, new int[] { 12, TYPE_PLANE_SHOP }, new int[] { 13, TYPE_WEAPON_SHOP },
+			new int[] { 25, 99 }, new int[] { 26, TYPE_TOOL_SHOP }, new int[] { 31, TYPE_MEDAL_SHOP2 },
+		};
 		// Frames of the medal shop's fade between its category list and its goods.
 		private const int MEDALSHOP_FADE_FRAMES = 2;
 
 		private bool _updateShop()
 		{
+			if (type_ == 22 && value4_ == 0)
+			{
+				// A new plane's sheet opens with the jingle its Init names (jingle_), then the base's music.
+				value4_ = 1;
+				apdat_.PlayJingle(jingle_, EnumBgm.LOBBY);
+			}
 			if (type_ == TYPE_MEDAL_SHOP || type_ == TYPE_MEDAL_SHOP2)
 			{
 				return UpdateMedalShop();
@@ -31,6 +51,10 @@ namespace form
 			if (type_ == TYPE_BUY_BILLING_ITEM)
 			{
 				return UpdateBuyBillingItem();
+			}
+			if (type_ == TYPE_BUY_PLANE_SELECT || type_ == TYPE_SALE_PLANE_SELECT || type_ == TYPE_SALEPLANE_LIST)
+			{
+				return UpdatePlaneTrade();
 			}
 			if (type_ == TYPE_DIALOG_MEDAL)
 			{
@@ -47,9 +71,34 @@ namespace form
 				{
 					return Pop(select_);
 				}
+				else if (canvas_.CheckKeyPulse(KEY_PICK))
+				{
+					return Push(new SubForm(TYPE_MEDAL_SHOP2));
+				}
 				return true;
 			}
-			if (type_ == TYPE_TOWN_INFO || type_ == TYPE_MARKET_RIREKI)
+			if (type_ == TYPE_MARKET_NOTES)
+			{
+				int page = page_;
+				if (canvas_.CheckKeyRepeat(CTRL.LEFT))
+				{
+					page_ = (page_ - 1 + marketNotes_.Length) % marketNotes_.Length;
+				}
+				else if (canvas_.CheckKeyRepeat(CTRL.RIGHT))
+				{
+					page_ = (page_ + 1) % marketNotes_.Length;
+				}
+				else if (canvas_.CheckKeyPulse(CTRL.A))
+				{
+					return Pop(0);
+				}
+				if (page != page_)
+				{
+					textLay_.SetText(marketNotes_[page_]);
+					textLay_.Flush();
+				}
+			}
+			else if (type_ == TYPE_TOWN_INFO || type_ == TYPE_MARKET_RIREKI)
 			{
 				int pages = type_ == TYPE_TOWN_INFO ? list1_.Length : 2;
 				if (canvas_.CheckKeyRepeat(CTRL.LEFT))
@@ -77,6 +126,28 @@ namespace form
 			if (apdat_.IsPushSoftLabel(Command.RETURN))
 			{
 				return Pop(-1);
+			}
+			return true;
+		}
+
+		/// <summary>The notes on buying, from the terms and the medal store.</summary>
+		private static SubForm MakeMarketNotes()
+		{
+			SubForm f = new SubForm(TYPE_MARKET_NOTES);
+			f.marketNotes_ = MARKETNOTES;
+			return f;
+		}
+
+		/// <summary>The guest touched on the main menu opens the shop it keeps.</summary>
+		private bool OpenGuestShop()
+		{
+			int id = GetTouchValue(TOUCH_GUEST, 0);
+			foreach (int[] owner in SHOP_OWNERS)
+			{
+				if (owner[0] == id)
+				{
+					return Push(new SubForm(owner[1]));
+				}
 			}
 			return true;
 		}
@@ -118,14 +189,33 @@ namespace form
 				DataPack pack = (DataPack)list.ElementAt(select_);
 				if (pack.type_ == -1)
 				{
-					SubForm f = new SubForm(type_ == TYPE_PLANE_SHOP ? TYPE_SALE_PLANE_SELECT : TYPE_PAWN_SHOP);
+					SubForm f = new SubForm(type_ == TYPE_PLANE_SHOP ? TYPE_SALEPLANE_LIST : TYPE_PAWN_SHOP);
 					f.chara_ = chara_;
+					return Push(f);
+				}
+				if (type_ == TYPE_PLANE_SHOP)
+				{
+					// The dealer's planes open on their sheet, paged through the list.
+					SubForm f = new SubForm(TYPE_BUY_PLANE_SELECT);
+					f.ary1_ = new Vector();
+					for (int i = 0; i < list.Size(); i++)
+					{
+						DataPack goods = (DataPack)list.ElementAt(i);
+						if (goods.type_ != -1)
+						{
+							if (goods == pack)
+							{
+								f.page_ = f.ary1_.Size();
+							}
+							f.ary1_.AddElement(goods.GetPlane());
+						}
+					}
 					return Push(f);
 				}
 				long price = GetPrice(pack);
 				if (type_ == TYPE_PAWN_SHOP)
 				{
-					return Push(pack.GetName() + "を" + price + "Gで売りますか？", "はい\tいいえ");
+					return Push(pack.GetName() + "を" + YEN(price) + "で売りますか？", "はい\tいいえ");
 				}
 				if (type_ == TYPE_TOWN_SHOP && pack.opt_[DataPack.OPT_LEVEL] <= 0)
 				{
@@ -146,7 +236,7 @@ namespace form
 				{
 					return Push("持ち物がいっぱいです");
 				}
-				return Push(pack.GetName() + "を" + price + "Gで買いますか？", "はい\tいいえ");
+				return Push(pack.GetName() + "を" + YEN(price) + "で買いますか？", "はい\tいいえ");
 			}
 			if (apdat_.IsPushSoftLabel(Command.RETURN))
 			{
@@ -231,6 +321,119 @@ namespace form
 			return true;
 		}
 
+		/// <summary>
+		/// The plane dealer's sheets: LEFT and RIGHT page the planes, UP and DOWN their tabs, A buys or
+		/// sells the one shown after a yes; the sale list opens the sale sheet of the row chosen.
+		/// </summary>
+		private bool UpdatePlaneTrade()
+		{
+			if (type_ == TYPE_SALEPLANE_LIST)
+			{
+				if (dialog_ != null)
+				{
+					dialog_ = null;
+					list1_ = new int[apdat_.airplanes_.Size()];
+					for (int i = 0; i < list1_.Length; i++)
+					{
+						list1_[i] = i;
+					}
+					select_ = AppData.ClampMin(AppData.ClampMax(select_, list1_.Length - 1), 0);
+				}
+				ScrollControl(list1_.Length, 6);
+				if (canvas_.CheckKeyRepeat(CTRL.LEFT))
+				{
+					page_ = (page_ - 1 + tabs_.Length) % tabs_.Length;
+				}
+				else if (canvas_.CheckKeyRepeat(CTRL.RIGHT))
+				{
+					page_ = (page_ + 1) % tabs_.Length;
+				}
+				else if (list1_.Length > 0 && canvas_.CheckKeyPulse(CTRL.A))
+				{
+					// arg1_ 1: the list has played the sale's event already.
+					dialog_ = new SubForm(TYPE_SALE_PLANE_SELECT);
+					dialog_.airplane_ = (Airplane)apdat_.airplanes_.ElementAt(list1_[select_]);
+					dialog_.arg1_ = 1;
+					return Push(dialog_);
+				}
+				else if (apdat_.IsPushSoftLabel(Command.RETURN))
+				{
+					return Pop(-1);
+				}
+				return true;
+			}
+			bool buy = type_ == TYPE_BUY_PLANE_SELECT;
+			int n = buy ? ary1_.Size() : list1_.Length;
+			if (dialog_ != null)
+			{
+				bool yes = dialog_.result_ == 0;
+				dialog_ = null;
+				if (yes)
+				{
+					TradePlane(buy ? (Airplane)ary1_.ElementAt(page_) : (Airplane)apdat_.airplanes_.ElementAt(list1_[page_]));
+					if (!buy)
+					{
+						return Pop(0);
+					}
+				}
+				return true;
+			}
+			if (n > 0 && (canvas_.CheckKeyRepeat(CTRL.LEFT) || canvas_.CheckKeyRepeat(CTRL.RIGHT)))
+			{
+				page_ = (page_ + n + (canvas_.CheckKeyRepeat(CTRL.LEFT) ? -1 : 1)) % n;
+			}
+			else if (canvas_.CheckKeyRepeat(CTRL.UP) || canvas_.CheckKeyRepeat(CTRL.DOWN))
+			{
+				scrollValue_ = (scrollValue_ + tabs_.Length + (canvas_.CheckKeyRepeat(CTRL.UP) ? -1 : 1)) % tabs_.Length;
+			}
+			else if (n > 0 && canvas_.CheckKeyPulse(CTRL.A))
+			{
+				if (!buy)
+				{
+					Airplane sale = (Airplane)apdat_.airplanes_.ElementAt(list1_[page_]);
+					return Push(sale.GetName() + "を" + YEN(sale.GetPurchasePrice()) + "で売却しますか？", "はい\tいいえ");
+				}
+				Airplane plane = (Airplane)ary1_.ElementAt(page_);
+				if (!apdat_.CheckMoney(plane.GetPrice()))
+				{
+					return Push("お金が足りません");
+				}
+				if (apdat_.airplanes_.Size() >= apdat_.GetAirplaneMax())
+				{
+					return Push("格納庫に空きがありません\n機体の売却が必要です");
+				}
+				return Push(plane.GetData().GetName() + "を" + YEN(plane.GetPrice()) + "で購入しますか？", "はい\tいいえ");
+			}
+			else if (apdat_.IsPushSoftLabel(Command.RETURN))
+			{
+				return Pop(-1);
+			}
+			return true;
+		}
+
+		/// <summary>Buys a new plane of the one shown, or sells the owned one: its pilot is left without it.</summary>
+		private void TradePlane(Airplane plane)
+		{
+			if (type_ == TYPE_BUY_PLANE_SELECT)
+			{
+				apdat_.SubMoney(plane.GetPrice());
+				Airplane bought = new Airplane(plane.GetData());
+				bought.GetData().SetAcquire();
+				bought.Regist();
+				apdat_.AddAirplane(bought);
+				return;
+			}
+			apdat_.AddMoney(plane.GetPurchasePrice());
+			apdat_.airplanes_.RemoveElement(plane);
+			foreach (Character chara in apdat_.characters_)
+			{
+				if (chara != null && chara.plane_ == plane)
+				{
+					chara.plane_ = null;
+				}
+			}
+		}
+
 		// A sale brings half the price, by the purchase ratio; buying pays the price by the price ratio.
 		private long GetPrice(DataPack pack)
 		{
@@ -286,7 +489,12 @@ namespace form
 			Vector list = aryList_[page_];
 			if (mode_ == 2 || mode_ == 3)
 			{
-				if (++frame_ >= MEDALSHOP_FADE_FRAMES)
+				// The draw shows the old list on the fade's first frame and the new one from the next.
+				if (++frame_ == 1)
+				{
+					page_ = value3_;
+				}
+				if (frame_ >= MEDALSHOP_FADE_FRAMES)
 				{
 					mode_ = mode_ == 2 ? 1 : 0;
 					frame_ = 0;
@@ -302,6 +510,10 @@ namespace form
 				if (mode_ == 0)
 				{
 					ItemData category = pack.GetItemData();
+					if (category.data_[DataPack.DAT_MEDALSHOP_GROUP][0] == MEDALSHOP_GOODS_LOTTERY)
+					{
+						return Push(new SubForm(TYPE_LOTTERY_SELECT));
+					}
 					if (category.data_[DataPack.DAT_MEDALSHOP_GROUP][0] == MEDALSHOP_GOODS_BILLING)
 					{
 						Vector packs = new Vector();
@@ -314,7 +526,7 @@ namespace form
 						System.Array.Copy(aryList_, pages, aryList_.Length);
 						pages[aryList_.Length] = packs;
 						aryList_ = pages;
-						page_ = aryList_.Length - 1;
+						value3_ = aryList_.Length - 1;
 					}
 					else
 					{
@@ -322,12 +534,12 @@ namespace form
 						int group = 1;
 						for (int i = 0; i < select_; i++)
 						{
-							if (((DataPack)list.ElementAt(i)).GetItemData().data_[DataPack.DAT_MEDALSHOP_GROUP][0] != MEDALSHOP_GOODS_BILLING)
+							if (((DataPack)list.ElementAt(i)).GetItemData().data_[DataPack.DAT_MEDALSHOP_GROUP][0] == MEDALSHOP_GOODS_GROUP)
 							{
 								group++;
 							}
 						}
-						page_ = AppData.ClampMax(group, aryList_.Length - 1);
+						value3_ = AppData.ClampMax(group, aryList_.Length - 1);
 					}
 					value2_ = select_;
 					select_ = 0;
@@ -359,7 +571,7 @@ namespace form
 				{
 					return Pop(-1);
 				}
-				page_ = 0;
+				value3_ = 0;
 				select_ = value2_;
 				mode_ = 3;
 				frame_ = 0;
@@ -411,7 +623,7 @@ namespace form
 			{
 				if (select_ == 0)
 				{
-					return Push(new SubForm(TYPE_MARKET_NOTES));
+					return Push(MakeMarketNotes());
 				}
 				ThreadStart(21);
 				return true;
@@ -477,6 +689,8 @@ namespace form
 			{
 				qlist1_[i][3] = i < lot_.rare_ ? 1 : 0;
 			}
+			// The draw reads the stage timer (list1_[3]) from the cells' shuffle on.
+			list1_ = new int[4];
 			list2_ = new int[count];
 			for (int i = 0; i < count; i++)
 			{
