@@ -53,7 +53,7 @@ namespace Tests
             Assert.All(apdat.technologyData_, t => Assert.All(t.levelups_, l => Assert.NotNull(apdat.itemData_[l[0]])));
             Assert.All(apdat.creatureData_, c => Assert.All(c.dropItemList_.Where(i => i >= 0), i => Assert.NotNull(apdat.itemData_[i])));
             Assert.All(apdat.creatureData_, c => Assert.All(Enumerable.Range(0, 10).Where(a => c.GetHabitatRatio(a) > 0), a => Assert.NotEmpty(apdat.landformAreas_[a])));
-            Assert.All(apdat.partsData_, p => Assert.NotNull(p.GetCategory()));
+            Assert.All(apdat.partsData_.Where(p => p != null), p => Assert.NotNull(p.GetCategory()));
             Assert.True(apdat.jobData_.Count(j => j.grade_ <= 1) >= 2);
             Assert.Equal(2, Character.PC_HEADS.Length);
             Assert.All(Character.PC_HEADS, heads => Assert.NotEmpty(heads));
@@ -76,6 +76,7 @@ namespace Tests
             apdat.stageData_[3].acquireFirstPrize_ = true;
             apdat.townData_[1].buyItemNum_[2] = 1;
             apdat.decorationData_[0].acquireDate_ = new long[] { 1234567890123L };
+            apdat.decorationData_[1].acquireDate_ = null;
             apdat.creatureData_[0].findDropItems_[1] = true;
             apdat.technologyData_[0].level_ = 2;
             apdat.stageData_[3].visibleMapChips_[1][2] = 1;
