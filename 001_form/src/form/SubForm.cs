@@ -154,6 +154,7 @@ namespace form {
                 AddMenu(6, 1);
                 AddMenu(8, 1);
                 AddMenu(37, 1);
+                AddMenu(9, 1);
             }
             else if (type_ == 0)
             {
