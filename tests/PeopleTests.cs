@@ -127,6 +127,8 @@ namespace Tests
 			Assert.Equal(id, create.chara_.id_);
 			Assert.Same(create.chara_, apdat_.characters_[id]);
 			Assert.Same(create.chara_, apdat_.pupilList_.ElementAt(0));
+			// The first pupil comes to hand.
+			Assert.Same(create.chara_, apdat_.GetPupil());
 			Assert.Equal((SubForm.TYPE_EMPLOY, 1), (Top().type_, Top().arg1_));
 			Assert.Same(create.chara_, Top().chara_);
 			for (int i = 0; i < 20; i++)

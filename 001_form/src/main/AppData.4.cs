@@ -646,6 +646,11 @@ namespace main
 			else if (chara.type_ == 4)
 			{
 				pupilList_.AddElement(chara);
+				// A new pupil comes to hand when none is.
+				if ((int)save_.ints[form.SubForm.TYPE_TOWN] == -1)
+				{
+					save_.ints[form.SubForm.TYPE_TOWN] = chara.id_;
+				}
 			}
 		}
 
