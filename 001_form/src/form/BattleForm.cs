@@ -271,6 +271,30 @@ public partial class BattleForm : MyFormBase {
 		}
 	}
 
+	private void StartPhoto() {
+		photoUnit_ = null;
+		for(int i=groups_[1].units_.Length-1;i>=0;i--) {
+			FieldUnit u = groups_[1].units_[i];
+			if(u!=null && u.fighter_.creature_!=null && u.fighter_.IsExistFront()) {
+				photoUnit_ = u;
+			}
+		}
+		if(photoUnit_==null) {
+			return;
+		}
+		// A cycle of 1000ms and 200ms of margin over ten slots, the best rank (stored +1) in the middle.
+		photoTargetInterval_ = 1000;
+		photoTargetMargin_ = 200;
+		photoTargetGauge_ = new int[]{1, 2, 3, 4, 5, 5, 4, 3, 2, 1};
+		photoItem_ = null;
+		photoItemIndex_ = -1;
+		photoY_ = 0;
+		photoFin_ = false;
+		cmdBox_.SetMode(0);
+		SetPhotoMode(0);
+		ChangeState(8);
+	}
+
 	private bool Active() {
 		return apdat_.IsTopForm(this);
 	}
@@ -335,6 +359,13 @@ public partial class BattleForm : MyFormBase {
 	}
 
 	private bool Key() {
+		// The camera: key 5 on the leader's command turn aims at the first enemy flying (the photo game, state 8); FIRE shoots.
+		if(SpecialButtonEnable && IsCmdBoxEnable() && canvas_.CheckKeyPulse(1<<5)) {
+			StartPhoto();
+		}
+		else if(state_==8 && photoMode_==1 && canvas_.CheckKeyPulse(1048576)) {
+			photoTargetOnKeyTime_ = AppData.GetTimeMillis();
+		}
 		// A command chosen through the dialogs (155, 51, 53) comes back in the command box.
 		if(dialog_!=null && Active()) {
 			SubForm d = dialog_;
