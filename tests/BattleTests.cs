@@ -178,6 +178,35 @@ namespace Tests
 		}
 
 		[Fact]
+		public void KeyFiveOnTheCommandTurnTakesAPhotoThatTheMonsterBookLists()
+		{
+			BattleForm battle = StartBattle();
+			apdat_.field_.stage_ = apdat_.stageData_[0];
+			FieldInfo state = typeof(BattleForm).GetField("state_", BindingFlags.NonPublic | BindingFlags.Instance);
+			state.SetValue(battle, 3);
+			typeof(BattleForm).GetField("activeUnit_", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(battle, friend_);
+			typeof(BattleForm).GetField("SpecialButtonEnable", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(battle, true);
+			Canvas canvas = Canvas.GetInstance();
+			canvas.KeyClick(1 << 5);
+			canvas.DecideKeyState();
+			Call(battle, "Key");
+			Assert.Equal(8, state.GetValue(battle));
+			Call(battle, "SetPhotoMode", 1);
+			canvas.KeyClick(KEY.A);
+			canvas.DecideKeyState();
+			Call(battle, "Key");
+			Call(battle, "__update", 1);
+			CreatureData bird = enemy_.fighter_.creature_;
+			Assert.NotEqual(-1, bird.photoBestRank_);
+			Assert.Equal(1, bird.photoCount_);
+			SubForm book = new SubForm(SubForm.TYPE_CREATURE_LIST);
+			app_.GetFormManager().Push(book);
+			TestApp.Frame(app_);
+			book.Draw(g_);
+			Assert.Contains(g_.drawn_, s => s.Contains("ワタリドリ"));
+		}
+
+		[Fact]
 		public void CommandBoxOffersTheCardsThenWaitAndCommand()
 		{
 			StartBattle();
