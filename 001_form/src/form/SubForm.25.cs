@@ -91,6 +91,10 @@ namespace form
 					{
 						floor_.laboTask_.Stop();
 					}
+					if (type_ == 41 && parts_.specialEffects_.Size() < parts_.GetSpecialEffectSlot())
+					{
+						PushChoosePartsSe();
+					}
 					return Pop(0);
 				}
 				return true;
@@ -307,6 +311,32 @@ namespace form
 				return Pop(-1);
 			}
 			return true;
+		}
+
+		/// <summary>A reinforced part with a free special effect slot chooses one (TYPE_CHOOSE_PARTS_SE) in place of this dialog.</summary>
+		private void PushChoosePartsSe()
+		{
+			// Each effect is offered as strong as the part's reinforce slots are in all.
+			int value = 0;
+			foreach (Parts.ReinforceSlot slot in parts_.reinforceSlot_)
+			{
+				foreach (int[] eff in parts_.GetReinforce(slot.type_, slot.itemId_ == -1 ? null : apdat_.itemData_[slot.itemId_], slot.quality_, slot.bonus_))
+				{
+					value += eff[1];
+				}
+			}
+			if (value == 0)
+			{
+				return;
+			}
+			SubForm f = new SubForm(TYPE_CHOOSE_PARTS_SE);
+			f.parts_ = parts_;
+			f.qlist1_ = new int[apdat_.specialEffectData_.Length][];
+			for (int i = 0; i < f.qlist1_.Length; i++)
+			{
+				f.qlist1_[i] = new int[] { i, value, 0, 0 };
+			}
+			formMan_.Push(this, f);
 		}
 
 		/// <summary>The materials in stock (item indexes), less those already queued in the other slots.</summary>
