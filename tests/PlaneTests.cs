@@ -265,6 +265,26 @@ namespace Tests
 		}
 
 		[Fact]
+		public void AReinforcedPartWithAFreeSlotChoosesItsSpecialEffect()
+		{
+			Parts engine = Stock("小型エンジン");
+			game.room.HangarFloor heavy = new game.room.HangarFloor(2);
+			heavy.laboTask_.Init(0, new DataPack(engine));
+			apdat_.AddStockItem(2, 0, 1);
+			heavy.laboTask_.materialSlot_ = new[] { new[] { apdat_.GetItemIndex(2, 0), 0 }, new[] { -1, 0 } };
+			SubForm f = new SubForm(41);
+			f.floor_ = heavy;
+			app_.GetFormManager().Push(f);
+			for (int i = 0; i < 25; i++)
+				TestApp.Frame(app_);
+			Key(KEY.A);
+			Assert.Equal(SubForm.TYPE_CHOOSE_PARTS_SE, Top().type_);
+			Assert.Equal(new[] { 0, 1, 0, 0 }, Top().qlist1_[0]);
+			Key(KEY.A);
+			Assert.Equal(0, ((int[])engine.specialEffects_.ElementAt(0))[0]);
+		}
+
+		[Fact]
 		public void ALostPlaneIsRecoveredForItsPrice()
 		{
 			Airplane plane = Plane(1);
