@@ -273,6 +273,9 @@ namespace Tests
 			Key(KEY.A);
 			Wait(consort);
 			Assert.NotNull(MyFriend.GetInstance().GetFriend(a));
+			// 戻る (SOFT2) closes it.
+			Key(4194304);
+			Assert.NotSame(consort, Top());
 		}
 
 		[Fact]

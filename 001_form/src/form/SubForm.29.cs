@@ -204,7 +204,6 @@ namespace form
 						ThreadStart(7);
 					}
 				}
-				return true;
 			}
 			if (apdat_.IsPushSoftLabel(Command.RETURN))
 			{
