@@ -186,8 +186,10 @@ namespace Tests
 			Until(35);
 			SubForm layout = (SubForm)Top();
 			Key(KEY.A);
-			Parts part = (Parts)layout.ary1_.ElementAt(0);
+			// The screen lists the part chosen.
+			Parts part = plane.parts_[0][0];
 			Assert.NotNull(part);
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains(part.GetName()));
 			Key(KEY.Up);
 			Key(KEY.A);
 			Until(SubForm.TYPE_IMPROVE_CONFIRM);

@@ -183,12 +183,15 @@ namespace form
 			if (dialog_ != null)
 			{
 				int r = dialog_.result_;
+				Vector layout = dialog_.ary1_;
 				dialog_ = null;
 				if (r == 0)
 				{
 					return Pop(0);
 				}
+				SetLayout(layout);
 			}
+			// The plane carries the new layout while this screen is open; ary1_ keeps its own.
 			int n = ary1_.Size();
 			if (canvas_.CheckKeyRepeat(CTRL.UP))
 			{
@@ -210,21 +213,27 @@ namespace form
 					{
 						return true;
 					}
+					// The confirmation takes the new layout as its ary1_ and the plane as it is.
 					dialog_ = new SubForm(TYPE_IMPROVE_CONFIRM);
 					dialog_.airplane_ = airplane_;
-					dialog_.ary1_ = ary1_;
+					dialog_.ary1_ = new Vector();
+					foreach (Parts p in airplane_.parts_[0])
+					{
+						dialog_.ary1_.AddElement(p);
+					}
+					SetLayout(ary1_);
 					return Push(dialog_);
 				}
-				if (ary1_.ElementAt(select_) != null)
+				if (airplane_.parts_[0][select_] != null)
 				{
-					ary1_.SetElementAt(null, select_);
+					airplane_.parts_[0][select_] = null;
 					return true;
 				}
 				Parts next = null;
 				for (int i = 0; i < apdat_.parts_.Size() && next == null; i++)
 				{
 					Parts p = (Parts)apdat_.parts_.ElementAt(i);
-					if (!p.IsArms() && !ary1_.Contains(p))
+					if (!p.IsArms() && System.Array.IndexOf(airplane_.parts_[0], p) == -1)
 					{
 						next = p;
 					}
@@ -233,25 +242,26 @@ namespace form
 				{
 					return true;
 				}
-				// The payload is weighed with the new layout on the plane.
-				Parts[] now = (Parts[])airplane_.parts_[0].Clone();
-				for (int i = 0; i < n; i++)
-				{
-					airplane_.parts_[0][i] = (Parts)ary1_.ElementAt(i);
-				}
-				bool fits = airplane_.CheckEquipPossible(next);
-				airplane_.parts_[0] = now;
-				if (!fits)
+				if (!airplane_.CheckEquipPossible(next))
 				{
 					return Push("積載量が足りません");
 				}
-				ary1_.SetElementAt(next, select_);
+				airplane_.parts_[0][select_] = next;
 			}
 			else if (apdat_.IsPushSoftLabel(Command.RETURN))
 			{
+				SetLayout(ary1_);
 				return Pop(-1);
 			}
 			return true;
+		}
+
+		private void SetLayout(Vector layout)
+		{
+			for (int i = 0; i < layout.Size(); i++)
+			{
+				airplane_.parts_[0][i] = (Parts)layout.ElementAt(i);
+			}
 		}
 
 		/// <summary>
