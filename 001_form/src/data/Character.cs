@@ -313,24 +313,7 @@ namespace data
 			StreamUtil.WriteBoolean(bout, read_);
 			StreamUtil.WriteInt(bout, type_);
 			StreamUtil.WriteString(bout, omit_);
-			StreamUtil.WriteInt(bout, gender_);
-			StreamUtil.WriteInt(bout, head_);
-			StreamUtil.WriteInt(bout, bodyEmbelm_);
-			StreamUtil.WriteInt(bout, wingEmbelm_);
-			StreamUtil.WriteInt(bout, job_);
-			StreamUtil.WriteArray(bout, jobRank_, 4);
-			StreamUtil.WriteInt(bout, level_);
-			StreamUtil.WriteArray(bout, status_, 2);
-			StreamUtil.WriteArray(bout, powerupStatus_, 4);
-			StreamUtil.WriteArray(bout, skillLevel_, 4);
-			StreamUtil.WriteArray(bout, skillLevelMax_, 4);
-			StreamUtil.WriteArray(bout, equipSkill_, 4);
-			StreamUtil.WriteInt(bout, equips_ == null ? -1 : equips_.Length);
-			for (int i = 0; equips_ != null && i < equips_.Length; i++)
-			{
-				StreamUtil.WriteInt(bout, equips_[i] == null ? -1 : equips_[i].id_);
-				StreamUtil.WriteInt(bout, equips_[i] == null ? 0 : equips_[i].GetQuality());
-			}
+			SerializePilot(bout);
 			StreamUtil.WriteInt(bout, energy_);
 			StreamUtil.WriteLong(bout, energyHealTime_);
 			StreamUtil.WriteInt(bout, auraLevel_);
@@ -360,26 +343,7 @@ namespace data
 			read_ = StreamUtil.ReadBoolean(input);
 			type_ = StreamUtil.ReadInt(input);
 			omit_ = StreamUtil.ReadString(input);
-			gender_ = StreamUtil.ReadInt(input);
-			head_ = StreamUtil.ReadInt(input);
-			bodyEmbelm_ = StreamUtil.ReadInt(input);
-			wingEmbelm_ = StreamUtil.ReadInt(input);
-			job_ = StreamUtil.ReadInt(input);
-			jobRank_ = (int[])StreamUtil.ReadArray(input, typeof(int[]), 4);
-			level_ = StreamUtil.ReadInt(input);
-			status_ = (short[])StreamUtil.ReadArray(input, typeof(short[]), 2);
-			powerupStatus_ = (int[])StreamUtil.ReadArray(input, typeof(int[]), 4);
-			skillLevel_ = (int[])StreamUtil.ReadArray(input, typeof(int[]), 4);
-			skillLevelMax_ = (int[])StreamUtil.ReadArray(input, typeof(int[]), 4);
-			equipSkill_ = (int[])StreamUtil.ReadArray(input, typeof(int[]), 4);
-			int n = StreamUtil.ReadInt(input);
-			equips_ = n == -1 ? null : new Item[n];
-			for (int i = 0; i < n; i++)
-			{
-				int item = StreamUtil.ReadInt(input);
-				int quality = StreamUtil.ReadInt(input);
-				equips_[i] = item == -1 ? null : apdat.itemTable_[item][quality];
-			}
+			DeserializePilot(input);
 			energy_ = StreamUtil.ReadInt(input);
 			energyHealTime_ = StreamUtil.ReadLong(input);
 			auraLevel_ = StreamUtil.ReadInt(input);
@@ -402,6 +366,20 @@ namespace data
 		public void SerializeUpload(ByteArrayOutputStream bout)
 		{
 			StreamUtil.WriteString(bout, name_);
+			SerializePilot(bout);
+			StreamUtil.WriteArray(bout, estimation_, 4);
+		}
+
+		public void DeserializeUpload(InputStream din)
+		{
+			name_ = StreamUtil.ReadString(din);
+			DeserializePilot(din);
+			estimation_ = (int[])StreamUtil.ReadArray(din, typeof(int[]), 4);
+		}
+
+		/// <summary>What the save and the upload share: the looks, job, level, statuses, skills and equipment (item id and quality, -1 for none).</summary>
+		private void SerializePilot(ByteArrayOutputStream bout)
+		{
 			StreamUtil.WriteInt(bout, gender_);
 			StreamUtil.WriteInt(bout, head_);
 			StreamUtil.WriteInt(bout, bodyEmbelm_);
@@ -420,34 +398,31 @@ namespace data
 				StreamUtil.WriteInt(bout, equips_[i] == null ? -1 : equips_[i].id_);
 				StreamUtil.WriteInt(bout, equips_[i] == null ? 0 : equips_[i].GetQuality());
 			}
-			StreamUtil.WriteArray(bout, estimation_, 4);
 		}
 
-		public void DeserializeUpload(InputStream din)
+		private void DeserializePilot(InputStream input)
 		{
 			main.AppData apdat = main.AppData.GetInstance();
-			name_ = StreamUtil.ReadString(din);
-			gender_ = StreamUtil.ReadInt(din);
-			head_ = StreamUtil.ReadInt(din);
-			bodyEmbelm_ = StreamUtil.ReadInt(din);
-			wingEmbelm_ = StreamUtil.ReadInt(din);
-			job_ = StreamUtil.ReadInt(din);
-			jobRank_ = (int[])StreamUtil.ReadArray(din, typeof(int[]), 4);
-			level_ = StreamUtil.ReadInt(din);
-			status_ = (short[])StreamUtil.ReadArray(din, typeof(short[]), 2);
-			powerupStatus_ = (int[])StreamUtil.ReadArray(din, typeof(int[]), 4);
-			skillLevel_ = (int[])StreamUtil.ReadArray(din, typeof(int[]), 4);
-			skillLevelMax_ = (int[])StreamUtil.ReadArray(din, typeof(int[]), 4);
-			equipSkill_ = (int[])StreamUtil.ReadArray(din, typeof(int[]), 4);
-			int n = StreamUtil.ReadInt(din);
+			gender_ = StreamUtil.ReadInt(input);
+			head_ = StreamUtil.ReadInt(input);
+			bodyEmbelm_ = StreamUtil.ReadInt(input);
+			wingEmbelm_ = StreamUtil.ReadInt(input);
+			job_ = StreamUtil.ReadInt(input);
+			jobRank_ = (int[])StreamUtil.ReadArray(input, typeof(int[]), 4);
+			level_ = StreamUtil.ReadInt(input);
+			status_ = (short[])StreamUtil.ReadArray(input, typeof(short[]), 2);
+			powerupStatus_ = (int[])StreamUtil.ReadArray(input, typeof(int[]), 4);
+			skillLevel_ = (int[])StreamUtil.ReadArray(input, typeof(int[]), 4);
+			skillLevelMax_ = (int[])StreamUtil.ReadArray(input, typeof(int[]), 4);
+			equipSkill_ = (int[])StreamUtil.ReadArray(input, typeof(int[]), 4);
+			int n = StreamUtil.ReadInt(input);
 			equips_ = n == -1 ? null : new Item[n];
 			for (int i = 0; i < n; i++)
 			{
-				int item = StreamUtil.ReadInt(din);
-				int quality = StreamUtil.ReadInt(din);
+				int item = StreamUtil.ReadInt(input);
+				int quality = StreamUtil.ReadInt(input);
 				equips_[i] = item == -1 ? null : apdat.itemTable_[item][quality];
 			}
-			estimation_ = (int[])StreamUtil.ReadArray(din, typeof(int[]), 4);
 		}
 	}
 }
