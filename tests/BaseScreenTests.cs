@@ -13,20 +13,11 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>The start as the player runs it, with a new game.</summary>
-	public class BaseScreenTests : IDisposable
+	public class BaseScreenTests : GameTest
 	{
-		private readonly GameMain app_;
-		private readonly AppData apdat_;
 
 		public BaseScreenTests()
 		{
-			app_ = TestApp.StartGame();
-			apdat_ = AppData.GetInstance();
-		}
-
-		public void Dispose()
-		{
-			TestApp.Restore();
 		}
 
 		[Fact]
@@ -68,10 +59,7 @@ namespace Tests
 		[Fact]
 		public void ReservedAutoSaveIsMadeOnceWhenTheBaseIsOnTop()
 		{
-			Character leader = new Character(0);
-			leader.type_ = 3;
-			leader.name_ = "ソラ";
-			apdat_.AddNewCharacter(leader);
+			AddLeader();
 			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
 			apdat_.frmGame_.ReserveAutoSave = true;
 			TestApp.Frame(app_);

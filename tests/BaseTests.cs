@@ -10,18 +10,14 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>The base's jobs (quests, research, rooms, pilots), run from the menus on a new game with its leader.</summary>
-	public class BaseTests : IDisposable
+	public class BaseTests : GameTest
 	{
 		private const int SOFT2 = 4194304;
 
-		private readonly GameMain app_;
-		private readonly AppData apdat_;
 		private readonly Character leader_;
 
 		public BaseTests()
 		{
-			app_ = TestApp.StartGame();
-			apdat_ = AppData.GetInstance();
 			leader_ = new Character(0);
 			leader_.type_ = 3;
 			leader_.name_ = "ソラ";
@@ -30,23 +26,6 @@ namespace Tests
 			apdat_.AddNewCharacter(leader_);
 			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
 			TestApp.Frame(app_);
-		}
-
-		public void Dispose()
-		{
-			TestApp.Restore();
-		}
-
-		private void Key(int key)
-		{
-			Canvas canvas = Canvas.GetInstance();
-			app_.PostInput(() => canvas.KeyClick(key));
-			TestApp.Frame(app_);
-		}
-
-		private SubForm Top()
-		{
-			return app_.GetFormManager().GetTopForm() as SubForm;
 		}
 
 		private SubForm Open(int type)

@@ -12,32 +12,21 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>The dialogs' frame, run on the game's start with its data and a new game.</summary>
-	public class DialogTests : IDisposable
+	public class DialogTests : GameTest
 	{
 		private const int SOFT2 = 4194304;
 
-		private readonly GameMain app_;
-		private readonly AppData apdat_;
 		private readonly Queue<string> answers_ = new Queue<string>();
 
 		public DialogTests()
 		{
-			app_ = TestApp.StartGame();
-			apdat_ = AppData.GetInstance();
 			BririlinPlugin.ask_ = prompt => answers_.Count > 0 ? answers_.Dequeue() : null;
 		}
 
-		public void Dispose()
+		public override void Dispose()
 		{
 			BririlinPlugin.ask_ = prompt => null;
-			TestApp.Restore();
-		}
-
-		private void Key(int key)
-		{
-			Canvas canvas = Canvas.GetInstance();
-			app_.PostInput(() => canvas.KeyClick(key));
-			TestApp.Frame(app_);
+			base.Dispose();
 		}
 
 		private void Tap(float x, float y)

@@ -10,17 +10,13 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>The expedition end to end through the game's own forms and keys: plan, field, battle, result, retreat.</summary>
-	public class ExpeditionTests : IDisposable
+	public class ExpeditionTests : GameTest
 	{
 		private const int SOFT2 = 4194304;
 
-		private readonly GameMain app_;
-		private readonly AppData apdat_;
 
 		public ExpeditionTests()
 		{
-			app_ = TestApp.StartGame();
-			apdat_ = AppData.GetInstance();
 			// The residents are another job's; the battle start reads characters_[1].
 			for (int i = 0; i < 24; i++)
 			{
@@ -37,23 +33,11 @@ namespace Tests
 			TestApp.Frame(app_);
 		}
 
-		public void Dispose()
+		public override void Dispose()
 		{
 			// The workers' connections that failed end before the save folder is put back.
 			System.Threading.Thread.Sleep(500);
-			TestApp.Restore();
-		}
-
-		private void Key(int key)
-		{
-			Canvas canvas = Canvas.GetInstance();
-			app_.PostInput(() => canvas.KeyClick(key));
-			TestApp.Frame(app_);
-		}
-
-		private object Top()
-		{
-			return app_.GetFormManager().GetTopForm();
+			base.Dispose();
 		}
 
 		private bool Shows(string text)
@@ -87,7 +71,7 @@ namespace Tests
 			Key(KEY.A);
 			Key(KEY.A);
 			TestApp.Frame(app_);
-			Assert.Equal(SubForm.TYPE_ADVENTURE_PLAN, ((SubForm)Top()).type_);
+			Assert.Equal(SubForm.TYPE_ADVENTURE_PLAN, ((SubForm)TopForm()).type_);
 			Key(KEY.Up);
 			Key(KEY.Up);
 			Key(KEY.A);
@@ -95,20 +79,20 @@ namespace Tests
 			Key(KEY.Down);
 			Key(KEY.A);
 			// No server: the helpers end in the connection error, and the sortie goes on without one.
-			Until(() => Top() is SubForm s && s.type_ == 1);
+			Until(() => TopForm() is SubForm s && s.type_ == 1);
 			Key(KEY.A);
-			Until(() => Top() == apdat_.frmField_);
+			Until(() => TopForm() == apdat_.frmField_);
 			TestApp.Frame(app_);
 		}
 
 		/// <summary>Steps back and forth by the start until an enemy meets the group.</summary>
 		private BattleForm MeetEnemy()
 		{
-			for (int i = 0; i < 200 && Top() != apdat_.frmBattle_; i++)
+			for (int i = 0; i < 200 && TopForm() != apdat_.frmBattle_; i++)
 			{
 				Key(i % 2 == 0 ? KEY.Right : KEY.Left);
 			}
-			Assert.Same(apdat_.frmBattle_, Top());
+			Assert.Same(apdat_.frmBattle_, TopForm());
 			return apdat_.frmBattle_;
 		}
 

@@ -11,19 +11,15 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>Expeditions: planning a sortie, the field and its end, on a new game with its leader.</summary>
-	public class FieldTests : IDisposable
+	public class FieldTests : GameTest
 	{
 		private const int SOFT2 = 4194304;
 
-		private readonly GameMain app_;
-		private readonly AppData apdat_;
 		private readonly Character leader_;
 		private readonly Airplane plane_;
 
 		public FieldTests()
 		{
-			app_ = TestApp.StartGame();
-			apdat_ = AppData.GetInstance();
 			leader_ = new Character(0);
 			leader_.type_ = 3;
 			leader_.name_ = "ソラ";
@@ -35,11 +31,6 @@ namespace Tests
 			apdat_.airplanes_.RemoveAllElements();
 			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
 			TestApp.Frame(app_);
-		}
-
-		public void Dispose()
-		{
-			TestApp.Restore();
 		}
 
 		[Fact]
@@ -56,18 +47,6 @@ namespace Tests
 			// A new start has the data's stages only; the made stage's record is passed over.
 			apdat_.LoadData();
 			Assert.True(apdat_.LoadGame());
-		}
-
-		private void Key(int key)
-		{
-			Canvas canvas = Canvas.GetInstance();
-			app_.PostInput(() => canvas.KeyClick(key));
-			TestApp.Frame(app_);
-		}
-
-		private SubForm Top()
-		{
-			return app_.GetFormManager().GetTopForm() as SubForm;
 		}
 
 		private SubForm OpenPlan()

@@ -13,20 +13,24 @@ namespace Tests
         [Fact]
         public void PlayerStartsTheGameOnItsGameForm()
         {
-            string root = UnityEngine.Resources.root_;
-            UnityEngine.Resources.root_ = UnityEngine.Resources.DEFAULT_ROOT;
-            GameMain app = new GameMain();
-            app.Awake();
-            UnityEngine.Resources.root_ = root;
-            AppData apdat = AppData.GetInstance();
-            TestApp.Frame(app);
-            TestApp.Frame(app);
-            Assert.Same(app, IApplication.GetCurrentApp());
-            Assert.Same(apdat.frmGame_, app.GetFormManager().GetForm(0));
-            Assert.Equal(2, apdat.frmGame_.GetId());
-            var surfaces = Canvas.GetInstance().GetSurfaceManager().GetSurfaceList();
-            Assert.Equal(new SurfaceBase[] { GameView.GetInstance(), GamePad.GetInstance() },
-                Enumerable.Range(0, surfaces.Size()).Select(surfaces.ElementAt));
+            // Its own empty save folder, whatever the machine's holds.
+            GameMain app = TestApp.StartGame();
+            try
+            {
+                AppData apdat = AppData.GetInstance();
+                TestApp.Frame(app);
+                TestApp.Frame(app);
+                Assert.Same(app, IApplication.GetCurrentApp());
+                Assert.Same(apdat.frmGame_, app.GetFormManager().GetForm(0));
+                Assert.Equal(2, apdat.frmGame_.GetId());
+                var surfaces = Canvas.GetInstance().GetSurfaceManager().GetSurfaceList();
+                Assert.Equal(new SurfaceBase[] { GameView.GetInstance(), GamePad.GetInstance() },
+                    Enumerable.Range(0, surfaces.Size()).Select(surfaces.ElementAt));
+            }
+            finally
+            {
+                TestApp.Restore();
+            }
         }
 
         [Fact]

@@ -11,21 +11,14 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>The labs on a new game with a heavy lab (2) and a research lab (3) put in the hangar.</summary>
-	public class LabTests : IDisposable
+	public class LabTests : GameTest
 	{
-		private readonly GameMain app_;
-		private readonly AppData apdat_;
 		private readonly HangarFloor heavy_;
 		private readonly HangarFloor research_;
 
 		public LabTests()
 		{
-			app_ = TestApp.StartGame();
-			apdat_ = AppData.GetInstance();
-			Character leader = new Character(0);
-			leader.type_ = 3;
-			leader.name_ = "ソラ";
-			apdat_.AddNewCharacter(leader);
+			AddLeader();
 			heavy_ = new HangarFloor(2);
 			research_ = new HangarFloor(3);
 			apdat_.hangar_.floors_ = new HangarFloor[][] { new HangarFloor[] { new HangarFloor(1), heavy_, research_ } };
@@ -34,26 +27,14 @@ namespace Tests
 			TestApp.Frame(app_);
 		}
 
-		public void Dispose()
+		public override void Dispose()
 		{
-			TestApp.Restore();
-		}
-
-		private void Key(int key)
-		{
-			Canvas canvas = Canvas.GetInstance();
-			app_.PostInput(() => canvas.KeyClick(key));
-			TestApp.Frame(app_);
-		}
-
-		private object Top()
-		{
-			return app_.GetFormManager().GetTopForm();
+			base.Dispose();
 		}
 
 		private int TopType()
 		{
-			return Top() is SubForm f ? f.type_ : -1;
+			return TopForm() is SubForm f ? f.type_ : -1;
 		}
 
 		/// <summary>Presses A on event talk over the dialog until a dialog of type is on top.</summary>
@@ -111,7 +92,7 @@ namespace Tests
 			Assert.Equal(1, charm.GetStock());
 			Assert.Equal(money - apdat_.items_[apdat_.GetItemIndex(11, 0)].GetAnalyzeCost(), (long)apdat_.save_.lngs[1]);
 			Frames(3);
-			Assert.Same(apdat_.frmGame_, Top());
+			Assert.Same(apdat_.frmGame_, TopForm());
 			Assert.Equal(0, apdat_.hangar_.GetIdleFloors(3));
 
 			Pass(task);
@@ -143,7 +124,7 @@ namespace Tests
 			Assert.Equal(-1, research_.laboTask_.type_);
 			Frames(LAB_FRAMES);
 			Key(KEY.A);
-			Assert.Same(apdat_.frmGame_, Top());
+			Assert.Same(apdat_.frmGame_, TopForm());
 		}
 
 		private const int LAB_FRAMES = 25;
@@ -151,7 +132,7 @@ namespace Tests
 		/// <summary>Moves the menu's cursor to the row of menu id and opens it.</summary>
 		private void Choose(int id)
 		{
-			SubForm menu = (SubForm)Top();
+			SubForm menu = (SubForm)TopForm();
 			int row = Array.FindIndex(menu.menus_, m => m[0] == id);
 			Assert.True(row >= 0);
 			while (menu.select_ != row)
@@ -172,7 +153,7 @@ namespace Tests
 			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("ｱｲﾃﾑの解析"));
 			Choose(22);
 			Assert.Equal(SubForm.TYPE_ANALYZE, TopType());
-			Assert.Same(research_, ((SubForm)Top()).floor_);
+			Assert.Same(research_, ((SubForm)TopForm()).floor_);
 		}
 
 		[Fact]
@@ -184,7 +165,7 @@ namespace Tests
 			Until(34);
 			Key(KEY.A);
 			Until(35);
-			SubForm layout = (SubForm)Top();
+			SubForm layout = (SubForm)TopForm();
 			Key(KEY.A);
 			// The screen lists the part chosen.
 			Parts part = plane.parts_[0][0];
@@ -197,7 +178,7 @@ namespace Tests
 			Assert.Equal(36, TopType());
 			Key(KEY.A);
 			Frames(3);
-			Assert.Same(apdat_.frmGame_, Top());
+			Assert.Same(apdat_.frmGame_, TopForm());
 			Assert.True(plane.IsWorking());
 			Assert.Same(part, plane.parts_[0][0]);
 			Assert.False(apdat_.parts_.Contains(part));
@@ -255,7 +236,7 @@ namespace Tests
 			Assert.Equal(36, TopType());
 			Key(KEY.A);
 			Frames(3);
-			Assert.Same(apdat_.frmGame_, Top());
+			Assert.Same(apdat_.frmGame_, TopForm());
 			Assert.Equal(0, heavy_.laboTask_.type_);
 			Assert.Equal(scrap - 1, apdat_.itemData_[2].GetStock());
 

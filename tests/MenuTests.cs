@@ -9,40 +9,16 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>The menus over the base screen, on a new game with its leader.</summary>
-	public class MenuTests : IDisposable
+	public class MenuTests : GameTest
 	{
 		private const int SOFT2 = 4194304;
 
-		private readonly GameMain app_;
-		private readonly AppData apdat_;
 
 		public MenuTests()
 		{
-			app_ = TestApp.StartGame();
-			apdat_ = AppData.GetInstance();
-			Character leader = new Character(0);
-			leader.type_ = 3;
-			leader.name_ = "ソラ";
-			apdat_.AddNewCharacter(leader);
+			AddLeader();
 			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
 			TestApp.Frame(app_);
-		}
-
-		public void Dispose()
-		{
-			TestApp.Restore();
-		}
-
-		private void Key(int key)
-		{
-			Canvas canvas = Canvas.GetInstance();
-			app_.PostInput(() => canvas.KeyClick(key));
-			TestApp.Frame(app_);
-		}
-
-		private SubForm Top()
-		{
-			return app_.GetFormManager().GetTopForm() as SubForm;
 		}
 
 		private void Tap(float x, float y)

@@ -17,18 +17,14 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>The online dialogs, played with keys against the server's stand-in on a free loopback port.</summary>
-	public class OnlineDialogTests : IDisposable
+	public class OnlineDialogTests : GameTest
 	{
-		private readonly GameMain app_;
-		private readonly AppData apdat_;
 		private readonly GameServer.Server server_;
 		private readonly string giftFile_ = System.IO.Path.GetTempFileName();
 		private readonly Queue<string> answers_ = new Queue<string>();
 
 		public OnlineDialogTests()
 		{
-			app_ = TestApp.StartGame();
-			apdat_ = AppData.GetInstance();
 			apdat_.NewGame();
 			data.Character leader = new data.Character(apdat_.characters_.Length) { type_ = 3, name_ = "ルイ", level_ = 2, state_ = 2 };
 			leader.NewGame();
@@ -53,14 +49,14 @@ namespace Tests
 			BririlinPlugin.ask_ = prompt => answers_.Count > 0 ? answers_.Dequeue() : null;
 		}
 
-		public void Dispose()
+		public override void Dispose()
 		{
 			server_.Stop();
 			BririlinPlugin.ask_ = prompt => null;
 			Environment.SetEnvironmentVariable("BRIRILIN_SERVER", null);
 			Player(null);
 			bririlin.unity.io.Http.errorCode_ = 0;
-			TestApp.Restore();
+			base.Dispose();
 		}
 
 		private static void Player(byte[] save)
@@ -71,13 +67,6 @@ namespace Tests
 			{
 				BririlinService.GetInstance().ReadGame(save);
 			}
-		}
-
-		private void Key(int key)
-		{
-			Canvas canvas = Canvas.GetInstance();
-			app_.PostInput(() => canvas.KeyClick(key));
-			TestApp.Frame(app_);
 		}
 
 		private SubForm Open(SubForm dialog)
@@ -97,11 +86,6 @@ namespace Tests
 				TestApp.Frame(app_);
 			}
 			TestApp.Frame(app_);
-		}
-
-		private object Top()
-		{
-			return app_.GetFormManager().GetTopForm();
 		}
 
 		/// <summary>The team's name registered as the team dialog's worker does (mode 3).</summary>
@@ -151,7 +135,7 @@ namespace Tests
 			data.Character hired = ((game.DataPack)list.ary1_.ElementAt(0)).GetChara();
 			Assert.Equal((a, "ルイ"), (hired.belongTeamId_, hired.name_));
 			Key(KEY.A);
-			SubForm contract = (SubForm)Top();
+			SubForm contract = (SubForm)TopForm();
 			Key(KEY.A);
 			Key(KEY.A);
 			Wait(contract);
@@ -173,15 +157,15 @@ namespace Tests
 			SubForm members = Open(new SubForm(5));
 			members.select_ = Array.FindIndex(members.menus_, m => m[0] == 9);
 			Key(KEY.A);
-			SubForm require = (SubForm)Top();
+			SubForm require = (SubForm)TopForm();
 			Assert.Equal(SubForm.TYPE_MERCENARY_REQUIRE, require.type_);
 			Key(KEY.Up);
 			Key(KEY.A);
 			Key(KEY.A);
 			Wait(require);
-			Assert.Same(members, Top());
+			Assert.Same(members, TopForm());
 			Key(KEY.A);
-			SubForm list = (SubForm)Top();
+			SubForm list = (SubForm)TopForm();
 			Assert.Equal(SubForm.TYPE_RECRUIT_LIST, list.type_);
 			TestApp.Frame(app_);
 			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains(((game.DataPack)list.ary1_.ElementAt(0)).GetChara().name_));
@@ -191,7 +175,7 @@ namespace Tests
 			apdat_.recruitBegin_ = AppData.GetTimeMillis() - apdat_.recruitTimeMax_;
 			TestApp.Frame(app_);
 			Key(KEY.A);
-			Assert.Equal(SubForm.TYPE_MERCENARY_REQUIRE, ((SubForm)Top()).type_);
+			Assert.Equal(SubForm.TYPE_MERCENARY_REQUIRE, ((SubForm)TopForm()).type_);
 		}
 
 		/// <summary>Team A's sortie with its pupil at hand, whose departure uploads the pupil; A's friend id.</summary>
@@ -255,17 +239,17 @@ namespace Tests
 			plan.qlist1_[0] = new[] { apdat_.GetLeader().id_, 0 };
 			Key(KEY.A);
 			Wait(plan);
-			SubForm choice = (SubForm)Top();
+			SubForm choice = (SubForm)TopForm();
 			choice.select_ = Array.FindIndex(choice.consortList_, c => c.belongTeamId_ == a);
 			Key(KEY.A);
 			Wait(plan);
 			// Retreat: the banner, the result, then the helper's.
 			apdat_.frmField_.ChangeResult(2);
-			for (int i = 0; i < 150 && ((Top() as SubForm)?.type_ ?? 0) != SubForm.TYPE_CONSORT_RESULT; i++)
+			for (int i = 0; i < 150 && ((TopForm() as SubForm)?.type_ ?? 0) != SubForm.TYPE_CONSORT_RESULT; i++)
 			{
 				Key(KEY.A);
 			}
-			SubForm consort = (SubForm)Top();
+			SubForm consort = (SubForm)TopForm();
 			Assert.Equal(a, consort.chara_.belongTeamId_);
 			// フレンド申請.
 			Key(KEY.Down);
@@ -275,7 +259,7 @@ namespace Tests
 			Assert.NotNull(MyFriend.GetInstance().GetFriend(a));
 			// 戻る (SOFT2) closes it.
 			Key(4194304);
-			Assert.NotSame(consort, Top());
+			Assert.NotSame(consort, TopForm());
 		}
 
 		[Fact]
@@ -286,14 +270,14 @@ namespace Tests
 			Open(new SubForm(26));
 			// The challenge area is listed first.
 			Key(KEY.A);
-			Assert.Equal(SubForm.TYPE_CHALLENGE_AREA, ((SubForm)Top()).type_);
+			Assert.Equal(SubForm.TYPE_CHALLENGE_AREA, ((SubForm)TopForm()).type_);
 			Key(KEY.A);
-			SubForm plan = (SubForm)Top();
+			SubForm plan = (SubForm)TopForm();
 			plan.qlist1_[0][1] = 0;
 			long money = (long)apdat_.save_.lngs[1];
 			int stamina = (int)apdat_.save_.ints[25];
 			Key(KEY.A);
-			SubForm lobby = (SubForm)Top();
+			SubForm lobby = (SubForm)TopForm();
 			Assert.Equal(SubForm.TYPE_LOBBY, lobby.type_);
 			for (int i = 0; i < 30; i++)
 			{
@@ -343,7 +327,7 @@ namespace Tests
 			// The team listed: we join it as its partner and depart.
 			Key(KEY.A);
 			Wait(lobby);
-			Assert.NotSame(lobby, Top());
+			Assert.NotSame(lobby, TopForm());
 			Assert.Equal(0, lobby.result_);
 			int b = BririlinService.GetInstance().GetFriendIdInt();
 
@@ -368,23 +352,23 @@ namespace Tests
 			stage.state_ = 2;
 			SubForm field = Open(new SubForm(SubForm.TYPE_BELL_FIELD));
 			Key(KEY.A);
-			SubForm where = (SubForm)Top();
+			SubForm where = (SubForm)TopForm();
 			Assert.Equal(SubForm.TYPE_BELL_STAGE, where.type_);
 			long money = (long)apdat_.save_.lngs[1];
 			long cost = stage.GetBellCost();
 			int level = stage.GetLevel();
 			where.page_ = 0;
 			Key(KEY.A);
-			Assert.Equal((SubForm.TYPE_BELL_EXEC, money - cost, level + 1), (((SubForm)Top()).type_, (long)apdat_.save_.lngs[1], stage.GetLevel()));
+			Assert.Equal((SubForm.TYPE_BELL_EXEC, money - cost, level + 1), (((SubForm)TopForm()).type_, (long)apdat_.save_.lngs[1], stage.GetLevel()));
 			Key(KEY.A);
 			Key(KEY.A);
 			TestApp.Frame(app_);
-			Assert.NotSame(field, Top());
+			Assert.NotSame(field, TopForm());
 			// Without the money the bell refuses.
 			apdat_.save_.lngs[1] = 0;
 			Open(new SubForm(SubForm.TYPE_BELL_FIELD));
 			Key(KEY.A);
-			((SubForm)Top()).page_ = 0;
+			((SubForm)TopForm()).page_ = 0;
 			Key(KEY.A);
 			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("お金が足りません"));
 		}
@@ -397,7 +381,7 @@ namespace Tests
 			challenge.area_ = apdat_.challengeArea_;
 			Open(challenge);
 			Key(KEY.A);
-			SubForm plan = (SubForm)Top();
+			SubForm plan = (SubForm)TopForm();
 			Assert.Equal((SubForm.TYPE_ADVENTURE_PLAN, apdat_.stageData_[4]), (plan.type_, plan.stage_));
 			Assert.Equal((4, -1), (apdat_.challengeStage_, apdat_.challengeStart_));
 		}
@@ -411,7 +395,7 @@ namespace Tests
 			}
 			answers_.Enqueue(code);
 			Key(KEY.A);
-			Wait((SubForm)Top());
+			Wait((SubForm)TopForm());
 		}
 
 		[Fact]
@@ -420,7 +404,7 @@ namespace Tests
 			apdat_.save_.ints[SubForm.TYPE_GIFT] = 1;
 			int medal = apdat_.GetMedal();
 			RedeemThroughTheMenu("SPRING");
-			SubForm gift = (SubForm)Top();
+			SubForm gift = (SubForm)TopForm();
 			Assert.Equal((SubForm.TYPE_GIFT, EnumItem.MEDAL, 300), (gift.type_, gift.data_.GetItemData(true).id_, gift.data_.opt_[0]));
 			Assert.Equal(medal + 300, apdat_.GetMedal());
 			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("メダル"));
@@ -439,7 +423,7 @@ namespace Tests
 			Key(KEY.Right);
 			Key(KEY.A);
 			// A team not registered yet registers first: its name, then 確定する and はい.
-			SubForm regist = (SubForm)Top();
+			SubForm regist = (SubForm)TopForm();
 			Assert.Equal(SubForm.TYPE_TEAM_REGIST, regist.type_);
 			answers_.Enqueue("あおぞら");
 			Key(KEY.A);
@@ -449,8 +433,8 @@ namespace Tests
 			Wait(regist);
 			Wait(rating);
 			Assert.Equal(("あおぞら", regist.list1_[0]), ((string)apdat_.save_.strs[0], (int)apdat_.save_.ints[SubForm.TYPE_SKILL_SELECT]));
-			Assert.IsType<RankForm>(Top());
-			Assert.Equal("1|1,1|1,1|1,1|1", Encoding.UTF8.GetString((byte[])((object[])((RankForm)Top()).arg_)[1]));
+			Assert.IsType<RankForm>(TopForm());
+			Assert.Equal("1|1,1|1,1|1,1|1", Encoding.UTF8.GetString((byte[])((object[])((RankForm)TopForm()).arg_)[1]));
 			Assert.Equal(1200, apdat_.GetNetHighScore());
 		}
 

@@ -13,17 +13,13 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>The client of the game server against the server's stand-in on a free loopback port.</summary>
-	public class OnlineTests : IDisposable
+	public class OnlineTests : GameTest
 	{
-		private readonly GameMain app_;
-		private readonly AppData apdat_;
 		private readonly GameServer.Server server_;
 		private readonly string giftFile_ = System.IO.Path.GetTempFileName();
 
 		public OnlineTests()
 		{
-			app_ = TestApp.StartGame();
-			apdat_ = AppData.GetInstance();
 			// A started game with its leader, which the service's save goes with.
 			apdat_.NewGame();
 			data.Character leader = new data.Character(apdat_.characters_.Length) { type_ = 3, name_ = "ルイ", level_ = 2, state_ = 2 };
@@ -37,13 +33,13 @@ namespace Tests
 			Player(null);
 		}
 
-		public void Dispose()
+		public override void Dispose()
 		{
 			server_.Stop();
 			Environment.SetEnvironmentVariable("BRIRILIN_SERVER", null);
 			Player(null);
 			bririlin.unity.io.Http.errorCode_ = 0;
-			TestApp.Restore();
+			base.Dispose();
 		}
 
 		private static int FreePort()

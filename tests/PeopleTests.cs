@@ -11,19 +11,15 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>The residents, pupils, training and rank, on a new game with its leader over the base.</summary>
-	public class PeopleTests : IDisposable
+	public class PeopleTests : GameTest
 	{
 		private const int RESIDENTS = 32;
 
-		private readonly GameMain app_;
-		private readonly AppData apdat_;
 		private readonly Character leader_;
 		private readonly Queue<string> answers_ = new Queue<string>();
 
 		public PeopleTests()
 		{
-			app_ = TestApp.StartGame();
-			apdat_ = AppData.GetInstance();
 			BririlinPlugin.ask_ = prompt => answers_.Count > 0 ? answers_.Dequeue() : null;
 			leader_ = new Character(apdat_.characters_.Length);
 			leader_.type_ = 3;
@@ -34,22 +30,10 @@ namespace Tests
 			TestApp.Frame(app_);
 		}
 
-		public void Dispose()
+		public override void Dispose()
 		{
 			BririlinPlugin.ask_ = prompt => null;
-			TestApp.Restore();
-		}
-
-		private void Key(int key)
-		{
-			Canvas canvas = Canvas.GetInstance();
-			app_.PostInput(() => canvas.KeyClick(key));
-			TestApp.Frame(app_);
-		}
-
-		private SubForm Top()
-		{
-			return app_.GetFormManager().GetTopForm() as SubForm;
+			base.Dispose();
 		}
 
 		/// <summary>The main menu, メンバー, 訓練, and the pilot shown first: the training of the leader.</summary>

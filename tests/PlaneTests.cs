@@ -10,39 +10,15 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>The planes and parts on a new game: its two planes and the parts of its starting stock.</summary>
-	public class PlaneTests : IDisposable
+	public class PlaneTests : GameTest
 	{
 		private const int SOFT1 = 2097152;
-		private readonly GameMain app_;
-		private readonly AppData apdat_;
 
 		public PlaneTests()
 		{
-			app_ = TestApp.StartGame();
-			apdat_ = AppData.GetInstance();
-			Character leader = new Character(0);
-			leader.type_ = 3;
-			leader.name_ = "ソラ";
-			apdat_.AddNewCharacter(leader);
+			AddLeader();
 			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
 			TestApp.Frame(app_);
-		}
-
-		public void Dispose()
-		{
-			TestApp.Restore();
-		}
-
-		private void Key(int key)
-		{
-			Canvas canvas = Canvas.GetInstance();
-			app_.PostInput(() => canvas.KeyClick(key));
-			TestApp.Frame(app_);
-		}
-
-		private SubForm Top()
-		{
-			return app_.GetFormManager().GetTopForm() as SubForm;
 		}
 
 		private SubForm Open(int type, Airplane plane)

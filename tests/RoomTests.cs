@@ -10,19 +10,12 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>The base's rooms and the tool cafe, on a new game with its leader and the base's residents.</summary>
-	public class RoomTests : IDisposable
+	public class RoomTests : GameTest
 	{
-		private readonly GameMain app_;
-		private readonly AppData apdat_;
 
 		public RoomTests()
 		{
-			app_ = TestApp.StartGame();
-			apdat_ = AppData.GetInstance();
-			Character leader = new Character(0);
-			leader.type_ = 3;
-			leader.name_ = "ソラ";
-			apdat_.AddNewCharacter(leader);
+			AddLeader();
 			// The builder (15) and the others are residents of the base (character ids up to 31).
 			while (apdat_.characters_.Length < 32)
 			{
@@ -30,23 +23,6 @@ namespace Tests
 			}
 			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
 			TestApp.Frame(app_);
-		}
-
-		public void Dispose()
-		{
-			TestApp.Restore();
-		}
-
-		private void Key(int key)
-		{
-			Canvas canvas = Canvas.GetInstance();
-			app_.PostInput(() => canvas.KeyClick(key));
-			TestApp.Frame(app_);
-		}
-
-		private SubForm Top()
-		{
-			return app_.GetFormManager().GetTopForm() as SubForm;
 		}
 
 		private SubForm OpenFloorEdit()

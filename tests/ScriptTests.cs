@@ -7,31 +7,19 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>Event scripts run through the game's frames. The talk window's input is another issue's, so a test closes a talk by hand (Pop).</summary>
-	public class ScriptTests : IDisposable
+	public class ScriptTests : GameTest
 	{
-		private readonly GameMain app_;
-		private readonly AppData apdat_;
 
 		public ScriptTests()
 		{
-			app_ = TestApp.StartGame();
-			apdat_ = AppData.GetInstance();
-			Character leader = new Character(0);
-			leader.type_ = 3;
-			leader.name_ = "ソラ";
-			apdat_.AddNewCharacter(leader);
+			AddLeader();
 			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
 			TestApp.Frame(app_);
 		}
 
-		public void Dispose()
+		public override void Dispose()
 		{
-			TestApp.Restore();
-		}
-
-		private SubForm Top()
-		{
-			return (SubForm)app_.GetFormManager().GetTopForm();
+			base.Dispose();
 		}
 
 		// Event 289 (a town's first visit): a talk, then 500 money.
@@ -115,13 +103,6 @@ namespace Tests
 			Assert.Same(menu, Top());
 			Key(bririlin.unity.input.constant.KEY.A);
 			Assert.Equal(34, Top().type_);
-		}
-
-		private void Key(int key)
-		{
-			bririlin.unity.ui.Canvas canvas = bririlin.unity.ui.Canvas.GetInstance();
-			app_.PostInput(() => canvas.KeyClick(key));
-			TestApp.Frame(app_);
 		}
 
 		// The rest of event 289 from its money line, kept in the save, runs on the base once its time has come.

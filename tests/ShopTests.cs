@@ -10,24 +10,17 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>The shops, the belongings, the medal shop and the lottery, on a new game with its leader.</summary>
-	public class ShopTests : IDisposable
+	public class ShopTests : GameTest
 	{
 		private const int SOFT2 = 4194304;
 		// The key a tap on a guest presses, and the kind of value that names the guest.
 		private const int PICK = 33554432;
 		private const int TOUCH_GUEST = 786432;
 
-		private readonly GameMain app_;
-		private readonly AppData apdat_;
 
 		public ShopTests()
 		{
-			app_ = TestApp.StartGame();
-			apdat_ = AppData.GetInstance();
-			Character leader = new Character(0);
-			leader.type_ = 3;
-			leader.name_ = "ソラ";
-			apdat_.AddNewCharacter(leader);
+			AddLeader();
 			// The shops' owners are residents of the base (character ids up to 31).
 			while (apdat_.characters_.Length < 32)
 			{
@@ -39,22 +32,10 @@ namespace Tests
 			TestApp.Frame(app_);
 		}
 
-		public void Dispose()
+		public override void Dispose()
 		{
 			system.billing.MyBilling.GetInstance().GetItem(10).state_ = 0;
-			TestApp.Restore();
-		}
-
-		private void Key(int key)
-		{
-			Canvas canvas = Canvas.GetInstance();
-			app_.PostInput(() => canvas.KeyClick(key));
-			TestApp.Frame(app_);
-		}
-
-		private SubForm Top()
-		{
-			return app_.GetFormManager().GetTopForm() as SubForm;
+			base.Dispose();
 		}
 
 		private SubForm Open(SubForm dialog)

@@ -61,4 +61,50 @@ namespace Tests
             return dir;
         }
     }
+
+    /// <summary>A test of a new game as the player starts it, driven by keys; Dispose puts the folders back.</summary>
+    public abstract class GameTest : System.IDisposable
+    {
+        protected readonly main.GameMain app_;
+        protected readonly main.AppData apdat_;
+
+        protected GameTest()
+        {
+            app_ = TestApp.StartGame();
+            apdat_ = main.AppData.GetInstance();
+        }
+
+        /// <summary>The team's leader, ソラ, as the leader's creation adds it.</summary>
+        protected data.Character AddLeader()
+        {
+            data.Character leader = new data.Character(0);
+            leader.type_ = 3;
+            leader.name_ = "ソラ";
+            apdat_.AddNewCharacter(leader);
+            return leader;
+        }
+
+        public virtual void Dispose()
+        {
+            TestApp.Restore();
+        }
+
+        /// <summary>A key pressed and let go, as the player's "key" gives it, and a frame.</summary>
+        protected void Key(int key)
+        {
+            Canvas canvas = Canvas.GetInstance();
+            app_.PostInput(() => canvas.KeyClick(key));
+            TestApp.Frame(app_);
+        }
+
+        protected form.SubForm Top()
+        {
+            return app_.GetFormManager().GetTopForm() as form.SubForm;
+        }
+
+        protected object TopForm()
+        {
+            return app_.GetFormManager().GetTopForm();
+        }
+    }
 }
