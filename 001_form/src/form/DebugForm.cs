@@ -100,6 +100,7 @@ public class DebugForm : MyFormBase, java.lang.JRunnable {
 		itemList_ = Enumerable.Range(0, apdat_.itemData_.Length).Where(i => apdat_.itemData_[i] != null).ToArray();
 		charaList_ = Enumerable.Range(0, apdat_.characters_.Length).Where(i => apdat_.characters_[i] != null).ToArray();
 		airplanes_ = apdat_.airplaneData_.Where(d => d != null).Select(d => new Airplane(d)).ToArray();
+		apdat_.UpdateAirplaneResource(airplanes_);
 		List<int[]> emblems = new List<int[]>();
 		for (int i = 0;i < apdat_.emblemData_.Length;i++) {if (apdat_.emblemData_[i] != null) {
 			for (int j = 0;j < apdat_.emblemData_[i].images_.Length;j++) {

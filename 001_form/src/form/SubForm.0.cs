@@ -108,7 +108,7 @@ namespace form
 		public const int TYPE_MEDAL_SHOP = 136;
 		public const int TYPE_MERCENARY_EXPIRED = 137;
 		public const int TYPE_MERCENARY_REQUIRE = 138;
-		public const int TYPE_MINSTREL = 139;
+		public const int TYPE_MINSTREL = 198;
 		public const int TYPE_LOGIN_BONUS = 140;
 		public const int TYPE_NEW_AIRPLANE = 141;
 		public const int TYPE_NEW_LUNCH = 142;
@@ -122,7 +122,7 @@ namespace form
 		public const int TYPE_TOWN_INFO = 150;
 		public const int TYPE_PUPIL_DELETE_LIST = 151;
 		public const int TYPE_PUPIL_MANAGER = 152;
-		public const int TYPE_PUPIL_SELECT = 153;
+		public const int TYPE_PUPIL_SELECT = 182;
 		public const int TYPE_RATING_UP = 154;
 		public const int TYPE_RECEIVED_INSTALLBONUS = 156;
 		public const int TYPE_RECEIVED_MARKET = 157;
@@ -143,10 +143,10 @@ namespace form
 		public const int TYPE_WEAPON_SHOP = 172;
 		public const int TYPE_WORK_SPEEDUP = 173;
 		public const int TYPE_GUEST = 177;
-		public const int TYPE_INVENTORY_SELECT = 182;
+		public const int TYPE_INVENTORY_SELECT = 153;
 		public const int TYPE_DIALOG_STAMINA = 186;
 		public const int TYPE_MEDAL_SHOP2 = 190;
-		public const int TYPE_PHOTO_BONUS = 198;
+		public const int TYPE_PHOTO_BONUS = 139;
 		public const int TYPE_BUILD_FINISH = 200;
 		public const int TYPE_WAIRO_GIFT = 202;
 		public const int TYPE_METHODLOAD = 204;
@@ -559,6 +559,12 @@ namespace form
 		public override bool Update()
 		{
 			base.Update();
+			// A dialog whose Init names a jingle (jingle_) opens with it, then the base's music.
+			if (jingle_ >= 0)
+			{
+				apdat_.PlayJingle(jingle_, EnumBgm.LOBBY);
+				jingle_ = -1;
+			}
 			return _update();
 		}
 

@@ -38,12 +38,6 @@ namespace form
 
 		private bool _updateShop()
 		{
-			if (type_ == 22 && value4_ == 0)
-			{
-				// A new plane's sheet opens with the jingle its Init names (jingle_), then the base's music.
-				value4_ = 1;
-				apdat_.PlayJingle(jingle_, EnumBgm.LOBBY);
-			}
 			if (type_ == TYPE_MEDAL_SHOP || type_ == TYPE_MEDAL_SHOP2)
 			{
 				return UpdateMedalShop();
