@@ -115,6 +115,8 @@ public class DebugForm : MyFormBase, java.lang.JRunnable {
 		for (int y = 0;y < headTable_.Length;y++) {
 			headTable_[y] = heads.Skip(y * columns).Take(columns).ToArray();
 		}
+		// The motion test's fields: each area's map of its first stage.
+		fieldList_ = apdat_.areaData_.Where(a => a != null && a.stages_.Length > 0).Select(a => {Field f = new Field(); f.Init(a, apdat_.stageData_[a.stages_[0]]); return f;}).ToArray();
 		creatureList_ = apdat_.creatureData_.Where(c => c != null).Select(c => new int[]{c.id_, c.actionData_ == null ? 0 : c.actionData_.Length}).ToArray();
 		fieldResourceFiles_ = new java.util.Vector();
 		creatureResourceFiles_ = new java.util.Vector();

@@ -92,7 +92,7 @@ namespace game.field
 			turn_++;
 		}
 
-		/// <summary>The stage image sprites the map chips use; -1 marks an unused entry.</summary>
+		/// <summary>The stage image sprites of the map's chips.</summary>
 		public int[] GetUsingSebList()
 		{
 			int[][][] map = stage_.GetMap();
@@ -101,7 +101,10 @@ namespace game.field
 			{
 				for (int x = 0; x < map[y].Length; x++)
 				{
-					vec.AddElement(new java.lang.JInteger(mapchips_[y][x] == null ? -1 : map[y][x][0]));
+					if (mapchips_[y][x] != null)
+					{
+						vec.AddElement(new java.lang.JInteger(map[y][x][0]));
+					}
 				}
 			}
 			return main.Util.IntegerVectorToIntAry(vec);

@@ -24,10 +24,11 @@ namespace game.field
 		public void Init(Field field, FieldUnit[] units, int type)
 		{
 			type_ = type;
-			units_ = units;
-			for (int i = 0; i < units.Length; i++)
+			// No units (null) is a group with no slot in front, whose units come by SetUnit.
+			units_ = units ?? new FieldUnit[0];
+			for (int i = 0; i < units_.Length; i++)
 			{
-				SetUnit(units[i]);
+				SetUnit(units_[i]);
 			}
 		}
 
