@@ -73,7 +73,7 @@ namespace form
 		public const int TYPE_PAWN_SHOP = 100;
 		public const int TYPE_DEBUG_TIMEADVANCE = 101;
 		public const int TYPE_DECORATION_LIST = 102;
-		public const int TYPE_DYMMY2 = 103;
+		public const int TYPE_DYMMY2 = 114;
 		public const int TYPE_EMBLEM_SELECT = 104;
 		public const int TYPE_ENDING = 105;
 		public const int TYPE_EQUIP_ITEM = 106;
@@ -84,7 +84,7 @@ namespace form
 		public const int TYPE_FIGHTER_STATUS = 111;
 		public const int TYPE_PUPIL_DELETE = 112;
 		public const int TYPE_FIGHTER_STATUS_LIST = 113;
-		public const int TYPE_FLOOR_BUILD = 114;
+		public const int TYPE_FLOOR_BUILD = 103;
 		public const int TYPE_FLOOR_EDIT = 115;
 		public const int TYPE_FLOOR_INFO = 116;
 		public const int TYPE_ADD_FLOOR = 117;
