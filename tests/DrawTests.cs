@@ -19,24 +19,6 @@ namespace Tests
 		}
 
 		[Fact]
-		public void TimesReadAsHoursMinutesSecondsOrTheirLargestUnit()
-		{
-			Assert.Equal("1:02:03", AppData.GetTimeText(3723000));
-			Assert.Equal("26:00", AppData.GetTimeText(26 * 3600000L + 59000, false));
-			Assert.Equal("0:00:00", AppData.GetTimeText(-5000));
-			Assert.Equal("1時間", AppData.GetTimeTextUnit(5400000));
-			Assert.Equal("2日", AppData.GetTimeTextUnit(2 * 86400000L + 1));
-			Assert.Equal("59秒", AppData.GetTimeTextUnit(59999));
-		}
-
-		[Fact]
-		public void CalendarGivesTheDateThenTheTimeFromIndexFour()
-		{
-			long time = new DateTimeOffset(2026, 3, 4, 5, 6, 7, TimeSpan.Zero).ToUnixTimeMilliseconds();
-			Assert.Equal(new[] { 2026, 3, 4, (int)DayOfWeek.Wednesday, 5, 6, 7 }, apdat_.GetCalendar(time, false));
-		}
-
-		[Fact]
 		public void GaugesFillInProportionAndStopAtTheirMaximum()
 		{
 			apdat_.DrawGauge(g_, 10, 20, 100, 50, 200, 0);

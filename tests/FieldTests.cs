@@ -256,7 +256,7 @@ namespace Tests
 			{
 				Key(KEY.A);
 			}
-			while (Top() != null)
+			for (int n = 0; n < 50 && Top() != null; n++)
 			{
 				Top().Pop();
 				TestApp.Frame(app_);

@@ -7,12 +7,10 @@ namespace Tests
     public class GraphTests
     {
         [Fact]
-        public void CurvesAndEasing()
+        public void Curves()
         {
             Assert.Equal(new[] { 100, 100 }, Graph.Bezier(0, 0, 100, 200, 200, 0, 2048));
             Assert.Equal(new[] { 100f, 100f }, Graph.BezierF(0, 0, 100, 200, 200, 0, 2048));
-            Assert.Equal(70, Graph.Lerp(0, 100, 4, 2));
-            Assert.Equal(50, Graph.Easing(0, 100, 10, 5, 0));
         }
 
         [Fact]

@@ -135,7 +135,7 @@ namespace Tests
 			SubForm menu = (SubForm)TopForm();
 			int row = Array.FindIndex(menu.menus_, m => m[0] == id);
 			Assert.True(row >= 0);
-			while (menu.select_ != row)
+			for (int n = 0; n < 50 && menu.select_ != row; n++)
 			{
 				Key(KEY.Down);
 			}

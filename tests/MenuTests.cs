@@ -78,7 +78,7 @@ namespace Tests
 			}
 			Key(KEY.A);
 			SubForm menu = Top();
-			while (menu.menus_[menu.select_][0] != 16)
+			for (int n = 0; n < 50 && menu.menus_[menu.select_][0] != 16; n++)
 			{
 				Key(KEY.Down);
 			}

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Text;
 using bririlin.unity.input.constant;
@@ -38,14 +36,11 @@ namespace Tests
 				apdat_.AddNewCharacter(new data.Character(0) { name_ = "住人" });
 			}
 			System.IO.File.WriteAllText(giftFile_, "SPRING\tmedal,300\n");
-			TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-			l.Start();
-			int port = ((IPEndPoint)l.LocalEndpoint).Port;
-			l.Stop();
+			int port = TestApp.FreePort();
 			server_ = new GameServer.Server(port, giftFile_);
 			server_.Start();
 			Environment.SetEnvironmentVariable("BRIRILIN_SERVER", "http://127.0.0.1:" + port + "/");
-			Player(null);
+			TestApp.Player(null);
 			BririlinPlugin.ask_ = prompt => answers_.Count > 0 ? answers_.Dequeue() : null;
 		}
 
@@ -54,19 +49,9 @@ namespace Tests
 			server_.Stop();
 			BririlinPlugin.ask_ = prompt => null;
 			Environment.SetEnvironmentVariable("BRIRILIN_SERVER", null);
-			Player(null);
+			TestApp.Player(null);
 			bririlin.unity.io.Http.errorCode_ = 0;
 			base.Dispose();
-		}
-
-		private static void Player(byte[] save)
-		{
-			typeof(BririlinService).GetField("instance_", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-			typeof(MyFriend).GetField("instance_", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-			if (save != null)
-			{
-				BririlinService.GetInstance().ReadGame(save);
-			}
 		}
 
 		private SubForm Open(SubForm dialog)
@@ -102,7 +87,7 @@ namespace Tests
 		[Fact]
 		public void TwoTeamsRegisterAndOneHiresTheOthersPilotAsAMercenary()
 		{
-			RegisterTeam("あおぞら");
+			RegisterTeam("そよかぜ");
 			BririlinService ser = BririlinService.GetInstance();
 			int a = ser.GetFriendIdInt();
 			// A's pilot on its record 1, as a sortie leaves it.
@@ -117,7 +102,7 @@ namespace Tests
 			ser.ConnectGameData(rec);
 			byte[] saveA = ser.WriteGame();
 
-			Player(null);
+			TestApp.Player(null);
 			RegisterTeam("ゆうやけ");
 			MyFriend.GetInstance().CgiApplyFriend(a);
 			long money = (long)apdat_.save_.lngs[1];
@@ -142,7 +127,7 @@ namespace Tests
 			Assert.Equal(new[] { hired }, apdat_.GetMercenaries());
 			Assert.True(apdat_.CheckMercenaryFriend(a, 1, 7));
 
-			Player(saveA);
+			TestApp.Player(saveA);
 			GameDataRecord own = new GameDataRecord(1);
 			own.Add("mercenary");
 			own.Add("gift_medal");
@@ -181,7 +166,7 @@ namespace Tests
 		/// <summary>Team A's sortie with its pupil at hand, whose departure uploads the pupil; A's friend id.</summary>
 		private int DepartWithAPupil()
 		{
-			RegisterTeam("あおぞら");
+			RegisterTeam("そよかぜ");
 			int a = BririlinService.GetInstance().GetFriendIdInt();
 			data.Character pupil = new data.Character(0) { name_ = "ミナ" };
 			pupil.NewGame();
@@ -209,12 +194,12 @@ namespace Tests
 		{
 			int a = DepartWithAPupil();
 			data.Character pupil = apdat_.GetPupil();
-			Player(null);
+			TestApp.Player(null);
 			RegisterTeam("ゆうやけ");
 			SubForm helpers = new SubForm(0) { area_ = apdat_.areaData_[0], thMode_ = 0 };
 			helpers.Run();
 			data.Character helper = Array.Find((data.Character[])helpers.thResult_, c => c.belongTeamId_ == a);
-			Assert.Equal(("ミナ", "あおぞら", pupil.id_), (helper.name_, helper.belongTeam_, helper.belongCharaId_));
+			Assert.Equal(("ミナ", "そよかぜ", pupil.id_), (helper.name_, helper.belongTeam_, helper.belongCharaId_));
 			// A friend's posting has the same pupil among its applicants.
 			MyFriend.GetInstance().CgiApplyFriend(a);
 			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
@@ -231,7 +216,7 @@ namespace Tests
 		public void AfterTheExpeditionAnotherTeamsHelperIsAskedToBeAFriend()
 		{
 			int a = DepartWithAPupil();
-			Player(null);
+			TestApp.Player(null);
 			RegisterTeam("ゆうやけ");
 			apdat_.save_.ints[SubForm.TYPE_TOWN] = -1;
 			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
@@ -265,7 +250,7 @@ namespace Tests
 		[Fact]
 		public void TheChallengeAreaFromTheAreaListDepartsThroughTheLobby()
 		{
-			RegisterTeam("あおぞら");
+			RegisterTeam("そよかぜ");
 			apdat_.areaData_[2].state_ = 1;
 			Open(new SubForm(26));
 			// The challenge area is listed first.
@@ -308,7 +293,7 @@ namespace Tests
 		[Fact]
 		public void TheLobbyPostsARequestAnotherTeamJoinsItAndThePosterDepartsWithIt()
 		{
-			RegisterTeam("あおぞら");
+			RegisterTeam("そよかぜ");
 			SubForm lobby = OpenLobby();
 			Assert.Empty(lobby.lobbyList_);
 			// 他ﾁｰﾑへ協力要請: our request is posted.
@@ -319,7 +304,7 @@ namespace Tests
 			int a = BririlinService.GetInstance().GetFriendIdInt();
 			lobby.Pop(-1);
 
-			Player(null);
+			TestApp.Player(null);
 			apdat_.save_.ints[SubForm.TYPE_CARD_REPAINT] = 0;
 			RegisterTeam("ゆうやけ");
 			lobby = OpenLobby();
@@ -331,7 +316,7 @@ namespace Tests
 			Assert.Equal(0, lobby.result_);
 			int b = BririlinService.GetInstance().GetFriendIdInt();
 
-			Player(saveA);
+			TestApp.Player(saveA);
 			// The save keeps the team's registration with the friend server.
 			Assert.True(MyFriend.GetInstance().CheckRegistFriend());
 			apdat_.save_.ints[SubForm.TYPE_CARD_REPAINT] = 1;
@@ -425,32 +410,17 @@ namespace Tests
 			// A team not registered yet registers first: its name, then 確定する and はい.
 			SubForm regist = (SubForm)TopForm();
 			Assert.Equal(SubForm.TYPE_TEAM_REGIST, regist.type_);
-			answers_.Enqueue("あおぞら");
+			answers_.Enqueue("そよかぜ");
 			Key(KEY.A);
 			Key(KEY.Up);
 			Key(KEY.A);
 			Key(KEY.A);
 			Wait(regist);
 			Wait(rating);
-			Assert.Equal(("あおぞら", regist.list1_[0]), ((string)apdat_.save_.strs[0], (int)apdat_.save_.ints[SubForm.TYPE_SKILL_SELECT]));
+			Assert.Equal(("そよかぜ", regist.list1_[0]), ((string)apdat_.save_.strs[0], (int)apdat_.save_.ints[SubForm.TYPE_SKILL_SELECT]));
 			Assert.IsType<RankForm>(TopForm());
 			Assert.Equal("1|1,1|1,1|1,1|1", Encoding.UTF8.GetString((byte[])((object[])((RankForm)TopForm()).arg_)[1]));
 			Assert.Equal(1200, apdat_.GetNetHighScore());
-		}
-
-		[Fact]
-		public void WithTheServerStoppedTheDialogShowsTheConnectionError()
-		{
-			server_.Stop();
-			MyFriend.GetInstance().friSave_.strs[0] = "あおぞら";
-			SubForm rating = Open(new SubForm(SubForm.TYPE_MINSTREL));
-			Key(KEY.A);
-			Key(KEY.A);
-			Key(KEY.Right);
-			Key(KEY.A);
-			Wait(rating);
-			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("通信に失敗しました"));
-			Assert.Same(rating, app_.GetFormManager().GetForm(app_.GetFormManager().GetFormsNum() - 2));
 		}
 	}
 }

@@ -274,7 +274,7 @@ namespace Tests
 			f.airplane_ = plane;
 			app_.GetFormManager().Push(f);
 			TestApp.Frame(app_);
-			while (Top() != f)
+			for (int n = 0; n < 50 && Top() != f; n++)
 			{
 				Key(KEY.A);
 			}
@@ -293,7 +293,7 @@ namespace Tests
 			Assert.Same(Plane(0), apdat_.airplanes_.ElementAt(list.list1_[0]));
 			Key(SOFT1);
 			Assert.Equal(SubForm.TYPE_PLANE_SORT_MENU, Top().type_);
-			while (Top().menus_[Top().select_][0] != 32)
+			for (int n = 0; n < 50 && Top().menus_[Top().select_][0] != 32; n++)
 			{
 				Key(KEY.Up);
 			}

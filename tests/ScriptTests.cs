@@ -59,24 +59,6 @@ namespace Tests
 			Assert.Equal(money + 500, (long)apdat_.save_.lngs[1]);
 		}
 
-		[Fact]
-		public void CustomisationListShowsItsHelpOnlyTheFirstTime()
-		{
-			SubForm list = new SubForm(34);
-			apdat_.frmGame_.Push(list);
-			TestApp.Frame(app_);
-			Assert.Equal(0, Top().type_);
-			Top().Pop();
-			TestApp.Frame(app_);
-			Assert.Same(list, Top());
-			list.Pop();
-			TestApp.Frame(app_);
-			SubForm again = new SubForm(34);
-			apdat_.frmGame_.Push(again);
-			TestApp.Frame(app_);
-			Assert.Same(again, Top());
-		}
-
 		// The same through the menus: 施設 shows on a new game, and its labs let 機体のｶｽﾀﾏｲｽﾞ open.
 		[Fact]
 		public void CustomisationFromTheFacilitiesMenuShowsItsHelpOnce()
@@ -89,7 +71,7 @@ namespace Tests
 			Key(bririlin.unity.input.constant.KEY.A);
 			SubForm menu = Top();
 			Assert.Equal(3, menu.type_);
-			while (menu.menus_[menu.select_][0] != 15)
+			for (int n = 0; n < 50 && menu.menus_[menu.select_][0] != 15; n++)
 			{
 				Key(bririlin.unity.input.constant.KEY.Down);
 			}

@@ -143,7 +143,7 @@ namespace Tests
 			Key(KEY.Down);
 			Key(KEY.A);
 			Assert.Equal("(attr)", apdat_.manualTexts_[manual.page_]);
-			while (manual.page_ < pages - 1)
+			for (int n = 0; n < 50 && manual.page_ < pages - 1; n++)
 			{
 				Key(KEY.Right);
 			}

@@ -44,7 +44,7 @@ namespace Tests
 			TestApp.Frame(app_);
 			TestApp.Frame(app_);
 			// The medal shop takes no key while its worker reads the store.
-			while (dialog.thState_ == 1)
+			for (int i = 0; i < 500 && dialog.thState_ == 1; i++)
 			{
 				System.Threading.Thread.Sleep(10);
 			}
@@ -131,7 +131,7 @@ namespace Tests
 			Assert.Equal(SubForm.TYPE_BUY_BILLING_ITEM, buy.type_);
 			Key(KEY.Down);
 			Key(KEY.A);
-			while (buy.thState_ == 1)
+			for (int i = 0; i < 500 && buy.thState_ == 1; i++)
 			{
 				System.Threading.Thread.Sleep(10);
 			}
@@ -149,7 +149,7 @@ namespace Tests
 			buy.billingItem_ = (system.billing.ui.BillingItem)system.billing.MyBilling.GetInstance().GetItemList(false).ElementAt(0);
 			buy.billingItem_.state_ = 1;
 			Open(buy);
-			while (buy.thState_ == 1)
+			for (int i = 0; i < 500 && buy.thState_ == 1; i++)
 			{
 				System.Threading.Thread.Sleep(10);
 			}

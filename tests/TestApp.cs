@@ -52,6 +52,27 @@ namespace Tests
             app.OnRenderObject();
         }
 
+        /// <summary>A free loopback port for the server's stand-in.</summary>
+        public static int FreePort()
+        {
+            System.Net.Sockets.TcpListener l = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            l.Start();
+            int port = ((System.Net.IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            return port;
+        }
+
+        /// <summary>Another game on this machine: the service and the friends as its save holds them (null: a new game).</summary>
+        public static void Player(byte[] save)
+        {
+            typeof(system.BririlinService).GetField("instance_", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+            typeof(system.friend.MyFriend).GetField("instance_", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+            if (save != null)
+            {
+                system.BririlinService.GetInstance().ReadGame(save);
+            }
+        }
+
         /// <summary>A new empty resource folder for UnityEngine.Resources.</summary>
         public static string Resources()
         {

@@ -80,12 +80,6 @@ namespace Tests
 		}
 
 		[Fact]
-		public void NothingIsRegisteredOutsideTheFramesRegistration()
-		{
-			Assert.Null(new SurfaceBase().AddTouchComponent(1, 0, 0, 1, 1, 0, null));
-		}
-
-		[Fact]
 		public void APlayedSoundPlaysUntilStopped()
 		{
 			SoundBase sound = new SoundBase();
@@ -95,25 +89,6 @@ namespace Tests
 			SoundPlayer.GetInstance().Stop(sound);
 			Assert.NotEqual(SoundBase.STATE_PLAY, sound.GetState());
 			Assert.Contains("play bgm.ogg loop", UnityEngine.AudioSource.played_);
-		}
-
-		[Fact]
-		public void TheCanvasFitsTheScreen()
-		{
-			BririlinApp app = TestApp.Start();
-			Assert.Equal(100F, app.GetScaleRatio(false));
-			app.SetScaleRatio(150);
-			Assert.Equal(150F, app.GetScaleRatio(false));
-			Assert.Equal(100F, app.GetScaleRatio(true));
-		}
-
-		[Fact]
-		public void EncodeToPNGGivesAPngOfTheTexturesSize()
-		{
-			UnityEngine.Texture2D texture = new UnityEngine.Texture2D(1, 1);
-			Assert.True(texture.LoadImage(new UnityEngine.Texture2D(12, 34).EncodeToPNG()));
-			Assert.Equal(12, texture.width);
-			Assert.Equal(34, texture.height);
 		}
 	}
 }

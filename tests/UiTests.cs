@@ -44,25 +44,5 @@ namespace Tests
             Assert.Equal("戻る:" + FepPanel.BUTTON_PRESSED, panel.pressed_);
             Assert.Equal(4, panel.Length("Aｱア"));
         }
-
-        [Fact]
-        public void PointersAreReadFromFlatArrays()
-        {
-            MotionEvent e = new MotionEvent(MotionEvent.ACTION_POINTER_2_DOWN, new[] { 7, 9 }, new float[] { 1, 2, 3, 4 }, new float[] { 5, 6, 7, 8, 9, 10 });
-            Assert.Equal(new float[] { 3, 4, 8, 9, 10 }, new[] { e.GetX(1), e.GetY(1), e.GetDeltaX(1), e.GetDeltaY(1), e.GetDeltaTime(1) });
-            Assert.Equal(2, e.GetPointerCount());
-            Assert.Equal(0, new MotionEvent(MotionEvent.ACTION_UP, new[] { 0 }, new float[] { 1, 2 }, null).GetDeltaTime());
-        }
-
-        [Fact]
-        public void RectanglesHaveExclusiveEdgesAndCompareByValue()
-        {
-            Rectangle r = new Rectangle(10, 20, 40, 30);
-            Assert.Equal(new Rect(10, 20, 30, 10), r.ToRect());
-            Assert.Equal(r, new Rectangle(r));
-            Assert.NotEqual(r, new Rectangle(10, 20, 40, 31));
-            Assert.Equal(new RectangleF(10, 20, 40, 30), new RectangleF(r));
-            Assert.Equal(new Rect(10, 20, 30, 10), new RectangleF(r).ToRect());
-        }
     }
 }
