@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-using System.Threading;
 using bririlin.unity.ui;
 
 namespace bririlin.unity.system
@@ -11,7 +9,6 @@ namespace bririlin.unity.system
 	public class BririlinBase
 	{
 		private static BririlinBase instance_;
-		private static readonly Queue<ThreadStart> asyncConnects_ = new Queue<ThreadStart>();
 
 		public int reserveSave;
 		public bool reserveSaveEnable = true;
@@ -25,31 +22,9 @@ namespace bririlin.unity.system
 			return instance_;
 		}
 
-		/// <summary>Queues the completion of a connection made on another thread, to be run on the game loop.</summary>
-		public static void PostAsyncConnect(ThreadStart completion)
-		{
-			lock (asyncConnects_)
-			{
-				asyncConnects_.Enqueue(completion);
-			}
-		}
-
-		/// <summary>Runs the completions of the connections that have finished.</summary>
+		/// <summary>Runs the completions of the connections made on other threads; none is queued.</summary>
 		public static void ExecuteAsyncConnects()
 		{
-			while (true)
-			{
-				ThreadStart completion;
-				lock (asyncConnects_)
-				{
-					if (asyncConnects_.Count == 0)
-					{
-						return;
-					}
-					completion = asyncConnects_.Dequeue();
-				}
-				completion();
-			}
 		}
 
 		public void Update()

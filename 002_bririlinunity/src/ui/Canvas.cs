@@ -59,11 +59,6 @@ namespace bririlin.unity.ui
 			backLight_ = on;
 		}
 
-		public static bool IsBackLight()
-		{
-			return backLight_;
-		}
-
 		public void SetSoftLabel(string left, string right, string label3, string label4)
 		{
 			softLabels_ = new string[] { left, right, label3, label4 };

@@ -6,10 +6,6 @@ namespace bririlin.unity.ui
 	/// </summary>
 	public class Dialog
 	{
-		public const int TYPE_YESNO = 3;
-		public const int BUTTON_YES = 4;
-		public const int BUTTON_NO = 8;
-
 		private int type_;
 		private string title_;
 		private string text_ = "";

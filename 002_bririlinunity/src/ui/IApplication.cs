@@ -155,11 +155,6 @@ namespace bririlin.unity.ui
 			return termination_;
 		}
 
-		public void Terminate()
-		{
-			termination_ = true;
-		}
-
 		/// <summary>True while the application is in front.</summary>
 		public bool Visibe()
 		{

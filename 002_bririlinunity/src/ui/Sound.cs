@@ -159,11 +159,6 @@ namespace bririlin.unity.ui
 			sound.GetSource().volume = volume / 100f;
 		}
 
-		public bool IsSuspended()
-		{
-			return suspended_;
-		}
-
 		public void Suspend()
 		{
 			if (!suspended_)
