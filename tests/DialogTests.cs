@@ -62,6 +62,18 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ATapOnTheLabelOfNoAnswersNo()
+		{
+			SubForm dialog = Open(SubForm.MakeDialog("続けますか？", SubForm.BUTTONSTR_HAI_IIE));
+			// "text X,Y "いいえ" …": a tap inside the drawn label.
+			string[] xy = Canvas.GetInstance().GetFrame().Find(d => d.Contains("\"いいえ\"")).Trim().Split(' ')[1].Split(',');
+			Tap(float.Parse(xy[0]) + 10, float.Parse(xy[1]) + 6);
+			TestApp.Frame(app_);
+			Assert.Equal(1, dialog.result_);
+			Assert.Equal(SubForm.TYPE_KIYAKU, ((SubForm)app_.GetFormManager().GetTopForm()).type_);
+		}
+
+		[Fact]
 		public void TapOnAButtonChoosesIt()
 		{
 			SubForm dialog = Open(SubForm.MakeNoMymenu("保存しました"));

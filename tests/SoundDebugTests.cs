@@ -4,6 +4,7 @@ using bririlin.common.cfg;
 using bririlin.unity.surface;
 using bririlin.unity.ui;
 using data;
+using game;
 using form;
 using main;
 using surface;
@@ -106,6 +107,95 @@ namespace Tests
 			Assert.Same(apdat_.frmGame_, app_.GetFormManager().GetTopForm());
 			// The header's medal digits.
 			Assert.Contains("image 248,2 8x12 num2.png [0,0 8x12]", Canvas.GetInstance().GetFrame());
+		}
+
+		[Fact]
+		public void ARecoveredPlanesSalvageOpensWithItsJingleThenTheBaseMusic()
+		{
+			Airplane plane = (Airplane)apdat_.airplanes_.ElementAt(1);
+			apdat_.airplanes_.RemoveElement(plane);
+			plane.state_ = 1;
+			apdat_.salvageAirplanes_.AddElement(plane);
+			SubForm lost = new SubForm(SubForm.TYPE_LOST_PLANE);
+			lost.ary1_ = new java.util.Vector();
+			lost.ary1_.AddElement(plane);
+			lost.airplane_ = plane;
+			app_.GetFormManager().Push(lost);
+			TestApp.Frame(app_);
+			for (int n = 0; n < 50 && app_.GetFormManager().GetTopForm() != lost; n++)
+			{
+				Key(KeyPad.KEY_FIRE);
+			}
+			AudioSource.played_.Clear();
+			Key(KeyPad.KEY_FIRE);
+			TestApp.Frame(app_);
+			Assert.Equal(SubForm.TYPE_SALVAGE, ((SubForm)app_.GetFormManager().GetTopForm()).type_);
+			Assert.Equal(new[] { "stop bgm_lobby.ogg", "play bgm_wh02.ogg" }, AudioSource.played_.Take(2));
+		}
+
+		/// <summary>The debug build's menu, opened by its debug key, with the cursor on the row.</summary>
+		private DebugForm DebugRow(int row)
+		{
+			Config.DEBUG = true;
+			TestApp.Frame(app_);
+			Tap(15, 307);
+			DebugForm debug = (DebugForm)app_.GetFormManager().GetTopForm();
+			for (int i = 0; i < row; i++)
+			{
+				Key(KeyPad.KEY_DOWN);
+			}
+			return debug;
+		}
+
+		private bool Shows(string text)
+		{
+			return Canvas.GetInstance().GetFrame().Exists(d => d.Contains(text));
+		}
+
+		[Fact]
+		public void ThePlaneAndMotionViewersShowTheirListsAndTheBackKeyLeavesThem()
+		{
+			DebugForm debug = DebugRow(18);
+			Assert.Equal("戻る", Canvas.GetInstance().GetSoftLabel(1));
+			Key(KeyPad.KEY_FIRE);
+			Key(KeyPad.KEY_RIGHT);
+			Assert.True(Shows("機体 [001/"));
+			Key(4194304);
+			Key(KeyPad.KEY_DOWN);
+			Key(KeyPad.KEY_FIRE);
+			TestApp.Frame(app_);
+			Assert.True(Shows("ﾌｨｰﾙﾄﾞ  000/"));
+			Key(4194304);
+			Assert.True(Shows("モーション確認"));
+			Assert.Same(debug, app_.GetFormManager().GetTopForm());
+		}
+
+		[Fact]
+		public void DebugInfoTurnsOnTheMainMenusTimeStrip()
+		{
+			DebugRow(25);
+			Key(KeyPad.KEY_FIRE);
+			Assert.True(Shows("\"ON\""));
+			Key(4194304);
+			TestApp.Frame(app_);
+			Key(KeyPad.KEY_FIRE);
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => System.Text.RegularExpressions.Regex.IsMatch(d, "\"\\d+日 *\\d+時 *\\d+分\""));
+		}
+
+		[Fact]
+		public void RankUpAndEndingOpenTheirDialogs()
+		{
+			DebugRow(22);
+			Key(KeyPad.KEY_FIRE);
+			Assert.Equal(SubForm.DO_RANKUP, ((SubForm)app_.GetFormManager().GetTopForm()).type_);
+			((SubForm)app_.GetFormManager().GetTopForm()).Pop();
+			TestApp.Frame(app_);
+			for (int i = 22; i < 27; i++)
+			{
+				Key(KeyPad.KEY_DOWN);
+			}
+			Key(KeyPad.KEY_FIRE);
+			Assert.Equal(SubForm.DO_DEBUG_ENDING, ((SubForm)app_.GetFormManager().GetTopForm()).type_);
 		}
 
 		[Fact]
