@@ -152,7 +152,7 @@ namespace form
 		public const int TYPE_METHODLOAD = 204;
 		public const int TYPE_TECHNOLOGY_LVUP = 206;
 		public const int TYPE_DIALOG_MEDAL = 208;
-		public const int TYPE_DIALOG_MONEY = 210;
+		public const int TYPE_DIALOG_MONEY = 196;
 		public const int TYPE_BILLING_ERR = 212;
 		public const int TYPE_LOST_COMMAND_MENU = 214;
 		public const int TYPE_LOBBY = 216;
