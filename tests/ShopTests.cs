@@ -62,6 +62,7 @@ namespace Tests
 			apdat_.AddShopGoods(new DataPack(new Item(apdat_.itemData_[1])), 100);
 			apdat_.AddShopGoods(new DataPack(new Item(apdat_.itemData_[3])), 500);
 			apdat_.save_.lngs[1] = 700;
+			long potions = apdat_.GetStockItem(1);
 			SubForm shop = Open(new SubForm(21));
 			Assert.True(Shows("回復薬") && Shows("飛行帽"));
 			Key(KEY.A);
@@ -73,7 +74,7 @@ namespace Tests
 			Key(KEY.A);
 			TestApp.Frame(app_);
 			Assert.Equal(100L, (long)apdat_.save_.lngs[1]);
-			Assert.Equal(1L, apdat_.GetItem(1, 0).GetStock());
+			Assert.Equal(potions + 1, apdat_.GetItem(1, 0).GetStock());
 			Assert.Equal(1L, apdat_.GetItem(3, 0).GetStock());
 			Key(KEY.A);
 			Assert.Equal("お金が足りません", Top().text_);
@@ -83,8 +84,9 @@ namespace Tests
 		[Fact]
 		public void SellingOneGivesHalfItsPrice()
 		{
-			// Without the new game's spare parts, which the list shows first.
+			// Without the new game's spare parts and stock, which the list shows first.
 			apdat_.parts_.RemoveAllElements();
+			apdat_.SubStockItem(1, apdat_.GetStockItem(1));
 			apdat_.AddStockItem(3, 0, 2);
 			apdat_.save_.lngs[1] = 0;
 			SubForm pawn = new SubForm(SubForm.TYPE_PAWN_SHOP);
@@ -102,6 +104,8 @@ namespace Tests
 		[Fact]
 		public void TheBelongingsListTheItemsHeld()
 		{
+			// Without the new game's spare parts, which fill the first page.
+			apdat_.parts_.RemoveAllElements();
 			apdat_.AddStockItem(4, 0, 1);
 			Key(KEY.A);
 			Key(KEY.Down);

@@ -235,9 +235,16 @@ namespace form
 			return formMan_.ChangeCurrentForm(apdat_.frmBattle_);
 		}
 
-		/// <summary>Ends the expedition: 0 the goal, 1 wiped out, 2 retreated.</summary>
+		/// <summary>Ends the expedition: 0 the goal, 1 wiped out, 2 retreated. The tools loaded for it come back to the stock (a use takes its own away).</summary>
 		public void ChangeResult(int result)
 		{
+			for (int i = 0; result_ == -1 && i < apdat_.advInventoryRecord_.Length; i++)
+			{
+				if (apdat_.advInventoryRecord_[i] != -1)
+				{
+					apdat_.AddStockItem(apdat_.advInventoryRecord_[i], 0, 1);
+				}
+			}
 			result_ = result;
 			resultStep_ = 0;
 		}

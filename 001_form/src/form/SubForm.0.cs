@@ -308,7 +308,8 @@ namespace form
 		public int wait_;
 		public int waitArg_;
 		public int dialogId_;
-		public int result_;
+		// -1 until the dialog answers: a dialog closed without an answer is cancelled.
+		public int result_ = -1;
 		public int saveState_;
 		public int talkType_;
 		public int humanCharaIndex_ = -1;

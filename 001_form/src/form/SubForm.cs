@@ -1490,7 +1490,7 @@ namespace form {
                 list1_ = new int[apdat_.items_.Length];
                 for (int n = 0; n < apdat_.items_.Length; n++)
                 {
-                    list1_[n] = (int)apdat_.items_[n].GetStock();
+                    list1_[n] = apdat_.items_[n] == null ? 0 : (int)apdat_.items_[n].GetStock();
                 }
                 ary1_ = new java.util.Vector();
                 ary2_ = new java.util.Vector();
@@ -4133,7 +4133,7 @@ namespace form {
                 for (int n = 0; n < apdat_.items_.Length; n++)
                 {
                     game.Item item = apdat_.items_[n];
-                    if (item.GetCategoryId() != 2)
+                    if (item == null || item.GetCategoryId() != 2)
                     {
                         continue;
                     }

@@ -4,7 +4,7 @@ using java.io;
 
 namespace game
 {
-	/// <summary>Owned stock of one item kind at one quality.</summary>
+	/// <summary>One item kind at one quality; its count is the kind's one count, kept by its data record.</summary>
 	public class Item
 	{
 		public const int STATE_STORE = 1;
@@ -13,7 +13,6 @@ namespace game
 		public int id_;
 		private data.ItemData data_;
 		private int quality_;
-		private long stock_;
 
 		public Item(data.ItemData d)
 		{
@@ -25,7 +24,8 @@ namespace game
 		public Item(InputStream input) : this(main.AppData.GetInstance().itemData_[StreamUtil.ReadInt(input)])
 		{
 			quality_ = StreamUtil.ReadInt(input);
-			stock_ = StreamUtil.ReadLong(input);
+			// The count written with the item; the data record brings the count back.
+			StreamUtil.ReadLong(input);
 		}
 
 		public data.ItemData GetData()
@@ -75,7 +75,7 @@ namespace game
 
 		public long GetStock()
 		{
-			return stock_;
+			return data_.GetStock();
 		}
 
 		public void AddStock()
@@ -86,7 +86,6 @@ namespace game
 		/// <summary>The data record keeps the stock of every quality together.</summary>
 		public void AddStock(int num)
 		{
-			stock_ += num;
 			data_.AddStock(num);
 		}
 
@@ -183,7 +182,7 @@ namespace game
 		{
 			StreamUtil.WriteInt(bout, id_);
 			StreamUtil.WriteInt(bout, quality_);
-			StreamUtil.WriteLong(bout, stock_);
+			StreamUtil.WriteLong(bout, GetStock());
 		}
 	}
 }

@@ -159,7 +159,8 @@ namespace main
 			sortiePilots_ = new Character[SORTIE_MAX];
 			sortiePlanes_ = new Airplane[SORTIE_MAX];
 			itemTable_ = new Item[itemData_.Length][];
-			System.Collections.Generic.List<Item> items = new System.Collections.Generic.List<Item>();
+			// One entry per item id, at the id's index (null where no item has the id).
+			items_ = new Item[itemData_.Length];
 			for (int i = 0; i < itemData_.Length; i++)
 			{
 				if (itemData_[i] == null)
@@ -171,10 +172,9 @@ namespace main
 				{
 					itemTable_[i][q] = new Item(itemData_[i]);
 					itemTable_[i][q].SetQuality(q);
-					items.Add(itemTable_[i][q]);
 				}
+				items_[i] = itemTable_[i][0];
 			}
-			items_ = items.ToArray();
 			airplanes_ = new Vector();
 			salvageAirplanes_ = new Vector();
 			parts_ = new Vector();
@@ -279,15 +279,8 @@ namespace main
 				}
 			}
 
-			// Items, planes and parts first: the characters, the hangar and the packs refer to them.
-			bin = Block(38);
-			n = StreamUtil.ReadInt(bin);
-			for (int i = 0; i < n; i++)
-			{
-				Item item = new Item(bin);
-				itemTable_[item.id_][item.GetQuality()].AddStock((int)item.GetStock());
-			}
-
+			// Planes and parts first: the characters, the hangar and the packs refer to them. The
+			// items' counts came back with their data records (block 38 repeats them).
 			bin = Block(8);
 			n = StreamUtil.ReadInt(bin);
 			for (int i = 0; i < n; i++)

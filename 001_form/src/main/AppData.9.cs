@@ -19,10 +19,10 @@ namespace main
 			return itemId < 0 ? null : itemTable_[itemId][quality];
 		}
 
-		/// <summary>-1 for no item (id -1), as an empty reinforce slot has.</summary>
+		/// <summary>The index in items_ of the item id's one entry; -1 for no item (id -1), as an empty reinforce slot has.</summary>
 		public int GetItemIndex(int itemId, int quality)
 		{
-			return itemId < 0 ? -1 : Array.IndexOf(items_, GetItem(itemId, quality));
+			return itemId < 0 ? -1 : Array.IndexOf(items_, GetItem(itemId, 0));
 		}
 
 		public void AddStockItem(int itemId, int quality, int num)
@@ -30,16 +30,10 @@ namespace main
 			GetItem(itemId, quality).AddStock(num);
 		}
 
-		/// <summary>Takes num of the item id away, the lowest quality first.</summary>
+		/// <summary>Takes num of the item id away from its one count.</summary>
 		public void SubStockItem(int id, long num)
 		{
-			for (int q = 0; q < itemTable_[id].Length && num > 0; q++)
-			{
-				Item item = itemTable_[id][q];
-				long n = Math.Min(item.GetStock(), num);
-				item.AddStock((int)-n);
-				num -= n;
-			}
+			itemData_[id].AddStock((int)-num);
 		}
 
 		public void AddStockParts(Parts parts, bool popup = false)
