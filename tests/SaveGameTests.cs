@@ -102,6 +102,26 @@ namespace Tests
         }
 
         [Fact]
+        public void ALoadAfterALoadKeepsTheItemCounts()
+        {
+            InTempFolders(() =>
+            {
+                AppData first = NewAppData();
+                first.NewGame();
+                first.AddNewCharacter(new Character(first.characters_.Length) { type_ = 3, name_ = "ルイ" });
+                first.AddStockItem(2, 0, 3);
+                first.SaveGame(false, true);
+                AppData second = NewAppData();
+                Assert.True(second.LoadGame());
+                second.SaveGame(false, true);
+                AppData third = NewAppData();
+                Assert.True(third.LoadGame());
+                // The new game's 3 and 1 (defsave.tsv), and the 3 added.
+                Assert.Equal((3L, 1L, 3L), (third.GetStockItem(1), third.GetStockItem(9), third.items_[2].GetStock()));
+            });
+        }
+
+        [Fact]
         public void NothingToContinueInAnEmptyFolder()
         {
             InTempFolders(() =>
