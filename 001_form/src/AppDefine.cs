@@ -49,7 +49,7 @@ public static class AppDefine
 	public const int BATTLEFIELD_DEPTH2 = 3000;
 
 	public const int ITEM_TYPE_MEDAL9 = 9;
-	public const int DECORATION_MAX = 10;
+	public const int DECORATION_MAX = 2;
 	public const int DIRECTION_DOWN = 0;
 	public const int MS_GIRL_FRIEND_QUEST = 1;
 	public const int PAINTCOLOR_NUM = 8;

@@ -4,5 +4,8 @@ namespace data
 	public class PhotoBonusData : BaseData
 	{
 		public int points_;
+		// The prize: a packed element id and its count.
+		public int item_;
+		public int itemNum_;
 	}
 }

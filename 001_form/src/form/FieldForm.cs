@@ -260,10 +260,10 @@ namespace form
 				f.arg1_ = result_ == 0 ? 0 : 1;
 				if (result_ != 0)
 				{
-					// Nothing is won; the counters only keep what the save holds.
+					// Nothing is won; the counters show the trip's turns and keep what the save holds.
 					StageData stage = apdat_.field_.stage_;
 					f.qlist2_ = new int[][] {
-						new int[] { stage.highscoreTurn_, 0, 0, 1, 0, 0, 0 },
+						new int[] { apdat_.field_.GetTurn(), 0, 0, 1, 0, 0, 0 },
 						new int[] { (int)apdat_.save_.ints[EnumISave.ADVENTURE_STAR.num_], 0, 0, 1, 0, 0, 0 },
 						new int[] { stage.achieveRatio_, 0, 0, 1, 0, 0, 0 },
 						new int[] { 0, 0, 0, 1, 0, 0, 0 },

@@ -46,6 +46,7 @@ namespace form
 				ReserveAutoSave = false;
 				apdat_.AutoSave();
 			}
+			apdat_.UpdateStamina();
 			// A lab's work whose time has passed shows its finish.
 			SubForm labo = apdat_.GetLaboFinishForm();
 			if (labo != null)

@@ -195,8 +195,8 @@ namespace form
                             {
                                 apdat_.save_.ints[EnumISave.ADVENTURE_STAR.num_] = 0;
                             }
-                            // Fewer turns is better, and -1 means no record yet.
-                            if (stage_.highscoreTurn_ == -1 || qlist2_[0][0] < stage_.highscoreTurn_)
+                            // Fewer turns is better, and -1 means no record yet; only a clear (arg1_ 0) sets it.
+                            if (arg1_ == 0 && (stage_.highscoreTurn_ == -1 || qlist2_[0][0] < stage_.highscoreTurn_))
                             {
                                 //最高スコア更新
                                 stage_.highscoreTurn_ = qlist2_[0][0];

@@ -14,6 +14,12 @@ namespace form
 		private static readonly int[] ANNOUNCE_TYPES = { TYPE_RANKUP, TYPE_NEW_AIRPLANE, TYPE_NEW_PARTS, TYPE_NEW_LUNCH, TYPE_GIFT, TYPE_WAIRO_GIFT, TYPE_PHOTO_BONUS, TYPE_GUEST };
 		// The frame the announcements' text shows from, as their draw counts it.
 		private const int REWARD_TEXT_FRAME = 17;
+		// The special bonus's box opens at this frame (its draw's apear).
+		private const int SPECIAL_BONUS_OPEN_FRAME = 30;
+		// The award's text is whole at this frame (its draw's clip, 3 a frame up to 105).
+		private const int DECORATION_TEXT_FRAME = 35;
+		// A town's growth_ is in hundredths of a percent, 100% at most (TownData.GetGrowth).
+		private const int TOWN_GROWTH_MAX = 10000;
 		// The battle's command dialogs: 155 the command (attack or skill), 53 a skill card, 51 an arms card.
 		private static readonly int[] COMMAND_TYPES = { TYPE_SKILL_CHARA, TYPE_SKILL_SELECT, TYPE_ARMS_SELECT, TYPE_TARGET_SELECT, TYPE_CARD_SELECT, TYPE_CARD_REPAINT, 51, 53, 155 };
 		private static readonly int[] BATTLE_TYPES = COMMAND_TYPES.Concat(REWARD_TYPES).ToArray();
@@ -161,6 +167,21 @@ namespace form
 		/// <summary>The medal info pages with left and right; the others close on a tap once shown; back closes all.</summary>
 		private bool _updateReward()
 		{
+			if (type_ == TYPE_ADV_SPECIAL_BONUS && !switch1_)
+			{
+				return UpdateSpecialBonus();
+			}
+			if (type_ == TYPE_TOWN_GROWTH && mode_ != MODE_RESULT)
+			{
+				return UpdateTownGrowth();
+			}
+			if (type_ == TYPE_ACQUIRE_DECORATION && !switch1_)
+			{
+				// The award's text is revealed (MODE_CLOSING) until its clip is full.
+				mode_ = MODE_CLOSING;
+				switch1_ = ++frame_ >= DECORATION_TEXT_FRAME;
+				return true;
+			}
 			if (type_ == TYPE_DECORATION_INFO)
 			{
 				if (canvas_.CheckKeyRepeat(CTRL.LEFT))
@@ -174,11 +195,81 @@ namespace form
 			}
 			else if (canvas_.CheckKeyPulse(CTRL.A) && (frame_ >= REWARD_TEXT_FRAME || Array.IndexOf(ANNOUNCE_TYPES, type_) == -1))
 			{
+				if (type_ == TYPE_PHOTO_BONUS || (type_ == TYPE_GIFT && password_ == null))
+				{
+					GiveDataPack(data_);
+				}
+				if (type_ == TYPE_ACQUIRE_DECORATION)
+				{
+					// The rank the award announces is earned now.
+					decoration_.acquireDate_[decoration_.acquireRank_] = main.AppData.GetTimeMillis();
+					decoration_.acquireRank_++;
+					decoration_.acquireOk_ = false;
+				}
 				return Pop(0);
 			}
 			if (apdat_.IsPushSoftLabel(Command.RETURN))
 			{
 				return Pop(-1);
+			}
+			return true;
+		}
+
+		/// <summary>The box opens at SPECIAL_BONUS_OPEN_FRAME (FIRE opens it at once) and its prize, data_, is given.</summary>
+		private bool UpdateSpecialBonus()
+		{
+			frame_++;
+			if (frame_ < SPECIAL_BONUS_OPEN_FRAME && !canvas_.CheckKeyPulse(CTRL.A))
+			{
+				return true;
+			}
+			frame_ = Math.Max(frame_, SPECIAL_BONUS_OPEN_FRAME);
+			switch1_ = true;
+			GiveDataPack(data_);
+			return true;
+		}
+
+		/// <summary>The prize of a reward: an item's count (opt_[0]) to the stock, or the part.</summary>
+		private void GiveDataPack(DataPack pack)
+		{
+			if (pack.type_ == DataPack.TYPE_ITEM)
+			{
+				apdat_.AddStockItem(pack.GetItem().GetItemId(), pack.GetItem().GetQuality(), Math.Max(pack.opt_[0], 1));
+			}
+			else if (pack.type_ == DataPack.TYPE_PARTS)
+			{
+				apdat_.AddStockParts(pack.GetParts());
+			}
+		}
+
+		/// <summary>
+		/// The defeats (row 0) then the growth (row 1) count up by their steps (FIRE all at once); the
+		/// town's growth_ then holds the sum shown, up to 100%, and FIRE closes.
+		/// </summary>
+		private bool UpdateTownGrowth()
+		{
+			frame_++;
+			bool skip = canvas_.CheckKeyPulse(CTRL.A);
+			foreach (int[] row in qlist1_)
+			{
+				row[5]++;
+			}
+			int[] d = qlist1_[select_];
+			if (d[5] >= 0)
+			{
+				int t = skip ? d[1] : Math.Min(Math.Max(d[3], 1), d[1]);
+				d[1] -= t;
+				d[0] += t;
+			}
+			if (d[1] == 0 && select_ == 0)
+			{
+				select_ = 1;
+			}
+			else if (d[1] == 0)
+			{
+				town_.growth_ = Math.Min(d[0], TOWN_GROWTH_MAX);
+				ary1_ = new java.util.Vector();
+				mode_ = MODE_RESULT;
 			}
 			return true;
 		}

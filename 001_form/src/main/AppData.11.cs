@@ -1,3 +1,4 @@
+using bririlin.unity.util;
 using data;
 using game;
 using form;
@@ -58,6 +59,35 @@ namespace main
 		public int GetStaminaMax(int rank)
 		{
 			return 10 + rank * 2;
+		}
+
+		// One stamina comes back a minute.
+		public const long STAMINA_RECOVER_MILLIS = 60000L;
+		// The event of the runway's repair (opcode 17: the stamina full, the time recorded).
+		public const int EVENT_RUNWAY_REPAIR = 600;
+
+		/// <summary>
+		/// Stamina comes back one each STAMINA_RECOVER_MILLIS from the time recorded in lngs[3]; the
+		/// last one is the runway's repair. Full, the recorded time is now.
+		/// </summary>
+		public void UpdateStamina()
+		{
+			long now = GetTimeMillis();
+			int lack = GetStaminaMax() - (int)save_.ints[25];
+			long n = (now - (long)save_.lngs[3]) / STAMINA_RECOVER_MILLIS;
+			if (lack <= 0)
+			{
+				save_.lngs[3] = (SecureLong)now;
+			}
+			else if (n >= lack)
+			{
+				ExecEvent(EVENT_RUNWAY_REPAIR);
+			}
+			else if (n > 0)
+			{
+				AddStamina((int)n);
+				save_.lngs[3] = (SecureLong)((long)save_.lngs[3] + n * STAMINA_RECOVER_MILLIS);
+			}
 		}
 
 		/// <summary>The pupil at hand (its id in the save), or null.</summary>

@@ -134,6 +134,8 @@ namespace main
 			while (given < photoBonusData_.Length && photoBonusData_[given] != null && (int)save_.ints[124] >= photoBonusData_[given].points_)
 			{
 				AddPopupMessage(0, photoBonusData_[given].name_);
+				// Opcode 43 opens PHOTO_BONUS with the prize, which closing it gives.
+				ExecuteScript(new int[][] { new int[] { 43, photoBonusData_[given].item_, photoBonusData_[given].itemNum_ } });
 				given++;
 			}
 			save_.ints[125] = (SecureInt)given;

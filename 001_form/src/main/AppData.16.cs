@@ -7,10 +7,11 @@ namespace main
 {
 	public partial class AppData
 	{
-		/// <summary>The team climbs num ranks (one when none is given).</summary>
+		/// <summary>The team climbs num ranks (one when none is given); the stamina is full again (RANKUP's second page).</summary>
 		public void RankUp(int num = 0)
 		{
 			save_.ints[EnumISave.STAR_RANK.num_] = (SecureInt)((int)save_.ints[EnumISave.STAR_RANK.num_] + System.Math.Max(num, 1));
+			ExecuteScript(new int[] { 17, 0 }, false, null, null, null);
 		}
 
 		/// <summary>A guest of GUESTCHARAS (by character id) comes to the base or leaves: its row's bit, and the guest at hand.</summary>

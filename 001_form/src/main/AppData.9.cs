@@ -58,18 +58,10 @@ namespace main
 			shopGoods_.AddElement(pack);
 		}
 
-		/// <summary>
-		/// An item of the packed id given as a prize; a rank above 0 picks instead a random
-		/// item of that rank. Null when nothing fits.
-		/// </summary>
-		public DataPack MakeRandomItem(int id, int rank, int attribute, bool popup, StageData stage)
+		/// <summary>num of the packed id given as a prize (the count in opt_[0]); null when nothing fits.</summary>
+		public DataPack MakeRandomItem(int id, int num, int attribute, bool popup, StageData stage)
 		{
-			DataPack pack = UnpackElements(id, 0, attribute);
-			if (rank > 0)
-			{
-				ItemData[] list = Array.FindAll(itemData_, d => d != null && d.GetRank() == rank && !d.IsMedalshopCategory());
-				pack = list.Length == 0 ? null : new DataPack(GetItem(list[Util.Random(list.Length)].id_, 0));
-			}
+			DataPack pack = UnpackElements(id, num, attribute);
 			if (pack != null && popup)
 			{
 				AddPopupMessage(0, pack.GetName() + "を入手しました");
