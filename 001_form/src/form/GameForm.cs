@@ -47,6 +47,10 @@ namespace form
 				apdat_.AutoSave();
 			}
 			apdat_.UpdateStamina();
+			if (apdat_.AwardDecoration() != null)
+			{
+				return true;
+			}
 			// A lab's work whose time has passed shows its finish.
 			SubForm labo = apdat_.GetLaboFinishForm();
 			if (labo != null)

@@ -717,7 +717,8 @@ private void _draw4a(bririlin.unity.ui.Graphics g){if(this.type_==TYPE_LVUP_TECH
     y1+=30;
     string prz1=string.Empty;
     // The prize is worked out from the first prize list entry only when the quest has no prize
-    // text of its own. Otherwise prz1 stays empty.
+    // text of its own. Otherwise the text is the prize.
+    if(StringEx.Length(this.quest_.data_.prizeText_)>0)prz1=this.quest_.data_.prizeText_;
     if(StringEx.Length(this.quest_.data_.prizeText_)==0
         &&this.quest_.GetPrizeList().Length>0){
         int[] prz=this.quest_.GetPrizeList()[0];

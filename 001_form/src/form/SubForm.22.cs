@@ -387,6 +387,9 @@ namespace form
 				{
 					apdat_.itemData_[quest.questData_[QuestData.ARRAY_TARGET_NUM]].AddStock(-quest.questData_[QuestData.ARRAY_COUNT]);
 				}
+				// 成功報酬 (43) shows the prize over the list once this closes.
+				SubForm prize = new SubForm(43);
+				prize.quest_ = quest;
 				if (quest.data_.successScript_ != null)
 				{
 					apdat_.ExecuteScript(quest.data_.successScript_);
@@ -395,6 +398,7 @@ namespace form
 				{
 					quest.AcquirePrize();
 				}
+				Push(prize);
 				return Pop(0);
 			}
 			if (quest.state_ == 0)

@@ -115,6 +115,11 @@ namespace game
 			main.AppData apdat = main.AppData.GetInstance();
 			foreach (int[] prize in GetPrizeList())
 			{
+				// The first prize of a quest without a prize text is given by its 成功報酬 (43) when that closes.
+				if (prize == GetPrizeList()[0] && prize[0] == 0 && string.IsNullOrEmpty(data_.prizeText_))
+				{
+					continue;
+				}
 				DataPack dp = apdat.UnpackElements(prize[1]);
 				if (dp.type_ == EnumPType.ITEM)
 				{

@@ -46,6 +46,19 @@ namespace main
 			return count;
 		}
 
+		/// <summary>A medal whose counted value reaches its next rank's goal is awarded: opcode 35 opens ACQUIRE_DECORATION; null when none.</summary>
+		public bririlin.unity.form.FormBase AwardDecoration()
+		{
+			foreach (DecorationData deco in decorationData_)
+			{
+				if (deco != null && !deco.acquireOk_ && !deco.CheckRankMax() && deco.GetAcquireValue()[0] >= deco.GetAcquireValue()[1])
+				{
+					return ExecuteScript(new int[][] { new int[] { 35, deco.id_ } });
+				}
+			}
+			return null;
+		}
+
 		/// <summary>The day's bonus (a bit of calendarBonus_ by CALBONUSTEXT row) on or off.</summary>
 		public void SetCalendarBonus(int id, bool on)
 		{
