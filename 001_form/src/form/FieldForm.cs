@@ -183,6 +183,8 @@ namespace form
 			{
 				stage.clearCnt_++;
 				ChangeResult(0);
+				// The stage's clear event (what it opens), with the leader's name.
+				apdat_.ExecEvent(AppData.EVENT_STAGE_CLEAR + stage.id_, apdat_.GetLeader().name_);
 				return true;
 			}
 			if (chip[2] >= 100)

@@ -65,6 +65,8 @@ namespace main
 		public const long STAMINA_RECOVER_MILLIS = 60000L;
 		// The event of the runway's repair (opcode 17: the stamina full, the time recorded).
 		public const int EVENT_RUNWAY_REPAIR = 600;
+		// The events of the stages' clears, by stage id.
+		public const int EVENT_STAGE_CLEAR = 700;
 
 		/// <summary>
 		/// Stamina comes back one each STAMINA_RECOVER_MILLIS from the time recorded in lngs[3]; the

@@ -414,9 +414,15 @@ namespace main
 				} else if (category == 1 && partsData_[no].state_ == 0) {
 					partsData_[no].Find(popup);
 					partsData_[no].StartShopSale(popup);
+					f = new SubForm(SubForm.TYPE_NEW_PARTS);
+					((SubForm)f).data_ = new DataPack(partsData_[no]);
+					Push(f);
 				} else if (category == 2 && airplaneData_[no].state_ == 0) {
 					airplaneData_[no].Find(popup);
 					airplaneData_[no].StartShopSale(popup);
+					f = new SubForm(SubForm.TYPE_NEW_AIRPLANE);
+					((SubForm)f).data_ = new DataPack(airplaneData_[no]);
+					Push(f);
 				}
 				break;
 			}

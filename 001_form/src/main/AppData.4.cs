@@ -243,8 +243,9 @@ namespace main
 			}
 			save_ = new SaveData(record);
 			InitGameState();
-			eventNum_ = new int[save_.pros[0].ints.Length];
-			for (int i = 0; i < eventNum_.Length; i++)
+			// A save made before events were added counts the new ones as not run.
+			eventNum_ = new int[System.Math.Max(eventData_.Length, save_.pros[0].ints.Length)];
+			for (int i = 0; i < save_.pros[0].ints.Length; i++)
 			{
 				eventNum_[i] = save_.pros[0].ints[i];
 			}

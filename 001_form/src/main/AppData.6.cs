@@ -10,9 +10,6 @@ namespace main
 {
 	public partial class AppData : SaveRecorder
 	{
-		// The opcode the line executor leaves free: {6, seconds} puts the lines after it off as a DelayEvent.
-		public const int SCRIPT_DELAY = 6;
-
 		/// <summary>The form the last stopped script waits on; its lines go on once the form has ended.</summary>
 		public FormBase scriptWaitForm_;
 
@@ -48,10 +45,6 @@ namespace main
 			}
 			int at = popupScriptBuffer_.Size();
 			for (int i = start; i < script.Length; i++) {
-				if (script[i][0] == SCRIPT_DELAY) {
-					delayEvents_.AddElement(new DelayEvent(GetDelayId(script), i + 1, args, argi, GetTimeMillis() + script[i][1] * 1000L));
-					return null;
-				}
 				FormBase f = ExecuteScript(script[i], popup, args, argi, script);
 				if (f != null) {
 					if (i + 1 < script.Length) {
