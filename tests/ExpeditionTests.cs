@@ -138,5 +138,72 @@ namespace Tests
 			Assert.True(shot());
 			Assert.True(Shows("ソラの攻撃!!"));
 		}
+
+		/// <summary>FIRE and some frames, each dialog's type noted, until the base is back on top.</summary>
+		private System.Collections.Generic.List<int> CloseAllToTheBase()
+		{
+			System.Collections.Generic.List<int> seen = new System.Collections.Generic.List<int>();
+			for (int i = 0; i < 100 && TopForm() != apdat_.frmGame_; i++)
+			{
+				if (TopForm() is SubForm s)
+				{
+					seen.Add(s.type_);
+				}
+				Key(KEY.A);
+				Frames(40);
+			}
+			Assert.Same(apdat_.frmGame_, TopForm());
+			return seen;
+		}
+
+		// 草原の入口 from its start to its goal, the 4th turn on its casket's cell (no enemy there).
+		private static readonly int[] CLEAR_ROUTE = { KEY.Right, KEY.Right, KEY.Left, KEY.Right, KEY.Right, KEY.Down, KEY.Right };
+
+		[Fact]
+		public void AFirstClearGivesItsBonusesGrowsTheTownAndOpensTheNextStage()
+		{
+			TownData town = apdat_.townData_[0];
+			town.ChangeState(1);
+			long potions = apdat_.itemData_[1].GetStock();
+			long scrap = apdat_.itemData_[2].GetStock();
+			Depart();
+			foreach (int key in CLEAR_ROUTE)
+			{
+				Key(key);
+			}
+			Assert.Equal(1, apdat_.stageData_[0].clearCnt_);
+			System.Collections.Generic.List<int> seen = CloseAllToTheBase();
+			Assert.Contains(SubForm.TYPE_ADV_SPECIAL_BONUS, seen);
+			Assert.Contains(SubForm.TYPE_TOWN_GROWTH, seen);
+			Assert.Contains(SubForm.TYPE_GUEST, seen);
+			Assert.Contains(SubForm.TYPE_GIFT, seen);
+			// The first-clear prize (回復薬 x3, the casket's one besides) and the exploration prize (鉄くず x5).
+			Assert.Equal(potions + 1 + apdat_.stageData_[0].firstPrizeItemNum_, apdat_.itemData_[1].GetStock());
+			Assert.Equal(scrap + apdat_.stageData_[0].achievePrizeItemNum_, apdat_.itemData_[2].GetStock());
+			Assert.True(town.growth_ > 0);
+			Assert.NotEqual(0, apdat_.stageData_[1].state_);
+			Assert.Equal(7, apdat_.stageData_[0].highscoreTurn_);
+		}
+
+		[Fact]
+		public void ARetreatShowsTheTripsTurnsAndKeepsNoBestTurns()
+		{
+			Depart();
+			Key(KEY.Right);
+			Key(KEY.Left);
+			Key(SOFT2);
+			Frames(5);
+			Key(KEY.A);
+			SubForm result = null;
+			for (int i = 0; i < 100 && result == null; i++)
+			{
+				Key(KEY.A);
+				Frames(10);
+				result = TopForm() is SubForm s && s.type_ == SubForm.TYPE_ADVENTURE_RESULT ? s : null;
+			}
+			Assert.Equal(2, result.qlist2_[0][0]);
+			CloseAllToTheBase();
+			Assert.Equal(-1, apdat_.stageData_[0].highscoreTurn_);
+		}
 	}
 }

@@ -119,6 +119,126 @@ namespace Tests
 			Assert.Equal(1, apdat_.delayEvents_.Size());
 		}
 
+		/// <summary>FIRE and some frames, each dialog's type noted, until the base is back on top.</summary>
+		private System.Collections.Generic.List<int> CloseAll()
+		{
+			System.Collections.Generic.List<int> seen = new System.Collections.Generic.List<int>();
+			for (int i = 0; i < 60 && app_.GetFormManager().GetTopForm() != apdat_.frmGame_; i++)
+			{
+				if (Top() != null)
+				{
+					seen.Add(Top().type_);
+				}
+				Key(bririlin.unity.input.constant.KEY.A);
+				for (int j = 0; j < 40; j++)
+				{
+					TestApp.Frame(app_);
+				}
+			}
+			Assert.Same(apdat_.frmGame_, app_.GetFormManager().GetTopForm());
+			return seen;
+		}
+
+		// Stamina comes back one a minute from the recorded time; the last one is the runway's repair (opcode 17).
+		[Fact]
+		public void StaminaComesBackOverTimeAndTheRunwaysRepairFillsIt()
+		{
+			int repairs = apdat_.eventNum_[AppData.EVENT_RUNWAY_REPAIR];
+			apdat_.save_.ints[25] = 0;
+			apdat_.save_.lngs[3] = AppData.GetTimeMillis() - 3 * AppData.STAMINA_RECOVER_MILLIS - 1000;
+			TestApp.Frame(app_);
+			Assert.Equal(3, (int)apdat_.save_.ints[25]);
+			Assert.Equal(repairs, apdat_.eventNum_[AppData.EVENT_RUNWAY_REPAIR]);
+			apdat_.save_.lngs[3] = AppData.GetTimeMillis() - apdat_.GetStaminaMax() * AppData.STAMINA_RECOVER_MILLIS;
+			TestApp.Frame(app_);
+			Assert.Equal(apdat_.GetStaminaMax(), (int)apdat_.save_.ints[25]);
+			Assert.Equal(repairs + 1, apdat_.eventNum_[AppData.EVENT_RUNWAY_REPAIR]);
+			Assert.True(AppData.GetTimeMillis() - (long)apdat_.save_.lngs[3] < AppData.STAMINA_RECOVER_MILLIS);
+		}
+
+		[Fact]
+		public void ARankUpRefillsTheStaminaToTheNewRanksMax()
+		{
+			apdat_.save_.ints[25] = 0;
+			int max = apdat_.GetStaminaMax();
+			apdat_.RankUp();
+			Assert.True(apdat_.GetStaminaMax() > max);
+			Assert.Equal(apdat_.GetStaminaMax(), (int)apdat_.save_.ints[25]);
+		}
+
+		[Fact]
+		public void ThePhotoBonusOpensWithItsItemAndGivesIt()
+		{
+			ItemData potion = apdat_.itemData_[apdat_.photoBonusData_[0].item_];
+			long stock = potion.GetStock();
+			apdat_.save_.ints[124] = apdat_.photoBonusData_[0].points_;
+			apdat_.UpdatePhotoBonus();
+			TestApp.Frame(app_);
+			Assert.Equal(SubForm.TYPE_PHOTO_BONUS, Top().type_);
+			Assert.Equal(stock, potion.GetStock());
+			CloseAll();
+			Assert.Equal(stock + apdat_.photoBonusData_[0].itemNum_, potion.GetStock());
+			Assert.Equal(1, (int)apdat_.save_.ints[125]);
+		}
+
+		[Fact]
+		public void AMedalRisesOnceWhenItsCountReachesItsGoal()
+		{
+			DecorationData explorer = apdat_.decorationData_[0];
+			apdat_.stageData_[0].clearCnt_ = (int)explorer.acquireValues_[0];
+			TestApp.Frame(app_);
+			Assert.Equal(SubForm.TYPE_ACQUIRE_DECORATION, Top().type_);
+			Assert.Equal(0, explorer.acquireRank_);
+			CloseAll();
+			Assert.Equal(1, explorer.acquireRank_);
+			Assert.NotEqual(0L, explorer.acquireDate_[0]);
+			TestApp.Frame(app_);
+			Assert.Same(apdat_.frmGame_, app_.GetFormManager().GetTopForm());
+		}
+
+		[Fact]
+		public void TheMedalsAgreeWithTheirTable()
+		{
+			Assert.Equal(AppDefine.DECORATION_MAX, Array.FindAll(apdat_.decorationData_, d => d != null).Length);
+		}
+
+		[Fact]
+		public void TheEndingDraws()
+		{
+			SubForm ending = new SubForm(SubForm.TYPE_ENDING);
+			app_.GetFormManager().Push(ending);
+			for (int i = 0; i < 60; i++)
+			{
+				TestApp.Frame(app_);
+			}
+			Assert.Contains("クリア", string.Join("\n", bririlin.unity.ui.Canvas.GetInstance().GetFrame()));
+		}
+
+		// The second stage's first clear: a new area, its news, goods on sale, a room, a training and a pilot; once.
+		[Fact]
+		public void AStagesClearEventOpensItsDialogsOnce()
+		{
+			// The new area's picture flies the leader; the pilot who joins is a resident.
+			apdat_.GetLeader().NewGame();
+			for (int i = 1; i < 24; i++)
+			{
+				Character resident = new Character(i);
+				resident.NewGame();
+				apdat_.AddNewCharacter(resident);
+			}
+			apdat_.ExecEvent(AppData.EVENT_STAGE_CLEAR + 1, "ソラ");
+			System.Collections.Generic.List<int> seen = CloseAll();
+			foreach (int type in new int[] { SubForm.TYPE_NEW_FIELD, 11, SubForm.TYPE_NEW_PARTS, SubForm.TYPE_NEW_AIRPLANE, SubForm.TYPE_NEW_FLOOR, SubForm.TYPE_NEW_TRAINING, SubForm.TYPE_EMPLOY })
+			{
+				Assert.Contains(type, seen);
+			}
+			Assert.NotEqual(0, apdat_.areaData_[1].state_);
+			Assert.NotEqual(0, apdat_.stageData_[2].state_);
+			Assert.Null(apdat_.ExecEvent(AppData.EVENT_STAGE_CLEAR + 1, "ソラ"));
+			apdat_.ExecEvent(AppData.EVENT_STAGE_CLEAR + 2);
+			Assert.Contains(SubForm.TYPE_ADD_FLOOR, CloseAll());
+		}
+
 		[Fact]
 		public void AnEventWithoutARecordRunsNothing()
 		{
