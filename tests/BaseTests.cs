@@ -61,6 +61,14 @@ namespace Tests
 			Key(KEY.A);
 			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("依頼品を渡す"));
 			Key(KEY.A);
+			// 成功報酬 (43) shows the quest's prize text.
+			Assert.Equal(43, Top().type_);
+			for (int i = 0; i < 20; i++)
+			{
+				TestApp.Frame(app_);
+			}
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("お礼の品"));
+			Key(KEY.A);
 			Assert.Same(board, Top());
 			Assert.Null(apdat_.GetQuest(iron.id_));
 			Assert.NotEqual(0L, iron.completeDate_);
@@ -195,6 +203,14 @@ namespace Tests
 			Key(KEY.Left);
 			Key(KEY.A);
 			Key(KEY.A);
+			// 成功報酬 (43) gives the first prize as it closes.
+			long potions = apdat_.itemData_[1].GetStock();
+			for (int i = 0; i < 20; i++)
+			{
+				TestApp.Frame(app_);
+			}
+			Key(KEY.A);
+			Assert.Equal(potions + scrap.prizes_[0][2], apdat_.itemData_[1].GetStock());
 			Assert.Same(board, Top());
 			Assert.Equal(points + scrap.successScript_[0][1], (int)apdat_.save_.ints[15]);
 			Assert.Equal(charms + 2, charm.GetStock());
