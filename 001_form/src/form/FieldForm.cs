@@ -41,6 +41,15 @@ namespace form
 			}
 			Field field = apdat_.field_;
 			myGroup_ = field.myGroup_;
+			// The units' status boxes, as the battle makes them: a pilot who joins on the field (opcode 13) takes one.
+			if (apdat_.statusBox_ == null)
+			{
+				apdat_.statusBox_ = new StatusBox[3];
+				for (int i = 0; i < apdat_.statusBox_.Length; i++)
+				{
+					apdat_.statusBox_[i] = new StatusBox();
+				}
+			}
 			result_ = -1;
 			resultStep_ = 0;
 			int[][][] map = field.stage_.GetMap();
