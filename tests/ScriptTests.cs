@@ -161,9 +161,23 @@ namespace Tests
 		{
 			apdat_.save_.ints[25] = 0;
 			int max = apdat_.GetStaminaMax();
-			apdat_.RankUp();
+			apdat_.ExecuteScript(new int[][] { new int[] { 16 } });
 			Assert.True(apdat_.GetStaminaMax() > max);
 			Assert.Equal(apdat_.GetStaminaMax(), (int)apdat_.save_.ints[25]);
+			// RANKUP's second page says so.
+			for (int i = 0; i < 20; i++)
+			{
+				TestApp.Frame(app_);
+			}
+			Assert.Equal(SubForm.TYPE_RANKUP, Top().type_);
+			Key(bririlin.unity.input.constant.KEY.A);
+			for (int i = 0; i < 20; i++)
+			{
+				TestApp.Frame(app_);
+			}
+			Assert.Contains(bririlin.unity.ui.Canvas.GetInstance().GetFrame(), d => d.Contains("ｽﾀﾐﾅ"));
+			Key(bririlin.unity.input.constant.KEY.A);
+			Assert.Same(apdat_.frmGame_, app_.GetFormManager().GetTopForm());
 		}
 
 		[Fact]

@@ -195,6 +195,13 @@ namespace form
 			}
 			else if (canvas_.CheckKeyPulse(CTRL.A) && (frame_ >= REWARD_TEXT_FRAME || Array.IndexOf(ANNOUNCE_TYPES, type_) == -1))
 			{
+				if (type_ == TYPE_RANKUP && mode_ == 0)
+				{
+					// The second page: the stamina refilled (RankUp).
+					mode_ = 1;
+					frame_ = 0;
+					return true;
+				}
 				if (type_ == TYPE_PHOTO_BONUS || (type_ == TYPE_GIFT && password_ == null))
 				{
 					GiveDataPack(data_);
