@@ -253,6 +253,15 @@ namespace Tests
 			Assert.Contains(SubForm.TYPE_ADD_FLOOR, CloseAll());
 		}
 
+		// The town-leave talk (552) runs at the first leave only, as its terms say.
+		[Fact]
+		public void TheTownLeaveTalkRunsOnce()
+		{
+			Assert.NotNull(apdat_.ExecEvent(EnumTag.VFID_ADVENTURE_TOWN_SELECT.num_));
+			CloseAll();
+			Assert.Null(apdat_.ExecEvent(EnumTag.VFID_ADVENTURE_TOWN_SELECT.num_));
+		}
+
 		[Fact]
 		public void AnEventWithoutARecordRunsNothing()
 		{
