@@ -41,6 +41,15 @@ namespace form
 			}
 			Field field = apdat_.field_;
 			myGroup_ = field.myGroup_;
+			// The units' status boxes, as the battle makes them: a pilot who joins on the field (opcode 13) takes one.
+			if (apdat_.statusBox_ == null)
+			{
+				apdat_.statusBox_ = new StatusBox[3];
+				for (int i = 0; i < apdat_.statusBox_.Length; i++)
+				{
+					apdat_.statusBox_[i] = new StatusBox();
+				}
+			}
 			result_ = -1;
 			resultStep_ = 0;
 			int[][][] map = field.stage_.GetMap();
@@ -183,6 +192,8 @@ namespace form
 			{
 				stage.clearCnt_++;
 				ChangeResult(0);
+				// The stage's clear event (what it opens), with the leader's name.
+				apdat_.ExecEvent(AppData.EVENT_STAGE_CLEAR + stage.id_, apdat_.GetLeader().name_);
 				return true;
 			}
 			if (chip[2] >= 100)
@@ -267,10 +278,10 @@ namespace form
 				f.arg1_ = result_ == 0 ? 0 : 1;
 				if (result_ != 0)
 				{
-					// Nothing is won; the counters only keep what the save holds.
+					// Nothing is won; the counters show the trip's turns and keep what the save holds.
 					StageData stage = apdat_.field_.stage_;
 					f.qlist2_ = new int[][] {
-						new int[] { stage.highscoreTurn_, 0, 0, 1, 0, 0, 0 },
+						new int[] { apdat_.field_.GetTurn(), 0, 0, 1, 0, 0, 0 },
 						new int[] { (int)apdat_.save_.ints[EnumISave.ADVENTURE_STAR.num_], 0, 0, 1, 0, 0, 0 },
 						new int[] { stage.achieveRatio_, 0, 0, 1, 0, 0, 0 },
 						new int[] { 0, 0, 0, 1, 0, 0, 0 },

@@ -7,10 +7,11 @@ namespace main
 {
 	public partial class AppData
 	{
-		/// <summary>The team climbs num ranks (one when none is given).</summary>
+		/// <summary>The team climbs num ranks (one when none is given); the stamina is full again (RANKUP's second page).</summary>
 		public void RankUp(int num = 0)
 		{
 			save_.ints[EnumISave.STAR_RANK.num_] = (SecureInt)((int)save_.ints[EnumISave.STAR_RANK.num_] + System.Math.Max(num, 1));
+			ExecuteScript(new int[] { 17, 0 }, false, null, null, null);
 		}
 
 		/// <summary>A guest of GUESTCHARAS (by character id) comes to the base or leaves: its row's bit, and the guest at hand.</summary>
@@ -43,6 +44,19 @@ namespace main
 				}
 			}
 			return count;
+		}
+
+		/// <summary>A medal whose counted value reaches its next rank's goal is awarded: opcode 35 opens ACQUIRE_DECORATION; null when none.</summary>
+		public bririlin.unity.form.FormBase AwardDecoration()
+		{
+			foreach (DecorationData deco in decorationData_)
+			{
+				if (deco != null && !deco.acquireOk_ && !deco.CheckRankMax() && deco.GetAcquireValue()[0] >= deco.GetAcquireValue()[1])
+				{
+					return ExecuteScript(new int[][] { new int[] { 35, deco.id_ } });
+				}
+			}
+			return null;
 		}
 
 		/// <summary>The day's bonus (a bit of calendarBonus_ by CALBONUSTEXT row) on or off.</summary>
