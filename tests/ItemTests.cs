@@ -111,6 +111,12 @@ namespace Tests
 			Key(KEY.Left);
 			Key(KEY.A);
 			Key(KEY.A);
+			// 成功報酬 (43) closes back to the board.
+			for (int i = 0; i < 20; i++)
+			{
+				TestApp.Frame(app_);
+			}
+			Key(KEY.A);
 			Assert.Same(board, Top());
 			Assert.Equal(2L, apdat_.items_[2].GetStock());
 			Key(SOFT2);
