@@ -110,6 +110,18 @@ namespace data
 			return explain_;
 		}
 
+		/// <summary>A skill that restores durability reaches the own side; the others the enemies.</summary>
+		public bool IsForFriend()
+		{
+			return CheckContainsPotence(enchantPotence_, game.Fighter.POTENCE_RECOVER);
+		}
+
+		/// <summary>An enchant skill lasts turns (enchantTurn_ -1: it acts at once).</summary>
+		public bool IsTurnEnchant()
+		{
+			return IsEnchant() && enchantTurn_ != null && enchantTurn_.Length > 0 && enchantTurn_[0] != -1;
+		}
+
 		/// <summary>Whether any effect entry of a potence table has the given potence id (its first value).</summary>
 		public static bool CheckContainsPotence(int[][][][] potence, int id)
 		{

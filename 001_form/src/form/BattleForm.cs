@@ -231,10 +231,10 @@ public partial class BattleForm : MyFormBase {
 		offLeft_ = null;
 		if(imgBuffer_!=null) imgBuffer_.Dispose();
 		imgBuffer_ = null;
-		// The battle's damage stays on the team's planes; one shot down keeps 1.
+		// The battle's damage stays on the team's planes (an enchant's extra durability, a lunch's, goes first); one shot down keeps 1.
 		foreach(FieldUnit unit in groups_[0].units_) {
 			if(unit!=null && apdat_.airplanes_.Contains(unit.fighter_.airplane_)) {
-				unit.fighter_.airplane_.durability_ = Math.Max(unit.fighter_.GetStatus(0), 1);
+				unit.fighter_.airplane_.durability_ = Math.Max(Math.Min(unit.fighter_.GetStatus(0), unit.fighter_.airplane_.durability_), 1);
 			}
 		}
 		// A wiped-out team leaves its planes where they fell; the base shows them lost.
@@ -472,13 +472,17 @@ public partial class BattleForm : MyFormBase {
 			return;
 		}
 		cmdBox_.SetMode(0);
-		// An enemy shoots the first friend still flying.
+		// An enemy shoots one of the friends still flying, at random.
+		Vector living = new Vector();
 		for(int i=0;i<groups_[0].units_.Length;i++) {
 			FieldUnit f = groups_[0].units_[i];
 			if(f!=null && f.fighter_.IsExistFront()) {
-				ExecuteSkill(u, null, null, new BattleTarget(f, groups_[0], null, null, -1, null, u), -1, null);
-				return;
+				living.AddElement(f);
 			}
+		}
+		if(living.Size()>0) {
+			FieldUnit f = (FieldUnit) living.ElementAt(Util.Random(living.Size()));
+			ExecuteSkill(u, null, null, new BattleTarget(f, groups_[0], null, null, -1, null, u), -1, null);
 		}
 	}
 
@@ -601,7 +605,15 @@ public partial class BattleForm : MyFormBase {
 		}
 		Fighter from = unit.fighter_;
 		unit.records_[5]++;
-		if(skill!=null) {
+		// A tool's skill costs the tool (its slot of the trip's tools and one of the stock), not FP.
+		if(item!=null) {
+			int slot = Array.IndexOf(apdat_.advInventory_, item);
+			if(slot!=-1) {
+				apdat_.advInventory_[slot] = null;
+			}
+			apdat_.SubStockItem(item.id_, 1);
+		}
+		else if(skill!=null) {
 			if(skill.fuels_[0]>0) {
 				from.SubStatus(1, from.GetFuelConsumeSkill(skill), false);
 			}
@@ -609,8 +621,42 @@ public partial class BattleForm : MyFormBase {
 				unit.skillUseNum_[skill.id_]--;
 			}
 		}
-		string action = skill!=null ? skill.name_ : parts!=null ? parts.GetName() : from.creature_!=null ? from.creature_.GetActionText(0) : "攻撃";
+		// A weapon spends a shot an action.
+		if(parts!=null) {
+			parts.useNum_ = AppData.ClampMin(parts.useNum_-1, 0);
+		}
+		int level = skill==null || item!=null || from.pilot_==null ? 1 : from.pilot_.skillLevel_[skill.id_];
+		from.SetActionInfo(skill, level, parts, item, from.GetUseAuraLevel(0), null, parts!=null ? parts.GetCategoryId() : -1, 1);
+		string action = item!=null ? item.name_ : skill!=null ? skill.name_ : parts!=null ? parts.GetName() : from.creature_!=null ? from.creature_.GetActionText(0) : "攻撃";
 		cmdBox_.AddScriptMessage(StringUtil.Replace("<0>の<1>!!", from.GetName()+"\t"+action));
+		int[][] potences = skill==null ? new int[0][] : Fighter.Enchant.GetPotences(skill.enchantPotence_, level);
+		// A skill of turns puts its enchant on each target; one that restores heals them; the others shoot.
+		if((skill!=null && skill.IsTurnEnchant()) || (skill!=null && skill.IsForFriend())) {
+			for(int i=0;i<target.units_.Size();i++) {
+				FieldUnit tu = (FieldUnit) target.units_.ElementAt(i);
+				Fighter tgt = tu.fighter_;
+				if(skill.IsTurnEnchant()) {
+					Fighter.Enchant e = new Fighter.Enchant();
+					e.skillId_ = skill.id_;
+					e.level_ = level;
+					e.turn_ = skill.GetEnchantTurn(level-1, true);
+					apdat_.DelEnchant(tgt, skill.id_);
+					tgt.AddEnchant(e);
+					cmdBox_.AddScriptMessage(StringUtil.Replace("<0>に<1>!!", tu.GetName()+"\t"+skill.name_));
+				}
+				foreach(int[] p in potences) {
+					if(p[0]==Fighter.POTENCE_RECOVER) {
+						int before = tgt.GetStatus(0);
+						tgt.AddStatus(0, p[1]+tgt.GetStatusLimit(0)[1]*p[2]/100);
+						tgt.UpdateStatus(false);
+						cmdBox_.AddScriptMessage(StringUtil.Replace("<0>の耐久が<co=0,112,192><1></co>回復した", tu.GetName()+"\t"+(tgt.GetStatus(0)-before)));
+					}
+				}
+			}
+			AddScriptWait(SCR_EFFECT);
+			ChangeState(6);
+			return;
+		}
 		for(int i=0;i<target.units_.Size();i++) {
 			FieldUnit tu = (FieldUnit) target.units_.ElementAt(i);
 			Fighter tgt = tu.fighter_;
@@ -621,12 +667,10 @@ public partial class BattleForm : MyFormBase {
 			b.from_ = from;
 			b.target_ = tgt;
 			b.targets_ = new Fighter[]{tgt};
-			// Hit: 80% plus the shooter's 操縦 less the target's 回避, kept within 5-95%; one hit in 20 is critical.
-			bool hit = Util.Random(100) < AppData.Clamp(80+from.GetStatus(2)-tgt.GetStatus(4), 5, 95);
+			bool hit = Util.Random(100) < GetHitRatio(from, tgt, parts, potences);
 			b.hit_ = new bool[]{hit};
 			b.critical_ = new bool[]{hit && Util.Random(20)==0};
-			// The shot's power: the shooter's 射撃, plus the value of the card it was chosen with.
-			b.damage_ = new int[]{from.GetStatus(3)+AppData.ClampMin(value, 0)};
+			b.damage_ = new int[]{GetShotPower(from, parts, potences, value)};
 			b.attackTechnique_ = new int[]{from.GetStatus(2)};
 			b.influence_ = new int[]{100};
 			b.badEnchantRatio_ = new int[tgt.badEnchantRatio_.Length];
@@ -650,6 +694,30 @@ public partial class BattleForm : MyFormBase {
 			apdat_.bullets_.AddElement(b);
 		}
 		ChangeState(6);
+		}
+
+	/// <summary>The hit in percent: the weapon's 命中 (a creature's BASE_HIT) plus the shooter's 操縦 less the target's 回避, revised by the skill's and the shooter's enchants' hit potences, kept within 5-95%.</summary>
+	public static int GetHitRatio(Fighter from, Fighter tgt, Parts parts, int[][] potences) {
+		int hit = (parts!=null ? parts.GetSpeck(3) : Fighter.BASE_HIT)+from.GetStatus(2)-tgt.GetStatus(4);
+		return AppData.Clamp(from.RevisePotence(Fighter.POTENCE_HIT, RevisePotence(potences, Fighter.POTENCE_HIT, hit)), 5, 95);
+		}
+
+	/// <summary>The shot's power: the shooter's 射撃 and the weapon's 攻撃力, revised by the skill's and the shooter's enchants' attack potences, plus the value of the card it was chosen with.</summary>
+	public static int GetShotPower(Fighter from, Parts parts, int[][] potences, int value) {
+		int power = from.GetStatus(3)+(parts!=null ? parts.GetSpeck(2) : 0);
+		return from.RevisePotence(Fighter.POTENCE_ATTACK, RevisePotence(potences, Fighter.POTENCE_ATTACK, power))+AppData.ClampMin(value, 0);
+		}
+
+	/// <summary>A value revised by the entries of one potence id: plus their number, then their percent.</summary>
+	private static int RevisePotence(int[][] potences, int id, int value) {
+		int percent = 0;
+		foreach(int[] p in potences) {
+			if(p[0]==id) {
+				value += p[1];
+				percent += p[2];
+			}
+		}
+		return value+value*percent/100;
 		}
 
 	private int GetCardAuraGaugeUp(Card card) {

@@ -208,6 +208,8 @@ namespace form
 				{
 					page_ = (page_ + 1) % fighters_.Length;
 				}
+				fighter_ = fighters_[page_];
+				unit_ = fighter_.unit_;
 			}
 			if (apdat_.IsPushSoftLabel(Command.RETURN))
 			{

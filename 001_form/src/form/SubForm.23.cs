@@ -119,6 +119,9 @@ namespace form
 						return Pop(select_);
 					}
 					SubForm f = new SubForm(TYPE_FIGHTER_STATUS);
+					f.fighters_ = new Fighter[n];
+					System.Array.Copy(fighters_, f.fighters_, n);
+					f.page_ = select_;
 					f.fighter_ = fighters_[select_];
 					f.unit_ = fighters_[select_].unit_;
 					return Push(f);
@@ -379,6 +382,7 @@ namespace form
 				}
 				itemData_.ChangeState(4);
 				itemData_.lunchReadyBegin_ = AppData.GetTimeMillis();
+				apdat_.field_.EatLunch(itemData_);
 			}
 			apdat_.advInventory_ = new ItemData[adventureInventory_.Length];
 			apdat_.advInventoryRecord_ = new int[adventureInventory_.Length];

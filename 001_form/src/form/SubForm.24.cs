@@ -29,6 +29,8 @@ namespace form
 			{
 				return _updateReward();
 			}
+			// The arms panel's draw slides it up as frame_ counts.
+			frame_++;
 			if ((object)dialog_ != null)
 			{
 				int result = dialog_.result_;
@@ -93,8 +95,9 @@ namespace form
 				ScrollControl(qlist1_.Length, qlist1_.Length);
 				if (canvas_.CheckKeyPulse(CTRL.A))
 				{
-					// A greyed weapon refuses.
-					if (qlist1_[select_][1] != 1)
+					// A greyed weapon (out of shots too) or an empty slot refuses.
+					int slot = qlist1_[select_][0];
+					if (qlist1_[select_][1] != 1 || slot == -1 || fighter_.airplane_.parts_[1][slot] == null || fighter_.airplane_.parts_[1][slot].useNum_ <= 0)
 					{
 						return true;
 					}
@@ -187,6 +190,8 @@ namespace form
 		private bool PushBattle(int type)
 		{
 			SubForm f = new SubForm(type);
+			// The targets offered are the side the skill reaches.
+			CommandBox.GetInstance().skill_ = skill_;
 			f.fighter_ = fighter_;
 			f.skill_ = skill_;
 			f.parts_ = parts_;

@@ -50,7 +50,7 @@ namespace game
 		/// <summary>The enemies' side of the target table ([1]), or the own side's when the skill reaches only that.</summary>
 		public BattleTarget[] GetTargets()
 		{
-			return targetTable_[targetTable_.Length - 1];
+			return skill_ != null && skill_.IsForFriend() ? targetTable_[0] : targetTable_[targetTable_.Length - 1];
 		}
 
 		/// <summary>Runs one frame; returns {command, index} when a command was chosen, else null.</summary>
@@ -119,7 +119,7 @@ namespace game
 			g.SetColor(255, 255, 255);
 			for (int i = 0; i < messages_.Size(); i++)
 			{
-				g.DrawString((string)messages_.ElementAt(i), x + 4, y + 2 + i * 14);
+				g.DrawString2((string)messages_.ElementAt(i), x + 4, y + 2 + i * 14);
 			}
 			if (mode_ == 2)
 			{

@@ -8,6 +8,13 @@ namespace game
 	public class Fighter
 	{
 		public const int TARGET_MAX = 5;
+		// Potence ids 0-7 raise the status of that id; these raise the hit of the fighter's shots and their power.
+		public const int POTENCE_HIT = 10;
+		public const int POTENCE_ATTACK = 11;
+		// A skill's potence that restores the target's durability (number, and percent of its full durability).
+		public const int POTENCE_RECOVER = 12;
+		// The hit in percent of a shot with no weapon's 命中 (a creature's).
+		public const int BASE_HIT = 80;
 		/// <summary>Status names by status id, set from the data tables.</summary>
 		public static string[] STATUS_NAMES;
 
@@ -58,6 +65,27 @@ namespace game
 				main.AppData apdat = main.AppData.GetInstance();
 				return skillId_ != -1 ? apdat.skillData_[skillId_].explain_ : apdat.itemData_[itemId_].explain_;
 			}
+
+			/// <summary>The level the skill was used at (from 1).</summary>
+			public int level_ = 1;
+
+			/// <summary>The entries {potence id, number, percent} of the enchant: its skill's at its level, or its item's lunch potences.</summary>
+			public int[][] GetPotences()
+			{
+				main.AppData apdat = main.AppData.GetInstance();
+				int[][][][] p = skillId_ != -1 ? apdat.skillData_[skillId_].enchantPotence_ : apdat.itemData_[itemId_].lunchPotence_;
+				return GetPotences(p, level_);
+			}
+
+			/// <summary>A potence table's entries at a level: [level - 1][0] holds them.</summary>
+			public static int[][] GetPotences(int[][][][] potence, int level)
+			{
+				if (potence == null || potence.Length == 0)
+				{
+					return new int[0][];
+				}
+				return potence[Math.Min(Math.Max(level, 1), potence.Length) - 1][0];
+			}
 		}
 
 		/// <summary>The sum of one enchant potence over a fighter's enchants: a flat number and a percent.</summary>
@@ -98,6 +126,7 @@ namespace game
 			{
 				statusMax_[0] *= 2;
 			}
+			statusBase_ = (int[])statusMax_.Clone();
 			status_ = (int[])statusMax_.Clone();
 			InitBattle();
 		}
@@ -115,6 +144,7 @@ namespace game
 			}
 			// The plane's durability is the fighter's durability; hpRatio is the percent it starts with.
 			statusMax_[0] = airplane.durability_;
+			statusBase_ = (int[])statusMax_.Clone();
 			status_ = (int[])statusMax_.Clone();
 			status_[0] = statusMax_[0] * hpRatio / 100;
 			InitBattle();
@@ -123,9 +153,13 @@ namespace game
 		private int camp_;
 		private int area_;
 		private int[] statusMax_;
+		// The full statuses before the enchants.
+		private int[] statusBase_;
 		private int shake_;
 		private int silhouetteColor_ = -1;
 		private int silhouetteFrame_;
+		private int silhouetteLength_;
+		private int[] silhouetteAlpha_ = { 255, 255 };
 		private bool vapour_;
 
 		private void InitBattle()
@@ -183,12 +217,50 @@ namespace game
 			return new int[] { 0, statusMax_[id] };
 		}
 
+		/// <summary>With withEnchant the enchants' potences are summed again and raise or lower the full statuses (the current ones by as much); then each status is kept within its full value.</summary>
 		public void UpdateStatus(bool withEnchant)
 		{
+			if (withEnchant)
+			{
+				for (int i = 0; i < enchantPotence_.Length; i++)
+				{
+					enchantPotence_[i].number_ = 0;
+					enchantPotence_[i].percent_ = 0;
+				}
+				for (int i = 0; i < enchants_.Size(); i++)
+				{
+					Enchant e = (Enchant)enchants_.ElementAt(i);
+					foreach (int[] p in e.GetPotences())
+					{
+						enchantPotence_[p[0]].number_ += p[1];
+						enchantPotence_[p[0]].percent_ += p[2];
+					}
+				}
+				for (int i = 0; i < statusMax_.Length; i++)
+				{
+					int max = Math.Max(statusBase_[i] + enchantPotence_[i].number_ + statusBase_[i] * enchantPotence_[i].percent_ / 100, 0);
+					status_[i] = Math.Max(status_[i] + max - statusMax_[i], 0);
+					statusMax_[i] = max;
+				}
+			}
 			for (int i = 0; i < status_.Length; i++)
 			{
 				status_[i] = Math.Min(status_[i], statusMax_[i]);
 			}
+		}
+
+		/// <summary>An enchant put on the fighter: its potences count from now on.</summary>
+		public void AddEnchant(Enchant enchant)
+		{
+			enchants_.AddElement(enchant);
+			UpdateStatus(true);
+		}
+
+		/// <summary>A value raised or lowered by the enchants' potence id: plus its number, then its percent.</summary>
+		public int RevisePotence(int id, int value)
+		{
+			value += enchantPotence_[id].GetNumber();
+			return value + value * enchantPotence_[id].GetPercent() / 100;
 		}
 
 		public void SubStatus(int id, int value, bool effect)
@@ -272,9 +344,13 @@ namespace game
 
 		public static int[] GetRenderRect(ShapePattern pattern, int direction, float scale, float rotate, bool mirror)
 		{
-			// A sprite is a 32-pixel square about the fighter's position.
+			// A sprite is 32 pixels long and 16 high about the fighter's position, turned by its direction (90 and 270 across, 0 and 180 along) and the rotation; a mirrored one lies on the other side of the position.
 			int size = (int)(32 * scale);
-			return new int[] { -size / 2, -size / 2, size, size };
+			bool across = ((int)(direction + rotate) / 90) % 2 == 1;
+			int w = across ? size : size / 2;
+			int h = across ? size / 2 : size;
+			int x = -w / 2 + (mirror ? -(w % 2) : 0);
+			return new int[] { x, -h / 2, w, h };
 		}
 
 		public void Render(float originX, float originY)
@@ -292,9 +368,11 @@ namespace game
 			{
 				apdat.InsertGameObject(0, 0, -1, GetDepth(), main.AppData.SEB_AIRPLANE, airplane_.modelId_, x, y, alpha_);
 			}
-			if (silhouetteColor_ != -1 && silhouetteFrame_ > 0)
+			int alpha = GetSilhouetteAlpha();
+			if (silhouetteColor_ != -1 && silhouetteFrame_ > 0 && alpha > 0)
 			{
-				apdat.InsertGameObject(0, 1, -1, GetDepth() + 1, -1, 0, x, y, silhouetteColor_, r[2], r[3]);
+				// Below full, the alpha rides in the colour's top byte.
+				apdat.InsertGameObject(0, 1, -1, GetDepth() + 1, -1, 0, x, y, silhouetteColor_ & 0xffffff | (alpha < 255 ? alpha << 24 : 0), r[2], r[3]);
 			}
 		}
 
@@ -303,8 +381,10 @@ namespace game
 			rotate_ = direction;
 		}
 
+		/// <summary>The plane's sprite shows its parts: its frame is the plane's model; a creature's its own.</summary>
 		public void SetShapeParts()
 		{
+			frame_ = airplane_ != null ? airplane_.modelId_ : 0;
 		}
 
 		public void SetSilhouette(int color)
@@ -312,10 +392,23 @@ namespace game
 			SetSilhouette(color, 4, null);
 		}
 
+		/// <summary>The fighter flashes color for frame frames; alpha {from, to} fades it over them (null stays opaque).</summary>
 		public void SetSilhouette(int color, int frame, int[] alpha)
 		{
 			silhouetteColor_ = color;
 			silhouetteFrame_ = frame;
+			silhouetteLength_ = frame;
+			silhouetteAlpha_ = alpha ?? new int[] { 255, 255 };
+		}
+
+		/// <summary>The silhouette's alpha this frame, from alpha[0] at its start to alpha[1] at its end.</summary>
+		public int GetSilhouetteAlpha()
+		{
+			if (silhouetteLength_ <= 0)
+			{
+				return silhouetteAlpha_[1];
+			}
+			return silhouetteAlpha_[1] + (silhouetteAlpha_[0] - silhouetteAlpha_[1]) * silhouetteFrame_ / silhouetteLength_;
 		}
 
 		public void Update()
@@ -414,14 +507,19 @@ namespace game
 			return state_ == 0 && !IsShootDown();
 		}
 
+		/// <summary>A weapon that fires more than one round at a time (連射) loops its attack animation.</summary>
 		public bool IsLoopAttackAnimation()
 		{
-			return false;
+			return actionArms_ != null && actionArms_.GetSpeck(PARTS_SPECK_RAPID) > 1;
 		}
 
+		/// <summary>A plane's defence is its spec against the attribute (AIRPLANE_DEFENSE_SPECK; -1 the first, 耐弾); a creature's a tenth of its full durability, the 属性相性 chart's percent applying to the damage.</summary>
 		public int GetDefensePower(int attribute)
 		{
-			// Defence: a tenth of the full durability.
+			if (airplane_ != null)
+			{
+				return airplane_.GetSpeck(data.AttributeData.AIRPLANE_DEFENSE_SPECK[Math.Max(attribute, 0)]);
+			}
 			return statusMax_[0] / 10;
 		}
 
@@ -441,9 +539,10 @@ namespace game
 			return critical ? d * 2 : d;
 		}
 
+		/// <summary>The chance in percent that the bad enchant takes hold: the base and the shot's ratio, less a tenth of this fighter's 精神 (status 5).</summary>
 		public int GetEnchantRatio(int enchant, int baseRatio, int ratio, Fighter from)
 		{
-			return baseRatio + ratio;
+			return Math.Max(baseRatio + ratio - GetStatus(5) / 10, 0);
 		}
 
 		public int GetUseAuraLevel(int type)
@@ -451,10 +550,33 @@ namespace game
 			return pilot_ != null && pilot_.useAuraType_ == type ? pilot_.auraLevel_ : -1;
 		}
 
+		/// <summary>What the fighter is doing (phase; 2 and 3 being hit by from); a weapon it fires itself is its last arms.</summary>
 		public void SetActionInfo(data.SkillData skill, int skillLevel, Parts arms, data.ItemData item, int auraLevel, Fighter from, int armsCategory, int phase)
 		{
-			lastArms_ = arms;
+			actionSkill_ = skill;
+			actionSkillLevel_ = skillLevel;
+			actionArms_ = arms;
+			actionItem_ = item;
+			actionAuraLevel_ = auraLevel;
+			actionFrom_ = from;
+			actionArmsCategory_ = armsCategory;
+			actionPhase_ = phase;
+			if (arms != null && (from == null || from == this))
+			{
+				lastArms_ = arms;
+			}
 		}
+
+		// The speck of a weapon's rounds a shot (連射, PartsData.SPECKNAMES).
+		private const int PARTS_SPECK_RAPID = 6;
+		public data.SkillData actionSkill_;
+		public int actionSkillLevel_;
+		public Parts actionArms_;
+		public data.ItemData actionItem_;
+		public int actionAuraLevel_;
+		public Fighter actionFrom_;
+		public int actionArmsCategory_;
+		public int actionPhase_;
 
 		public bool CheckUsableSkill(data.SkillData skill, bool field, Card card, data.ItemData item)
 		{

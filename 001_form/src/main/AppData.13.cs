@@ -120,11 +120,13 @@ namespace main
 					fighter.enchants_.RemoveElementAt(i);
 				}
 			}
+			fighter.UpdateStatus(true);
 		}
 
 		public void DelEnchant(Fighter fighter, Fighter.Enchant enchant)
 		{
 			fighter.enchants_.RemoveElement(enchant);
+			fighter.UpdateStatus(true);
 		}
 
 		/// <summary>Grants the photo bonuses whose points the scouting total (save 124) has reached; save 125 counts those given.</summary>
@@ -319,7 +321,8 @@ namespace main
 				}
 				else if (o[0] == 1)
 				{
-					g.SetColor(o[7]);
+					int alpha = (o[7] >> 24) & 0xff;
+					g.SetColor((o[7] >> 16) & 0xff, (o[7] >> 8) & 0xff, o[7] & 0xff, alpha == 0 ? 255 : alpha);
 					g.FillRect(o[5], o[6], o[8], o[9]);
 				}
 				else if (o[1] < effectObjects_.Size())
@@ -342,9 +345,13 @@ namespace main
 			}
 		}
 
-		/// <summary>An enchant's icon: its skill's icon, or its item's.</summary>
+		/// <summary>An enchant's icon: its skill's icon, or its item's; an empty slot (null) draws nothing.</summary>
 		public void DrawEnchantIcon(Graphics g, int x, int y, Fighter.Enchant enchant)
 		{
+			if (enchant == null)
+			{
+				return;
+			}
 			if (enchant.skillId_ != -1)
 			{
 				DrawIcon(g, x, y, skillData_[enchant.skillId_].icon_, false);

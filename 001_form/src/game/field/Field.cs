@@ -81,6 +81,21 @@ namespace game.field
 			}
 		}
 
+		/// <summary>The lunch taken at departure stays on each of the team as an enchant for the trip, its value the lunch's.</summary>
+		public void EatLunch(ItemData lunch)
+		{
+			foreach (FieldUnit unit in myGroup_.units_)
+			{
+				if (unit != null)
+				{
+					Fighter.Enchant e = new Fighter.Enchant();
+					e.itemId_ = lunch.id_;
+					e.value_ = lunch.lunchPotentValue_;
+					unit.fighter_.AddEnchant(e);
+				}
+			}
+		}
+
 		public int GetTurn()
 		{
 			return turn_;
