@@ -101,6 +101,16 @@ namespace form
 				ScrollControl(list1_ == null ? CONTACT_COMMANDS : list1_.Length, 6);
 				if (canvas_.CheckKeyPulse(CTRL.A))
 				{
+					// An empty slot, or a tool greyed for here (its skill not for the field or the battle), refuses.
+					if (type_ == TYPE_USE_INVENTORY_SELECT)
+					{
+						ItemData tool = apdat_.advInventory_[select_];
+						bool field = formMan_.GetForm(0) == apdat_.frmField_;
+						if (tool == null || (field ? !tool.GetSkill().IsField() : !tool.GetSkill().IsBattle()))
+						{
+							return true;
+						}
+					}
 					return Pop(select_);
 				}
 			}

@@ -34,7 +34,15 @@ namespace form
 			if ((object)dialog_ != null)
 			{
 				int result = dialog_.result_;
+				bool tool = dialog_.type_ == TYPE_USE_INVENTORY_SELECT;
 				dialog_ = null;
+				// A tool chosen goes on to its skill's targets.
+				if (tool && result != -1)
+				{
+					itemData_ = apdat_.advInventory_[result];
+					skill_ = itemData_.GetSkill();
+					return PushBattle(TYPE_TARGET_SELECT);
+				}
 				if (result != -1 || type_ == 51 || type_ == 53 || type_ == 155)
 				{
 					return Pop(result);
@@ -42,10 +50,15 @@ namespace form
 			}
 			if (type_ == 51 || type_ == 53 || type_ == 155)
 			{
-				// 155 opens the arms (select_ 0) or the skills (1); a card opens its own list.
-				if (canvas_.CheckKeyRepeat(CTRL.UP) || canvas_.CheckKeyRepeat(CTRL.DOWN))
+				// 155 opens the arms (select_ 0), the skills (1) or the tools (2); a card opens its own list.
+				int rows = type_ == 155 ? 3 : 2;
+				if (canvas_.CheckKeyRepeat(CTRL.UP))
 				{
-					select_ = 1 - select_;
+					select_ = (select_ + rows - 1) % rows;
+				}
+				else if (canvas_.CheckKeyRepeat(CTRL.DOWN))
+				{
+					select_ = (select_ + 1) % rows;
 				}
 				if (type_ == 155 && !canvas_.CheckKeyPulse(CTRL.A) && !apdat_.IsPushSoftLabel(Command.RETURN))
 				{
@@ -56,7 +69,7 @@ namespace form
 					return Pop(-1);
 				}
 				bool arms = type_ == 51 || (type_ == 155 && select_ == 0);
-				return PushBattle(arms ? TYPE_ARMS_SELECT : TYPE_SKILL_SELECT);
+				return PushBattle(select_ == 2 ? TYPE_USE_INVENTORY_SELECT : arms ? TYPE_ARMS_SELECT : TYPE_SKILL_SELECT);
 			}
 			if (apdat_.IsPushSoftLabel(Command.RETURN))
 			{
