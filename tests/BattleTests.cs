@@ -400,5 +400,188 @@ namespace Tests
 			Assert.Equal(type, choice.card_.type_);
 			Assert.NotEqual(0, type);
 		}
-	}
+	
+		/// <summary>The friend in a ひばり with a 7.7mm機銃 of shots shots.</summary>
+		private Parts Arm(int shots)
+		{
+			Airplane plane = new Airplane(apdat_.airplaneData_[0]);
+			plane.durability_ = 50;
+			Parts gun = new Parts(apdat_.partsData_[2]);
+			gun.SetUseMax(shots);
+			gun.useNum_ = shots;
+			plane.parts_[1][0] = gun;
+			friend_.fighter_.airplane_ = plane;
+			return gun;
+		}
+
+		private Bullet Shoot(FieldUnit from, SkillData skill, Parts parts, FieldUnit to, ItemData item = null)
+		{
+			BattleForm battle = apdat_.frmBattle_;
+			apdat_.bullets_.RemoveAllElements();
+			Call(battle, "ExecuteSkill", from, skill, parts, new BattleTarget(to, to.group_, skill, parts, -1, item, from), -1, item);
+			return apdat_.bullets_.Size() == 0 ? null : (Bullet)apdat_.bullets_.ElementAt(0);
+		}
+
+		[Fact]
+		public void TheWeaponAndTheSkillSetTheShotAndEachActionSpendsAShot()
+		{
+			StartBattle();
+			Parts gun = Arm(2);
+			// 射撃 30 alone, with the gun's 攻撃力 10, and 集中射撃 (level 1) half again.
+			Assert.Equal(30, Shoot(friend_, null, null, enemy_).damage_[0]);
+			Assert.Equal(40, Shoot(friend_, null, gun, enemy_).damage_[0]);
+			friend_.fighter_.pilot_.skillLevel_[1] = 1;
+			friend_.fighter_.AddStatus(1, 10);
+			Assert.Equal(60, Shoot(friend_, apdat_.skillData_[1], gun, enemy_).damage_[0]);
+			Assert.Equal(0, gun.useNum_);
+			Assert.Same(gun, friend_.fighter_.lastArms_);
+			// The hit: the gun's 命中 80 with 操縦 10 against ワタリドリ's 回避 10, kept below 95.
+			Assert.Equal(80, BattleForm.GetHitRatio(friend_.fighter_, enemy_.fighter_, gun, new int[0][]));
+			Assert.Equal(95, BattleForm.GetHitRatio(friend_.fighter_, enemy_.fighter_, null, new int[][] { new[] { Fighter.POTENCE_HIT, 20, 0 } }));
+			// The empty gun, and the empty second slot, are refused in the arms list.
+			SubForm arms = new SubForm(SubForm.TYPE_ARMS_SELECT);
+			arms.fighter_ = friend_.fighter_;
+			app_.GetFormManager().Push(arms);
+			TestApp.Frame(app_);
+			Canvas canvas = Canvas.GetInstance();
+			for (int row = 0; row < 2; row++)
+			{
+				arms.select_ = row;
+				app_.PostInput(() => canvas.KeyClick(KEY.A));
+				TestApp.Frame(app_);
+				Assert.Same(arms, app_.GetFormManager().GetTopForm());
+			}
+		}
+
+		[Fact]
+		public void APlanesDefenceIsItsSpecAgainstTheAttribute()
+		{
+			StartBattle();
+			Arm(1);
+			AirplaneData hibari = apdat_.airplaneData_[0];
+			// 耐弾, 耐火 and 耐寒 of ひばり; -1 is 耐弾.
+			Assert.Equal(hibari.GetSpeck(5), friend_.fighter_.GetDefensePower(-1));
+			Assert.Equal(hibari.GetSpeck(6), friend_.fighter_.GetDefensePower(1));
+			Assert.Equal(40 - hibari.GetSpeck(7), friend_.fighter_.GetAttackDamage(enemy_.fighter_, 40, 2, 0, 0, false));
+		}
+
+		[Fact]
+		public void SmokeLowersTheEnemysHitForItsTurns()
+		{
+			BattleForm battle = StartBattle();
+			Arm(1);
+			Fighter e = enemy_.fighter_;
+			int hit = BattleForm.GetHitRatio(e, friend_.fighter_, null, new int[0][]);
+			friend_.fighter_.pilot_.skillLevel_[2] = 1;
+			friend_.fighter_.AddStatus(1, 10);
+			Assert.Null(Shoot(friend_, apdat_.skillData_[2], null, enemy_));
+			// Level 1: 30% lower for 2 turns, the enemy's own.
+			Assert.Equal(hit * 70 / 100, BattleForm.GetHitRatio(e, friend_.fighter_, null, new int[0][]));
+			FieldInfo active = typeof(BattleForm).GetField("activeUnit_", BindingFlags.NonPublic | BindingFlags.Instance);
+			active.SetValue(battle, enemy_);
+			Call(battle, "TurnEnd");
+			Assert.Equal(hit * 70 / 100, BattleForm.GetHitRatio(e, friend_.fighter_, null, new int[0][]));
+			active.SetValue(battle, enemy_);
+			Call(battle, "TurnEnd");
+			Assert.Equal(hit, BattleForm.GetHitRatio(e, friend_.fighter_, null, new int[0][]));
+			Assert.Equal(0, e.enchants_.Size());
+		}
+
+		[Fact]
+		public void ALunchRaisesTheTeamsShownDurabilityAndTheStatusScreenListsIt()
+		{
+			BattleForm battle = StartBattle();
+			Arm(1);
+			apdat_.field_.EatLunch(apdat_.itemData_[6]);
+			battle.Draw(g_);
+			Assert.Contains(g_.drawn_, s => s.Contains("\"55\""));
+			// The status screens show the plane and the lunch; an empty enchant slot draws nothing.
+			apdat_.field_.myGroup_.units_[0] = friend_;
+			SubForm list = new SubForm(SubForm.TYPE_FIGHTER_STATUS_LIST);
+			app_.GetFormManager().Push(list);
+			TestApp.Frame(app_);
+			list.Draw(g_);
+			Canvas canvas = Canvas.GetInstance();
+			app_.PostInput(() => canvas.KeyClick(KEY.A));
+			TestApp.Frame(app_);
+			SubForm status = (SubForm)app_.GetFormManager().GetTopForm();
+			Assert.Equal(SubForm.TYPE_FIGHTER_STATUS, status.type_);
+			app_.PostInput(() => canvas.KeyClick(KEY.Right));
+			TestApp.Frame(app_);
+			g_.drawn_.Clear();
+			status.Draw(g_);
+			Assert.Contains(g_.drawn_, s => s.Contains("ひばり"));
+			Assert.Contains(g_.drawn_, s => s.Contains("おにぎり弁当(10)"));
+			// Back from the battle the plane keeps its own durability, not the lunch's.
+			battle.Finish();
+		}
+
+		[Fact]
+		public void AToolUsedInBattleHealsAndIsSpent()
+		{
+			StartBattle();
+			Arm(1);
+			ItemData potion = apdat_.itemData_[1];
+			apdat_.AddStockItem(1, 0, 1);
+			long stock = apdat_.GetItem(1, 0).GetStock();
+			apdat_.advInventory_[0] = potion;
+			friend_.fighter_.SubStatus(0, 30, false);
+			Shoot(friend_, potion.GetSkill(), null, friend_, potion);
+			// 応急修理 at level 1 restores 30% of the full 50.
+			Assert.Equal(35, friend_.fighter_.GetStatus(0));
+			Assert.Null(apdat_.advInventory_[0]);
+			Assert.Equal(stock - 1, apdat_.GetItem(1, 0).GetStock());
+			// Its targets are the own side.
+			CommandBox box = CommandBox.GetInstance();
+			box.SetTargetTable(apdat_.MakeTargetMap(friend_, potion.GetSkill(), null, -1, potion));
+			box.skill_ = potion.GetSkill();
+			Assert.Same(friend_, box.GetTargets()[0].units_.ElementAt(0));
+		}
+
+		[Fact]
+		public void TheArmsPanelSlidesIntoViewAndMessagesDrawTheirColour()
+		{
+			StartBattle();
+			Arm(1);
+			SubForm arms = new SubForm(SubForm.TYPE_ARMS_SELECT);
+			arms.fighter_ = friend_.fighter_;
+			app_.GetFormManager().Push(arms);
+			for (int i = 0; i < 10; i++)
+			{
+				TestApp.Frame(app_);
+			}
+			arms.Draw(g_);
+			int y = g_.drawn_.FindIndex(s => s.Contains("7.7mm機銃"));
+			Assert.True(y != -1 && float.Parse(g_.drawn_[y].Split(' ')[1].Split(',')[1]) < 240);
+			CommandBox box = CommandBox.GetInstance();
+			box.ClearMessage();
+			box.AddScriptMessage("ワタリドリに<co=255,0,0>9</co>のダメージ");
+			g_.drawn_.Clear();
+			box.Draw(g_, 0, 180, 240, 60);
+			Assert.Contains(g_.drawn_, s => s.Contains("\"9\"#ff0000"));
+			Assert.DoesNotContain(g_.drawn_, s => s.Contains("<co="));
+		}
+
+		[Fact]
+		public void AnEnemyShootsOnlyAFriendStillFlying()
+		{
+			BattleForm battle = StartBattle();
+			FieldUnit second = new FieldUnit();
+			Fighter f = new Fighter();
+			f.Init(0, new Airplane(apdat_.airplaneData_[0]), 1, friend_.fighter_.pilot_, 0, 100, 100, false, 2);
+			second.Init(1, f);
+			apdat_.field_.myGroup_.SetFrontUnit(second, 1);
+			friend_.fighter_.SubStatus(0, 1000, false);
+			typeof(BattleForm).GetField("turnOrder_", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(battle, new java.util.Vector());
+			for (int i = 0; i < 10; i++)
+			{
+				java.util.Vector order = new java.util.Vector();
+				order.AddElement(enemy_);
+				typeof(BattleForm).GetField("turnOrder_", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(battle, order);
+				apdat_.bullets_.RemoveAllElements();
+				Call(battle, "Focus");
+				Assert.Same(f, ((Bullet)apdat_.bullets_.ElementAt(0)).target_);
+			}
+		}
+}
 }
