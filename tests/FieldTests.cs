@@ -99,6 +99,36 @@ namespace Tests
 		}
 
 		[Fact]
+		public void AToolUsedOnTheFieldHealsAndIsSpentAndABattleToolIsRefused()
+		{
+			Field field = OpenField();
+			Fighter f = field.myGroup_.units_[0].fighter_;
+			leader_.status_ = new short[Fighter.STATUS_NAMES.Length];
+			f.Init(0, plane_, 1, leader_, 0, 100, 100, false, 0);
+			f.SubStatus(0, 100, false);
+			int hurt = f.GetStatus(0);
+			apdat_.AddStockItem(1, 0, 1);
+			long stock = apdat_.GetItem(1, 0).GetStock();
+			apdat_.advInventory_[0] = apdat_.itemData_[1];
+			apdat_.advInventory_[1] = apdat_.itemData_[8];
+			Key(KEY.A);
+			TestApp.Frame(app_);
+			Assert.Equal(SubForm.TYPE_USE_INVENTORY_SELECT, Top().type_);
+			// 煙幕弾 is for battles only.
+			Key(KEY.Down);
+			Key(KEY.A);
+			Assert.Equal(SubForm.TYPE_USE_INVENTORY_SELECT, Top().type_);
+			Key(KEY.Up);
+			Key(KEY.A);
+			TestApp.Frame(app_);
+			Assert.Same(apdat_.frmField_, TopForm());
+			// 応急修理 restores 30% of the full durability.
+			Assert.Equal(hurt + f.GetStatusLimit(0)[1] * 30 / 100, f.GetStatus(0));
+			Assert.Null(apdat_.advInventory_[0]);
+			Assert.Equal(stock - 1, apdat_.GetItem(1, 0).GetStock());
+		}
+
+		[Fact]
 		public void TheAreaThenTheStageOpenThePlanningOfTheSortie()
 		{
 			SubForm plan = OpenPlan();

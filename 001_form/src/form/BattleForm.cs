@@ -644,13 +644,8 @@ public partial class BattleForm : MyFormBase {
 					tgt.AddEnchant(e);
 					cmdBox_.AddScriptMessage(StringUtil.Replace("<0>に<1>!!", tu.GetName()+"\t"+skill.name_));
 				}
-				foreach(int[] p in potences) {
-					if(p[0]==Fighter.POTENCE_RECOVER) {
-						int before = tgt.GetStatus(0);
-						tgt.AddStatus(0, p[1]+tgt.GetStatusLimit(0)[1]*p[2]/100);
-						tgt.UpdateStatus(false);
-						cmdBox_.AddScriptMessage(StringUtil.Replace("<0>の耐久が<co=0,112,192><1></co>回復した", tu.GetName()+"\t"+(tgt.GetStatus(0)-before)));
-					}
+				if(skill.IsForFriend()) {
+					cmdBox_.AddScriptMessage(StringUtil.Replace("<0>の耐久が<co=0,112,192><1></co>回復した", tu.GetName()+"\t"+tgt.Recover(potences)));
 				}
 			}
 			AddScriptWait(SCR_EFFECT);

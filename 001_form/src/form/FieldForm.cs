@@ -62,10 +62,15 @@ namespace form
 		/// <summary>The cells next to the group are seen.</summary>
 		private void Look()
 		{
+			Look(1);
+		}
+
+		private void Look(int range)
+		{
 			StageData stage = apdat_.field_.stage_;
-			for (int y = y_ - 1; y <= y_ + 1; y++)
+			for (int y = y_ - range; y <= y_ + range; y++)
 			{
-				for (int x = x_ - 1; x <= x_ + 1; x++)
+				for (int x = x_ - range; x <= x_ + range; x++)
 				{
 					if (y >= 0 && y < stage.mapchips_.Length && x >= 0 && x < stage.mapchips_[y].Length)
 					{
@@ -90,6 +95,10 @@ namespace form
 			{
 				SubForm d = dialog_;
 				dialog_ = null;
+				if (d.type_ == SubForm.TYPE_USE_INVENTORY_SELECT && d.result_ >= 0)
+				{
+					UseTool(d.result_);
+				}
 				if (d.type_ == SubForm.TYPE_ESCAPE_SELECT && d.result_ >= 0)
 				{
 					// The chosen unit goes back to town; with nobody left the expedition ends.
@@ -123,8 +132,45 @@ namespace form
 				SubForm f = new SubForm(SubForm.TYPE_FIGHTER_STATUS_LIST);
 				return Push(f);
 			}
+			// FIRE opens the trip's tools.
+			if (canvas_.CheckKeyPulse(KEY.A))
+			{
+				dialog_ = new SubForm(SubForm.TYPE_USE_INVENTORY_SELECT);
+				return Push(dialog_);
+			}
 			return true;
 		}
+
+		/// <summary>A tool of the trip used on the field: its skill reaches the group as in battle (a repair heals the leader's unit, an enchant stays for its turns), 偵察 sees farther; the tool is spent.</summary>
+		private void UseTool(int slot)
+		{
+			ItemData item = apdat_.advInventory_[slot];
+			SkillData skill = item.GetSkill();
+			BattleTarget target = new BattleTarget(null, myGroup_, skill, null, -1, item, myGroup_.GetMainUnit());
+			int[][] potences = Fighter.Enchant.GetPotences(skill.enchantPotence_, 1);
+			for (int i = 0; i < target.units_.Size(); i++)
+			{
+				Fighter f = ((FieldUnit)target.units_.ElementAt(i)).fighter_;
+				f.Recover(potences);
+				if (skill.IsTurnEnchant())
+				{
+					Fighter.Enchant e = new Fighter.Enchant();
+					e.skillId_ = skill.id_;
+					e.turn_ = skill.GetEnchantTurn(0, true);
+					f.AddEnchant(e);
+				}
+			}
+			if (!skill.IsEnchant())
+			{
+				// A skill with no potences scouts: the cells two around are seen.
+				Look(SCOUT_RANGE);
+			}
+			apdat_.advInventory_[slot] = null;
+			apdat_.SubStockItem(item.id_, 1);
+		}
+
+		// The cells around the group that 偵察 sees.
+		private const int SCOUT_RANGE = 2;
 
 		/// <summary>The fighters of the units on the field, in their slots' order.</summary>
 		private Fighter[] GetFieldFighters()

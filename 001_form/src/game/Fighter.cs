@@ -256,6 +256,21 @@ namespace game
 			UpdateStatus(true);
 		}
 
+		/// <summary>The durability the recover potences restore (their number, and their percent of the full); returns what it gained.</summary>
+		public int Recover(int[][] potences)
+		{
+			int before = status_[0];
+			foreach (int[] p in potences)
+			{
+				if (p[0] == POTENCE_RECOVER)
+				{
+					status_[0] += p[1] + statusMax_[0] * p[2] / 100;
+				}
+			}
+			UpdateStatus(false);
+			return status_[0] - before;
+		}
+
 		/// <summary>A value raised or lowered by the enchants' potence id: plus its number, then its percent.</summary>
 		public int RevisePotence(int id, int value)
 		{
