@@ -63,6 +63,8 @@ namespace game.field
 				{
 					continue;
 				}
+				// A plane departs with its arms loaded, as a mercenary's joins (AppData.2).
+				chara.plane_.AdjustAllMagazines();
 				Fighter fighter = new Fighter();
 				fighter.Init(2, chara.plane_, 1, chara, 0, 100, 100, false, 0);
 				fighter.SetShapeParts();
