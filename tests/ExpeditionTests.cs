@@ -117,6 +117,10 @@ namespace Tests
 		[Fact]
 		public void TheCommandAndATargetShootTheEnemy()
 		{
+			// A slot with no weapon is refused: the first plane carries a gun of one shot.
+			game.Parts gun = new game.Parts(apdat_.partsData_[2]);
+			gun.SetUseMax(1);
+			((game.Airplane)apdat_.airplanes_.ElementAt(0)).parts_[1][0] = gun;
 			Depart();
 			MeetEnemy();
 			game.field.FieldUnit enemy = apdat_.field_.myGroup_.target_.units_[0];
@@ -136,7 +140,7 @@ namespace Tests
 			Func<bool> shot = () => apdat_.bullets_.Size() > 0 && ((global::Bullet)apdat_.bullets_.ElementAt(0)).targets_[0] == enemy.fighter_;
 			Until(shot);
 			Assert.True(shot());
-			Assert.True(Shows("ソラの攻撃!!"));
+			Assert.True(Shows("ソラの7.7mm機銃!!"));
 		}
 	}
 }

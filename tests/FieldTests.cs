@@ -129,6 +129,33 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ASkillUsedOnTheFieldByWhomTheListNamesCostsItsFP()
+		{
+			Field field = OpenField();
+			Fighter f = field.myGroup_.units_[0].fighter_;
+			leader_.NewGame();
+			leader_.status_[1] = 20;
+			leader_.skillLevel_[0] = 1;
+			leader_.equipSkill_[0] = 0;
+			f.Init(0, plane_, 1, leader_, 0, 100, 100, false, 0);
+			f.SubStatus(0, 100, false);
+			int hurt = f.GetStatus(0);
+			Key(1 << 1);
+			TestApp.Frame(app_);
+			Assert.Equal(SubForm.TYPE_SKILL_CHARA, Top().type_);
+			Key(KEY.A);
+			TestApp.Frame(app_);
+			Assert.Equal(SubForm.TYPE_SKILL_SELECT, Top().type_);
+			Key(KEY.A);
+			TestApp.Frame(app_);
+			TestApp.Frame(app_);
+			Assert.Same(apdat_.frmField_, TopForm());
+			// 応急修理 at level 1: 30% of the full durability for 5 FP.
+			Assert.Equal(hurt + f.GetStatusLimit(0)[1] * 30 / 100, f.GetStatus(0));
+			Assert.Equal(15, f.GetStatus(1));
+		}
+
+		[Fact]
 		public void TheAreaThenTheStageOpenThePlanningOfTheSortie()
 		{
 			SubForm plan = OpenPlan();

@@ -99,6 +99,20 @@ namespace form
 				{
 					UseTool(d.result_);
 				}
+				if (d.type_ == SubForm.TYPE_SKILL_CHARA && d.result_ >= 0)
+				{
+					// The skill costs its FP, or a use of those it counts.
+					Fighter f = d.fighter_;
+					if (d.skill_.fuels_[0] > 0)
+					{
+						f.SubStatus(1, f.GetFuelConsumeSkill(d.skill_), false);
+					}
+					else if (d.skill_.countsMax_[0] > 0 && f.unit_.skillUseNum_ != null)
+					{
+						f.unit_.skillUseNum_[d.skill_.id_]--;
+					}
+					UseSkill(f.unit_, d.skill_, f.pilot_.skillLevel_[d.skill_.id_]);
+				}
 				if (d.type_ == SubForm.TYPE_ESCAPE_SELECT && d.result_ >= 0)
 				{
 					// The chosen unit goes back to town; with nobody left the expedition ends.
@@ -132,22 +146,35 @@ namespace form
 				SubForm f = new SubForm(SubForm.TYPE_FIGHTER_STATUS_LIST);
 				return Push(f);
 			}
-			// FIRE opens the trip's tools.
+			// FIRE opens the trip's tools; key 1 who uses a skill.
 			if (canvas_.CheckKeyPulse(KEY.A))
 			{
 				dialog_ = new SubForm(SubForm.TYPE_USE_INVENTORY_SELECT);
 				return Push(dialog_);
 			}
+			if (canvas_.CheckKeyPulse(1 << 1))
+			{
+				dialog_ = new SubForm(SubForm.TYPE_SKILL_CHARA);
+				dialog_.fighters_ = GetFieldFighters();
+				return Push(dialog_);
+			}
 			return true;
 		}
 
-		/// <summary>A tool of the trip used on the field: its skill reaches the group as in battle (a repair heals the leader's unit, an enchant stays for its turns), 偵察 sees farther; the tool is spent.</summary>
+		/// <summary>A tool of the trip used on the field by the leader's unit at level 1; the tool is spent.</summary>
 		private void UseTool(int slot)
 		{
 			ItemData item = apdat_.advInventory_[slot];
-			SkillData skill = item.GetSkill();
-			BattleTarget target = new BattleTarget(null, myGroup_, skill, null, -1, item, myGroup_.GetMainUnit());
-			int[][] potences = Fighter.Enchant.GetPotences(skill.enchantPotence_, 1);
+			UseSkill(myGroup_.GetMainUnit(), item.GetSkill(), 1);
+			apdat_.advInventory_[slot] = null;
+			apdat_.SubStockItem(item.id_, 1);
+		}
+
+		/// <summary>A skill used on the field by the unit at a level: it reaches the group as in battle (a repair heals, an enchant stays for its turns), 偵察 sees farther.</summary>
+		private void UseSkill(FieldUnit user, SkillData skill, int level)
+		{
+			BattleTarget target = new BattleTarget(null, myGroup_, skill, null, -1, null, user);
+			int[][] potences = Fighter.Enchant.GetPotences(skill.enchantPotence_, level);
 			for (int i = 0; i < target.units_.Size(); i++)
 			{
 				Fighter f = ((FieldUnit)target.units_.ElementAt(i)).fighter_;
@@ -156,7 +183,8 @@ namespace form
 				{
 					Fighter.Enchant e = new Fighter.Enchant();
 					e.skillId_ = skill.id_;
-					e.turn_ = skill.GetEnchantTurn(0, true);
+					e.level_ = level;
+					e.turn_ = skill.GetEnchantTurn(level - 1, true);
 					f.AddEnchant(e);
 				}
 			}
@@ -165,8 +193,6 @@ namespace form
 				// A skill with no potences scouts: the cells two around are seen.
 				Look(SCOUT_RANGE);
 			}
-			apdat_.advInventory_[slot] = null;
-			apdat_.SubStockItem(item.id_, 1);
 		}
 
 		// The cells around the group that 偵察 sees.

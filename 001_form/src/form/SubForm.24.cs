@@ -35,6 +35,11 @@ namespace form
 			{
 				int result = dialog_.result_;
 				bool tool = dialog_.type_ == TYPE_USE_INVENTORY_SELECT;
+				// The skill chosen on the field comes back to who uses it.
+				if (type_ == TYPE_SKILL_CHARA)
+				{
+					skill_ = dialog_.skill_;
+				}
 				dialog_ = null;
 				// A tool chosen goes on to its skill's targets.
 				if (tool && result != -1)
@@ -96,9 +101,15 @@ namespace form
 				{
 					skill_ = list1_[select_] == -1 ? null : apdat_.skillData_[list1_[select_]];
 					// A greyed skill (too few FP or uses, or not for here) refuses.
-					if (!fighter_.CheckUsableSkill(skill_, formMan_.GetForm(0) == apdat_.frmField_, card_, null))
+					bool field = formMan_.GetForm(0) == apdat_.frmField_;
+					if (!fighter_.CheckUsableSkill(skill_, field, card_, null))
 					{
 						return true;
+					}
+					// On the field the skill acts at once on the group (FieldForm).
+					if (field)
+					{
+						return Pop(select_);
 					}
 					return PushBattle(skill_.armsCategories_.Length > 0 ? TYPE_ARMS_SELECT : TYPE_TARGET_SELECT);
 				}
