@@ -71,10 +71,15 @@ namespace form
 		/// <summary>The cells next to the group are seen.</summary>
 		private void Look()
 		{
+			Look(1);
+		}
+
+		private void Look(int range)
+		{
 			StageData stage = apdat_.field_.stage_;
-			for (int y = y_ - 1; y <= y_ + 1; y++)
+			for (int y = y_ - range; y <= y_ + range; y++)
 			{
-				for (int x = x_ - 1; x <= x_ + 1; x++)
+				for (int x = x_ - range; x <= x_ + range; x++)
 				{
 					if (y >= 0 && y < stage.mapchips_.Length && x >= 0 && x < stage.mapchips_[y].Length)
 					{
@@ -99,6 +104,24 @@ namespace form
 			{
 				SubForm d = dialog_;
 				dialog_ = null;
+				if (d.type_ == SubForm.TYPE_USE_INVENTORY_SELECT && d.result_ >= 0)
+				{
+					UseTool(d.result_);
+				}
+				if (d.type_ == SubForm.TYPE_SKILL_CHARA && d.result_ >= 0)
+				{
+					// The skill costs its FP, or a use of those it counts.
+					Fighter f = d.fighter_;
+					if (d.skill_.fuels_[0] > 0)
+					{
+						f.SubStatus(1, f.GetFuelConsumeSkill(d.skill_), false);
+					}
+					else if (d.skill_.countsMax_[0] > 0 && f.unit_.skillUseNum_ != null)
+					{
+						f.unit_.skillUseNum_[d.skill_.id_]--;
+					}
+					UseSkill(f.unit_, d.skill_, f.pilot_.skillLevel_[d.skill_.id_]);
+				}
 				if (d.type_ == SubForm.TYPE_ESCAPE_SELECT && d.result_ >= 0)
 				{
 					// The chosen unit goes back to town; with nobody left the expedition ends.
@@ -132,8 +155,57 @@ namespace form
 				SubForm f = new SubForm(SubForm.TYPE_FIGHTER_STATUS_LIST);
 				return Push(f);
 			}
+			// FIRE opens the trip's tools; key 1 who uses a skill.
+			if (canvas_.CheckKeyPulse(KEY.A))
+			{
+				dialog_ = new SubForm(SubForm.TYPE_USE_INVENTORY_SELECT);
+				return Push(dialog_);
+			}
+			if (canvas_.CheckKeyPulse(1 << 1))
+			{
+				dialog_ = new SubForm(SubForm.TYPE_SKILL_CHARA);
+				dialog_.fighters_ = GetFieldFighters();
+				return Push(dialog_);
+			}
 			return true;
 		}
+
+		/// <summary>A tool of the trip used on the field by the leader's unit at level 1; the tool is spent.</summary>
+		private void UseTool(int slot)
+		{
+			ItemData item = apdat_.advInventory_[slot];
+			UseSkill(myGroup_.GetMainUnit(), item.GetSkill(), 1);
+			apdat_.advInventory_[slot] = null;
+			apdat_.SubStockItem(item.id_, 1);
+		}
+
+		/// <summary>A skill used on the field by the unit at a level: it reaches the group as in battle (a repair heals, an enchant stays for its turns), 偵察 sees farther.</summary>
+		private void UseSkill(FieldUnit user, SkillData skill, int level)
+		{
+			BattleTarget target = new BattleTarget(null, myGroup_, skill, null, -1, null, user);
+			int[][] potences = Fighter.Enchant.GetPotences(skill.enchantPotence_, level);
+			for (int i = 0; i < target.units_.Size(); i++)
+			{
+				Fighter f = ((FieldUnit)target.units_.ElementAt(i)).fighter_;
+				f.Recover(potences);
+				if (skill.IsTurnEnchant())
+				{
+					Fighter.Enchant e = new Fighter.Enchant();
+					e.skillId_ = skill.id_;
+					e.level_ = level;
+					e.turn_ = skill.GetEnchantTurn(level - 1, true);
+					f.AddEnchant(e);
+				}
+			}
+			if (!skill.IsEnchant())
+			{
+				// A skill with no potences scouts: the cells two around are seen.
+				Look(SCOUT_RANGE);
+			}
+		}
+
+		// The cells around the group that 偵察 sees.
+		private const int SCOUT_RANGE = 2;
 
 		/// <summary>The fighters of the units on the field, in their slots' order.</summary>
 		private Fighter[] GetFieldFighters()

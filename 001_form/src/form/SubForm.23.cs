@@ -101,6 +101,16 @@ namespace form
 				ScrollControl(list1_ == null ? CONTACT_COMMANDS : list1_.Length, 6);
 				if (canvas_.CheckKeyPulse(CTRL.A))
 				{
+					// An empty slot, or a tool greyed for here (its skill not for the field or the battle), refuses.
+					if (type_ == TYPE_USE_INVENTORY_SELECT)
+					{
+						ItemData tool = apdat_.advInventory_[select_];
+						bool field = formMan_.GetForm(0) == apdat_.frmField_;
+						if (tool == null || (field ? !tool.GetSkill().IsField() : !tool.GetSkill().IsBattle()))
+						{
+							return true;
+						}
+					}
 					return Pop(select_);
 				}
 			}
@@ -119,6 +129,9 @@ namespace form
 						return Pop(select_);
 					}
 					SubForm f = new SubForm(TYPE_FIGHTER_STATUS);
+					f.fighters_ = new Fighter[n];
+					System.Array.Copy(fighters_, f.fighters_, n);
+					f.page_ = select_;
 					f.fighter_ = fighters_[select_];
 					f.unit_ = fighters_[select_].unit_;
 					return Push(f);
@@ -379,6 +392,7 @@ namespace form
 				}
 				itemData_.ChangeState(4);
 				itemData_.lunchReadyBegin_ = AppData.GetTimeMillis();
+				apdat_.field_.EatLunch(itemData_);
 			}
 			apdat_.advInventory_ = new ItemData[adventureInventory_.Length];
 			apdat_.advInventoryRecord_ = new int[adventureInventory_.Length];

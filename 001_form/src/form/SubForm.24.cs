@@ -35,10 +35,25 @@ namespace form
 			{
 				return _updateReward();
 			}
+			// The arms panel's draw slides it up as frame_ counts.
+			frame_++;
 			if ((object)dialog_ != null)
 			{
 				int result = dialog_.result_;
+				bool tool = dialog_.type_ == TYPE_USE_INVENTORY_SELECT;
+				// The skill chosen on the field comes back to who uses it.
+				if (type_ == TYPE_SKILL_CHARA)
+				{
+					skill_ = dialog_.skill_;
+				}
 				dialog_ = null;
+				// A tool chosen goes on to its skill's targets.
+				if (tool && result != -1)
+				{
+					itemData_ = apdat_.advInventory_[result];
+					skill_ = itemData_.GetSkill();
+					return PushBattle(TYPE_TARGET_SELECT);
+				}
 				if (result != -1 || type_ == 51 || type_ == 53 || type_ == 155)
 				{
 					return Pop(result);
@@ -46,10 +61,15 @@ namespace form
 			}
 			if (type_ == 51 || type_ == 53 || type_ == 155)
 			{
-				// 155 opens the arms (select_ 0) or the skills (1); a card opens its own list.
-				if (canvas_.CheckKeyRepeat(CTRL.UP) || canvas_.CheckKeyRepeat(CTRL.DOWN))
+				// 155 opens the arms (select_ 0), the skills (1) or the tools (2); a card opens its own list.
+				int rows = type_ == 155 ? 3 : 2;
+				if (canvas_.CheckKeyRepeat(CTRL.UP))
 				{
-					select_ = 1 - select_;
+					select_ = (select_ + rows - 1) % rows;
+				}
+				else if (canvas_.CheckKeyRepeat(CTRL.DOWN))
+				{
+					select_ = (select_ + 1) % rows;
 				}
 				if (type_ == 155 && !canvas_.CheckKeyPulse(CTRL.A) && !apdat_.IsPushSoftLabel(Command.RETURN))
 				{
@@ -60,7 +80,7 @@ namespace form
 					return Pop(-1);
 				}
 				bool arms = type_ == 51 || (type_ == 155 && select_ == 0);
-				return PushBattle(arms ? TYPE_ARMS_SELECT : TYPE_SKILL_SELECT);
+				return PushBattle(select_ == 2 ? TYPE_USE_INVENTORY_SELECT : arms ? TYPE_ARMS_SELECT : TYPE_SKILL_SELECT);
 			}
 			if (apdat_.IsPushSoftLabel(Command.RETURN))
 			{
@@ -87,9 +107,15 @@ namespace form
 				{
 					skill_ = list1_[select_] == -1 ? null : apdat_.skillData_[list1_[select_]];
 					// A greyed skill (too few FP or uses, or not for here) refuses.
-					if (!fighter_.CheckUsableSkill(skill_, formMan_.GetForm(0) == apdat_.frmField_, card_, null))
+					bool field = formMan_.GetForm(0) == apdat_.frmField_;
+					if (!fighter_.CheckUsableSkill(skill_, field, card_, null))
 					{
 						return true;
+					}
+					// On the field the skill acts at once on the group (FieldForm).
+					if (field)
+					{
+						return Pop(select_);
 					}
 					return PushBattle(skill_.armsCategories_.Length > 0 ? TYPE_ARMS_SELECT : TYPE_TARGET_SELECT);
 				}
@@ -99,8 +125,9 @@ namespace form
 				ScrollControl(qlist1_.Length, qlist1_.Length);
 				if (canvas_.CheckKeyPulse(CTRL.A))
 				{
-					// A greyed weapon refuses.
-					if (qlist1_[select_][1] != 1)
+					// A greyed weapon (out of shots too) or an empty slot refuses.
+					int slot = qlist1_[select_][0];
+					if (qlist1_[select_][1] != 1 || slot == -1 || fighter_.airplane_.parts_[1][slot] == null || fighter_.airplane_.parts_[1][slot].useNum_ <= 0)
 					{
 						return true;
 					}
@@ -285,6 +312,8 @@ namespace form
 		private bool PushBattle(int type)
 		{
 			SubForm f = new SubForm(type);
+			// The targets offered are the side the skill reaches.
+			CommandBox.GetInstance().skill_ = skill_;
 			f.fighter_ = fighter_;
 			f.skill_ = skill_;
 			f.parts_ = parts_;

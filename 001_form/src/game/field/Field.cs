@@ -63,6 +63,8 @@ namespace game.field
 				{
 					continue;
 				}
+				// A plane departs with its arms loaded, as a mercenary's joins (AppData.2).
+				chara.plane_.AdjustAllMagazines();
 				Fighter fighter = new Fighter();
 				fighter.Init(2, chara.plane_, 1, chara, 0, 100, 100, false, 0);
 				fighter.SetShapeParts();
@@ -77,6 +79,21 @@ namespace game.field
 				if (units[k] != null)
 				{
 					units[k].Ready();
+				}
+			}
+		}
+
+		/// <summary>The lunch taken at departure stays on each of the team as an enchant for the trip, its value the lunch's.</summary>
+		public void EatLunch(ItemData lunch)
+		{
+			foreach (FieldUnit unit in myGroup_.units_)
+			{
+				if (unit != null)
+				{
+					Fighter.Enchant e = new Fighter.Enchant();
+					e.itemId_ = lunch.id_;
+					e.value_ = lunch.lunchPotentValue_;
+					unit.fighter_.AddEnchant(e);
 				}
 			}
 		}
