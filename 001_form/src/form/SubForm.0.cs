@@ -163,7 +163,8 @@ namespace form
 		public const int TYPE_DYMMY = 226;
 		public const int TYPE_LVUP_TECHNOLOGY_LIST = 228;
 
-		public const int TYPE_PARTS = DataPack.TYPE_PARTS;
+		// The lottery's plane lot (LotData.type_): the draw counts planes and opens containers for type 1.
+		public const int TYPE_PARTS = 1;
 		public const int DO_RANKUP = TYPE_RATING_UP;
 		public const int DO_DEBUG_ENDING = TYPE_ENDING;
 

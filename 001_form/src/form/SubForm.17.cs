@@ -223,16 +223,18 @@ namespace form
 				DrawIcon(g, pack, x - 8, y - 36, 16, false, false);
 		}
 
-		/// <summary>A window opening over 5 frames, then the packs' icons and names in rows.</summary>
+		private const int GET_ITEM_WINDOW_FRAMES = 5;
+
+		/// <summary>A window opening over GET_ITEM_WINDOW_FRAMES, then the packs' icons and names in rows (a lottery's entries hold their pack first).</summary>
 		private void DrawGetItemWindow(Graphics g, float x, float y, float w, float h, int frame, Vector packs, bool open)
 		{
-			float oh = h * AppData.Clamp(frame, 0, 5) / 5;
+			float oh = h * AppData.Clamp(frame, 0, GET_ITEM_WINDOW_FRAMES) / GET_ITEM_WINDOW_FRAMES;
 			FillRect2(g, x, y + (h - oh) / 2, w, oh, AppData.COLOR_LINE, Graphics.GetColorOfRGB(255, 255, 255));
-			if (!open || frame < 5)
+			if (!open || frame < GET_ITEM_WINDOW_FRAMES)
 				return;
 			for (int i = 0; i < packs.Size(); i++)
 			{
-				DataPack pack = (DataPack)packs.ElementAt(i);
+				DataPack pack = packs.ElementAt(i) as DataPack ?? (DataPack)((object[])packs.ElementAt(i))[0];
 				DrawIcon(g, pack, x + 6, y + 6 + i * LIST_ROW_HEIGHT, 16, false, false);
 				g.SetColor(AppData.COLOR_FONT_BLACK);
 				g.DrawString(pack.GetName(), x + 26, y + 8 + i * LIST_ROW_HEIGHT);

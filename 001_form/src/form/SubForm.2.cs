@@ -779,6 +779,8 @@ namespace form
                         // returns to lobby music.
                         apdat_.PlayJingle(EnumBgm.SUCCESS, EnumBgm.LOBBY);
                     }
+                    // A takes the prizes once their window has opened.
+                    switch1_ = frame_ > GET_ITEM_WINDOW_FRAMES;
                     if (switch1_ && canvas_.CheckKeyPulse(CTRL.A))
                     {
                         finish = true;

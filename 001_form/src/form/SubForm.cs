@@ -2462,12 +2462,13 @@ namespace form {
                 }
                 qlist1_ = cell.ToArray();
                 System.Collections.Generic.List<int[]> itemList = new System.Collections.Generic.List<int[]>();
-                if (lot.GetPointCost() > 0)
+                if (lot.GetPointCost() > 0 || lot.free_)
                     itemList.Add(new int[] { 0, 1 });
                 if (lot.GetMedalCost() > 0)
                     itemList.Add(new int[] { 1, 1 });
                 qlist3_ = itemList.ToArray();
                 selects_ = new int[2];
+                list2_ = new int[0];
             }
             else if (type_ == TYPE_TOWN)
             {
