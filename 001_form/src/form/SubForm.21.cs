@@ -382,6 +382,11 @@ namespace form
 					{
 						list.list1_ = list.SortPlaneList(list.GetPlaneList(), list.value1_);
 					}
+					// The command menu that offered 機体の回収 closes with it.
+					if (list != null && list.type_ == TYPE_LOST_COMMAND_MENU)
+					{
+						formMan_.Pop(list);
+					}
 				}
 				f = new SubForm(TYPE_SALVAGE);
 				f.ary1_ = new Vector();
