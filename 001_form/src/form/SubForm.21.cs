@@ -474,6 +474,8 @@ namespace form
 						return pack == null || parts == null ? true : Pop(-1);
 					}
 					Parts[] slots = airplane_.parts_[type_ == 24 ? 0 : 1];
+					// From the customising (35) only the layout changes; the stock changes when its work starts.
+					bool layout = dialog_ != null && dialog_.type_ == 35;
 					if (parts != null && equipPartsCategories_[parts.GetCategoryId()][0] >= equipPartsCategories_[parts.GetCategoryId()][1])
 					{
 						return Push("これ以上装着できません");
@@ -484,13 +486,20 @@ namespace form
 						slots[value2_] = parts_;
 						return Push("積載量が足りません");
 					}
-					if (parts_ != null)
+					if (parts_ != null && !layout)
 					{
 						apdat_.parts_.AddElement(parts_);
 					}
 					if (parts != null)
 					{
-						apdat_.parts_.RemoveElement(parts);
+						if (!layout)
+						{
+							apdat_.parts_.RemoveElement(parts);
+						}
+						else if (System.Array.IndexOf(slots, parts) != -1)
+						{
+							slots[System.Array.IndexOf(slots, parts)] = null;
+						}
 						parts.useNum_ = parts.GetUseMax();
 						slots[value2_] = parts;
 					}

@@ -175,8 +175,8 @@ namespace form
 		}
 
 		/// <summary>
-		/// The new layout (ary1_, a part a slot): A on a slot takes its part off or fits the next part of the stock
-		/// the payload carries; A on "次へ" asks to start the work.
+		/// The new layout (ary1_ keeps the plane's own, a part a slot): A on a slot chooses its part (24);
+		/// A on "次へ" asks to start the work for the parts' costs.
 		/// </summary>
 		private bool UpdateCustomize()
 		{
@@ -184,12 +184,18 @@ namespace form
 			{
 				int r = dialog_.result_;
 				Vector layout = dialog_.ary1_;
+				bool confirm = dialog_.type_ == TYPE_IMPROVE_CONFIRM;
 				dialog_ = null;
-				if (r == 0)
+				if (confirm && r == 0)
 				{
 					return Pop(0);
 				}
-				SetLayout(layout);
+				if (confirm)
+				{
+					SetLayout(layout);
+				}
+				// The key that closed it is not this screen's.
+				return true;
 			}
 			// The plane carries the new layout while this screen is open; ary1_ keeps its own.
 			int n = ary1_.Size();
@@ -213,40 +219,27 @@ namespace form
 					{
 						return true;
 					}
-					// The confirmation takes the new layout as its ary1_ and the plane as it is.
+					// The confirmation takes the new layout as its ary1_, its parts' cost (the screen's 合計) and the plane as it is.
 					dialog_ = new SubForm(TYPE_IMPROVE_CONFIRM);
 					dialog_.airplane_ = airplane_;
 					dialog_.ary1_ = new Vector();
 					foreach (Parts p in airplane_.parts_[0])
 					{
 						dialog_.ary1_.AddElement(p);
+						if (p != null && !ary1_.Contains(p))
+						{
+							dialog_.value1_ += p.GetImproveCost();
+						}
 					}
 					SetLayout(ary1_);
 					return Push(dialog_);
 				}
-				if (airplane_.parts_[0][select_] != null)
-				{
-					airplane_.parts_[0][select_] = null;
-					return true;
-				}
-				Parts next = null;
-				for (int i = 0; i < apdat_.parts_.Size() && next == null; i++)
-				{
-					Parts p = (Parts)apdat_.parts_.ElementAt(i);
-					if (!p.IsArms() && System.Array.IndexOf(airplane_.parts_[0], p) == -1)
-					{
-						next = p;
-					}
-				}
-				if (next == null)
-				{
-					return true;
-				}
-				if (!airplane_.CheckEquipPossible(next))
-				{
-					return Push("積載量が足りません");
-				}
-				airplane_.parts_[0][select_] = next;
+				dialog_ = new SubForm(24);
+				dialog_.airplane_ = airplane_;
+				dialog_.parts_ = airplane_.parts_[0][select_];
+				dialog_.value2_ = select_;
+				dialog_.dialog_ = this;
+				return Push(dialog_);
 			}
 			else if (apdat_.IsPushSoftLabel(Command.RETURN))
 			{
@@ -305,6 +298,8 @@ namespace form
 					{
 						dialog_ = new SubForm(40);
 						dialog_.item_ = apdat_.items_[qlist1_[select_][0]];
+						dialog_.parts_ = parts_;
+						dialog_.reinSlot_ = parts_.reinforceSlot_[select_];
 						return Push(dialog_);
 					}
 					dialog_ = new SubForm(38);
