@@ -166,16 +166,24 @@ namespace Tests
 			Key(KEY.A);
 			Until(35);
 			SubForm layout = (SubForm)TopForm();
+			// The slot's part is chosen in パーツの装着; the stock keeps it until the work starts.
 			Key(KEY.A);
-			// The screen lists the part chosen.
+			Until(24);
+			Key(KEY.A);
+			Until(35);
 			Parts part = plane.parts_[0][0];
 			Assert.NotNull(part);
+			Assert.True(apdat_.parts_.Contains(part));
+			// The screen lists the part chosen and its cost, which the work charges.
 			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains(part.GetName()));
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains(part.GetImproveCost() + "円"));
+			long money = (long)apdat_.save_.lngs[1];
 			Key(KEY.Up);
 			Key(KEY.A);
 			Until(SubForm.TYPE_IMPROVE_CONFIRM);
 			Key(KEY.A);
 			Assert.Equal(36, TopType());
+			Assert.Equal(money - part.GetImproveCost(), (long)apdat_.save_.lngs[1]);
 			Key(KEY.A);
 			Frames(3);
 			Assert.Same(apdat_.frmGame_, TopForm());
