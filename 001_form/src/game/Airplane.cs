@@ -200,6 +200,11 @@ namespace game
 		public int GetSpeck(int speck, bool withParts)
 		{
 			int value = speck < data_.specks_.Length ? data_.GetSpeck(speck) : 0;
+			// Each level adds a tenth of the base value to the main specs, as a part's level does its own.
+			if (System.Array.IndexOf(data.AirplaneData.MAINSPECKS, speck) != -1)
+			{
+				value += value * level_ / 10;
+			}
 			if (!withParts)
 			{
 				return value;
@@ -217,6 +222,15 @@ namespace game
 						if (PARTS_TO_PLANE[i][1] == speck)
 						{
 							value += p.GetSpeck(PARTS_TO_PLANE[i][0]);
+						}
+					}
+					// A part's special effect {id, value} adds its value to the plane's spec it names.
+					for (int i = 0; i < p.specialEffects_.Size(); i++)
+					{
+						int[] eff = (int[])p.specialEffects_.ElementAt(i);
+						if (main.AppData.GetInstance().specialEffectData_[eff[0]].airplaneSpeck_ == speck)
+						{
+							value += eff[1];
 						}
 					}
 				}

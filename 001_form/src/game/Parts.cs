@@ -177,6 +177,15 @@ namespace game
 					}
 				}
 			}
+			// A special effect {id, value} adds its value to the part's spec it names.
+			for (int i = 0; i < specialEffects_.Size(); i++)
+			{
+				int[] eff = (int[])specialEffects_.ElementAt(i);
+				if (main.AppData.GetInstance().specialEffectData_[eff[0]].partsSpeck_ == speck)
+				{
+					value += eff[1];
+				}
+			}
 			return value;
 		}
 
