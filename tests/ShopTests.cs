@@ -158,38 +158,117 @@ namespace Tests
 			Assert.Equal(SubForm.TYPE_RECEIVED_MARKET, Top().type_);
 		}
 
-		[Fact]
-		public void TheLotteryTakesItsCostAndAddsThePrizeItShows()
+		/// <summary>The lottery's selection, its cursor on the lot given, and A: the lottery opened, past its entry.</summary>
+		private SubForm OpenLot(int lot)
 		{
-			apdat_.save_.ints[15] = 1000;
-			int planes = apdat_.airplanes_.Size();
 			// No sound is loaded yet: silent slots stand in for the lottery's music and effects.
 			apdat_.resSound_.sound = new bririlin.unity.ui.SoundBase[256];
 			for (int i = 0; i < apdat_.resSound_.sound.Length; i++)
 			{
 				apdat_.resSound_.sound[i] = new bririlin.unity.ui.SoundBase();
 			}
-			Open(new SubForm(SubForm.TYPE_LOTTERY_SELECT));
+			SubForm select = Open(new SubForm(SubForm.TYPE_LOTTERY_SELECT));
 			for (int i = 0; i < 6; i++)
 			{
 				TestApp.Frame(app_);
 			}
+			for (int i = 0; i < 4 && select.qlist1_[select.selects_[1]][select.selects_[0]] != lot; i++)
+			{
+				Key(i % 2 == 0 ? KEY.Right : KEY.Down);
+			}
 			Key(KEY.A);
 			SubForm lottery = Top();
-			Assert.Same(apdat_.lotData_[0], lottery.lot_);
+			if (lottery.type_ == SubForm.TYPE_LOTTERY)
+			{
+				Assert.Same(apdat_.lotData_[lot], lottery.lot_);
+				for (int i = 0; i < 20; i++)
+				{
+					TestApp.Frame(app_);
+				}
+			}
+			return lottery;
+		}
+
+		/// <summary>A tap on "ｽﾀｰﾄ" (its column and row) and A.</summary>
+		private void Start(SubForm lottery)
+		{
+			lottery.SetTouchValue(0xF0000 | bririlin.unity.util.BitUtil.Join(1, 0), bririlin.unity.util.BitUtil.Join(1, 0));
+			Key(KEY.A);
+		}
+
+		/// <summary>Past the cells' shuffle, A draws; an item lot's prizes then open in their window, and A takes them.</summary>
+		private Item DrawItem(SubForm lottery)
+		{
+			for (int i = 0; i < 10; i++)
+			{
+				TestApp.Frame(app_);
+			}
+			Key(KEY.A);
+			Assert.Equal(4, lottery.mode_);
+			Item prize = ((DataPack)((object[])((java.util.Vector)lottery.ary3_.ElementAt(0)).ElementAt(0))[0]).GetItem();
+			long stock = apdat_.GetStockItem(prize.GetItemId());
+			for (int i = 0; i < 600 && lottery.mode_ != 5; i++)
+			{
+				TestApp.Frame(app_);
+			}
+			for (int i = 0; i < 10; i++)
+			{
+				TestApp.Frame(app_);
+			}
+			Assert.True(Shows(prize.GetName()));
+			Key(KEY.A);
+			Assert.Equal(6, lottery.mode_);
+			Assert.Equal(stock + 1, apdat_.GetStockItem(prize.GetItemId()));
+			return prize;
+		}
+
+		[Fact]
+		public void ThePointLotRefusesTooFewPointsThenTakesItsCostAndAddsThePrizeItShows()
+		{
+			apdat_.save_.ints[15] = 99;
+			SubForm lottery = OpenLot(0);
+			Assert.Equal(1, lottery.mode_);
+			Start(lottery);
+			Assert.Equal("ﾏｲﾙﾎﾟｲﾝﾄが足りません", Top().text_);
+			Key(KEY.A);
+			apdat_.save_.ints[15] = 1000;
+			Key(KEY.A);
+			Assert.Equal(900, (int)apdat_.save_.ints[15]);
+			DrawItem(lottery);
+		}
+
+		[Fact]
+		public void TheFreeLotDrawsOnePrizeForNothing()
+		{
+			int medals = apdat_.GetMedal();
+			SubForm lottery = OpenLot(2);
+			Assert.Equal(2, lottery.mode_);
+			DrawItem(lottery);
+			Assert.Equal(medals, apdat_.GetMedal());
+			Assert.Equal(0, (int)apdat_.save_.ints[15]);
+		}
+
+		[Fact]
+		public void ThePlaneLotRefusesTooFewMedalsThenAsksWhenTheHangarIsFullAndAddsThePlane()
+		{
+			int planes = apdat_.airplanes_.Size();
+			apdat_.SubMedal(apdat_.GetMedal(), 0);
+			apdat_.AddMedal(apdat_.lotData_[3].GetMedalCost() - 1, 0);
+			Assert.Equal(SubForm.TYPE_DIALOG_MEDAL, OpenLot(3).type_);
+			Key(KEY.A);
+			apdat_.AddMedal(1, 0);
+			Key(KEY.A);
+			SubForm lottery = Top();
 			for (int i = 0; i < 20; i++)
 			{
 				TestApp.Frame(app_);
 			}
-			Assert.Equal(1, lottery.mode_);
-			// A tap on "ｽﾀｰﾄ" gives its column and row.
-			lottery.SetTouchValue(0xF0000 | bririlin.unity.util.BitUtil.Join(1, 0), bririlin.unity.util.BitUtil.Join(1, 0));
-			Key(KEY.A);
-			// A parts lot asks first when the hangars have no room; "続行" goes on.
+			Start(lottery);
+			// A plane lot asks first when the hangars have no room; "続行" goes on.
 			Assert.StartsWith("格納庫に空きがありません", Top().text_);
 			Key(KEY.A);
 			TestApp.Frame(app_);
-			Assert.Equal(900, (int)apdat_.save_.ints[15]);
+			Assert.Equal(0, apdat_.GetMedal());
 			for (int i = 0; i < 10; i++)
 			{
 				TestApp.Frame(app_);
