@@ -241,6 +241,42 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ASpecialEffectAndALevelRaiseThePlanesSpecs()
+		{
+			Airplane plane = Plane(0);
+			Parts engine = Stock("小型エンジン");
+			plane.parts_[0][0] = engine;
+			int speed = plane.GetSpeck(AirplaneData.SPECK_SPEED);
+			// 高速 (effect 0) +2 chosen for the fitted engine.
+			SubForm f = new SubForm(SubForm.TYPE_CHOOSE_PARTS_SE);
+			f.parts_ = engine;
+			f.qlist1_ = new[] { new[] { 0, 2, 0, 0 } };
+			app_.GetFormManager().Push(f);
+			TestApp.Frame(app_);
+			Key(KEY.A);
+			Assert.Equal(speed + 2, plane.GetSpeck(AirplaneData.SPECK_SPEED));
+
+			// A merge that gives a level shows each main spec's rise.
+			Airplane material = Plane(1);
+			material.level_ = 1;
+			int own = plane.GetSpeck(AirplaneData.SPECK_SPEED, false);
+			Open(SubForm.TYPE_COMPOSE_MATERIAL, plane);
+			Key(KEY.Right);
+			Key(KEY.Down);
+			Key(KEY.A);
+			SubForm exec = Top();
+			for (int i = 0; i < 30; i++)
+			{
+				TestApp.Frame(app_);
+			}
+			Assert.True(plane.level_ >= 1);
+			int rise = own * plane.level_ / 10;
+			Assert.Equal(speed + 2 + rise, plane.GetSpeck(AirplaneData.SPECK_SPEED));
+			Assert.Equal(rise, exec.qlist1_[AirplaneData.SPECK_SPEED][1]);
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("+" + rise));
+		}
+
+		[Fact]
 		public void AReinforcedPartWithAFreeSlotChoosesItsSpecialEffect()
 		{
 			Parts engine = Stock("小型エンジン");
@@ -284,6 +320,38 @@ namespace Tests
 			Assert.Equal(0, apdat_.salvageAirplanes_.Size());
 			Assert.Equal(0, plane.state_);
 			Assert.Equal(SubForm.TYPE_SALVAGE, Top().type_);
+		}
+
+		[Fact]
+		public void TwoLostPlanesAreRecoveredOneAfterTheOtherFromTheList()
+		{
+			foreach (Airplane plane in new[] { Plane(0), Plane(1) })
+			{
+				apdat_.airplanes_.RemoveElement(plane);
+				plane.state_ = 1;
+				apdat_.salvageAirplanes_.AddElement(plane);
+			}
+			SubForm list = Open(28, null);
+			for (int n = 2; n > 0; n--)
+			{
+				Key(KEY.A);
+				Assert.Equal(SubForm.TYPE_LOST_COMMAND_MENU, Top().type_);
+				Key(KEY.A);
+				for (int i = 0; i < 20 && Top().type_ != SubForm.TYPE_LOST_PLANE; i++)
+				{
+					Key(KEY.A);
+				}
+				Key(KEY.A);
+				Assert.Equal(SubForm.TYPE_SALVAGE, Top().type_);
+				// The salvage's sheet and talk close back to the list: its menus close with it.
+				for (int i = 0; i < 20 && Top() != list; i++)
+				{
+					Key(KEY.A);
+				}
+				Assert.Same(list, Top());
+				Assert.Equal(n - 1, apdat_.salvageAirplanes_.Size());
+			}
+			Assert.Equal(2, apdat_.airplanes_.Size());
 		}
 
 		[Fact]
