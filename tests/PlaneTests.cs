@@ -277,6 +277,35 @@ namespace Tests
 		}
 
 		[Fact]
+		public void AnEmptyArmsSlotWithNoArmsInStockStaysAndASlotsItemOpensItsRemoval()
+		{
+			for (int i = apdat_.parts_.Size() - 1; i >= 0; i--)
+			{
+				if (((Parts)apdat_.parts_.ElementAt(i)).IsArms())
+					apdat_.parts_.RemoveElementAt(i);
+			}
+			SubForm info = Open(19, Plane(0));
+			Key(KEY.A);
+			Assert.Same(info, Top());
+			info.Pop(-1);
+
+			// 改良ｱｲﾃﾑの取り外し shows the slot's item and what it holds.
+			Parts engine = Stock("小型エンジン");
+			apdat_.AddStockItem(2, 0, 1);
+			engine.reinforceSlot_[0].itemId_ = 2;
+			SubForm f = new SubForm(39);
+			f.parts_ = engine;
+			app_.GetFormManager().Push(f);
+			for (int i = 0; i < 20 && Top() != f; i++)
+			{
+				Key(KEY.A);
+			}
+			Key(KEY.A);
+			TestApp.Frame(app_);
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("所有"));
+		}
+
+		[Fact]
 		public void AReinforcedPartWithAFreeSlotChoosesItsSpecialEffect()
 		{
 			Parts engine = Stock("小型エンジン");

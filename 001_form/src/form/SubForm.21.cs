@@ -326,6 +326,10 @@ namespace form
 				airplane_ = plane;
 				if (arms && focus_ == 0)
 				{
+					if (plane.parts_[1][scrollSelect_] == null && !HasStockParts(true))
+					{
+						return true;
+					}
 					SubForm f = new SubForm(25);
 					f.airplane_ = plane;
 					f.parts_ = plane.parts_[1][scrollSelect_];
@@ -511,6 +515,19 @@ namespace form
 				return Pop(-1);
 			}
 			return true;
+		}
+
+		/// <summary>Whether the stock holds arms (or, with false, equipment): an empty slot has nothing to fit otherwise (24, 25).</summary>
+		private bool HasStockParts(bool arms)
+		{
+			for (int i = 0; i < apdat_.parts_.Size(); i++)
+			{
+				if (((Parts)apdat_.parts_.ElementAt(i)).IsArms() == arms)
+				{
+					return true;
+				}
+			}
+			return false;
 		}
 
 		/// <summary>LEFT/RIGHT the table's pages (categories), UP/DOWN its rows.</summary>

@@ -234,6 +234,10 @@ namespace form
 					SetLayout(ary1_);
 					return Push(dialog_);
 				}
+				if (airplane_.parts_[0][select_] == null && !HasStockParts(false))
+				{
+					return true;
+				}
 				dialog_ = new SubForm(24);
 				dialog_.airplane_ = airplane_;
 				dialog_.parts_ = airplane_.parts_[0][select_];
