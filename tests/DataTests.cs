@@ -59,7 +59,7 @@ namespace Tests
             Assert.All(Character.PC_HEADS, heads => Assert.NotEmpty(heads));
             Assert.Equal("戻る", AppData.softLabels_[data.Command.RETURN]);
             Assert.All(new[] { 0, 5, 10, 20 }, id => Assert.NotNull(apdat.itemData_[id]));
-            Assert.Equal(new[] { 15, 13, 14, 17 }, apdat.itemDataTable_[AppDefine.ITEM_TYPE_MEDAL9].Select(i => i.id_));
+            Assert.Equal(new[] { 15, 13, 18, 14, 17 }, apdat.itemDataTable_[AppDefine.ITEM_TYPE_MEDAL9].Select(i => i.id_));
             Assert.NotNull(apdat.eventData_[549]);
             apdat.LoadShapeData(null, new[] { 1 });
             Assert.True(((Airplane.Shape)apdat.creatureShape_[1]).CheckExclusiveLand());

@@ -308,7 +308,7 @@ namespace Tests
 			Key(KEY.A);
 			TestApp.Frame(app_);
 			TestApp.Frame(app_);
-			ItemData goods = apdat_.itemData_[14];
+			ItemData goods = apdat_.itemData_[13];
 			apdat_.SubMedal(apdat_.GetMedal(), 0);
 			apdat_.AddMedal(goods.GetMedalCost() - 1, 0);
 			Key(KEY.A);
@@ -319,7 +319,13 @@ namespace Tests
 			Key(KEY.A);
 			TestApp.Frame(app_);
 			Assert.Equal(0, apdat_.GetMedal());
-			Assert.Equal(1L, goods.GetStock());
+			Assert.Equal(1L, apdat_.GetStockItem(goods.id_));
+			// What is bought is held among the belongings, and the next one costs more until the shop resets it.
+			Assert.True(apdat_.GetItem(goods.id_, 0).IsBelongings());
+			Assert.Equal(2 * goods.medalshopBaseCost_, goods.GetMedalCost());
+			goods.lastBuyTime_ -= 3600000L;
+			Open(new SubForm(SubForm.TYPE_MEDAL_SHOP));
+			Assert.Equal(goods.medalshopBaseCost_, goods.GetMedalCost());
 		}
 
 		[Fact]

@@ -103,7 +103,8 @@ namespace data
 
 		public int GetMedalCost()
 		{
-			return medalCost_;
+			// Each buy in a row (buyContinues_, which the medal shop resets an hour on) adds the base cost again.
+			return medalCost_ + medalshopBaseCost_ * buyContinues_;
 		}
 
 		/// <summary>The skill a tool item casts.</summary>
@@ -132,9 +133,10 @@ namespace data
 			return tool_;
 		}
 
+		// The medal shop's category rows (its group 0); the goods of its other groups are held like any item.
 		public bool IsMedalshopCategory()
 		{
-			return category_ == AppDefine.ITEM_TYPE_MEDAL9;
+			return category_ == AppDefine.ITEM_TYPE_MEDAL9 && medalshopGroup_ == 0;
 		}
 
 		/// <summary>The equip slot of the item's category, -1 for an item that is not equipped.</summary>
