@@ -387,6 +387,26 @@ namespace Tests
 		}
 
 		[Fact]
+		public void TheDebugMenusDummyPurchaseAddsAMedalPacksMedalsAndLeavesTheStoreUnpaid()
+		{
+			int medals = apdat_.GetMedal();
+			app_.GetFormManager().Push(new DebugForm());
+			TestApp.Frame(app_);
+			// ﾒﾀﾞﾙのﾀﾞﾐｰ購入 is the menu's 34th row.
+			for (int i = 0; i < 33; i++)
+			{
+				Key(KEY.Down);
+			}
+			Key(KEY.A);
+			Assert.Contains(apdat_.GetMedal() - medals, new[] { 100, 550 });
+			java.util.Vector packs = system.billing.MyBilling.GetInstance().GetItemList(false);
+			for (int i = 0; i < packs.Size(); i++)
+			{
+				Assert.Equal(0, ((system.billing.ui.BillingItem)packs.ElementAt(i)).GetState());
+			}
+		}
+
+		[Fact]
 		public void TheNotesOnBuyingTurnTheirPages()
 		{
 			// The build that shows the notes itself rather than the browser's page.

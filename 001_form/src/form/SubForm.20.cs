@@ -611,7 +611,6 @@ namespace form
 				if (billingItem_.GetState() != 0)
 				{
 					system.coin.MyCoin.GetInstance().AddCoin(billingItem_.GetProvisionValue(), billingItem_);
-					apdat_.AddMedal(billingItem_.GetProvisionValue(), 0);
 					SubForm f = new SubForm(TYPE_RECEIVED_MARKET);
 					f.value1_ = billingItem_.GetProvisionValue();
 					formMan_.Push(this, f);

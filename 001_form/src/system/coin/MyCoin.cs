@@ -72,13 +72,14 @@ namespace system.coin
 			return Math.Max(main.AppData.GetInstance().GetMedal() - GetPayCoin(), 0);
 		}
 
-		/// <summary>Adds a set of num paid medals bought as item, and logs it.</summary>
+		/// <summary>Adds a set of num paid medals bought as item to the medals held, and logs it.</summary>
 		public void AddCoin(int num, BillingItem item)
 		{
 			long now = main.AppData.GetTimeMillis();
 			int before = GetPayCoin();
 			coins_.Add(new CoinSet(item.id_, num, now, EXPIRE_DAYS));
 			log_.Add(new CoinLog(now, LOG_BUY, before, before + num));
+			main.AppData.GetInstance().AddMedal(num, 0);
 		}
 	}
 }

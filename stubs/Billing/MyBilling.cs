@@ -1,5 +1,6 @@
-// Stand-in for the app store: it lists its medal packs, and every item it is asked about answers
-// "not purchased" (state 0) until a caller sets the item's state_; a purchase flow ends unpaid.
+// STAND-IN (stubs/, compiled into the game by 001_form/form.csproj): the app store. It lists its
+// medal packs, and every item it is asked about answers "not purchased" (state 0) until a test's own
+// call sets the item's state_; a purchase flow ends unpaid.
 using System;
 using System.Collections.Generic;
 using system.billing.ui;
@@ -54,7 +55,7 @@ namespace system.billing
 				item.price_ = pack[2] + "円";
 				item.provisionType_ = "medal";
 				item.provisionValue_ = pack[1];
-				item.flags_ = BillingItem.FLAGS_MEDAL;
+				item.flags_ = BillingItem.FLAGS_MEDAL | data.BillingItemData.P_GOLD;
 				list.AddElement(item);
 			}
 			return list;
