@@ -42,7 +42,8 @@ namespace Tests
 			Key(KEY.Right);
 			Key(KEY.A);
 			Assert.Equal(SubForm.TYPE_CREATE_FLOOR_SELECT, Top().type_);
-			// The first room on offer (the heavy lab, 5000) is more than the money.
+			// After the 格納庫, the heavy lab (5000) is more than the money.
+			Key(KEY.Right);
 			Key(KEY.A);
 			Assert.Equal(1, Top().type_);
 			Top().Pop();

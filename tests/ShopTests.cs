@@ -407,6 +407,24 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ANewGamesBaseCanBuildAHangarRoomForOneMorePlane()
+		{
+			int max = apdat_.GetAirplaneMax();
+			Assert.True(apdat_.airplanes_.Size() >= max);
+			SubForm select = new SubForm(SubForm.TYPE_CREATE_FLOOR_SELECT);
+			select.floor_ = apdat_.hangar_.floors_[0][3];
+			Open(select);
+			Assert.Equal(1, select.list1_[0]);
+			Key(KEY.A);
+			Assert.Equal(SubForm.TYPE_BUILD_CONFIRM, Top().type_);
+			// A medal makes it at once.
+			Key(KEY.Right);
+			Key(KEY.A);
+			TestApp.Frame(app_);
+			Assert.Equal(max + 1, apdat_.GetAirplaneMax());
+		}
+
+		[Fact]
 		public void TheNotesOnBuyingTurnTheirPages()
 		{
 			// The build that shows the notes itself rather than the browser's page.
