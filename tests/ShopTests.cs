@@ -341,6 +341,27 @@ namespace Tests
 		}
 
 		[Fact]
+		public void TheArmsAndPartsDealersComeAsGuestsAndOpenTheirShops()
+		{
+			foreach (int[] guest in new[] { new[] { 13, SubForm.TYPE_WEAPON_SHOP }, new[] { 25, 99 } })
+			{
+				apdat_.SetGuestChara(guest[0], true);
+				Key(KEY.A);
+				SubForm menu = Top();
+				Assert.Contains(menu.qlist1_, q => q[0] == guest[0]);
+				menu.SetTouchValue(TOUCH_GUEST | guest[0], guest[0]);
+				Key(PICK);
+				Assert.Equal(guest[1], Top().type_);
+				TestApp.Frame(app_);
+				Assert.True(Shows("持ち物の売却"));
+				Top().Pop(-1);
+				menu.Pop(-1);
+				TestApp.Frame(app_);
+				TestApp.Frame(app_);
+			}
+		}
+
+		[Fact]
 		public void TheMedalShopsLastRowOpensTheLottery()
 		{
 			Open(new SubForm(SubForm.TYPE_MEDAL_SHOP));
