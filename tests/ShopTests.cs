@@ -361,6 +361,34 @@ namespace Tests
 			}
 		}
 
+		private void Tap(float x, float y)
+		{
+			bririlin.unity.surface.SurfaceManagerBase surfaces = Canvas.GetInstance().GetSurfaceManager();
+			float[] pos = { x, y };
+			app_.PostInput(() => surfaces.OnTouch(new bririlin.unity.surface.MotionEvent(bririlin.unity.surface.MotionEvent.ACTION_DOWN, new[] { 0 }, pos, null)));
+			app_.PostInput(() => surfaces.OnTouch(new bririlin.unity.surface.MotionEvent(bririlin.unity.surface.MotionEvent.ACTION_UP, new[] { 0 }, pos, null)));
+			TestApp.Frame(app_);
+		}
+
+		[Fact]
+		public void TheMedalShopsHistoryButtonAndTheShortagesMedalBarOpenTheirDialogsByATap()
+		{
+			SubForm shop = Open(new SubForm(SubForm.TYPE_MEDAL_SHOP));
+			TestApp.Frame(app_);
+			// 「メダルの購入履歴」 under the window.
+			Tap(100, 233);
+			TestApp.Frame(app_);
+			Assert.Equal(SubForm.TYPE_MARKET_RIREKI, Top().type_);
+			Top().Pop(-1);
+			TestApp.Frame(app_);
+			// The shortage's 「青空ﾒﾀﾞﾙをｹﾞｯﾄする」 bar, over the OK that catches the rest of the screen.
+			Open(shop.MakeMedalDialogInfo("青空ﾒﾀﾞﾙが足りません", apdat_.GetMedal() + 1, -1));
+			TestApp.Frame(app_);
+			Tap(120, 70);
+			TestApp.Frame(app_);
+			Assert.Equal(SubForm.TYPE_MEDAL_SHOP2, Top().type_);
+		}
+
 		[Fact]
 		public void TheMedalShopsLastRowOpensTheLottery()
 		{

@@ -503,6 +503,11 @@ namespace form
 			}
 			// The owner's greeting plays on the frames of the category list.
 			frame_++;
+			// 「メダルの購入履歴」's tap.
+			if (canvas_.CheckKeyPulse(bririlin.unity.ui.SoftKey.BACK))
+			{
+				return Push(new SubForm(TYPE_MARKET_RIREKI));
+			}
 			ScrollControl(list.Size(), SHOW_MEDALSHOP_H);
 			if (canvas_.CheckKeyPulse(CTRL.A) && select_ < list.Size())
 			{

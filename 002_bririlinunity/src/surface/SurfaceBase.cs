@@ -113,8 +113,8 @@ namespace bririlin.unity.surface
 		}
 
 		/// <summary>
-		/// The component at the screen point: the smallest there, so that a row lies over the area
-		/// that catches the rest of the screen; of two the same size, the one registered last.
+		/// The component at the screen point: the smallest there with its margins, so that a row lies over
+		/// the area that catches the rest of the screen; of two the same size, the one registered last.
 		/// </summary>
 		internal TouchComponent HitTest(float x, float y)
 		{
@@ -123,12 +123,18 @@ namespace bririlin.unity.surface
 			TouchComponent hit = null;
 			foreach (TouchComponent c in components_)
 			{
-				if (c.Contains(ux, uy) && (hit == null || (long)c.width * c.height <= (long)hit.width * hit.height))
+				if (c.Contains(ux, uy) && (hit == null || Area(c) <= Area(hit)))
 				{
 					hit = c;
 				}
 			}
 			return hit;
+		}
+
+		private static long Area(TouchComponent c)
+		{
+			int[] m = c.option.margin;
+			return (long)(c.width + m[0] + m[1]) * (c.height + m[2] + m[3]);
 		}
 
 		internal void Press(int pointer, TouchComponent component, float x, float y)
