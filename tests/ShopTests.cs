@@ -162,38 +162,117 @@ namespace Tests
 			Assert.Equal(SubForm.TYPE_RECEIVED_MARKET, Top().type_);
 		}
 
-		[Fact]
-		public void TheLotteryTakesItsCostAndAddsThePrizeItShows()
+		/// <summary>The lottery's selection, its cursor on the lot given, and A: the lottery opened, past its entry.</summary>
+		private SubForm OpenLot(int lot)
 		{
-			apdat_.save_.ints[15] = 1000;
-			int planes = apdat_.airplanes_.Size();
 			// No sound is loaded yet: silent slots stand in for the lottery's music and effects.
 			apdat_.resSound_.sound = new bririlin.unity.ui.SoundBase[256];
 			for (int i = 0; i < apdat_.resSound_.sound.Length; i++)
 			{
 				apdat_.resSound_.sound[i] = new bririlin.unity.ui.SoundBase();
 			}
-			Open(new SubForm(SubForm.TYPE_LOTTERY_SELECT));
+			SubForm select = Open(new SubForm(SubForm.TYPE_LOTTERY_SELECT));
 			for (int i = 0; i < 6; i++)
 			{
 				TestApp.Frame(app_);
 			}
+			for (int i = 0; i < 4 && select.qlist1_[select.selects_[1]][select.selects_[0]] != lot; i++)
+			{
+				Key(i % 2 == 0 ? KEY.Right : KEY.Down);
+			}
 			Key(KEY.A);
 			SubForm lottery = Top();
-			Assert.Same(apdat_.lotData_[0], lottery.lot_);
+			if (lottery.type_ == SubForm.TYPE_LOTTERY)
+			{
+				Assert.Same(apdat_.lotData_[lot], lottery.lot_);
+				for (int i = 0; i < 20; i++)
+				{
+					TestApp.Frame(app_);
+				}
+			}
+			return lottery;
+		}
+
+		/// <summary>A tap on "ｽﾀｰﾄ" (its column and row) and A.</summary>
+		private void Start(SubForm lottery)
+		{
+			lottery.SetTouchValue(0xF0000 | bririlin.unity.util.BitUtil.Join(1, 0), bririlin.unity.util.BitUtil.Join(1, 0));
+			Key(KEY.A);
+		}
+
+		/// <summary>Past the cells' shuffle, A draws; an item lot's prizes then open in their window, and A takes them.</summary>
+		private Item DrawItem(SubForm lottery)
+		{
+			for (int i = 0; i < 10; i++)
+			{
+				TestApp.Frame(app_);
+			}
+			Key(KEY.A);
+			Assert.Equal(4, lottery.mode_);
+			Item prize = ((DataPack)((object[])((java.util.Vector)lottery.ary3_.ElementAt(0)).ElementAt(0))[0]).GetItem();
+			long stock = apdat_.GetStockItem(prize.GetItemId());
+			for (int i = 0; i < 600 && lottery.mode_ != 5; i++)
+			{
+				TestApp.Frame(app_);
+			}
+			for (int i = 0; i < 10; i++)
+			{
+				TestApp.Frame(app_);
+			}
+			Assert.True(Shows(prize.GetName()));
+			Key(KEY.A);
+			Assert.Equal(6, lottery.mode_);
+			Assert.Equal(stock + 1, apdat_.GetStockItem(prize.GetItemId()));
+			return prize;
+		}
+
+		[Fact]
+		public void ThePointLotRefusesTooFewPointsThenTakesItsCostAndAddsThePrizeItShows()
+		{
+			apdat_.save_.ints[15] = 99;
+			SubForm lottery = OpenLot(0);
+			Assert.Equal(1, lottery.mode_);
+			Start(lottery);
+			Assert.Equal("ﾏｲﾙﾎﾟｲﾝﾄが足りません", Top().text_);
+			Key(KEY.A);
+			apdat_.save_.ints[15] = 1000;
+			Key(KEY.A);
+			Assert.Equal(900, (int)apdat_.save_.ints[15]);
+			DrawItem(lottery);
+		}
+
+		[Fact]
+		public void TheFreeLotDrawsOnePrizeForNothing()
+		{
+			int medals = apdat_.GetMedal();
+			SubForm lottery = OpenLot(2);
+			Assert.Equal(2, lottery.mode_);
+			DrawItem(lottery);
+			Assert.Equal(medals, apdat_.GetMedal());
+			Assert.Equal(0, (int)apdat_.save_.ints[15]);
+		}
+
+		[Fact]
+		public void ThePlaneLotRefusesTooFewMedalsThenAsksWhenTheHangarIsFullAndAddsThePlane()
+		{
+			int planes = apdat_.airplanes_.Size();
+			apdat_.SubMedal(apdat_.GetMedal(), 0);
+			apdat_.AddMedal(apdat_.lotData_[3].GetMedalCost() - 1, 0);
+			Assert.Equal(SubForm.TYPE_DIALOG_MEDAL, OpenLot(3).type_);
+			Key(KEY.A);
+			apdat_.AddMedal(1, 0);
+			Key(KEY.A);
+			SubForm lottery = Top();
 			for (int i = 0; i < 20; i++)
 			{
 				TestApp.Frame(app_);
 			}
-			Assert.Equal(1, lottery.mode_);
-			// A tap on "ｽﾀｰﾄ" gives its column and row.
-			lottery.SetTouchValue(0xF0000 | bririlin.unity.util.BitUtil.Join(1, 0), bririlin.unity.util.BitUtil.Join(1, 0));
-			Key(KEY.A);
-			// A parts lot asks first when the hangars have no room; "続行" goes on.
+			Start(lottery);
+			// A plane lot asks first when the hangars have no room; "続行" goes on.
 			Assert.StartsWith("格納庫に空きがありません", Top().text_);
 			Key(KEY.A);
 			TestApp.Frame(app_);
-			Assert.Equal(900, (int)apdat_.save_.ints[15]);
+			Assert.Equal(0, apdat_.GetMedal());
 			for (int i = 0; i < 10; i++)
 			{
 				TestApp.Frame(app_);
@@ -233,7 +312,7 @@ namespace Tests
 			Key(KEY.A);
 			TestApp.Frame(app_);
 			TestApp.Frame(app_);
-			ItemData goods = apdat_.itemData_[14];
+			ItemData goods = apdat_.itemData_[13];
 			apdat_.SubMedal(apdat_.GetMedal(), 0);
 			apdat_.AddMedal(goods.GetMedalCost() - 1, 0);
 			Key(KEY.A);
@@ -244,7 +323,13 @@ namespace Tests
 			Key(KEY.A);
 			TestApp.Frame(app_);
 			Assert.Equal(0, apdat_.GetMedal());
-			Assert.Equal(1L, goods.GetStock());
+			Assert.Equal(1L, apdat_.GetStockItem(goods.id_));
+			// What is bought is held among the belongings, and the next one costs more until the shop resets it.
+			Assert.True(apdat_.GetItem(goods.id_, 0).IsBelongings());
+			Assert.Equal(2 * goods.medalshopBaseCost_, goods.GetMedalCost());
+			goods.lastBuyTime_ -= 3600000L;
+			Open(new SubForm(SubForm.TYPE_MEDAL_SHOP));
+			Assert.Equal(goods.medalshopBaseCost_, goods.GetMedalCost());
 		}
 
 		[Fact]
@@ -257,6 +342,55 @@ namespace Tests
 			Assert.Equal(SubForm.TYPE_TOOL_SHOP, Top().type_);
 			TestApp.Frame(app_);
 			Assert.True(Shows("煙幕弾") && Shows("300円"));
+		}
+
+		[Fact]
+		public void TheArmsAndPartsDealersComeAsGuestsAndOpenTheirShops()
+		{
+			foreach (int[] guest in new[] { new[] { 13, SubForm.TYPE_WEAPON_SHOP }, new[] { 25, 99 } })
+			{
+				apdat_.SetGuestChara(guest[0], true);
+				Key(KEY.A);
+				SubForm menu = Top();
+				Assert.Contains(menu.qlist1_, q => q[0] == guest[0]);
+				menu.SetTouchValue(TOUCH_GUEST | guest[0], guest[0]);
+				Key(PICK);
+				Assert.Equal(guest[1], Top().type_);
+				TestApp.Frame(app_);
+				Assert.True(Shows("持ち物の売却"));
+				Top().Pop(-1);
+				menu.Pop(-1);
+				TestApp.Frame(app_);
+				TestApp.Frame(app_);
+			}
+		}
+
+		private void Tap(float x, float y)
+		{
+			bririlin.unity.surface.SurfaceManagerBase surfaces = Canvas.GetInstance().GetSurfaceManager();
+			float[] pos = { x, y };
+			app_.PostInput(() => surfaces.OnTouch(new bririlin.unity.surface.MotionEvent(bririlin.unity.surface.MotionEvent.ACTION_DOWN, new[] { 0 }, pos, null)));
+			app_.PostInput(() => surfaces.OnTouch(new bririlin.unity.surface.MotionEvent(bririlin.unity.surface.MotionEvent.ACTION_UP, new[] { 0 }, pos, null)));
+			TestApp.Frame(app_);
+		}
+
+		[Fact]
+		public void TheMedalShopsHistoryButtonAndTheShortagesMedalBarOpenTheirDialogsByATap()
+		{
+			SubForm shop = Open(new SubForm(SubForm.TYPE_MEDAL_SHOP));
+			TestApp.Frame(app_);
+			// 「メダルの購入履歴」 under the window.
+			Tap(100, 233);
+			TestApp.Frame(app_);
+			Assert.Equal(SubForm.TYPE_MARKET_RIREKI, Top().type_);
+			Top().Pop(-1);
+			TestApp.Frame(app_);
+			// The shortage's 「青空ﾒﾀﾞﾙをｹﾞｯﾄする」 bar, over the OK that catches the rest of the screen.
+			Open(shop.MakeMedalDialogInfo("青空ﾒﾀﾞﾙが足りません", apdat_.GetMedal() + 1, -1));
+			TestApp.Frame(app_);
+			Tap(120, 70);
+			TestApp.Frame(app_);
+			Assert.Equal(SubForm.TYPE_MEDAL_SHOP2, Top().type_);
 		}
 
 		[Fact]
@@ -303,6 +437,44 @@ namespace Tests
 			TestApp.Frame(app_);
 			Assert.Equal(0L, (long)apdat_.save_.lngs[1]);
 			Assert.Equal(1, apdat_.airplanes_.Size());
+		}
+
+		[Fact]
+		public void TheDebugMenusDummyPurchaseAddsAMedalPacksMedalsAndLeavesTheStoreUnpaid()
+		{
+			int medals = apdat_.GetMedal();
+			app_.GetFormManager().Push(new DebugForm());
+			TestApp.Frame(app_);
+			// ﾒﾀﾞﾙのﾀﾞﾐｰ購入 is the menu's 34th row.
+			for (int i = 0; i < 33; i++)
+			{
+				Key(KEY.Down);
+			}
+			Key(KEY.A);
+			Assert.Contains(apdat_.GetMedal() - medals, new[] { 100, 550 });
+			java.util.Vector packs = system.billing.MyBilling.GetInstance().GetItemList(false);
+			for (int i = 0; i < packs.Size(); i++)
+			{
+				Assert.Equal(0, ((system.billing.ui.BillingItem)packs.ElementAt(i)).GetState());
+			}
+		}
+
+		[Fact]
+		public void ANewGamesBaseCanBuildAHangarRoomForOneMorePlane()
+		{
+			int max = apdat_.GetAirplaneMax();
+			Assert.True(apdat_.airplanes_.Size() >= max);
+			SubForm select = new SubForm(SubForm.TYPE_CREATE_FLOOR_SELECT);
+			select.floor_ = apdat_.hangar_.floors_[0][3];
+			Open(select);
+			Assert.Equal(1, select.list1_[0]);
+			Key(KEY.A);
+			Assert.Equal(SubForm.TYPE_BUILD_CONFIRM, Top().type_);
+			// A medal makes it at once.
+			Key(KEY.Right);
+			Key(KEY.A);
+			TestApp.Frame(app_);
+			Assert.Equal(max + 1, apdat_.GetAirplaneMax());
 		}
 
 		[Fact]

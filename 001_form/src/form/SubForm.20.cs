@@ -497,6 +497,11 @@ namespace form
 			}
 			// The owner's greeting plays on the frames of the category list.
 			frame_++;
+			// 「メダルの購入履歴」's tap.
+			if (canvas_.CheckKeyPulse(bririlin.unity.ui.SoftKey.BACK))
+			{
+				return Push(new SubForm(TYPE_MARKET_RIREKI));
+			}
 			ScrollControl(list.Size(), SHOW_MEDALSHOP_H);
 			if (canvas_.CheckKeyPulse(CTRL.A) && select_ < list.Size())
 			{
@@ -605,7 +610,6 @@ namespace form
 				if (billingItem_.GetState() != 0)
 				{
 					system.coin.MyCoin.GetInstance().AddCoin(billingItem_.GetProvisionValue(), billingItem_);
-					apdat_.AddMedal(billingItem_.GetProvisionValue(), 0);
 					SubForm f = new SubForm(TYPE_RECEIVED_MARKET);
 					f.value1_ = billingItem_.GetProvisionValue();
 					formMan_.Push(this, f);

@@ -328,6 +328,10 @@ namespace form
 				airplane_ = plane;
 				if (arms && focus_ == 0)
 				{
+					if (plane.parts_[1][scrollSelect_] == null && !HasStockParts(true))
+					{
+						return true;
+					}
 					SubForm f = new SubForm(25);
 					f.airplane_ = plane;
 					f.parts_ = plane.parts_[1][scrollSelect_];
@@ -383,6 +387,11 @@ namespace form
 					if (list != null && list.type_ == 28)
 					{
 						list.list1_ = list.SortPlaneList(list.GetPlaneList(), list.value1_);
+					}
+					// The command menu that offered 機体の回収 closes with it.
+					if (list != null && list.type_ == TYPE_LOST_COMMAND_MENU)
+					{
+						formMan_.Pop(list);
 					}
 				}
 				f = new SubForm(TYPE_SALVAGE);
@@ -471,6 +480,8 @@ namespace form
 						return pack == null || parts == null ? true : Pop(-1);
 					}
 					Parts[] slots = airplane_.parts_[type_ == 24 ? 0 : 1];
+					// From the customising (35) only the layout changes; the stock changes when its work starts.
+					bool layout = dialog_ != null && dialog_.type_ == 35;
 					if (parts != null && equipPartsCategories_[parts.GetCategoryId()][0] >= equipPartsCategories_[parts.GetCategoryId()][1])
 					{
 						return Push("これ以上装着できません");
@@ -481,13 +492,20 @@ namespace form
 						slots[value2_] = parts_;
 						return Push("積載量が足りません");
 					}
-					if (parts_ != null)
+					if (parts_ != null && !layout)
 					{
 						apdat_.parts_.AddElement(parts_);
 					}
 					if (parts != null)
 					{
-						apdat_.parts_.RemoveElement(parts);
+						if (!layout)
+						{
+							apdat_.parts_.RemoveElement(parts);
+						}
+						else if (System.Array.IndexOf(slots, parts) != -1)
+						{
+							slots[System.Array.IndexOf(slots, parts)] = null;
+						}
 						parts.useNum_ = parts.GetUseMax();
 						slots[value2_] = parts;
 					}
@@ -499,6 +517,19 @@ namespace form
 				return Pop(-1);
 			}
 			return true;
+		}
+
+		/// <summary>Whether the stock holds arms (or, with false, equipment): an empty slot has nothing to fit otherwise (24, 25).</summary>
+		private bool HasStockParts(bool arms)
+		{
+			for (int i = 0; i < apdat_.parts_.Size(); i++)
+			{
+				if (((Parts)apdat_.parts_.ElementAt(i)).IsArms() == arms)
+				{
+					return true;
+				}
+			}
+			return false;
 		}
 
 		/// <summary>LEFT/RIGHT the table's pages (categories), UP/DOWN its rows.</summary>
