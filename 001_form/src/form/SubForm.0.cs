@@ -1348,7 +1348,8 @@ namespace form
 
 		private int GetMercenaryRequireCost()
 		{
-			return GetMercenaryRequireCost(list1_[0], list1_[1]);
+			// The posting's fee a period, half of it more for each cost rank above "安い", in 50s.
+			return value1_ * (list1_[0] + 1) * (list1_[1] + 2) / 2 / 50 * 50;
 		}
 
 

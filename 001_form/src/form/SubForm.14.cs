@@ -26,7 +26,7 @@ namespace form {
 				int width = 212, height = 138;
 				if (mode_ == MODE_OPENING) {
 					// While opening, the window grows from a tenth of its size to full size over
-					// OPENING_FRAME frames, e.g. 21 to 212 wide and 13 to 138 high.
+					// 10 frames (OPENING_FRAME is the easing's edging), e.g. 21 to 212 wide and 13 to 138 high.
 					width = Graph.Easing(width / 10, width, 10, frame_, OPENING_FRAME);
 					height = Graph.Easing(height / 10, height, 10, frame_, OPENING_FRAME);
 				}

@@ -19,10 +19,14 @@ namespace form
 		private static readonly string[] GIFT_KINDS = { "money", "point", "medal" };
 		private static readonly int[] GIFT_ITEMS = { EnumItem.MONEY, EnumItem.POINT, EnumItem.MEDAL };
 
-		private int GetMercenaryRequireCost(int period, int cost)
+		/// <summary>What choosing option on a requirement row (list1_'s index) adds to the posting's fee, as the option list draws it.</summary>
+		private int GetMercenaryRequireCost(int row, int option)
 		{
-			// The posting's fee a period, half of it more for each cost rank above "安い", in 50s.
-			return value1_ * (period + 1) * (cost + 2) / 2 / 50 * 50;
+			int chosen = list1_[row];
+			list1_[row] = option;
+			int cost = GetMercenaryRequireCost();
+			list1_[row] = chosen;
+			return cost - GetMercenaryRequireCost();
 		}
 
 		/// <summary>Menu 9 "傭兵募集": the applicants' list while a posting runs (within its period, recruitTimeMax_), else a new posting.</summary>
@@ -94,7 +98,10 @@ namespace form
 				{
 					if (type_ == TYPE_MINSTREL)
 					{
-						ThreadStart(9);
+						if (!bririlin.common.cfg.Config.TRIAL_VERSION)
+						{
+							ThreadStart(9);
+						}
 						return true;
 					}
 					if (type_ == TYPE_RECRUIT_LIST)
@@ -181,6 +188,11 @@ namespace form
 			}
 			else if (type_ == TYPE_CONSORT_RESULT)
 			{
+				// The window grows over the draw's 10 frames, then shows its rows.
+				if (mode_ == MODE_OPENING && ++frame_ >= 10)
+				{
+					mode_ = MODE_RUNNING;
+				}
 				// The helper's result: its rating (row 0, 0 to 3) and "フレンド申請" / "評価を送信" (row 1).
 				select_ = (select_ + 2 + (canvas_.CheckKeyRepeat(CTRL.DOWN) ? 1 : canvas_.CheckKeyRepeat(CTRL.UP) ? -1 : 0)) % 2;
 				int d = canvas_.CheckKeyRepeat(CTRL.RIGHT) ? 1 : canvas_.CheckKeyRepeat(CTRL.LEFT) ? -1 : 0;
@@ -317,7 +329,7 @@ namespace form
 
 		/// <summary>
 		/// プレイ評価: the rows count up (mode 0, then their points in mode 1), the total shows (mode 2)
-		/// with "自分の順位" and "ランキング", which registers the score (worker mode 9) and opens RankForm.
+		/// with "自分の順位" and "ランキング", which registers the score (worker mode 9) and opens RankForm (not in the trial build).
 		/// </summary>
 		private bool UpdateMinstrel()
 		{
@@ -354,19 +366,24 @@ namespace form
 			select_ = (select_ + 2 + (canvas_.CheckKeyRepeat(CTRL.RIGHT) ? 1 : canvas_.CheckKeyRepeat(CTRL.LEFT) ? -1 : 0)) % 2;
 			if (skip)
 			{
-				if (select_ == 0)
+				// The trial build has no ranking, as StartUpdateGuildRankOrTechnology leaves it out; the team still registers.
+				bool trial = bririlin.common.cfg.Config.TRIAL_VERSION;
+				if (select_ == 0 && !trial)
 				{
 					RankForm f = new RankForm();
 					f.arg_ = new object[] { new JInteger(1) };
 					return Push(f);
 				}
 				// The ranking shows the team's name: a team not registered yet registers first.
-				if (!system.friend.MyFriend.GetInstance().CheckRegistFriend())
+				if (select_ == 1 && !system.friend.MyFriend.GetInstance().CheckRegistFriend())
 				{
 					dialog_ = new SubForm(TYPE_TEAM_REGIST);
 					return Push(dialog_);
 				}
-				ThreadStart(9);
+				if (select_ == 1 && !trial)
+				{
+					ThreadStart(9);
+				}
 				return true;
 			}
 			if (apdat_.IsPushSoftLabel(Command.RETURN))

@@ -10,16 +10,13 @@ namespace main
 			return ((int)save_.ints[EnumISave.STAR_RANK.num_] + 1) * 100;
 		}
 
-		/// <summary>The play points: a point for each percent explored of every stage and 100 a goal reached.</summary>
+		/// <summary>The play points: the points of every row of GetPlayPointDetails.</summary>
 		public long GetPlayPoint()
 		{
 			long point = 0;
-			foreach (StageData stage in stageData_)
+			foreach (long[] row in GetPlayPointDetails())
 			{
-				if (stage != null)
-				{
-					point += stage.achieveRatio_ / 100 + stage.clearCnt_ * 100L;
-				}
+				point += row[1];
 			}
 			return point;
 		}

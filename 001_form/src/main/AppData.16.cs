@@ -60,9 +60,10 @@ namespace main
 				if (stage != null)
 				{
 					details[0][0] += stage.achieveRatio_ / 100;
+					// A point for each percent explored and 100 a goal reached.
+					details[0][1] += stage.achieveRatio_ / 100 + stage.clearCnt_ * 100L;
 				}
 			}
-			details[0][1] = GetPlayPoint();
 			foreach (CreatureData creature in creatureData_)
 			{
 				if (creature != null)
