@@ -25,6 +25,8 @@ namespace form
 		/// <summary>How the expedition ended (-1 not yet): 0 the goal, 1 wiped out, 2 retreated.</summary>
 		public int result_ = -1;
 		private int resultStep_;
+		/// <summary>The sides of challengeOtherTeams_ met so far.</summary>
+		private int otherTeams_;
 
 		public FieldForm()
 			: base(3)
@@ -43,12 +45,15 @@ namespace form
 			myGroup_ = field.myGroup_;
 			result_ = -1;
 			resultStep_ = 0;
+			otherTeams_ = 0;
 			int[][][] map = field.stage_.GetMap();
+			// The challenge starts from the chosen start point: a map event reached before, or (-1) the stage's start.
+			int start = field.data_.IsChallenge() && apdat_.challengeStart_ != -1 ? 100 + apdat_.challengeStart_ : 1;
 			for (int y = 0; y < map.Length; y++)
 			{
 				for (int x = 0; x < map[y].Length; x++)
 				{
-					if (map[y][x][2] == 1)
+					if (map[y][x][2] == start)
 					{
 						x_ = x;
 						y_ = y;
@@ -203,7 +208,7 @@ namespace form
 			// Only where creatures live is an enemy met.
 			if (field.GetUsingCreatureList().Length > 0 && field.GetTurn() % ENCOUNTER_TURNS == 0)
 			{
-				return StartBattle(null);
+				return StartBattle((MapEventData)null);
 			}
 			return true;
 		}
@@ -212,6 +217,11 @@ namespace form
 		private bool StartBattle(MapEventData ev)
 		{
 			Field field = apdat_.field_;
+			// In the challenge the other teams fetched are met first, a side at a time.
+			if (ev == null && field.data_.IsChallenge() && otherTeams_ < apdat_.challengeOtherTeams_.Length)
+			{
+				return StartBattle(apdat_.challengeOtherTeams_[otherTeams_++]);
+			}
 			CreatureData[] creatures = field.GetUsingCreatureList();
 			int[] ratios = new int[creatures.Length];
 			for (int i = 0; i < creatures.Length; i++)
@@ -230,6 +240,33 @@ namespace form
 			enemy.target_ = myGroup_;
 			myGroup_.target_ = enemy;
 			unit.Ready();
+			apdat_.frmBattle_.groups_ = new FieldGroup[] { myGroup_, enemy };
+			returnFromBattle_ = false;
+			return formMan_.ChangeCurrentForm(apdat_.frmBattle_);
+		}
+
+		/// <summary>A side of other teams' pilots in their planes meets the group and the battle starts.</summary>
+		private bool StartBattle(Character[] side)
+		{
+			FieldUnit[] units = new FieldUnit[side.Length];
+			FieldGroup enemy = new FieldGroup();
+			for (int i = 0; i < side.Length; i++)
+			{
+				if (side[i] != null && side[i].plane_ != null)
+				{
+					Fighter fighter = new Fighter();
+					fighter.Init(1, side[i].plane_, 1, side[i], 0, 100, 100, false, 0);
+					fighter.SetShapeParts();
+					units[i] = new FieldUnit();
+					units[i].Init(0, fighter);
+					units[i].Ready();
+					// A pilot beaten gives its level in experience.
+					enemy.dropExp_ += side[i].level_;
+				}
+			}
+			enemy.Init(apdat_.field_, units, 1);
+			enemy.target_ = myGroup_;
+			myGroup_.target_ = enemy;
 			apdat_.frmBattle_.groups_ = new FieldGroup[] { myGroup_, enemy };
 			returnFromBattle_ = false;
 			return formMan_.ChangeCurrentForm(apdat_.frmBattle_);

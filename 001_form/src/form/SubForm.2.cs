@@ -1601,6 +1601,10 @@ namespace form
                         list1_[j2] = -1;
                     }
                 }
+                else if (apdat_.IsPushSoftLabel(Command.RETURN))
+                {
+                    return Pop(-1);
+                }
             }
             else if (type_ == TYPE_EMBLEM_SELECT)
             {

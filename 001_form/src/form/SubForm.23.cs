@@ -176,7 +176,7 @@ namespace form
 					dialog_.consortList_ = consortList_;
 					return Push(dialog_);
 				}
-				if (!ok)
+				if (!ok && (thResult_ == null || thResult_ != apdat_.field_))
 				{
 					return Push(apdat_.GetHttpErrorText());
 				}

@@ -792,7 +792,10 @@ namespace form
 						apdat_.AddNewCharacter(prepared[c]);
 						// add prepared characters.
 						apdat_.battleTeam_[2 + c] = prepared[c];
+						apdat_.field_.SetTeamUnit(2 + c);
 					}
+					// The sortie is ready: a failed upload below no longer stops its departure.
+					thResult_ = apdat_.field_;
 					// update the status of each beginner character.
 					if (!area_.IsChallenge())
 					{

@@ -55,30 +55,30 @@ namespace game.field
 			}
 			// The team that departs: each member of battleTeam_ in its plane, as a unit of the player's group.
 			main.AppData apdat = main.AppData.GetInstance();
-			FieldUnit[] units = new FieldUnit[apdat.battleTeam_.Length];
-			for (int k = 0; k < units.Length; k++)
-			{
-				Character chara = apdat.battleTeam_[k];
-				if (chara == null || chara.plane_ == null)
-				{
-					continue;
-				}
-				Fighter fighter = new Fighter();
-				fighter.Init(2, chara.plane_, 1, chara, 0, 100, 100, false, 0);
-				fighter.SetShapeParts();
-				fighter.SetPosition(0f, 0f, 3000f);
-				units[k] = new FieldUnit();
-				units[k].Init(0, fighter);
-			}
 			myGroup_ = new FieldGroup();
-			myGroup_.Init(this, units, 0);
-			for (int k = 0; k < units.Length; k++)
+			myGroup_.Init(this, new FieldUnit[apdat.battleTeam_.Length], 0);
+			for (int k = 0; k < apdat.battleTeam_.Length; k++)
 			{
-				if (units[k] != null)
-				{
-					units[k].Ready();
-				}
+				SetTeamUnit(k);
 			}
+		}
+
+		/// <summary>The member in battleTeam_[slot] in its plane, as the unit in that front slot of the player's group.</summary>
+		public void SetTeamUnit(int slot)
+		{
+			Character chara = main.AppData.GetInstance().battleTeam_[slot];
+			if (chara == null || chara.plane_ == null)
+			{
+				return;
+			}
+			Fighter fighter = new Fighter();
+			fighter.Init(2, chara.plane_, 1, chara, 0, 100, 100, false, 0);
+			fighter.SetShapeParts();
+			fighter.SetPosition(0f, 0f, 3000f);
+			FieldUnit unit = new FieldUnit();
+			unit.Init(0, fighter);
+			myGroup_.SetFrontUnit(unit, slot);
+			unit.Ready();
 		}
 
 		public int GetTurn()
