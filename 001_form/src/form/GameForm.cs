@@ -46,6 +46,23 @@ namespace form
 				ReserveAutoSave = false;
 				apdat_.AutoSave();
 			}
+			// The pupils' earnings that the start read from the server show as 活動報告 (their counts as they rise).
+			int[] login = apdat_.pupilLoginInfo_;
+			if (apdat_.GetPupil() != null && (login[2] > 0 || login[3] > 0 || login[4] > 0
+				|| login[0] > (int)apdat_.save_.ints[SubForm.TYPE_ARMS_SELECT] || login[1] > (int)apdat_.save_.ints[SubForm.TYPE_TARGET_SELECT]))
+			{
+				return Push(new SubForm(SubForm.TYPE_LOGIN));
+			}
+			// A mercenary whose sorties have run out asks for its contract's renewal.
+			foreach (Character merc in apdat_.GetMercenaries())
+			{
+				if (merc.GetSortieRemain() <= 0)
+				{
+					SubForm expired = new SubForm(SubForm.TYPE_MERCENARY_EXPIRED);
+					expired.chara_ = merc;
+					return Push(expired);
+				}
+			}
 			// A lab's work whose time has passed shows its finish.
 			SubForm labo = apdat_.GetLaboFinishForm();
 			if (labo != null)

@@ -1706,7 +1706,9 @@ namespace form
                 if (canvas_.CheckKeyPulse(CTRL.A))
                 {
                     // Clears the pending login reward state first, then grants each reward by its
-                    // item kind and saves once at the end.
+                    // item kind and saves once at the end. The counts reported are kept for the next report's "+n".
+                    apdat_.save_.ints[TYPE_ARMS_SELECT] = (SecureInt)apdat_.pupilLoginInfo_[0];
+                    apdat_.save_.ints[TYPE_TARGET_SELECT] = (SecureInt)apdat_.pupilLoginInfo_[1];
                     Util.ArrayInit(apdat_.pupilLoginInfo_, 0);
                     apdat_.pupilLoginItems_.RemoveAllElements();
                     apdat_.PlaySe(EnumSe.MENU_SELECT);

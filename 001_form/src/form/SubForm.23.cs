@@ -389,6 +389,14 @@ namespace form
 				apdat_.advInventoryRecord_[n] = id;
 			}
 			stage_.tryCnt_++;
+			// A hired mercenary's contract runs for its sorties.
+			foreach (Character chara in apdat_.battleTeam_)
+			{
+				if (chara != null && chara.IsMercenary() && apdat_.members_.Contains(chara))
+				{
+					chara.sortieCount_++;
+				}
+			}
 		}
 
 		/// <summary>Leaving 探検準備 puts the tools taken out for it back in the stock.</summary>

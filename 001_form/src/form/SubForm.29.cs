@@ -265,6 +265,13 @@ namespace form
 					}
 				}
 				apdat_.AutoSave();
+				if (type_ == TYPE_MERCENARY_EXPIRED)
+				{
+					SubForm renewed = new SubForm(TYPE_CONTRACT_CONTINUE);
+					renewed.chara_ = chara;
+					renewed.value1_ = value1_;
+					formMan_.Push(this, renewed);
+				}
 				return Pop(0);
 			}
 			if (thMode_ == 7)

@@ -1380,6 +1380,7 @@ namespace form
 						{
 							rec.Add("gift_point", "gift_point+" + pointC);
 						}
+						system.BririlinService.GetInstance().ConnectGameData(rec);
 					}
 					long wait = 500;
 					if (value1_ == 2)

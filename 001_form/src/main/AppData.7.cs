@@ -48,6 +48,73 @@ namespace main
 			}
 		}
 
+		// The columns of a pupil's record that the start reads: its mercenary and helper counts, then the gifts it earned.
+		private static readonly string[] PUPIL_LOGIN_COLUMNS = { "mercenary", "helper", "gift_point", "gift_gold", "gift_medal" };
+
+		/// <summary>
+		/// At the start a registered team reads its friends anew, and the pupils' records: their counts and
+		/// their gifts up to the login's maxima (the rest stays on the server for the next start) go into
+		/// pupilLoginInfo_, which the base shows as 活動報告.
+		/// </summary>
+		public void StartPupilLogin()
+		{
+			system.friend.MyFriend friend = system.friend.MyFriend.GetInstance();
+			if (!friend.CheckRegistFriend())
+			{
+				return;
+			}
+			string team = friend.friSave_.strs[0].Get();
+			bririlin.unity.system.GameDataRecord[] recs = new bririlin.unity.system.GameDataRecord[pupilList_.Size()];
+			for (int i = 0; i < recs.Length; i++)
+			{
+				recs[i] = new bririlin.unity.system.GameDataRecord(((data.Character)pupilList_.ElementAt(i)).pupilNumber_);
+				foreach (string column in PUPIL_LOGIN_COLUMNS)
+				{
+					recs[i].Add(column);
+				}
+			}
+			long[] max = { int.MaxValue, int.MaxValue, GetLoginPointMax(), GetLoginGoldMax(), System.Math.Max(GetLoginMedalMax(), 0) };
+			new java.lang.JThread(() =>
+			{
+				try
+				{
+					friend.CgiRegistFriend(team, -1);
+					system.BririlinService ser = system.BririlinService.GetInstance();
+					ser.ConnectGameData(recs);
+					int[] info = new int[PUPIL_LOGIN_COLUMNS.Length];
+					bririlin.unity.system.GameDataRecord[] takes = new bririlin.unity.system.GameDataRecord[recs.Length];
+					for (int i = 0; i < recs.Length; i++)
+					{
+						takes[i] = new bririlin.unity.system.GameDataRecord(recs[i].GetNumber());
+						for (int k = 0; recs[i].Exist() && k < info.Length; k++)
+						{
+							long value = System.Math.Min(recs[i].GetValue(PUPIL_LOGIN_COLUMNS[k]), max[k] - info[k]);
+							info[k] += (int)value;
+							if (k >= 2)
+							{
+								takes[i].Add(PUPIL_LOGIN_COLUMNS[k], PUPIL_LOGIN_COLUMNS[k] + "-" + value);
+							}
+						}
+					}
+					ser.ConnectGameData(takes);
+					bririlin.unity.system.BririlinBase.PostAsyncConnect(() =>
+					{
+						pupilLoginInfo_[0] = info[0];
+						pupilLoginInfo_[1] = info[1];
+						for (int k = 2; k < info.Length; k++)
+						{
+							pupilLoginInfo_[k] += info[k];
+						}
+						AutoSave();
+					});
+				}
+				catch (System.Exception e)
+				{
+					bririlin.unity.util.Log.Error("pupil login", e);
+				}
+			}).Start();
+		}
+
 		//============ サウンド
 		public void PlaySe(int id)
 		{

@@ -58,6 +58,10 @@ namespace main
 				apdat.NewGame();
 				formManager_.Push(new SubForm(SubForm.TYPE_KIYAKU));
 			}
+			else
+			{
+				apdat.StartPupilLogin();
+			}
 			// The pad switch keeps the pad's mode in the system save.
 			GamePad.GetInstance().SetMode((int)apdat.sysSave_.ints[19]);
 		}
