@@ -433,24 +433,84 @@ namespace Tests
 			Wait(regist);
 			Wait(rating);
 			Assert.Equal(("あおぞら", regist.list1_[0]), ((string)apdat_.save_.strs[0], (int)apdat_.save_.ints[SubForm.TYPE_SKILL_SELECT]));
-			Assert.IsType<RankForm>(TopForm());
-			Assert.Equal("1|1,1|1,1|1,1|1", Encoding.UTF8.GetString((byte[])((object[])((RankForm)TopForm()).arg_)[1]));
-			Assert.Equal(1200, apdat_.GetNetHighScore());
+			// The trial build has no ranking: neither row opens RankForm, nor is the score registered.
+			Assert.Same(rating, TopForm());
+			Key(KEY.A);
+			Key(KEY.Left);
+			Key(KEY.A);
+			Assert.Same(rating, TopForm());
+			Assert.Equal(0, apdat_.GetNetHighScore());
 		}
 
 		[Fact]
 		public void WithTheServerStoppedTheDialogShowsTheConnectionError()
 		{
 			server_.Stop();
-			MyFriend.GetInstance().friSave_.strs[0] = "あおぞら";
 			SubForm rating = Open(new SubForm(SubForm.TYPE_MINSTREL));
 			Key(KEY.A);
 			Key(KEY.A);
 			Key(KEY.Right);
 			Key(KEY.A);
-			Wait(rating);
+			SubForm regist = (SubForm)TopForm();
+			answers_.Enqueue("ゆうやけ");
+			Key(KEY.A);
+			Key(KEY.Up);
+			Key(KEY.A);
+			Key(KEY.A);
+			Wait(regist);
 			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("通信に失敗しました"));
-			Assert.Same(rating, app_.GetFormManager().GetForm(app_.GetFormManager().GetFormsNum() - 2));
+			Assert.Same(regist, app_.GetFormManager().GetForm(app_.GetFormManager().GetFormsNum() - 2));
+			// チームの登録 is left with 戻る.
+			Key(KEY.A);
+			Key(4194304);
+			Assert.Same(rating, TopForm());
+		}
+
+		[Fact]
+		public void TheHelpersRatingGrowsToItsWindowWithItsRows()
+		{
+			data.Character leader = apdat_.GetLeader();
+			leader.plane_ = (game.Airplane)apdat_.airplanes_.ElementAt(0);
+			apdat_.field_ = new game.field.Field();
+			apdat_.field_.Init(apdat_.areaData_[0], apdat_.stageData_[0]);
+			SubForm consort = Open(new SubForm(SubForm.TYPE_CONSORT_RESULT) { unit_ = apdat_.field_.myGroup_.units_[0] });
+			for (int i = 0; i < 10; i++)
+			{
+				TestApp.Frame(app_);
+			}
+			Assert.Equal(SubForm.MODE_RUNNING, consort.mode_);
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("命中率"));
+		}
+
+		[Fact]
+		public void ThePostingsCostListShowsWhatEachChoiceAddsToTheCharge()
+		{
+			SubForm require = Open(new SubForm(SubForm.TYPE_MERCENARY_REQUIRE));
+			int high = (int)typeof(SubForm).GetMethod("GetMercenaryRequireCost", BindingFlags.NonPublic | BindingFlags.Instance, null, Type.EmptyTypes, null).Invoke(require, null);
+			// 費用: its list draws the cheaper choices as what they take off the charge of 高い.
+			Key(KEY.Down);
+			Key(KEY.A);
+			TestApp.Frame(app_);
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains(MyFormBase.YEN(-high / 2)));
+			Key(KEY.Up);
+			Key(KEY.Up);
+			Key(KEY.A);
+			long money = (long)apdat_.save_.lngs[1];
+			Key(KEY.Down);
+			Key(KEY.A);
+			Key(KEY.A);
+			Wait(require);
+			Assert.Equal(money - (high - high / 2), (long)apdat_.save_.lngs[1]);
+		}
+
+		[Fact]
+		public void ThePlayRatingsTotalCountsEveryRow()
+		{
+			apdat_.creatureData_[0].photoPoint_ = 30;
+			long[][] details = apdat_.GetPlayPointDetails();
+			SubForm rating = Open(new SubForm(SubForm.TYPE_MINSTREL));
+			Assert.Equal(30, details[1][1]);
+			Assert.Equal(System.Linq.Enumerable.Sum(details, row => row[1]), rating.valueL1_);
 		}
 	}
 }
