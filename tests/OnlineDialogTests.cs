@@ -308,6 +308,7 @@ namespace Tests
 		[Fact]
 		public void TheLobbyPostsARequestAnotherTeamJoinsItAndThePosterDepartsWithIt()
 		{
+			apdat_.GetLeader().plane_ = (game.Airplane)apdat_.airplanes_.ElementAt(0);
 			RegisterTeam("あおぞら");
 			SubForm lobby = OpenLobby();
 			Assert.Empty(lobby.lobbyList_);
@@ -343,6 +344,8 @@ namespace Tests
 			Key(KEY.A);
 			Wait(lobby);
 			Assert.Equal((0, 0), (lobby.result_, (int)apdat_.save_.ints[SubForm.TYPE_CARD_REPAINT]));
+			// The partner flies in the field beside the team.
+			Assert.Equal(b, apdat_.field_.myGroup_.units_[2].fighter_.pilot_.belongTeamId_);
 		}
 
 		[Fact]
@@ -511,6 +514,31 @@ namespace Tests
 			SubForm rating = Open(new SubForm(SubForm.TYPE_MINSTREL));
 			Assert.Equal(30, details[1][1]);
 			Assert.Equal(System.Linq.Enumerable.Sum(details, row => row[1]), rating.valueL1_);
+		}
+
+		[Fact]
+		public void TheChallengeStartsFromTheChosenPointAndMeetsTheOtherTeamsFetched()
+		{
+			data.Character leader = apdat_.GetLeader();
+			leader.plane_ = (game.Airplane)apdat_.airplanes_.ElementAt(0);
+			data.Character other = new data.Character(-1) { name_ = "ハル" };
+			other.NewGame();
+			other.plane_ = new game.Airplane();
+			other.plane_.Init(apdat_.airplaneData_[0]);
+			apdat_.challengeOtherTeams_ = new[] { new data.Character[] { other, null, null, null } };
+			// The 旅人 of 試練の空 (chip 106, at 1,1) reached before is the chosen start point.
+			apdat_.challengeStart_ = 6;
+			apdat_.field_ = new game.field.Field();
+			apdat_.field_.Init(apdat_.areaData_[2], apdat_.stageData_[4]);
+			app_.GetFormManager().ChangeCurrentForm(apdat_.frmField_);
+			TestApp.Frame(app_);
+			Assert.Equal((1, 1), (apdat_.frmField_.x_, apdat_.frmField_.y_));
+			Key(KEY.Up);
+			Key(KEY.Left);
+			Key(KEY.Right);
+			Key(KEY.Left);
+			Assert.Same(other, apdat_.frmBattle_.groups_[1].units_[0].fighter_.pilot_);
+			Assert.Same(apdat_.frmBattle_, app_.GetFormManager().GetForm(0));
 		}
 	}
 }

@@ -205,8 +205,9 @@ namespace form
 				}
 				return true;
 			}
-			// Only where creatures live is an enemy met.
-			if (field.GetUsingCreatureList().Length > 0 && field.GetTurn() % ENCOUNTER_TURNS == 0)
+			// Only where creatures live (or other teams of the challenge fly) is an enemy met.
+			bool otherTeams = field.data_.IsChallenge() && otherTeams_ < apdat_.challengeOtherTeams_.Length;
+			if ((field.GetUsingCreatureList().Length > 0 || otherTeams) && field.GetTurn() % ENCOUNTER_TURNS == 0)
 			{
 				return StartBattle((MapEventData)null);
 			}
