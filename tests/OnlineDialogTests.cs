@@ -540,5 +540,118 @@ namespace Tests
 			Assert.Same(other, apdat_.frmBattle_.groups_[1].units_[0].fighter_.pilot_);
 			Assert.Same(apdat_.frmBattle_, app_.GetFormManager().GetForm(0));
 		}
+
+		/// <summary>A sortie of 草原の入口 by the pilot in the first plane: the helpers asked for, then the departure.</summary>
+		private void Depart(data.Character pilot)
+		{
+			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
+			SubForm plan = Open(new SubForm(SubForm.TYPE_ADVENTURE_PLAN) { area_ = apdat_.areaData_[0], stage_ = apdat_.stageData_[0] });
+			plan.qlist1_[0] = new[] { pilot.id_, 0 };
+			Key(KEY.A);
+			Wait(plan);
+			Key(KEY.A);
+			Wait(plan);
+			Assert.Same(apdat_.frmField_, app_.GetFormManager().GetForm(0));
+		}
+
+		[Fact]
+		public void WithTheServerStoppedATeamWithAPupilDeparts()
+		{
+			server_.Stop();
+			data.Character pupil = new data.Character(0) { name_ = "ミナ" };
+			pupil.NewGame();
+			pupil.type_ = 4;
+			apdat_.AddNewCharacter(pupil);
+			// The helpers fail ("通信に失敗しました", A closes it), then the pupil's upload: the team departs all the same.
+			Depart(pupil);
+		}
+
+		/// <summary>The start's reading of the server (as GameMain runs it for a saved game), until done holds; bounded.</summary>
+		private void StartLogin(Func<bool> done)
+		{
+			apdat_.StartPupilLogin();
+			for (int i = 0; i < 300 && !done(); i++)
+			{
+				System.Threading.Thread.Sleep(10);
+				TestApp.Frame(app_);
+			}
+		}
+
+		[Fact]
+		public void AtTheStartThePupilsEarningsOnTheServerArePaidOutInTheActivityReport()
+		{
+			RegisterTeam("ゆうやけ");
+			data.Character pupil = new data.Character(0) { name_ = "ミナ" };
+			pupil.NewGame();
+			pupil.type_ = 4;
+			apdat_.AddNewCharacter(pupil);
+			GameDataRecord rec = new GameDataRecord(pupil.pupilNumber_);
+			rec.Add("helper", 2L);
+			rec.Add("gift_gold", 300L);
+			rec.Add("gift_medal", 7L);
+			BririlinService.GetInstance().ConnectGameData(rec);
+			long money = (long)apdat_.save_.lngs[1];
+			int medal = apdat_.GetMedal();
+			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
+			StartLogin(() => (TopForm() as SubForm)?.type_ == SubForm.TYPE_LOGIN);
+			TestApp.Frame(app_);
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("2件"));
+			Key(KEY.A);
+			Assert.Equal((money + 300, medal + 7), ((long)apdat_.save_.lngs[1], apdat_.GetMedal()));
+			// The server's gifts are collected; the base opens no second report.
+			GameDataRecord own = new GameDataRecord(pupil.pupilNumber_);
+			own.Add("gift_gold");
+			BririlinService.GetInstance().ConnectGameData(own);
+			Assert.Equal(0, own.GetValue("gift_gold"));
+			TestApp.Frame(app_);
+			Assert.Same(apdat_.frmGame_, TopForm());
+		}
+
+		[Fact]
+		public void AMercenarysContractEndsAfterItsSortiesAndIsRenewed()
+		{
+			data.Character merc = new data.Character(0) { name_ = "ハル" };
+			merc.NewGame();
+			merc.type_ = 1;
+			merc.state_ = 2;
+			apdat_.AddNewCharacter(merc);
+			apdat_.Employ(merc);
+			merc.mercenarySortieMax_ = 12;
+			merc.sortieCount_ = 11;
+			Depart(merc);
+			Assert.Equal(12, merc.sortieCount_);
+			// Back at the base, the contract asks for its renewal; はい renews it for its fee.
+			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
+			TestApp.Frame(app_);
+			SubForm expired = (SubForm)TopForm();
+			Assert.Equal((SubForm.TYPE_MERCENARY_EXPIRED, merc), (expired.type_, expired.chara_));
+			long money = (long)apdat_.save_.lngs[1];
+			Key(KEY.A);
+			Key(KEY.A);
+			Wait(expired);
+			Assert.Equal(SubForm.TYPE_CONTRACT_CONTINUE, ((SubForm)TopForm()).type_);
+			Assert.Equal((0, 1, money - expired.value1_), (merc.sortieCount_, merc.contractContinue_, (long)apdat_.save_.lngs[1]));
+		}
+
+		[Fact]
+		public void AnAcceptedFriendRequestReachesTheAskingSideAtItsStart()
+		{
+			RegisterTeam("ゆうやけ");
+			int a = BririlinService.GetInstance().GetFriendIdInt();
+			byte[] saveA = BririlinService.GetInstance().WriteGame();
+			Player(null);
+			RegisterTeam("ほしぞら");
+			int b = BririlinService.GetInstance().GetFriendIdInt();
+			MyFriend.GetInstance().CgiApplyFriend(a);
+			byte[] saveB = BririlinService.GetInstance().WriteGame();
+			// A accepts: it asks back.
+			Player(saveA);
+			MyFriend.GetInstance().CgiApplyFriend(b);
+			Assert.True(apdat_.CheckFriend(b));
+			Player(saveB);
+			Assert.False(apdat_.CheckFriend(a));
+			StartLogin(() => apdat_.CheckFriend(a));
+			Assert.True(apdat_.CheckFriend(a));
+		}
 	}
 }
