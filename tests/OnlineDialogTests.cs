@@ -653,5 +653,22 @@ namespace Tests
 			StartLogin(() => apdat_.CheckFriend(a));
 			Assert.True(apdat_.CheckFriend(a));
 		}
+
+		[Fact]
+		public void TheBellRingerVisitingTheBaseOpensTheBells()
+		{
+			while (apdat_.characters_.Length <= 19)
+			{
+				apdat_.AddNewCharacter(new data.Character(0) { name_ = "鐘つき" });
+			}
+			apdat_.SetGuestChara(19, true);
+			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
+			TestApp.Frame(app_);
+			Key(KEY.A);
+			// A tap on the guest.
+			Top().SetTouchValue(786432 | 19, 19);
+			Key(33554432);
+			Assert.Equal(SubForm.TYPE_BELL_FIELD, Top().type_);
+		}
 	}
 }

@@ -28,10 +28,10 @@ namespace form
 		private const int TOUCH_GUEST = 786432;
 		// A touch of this kind carries a column and a row (BitUtil.Join), as the lottery's count and ｽﾀｰﾄ give them.
 		private const int TOUCH_SELECTS = 0xF0000;
-		// {resident, the shop the resident keeps}, as the shops' Init names their owners.
+		// {resident, the shop the resident keeps}, as the shops' Init names their owners; the bell ringer (19, a guest as the main menu draws it) keeps the bells.
 		private static readonly int[][] SHOP_OWNERS = {
 			new int[] { 4, 21 }, new int[] { 9, TYPE_MEDAL_SHOP }, new int[] { 12, TYPE_PLANE_SHOP }, new int[] { 13, TYPE_WEAPON_SHOP },
-			new int[] { 25, 99 }, new int[] { 26, TYPE_TOOL_SHOP }, new int[] { 31, TYPE_MEDAL_SHOP2 },
+			new int[] { 25, 99 }, new int[] { 26, TYPE_TOOL_SHOP }, new int[] { 31, TYPE_MEDAL_SHOP2 }, new int[] { 19, TYPE_BELL_FIELD },
 		};
 		// Frames of the medal shop's fade between its category list and its goods.
 		private const int MEDALSHOP_FADE_FRAMES = 2;
