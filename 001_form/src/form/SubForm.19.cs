@@ -309,8 +309,8 @@ namespace form
 		{
 			system.BririlinService ser = system.BririlinService.GetInstance();
 			GameDataRecord[] res = ser.ConnectGameDataSearch("t_gamedata_chal", "friendid, number, rank, s_info, t_user.name"
-				, "pid=" + bririlin.common.cfg.Config.PID + ", ban=0, is_alive=1, signal_state=1", null, "stage", stage_.stageNo_
-				, stage_.stageNo_, stage_.stageNo_, LOBBY_LIST_MAX.ToString(), 0);
+				, "pid=?, ban=0, is_alive=1, signal_state=?", null, "stage", stage_.stageNo_
+				, stage_.stageNo_, stage_.stageNo_, LOBBY_LIST_MAX.ToString(), 0, bririlin.common.cfg.Config.PID, 1);
 			Vector vec = new Vector();
 			for (int c = 0; c < res.Length; ++c)
 			{

@@ -144,9 +144,10 @@ namespace system
 			return ConnectGameDataSearch("t_gamedata", keys, condition, order, column, value, min, max, limit, offset);
 		}
 
-		public GameDataRecord[] ConnectGameDataSearch(string table, string keys, string condition, string order, string column, int value, int min, int max, string limit, int offset)
+		/// <summary>The same, where the condition's "?" take the values, sent apart from it in order.</summary>
+		public GameDataRecord[] ConnectGameDataSearch(string table, string keys, string condition, string order, string column, int value, int min, int max, string limit, int offset, params long[] values)
 		{
-			string body = keys + "\n" + condition + "\n" + column + "\n" + value + "\n" + min + "\n" + max + "\n" + limit + "\n" + offset + "\n";
+			string body = keys + "\n" + condition + "\n" + column + "\n" + value + "\n" + min + "\n" + max + "\n" + limit + "\n" + offset + "\n" + string.Join(",", values) + "\n";
 			string[] lines = Lines(Connect("search", "table=" + table, body));
 			GameDataRecord[] res = new GameDataRecord[lines.Length];
 			for (int i = 0; i < lines.Length; i++)
