@@ -342,9 +342,13 @@ namespace main
 			}
 		}
 
-		/// <summary>An enchant's icon: its skill's icon, or its item's.</summary>
+		/// <summary>An enchant's icon: its skill's icon, or its item's; an empty slot (null) draws none.</summary>
 		public void DrawEnchantIcon(Graphics g, int x, int y, Fighter.Enchant enchant)
 		{
+			if (enchant == null)
+			{
+				return;
+			}
 			if (enchant.skillId_ != -1)
 			{
 				DrawIcon(g, x, y, skillData_[enchant.skillId_].icon_, false);
