@@ -373,6 +373,8 @@ namespace data
 		public void DeserializeUpload(InputStream din)
 		{
 			name_ = StreamUtil.ReadString(din);
+			// The upload carries no short name: the name stands for it in the lists.
+			omit_ = name_;
 			DeserializePilot(din);
 			estimation_ = (int[])StreamUtil.ReadArray(din, typeof(int[]), 4);
 		}
