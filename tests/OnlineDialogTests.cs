@@ -417,7 +417,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void ThePlayRatingRegistersTheTeamAndTheScoreAndOpensTheRanking()
+		public void ThePlayRatingRegistersTheTeamAndTheTrialBuildOpensNoRanking()
 		{
 			SubForm rating = Open(new SubForm(SubForm.TYPE_MINSTREL));
 			rating.valueL1_ = 1200;
@@ -631,6 +631,12 @@ namespace Tests
 			Wait(expired);
 			Assert.Equal(SubForm.TYPE_CONTRACT_CONTINUE, ((SubForm)TopForm()).type_);
 			Assert.Equal((0, 1, money - expired.value1_), (merc.sortieCount_, merc.contractContinue_, (long)apdat_.save_.lngs[1]));
+			// 契約の解除 lets it go: はい takes it off the members.
+			Key(KEY.A);
+			Open(new SubForm(17));
+			Key(KEY.A);
+			Key(KEY.A);
+			Assert.DoesNotContain(merc, apdat_.GetMercenaries());
 		}
 
 		[Fact]
