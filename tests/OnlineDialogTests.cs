@@ -293,6 +293,7 @@ namespace Tests
 		[Fact]
 		public void TheLobbyPostsARequestAnotherTeamJoinsItAndThePosterDepartsWithIt()
 		{
+			apdat_.GetLeader().plane_ = (game.Airplane)apdat_.airplanes_.ElementAt(0);
 			RegisterTeam("そよかぜ");
 			SubForm lobby = OpenLobby();
 			Assert.Empty(lobby.lobbyList_);
@@ -328,6 +329,8 @@ namespace Tests
 			Key(KEY.A);
 			Wait(lobby);
 			Assert.Equal((0, 0), (lobby.result_, (int)apdat_.save_.ints[SubForm.TYPE_CARD_REPAINT]));
+			// The partner flies in the field beside the team.
+			Assert.Equal(b, apdat_.field_.myGroup_.units_[2].fighter_.pilot_.belongTeamId_);
 		}
 
 		[Fact]
@@ -399,7 +402,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void ThePlayRatingRegistersTheTeamAndTheScoreAndOpensTheRanking()
+		public void ThePlayRatingRegistersTheTeamAndTheTrialBuildOpensNoRanking()
 		{
 			SubForm rating = Open(new SubForm(SubForm.TYPE_MINSTREL));
 			rating.valueL1_ = 1200;
@@ -418,9 +421,245 @@ namespace Tests
 			Wait(regist);
 			Wait(rating);
 			Assert.Equal(("そよかぜ", regist.list1_[0]), ((string)apdat_.save_.strs[0], (int)apdat_.save_.ints[SubForm.TYPE_SKILL_SELECT]));
-			Assert.IsType<RankForm>(TopForm());
-			Assert.Equal("1|1,1|1,1|1,1|1", Encoding.UTF8.GetString((byte[])((object[])((RankForm)TopForm()).arg_)[1]));
-			Assert.Equal(1200, apdat_.GetNetHighScore());
+			// The trial build has no ranking: neither row opens RankForm, nor is the score registered.
+			Assert.Same(rating, TopForm());
+			Key(KEY.A);
+			Key(KEY.Left);
+			Key(KEY.A);
+			Assert.Same(rating, TopForm());
+			Assert.Equal(0, apdat_.GetNetHighScore());
+		}
+
+		[Fact]
+		public void WithTheServerStoppedTheDialogShowsTheConnectionError()
+		{
+			server_.Stop();
+			SubForm rating = Open(new SubForm(SubForm.TYPE_MINSTREL));
+			Key(KEY.A);
+			Key(KEY.A);
+			Key(KEY.Right);
+			Key(KEY.A);
+			SubForm regist = (SubForm)TopForm();
+			answers_.Enqueue("ゆうやけ");
+			Key(KEY.A);
+			Key(KEY.Up);
+			Key(KEY.A);
+			Key(KEY.A);
+			Wait(regist);
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("通信に失敗しました"));
+			Assert.Same(regist, app_.GetFormManager().GetForm(app_.GetFormManager().GetFormsNum() - 2));
+			// チームの登録 is left with 戻る.
+			Key(KEY.A);
+			Key(4194304);
+			Assert.Same(rating, TopForm());
+		}
+
+		[Fact]
+		public void TheHelpersRatingGrowsToItsWindowWithItsRows()
+		{
+			data.Character leader = apdat_.GetLeader();
+			leader.plane_ = (game.Airplane)apdat_.airplanes_.ElementAt(0);
+			apdat_.field_ = new game.field.Field();
+			apdat_.field_.Init(apdat_.areaData_[0], apdat_.stageData_[0]);
+			SubForm consort = Open(new SubForm(SubForm.TYPE_CONSORT_RESULT) { unit_ = apdat_.field_.myGroup_.units_[0] });
+			for (int i = 0; i < 10; i++)
+			{
+				TestApp.Frame(app_);
+			}
+			Assert.Equal(SubForm.MODE_RUNNING, consort.mode_);
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("命中率"));
+		}
+
+		[Fact]
+		public void ThePostingsCostListShowsWhatEachChoiceAddsToTheCharge()
+		{
+			SubForm require = Open(new SubForm(SubForm.TYPE_MERCENARY_REQUIRE));
+			int high = (int)typeof(SubForm).GetMethod("GetMercenaryRequireCost", BindingFlags.NonPublic | BindingFlags.Instance, null, Type.EmptyTypes, null).Invoke(require, null);
+			// 費用: its list draws the cheaper choices as what they take off the charge of 高い.
+			Key(KEY.Down);
+			Key(KEY.A);
+			TestApp.Frame(app_);
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains(MyFormBase.YEN(-high / 2)));
+			Key(KEY.Up);
+			Key(KEY.Up);
+			Key(KEY.A);
+			long money = (long)apdat_.save_.lngs[1];
+			Key(KEY.Down);
+			Key(KEY.A);
+			Key(KEY.A);
+			Wait(require);
+			Assert.Equal(money - (high - high / 2), (long)apdat_.save_.lngs[1]);
+		}
+
+		[Fact]
+		public void ThePlayRatingsTotalCountsEveryRow()
+		{
+			apdat_.creatureData_[0].photoPoint_ = 30;
+			long[][] details = apdat_.GetPlayPointDetails();
+			SubForm rating = Open(new SubForm(SubForm.TYPE_MINSTREL));
+			Assert.Equal(30, details[1][1]);
+			Assert.Equal(System.Linq.Enumerable.Sum(details, row => row[1]), rating.valueL1_);
+		}
+
+		[Fact]
+		public void TheChallengeStartsFromTheChosenPointAndMeetsTheOtherTeamsFetched()
+		{
+			data.Character leader = apdat_.GetLeader();
+			leader.plane_ = (game.Airplane)apdat_.airplanes_.ElementAt(0);
+			data.Character other = new data.Character(-1) { name_ = "ハル" };
+			other.NewGame();
+			other.plane_ = new game.Airplane();
+			other.plane_.Init(apdat_.airplaneData_[0]);
+			apdat_.challengeOtherTeams_ = new[] { new data.Character[] { other, null, null, null } };
+			// The 旅人 of 試練の空 (chip 106, at 1,1) reached before is the chosen start point.
+			apdat_.challengeStart_ = 6;
+			apdat_.field_ = new game.field.Field();
+			apdat_.field_.Init(apdat_.areaData_[2], apdat_.stageData_[4]);
+			app_.GetFormManager().ChangeCurrentForm(apdat_.frmField_);
+			TestApp.Frame(app_);
+			Assert.Equal((1, 1), (apdat_.frmField_.x_, apdat_.frmField_.y_));
+			Key(KEY.Up);
+			Key(KEY.Left);
+			Key(KEY.Right);
+			Key(KEY.Left);
+			Assert.Same(other, apdat_.frmBattle_.groups_[1].units_[0].fighter_.pilot_);
+			Assert.Same(apdat_.frmBattle_, app_.GetFormManager().GetForm(0));
+		}
+
+		/// <summary>A sortie of 草原の入口 by the pilot in the first plane: the helpers asked for, then the departure.</summary>
+		private void Depart(data.Character pilot)
+		{
+			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
+			SubForm plan = Open(new SubForm(SubForm.TYPE_ADVENTURE_PLAN) { area_ = apdat_.areaData_[0], stage_ = apdat_.stageData_[0] });
+			plan.qlist1_[0] = new[] { pilot.id_, 0 };
+			Key(KEY.A);
+			Wait(plan);
+			Key(KEY.A);
+			Wait(plan);
+			Assert.Same(apdat_.frmField_, app_.GetFormManager().GetForm(0));
+		}
+
+		[Fact]
+		public void WithTheServerStoppedATeamWithAPupilDeparts()
+		{
+			server_.Stop();
+			data.Character pupil = new data.Character(0) { name_ = "ミナ" };
+			pupil.NewGame();
+			pupil.type_ = 4;
+			apdat_.AddNewCharacter(pupil);
+			// The helpers fail ("通信に失敗しました", A closes it), then the pupil's upload: the team departs all the same.
+			Depart(pupil);
+		}
+
+		/// <summary>The start's reading of the server (as GameMain runs it for a saved game), until done holds; bounded.</summary>
+		private void StartLogin(Func<bool> done)
+		{
+			apdat_.StartPupilLogin();
+			for (int i = 0; i < 300 && !done(); i++)
+			{
+				System.Threading.Thread.Sleep(10);
+				TestApp.Frame(app_);
+			}
+		}
+
+		[Fact]
+		public void AtTheStartThePupilsEarningsOnTheServerArePaidOutInTheActivityReport()
+		{
+			RegisterTeam("ゆうやけ");
+			data.Character pupil = new data.Character(0) { name_ = "ミナ" };
+			pupil.NewGame();
+			pupil.type_ = 4;
+			apdat_.AddNewCharacter(pupil);
+			GameDataRecord rec = new GameDataRecord(pupil.pupilNumber_);
+			rec.Add("helper", 2L);
+			rec.Add("gift_gold", 300L);
+			rec.Add("gift_medal", 7L);
+			BririlinService.GetInstance().ConnectGameData(rec);
+			long money = (long)apdat_.save_.lngs[1];
+			int medal = apdat_.GetMedal();
+			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
+			StartLogin(() => (TopForm() as SubForm)?.type_ == SubForm.TYPE_LOGIN);
+			TestApp.Frame(app_);
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("2件"));
+			Key(KEY.A);
+			Assert.Equal((money + 300, medal + 7), ((long)apdat_.save_.lngs[1], apdat_.GetMedal()));
+			// The server's gifts are collected; the base opens no second report.
+			GameDataRecord own = new GameDataRecord(pupil.pupilNumber_);
+			own.Add("gift_gold");
+			BririlinService.GetInstance().ConnectGameData(own);
+			Assert.Equal(0, own.GetValue("gift_gold"));
+			TestApp.Frame(app_);
+			Assert.Same(apdat_.frmGame_, TopForm());
+		}
+
+		[Fact]
+		public void AMercenarysContractEndsAfterItsSortiesAndIsRenewed()
+		{
+			data.Character merc = new data.Character(0) { name_ = "ハル" };
+			merc.NewGame();
+			merc.type_ = 1;
+			merc.state_ = 2;
+			apdat_.AddNewCharacter(merc);
+			apdat_.Employ(merc);
+			merc.mercenarySortieMax_ = 12;
+			merc.sortieCount_ = 11;
+			Depart(merc);
+			Assert.Equal(12, merc.sortieCount_);
+			// Back at the base, the contract asks for its renewal; はい renews it for its fee.
+			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
+			TestApp.Frame(app_);
+			SubForm expired = (SubForm)TopForm();
+			Assert.Equal((SubForm.TYPE_MERCENARY_EXPIRED, merc), (expired.type_, expired.chara_));
+			long money = (long)apdat_.save_.lngs[1];
+			Key(KEY.A);
+			Key(KEY.A);
+			Wait(expired);
+			Assert.Equal(SubForm.TYPE_CONTRACT_CONTINUE, ((SubForm)TopForm()).type_);
+			Assert.Equal((0, 1, money - expired.value1_), (merc.sortieCount_, merc.contractContinue_, (long)apdat_.save_.lngs[1]));
+			// 契約の解除 lets it go: はい takes it off the members.
+			Key(KEY.A);
+			Open(new SubForm(17));
+			Key(KEY.A);
+			Key(KEY.A);
+			Assert.DoesNotContain(merc, apdat_.GetMercenaries());
+		}
+
+		[Fact]
+		public void AnAcceptedFriendRequestReachesTheAskingSideAtItsStart()
+		{
+			RegisterTeam("ゆうやけ");
+			int a = BririlinService.GetInstance().GetFriendIdInt();
+			byte[] saveA = BririlinService.GetInstance().WriteGame();
+			Player(null);
+			RegisterTeam("ほしぞら");
+			int b = BririlinService.GetInstance().GetFriendIdInt();
+			MyFriend.GetInstance().CgiApplyFriend(a);
+			byte[] saveB = BririlinService.GetInstance().WriteGame();
+			// A accepts: it asks back.
+			Player(saveA);
+			MyFriend.GetInstance().CgiApplyFriend(b);
+			Assert.True(apdat_.CheckFriend(b));
+			Player(saveB);
+			Assert.False(apdat_.CheckFriend(a));
+			StartLogin(() => apdat_.CheckFriend(a));
+			Assert.True(apdat_.CheckFriend(a));
+		}
+
+		[Fact]
+		public void TheBellRingerVisitingTheBaseOpensTheBells()
+		{
+			while (apdat_.characters_.Length <= 19)
+			{
+				apdat_.AddNewCharacter(new data.Character(0) { name_ = "鐘つき" });
+			}
+			apdat_.SetGuestChara(19, true);
+			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
+			TestApp.Frame(app_);
+			Key(KEY.A);
+			// A tap on the guest.
+			Top().SetTouchValue(786432 | 19, 19);
+			Key(33554432);
+			Assert.Equal(SubForm.TYPE_BELL_FIELD, Top().type_);
 		}
 	}
 }

@@ -189,7 +189,7 @@ namespace form
 					dialog_.consortList_ = consortList_;
 					return Push(dialog_);
 				}
-				if (!ok)
+				if (!ok && (thResult_ == null || thResult_ != apdat_.field_))
 				{
 					return Push(apdat_.GetHttpErrorText());
 				}
@@ -403,6 +403,14 @@ namespace form
 				apdat_.advInventoryRecord_[n] = id;
 			}
 			stage_.tryCnt_++;
+			// A hired mercenary's contract runs for its sorties.
+			foreach (Character chara in apdat_.battleTeam_)
+			{
+				if (chara != null && chara.IsMercenary() && apdat_.members_.Contains(chara))
+				{
+					chara.sortieCount_++;
+				}
+			}
 		}
 
 		/// <summary>Leaving 探検準備 puts the tools taken out for it back in the stock.</summary>

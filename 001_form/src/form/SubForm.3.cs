@@ -792,7 +792,10 @@ namespace form
 						apdat_.AddNewCharacter(prepared[c]);
 						// add prepared characters.
 						apdat_.battleTeam_[2 + c] = prepared[c];
+						apdat_.field_.SetTeamUnit(2 + c);
 					}
+					// The sortie is ready: a failed upload below no longer stops its departure.
+					thResult_ = apdat_.field_;
 					// update the status of each beginner character.
 					if (!area_.IsChallenge())
 					{
@@ -1377,6 +1380,7 @@ namespace form
 						{
 							rec.Add("gift_point", "gift_point+" + pointC);
 						}
+						system.BririlinService.GetInstance().ConnectGameData(rec);
 					}
 					long wait = 500;
 					if (value1_ == 2)
