@@ -630,16 +630,16 @@ namespace Tests
 			RegisterTeam("ゆうやけ");
 			int a = BririlinService.GetInstance().GetFriendIdInt();
 			byte[] saveA = BririlinService.GetInstance().WriteGame();
-			Player(null);
+			TestApp.Player(null);
 			RegisterTeam("ほしぞら");
 			int b = BririlinService.GetInstance().GetFriendIdInt();
 			MyFriend.GetInstance().CgiApplyFriend(a);
 			byte[] saveB = BririlinService.GetInstance().WriteGame();
 			// A accepts: it asks back.
-			Player(saveA);
+			TestApp.Player(saveA);
 			MyFriend.GetInstance().CgiApplyFriend(b);
 			Assert.True(apdat_.CheckFriend(b));
-			Player(saveB);
+			TestApp.Player(saveB);
 			Assert.False(apdat_.CheckFriend(a));
 			StartLogin(() => apdat_.CheckFriend(a));
 			Assert.True(apdat_.CheckFriend(a));

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Threading;
 using bririlin.unity.ui;
 
 namespace bririlin.unity.system
@@ -9,6 +11,7 @@ namespace bririlin.unity.system
 	public class BririlinBase
 	{
 		private static BririlinBase instance_;
+		private static readonly Queue<ThreadStart> asyncConnects_ = new Queue<ThreadStart>();
 
 		public int reserveSave;
 		public bool reserveSaveEnable = true;
@@ -22,9 +25,31 @@ namespace bririlin.unity.system
 			return instance_;
 		}
 
-		/// <summary>Runs the completions of the connections made on other threads; none is queued.</summary>
+		/// <summary>Queues the completion of a connection made on another thread, to be run on the game loop.</summary>
+		public static void PostAsyncConnect(ThreadStart completion)
+		{
+			lock (asyncConnects_)
+			{
+				asyncConnects_.Enqueue(completion);
+			}
+		}
+
+		/// <summary>Runs the completions of the connections that have finished.</summary>
 		public static void ExecuteAsyncConnects()
 		{
+			while (true)
+			{
+				ThreadStart completion;
+				lock (asyncConnects_)
+				{
+					if (asyncConnects_.Count == 0)
+					{
+						return;
+					}
+					completion = asyncConnects_.Dequeue();
+				}
+				completion();
+			}
 		}
 
 		public void Update()
