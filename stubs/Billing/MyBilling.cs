@@ -1,6 +1,6 @@
 // STAND-IN (stubs/, compiled into the game by 001_form/form.csproj): the app store. It lists its
-// medal packs, and every item it is asked about answers "not purchased" (state 0) until a test's own
-// call sets the item's state_; a purchase flow ends unpaid.
+// medal packs and its two plans (a badge each), and every item it is asked about answers "not
+// purchased" (state 0) until a test's own call sets the item's state_; a purchase flow ends unpaid.
 using System;
 using System.Collections.Generic;
 using system.billing.ui;
@@ -38,6 +38,10 @@ namespace system.billing
 
 		// The store's medal packs: {item id, medals, price in yen}.
 		private static readonly int[][] MEDAL_PACKS = { new int[] { 10, 100, 120 }, new int[] { 11, 550, 600 } };
+		// The store's plans, each a badge: {item id, wappen id (its provision value), price in yen}.
+		private static readonly int[][] WAPPEN_PLANS = {
+			new int[] { system.coin.MyCoin.ID_COIN_PLAN_MONTHLY, 0, 300 }, new int[] { system.coin.MyCoin.ID_COIN_PLAN_YEARLY, 1, 3000 },
+		};
 
 		/// <summary>The store's items on sale.</summary>
 		public java.util.Vector GetItemList(bool update)
@@ -56,6 +60,17 @@ namespace system.billing
 				item.provisionType_ = "medal";
 				item.provisionValue_ = pack[1];
 				item.flags_ = BillingItem.FLAGS_MEDAL | data.BillingItemData.P_GOLD;
+				list.AddElement(item);
+			}
+			foreach (int[] plan in WAPPEN_PLANS)
+			{
+				global::data.WappenData wappen = main.AppData.GetInstance().wappenData_[plan[1]];
+				BillingItem item = GetItem(plan[0]);
+				item.name_ = wappen.name_;
+				item.explain_ = wappen.explain_;
+				item.price_ = plan[2] + "円";
+				item.provisionType_ = "wappen";
+				item.provisionValue_ = plan[1];
 				list.AddElement(item);
 			}
 			return list;

@@ -4,6 +4,7 @@ using data;
 using game;
 using main;
 using system.billing;
+using system.coin;
 using system.billing.ui;
 
 namespace form
@@ -102,6 +103,24 @@ namespace form
 				else if (canvas_.CheckKeyRepeat(CTRL.RIGHT))
 				{
 					page_ = (page_ + 1) % pages;
+				}
+			}
+			else if (type_ == TYPE_WAPPEN_DETAIL)
+			{
+				// "次へ >>" goes on to buy the badge, and the perks close with the purchase; an owned badge closes.
+				if (dialog_ != null)
+				{
+					return Pop(dialog_.result_);
+				}
+				if (canvas_.CheckKeyPulse(CTRL.A))
+				{
+					if (WappenData.GetWappen(billingItem_).HasGet())
+					{
+						return Pop(0);
+					}
+					dialog_ = new SubForm(TYPE_BUY_BILLING_ITEM);
+					dialog_.billingItem_ = billingItem_;
+					return Push(dialog_);
 				}
 			}
 			else if (type_ != 21 && type_ != 99 && type_ != TYPE_WEAPON_SHOP && type_ != TYPE_PLANE_SHOP
@@ -549,7 +568,9 @@ namespace form
 				}
 				if (pack.type_ == DataPack.TYPE_BILLING)
 				{
-					SubForm f = new SubForm(TYPE_BUY_BILLING_ITEM);
+					// A plan's row shows its badge's perks first ("詳しくはタッチしてみてね").
+					int id = pack.GetBillingItem().id_;
+					SubForm f = new SubForm(id == MyCoin.ID_COIN_PLAN_MONTHLY || id == MyCoin.ID_COIN_PLAN_YEARLY ? TYPE_WAPPEN_DETAIL : TYPE_BUY_BILLING_ITEM);
 					f.billingItem_ = pack.GetBillingItem();
 					return Push(f);
 				}
