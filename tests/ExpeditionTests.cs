@@ -209,5 +209,39 @@ namespace Tests
 			CloseAllToTheBase();
 			Assert.Equal(-1, apdat_.stageData_[0].highscoreTurn_);
 		}
+
+		[Fact]
+		public void ThePlaneCellPicksAPlaneWhoseSlotTakesTheSlotsPlaneBefore()
+		{
+			Key(KEY.A);
+			Key(KEY.A);
+			Key(KEY.A);
+			Key(KEY.A);
+			TestApp.Frame(app_);
+			SubForm plan = (SubForm)TopForm();
+			Key(KEY.Up);
+			Key(KEY.Up);
+			Key(KEY.A);
+			int first = plan.qlist1_[0][1];
+			int second = plan.qlist1_[1][1];
+			Assert.NotEqual(-1, first);
+			Key(KEY.Up);
+			Key(KEY.Right);
+			Key(KEY.A);
+			SubForm list = Top();
+			Assert.Equal(29, list.type_);
+			for (int i = 0; i < list.list1_.Length && list.list1_[list.select_] != first; i++)
+			{
+				Key(KEY.Down);
+			}
+			Key(KEY.A);
+			TestApp.Frame(app_);
+			Assert.Equal(23, Top().type_);
+			Assert.True(Shows("乗機を交換する"));
+			Key(KEY.A);
+			TestApp.Frame(app_);
+			Assert.Same(plan, TopForm());
+			Assert.Equal(new[] { second, first }, new[] { plan.qlist1_[0][1], plan.qlist1_[1][1] });
+		}
 	}
 }

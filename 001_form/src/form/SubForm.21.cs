@@ -12,7 +12,7 @@ namespace form
 	{
 		// The planes', parts' and merging dialogs whose input _updatePlane takes.
 		private static readonly int[] PLANE_TYPES = {
-			19, 23, 28, 34, 24, 25, TYPE_PAINT_PLANE, TYPE_PAINT_COLOR, TYPE_PAINT_EXEC, TYPE_REPAIR_FINISH, TYPE_LOST_PLANE,
+			19, 23, 28, 29, 34, 24, 25, TYPE_PAINT_PLANE, TYPE_PAINT_COLOR, TYPE_PAINT_EXEC, TYPE_REPAIR_FINISH, TYPE_LOST_PLANE,
 			TYPE_COMPOSE_PLANE_SELECT, TYPE_COMPOSE_PARTS_SELECT, TYPE_COMPOSE_MATERIAL, TYPE_COMPOSE_EXECUTE,
 			TYPE_CHOOSE_PARTS_SE, TYPE_CHOOSE_PARTS_ATTRIBUTE, TYPE_FIGHTER_STATUS,
 		};
@@ -71,6 +71,35 @@ namespace form
 					f.ary1_.AddElement(f.airplane_);
 					dialog_ = f;
 					return Push(f);
+				}
+			}
+			else if (type_ == 29)
+			{
+				// A plane's 搭乗機の選択 (23) boards it; [搭乗機の解除] leaves the slot without one. airplane_ is the choice.
+				if (dialog_ != null)
+				{
+					bool board = dialog_.result_ == 0;
+					airplane_ = dialog_.airplane_;
+					dialog_ = null;
+					return board ? Pop(0) : true;
+				}
+				ScrollControl(list1_.Length, 6);
+				if (canvas_.CheckKeyRepeat(CTRL.LEFT) || canvas_.CheckKeyRepeat(CTRL.RIGHT))
+				{
+					page_ = (page_ + tabs_.Length + (canvas_.CheckKeyRepeat(CTRL.LEFT) ? -1 : 1)) % tabs_.Length;
+				}
+				else if (list1_.Length > 0 && canvas_.CheckKeyPulse(CTRL.A))
+				{
+					if (list1_[select_] == -1)
+					{
+						airplane_ = null;
+						return Pop(0);
+					}
+					dialog_ = new SubForm(23);
+					dialog_.chara_ = chara_;
+					dialog_.qlist2_ = qlist1_;
+					dialog_.airplane_ = GetListPlane(list1_[select_]);
+					return Push(dialog_);
 				}
 			}
 			else if (type_ == 19 || type_ == 23 || type_ == 34 || type_ == TYPE_PAINT_PLANE || type_ == TYPE_COMPOSE_PLANE_SELECT || type_ == TYPE_LOST_PLANE)
@@ -439,13 +468,7 @@ namespace form
 			}
 			else if (type_ == 23)
 			{
-				// The pilot takes the plane; its pilot before takes the pilot's plane.
-				Character before = plane.GetLastPilot();
-				if (before != null && before != chara_)
-				{
-					before.plane_ = chara_.plane_;
-				}
-				chara_.plane_ = plane;
+				// 搭乗する / 乗機を交換する: the plane (airplane_) goes to the opener's slot of qlist2_.
 				return Pop(0);
 			}
 			if (f == null)

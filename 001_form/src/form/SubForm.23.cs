@@ -205,6 +205,19 @@ namespace form
 					itemData_ = d.itemData_;
 					value3_ = 0;
 				}
+				else if (d.type_ == 29 && d.result_ == 0)
+				{
+					// The slot takes the plane; a slot that had it takes the slot's plane before (乗機を交換する).
+					int plane = d.airplane_ == null ? -1 : apdat_.airplanes_.IndexOf(d.airplane_);
+					for (int n = 0; n < qlist1_.Length; n++)
+					{
+						if (plane != -1 && qlist1_[n][1] == plane)
+						{
+							qlist1_[n][1] = qlist1_[selects_[0]][1];
+						}
+					}
+					qlist1_[selects_[0]][1] = plane;
+				}
 				else if (d.type_ == TYPE_LOBBY && d.result_ == 0)
 				{
 					Depart();
@@ -240,7 +253,16 @@ namespace form
 			else if (canvas_.CheckKeyPulse(CTRL.A))
 			{
 				int slot = selects_[0];
-				if (row == 0 || row == 1)
+				if (row == 0)
+				{
+					// 搭乗機を選びましょう over the team's slots (qlist1_).
+					dialog_ = new SubForm(29);
+					dialog_.qlist1_ = qlist1_;
+					dialog_.chara_ = qlist1_[slot][0] == -1 ? null : apdat_.characters_[qlist1_[slot][0]];
+					dialog_.airplane_ = qlist1_[slot][1] == -1 ? null : (Airplane)apdat_.airplanes_.ElementAt(qlist1_[slot][1]);
+					return Push(dialog_);
+				}
+				if (row == 1)
 				{
 					qlist1_[slot][1 - row] = NextPlanChoice(slot, row);
 				}
