@@ -162,6 +162,29 @@ namespace Tests
 			Assert.Equal(SubForm.TYPE_RECEIVED_MARKET, Top().type_);
 		}
 
+		[Fact]
+		public void APlanRowShowsItsBadgesPerksWhoseNextGoesOnToTheUnpaidPurchase()
+		{
+			SubForm shop = Open(new SubForm(SubForm.TYPE_MEDAL_SHOP));
+			TestApp.Frame(app_);
+			Key(KEY.A);
+			TestApp.Frame(app_);
+			TestApp.Frame(app_);
+			Key(KEY.Down);
+			Key(KEY.Down);
+			Key(KEY.A);
+			SubForm perks = Top();
+			Assert.Equal(SubForm.TYPE_WAPPEN_DETAIL, perks.type_);
+			Assert.True(Shows(apdat_.wappenData_[0].name_ + "の特典"));
+			Key(KEY.A);
+			Assert.Equal(SubForm.TYPE_BUY_BILLING_ITEM, Top().type_);
+			Assert.Same(perks.billingItem_, Top().billingItem_);
+			Key(SOFT2);
+			TestApp.Frame(app_);
+			Assert.Same(shop, Top());
+			Assert.False(perks.billingItem_.GetState() != 0 || WappenData.GetWappen(perks.billingItem_).HasGet());
+		}
+
 		/// <summary>The lottery's selection, its cursor on the lot given, and A: the lottery opened, past its entry.</summary>
 		private SubForm OpenLot(int lot)
 		{
