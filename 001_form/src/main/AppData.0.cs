@@ -762,8 +762,16 @@ namespace main
 		/// </summary>
 		public void DrawHuman(Graphics g, float x, float y, int body, int frame, Character chara, int a = 0, int b = 0, int c = -1)
 		{
-			foreach (int[] sprite in resBody_.seb[body].GetSprites(frame % resBody_.seb[body].GetMaxFrame()))
+			DrawHumanLayers(g, x, y, body, frame, chara, 0, int.MaxValue);
+		}
+
+		/// <summary>The figure's layers first to last only (a run of the z-sort list).</summary>
+		public void DrawHumanLayers(Graphics g, float x, float y, int body, int frame, Character chara, int first, int last)
+		{
+			int[][] sprites = resBody_.seb[body].GetSprites(frame % resBody_.seb[body].GetMaxFrame());
+			for (int layer = first; layer <= last && layer < sprites.Length; layer++)
 			{
+				int[] sprite = sprites[layer];
 				Image[] images = resBody_.img;
 				int index = sprite[1];
 				if (index == 0)

@@ -200,7 +200,7 @@ namespace main
 			}
 		}
 
-		/// <summary>Puts the view's started effects into the z-sort list (type 2, id the effect's index).</summary>
+		/// <summary>Puts the view's started effects into the z-sort list (type 4, id the effect's index).</summary>
 		public void RenderEffectObjects(Viewport view, int originX, int originY)
 		{
 			for (int i = 0; i < effectObjects_.Size(); i++)
@@ -208,7 +208,7 @@ namespace main
 				Effect e = (Effect)effectObjects_.ElementAt(i);
 				if (e.view_ == view && e.wait_ == 0)
 				{
-					InsertGameObject(0, 2, i, e.h_, e.effect_, e.frame_, originX + e.x_, originY + e.y_ - e.z_);
+					InsertGameObject(0, 4, i, e.h_, e.effect_, e.frame_, originX + e.x_, originY + e.y_ - e.z_);
 				}
 			}
 		}
@@ -287,7 +287,11 @@ namespace main
 			}
 		}
 
-		/// <summary>type 0: sprite seb/frame of resGame_ (alpha a); 1: a rectangle of colour a, size b×c; 2: effect object id.</summary>
+		/// <summary>
+		/// type 0: sprite seb/frame of resGame_ (alpha a); 1: a rectangle of colour a, size b×c; 2: the body
+		/// pose seb/frame of character id; 3: sprite seb/frame of resHangar_; 4: effect object id; 23: sprite
+		/// seb/frame of resPub_. Types 2 and 23 draw the layers b&gt;&gt;16 to (b&gt;&gt;8)&amp;255 only.
+		/// </summary>
 		public void InsertGameObject(int layer, int type, int id, int z, int seb, int frame, float x, float y, int a = 0, int b = 0, int c = 0)
 		{
 			zsortObjects_[layer].AddElement(new int[] { type, id, z, seb, frame, (int)x, (int)y, a, b, c });
@@ -321,6 +325,21 @@ namespace main
 				{
 					g.SetColor(o[7]);
 					g.FillRect(o[5], o[6], o[8], o[9]);
+				}
+				else if (o[0] == 2)
+				{
+					DrawHumanLayers(g, o[5], o[6], o[3], o[4], characters_[o[1]], o[8] >> 16, o[8] >> 8 & 255);
+				}
+				else if (o[0] == 3)
+				{
+					resHangar_.DrawSeb(g, o[5], o[6], o[3], o[4]);
+				}
+				else if (o[0] == 23)
+				{
+					for (int l = o[8] >> 16; l <= (o[8] >> 8 & 255); l++)
+					{
+						resPub_.DrawSeb(g, o[5], o[6], o[3], o[4], l);
+					}
 				}
 				else if (o[1] < effectObjects_.Size())
 				{

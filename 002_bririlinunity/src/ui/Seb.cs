@@ -140,10 +140,11 @@ namespace bririlin.unity.ui
 		/// Splits a frame into runs of layers for depth sorting with other objects. A layer's depth
 		/// is how far its bottom lies below the frame's top, plus offset, within 0..range-1; a
 		/// layer further in front than its run starts a new run, so the runs' depths rise and the
-		/// layers keep their order when sorted.
+		/// layers keep their order when sorted. A frame past the last wraps, as in DrawSeb.
 		/// </summary>
 		public DepthInfo[] GetDepthInfo(int frame, int range, int offset)
 		{
+			frame %= frames_.Length;
 			int top = GetBoundingRect(frame)[1];
 			System.Collections.Generic.List<DepthInfo> runs = new System.Collections.Generic.List<DepthInfo>();
 			for (int layer = 0; layer < frames_[frame].Length; layer++)
