@@ -291,5 +291,40 @@ namespace Tests
 			Assert.True(apdat_.GetStaminaMax() > stamina);
 			Assert.Equal(SubForm.TYPE_RANKUP, Top().type_);
 		}
+
+		[Fact]
+		public void MeditationDrawsItsDepthSortedPictureAndGivesItsGains()
+		{
+			SubForm training = OpenTraining();
+			short spirit = leader_.status_[5];
+			Key(KEY.Down);
+			Key(KEY.Down);
+			Key(KEY.A);
+			Assert.Equal(1, training.mode_);
+			Graphics g = new Graphics();
+			for (int i = 0; i < 100; i++)
+			{
+				TestApp.Frame(app_);
+				training.Draw(g);
+			}
+			Assert.Contains(g.drawn_, d => d.Contains("瞑想中"));
+			Assert.Equal(2, training.mode_);
+			Key(KEY.A);
+			Assert.Equal(spirit + (training.trainingBigBonus_ ? 4 : 2), leader_.status_[5]);
+		}
+
+		[Fact]
+		public void TheTeamsRatingUpDrawsItsPicture()
+		{
+			SubForm rating = new SubForm(SubForm.TYPE_RATING_UP);
+			app_.GetFormManager().Push(rating);
+			Graphics g = new Graphics();
+			for (int i = 0; i < 60; i++)
+			{
+				TestApp.Frame(app_);
+				rating.Draw(g);
+			}
+			Assert.Contains(g.drawn_, d => d.Contains("チーム昇格"));
+		}
 	}
 }

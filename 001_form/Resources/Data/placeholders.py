@@ -61,7 +61,8 @@ with zipfile.ZipFile(os.path.join(here, 'creature.jar'), 'w') as z:
 	for f in ['creature_bird.png', 'creature1.png', 'creature2.png']:
 		z.writestr(f, png(64, 16))
 # The event pictures (SubForm.SetEvent): sheet 0 the picture, 1 its three figures, 2 and 3 its sides
-# (sheet 3 of event5 is also the tool cafe's box, closed and open).
+# (sheet 3 of event5 is also the tool cafe's box, closed and open); 4 to 9 blank, for the sheets that
+# the rating up's and the decoration's pictures name (5, 7, 9).
 for i in range(7):
 	with zipfile.ZipFile(os.path.join(here, 'event%d.jar' % i), 'w') as z:
 		z.writestr('blank.png', png(64, 16))
@@ -69,7 +70,7 @@ for i in range(7):
 		z.writestr('figures.seb', seb(16, 16, 3))
 		z.writestr('box.seb', seb(16, 16, 2))
 		z.writestr('img.inf', 'blank.png\n')
-		z.writestr('seb.inf', 'blank.seb\nfigures.seb\nblank.seb\nbox.seb\n')
+		z.writestr('seb.inf', 'blank.seb\nfigures.seb\nblank.seb\nbox.seb\n' + 'blank.seb\n' * 6)
 # The pad's images, as wide as GamePad.IMAGE_WIDTH and as high as its TEXTURES reach.
 with zipfile.ZipFile(os.path.join(here, 'pad.jar'), 'w') as z:
 	for file, w, h in [('keypad01.png', 512, 256), ('keypad02.png', 512, 256), ('battery.png', 128, 64)]:
