@@ -149,5 +149,18 @@ namespace Tests
 			Assert.Equal(drones - 1, drone.GetStock());
 			Assert.Equal(-1, (int)apdat_.save_.ints[SubForm.TYPE_ADD_FLOOR]);
 		}
+
+		[Fact]
+		public void TheRoomsCarryTheirResidentsAndTheLeaderAndTheCallScriptTakesOneAway()
+		{
+			Assert.Equal(new[] { apdat_.GetLeader() }, Array.ConvertAll(apdat_.frmGame_.GetRoomObjects(1, 0), o => o.GetChara()));
+			Assert.Equal(new[] { apdat_.characters_[5] }, Array.ConvertAll(apdat_.frmGame_.GetRoomObjects(2, 0), o => o.GetChara()));
+			Assert.Equal(new[] { apdat_.characters_[7] }, Array.ConvertAll(apdat_.frmGame_.GetRoomObjects(3, 0), o => o.GetChara()));
+			Assert.Empty(apdat_.frmGame_.GetRoomObjects(2, 1));
+			apdat_.ExecuteScript(new int[][] { new int[] { 22, 2, 5 } });
+			TestApp.Frame(app_);
+			Assert.Empty(apdat_.frmGame_.GetRoomObjects(2, 0));
+			Assert.Equal(2, apdat_.pubObjects_.Size());
+		}
 	}
 }

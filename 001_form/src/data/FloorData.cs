@@ -11,6 +11,8 @@ namespace data
 		public bool unique_;
 		public int haveNum_;
 		public long buildCost_;
+		/// <summary>The resident who stays in the room (-1 none).</summary>
+		public int resident_ = -1;
 
 		// A room takes a minute for each 100 of its cost; each medal takes ten minutes off (a tool's use too).
 		private const long BUILD_TIME_PER_COST = 600L;

@@ -31,6 +31,7 @@ namespace form
 			base.Init();
 			// The base offers no soft key: FIRE or a touch opens the main menu.
 			SetSoftLabel("", "");
+			apdat_.PlaceRoomObjects();
 			ResetOffscreen();
 			// The base's music, which the jingles over it go back to.
 			apdat_.PlayBgm(EnumBgm.LOBBY);
@@ -107,12 +108,16 @@ namespace form
 		/// <summary>The objects in the index-th room of model kind; the game keeps the rooms' objects in pubObjects_.</summary>
 		public RoomObject[] GetRoomObjects(int kind, int index)
 		{
-			RoomObject[] objects = new RoomObject[apdat_.pubObjects_.Size()];
-			for (int i = 0; i < objects.Length; i++)
+			System.Collections.Generic.List<RoomObject> objects = new System.Collections.Generic.List<RoomObject>();
+			for (int i = 0; i < apdat_.pubObjects_.Size(); i++)
 			{
-				objects[i] = (RoomObject)apdat_.pubObjects_.ElementAt(i);
+				RoomObject o = (RoomObject)apdat_.pubObjects_.ElementAt(i);
+				if (o.kind_ == kind && o.index_ == index)
+				{
+					objects.Add(o);
+				}
 			}
-			return objects;
+			return objects.ToArray();
 		}
 
 		/// <summary>The picture kept off screen is drawn anew.</summary>
@@ -126,10 +131,12 @@ namespace form
 		}
 
 		// The hangar's rooms, row 0 at the bottom, each as the build confirmation shows one: the
-		// room frame (sheet 37) and the floor's model standing on its bottom centre.
+		// room frame (sheet 37) and the floor's model standing on its bottom centre, and its people
+		// standing beside it, a resident as the rooms' views draw one, a member as a figure.
 		private bool DrawRooms(Graphics g, Offscreen offscreen)
 		{
 			HangarFloor[][] floors = apdat_.hangar_.floors_;
+			int[] counts = new int[apdat_.floorData_.Length];
 			for (int row = 0; row < floors.Length; row++)
 			{
 				for (int col = 0; col < floors[row].Length; col++)
@@ -146,6 +153,19 @@ namespace form
 					if (floor.GetData() != null)
 					{
 						apdat_.resHangar_.DrawSeb(g, x, y, floor.GetData().seb_, 0);
+						RoomObject[] people = GetRoomObjects(floor.modelId_, counts[floor.modelId_]++);
+						for (int i = 0; i < people.Length; i++)
+						{
+							Character chara = people[i].GetChara();
+							if (chara.talk_ != -1)
+							{
+								apdat_.DrawResident(g, x + 16 + i * 16, y, ResidentConst.POSTURE.STAND, 0, chara);
+							}
+							else
+							{
+								apdat_.DrawHuman(g, x + 16 + i * 16, y, 2, 0, chara);
+							}
+						}
 					}
 				}
 			}

@@ -465,6 +465,32 @@ namespace main
 		}
 
 		/// <summary>Queues an emphasis marker {type, object id, character pack} as bins[28] saves it.</summary>
+		/// <summary>The base's people in its rooms: each built room's resident, and the leader in the first 格納庫.</summary>
+		public void PlaceRoomObjects()
+		{
+			pubObjects_.RemoveAllElements();
+			int[] counts = new int[floorData_.Length];
+			foreach (HangarFloor[] row in hangar_.floors_)
+			{
+				foreach (HangarFloor floor in row)
+				{
+					if (floor == null || floor.GetData() == null)
+					{
+						continue;
+					}
+					int index = counts[floor.modelId_]++;
+					if (floor.modelId_ == 1 && index == 0 && GetLeader() != null)
+					{
+						pubObjects_.AddElement(new RoomObject(1, 0, GetLeader()));
+					}
+					if (floor.state_ != 1 && floor.GetData().resident_ != -1)
+					{
+						pubObjects_.AddElement(new RoomObject(floor.modelId_, index, characters_[floor.GetData().resident_]));
+					}
+				}
+			}
+		}
+
 		public void AddRoomObjectEmphasis(int type, int id, DataPack chara)
 		{
 			roomObjectEmphasis_.AddElement(new object[] { new java.lang.JInteger(type), new java.lang.JInteger(id), chara });
