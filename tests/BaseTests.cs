@@ -256,5 +256,25 @@ namespace Tests
 			Assert.Equal((1, 2, 1), (loaded.job_, loaded.skillLevel_[1], loaded.equipSkill_[0]));
 			Assert.Same(loaded, second.members_.ElementAt(0));
 		}
+
+		[Fact]
+		public void TheSkillTechnologysLevelLowersTheSkillsShownCost()
+		{
+			apdat_.AddPoint(1000);
+			Assert.Equal("num1.png num0.png", FirstSkillsCost());
+			apdat_.technologyData_[AppData.TECHNOLOGY_SKILL].level_ = 1;
+			Assert.Equal("num9.png", FirstSkillsCost());
+		}
+
+		// The number images on the skill list's first row (応急修理), its cost for the next level.
+		private string FirstSkillsCost()
+		{
+			SubForm list = Open(SubForm.TYPE_ACQUIRE_SKILL);
+			Graphics g = new Graphics();
+			list.Draw(g);
+			list.Pop();
+			TestApp.Frame(app_);
+			return string.Join(" ", g.drawn_.FindAll(d => d.Contains(",58 8x12 num")).ConvertAll(d => d.Split(' ')[3]));
+		}
 	}
 }

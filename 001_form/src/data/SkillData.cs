@@ -44,9 +44,10 @@ namespace data
 			return ByLevel(countsMax_, level);
 		}
 
+		/// <summary>The points the level takes, by the research bonus's percent.</summary>
 		public int GetAcquirePoint(int level)
 		{
-			return ByLevel(acquirePoints_, level);
+			return ByLevel(acquirePoints_, level) * main.AppData.GetInstance().GetReviseSkillPointRatio() / 100;
 		}
 
 		public int GetSkillType()

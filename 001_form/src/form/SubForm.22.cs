@@ -321,10 +321,10 @@ namespace form
 			return true;
 		}
 
-		// The points a skill's next level takes, by the research bonus's percent.
+		// The points a skill's next level takes.
 		private int GetAcquireSkillCost(SkillData skill)
 		{
-			return skill.GetAcquirePoint(chara_.skillLevel_[skill.id_] + 1) * apdat_.GetReviseSkillPointRatio() / 100;
+			return skill.GetAcquirePoint(chara_.skillLevel_[skill.id_] + 1);
 		}
 
 		/// <summary>Mode 0 takes medals (left, right) for the rate and tries; mode 1 plays it and OK gives the level on success.</summary>

@@ -43,10 +43,14 @@ namespace main
 			return num;
 		}
 
-		/// <summary>The percent of its points a skill costs; 100 until research lowers it.</summary>
+		// The technology whose levels lower the skills' costs, and what each level takes off (percent).
+		public const int TECHNOLOGY_SKILL = 2;
+		private const int SKILL_POINT_RATIO_PER_LEVEL = 10;
+
+		/// <summary>The percent of its points a skill costs: 100, less a tenth for each level of the skill technology.</summary>
 		public int GetReviseSkillPointRatio()
 		{
-			return 100;
+			return 100 - technologyData_[TECHNOLOGY_SKILL].level_ * SKILL_POINT_RATIO_PER_LEVEL;
 		}
 
 		public int GetStaminaMax()
