@@ -14,9 +14,8 @@ namespace data
 		/// <summary>The resident who stays in the room (-1 none).</summary>
 		public int resident_ = -1;
 
-		// A room takes a minute for each 100 of its cost; each medal takes ten minutes off (a tool's use too).
+		// A room takes a minute for each 100 of its cost; each medal takes LaboTask.MEDAL_TIME off (a tool's use too).
 		private const long BUILD_TIME_PER_COST = 600L;
-		public const long MEDAL_TIME = 600000L;
 
 		public bool IsUnique()
 		{
@@ -31,7 +30,7 @@ namespace data
 		/// <summary>The build time, shortened by the given number of medals.</summary>
 		public long GetBuildTimeLength(int medals)
 		{
-			return Math.Max(0L, buildCost_ * BUILD_TIME_PER_COST - medals * MEDAL_TIME);
+			return Math.Max(0L, buildCost_ * BUILD_TIME_PER_COST - medals * game.room.LaboTask.MEDAL_TIME);
 		}
 
 		public override void Serialize(ByteArrayOutputStream bout)

@@ -166,7 +166,7 @@ namespace data
 		/// <summary>The time a use takes, shortened by the given number of medals.</summary>
 		public long GetUseItemTime(int medals)
 		{
-			return Math.Max(0L, toolUseEffect_[0] * 60000L - medals * FloorData.MEDAL_TIME);
+			return Math.Max(0L, toolUseEffect_[0] * 60000L - medals * game.room.LaboTask.MEDAL_TIME);
 		}
 
 		/// <summary>The main status an equip category raises.</summary>

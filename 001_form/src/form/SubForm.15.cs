@@ -1535,7 +1535,7 @@ namespace form {
 				int a = rect10[9] + 20;
 				apdat_.DrawSideFukidashi(g, a, y - 3, rect10[7] - a);
 				g.SetColor(30, 30, 30);
-				g.DrawString2("あと <co=60,100,200>" + AppData.GetTimeText((long)qlist1_[select_][1]) + "</co>掛かります", (float)(a + 8), (float)y);
+				g.DrawString2("あと <co=60,100,200>" + AppData.GetTimeText((long)qlist1_[select_][1] * 1000) + "</co>掛かります", (float)(a + 8), (float)y);
 			} else {
 				g.DrawString("タッチで使用します", 120f, (float)y, 2);
 			}

@@ -2448,7 +2448,7 @@ namespace form {
 				else if(item.state_==2) {
 					g.SetColor(30, 30, 30);
 					long remain = AppData.ClampMin(item.GetInvestTimeLength()-(AppData.GetTimeMillis()-item.investStartTime_), 0L);
-					g.DrawString("完了まで <co=60,100,200>"+AppData.GetTimeText(remain)+"</co> 必要です", 120, py, Graphics.HCENTER);
+					g.DrawString2("完了まで <co=60,100,200>"+AppData.GetTimeText(remain)+"</co> 必要です", 120, py, Graphics.HCENTER);
 				}
 				else if(item.state_==3) {
 					g.SetColor(30, 30, 30);

@@ -119,10 +119,10 @@ namespace game
 			return (int)(data_.GetPrice() * ANALYZE_COST_PERCENT / 100);
 		}
 
-		/// <summary>Cost of this slot with the slots nums (item indexes) analysed together: each slot pays its own.</summary>
+		/// <summary>Cost of this slot with the slots nums (item indexes) analysed together: each other slot of the same item takes a tenth off.</summary>
 		public int GetAnalyzeCost(int[] nums)
 		{
-			return GetAnalyzeCost();
+			return GetAnalyzeCost() * (100 - GetAnalyzeSame(nums) * ANALYZE_RATIO_SAME) / 100;
 		}
 
 		public int GetAnalyzeRatio()
@@ -133,6 +133,12 @@ namespace game
 		/// <summary>The chance with the slots nums (item indexes, -1 empty) analysed together.</summary>
 		public int GetAnalyzeRatio(int[] nums)
 		{
+			return Math.Min(GetAnalyzeRatio() + GetAnalyzeSame(nums) * ANALYZE_RATIO_SAME, 100);
+		}
+
+		// The other slots of nums that hold this item.
+		private int GetAnalyzeSame(int[] nums)
+		{
 			int index = main.AppData.GetInstance().GetItemIndex(GetItemId(), GetQuality());
 			int same = -1;
 			foreach (int n in nums)
@@ -142,7 +148,7 @@ namespace game
 					same++;
 				}
 			}
-			return Math.Min(GetAnalyzeRatio() + Math.Max(same, 0) * ANALYZE_RATIO_SAME, 100);
+			return Math.Max(same, 0);
 		}
 
 		/// <summary>The potency an analysis reveals: the item's explanation.</summary>

@@ -17,7 +17,7 @@ namespace game.room
 		public java.util.Vector insertData_ = new java.util.Vector();
 		/// <summary>DataPacks taken out by the work.</summary>
 		public java.util.Vector removeData_ = new java.util.Vector();
-		/// <summary>Per reinforce slot: [0] the material item queued, [1] -1 when the slot's item comes out.</summary>
+		/// <summary>Per reinforce slot: [0] the material item queued, [1] how many of it go in, -1 when the slot's item comes out.</summary>
 		public int[][] materialSlot_;
 		/// <summary>Per analysed item: {item, -, success, result item, quality, count}.</summary>
 		public int[][] analyzeResult_;
@@ -26,7 +26,7 @@ namespace game.room
 		public long timeBegin_;
 		public long timeLength_;
 
-		// A medal takes an hour off the work, as the speed-up dialog counts.
+		// A medal takes an hour off the work, as the speed-up dialog counts; the same off a room's build and a tool's use.
 		public const long MEDAL_TIME = 3600000L;
 		// An item analysed takes this per rank; a technology this per level it reaches.
 		public const long ANALYZE_TIME_PER_RANK = 60 * 1000L;
@@ -160,6 +160,7 @@ namespace game.room
 		/// <summary>Puts num of the material queued in materialSlot_[slot] into the part's slot.</summary>
 		public void AddWorkTask(int slot, int from, long time, int num)
 		{
+			materialSlot_[slot][1] = num;
 			timeLength_ += time;
 		}
 
