@@ -14,6 +14,7 @@ namespace Tests
 	public class PeopleTests : GameTest
 	{
 		private const int RESIDENTS = 32;
+		private const int SOFT1 = 2097152;
 
 		private readonly Character leader_;
 		private readonly Queue<string> answers_ = new Queue<string>();
@@ -325,6 +326,43 @@ namespace Tests
 				rating.Draw(g);
 			}
 			Assert.Contains(g.drawn_, d => d.Contains("チーム昇格"));
+		}
+
+		[Fact]
+		public void APilotsInformationOpensItsCommandMenuForTheJobChangeAndTheContractsEnd()
+		{
+			leader_.level_ = 20;
+			Character mercenary = new Character(0) { type_ = 2, name_ = "ケン" };
+			mercenary.NewGame();
+			apdat_.AddNewCharacter(mercenary);
+			apdat_.members_.AddElement(mercenary);
+			SubForm menu = OpenCommandMenu(leader_);
+			Assert.Equal(new[] { 43 }, Array.ConvertAll(menu.menus_, m => m[0]));
+			Key(KEY.A);
+			Assert.Equal(50, Top().type_);
+			Assert.Same(leader_, Top().chara_);
+			menu = OpenCommandMenu(mercenary);
+			Assert.Equal(new[] { 27 }, Array.ConvertAll(menu.menus_, m => m[0]));
+			Key(KEY.A);
+			TestApp.Frame(app_);
+			Assert.Equal(17, Top().type_);
+			Assert.Equal(new[] { mercenary.id_ }, Top().list1_);
+		}
+
+		// The pilot's information (from the member list) and its left soft key, メニュー.
+		private SubForm OpenCommandMenu(Character chara)
+		{
+			SubForm info = new SubForm(15);
+			info.chara_ = chara;
+			info.list1_ = new[] { chara.id_ };
+			app_.GetFormManager().Push(info);
+			TestApp.Frame(app_);
+			TestApp.Frame(app_);
+			Key(SOFT1);
+			TestApp.Frame(app_);
+			Assert.Equal(SubForm.TYPE_CHARA_COMMAND_MENU, Top().type_);
+			Assert.Same(chara, Top().chara_);
+			return Top();
 		}
 	}
 }

@@ -4,6 +4,7 @@ namespace data
 	public class Command
 	{
 		public const int RETURN = 3;
+		public const int MENU = 5;
 		public const int RANDOM = 40;
 	}
 }

@@ -1301,6 +1301,11 @@ namespace form
 			{
 				right = AppData.softLabels_[Command.RETURN];
 			}
+			// A pilot's information offers its command menu (転職, 契約の解除).
+			if (type_ == 15)
+			{
+				left = AppData.softLabels_[Command.MENU];
+			}
 			SetSoftLabel(left, right);
 		}
 

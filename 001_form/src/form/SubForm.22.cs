@@ -207,6 +207,12 @@ namespace form
 			Character chara = apdat_.characters_[list1_[page_]];
 			int tab = tabs_[scrollValue_];
 			int rows = tab == 0 ? chara.GetEquipSkillMax() : tab == 1 ? chara.equips_.Length : 0;
+			if (apdat_.IsPushSoftLabel(Command.MENU))
+			{
+				SubForm menu = new SubForm(TYPE_CHARA_COMMAND_MENU);
+				menu.chara_ = chara;
+				return Push(menu);
+			}
 			if (focus_ == 1 && tab != 2 && (canvas_.CheckKeyRepeat(CTRL.LEFT) || canvas_.CheckKeyRepeat(CTRL.RIGHT)))
 			{
 				select2_ = 1 - select2_;
