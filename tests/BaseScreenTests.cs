@@ -64,7 +64,12 @@ namespace Tests
 			apdat_.frmGame_.ReserveAutoSave = true;
 			TestApp.Frame(app_);
 			Assert.False(apdat_.frmGame_.ReserveAutoSave);
+			// Its dialog shows ゲームセーブ中 while the save is made, and closes.
+			Assert.Equal(form.SubForm.TYPE_AUTO_SAVE, ((form.SubForm)app_.GetFormManager().GetTopForm()).type_);
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("ゲームセーブ中"));
+			TestApp.Frame(app_);
 			Assert.True(apdat_.showSave_);
+			Assert.Same(apdat_.frmGame_, app_.GetFormManager().GetTopForm());
 			apdat_.showSave_ = false;
 			TestApp.Frame(app_);
 			Assert.False(apdat_.showSave_);

@@ -65,6 +65,8 @@ namespace Tests
 			Key(SOFT2);
 			Assert.Same(menu, Top());
 			Key(SOFT2);
+			// The auto save's dialog closes on its next frame.
+			TestApp.Frame(app_);
 			Assert.Same(apdat_.frmGame_, app_.GetFormManager().GetTopForm());
 		}
 

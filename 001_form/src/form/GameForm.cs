@@ -38,14 +38,14 @@ namespace form
 			return true;
 		}
 
-		/// <summary>A reserved auto save is made once the base is on top again; FIRE opens the main menu, the debug key the debug menu.</summary>
+		/// <summary>A reserved auto save is made once the base is on top again (its dialog shows ゲームセーブ中); FIRE opens the main menu, the debug key the debug menu.</summary>
 		public override bool Update()
 		{
 			base.Update();
 			if (ReserveAutoSave)
 			{
 				ReserveAutoSave = false;
-				apdat_.AutoSave();
+				return Push(new SubForm(SubForm.TYPE_AUTO_SAVE));
 			}
 			// A lab's work whose time has passed shows its finish.
 			SubForm labo = apdat_.GetLaboFinishForm();
