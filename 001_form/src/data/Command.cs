@@ -5,6 +5,7 @@ namespace data
 	{
 		public const int RETURN = 3;
 		public const int MENU = 5;
+		public const int REMOVE = 12;
 		public const int RANDOM = 40;
 	}
 }

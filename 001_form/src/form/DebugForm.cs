@@ -252,6 +252,11 @@ public class DebugForm : MyFormBase, java.lang.JRunnable {
 				if (canvas_.CheckKeyRepeat(KeyPad.KEY_RIGHT)) {
 					apdat_.save_.lngs[AppDefine.LS_CARD_ENTRY_DATE] = apdat_.save_.lngs[AppDefine.LS_CARD_ENTRY_DATE] + 21600000L;
 				}
+				// FIRE on the elapsed time opens its adjustment (時間調整).
+				if (canvas_.CheckKeyPulse(KeyPad.KEY_FIRE)) {
+					Push(new SubForm(SubForm.TYPE_DEBUG_TIMEADVANCE));
+					return false;
+				}
 			}
 			if (select_ == count++) {
 				if (canvas_.CheckKeyRepeat(KeyPad.KEY_LEFT)) {

@@ -248,19 +248,20 @@ namespace form
 			new string[] { "ﾃｸﾉﾛｼﾞｰの進化", "ｱｲﾃﾞｱの卵を使ってテクノロジーを進化させます" },
 			new string[] { "見習いを作る", "新しい見習いを作ります" },
 			new string[] { "見習いを解雇する", "見習いの登録を削除します" },
+			new string[] { "呼び戻す", "出かけている弟子を手元に呼び戻します" },
 		};
 		// Menu ids (AddMenu): the label of each and the dialog type it opens; -1 opens none (unused ids, the sort keys the opener reads from result_).
 		public static readonly string[] MENUNAMES = {
 			"その他", "設定", "遊び方", "セーブ", "モンスター図鑑", "特性図鑑", "メンバーの一覧", "属性相性", "訓練", "傭兵募集",
 			"メンバー", "探検に出発", "基地の改造", "", "格納庫", "機体のｶｽﾀﾏｲｽﾞ", "施設", "依頼", "チームの情報", "飛行機の一覧",
-			"ペイント", "", "ｱｲﾃﾑの解析", "ﾃｸﾉﾛｼﾞｰの進化", "持ち物", "", "", "契約の解除", "名前順", "レベル順",
+			"ペイント", "", "ｱｲﾃﾑの解析", "ﾃｸﾉﾛｼﾞｰの進化", "持ち物", "特別指導", "", "契約の解除", "名前順", "レベル順",
 			"速度順", "攻撃力順", "耐久力順", "積載量順", "入手順", "プレイ評価", "図鑑", "弟子の管理", "道具カフェ", "合成",
 			"飛行機の合成", "パーツの合成", "贈り物", "転職", "機体の回収", "機体の情報",
 		};
 		public static readonly int[] MENUTYPES = {
 			4, 8, 9, 10, TYPE_CREATURE_LIST, TYPE_SE_BOOK, 18, TYPE_ATTRIBUTE_CHART, 44, TYPE_MERCENARY_REQUIRE,
 			5, 26, TYPE_FLOOR_EDIT, -1, 6, 34, 3, 30, TYPE_TEAM_INFO, 28,
-			TYPE_PAINT_PLANE, -1, TYPE_ANALYZE, TYPE_LVUP_TECHNOLOGY_LIST, TYPE_BELONGINGS, -1, -1, 17, -1, -1,
+			TYPE_PAINT_PLANE, -1, TYPE_ANALYZE, TYPE_LVUP_TECHNOLOGY_LIST, TYPE_BELONGINGS, TYPE_POWERUP_CHARA_PLAN, -1, 17, -1, -1,
 			-1, -1, -1, -1, -1, TYPE_MINSTREL, TYPE_AIRPLANE_BOOKLIST, TYPE_PUPIL_MANAGER, TYPE_USE_TOOL_SELECT, TYPE_COMPOSE_MENU,
 			TYPE_COMPOSE_PLANE_SELECT, TYPE_COMPOSE_PARTS_SELECT, TYPE_GIFT, 50, TYPE_LOST_PLANE, 19,
 		};
@@ -1279,6 +1280,7 @@ namespace form
 					case 1: ok = ok && apdat_.airplanes_.Size() > 0; break;
 					case 4: ok = apdat_.pupilList_.Size() < 3; break;
 					case 5: ok = apdat_.pupilList_.Size() > 0; break;
+					case 6: ok = apdat_.pupilList_.Size() > 1; break;
 				}
 				qlist1_[i][1] = ok ? 1 : 0;
 			}
@@ -1305,6 +1307,11 @@ namespace form
 			if (type_ == 15)
 			{
 				left = AppData.softLabels_[Command.MENU];
+			}
+			// A room the player built, finished and idle, may be removed (部屋の撤去).
+			if (type_ == TYPE_FLOOR_INFO && CheckRemoveFloor())
+			{
+				left = AppData.softLabels_[Command.REMOVE];
 			}
 			SetSoftLabel(left, right);
 		}

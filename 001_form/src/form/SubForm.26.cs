@@ -257,10 +257,20 @@ namespace form
 			return Push(PushRoom(TYPE_FLOOR_INFO, floor));
 		}
 
-		/// <summary>A building room speeds up; an idle lab opens its rows' work; a running one speeds up or stops; a plane room shows its plane, the store its belongings.</summary>
+		// A room the player built (flag 2), finished, with no work running.
+		private bool CheckRemoveFloor()
+		{
+			return floor_.GetData() != null && floor_.GetData().Check(2) && floor_.state_ == 0 && (floor_.laboTask_ == null || floor_.laboTask_.type_ == -1);
+		}
+
+		/// <summary>A building room speeds up; an idle lab opens its rows' work; a running one speeds up or stops; a plane room shows its plane, the store its belongings; 撤去 opens its removal.</summary>
 		private bool UpdateFloorInfo()
 		{
 			LaboTask task = floor_.laboTask_;
+			if (CheckRemoveFloor() && apdat_.IsPushSoftLabel(Command.REMOVE))
+			{
+				return Push(PushRoom(TYPE_FLOOR_BUILD, floor_));
+			}
 			if (floor_.state_ == 0 && task != null && task.type_ == -1)
 			{
 				select_ = (select_ + GetLeftRight() + qlist1_.Length) % qlist1_.Length;
@@ -339,6 +349,11 @@ namespace form
 			}
 			if (type_ == TYPE_FLOOR_INFO)
 			{
+				// A removed room's info closes.
+				if (type == TYPE_FLOOR_BUILD && result == 0)
+				{
+					return Pop(0);
+				}
 				UpdateLaboMenu();
 				return true;
 			}

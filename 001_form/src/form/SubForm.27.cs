@@ -54,22 +54,27 @@ namespace form
 			}
 			else if (type_ == TYPE_PUPIL_MANAGER)
 			{
-				// A pupil made here joins with its announcement.
+				// A pupil made here joins with its announcement, one called back comes with its own.
 				if (dialog_ != null)
 				{
 					bool made = dialog_.type_ == TYPE_CREATE_PUPIL && dialog_.result_ == 0;
+					bool recalled = dialog_.type_ == TYPE_PUPIL_SELECT && dialog_.result_ == 0;
 					dialog_ = null;
 					if (made)
 					{
 						return Push(MakeEmployForm((Character)apdat_.pupilList_.LastElement(), 1));
 					}
+					if (recalled)
+					{
+						return Push(MakeEmployForm(apdat_.GetPupil(), 2));
+					}
 				}
-				// Left and right choose 見習いを作る or 見習いを解雇する; a greyed one refuses.
+				// Left and right choose 見習いを作る, 見習いを解雇する or 呼び戻す; a greyed one refuses.
 				UpdateLaboMenu();
 				select_ = (select_ + qlist1_.Length + (canvas_.CheckKeyRepeat(CTRL.RIGHT) ? 1 : canvas_.CheckKeyRepeat(CTRL.LEFT) ? -1 : 0)) % qlist1_.Length;
 				if (qlist1_[select_][1] == 1 && canvas_.CheckKeyPulse(CTRL.A))
 				{
-					dialog_ = new SubForm(qlist1_[select_][0] == 4 ? TYPE_CREATE_PUPIL : TYPE_PUPIL_DELETE);
+					dialog_ = new SubForm(qlist1_[select_][0] == 4 ? TYPE_CREATE_PUPIL : qlist1_[select_][0] == 6 ? TYPE_PUPIL_SELECT : TYPE_PUPIL_DELETE);
 					return Push(dialog_);
 				}
 			}

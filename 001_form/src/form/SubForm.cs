@@ -155,6 +155,7 @@ namespace form {
                 AddMenu(8, 1);
                 AddMenu(37, 1);
                 AddMenu(9, 1);
+                AddMenu(25, 1);
             }
             else if (type_ == 0)
             {
@@ -3259,6 +3260,7 @@ namespace form {
                 java.util.Vector vec = new java.util.Vector();
                 vec.AddElement(new int[] { 4, 1 });//見習いを作る
                 vec.AddElement(new int[] { 5, 1 });//見習いを解雇する
+                vec.AddElement(new int[] { 6, 1 });//弟子を呼び戻す
                 qlist1_ = new int[vec.Size()][];
                 for (int n = 0; n < vec.Size(); n++)
                 {
