@@ -364,5 +364,65 @@ namespace Tests
 			Assert.Same(chara, Top().chara_);
 			return Top();
 		}
+
+		[Fact]
+		public void ThePupilManagerCallsAnotherPupilBackToHand()
+		{
+			Character mina = new Character(0) { type_ = 4, name_ = "ミナ" };
+			Character haru = new Character(0) { type_ = 4, name_ = "ハル" };
+			mina.NewGame();
+			haru.NewGame();
+			apdat_.AddNewCharacter(mina);
+			apdat_.AddNewCharacter(haru);
+			Assert.Same(mina, apdat_.GetPupil());
+			SubForm manager = new SubForm(SubForm.TYPE_PUPIL_MANAGER);
+			app_.GetFormManager().Push(manager);
+			TestApp.Frame(app_);
+			Key(KEY.Right);
+			Key(KEY.Right);
+			Key(KEY.A);
+			TestApp.Frame(app_);
+			Assert.Equal(SubForm.TYPE_PUPIL_SELECT, Top().type_);
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("どの弟子を呼び戻しますか？"));
+			// The pupil at hand is not called back.
+			Key(KEY.A);
+			Assert.Equal(SubForm.TYPE_PUPIL_SELECT, Top().type_);
+			Key(KEY.Right);
+			Key(KEY.A);
+			TestApp.Frame(app_);
+			Assert.Same(haru, apdat_.GetPupil());
+			Assert.Equal((SubForm.TYPE_EMPLOY, 2), (Top().type_, Top().arg1_));
+			for (int i = 0; i < 20; i++)
+			{
+				TestApp.Frame(app_);
+			}
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("呼び戻しました!!"));
+		}
+
+		[Fact]
+		public void TheMembersMenuOpensTheCoaching()
+		{
+			apdat_.save_.ints[15] = (bririlin.unity.util.SecureInt)1;
+			Key(KEY.A);
+			Key(KEY.Down);
+			Key(KEY.Down);
+			Key(KEY.A);
+			for (int i = 0; i < 4; i++)
+			{
+				Key(KEY.Down);
+			}
+			Key(KEY.A);
+			TestApp.Frame(app_);
+			Assert.Equal(SubForm.TYPE_POWERUP_CHARA_PLAN, Top().type_);
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("特別指導"));
+			Key(KEY.Right);
+			Key(KEY.Up);
+			Key(KEY.A);
+			TestApp.Frame(app_);
+			Assert.Equal(SubForm.TYPE_POWERUP_CHARA_EXEC, Top().type_);
+			Key(KEY.A);
+			TestApp.Frame(app_);
+			Assert.Equal(1, leader_.powerupStatus_[Character.MAIN_STATUS[0]]);
+		}
 	}
 }

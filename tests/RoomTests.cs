@@ -12,6 +12,7 @@ namespace Tests
 	/// <summary>The base's rooms and the tool cafe, on a new game with its leader and the base's residents.</summary>
 	public class RoomTests : GameTest
 	{
+		private const int SOFT1 = 2097152;
 
 		public RoomTests()
 		{
@@ -183,6 +184,31 @@ namespace Tests
 			select.Draw(g);
 			// The drone takes 30 minutes.
 			Assert.Contains(g.drawn_, d => d.Contains("\"0:30:00\"") || d.Contains("\"0:29:59\""));
+		}
+
+		[Fact]
+		public void ABuiltRoomsInfoRemovesIt()
+		{
+			SubForm edit = OpenFloorEdit();
+			Key(KEY.Right);
+			Key(KEY.A);
+			Assert.Equal(SubForm.TYPE_FLOOR_INFO, Top().type_);
+			HangarFloor lab = Top().floor_;
+			Assert.Equal(2, lab.modelId_);
+			Key(SOFT1);
+			TestApp.Frame(app_);
+			Assert.Equal(SubForm.TYPE_FLOOR_BUILD, Top().type_);
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("部屋を撤去する"));
+			Key(KEY.A);
+			TestApp.Frame(app_);
+			Assert.Same(edit, Top());
+			Assert.Equal(0, apdat_.hangar_.floors_[0][1].modelId_);
+			Assert.Equal(0, edit.floorTable_[0][1].modelId_);
+			// The plane room, which the player does not build, offers no removal.
+			Key(KEY.Left);
+			Key(KEY.A);
+			Key(SOFT1);
+			Assert.Equal(SubForm.TYPE_FLOOR_INFO, Top().type_);
 		}
 	}
 }

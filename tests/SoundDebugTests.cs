@@ -115,5 +115,26 @@ namespace Tests
 			Key(KeyPad.KEY_NUM0);
 			Assert.Same(apdat_.frmGame_, app_.GetFormManager().GetTopForm());
 		}
+
+		[Fact]
+		public void TheDebugMenusElapsedTimeOpensItsAdjustmentWhichMovesTheStartBack()
+		{
+			long start = (long)apdat_.save_.lngs[13];
+			app_.GetFormManager().Push(new DebugForm());
+			TestApp.Frame(app_);
+			Key(KeyPad.KEY_FIRE);
+			TestApp.Frame(app_);
+			SubForm adjust = (SubForm)app_.GetFormManager().GetTopForm();
+			Assert.Equal(SubForm.TYPE_DEBUG_TIMEADVANCE, adjust.type_);
+			for (int i = 0; i < 3; i++)
+			{
+				TestApp.Frame(app_);
+			}
+			Key(KeyPad.KEY_RIGHT);
+			Key(KeyPad.KEY_RIGHT);
+			Key(KeyPad.KEY_FIRE);
+			Assert.Equal(start - 2 * 3600000L, (long)apdat_.save_.lngs[13]);
+			Assert.IsType<DebugForm>(app_.GetFormManager().GetTopForm());
+		}
 	}
 }
