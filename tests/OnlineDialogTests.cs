@@ -263,6 +263,46 @@ namespace Tests
 		}
 
 		[Fact]
+		public void AfterTheExpeditionTheHelpersRatingIsSentAndItsBonusReceived()
+		{
+			int a = DepartWithAPupil();
+			Player(null);
+			RegisterTeam("ゆうやけ");
+			apdat_.save_.ints[SubForm.TYPE_TOWN] = -1;
+			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
+			SubForm plan = Open(new SubForm(SubForm.TYPE_ADVENTURE_PLAN) { area_ = apdat_.areaData_[0], stage_ = apdat_.stageData_[0] });
+			plan.qlist1_[0] = new[] { apdat_.GetLeader().id_, 0 };
+			Key(KEY.A);
+			Wait(plan);
+			SubForm choice = (SubForm)TopForm();
+			choice.select_ = Array.FindIndex(choice.consortList_, c => c.belongTeamId_ == a);
+			Key(KEY.A);
+			Wait(plan);
+			apdat_.frmField_.ChangeResult(2);
+			for (int i = 0; i < 150 && ((TopForm() as SubForm)?.type_ ?? 0) != SubForm.TYPE_CONSORT_RESULT; i++)
+			{
+				Key(KEY.A);
+			}
+			SubForm consort = (SubForm)TopForm();
+			int points = (int)apdat_.save_.ints[15];
+			// 評価を送信, the button the row starts on.
+			Key(KEY.Down);
+			Key(KEY.A);
+			Wait(consort);
+			SubForm bonus = (SubForm)TopForm();
+			Assert.Equal(SubForm.TYPE_ESTIMATE_BONUS, bonus.type_);
+			for (int i = 0; i < 40 && bonus.mode_ != 2; i++)
+			{
+				TestApp.Frame(app_);
+			}
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("評価を送信完了!"));
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("ﾎﾞｰﾅｽをうけとる"));
+			Key(KEY.A);
+			Assert.NotSame(bonus, TopForm());
+			Assert.Equal(points + 10, (int)apdat_.save_.ints[15]);
+		}
+
+		[Fact]
 		public void TheChallengeAreaFromTheAreaListDepartsThroughTheLobby()
 		{
 			RegisterTeam("あおぞら");

@@ -11,10 +11,16 @@ namespace form
 	{
 		// The base's dialogs (research, rooms, pilots, pupils, quests, encyclopedias) whose input is here.
 		private static readonly int[] BASE_TYPES = { 30, 31, 18, 15, TYPE_CHARA_JOB, 50, TYPE_EQUIP_SKILL, TYPE_EQUIP_ITEM, TYPE_ACQUIRE_SKILL, TYPE_ACQUIRE_SKILL_TRY,
-			TYPE_AIRPLANE_BOOKLIST, TYPE_AIRPLANE_BOOK };
+			TYPE_AIRPLANE_BOOKLIST, TYPE_AIRPLANE_BOOK, TYPE_LOGIN_BONUS, TYPE_ESTIMATE_BONUS };
+		// The bonus window grows (mode 0) in this many frames; its amounts then count up in about as many (mode 1).
+		private const int BONUS_FRAMES = 10;
 
 		private bool _updateBase()
 		{
+			if (type_ == TYPE_LOGIN_BONUS || type_ == TYPE_ESTIMATE_BONUS)
+			{
+				return UpdateBonus();
+			}
 			if (type_ == 30)
 			{
 				if (dialog_ != null)
@@ -202,6 +208,50 @@ namespace form
 		}
 
 		/// <summary>A pilot's information: tab 0 its skill slots, tab 1 its equipment, then "スキルを成長" and "訓練する"; tab 2 its skills.</summary>
+		/// <summary>
+		/// The bonus window grows with a flash (mode 0), its amounts (opt_ {shown, bonus}) count up
+		/// (mode 1), and "ﾎﾞｰﾅｽをうけとる" (mode 2) gives them.
+		/// </summary>
+		private bool UpdateBonus()
+		{
+			bool skip = canvas_.CheckKeyPulse(CTRL.A);
+			if (mode_ == 0)
+			{
+				value3_ = skip ? 100 : System.Math.Min(100, value3_ + 100 / BONUS_FRAMES);
+				if (value3_ >= 100)
+				{
+					mode_ = 1;
+					value2_ = 255;
+				}
+				return true;
+			}
+			value2_ = System.Math.Max(0, value2_ - 255 / BONUS_FRAMES);
+			if (mode_ == 1)
+			{
+				bool counted = true;
+				for (int i = 0; i < ary2_.Size(); i++)
+				{
+					DataPack pack = (DataPack)ary2_.ElementAt(i);
+					pack.opt_[0] = skip ? pack.opt_[1] : System.Math.Min(pack.opt_[1], pack.opt_[0] + System.Math.Max(1, value1_ / BONUS_FRAMES));
+					counted = counted && pack.opt_[0] == pack.opt_[1];
+				}
+				if (counted)
+				{
+					mode_ = 2;
+				}
+				return true;
+			}
+			if (skip)
+			{
+				for (int i = 0; i < ary2_.Size(); i++)
+				{
+					GiveGift((DataPack)ary2_.ElementAt(i));
+				}
+				return Pop(0);
+			}
+			return true;
+		}
+
 		private bool UpdateCharaInfo()
 		{
 			Character chara = apdat_.characters_[list1_[page_]];

@@ -16,6 +16,8 @@ namespace form
 		// The sorties a hired mercenary flies, as the script's hire (AppData.2, case 13) gives.
 		private const int MERCENARY_SORTIE_MAX = 12;
 		// A gift code's gifts are lines "kind,count": a kind is one of these names or an item id.
+		// The points a rating sent brings its sender.
+		private const int ESTIMATE_BONUS_POINT = 10;
 		private static readonly string[] GIFT_KINDS = { "money", "point", "medal" };
 		private static readonly int[] GIFT_ITEMS = { EnumItem.MONEY, EnumItem.POINT, EnumItem.MEDAL };
 
@@ -261,6 +263,10 @@ namespace form
 			}
 			if (thMode_ == 8)
 			{
+				// The rating sent brings its bonus (評価を送信完了!).
+				SubForm f = new SubForm(TYPE_ESTIMATE_BONUS);
+				f.data_ = new DataPack(apdat_.itemData_[EnumItem.POINT]).SetOption(ESTIMATE_BONUS_POINT);
+				formMan_.Push(this, f);
 				return Pop(0);
 			}
 			if (thMode_ == 9)
