@@ -276,5 +276,32 @@ namespace Tests
 			TestApp.Frame(app_);
 			return string.Join(" ", g.drawn_.FindAll(d => d.Contains(",58 8x12 num")).ConvertAll(d => d.Split(' ')[3]));
 		}
+
+		[Fact]
+		public void TheSecondDayInARowOpensTheLoginBonus()
+		{
+			apdat_.save_.lngs[AppDefine.LS_LOGIN_DAY] = AppData.GetLoginDay() - 1;
+			apdat_.save_.ints[SubForm.TYPE_PAWN_SHOP] = (bririlin.unity.util.SecureInt)1;
+			int medals = apdat_.GetMedal();
+			long money = (long)apdat_.save_.lngs[1];
+			// The news, with no text on this day, closes at once.
+			TestApp.Frame(app_);
+			TestApp.Frame(app_);
+			Assert.Equal(2, (int)apdat_.save_.ints[SubForm.TYPE_PAWN_SHOP]);
+			SubForm bonus = Top();
+			Assert.Equal(SubForm.TYPE_LOGIN_BONUS, bonus.type_);
+			for (int i = 0; i < 40 && bonus.mode_ != 2; i++)
+			{
+				TestApp.Frame(app_);
+			}
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("2日連続起動!"));
+			Key(KEY.A);
+			Assert.Same(apdat_.frmGame_, TopForm());
+			// A medal and the streak's 2 in money.
+			Assert.Equal((medals + 1, money + 2), (apdat_.GetMedal(), (long)apdat_.save_.lngs[1]));
+			// Once a day.
+			TestApp.Frame(app_);
+			Assert.Same(apdat_.frmGame_, TopForm());
+		}
 	}
 }

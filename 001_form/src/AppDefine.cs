@@ -7,6 +7,8 @@ public static class AppDefine
 	public const int LS_GOLD = 1;
 	public const int LS_FLAG = 2;
 	public const int LS_CARD_ENTRY_DATE = 13;
+	// The day (days since 1970, local time) of the last start, for the day's news and login bonus.
+	public const int LS_LOGIN_DAY = 20;
 
 	public const int IS_POINT = 15;
 	public const int IS_RANK = 24;

@@ -47,6 +47,12 @@ namespace form
 				ReserveAutoSave = false;
 				return Push(new SubForm(SubForm.TYPE_AUTO_SAVE));
 			}
+			// A new day's news and login bonus.
+			SubForm login = apdat_.GetLoginForm();
+			if (login != null)
+			{
+				return Push(login);
+			}
 			// A lab's work whose time has passed shows its finish.
 			SubForm labo = apdat_.GetLaboFinishForm();
 			if (labo != null)

@@ -45,6 +45,40 @@ namespace main
 			return count;
 		}
 
+		/// <summary>Today as days since 1970, local time.</summary>
+		public static long GetLoginDay()
+		{
+			return (long)System.DateTimeOffset.FromUnixTimeMilliseconds(GetTimeMillis()).ToLocalTime().Date.Subtract(new System.DateTime(1970, 1, 1)).TotalDays;
+		}
+
+		private bool loginBonus_;
+
+		/// <summary>
+		/// On the first start of a day the streak of days in a row (save ints[100]) grows, or starts
+		/// again at 1, and the day's news (おしらせ) opens; after it, from a streak of 2, the login bonus.
+		/// </summary>
+		public form.SubForm GetLoginForm()
+		{
+			long today = GetLoginDay();
+			if ((long)save_.lngs[AppDefine.LS_LOGIN_DAY] != today)
+			{
+				bool next = (long)save_.lngs[AppDefine.LS_LOGIN_DAY] == today - 1;
+				save_.ints[form.SubForm.TYPE_PAWN_SHOP] = next ? (int)save_.ints[form.SubForm.TYPE_PAWN_SHOP] + 1 : 1;
+				save_.lngs[AppDefine.LS_LOGIN_DAY] = today;
+				loginBonus_ = (int)save_.ints[form.SubForm.TYPE_PAWN_SHOP] >= 2;
+				System.DateTime date = System.DateTimeOffset.FromUnixTimeMilliseconds(GetTimeMillis()).ToLocalTime().DateTime;
+				form.SubForm news = new form.SubForm(form.SubForm.TYPE_LOGIN_NEWS);
+				news.list1_ = new int[] { date.Year, date.Month, date.Day, (int)date.DayOfWeek };
+				return news;
+			}
+			if (loginBonus_)
+			{
+				loginBonus_ = false;
+				return new form.SubForm(form.SubForm.TYPE_LOGIN_BONUS);
+			}
+			return null;
+		}
+
 		/// <summary>The day's bonus (a bit of calendarBonus_ by CALBONUSTEXT row) on or off.</summary>
 		public void SetCalendarBonus(int id, bool on)
 		{

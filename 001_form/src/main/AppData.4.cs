@@ -115,6 +115,8 @@ namespace main
 			long now = GetTimeMillis();
 			save_.lngs[13] = now;
 			save_.lngs[14] = now;
+			// A new game's first day is its login day.
+			save_.lngs[AppDefine.LS_LOGIN_DAY] = GetLoginDay();
 		}
 
 		/// <summary>The residents' talks, which the save does not keep, from their records.</summary>
