@@ -166,6 +166,8 @@ namespace Tests
 			Assert.Equal(1, apdat_.airplanes_.Size());
 			Assert.Equal(money - target.GetComposeCost(new DataPack(material)), (long)apdat_.save_.lngs[1]);
 			Key(KEY.A);
+			// The auto save's dialog closes on its next frame.
+			TestApp.Frame(app_);
 			Assert.Same(apdat_.frmGame_, app_.GetFormManager().GetTopForm());
 		}
 
