@@ -420,6 +420,8 @@ namespace Tests
 			Key(KEY.A);
 			TestApp.Frame(app_);
 			Assert.Equal(SubForm.TYPE_POWERUP_CHARA_EXEC, Top().type_);
+			// Its picture reads a row a status.
+			Top().Draw(new Graphics());
 			Key(KEY.A);
 			TestApp.Frame(app_);
 			Assert.Equal(1, leader_.powerupStatus_[Character.MAIN_STATUS[0]]);

@@ -24,7 +24,7 @@ def numname(f):
 # point block (53 wide), and the frames and layers that the code takes from a sheet directly.
 SIZED = {'com': {0: (16, 16, 4, 1), 44: (16, 16, 2, 1), 48: (16, 16, 2, 1), 104: (63, 15, 1, 1), 107: (53, 15, 1, 1)},
 	'game': {59: (16, 16, 2, 1), 99: (100, 24, 1, 1), 123: (16, 16, 2, 1)}, 'lottery': {0: (16, 16, 3, 1), 2: (16, 16, 5, 2), 8: (16, 16, 6, 1), 13: (16, 16, 6, 1)},
-	'friend': {4: (16, 16, 3, 1), 18: (16, 16, 3, 1)}}
+	'friend': {4: (16, 16, 3, 1), 18: (16, 16, 3, 1)}, 'runway': {4: (16, 16, 5, 1)}}
 here = os.path.dirname(os.path.abspath(__file__))
 for name in ['com', 'game', 'effect', 'lottery', 'battle', 'billing', 'body', 'bullet', 'deco', 'field', 'friend',
 		'hangar', 'head', 'lobby', 'mapchip', 'pub', 'resident', 'runway', 'stage']:

@@ -163,9 +163,9 @@ namespace form
 			else if (type_ == TYPE_POWERUP_CHARA_EXEC && canvas_.CheckKeyPulse(CTRL.A))
 			{
 				// The coaching's points go on the pilot's coached statuses, and its aura comes back.
-				foreach (int[] row in qlist1_)
+				for (int i = 0; i < qlist1_.Length; i++)
 				{
-					chara_.powerupStatus_[row[1]] += row[0];
+					chara_.powerupStatus_[i] += qlist1_[i][0];
 				}
 				chara_.auraLevel_ = value1_;
 				return Pop(0);
@@ -301,22 +301,21 @@ namespace form
 			}
 			else if (select_ == POWERUP_START_ROW && canvas_.CheckKeyPulse(CTRL.A))
 			{
-				// The coaching takes rows {points, status} of the statuses given points.
-				System.Collections.Generic.List<int[]> plan = new System.Collections.Generic.List<int[]>();
+				// The coaching takes a row a status, as its draw reads them: {points, effect frame, -, gain step}.
+				int[][] plan = java.util.JTool.MakeArray<int[][]>(new int[] { list1_.Length, 4 });
+				int total = 0;
 				for (int i = 0; i < list1_.Length; i++)
 				{
-					if (list1_[i] > 0)
-					{
-						plan.Add(new int[] { list1_[i], i });
-					}
+					plan[i][0] = list1_[i];
+					total += list1_[i];
 				}
-				if (plan.Count == 0)
+				if (total == 0)
 				{
 					return true;
 				}
 				SubForm f = new SubForm(TYPE_POWERUP_CHARA_EXEC);
 				f.chara_ = chara_;
-				f.qlist1_ = plan.ToArray();
+				f.qlist1_ = plan;
 				formMan_.Push(this, f);
 				return Pop(0);
 			}
