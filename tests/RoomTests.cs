@@ -210,5 +210,24 @@ namespace Tests
 			Key(SOFT1);
 			Assert.Equal(SubForm.TYPE_FLOOR_INFO, Top().type_);
 		}
+
+		[Fact]
+		public void ARunningLabsInfoShowsItsSpeedUpWithTheMedalsIconAndAnAnalysisOfCopiesCostsLess()
+		{
+			HangarFloor research = apdat_.hangar_.floors_[0][2];
+			research.laboTask_.Init(3, new game.DataPack());
+			research.laboTask_.timeLength_ = LaboTask.MEDAL_TIME;
+			SubForm info = new SubForm(SubForm.TYPE_FLOOR_INFO) { floor_ = research };
+			apdat_.frmGame_.Push(info);
+			TestApp.Frame(app_);
+			Graphics g = new Graphics();
+			info.Draw(g);
+			Assert.Contains(g.drawn_, d => d.Contains("\"ｽﾋﾟｰﾄﾞｱｯﾌﾟ\""));
+			Assert.DoesNotContain(g.drawn_, d => d.Contains("<pic="));
+			game.Item charm = apdat_.GetItem(11, 0);
+			int index = apdat_.GetItemIndex(11, 0);
+			Assert.Equal(charm.GetAnalyzeCost(), charm.GetAnalyzeCost(new[] { index, -1, -1 }));
+			Assert.Equal(charm.GetAnalyzeCost() * 90 / 100, charm.GetAnalyzeCost(new[] { index, index, -1 }));
+		}
 	}
 }
