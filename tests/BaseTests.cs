@@ -272,5 +272,52 @@ namespace Tests
 			Assert.Equal((1, 2, 1), (loaded.job_, loaded.skillLevel_[1], loaded.equipSkill_[0]));
 			Assert.Same(loaded, second.members_.ElementAt(0));
 		}
+
+		[Fact]
+		public void TheSkillTechnologysLevelLowersTheSkillsShownCost()
+		{
+			apdat_.AddPoint(1000);
+			Assert.Equal("num1.png num0.png", FirstSkillsCost());
+			apdat_.technologyData_[AppData.TECHNOLOGY_SKILL].level_ = 1;
+			Assert.Equal("num9.png", FirstSkillsCost());
+		}
+
+		// The number images on the skill list's first row (応急修理), its cost for the next level.
+		private string FirstSkillsCost()
+		{
+			SubForm list = Open(SubForm.TYPE_ACQUIRE_SKILL);
+			Graphics g = new Graphics();
+			list.Draw(g);
+			list.Pop();
+			TestApp.Frame(app_);
+			return string.Join(" ", g.drawn_.FindAll(d => d.Contains(",58 8x12 num")).ConvertAll(d => d.Split(' ')[3]));
+		}
+
+		[Fact]
+		public void TheSecondDayInARowOpensTheLoginBonus()
+		{
+			apdat_.save_.lngs[AppDefine.LS_LOGIN_DAY] = AppData.GetLoginDay() - 1;
+			apdat_.save_.ints[SubForm.TYPE_PAWN_SHOP] = (bririlin.unity.util.SecureInt)1;
+			int medals = apdat_.GetMedal();
+			long money = (long)apdat_.save_.lngs[1];
+			// The news, with no text on this day, closes at once.
+			TestApp.Frame(app_);
+			TestApp.Frame(app_);
+			Assert.Equal(2, (int)apdat_.save_.ints[SubForm.TYPE_PAWN_SHOP]);
+			SubForm bonus = Top();
+			Assert.Equal(SubForm.TYPE_LOGIN_BONUS, bonus.type_);
+			for (int i = 0; i < 40 && bonus.mode_ != 2; i++)
+			{
+				TestApp.Frame(app_);
+			}
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("2日連続起動!"));
+			Key(KEY.A);
+			Assert.Same(apdat_.frmGame_, TopForm());
+			// A medal and the streak's 2 in money.
+			Assert.Equal((medals + 1, money + 2), (apdat_.GetMedal(), (long)apdat_.save_.lngs[1]));
+			// Once a day.
+			TestApp.Frame(app_);
+			Assert.Same(apdat_.frmGame_, TopForm());
+		}
 	}
 }

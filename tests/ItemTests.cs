@@ -121,6 +121,8 @@ namespace Tests
 			Assert.Equal(2L, apdat_.items_[2].GetStock());
 			Key(SOFT2);
 			Key(SOFT2);
+			// The auto save's dialog takes a frame over the base.
+			Frames(2);
 			Assert.Contains(2, Belongings());
 			Assert.Equal(2L, apdat_.GetStockItem(2));
 		}
@@ -144,6 +146,8 @@ namespace Tests
 			Assert.Equal(3L, apdat_.GetStockItem(2));
 			Key(SOFT2);
 			Key(SOFT2);
+			// The auto save's dialog takes a frame over the base.
+			Frames(2);
 			menu = Facilities();
 			Assert.Contains(menu.menus_, row => row[0] == 38 && row[1] == -1);
 			// The greyed row refuses.
@@ -151,6 +155,8 @@ namespace Tests
 			Assert.Same(menu, Top());
 			Key(SOFT2);
 			Key(SOFT2);
+			// The auto save's dialog takes a frame over the base.
+			Frames(2);
 			Assert.DoesNotContain(9, Belongings());
 		}
 
@@ -179,6 +185,8 @@ namespace Tests
 			Assert.All(analysis.list1_, slot => Assert.Equal(-1, slot));
 			Key(SOFT2);
 			Key(SOFT2);
+			// The auto save's dialog takes a frame over the base.
+			Frames(2);
 			Key(SOFT2);
 			Frames(3);
 			Assert.Same(apdat_.frmGame_, TopForm());
@@ -199,6 +207,8 @@ namespace Tests
 			Key(KEY.A);
 			Key(SOFT2);
 			Key(SOFT2);
+			// The auto save's dialog takes a frame over the base.
+			Frames(2);
 			Frames(3);
 			Assert.Same(apdat_.frmGame_, TopForm());
 			LaboTask task = apdat_.hangar_.floors_.SelectMany(row => row).First(f => f != null && f.laboTask_ != null && f.laboTask_.type_ == 3).laboTask_;

@@ -14,6 +14,7 @@ namespace Tests
 	public class PeopleTests : GameTest
 	{
 		private const int RESIDENTS = 32;
+		private const int SOFT1 = 2097152;
 
 		private readonly Character leader_;
 		private readonly Queue<string> answers_ = new Queue<string>();
@@ -290,6 +291,140 @@ namespace Tests
 			Assert.Equal(rank + 2, (int)apdat_.save_.ints[EnumISave.STAR_RANK.num_]);
 			Assert.True(apdat_.GetStaminaMax() > stamina);
 			Assert.Equal(SubForm.TYPE_RANKUP, Top().type_);
+		}
+
+		[Fact]
+		public void MeditationDrawsItsDepthSortedPictureAndGivesItsGains()
+		{
+			SubForm training = OpenTraining();
+			short spirit = leader_.status_[5];
+			Key(KEY.Down);
+			Key(KEY.Down);
+			Key(KEY.A);
+			Assert.Equal(1, training.mode_);
+			Graphics g = new Graphics();
+			for (int i = 0; i < 100; i++)
+			{
+				TestApp.Frame(app_);
+				training.Draw(g);
+			}
+			Assert.Contains(g.drawn_, d => d.Contains("瞑想中"));
+			Assert.Equal(2, training.mode_);
+			Key(KEY.A);
+			Assert.Equal(spirit + (training.trainingBigBonus_ ? 4 : 2), leader_.status_[5]);
+		}
+
+		[Fact]
+		public void TheTeamsRatingUpDrawsItsPicture()
+		{
+			SubForm rating = new SubForm(SubForm.TYPE_RATING_UP);
+			app_.GetFormManager().Push(rating);
+			Graphics g = new Graphics();
+			for (int i = 0; i < 60; i++)
+			{
+				TestApp.Frame(app_);
+				rating.Draw(g);
+			}
+			Assert.Contains(g.drawn_, d => d.Contains("チーム昇格"));
+		}
+
+		[Fact]
+		public void APilotsInformationOpensItsCommandMenuForTheJobChangeAndTheContractsEnd()
+		{
+			leader_.level_ = 20;
+			Character mercenary = new Character(0) { type_ = 2, name_ = "ケン" };
+			mercenary.NewGame();
+			apdat_.AddNewCharacter(mercenary);
+			apdat_.members_.AddElement(mercenary);
+			SubForm menu = OpenCommandMenu(leader_);
+			Assert.Equal(new[] { 43 }, Array.ConvertAll(menu.menus_, m => m[0]));
+			Key(KEY.A);
+			Assert.Equal(50, Top().type_);
+			Assert.Same(leader_, Top().chara_);
+			menu = OpenCommandMenu(mercenary);
+			Assert.Equal(new[] { 27 }, Array.ConvertAll(menu.menus_, m => m[0]));
+			Key(KEY.A);
+			TestApp.Frame(app_);
+			Assert.Equal(17, Top().type_);
+			Assert.Equal(new[] { mercenary.id_ }, Top().list1_);
+		}
+
+		// The pilot's information (from the member list) and its left soft key, メニュー.
+		private SubForm OpenCommandMenu(Character chara)
+		{
+			SubForm info = new SubForm(15);
+			info.chara_ = chara;
+			info.list1_ = new[] { chara.id_ };
+			app_.GetFormManager().Push(info);
+			TestApp.Frame(app_);
+			TestApp.Frame(app_);
+			Key(SOFT1);
+			TestApp.Frame(app_);
+			Assert.Equal(SubForm.TYPE_CHARA_COMMAND_MENU, Top().type_);
+			Assert.Same(chara, Top().chara_);
+			return Top();
+		}
+
+		[Fact]
+		public void ThePupilManagerCallsAnotherPupilBackToHand()
+		{
+			Character mina = new Character(0) { type_ = 4, name_ = "ミナ" };
+			Character haru = new Character(0) { type_ = 4, name_ = "ハル" };
+			mina.NewGame();
+			haru.NewGame();
+			apdat_.AddNewCharacter(mina);
+			apdat_.AddNewCharacter(haru);
+			Assert.Same(mina, apdat_.GetPupil());
+			SubForm manager = new SubForm(SubForm.TYPE_PUPIL_MANAGER);
+			app_.GetFormManager().Push(manager);
+			TestApp.Frame(app_);
+			Key(KEY.Right);
+			Key(KEY.Right);
+			Key(KEY.A);
+			TestApp.Frame(app_);
+			Assert.Equal(SubForm.TYPE_PUPIL_SELECT, Top().type_);
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("どの弟子を呼び戻しますか？"));
+			// The pupil at hand is not called back.
+			Key(KEY.A);
+			Assert.Equal(SubForm.TYPE_PUPIL_SELECT, Top().type_);
+			Key(KEY.Right);
+			Key(KEY.A);
+			TestApp.Frame(app_);
+			Assert.Same(haru, apdat_.GetPupil());
+			Assert.Equal((SubForm.TYPE_EMPLOY, 2), (Top().type_, Top().arg1_));
+			for (int i = 0; i < 20; i++)
+			{
+				TestApp.Frame(app_);
+			}
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("呼び戻しました!!"));
+		}
+
+		[Fact]
+		public void TheMembersMenuOpensTheCoaching()
+		{
+			apdat_.save_.ints[15] = (bririlin.unity.util.SecureInt)1;
+			Key(KEY.A);
+			Key(KEY.Down);
+			Key(KEY.Down);
+			Key(KEY.A);
+			for (int i = 0; i < 4; i++)
+			{
+				Key(KEY.Down);
+			}
+			Key(KEY.A);
+			TestApp.Frame(app_);
+			Assert.Equal(SubForm.TYPE_POWERUP_CHARA_PLAN, Top().type_);
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("特別指導"));
+			Key(KEY.Right);
+			Key(KEY.Up);
+			Key(KEY.A);
+			TestApp.Frame(app_);
+			Assert.Equal(SubForm.TYPE_POWERUP_CHARA_EXEC, Top().type_);
+			// Its picture reads a row a status.
+			Top().Draw(new Graphics());
+			Key(KEY.A);
+			TestApp.Frame(app_);
+			Assert.Equal(1, leader_.powerupStatus_[Character.MAIN_STATUS[0]]);
 		}
 	}
 }

@@ -12,6 +12,7 @@ namespace Tests
 	/// <summary>The base's rooms and the tool cafe, on a new game with its leader and the base's residents.</summary>
 	public class RoomTests : GameTest
 	{
+		private const int SOFT1 = 2097152;
 
 		public RoomTests()
 		{
@@ -149,6 +150,85 @@ namespace Tests
 			Assert.Equal(scrap + 3, apdat_.itemData_[2].GetStock());
 			Assert.Equal(drones - 1, drone.GetStock());
 			Assert.Equal(-1, (int)apdat_.save_.ints[SubForm.TYPE_ADD_FLOOR]);
+		}
+
+		[Fact]
+		public void TheRoomsCarryTheirResidentsAndTheLeaderAndTheCallScriptTakesOneAway()
+		{
+			Assert.Equal(new[] { apdat_.GetLeader() }, Array.ConvertAll(apdat_.frmGame_.GetRoomObjects(1, 0), o => o.GetChara()));
+			Assert.Equal(new[] { apdat_.characters_[5] }, Array.ConvertAll(apdat_.frmGame_.GetRoomObjects(2, 0), o => o.GetChara()));
+			Assert.Equal(new[] { apdat_.characters_[7] }, Array.ConvertAll(apdat_.frmGame_.GetRoomObjects(3, 0), o => o.GetChara()));
+			Assert.Empty(apdat_.frmGame_.GetRoomObjects(2, 1));
+			apdat_.ExecuteScript(new int[][] { new int[] { 22, 2, 5 } });
+			TestApp.Frame(app_);
+			Assert.Empty(apdat_.frmGame_.GetRoomObjects(2, 0));
+			Assert.Equal(2, apdat_.pubObjects_.Size());
+		}
+
+		[Fact]
+		public void TheToolCafesTimerShowsTheTimeLeftAndAMedalIsWorthAnHourEverywhere()
+		{
+			ItemData drone = apdat_.itemData_[9];
+			Assert.Equal(0L, drone.GetUseItemTime(1));
+			Assert.Equal(Math.Max(0L, apdat_.floorData_[4].GetBuildTimeLength(0) - LaboTask.MEDAL_TIME), apdat_.floorData_[4].GetBuildTimeLength(1));
+			apdat_.AddStockItem(9, 0, 1);
+			apdat_.frmGame_.Push(new SubForm(SubForm.TYPE_USE_TOOL_SELECT));
+			TestApp.Frame(app_);
+			Key(KEY.A);
+			Key(KEY.A);
+			TestApp.Frame(app_);
+			Assert.Equal(9, (int)apdat_.save_.ints[SubForm.TYPE_ADD_FLOOR]);
+			SubForm select = new SubForm(SubForm.TYPE_USE_TOOL_SELECT);
+			apdat_.frmGame_.Push(select);
+			TestApp.Frame(app_);
+			Graphics g = new Graphics();
+			select.Draw(g);
+			// The drone takes 30 minutes.
+			Assert.Contains(g.drawn_, d => d.Contains("\"0:30:00\"") || d.Contains("\"0:29:59\""));
+		}
+
+		[Fact]
+		public void ABuiltRoomsInfoRemovesIt()
+		{
+			SubForm edit = OpenFloorEdit();
+			Key(KEY.Right);
+			Key(KEY.A);
+			Assert.Equal(SubForm.TYPE_FLOOR_INFO, Top().type_);
+			HangarFloor lab = Top().floor_;
+			Assert.Equal(2, lab.modelId_);
+			Key(SOFT1);
+			TestApp.Frame(app_);
+			Assert.Equal(SubForm.TYPE_FLOOR_BUILD, Top().type_);
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("部屋を撤去する"));
+			Key(KEY.A);
+			TestApp.Frame(app_);
+			Assert.Same(edit, Top());
+			Assert.Equal(0, apdat_.hangar_.floors_[0][1].modelId_);
+			Assert.Equal(0, edit.floorTable_[0][1].modelId_);
+			// The plane room, holding the plane, offers no removal.
+			Key(KEY.Left);
+			Key(KEY.A);
+			Key(SOFT1);
+			Assert.Equal(SubForm.TYPE_FLOOR_INFO, Top().type_);
+		}
+
+		[Fact]
+		public void ARunningLabsInfoShowsItsSpeedUpWithTheMedalsIconAndAnAnalysisOfCopiesCostsLess()
+		{
+			HangarFloor research = apdat_.hangar_.floors_[0][2];
+			research.laboTask_.Init(3, new game.DataPack());
+			research.laboTask_.timeLength_ = LaboTask.MEDAL_TIME;
+			SubForm info = new SubForm(SubForm.TYPE_FLOOR_INFO) { floor_ = research };
+			apdat_.frmGame_.Push(info);
+			TestApp.Frame(app_);
+			Graphics g = new Graphics();
+			info.Draw(g);
+			Assert.Contains(g.drawn_, d => d.Contains("\"ｽﾋﾟｰﾄﾞｱｯﾌﾟ\""));
+			Assert.DoesNotContain(g.drawn_, d => d.Contains("<pic="));
+			game.Item charm = apdat_.GetItem(11, 0);
+			int index = apdat_.GetItemIndex(11, 0);
+			Assert.Equal(charm.GetAnalyzeCost(), charm.GetAnalyzeCost(new[] { index, -1, -1 }));
+			Assert.Equal(charm.GetAnalyzeCost() * 90 / 100, charm.GetAnalyzeCost(new[] { index, index, -1 }));
 		}
 	}
 }

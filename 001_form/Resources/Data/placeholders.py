@@ -24,7 +24,7 @@ def numname(f):
 # point block (53 wide), and the frames and layers that the code takes from a sheet directly.
 SIZED = {'com': {0: (16, 16, 4, 1), 44: (16, 16, 2, 1), 48: (16, 16, 2, 1), 104: (63, 15, 1, 1), 107: (53, 15, 1, 1)},
 	'game': {59: (16, 16, 2, 1), 99: (100, 24, 1, 1), 123: (16, 16, 2, 1)}, 'lottery': {0: (16, 16, 3, 1), 2: (16, 16, 5, 2), 8: (16, 16, 6, 1), 13: (16, 16, 6, 1)},
-	'friend': {4: (16, 16, 3, 1), 18: (16, 16, 3, 1)}}
+	'friend': {4: (16, 16, 3, 1), 18: (16, 16, 3, 1)}, 'runway': {4: (16, 16, 5, 1)}}
 here = os.path.dirname(os.path.abspath(__file__))
 for name in ['com', 'game', 'effect', 'lottery', 'battle', 'billing', 'body', 'bullet', 'deco', 'field', 'friend',
 		'hangar', 'head', 'lobby', 'mapchip', 'pub', 'resident', 'runway', 'stage']:
@@ -61,7 +61,8 @@ with zipfile.ZipFile(os.path.join(here, 'creature.jar'), 'w') as z:
 	for f in ['creature_bird.png', 'creature1.png', 'creature2.png']:
 		z.writestr(f, png(64, 16))
 # The event pictures (SubForm.SetEvent): sheet 0 the picture, 1 its three figures, 2 and 3 its sides
-# (sheet 3 of event5 is also the tool cafe's box, closed and open; event4's rating and medal scenes draw 4-7).
+# (sheet 3 of event5 is also the tool cafe's box, closed and open); 4 to 9 blank, for the sheets that
+# event4's rating and medal scenes, the rating up's and the decoration's pictures name.
 for i in range(7):
 	with zipfile.ZipFile(os.path.join(here, 'event%d.jar' % i), 'w') as z:
 		z.writestr('blank.png', png(64, 16))
@@ -69,7 +70,7 @@ for i in range(7):
 		z.writestr('figures.seb', seb(16, 16, 3))
 		z.writestr('box.seb', seb(16, 16, 2))
 		z.writestr('img.inf', 'blank.png\n')
-		z.writestr('seb.inf', 'blank.seb\nfigures.seb\nblank.seb\nbox.seb\n' + 'blank.seb\n' * 4)
+		z.writestr('seb.inf', 'blank.seb\nfigures.seb\nblank.seb\nbox.seb\n' + 'blank.seb\n' * 6)
 # The pad's images, as wide as GamePad.IMAGE_WIDTH and as high as its TEXTURES reach.
 with zipfile.ZipFile(os.path.join(here, 'pad.jar'), 'w') as z:
 	for file, w, h in [('keypad01.png', 512, 256), ('keypad02.png', 512, 256), ('battery.png', 128, 64)]:

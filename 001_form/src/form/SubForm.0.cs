@@ -249,19 +249,20 @@ namespace form
 			new string[] { "ﾃｸﾉﾛｼﾞｰの進化", "ｱｲﾃﾞｱの卵を使ってテクノロジーを進化させます" },
 			new string[] { "見習いを作る", "新しい見習いを作ります" },
 			new string[] { "見習いを解雇する", "見習いの登録を削除します" },
+			new string[] { "呼び戻す", "出かけている弟子を手元に呼び戻します" },
 		};
 		// Menu ids (AddMenu): the label of each and the dialog type it opens; -1 opens none (unused ids, the sort keys the opener reads from result_).
 		public static readonly string[] MENUNAMES = {
 			"その他", "設定", "遊び方", "セーブ", "モンスター図鑑", "特性図鑑", "メンバーの一覧", "属性相性", "訓練", "傭兵募集",
 			"メンバー", "探検に出発", "基地の改造", "", "格納庫", "機体のｶｽﾀﾏｲｽﾞ", "施設", "依頼", "チームの情報", "飛行機の一覧",
-			"ペイント", "", "ｱｲﾃﾑの解析", "ﾃｸﾉﾛｼﾞｰの進化", "持ち物", "", "", "契約の解除", "名前順", "レベル順",
+			"ペイント", "", "ｱｲﾃﾑの解析", "ﾃｸﾉﾛｼﾞｰの進化", "持ち物", "特別指導", "", "契約の解除", "名前順", "レベル順",
 			"速度順", "攻撃力順", "耐久力順", "積載量順", "入手順", "プレイ評価", "図鑑", "弟子の管理", "道具カフェ", "合成",
 			"飛行機の合成", "パーツの合成", "贈り物", "転職", "機体の回収", "機体の情報",
 		};
 		public static readonly int[] MENUTYPES = {
 			4, 8, 9, 10, TYPE_CREATURE_LIST, TYPE_SE_BOOK, 18, TYPE_ATTRIBUTE_CHART, 44, TYPE_MERCENARY_REQUIRE,
 			5, 26, TYPE_FLOOR_EDIT, -1, 6, 34, 3, 30, TYPE_TEAM_INFO, 28,
-			TYPE_PAINT_PLANE, -1, TYPE_ANALYZE, TYPE_LVUP_TECHNOLOGY_LIST, TYPE_BELONGINGS, -1, -1, 17, -1, -1,
+			TYPE_PAINT_PLANE, -1, TYPE_ANALYZE, TYPE_LVUP_TECHNOLOGY_LIST, TYPE_BELONGINGS, TYPE_POWERUP_CHARA_PLAN, -1, 17, -1, -1,
 			-1, -1, -1, -1, -1, TYPE_MINSTREL, TYPE_AIRPLANE_BOOKLIST, TYPE_PUPIL_MANAGER, TYPE_USE_TOOL_SELECT, TYPE_COMPOSE_MENU,
 			TYPE_COMPOSE_PLANE_SELECT, TYPE_COMPOSE_PARTS_SELECT, TYPE_GIFT, 50, TYPE_LOST_PLANE, 19,
 		};
@@ -1103,8 +1104,13 @@ namespace form
 		/// <summary>A button as wide as its text and padding on each side; returns its {x, y, w, h}.</summary>
 		private int[] DrawCommand(Graphics g, string text, float x, float y, int anchor, bool select, int touchType, bool cursor, int color = -1)
 		{
-			return DrawCommand(g, text, x, y, g.StringWidth(text) + touchType * 2, anchor, select, cursor, color);
+			int icon = text.StartsWith("<pic=") ? ICON_WIDTH : 0;
+			return DrawCommand(g, text, x, y, g.StringWidth(text.Substring(text.IndexOf('>') + 1)) + icon + touchType * 2, anchor, select, cursor, color);
 		}
+
+		// A command's text may start with <pic=gold> or <pic=medal>: the money's or the medal's icon (resCom_'s sheets) before it.
+		private const int ICON_WIDTH = 16;
+		private static readonly System.Collections.Generic.Dictionary<string, int> PIC_SHEETS = new System.Collections.Generic.Dictionary<string, int> { { "gold", 24 }, { "medal", TYPE_SALEPLANE_LIST } };
 
 		/// <summary>A button of the width at (x, y) placed by anchor, its text centred; cursor marks it.</summary>
 		private int[] DrawCommand(Graphics g, string text, float x, float y, int width, int anchor, bool select, bool cursor, int color = -1)
@@ -1120,7 +1126,18 @@ namespace form
 				FillCaption4(g, rect[0], rect[1], rect[2], rect[3], Graphics.GetColorOfRGB(130, 160, 230), Graphics.GetColorOfRGB(70, 110, 210), Graphics.GetColorOfRGB(50, 90, 190), Graphics.GetColorOfRGB(90, 130, 220));
 			}
 			g.SetColor(color == -1 ? AppData.COLOR_COMMAND_TEXT : color);
-			g.DrawString(text, rect[0] + width / 2, rect[1] + 3, Graphics.HCENTER);
+			if (text.StartsWith("<pic="))
+			{
+				string pic = text.Substring(5, text.IndexOf('>') - 5);
+				text = text.Substring(text.IndexOf('>') + 1);
+				float left = rect[0] + (width - g.StringWidth(text) - ICON_WIDTH) / 2;
+				apdat_.resCom_.DrawSeb(g, left, rect[1] + 1, PIC_SHEETS[pic], 0);
+				g.DrawString(text, left + ICON_WIDTH, rect[1] + 3, Graphics.LEFT);
+			}
+			else
+			{
+				g.DrawString(text, rect[0] + width / 2, rect[1] + 3, Graphics.HCENTER);
+			}
 			if (cursor)
 			{
 				apdat_.resCom_.DrawSeb(g, rect[0] - 4 - loopCounter_ / 5 % 2, rect[1] + 9, 44, 1);
@@ -1271,6 +1288,7 @@ namespace form
 					case 1: ok = ok && apdat_.airplanes_.Size() > 0; break;
 					case 4: ok = apdat_.pupilList_.Size() < 3; break;
 					case 5: ok = apdat_.pupilList_.Size() > 0; break;
+					case 6: ok = apdat_.pupilList_.Size() > 1; break;
 				}
 				qlist1_[i][1] = ok ? 1 : 0;
 			}
@@ -1292,6 +1310,16 @@ namespace form
 			else if (type_ != 0 && type_ != 1 && type_ != 7 && type_ != 11 && type_ != 12 && type_ != 14 && type_ != TYPE_KIYAKU)
 			{
 				right = AppData.softLabels_[Command.RETURN];
+			}
+			// A pilot's information offers its command menu (転職, 契約の解除).
+			if (type_ == 15)
+			{
+				left = AppData.softLabels_[Command.MENU];
+			}
+			// A room the player built, finished and idle, may be removed (部屋の撤去).
+			if (type_ == TYPE_FLOOR_INFO && CheckRemoveFloor())
+			{
+				left = AppData.softLabels_[Command.REMOVE];
 			}
 			SetSoftLabel(left, right);
 		}

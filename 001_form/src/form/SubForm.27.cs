@@ -54,22 +54,27 @@ namespace form
 			}
 			else if (type_ == TYPE_PUPIL_MANAGER)
 			{
-				// A pupil made here joins with its announcement.
+				// A pupil made here joins with its announcement, one called back comes with its own.
 				if (dialog_ != null)
 				{
 					bool made = dialog_.type_ == TYPE_CREATE_PUPIL && dialog_.result_ == 0;
+					bool recalled = dialog_.type_ == TYPE_PUPIL_SELECT && dialog_.result_ == 0;
 					dialog_ = null;
 					if (made)
 					{
 						return Push(MakeEmployForm((Character)apdat_.pupilList_.LastElement(), 1));
 					}
+					if (recalled)
+					{
+						return Push(MakeEmployForm(apdat_.GetPupil(), 2));
+					}
 				}
-				// Left and right choose 見習いを作る or 見習いを解雇する; a greyed one refuses.
+				// Left and right choose 見習いを作る, 見習いを解雇する or 呼び戻す; a greyed one refuses.
 				UpdateLaboMenu();
 				select_ = (select_ + qlist1_.Length + (canvas_.CheckKeyRepeat(CTRL.RIGHT) ? 1 : canvas_.CheckKeyRepeat(CTRL.LEFT) ? -1 : 0)) % qlist1_.Length;
 				if (qlist1_[select_][1] == 1 && canvas_.CheckKeyPulse(CTRL.A))
 				{
-					dialog_ = new SubForm(qlist1_[select_][0] == 4 ? TYPE_CREATE_PUPIL : TYPE_PUPIL_DELETE);
+					dialog_ = new SubForm(qlist1_[select_][0] == 4 ? TYPE_CREATE_PUPIL : qlist1_[select_][0] == 6 ? TYPE_PUPIL_SELECT : TYPE_PUPIL_DELETE);
 					return Push(dialog_);
 				}
 			}
@@ -158,9 +163,9 @@ namespace form
 			else if (type_ == TYPE_POWERUP_CHARA_EXEC && canvas_.CheckKeyPulse(CTRL.A))
 			{
 				// The coaching's points go on the pilot's coached statuses, and its aura comes back.
-				foreach (int[] row in qlist1_)
+				for (int i = 0; i < qlist1_.Length; i++)
 				{
-					chara_.powerupStatus_[row[1]] += row[0];
+					chara_.powerupStatus_[i] += qlist1_[i][0];
 				}
 				chara_.auraLevel_ = value1_;
 				return Pop(0);
@@ -296,22 +301,21 @@ namespace form
 			}
 			else if (select_ == POWERUP_START_ROW && canvas_.CheckKeyPulse(CTRL.A))
 			{
-				// The coaching takes rows {points, status} of the statuses given points.
-				System.Collections.Generic.List<int[]> plan = new System.Collections.Generic.List<int[]>();
+				// The coaching takes a row a status, as its draw reads them: {points, effect frame, -, gain step}.
+				int[][] plan = java.util.JTool.MakeArray<int[][]>(new int[] { list1_.Length, 4 });
+				int total = 0;
 				for (int i = 0; i < list1_.Length; i++)
 				{
-					if (list1_[i] > 0)
-					{
-						plan.Add(new int[] { list1_[i], i });
-					}
+					plan[i][0] = list1_[i];
+					total += list1_[i];
 				}
-				if (plan.Count == 0)
+				if (total == 0)
 				{
 					return true;
 				}
 				SubForm f = new SubForm(TYPE_POWERUP_CHARA_EXEC);
 				f.chara_ = chara_;
-				f.qlist1_ = plan.ToArray();
+				f.qlist1_ = plan;
 				formMan_.Push(this, f);
 				return Pop(0);
 			}

@@ -465,6 +465,32 @@ namespace main
 		}
 
 		/// <summary>Queues an emphasis marker {type, object id, character pack} as bins[28] saves it.</summary>
+		/// <summary>The base's people in its rooms: each built room's resident, and the leader in the first 格納庫.</summary>
+		public void PlaceRoomObjects()
+		{
+			pubObjects_.RemoveAllElements();
+			int[] counts = new int[floorData_.Length];
+			foreach (HangarFloor[] row in hangar_.floors_)
+			{
+				foreach (HangarFloor floor in row)
+				{
+					if (floor == null || floor.GetData() == null)
+					{
+						continue;
+					}
+					int index = counts[floor.modelId_]++;
+					if (floor.modelId_ == 1 && index == 0 && GetLeader() != null)
+					{
+						pubObjects_.AddElement(new RoomObject(1, 0, GetLeader()));
+					}
+					if (floor.state_ != 1 && floor.GetData().resident_ != -1)
+					{
+						pubObjects_.AddElement(new RoomObject(floor.modelId_, index, characters_[floor.GetData().resident_]));
+					}
+				}
+			}
+		}
+
 		public void AddRoomObjectEmphasis(int type, int id, DataPack chara)
 		{
 			roomObjectEmphasis_.AddElement(new object[] { new java.lang.JInteger(type), new java.lang.JInteger(id), chara });
@@ -762,8 +788,16 @@ namespace main
 		/// </summary>
 		public void DrawHuman(Graphics g, float x, float y, int body, int frame, Character chara, int a = 0, int b = 0, int c = -1)
 		{
-			foreach (int[] sprite in resBody_.seb[body].GetSprites(frame % resBody_.seb[body].GetMaxFrame()))
+			DrawHumanLayers(g, x, y, body, frame, chara, 0, int.MaxValue);
+		}
+
+		/// <summary>The figure's layers first to last only (a run of the z-sort list).</summary>
+		public void DrawHumanLayers(Graphics g, float x, float y, int body, int frame, Character chara, int first, int last)
+		{
+			int[][] sprites = resBody_.seb[body].GetSprites(frame % resBody_.seb[body].GetMaxFrame());
+			for (int layer = first; layer <= last && layer < sprites.Length; layer++)
 			{
+				int[] sprite = sprites[layer];
 				Image[] images = resBody_.img;
 				int index = sprite[1];
 				if (index == 0)
