@@ -454,6 +454,29 @@ namespace Tests
 		}
 
 		[Fact]
+		public void TheGunFittedOnHibariCarriesSeveralShotsAndAShotSpendsOne()
+		{
+			StartBattle();
+			Airplane plane = new Airplane(apdat_.airplaneData_[0]);
+			plane.durability_ = 50;
+			// The arms' equip dialog, first row: the stock's 7.7mm機銃, its magazine from the payload left.
+			SubForm equip = new SubForm(25);
+			equip.airplane_ = plane;
+			app_.GetFormManager().Push(equip);
+			TestApp.Frame(app_);
+			app_.PostInput(() => Canvas.GetInstance().KeyClick(KEY.A));
+			TestApp.Frame(app_);
+			Parts gun = plane.parts_[1][0];
+			Assert.Equal("7.7mm機銃", gun.GetName());
+			Assert.True(gun.GetUseMax() > 1);
+			Assert.Equal(gun.GetUseMax(), gun.useNum_);
+			Assert.Equal(gun.GetSpeck(0) * gun.GetUseMax(), plane.GetSpeck(9));
+			friend_.fighter_.airplane_ = plane;
+			Shoot(friend_, null, gun, enemy_);
+			Assert.Equal(gun.GetUseMax() - 1, gun.useNum_);
+		}
+
+		[Fact]
 		public void APlanesDefenceIsItsSpecAgainstTheAttribute()
 		{
 			StartBattle();

@@ -413,7 +413,7 @@ namespace Tests
 			Airplane plane = Plane(0);
 			Parts gun = Stock("7.7mm機銃");
 			apdat_.parts_.RemoveElement(gun);
-			gun.SetUseMax(5);
+			gun.SetUseMax(3);
 			gun.level_ = 2;
 			plane.parts_[1][0] = gun;
 			plane.SetColor(3);
@@ -423,7 +423,7 @@ namespace Tests
 			Airplane loaded = Plane(0);
 			Assert.NotSame(plane, loaded);
 			Assert.Equal("7.7mm機銃", loaded.parts_[1][0].GetName());
-			Assert.Equal(5, loaded.parts_[1][0].GetUseMax());
+			Assert.Equal(3, loaded.parts_[1][0].GetUseMax());
 			Assert.Equal(2, loaded.parts_[1][0].level_);
 			Assert.Equal(3, loaded.color_);
 			Assert.Equal(10, loaded.durability_);

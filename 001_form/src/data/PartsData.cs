@@ -68,10 +68,10 @@ namespace data
 			}
 		}
 
-		/// <summary>Specs 0 and 1 are weights, which are bad when they grow; the others are bad when they fall.</summary>
+		/// <summary>Spec 0 is the weight, which is bad when it grows; the others are bad when they fall.</summary>
 		public static bool IsBadSpeck(int speck, int value)
 		{
-			return speck == 0 || speck == 1 ? value > 0 : value < 0;
+			return speck == 0 ? value > 0 : value < 0;
 		}
 
 		public override void Serialize(ByteArrayOutputStream bout)

@@ -693,13 +693,13 @@ public partial class BattleForm : MyFormBase {
 
 	/// <summary>The hit in percent: the weapon's 命中 (a creature's BASE_HIT) plus the shooter's 操縦 less the target's 回避, revised by the skill's and the shooter's enchants' hit potences, kept within 5-95%.</summary>
 	public static int GetHitRatio(Fighter from, Fighter tgt, Parts parts, int[][] potences) {
-		int hit = (parts!=null ? parts.GetSpeck(3) : Fighter.BASE_HIT)+from.GetStatus(2)-tgt.GetStatus(4);
+		int hit = (parts!=null ? parts.GetSpeck(14) : Fighter.BASE_HIT)+from.GetStatus(2)-tgt.GetStatus(4);
 		return AppData.Clamp(from.RevisePotence(Fighter.POTENCE_HIT, RevisePotence(potences, Fighter.POTENCE_HIT, hit)), 5, 95);
 		}
 
 	/// <summary>The shot's power: the shooter's 射撃 and the weapon's 攻撃力, revised by the skill's and the shooter's enchants' attack potences, plus the value of the card it was chosen with.</summary>
 	public static int GetShotPower(Fighter from, Parts parts, int[][] potences, int value) {
-		int power = from.GetStatus(3)+(parts!=null ? parts.GetSpeck(2) : 0);
+		int power = from.GetStatus(3)+(parts!=null ? parts.GetSpeck(12) : 0);
 		return from.RevisePotence(Fighter.POTENCE_ATTACK, RevisePotence(potences, Fighter.POTENCE_ATTACK, power))+AppData.ClampMin(value, 0);
 		}
 

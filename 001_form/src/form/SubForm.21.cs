@@ -247,7 +247,7 @@ namespace form
 			int attack = 0;
 			foreach (Parts p in plane.parts_[1])
 			{
-				attack += p == null ? 0 : p.GetSpeck(2);
+				attack += p == null ? 0 : p.GetSpeck(12);
 			}
 			switch (key)
 			{

@@ -12,9 +12,10 @@ namespace game
 		private const int PARTS_EQUIP = 0;
 		private const int PARTS_ARMS = 1;
 		private const int ARMS_MAX = 3;
-		private const int SPECK_DURABILITY = 9;
-		// Parts specs that add to plane specs: {parts spec, plane spec} (speed, turn, armour to durability).
-		private static readonly int[][] PARTS_TO_PLANE = { new int[] { 7, 0 }, new int[] { 8, 1 }, new int[] { 9, SPECK_DURABILITY } };
+		private const int SPECK_LOAD = 9;
+		private const int SPECK_DURABILITY = 14;
+		// Parts specs that add to plane specs: {parts spec, plane spec} (speed, turn, armour to durability, payload).
+		private static readonly int[][] PARTS_TO_PLANE = { new int[] { 7, 0 }, new int[] { 8, 1 }, new int[] { 9, SPECK_DURABILITY }, new int[] { 1, data.AirplaneData.SPECK_CHARGE } };
 		// Money: a repair costs this per durability point, a merge this per experience point, a plane this per rarity.
 		private const int REPAIR_COST_PER_POINT = 2;
 		private const int COMPOSE_COST_PER_EXP = 1;
@@ -208,6 +209,11 @@ namespace game
 			if (!withParts)
 			{
 				return value;
+			}
+			// The load in use is the parts' and the arms' weight.
+			if (speck == SPECK_LOAD)
+			{
+				value += GetWeightParts() + GetWeightArms();
 			}
 			foreach (Parts[] slots in parts_)
 			{

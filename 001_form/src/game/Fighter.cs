@@ -583,7 +583,7 @@ namespace game
 		}
 
 		// The speck of a weapon's rounds a shot (連射, PartsData.SPECKNAMES).
-		private const int PARTS_SPECK_RAPID = 6;
+		private const int PARTS_SPECK_RAPID = 13;
 		public data.SkillData actionSkill_;
 		public int actionSkillLevel_;
 		public Parts actionArms_;

@@ -8,7 +8,9 @@ namespace game
 	public class Parts
 	{
 		public const int QUALITY_RANK_MAX = 5;
+		private const int SPECK_MAGAZINE = 10;
 		private const int SPECK_REINFORCE_SLOT = 11;
+		private const int SPECK_HIT = 14;
 		// Money: a merge costs this per experience point, a part this per unit of weight.
 		private const int COMPOSE_COST_PER_EXP = 1;
 		private const int PRICE_PER_WEIGHT = 10;
@@ -141,7 +143,8 @@ namespace game
 
 		public void SetUseMax(int useMax)
 		{
-			useMax_ = useMax;
+			// A magazine holds at most the part's 装弾数, as its pips and its increase arrow show.
+			useMax_ = Math.Min(useMax, GetSpeck(SPECK_MAGAZINE));
 		}
 
 		/// <summary>Parts with reinforcement slots can be reinforced.</summary>
@@ -197,8 +200,8 @@ namespace game
 
 		public int GetHitRank()
 		{
-			// Accuracy (spec 3) in ranks of 20.
-			return Math.Min(GetSpeck(3) / 20, QUALITY_RANK_MAX - 1);
+			// Accuracy in ranks of 20.
+			return Math.Min(GetSpeck(SPECK_HIT) / 20, QUALITY_RANK_MAX - 1);
 		}
 
 		public int GetIconBg()

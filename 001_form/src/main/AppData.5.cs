@@ -352,7 +352,7 @@ namespace main
 		}
 
 		/// <summary>max cells of 2 by 3 pixels placed by anchor, num of them filled.</summary>
-		public void DrawBulletMeter(Graphics g, int x, int y, int max, int num, int anchor)
+		public void DrawBulletMeter(Graphics g, int x, int y, int num, int max, int anchor)
 		{
 			float[] p = Graphics.GetAnchorPositionF(x, y, max * 2, 3, anchor);
 			for (int i = 0; i < max; i++)
@@ -366,7 +366,7 @@ namespace main
 		public void DrawPayload(Graphics g, string label, int x, int y, int right, int weightParts, int weightArms, int payload, Parts before, Parts after, bool a, int b, bool text)
 		{
 			if (before != after)
-				weightParts += (after == null ? 0 : after.GetSpeck(0)) - (before == null ? 0 : before.GetSpeck(0));
+				weightParts += (after == null ? 0 : after.GetSpeck(0) * (after.IsArms() ? after.GetUseMax() : 1)) - (before == null ? 0 : before.GetSpeck(0) * (before.IsArms() ? before.GetUseMax() : 1));
 			int gx = x;
 			if (label != null)
 			{
