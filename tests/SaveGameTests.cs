@@ -25,7 +25,7 @@ namespace Tests
             apdat.airplaneData_ = new AirplaneData[3];
             for (int i = 0; i < apdat.airplaneData_.Length; i++)
             {
-                apdat.airplaneData_[i] = new AirplaneData { id_ = i, specks_ = new int[11] };
+                apdat.airplaneData_[i] = new AirplaneData { id_ = i, specks_ = new int[15] };
             }
             apdat.partsData_ = new PartsData[6];
             for (int i = 0; i < apdat.partsData_.Length; i++)
