@@ -264,7 +264,7 @@ namespace form
 				}
 				if (row == 1)
 				{
-					qlist1_[slot][1 - row] = NextPlanChoice(slot, row);
+					qlist1_[slot][0] = NextPlanPilot(slot);
 				}
 				else if (row == 2 && slot < adventureInventory_.Length)
 				{
@@ -297,40 +297,30 @@ namespace form
 			return row == 3 ? 1 : qlist1_.Length;
 		}
 
-		/// <summary>The next free plane (row 0: an index of airplanes_, column 1) or member (row 1: a character id, column 0) after the slot's, or -1 for none.</summary>
-		private int NextPlanChoice(int slot, int row)
+		/// <summary>The next free member (a character id, column 0 of qlist1_) after the slot's, or -1 for none.</summary>
+		private int NextPlanPilot(int slot)
 		{
 			java.util.Vector vec = new java.util.Vector();
 			vec.AddElement(new java.lang.JInteger(-1));
-			int num = row == 0 ? apdat_.airplanes_.Size() : apdat_.members_.Size();
-			for (int i = 0; i < num; i++)
+			for (int i = 0; i < apdat_.members_.Size(); i++)
 			{
-				int id = i;
-				if (row == 0 && ((Airplane)apdat_.airplanes_.ElementAt(i)).IsWorking())
+				Character chara = (Character)apdat_.members_.ElementAt(i);
+				if (chara.state_ != 2)
 				{
 					continue;
-				}
-				if (row == 1)
-				{
-					Character chara = (Character)apdat_.members_.ElementAt(i);
-					if (chara.state_ != 2)
-					{
-						continue;
-					}
-					id = chara.id_;
 				}
 				bool used = false;
 				for (int n = 0; n < qlist1_.Length; n++)
 				{
-					used |= n != slot && qlist1_[n][1 - row] == id;
+					used |= n != slot && qlist1_[n][0] == chara.id_;
 				}
 				if (!used)
 				{
-					vec.AddElement(new java.lang.JInteger(id));
+					vec.AddElement(new java.lang.JInteger(chara.id_));
 				}
 			}
 			int[] ids = Util.IntegerVectorToIntAry(vec);
-			return ids[(System.Array.IndexOf(ids, qlist1_[slot][1 - row]) + 1) % ids.Length];
+			return ids[(System.Array.IndexOf(ids, qlist1_[slot][0]) + 1) % ids.Length];
 		}
 
 		/// <summary>The cost of departing: the fee, a lunch paid in money and the tools bought for the trip.</summary>
