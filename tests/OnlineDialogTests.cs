@@ -212,10 +212,11 @@ namespace Tests
 			Assert.Equal((a, "ミナ"), (((game.DataPack)list.ary1_.ElementAt(0)).GetChara().belongTeamId_, ((game.DataPack)list.ary1_.ElementAt(0)).GetChara().name_));
 		}
 
-		[Fact]
-		public void AfterTheExpeditionAnotherTeamsHelperIsAskedToBeAFriend()
+		/// <summary>A second team departs with the first's pupil (a) as its helper and retreats: the helper's 戦績評価 is on top.</summary>
+		private SubForm RetreatWithAnotherTeamsHelper(out int a)
 		{
-			int a = DepartWithAPupil();
+			int team = DepartWithAPupil();
+			a = team;
 			TestApp.Player(null);
 			RegisterTeam("ゆうやけ");
 			apdat_.save_.ints[SubForm.TYPE_TOWN] = -1;
@@ -225,7 +226,7 @@ namespace Tests
 			Key(KEY.A);
 			Wait(plan);
 			SubForm choice = (SubForm)TopForm();
-			choice.select_ = Array.FindIndex(choice.consortList_, c => c.belongTeamId_ == a);
+			choice.select_ = Array.FindIndex(choice.consortList_, c => c.belongTeamId_ == team);
 			Key(KEY.A);
 			Wait(plan);
 			// Retreat: the banner, the result, then the helper's.
@@ -234,7 +235,13 @@ namespace Tests
 			{
 				Key(KEY.A);
 			}
-			SubForm consort = (SubForm)TopForm();
+			return (SubForm)TopForm();
+		}
+
+		[Fact]
+		public void AfterTheExpeditionAnotherTeamsHelperIsAskedToBeAFriend()
+		{
+			SubForm consort = RetreatWithAnotherTeamsHelper(out int a);
 			Assert.Equal(a, consort.chara_.belongTeamId_);
 			// フレンド申請.
 			Key(KEY.Down);
@@ -250,25 +257,7 @@ namespace Tests
 		[Fact]
 		public void AfterTheExpeditionTheHelpersRatingIsSentAndItsBonusReceived()
 		{
-			int a = DepartWithAPupil();
-			TestApp.Player(null);
-			RegisterTeam("ゆうやけ");
-			apdat_.save_.ints[SubForm.TYPE_TOWN] = -1;
-			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
-			SubForm plan = Open(new SubForm(SubForm.TYPE_ADVENTURE_PLAN) { area_ = apdat_.areaData_[0], stage_ = apdat_.stageData_[0] });
-			plan.qlist1_[0] = new[] { apdat_.GetLeader().id_, 0 };
-			Key(KEY.A);
-			Wait(plan);
-			SubForm choice = (SubForm)TopForm();
-			choice.select_ = Array.FindIndex(choice.consortList_, c => c.belongTeamId_ == a);
-			Key(KEY.A);
-			Wait(plan);
-			apdat_.frmField_.ChangeResult(2);
-			for (int i = 0; i < 150 && ((TopForm() as SubForm)?.type_ ?? 0) != SubForm.TYPE_CONSORT_RESULT; i++)
-			{
-				Key(KEY.A);
-			}
-			SubForm consort = (SubForm)TopForm();
+			SubForm consort = RetreatWithAnotherTeamsHelper(out int a);
 			int points = (int)apdat_.save_.ints[15];
 			// 評価を送信, the button the row starts on.
 			Key(KEY.Down);
