@@ -297,7 +297,6 @@ namespace Tests
 		public void TheSecondDayInARowOpensTheLoginBonus()
 		{
 			apdat_.save_.lngs[AppDefine.LS_LOGIN_DAY] = AppData.GetLoginDay() - 1;
-			apdat_.save_.ints[SubForm.TYPE_PAWN_SHOP] = (bririlin.unity.util.SecureInt)1;
 			int medals = apdat_.GetMedal();
 			long money = (long)apdat_.save_.lngs[1];
 			// The news, with no text on this day, closes at once.
