@@ -633,6 +633,30 @@ namespace Tests
 		}
 
 		[Fact]
+		public void EachPupilsEarningsAreReadFromItsOwnRecordOnce()
+		{
+			RegisterTeam("ゆうやけ");
+			long money = (long)apdat_.save_.lngs[1];
+			long gold = 0;
+			foreach (string name in new[] { "ミナ", "ハル" })
+			{
+				data.Character pupil = new data.Character(0) { name_ = name };
+				pupil.NewGame();
+				pupil.type_ = 4;
+				apdat_.AddNewCharacter(pupil);
+				gold += 100;
+				GameDataRecord rec = new GameDataRecord(pupil.pupilNumber_);
+				rec.Add("gift_gold", gold);
+				BririlinService.GetInstance().ConnectGameData(rec);
+			}
+			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
+			StartLogin(() => (TopForm() as SubForm)?.type_ == SubForm.TYPE_LOGIN);
+			TestApp.Frame(app_);
+			Key(KEY.A);
+			Assert.Equal(money + 100 + 200, (long)apdat_.save_.lngs[1]);
+		}
+
+		[Fact]
 		public void AMercenarysContractEndsAfterItsSortiesAndIsRenewed()
 		{
 			data.Character merc = new data.Character(0) { name_ = "ハル" };

@@ -641,6 +641,12 @@ namespace main
 			}
 			else if (chara.type_ == 4)
 			{
+				// A pupil's server record is its own: the lowest number (0 to 2, as the friends' slots are read) that no other pupil holds.
+				chara.pupilNumber_ = 0;
+				while (GetPupil(chara.pupilNumber_) != null)
+				{
+					chara.pupilNumber_++;
+				}
 				pupilList_.AddElement(chara);
 				// A new pupil comes to hand when none is.
 				if ((int)save_.ints[form.SubForm.TYPE_TOWN] == -1)
