@@ -562,8 +562,55 @@ namespace Tests
 			Key(KEY.Left);
 			Key(KEY.Right);
 			Key(KEY.Left);
+			// The contact with the side (他のチームと接触しました): 出発する, the third row, starts the battle.
+			Assert.Equal(SubForm.TYPE_CONTACT, Top().type_);
+			Key(KEY.Up);
+			Key(KEY.A);
+			TestApp.Frame(app_);
 			Assert.Same(other, apdat_.frmBattle_.groups_[1].units_[0].fighter_.pilot_);
 			Assert.Same(apdat_.frmBattle_, app_.GetFormManager().GetForm(0));
+		}
+
+		[Fact]
+		public void TheContactWithAnotherTeamShowsItsTeamsAndItsGreetingAnswers()
+		{
+			data.Character other = new data.Character(-1) { name_ = "ハル", belongTeam_ = "そよかぜ" };
+			other.NewGame();
+			other.plane_ = new game.Airplane();
+			other.plane_.Init(apdat_.airplaneData_[0]);
+			data.Character second = new data.Character(-1) { name_ = "ナツ", belongTeam_ = "ほしぞら" };
+			second.NewGame();
+			apdat_.challengeOtherTeams_ = new[] { new data.Character[] { other, null, second, null } };
+			apdat_.challengeStart_ = -1;
+			apdat_.field_ = new game.field.Field();
+			apdat_.field_.Init(apdat_.areaData_[2], apdat_.stageData_[4]);
+			app_.GetFormManager().ChangeCurrentForm(apdat_.frmField_);
+			TestApp.Frame(app_);
+			for (int i = 0; i < 8 && !(TopForm() is SubForm); i++)
+			{
+				Key(i % 2 == 0 ? KEY.Right : KEY.Left);
+			}
+			TestApp.Frame(app_);
+			var frame = Canvas.GetInstance().GetFrame();
+			foreach (string text in new[] { "他のチームと接触しました", "そよかぜ", "ハル", "ほしぞら", "ナツ", "あいさつする", "話しかける", "出発する" })
+			{
+				Assert.Contains(frame, d => d.Contains(text));
+			}
+			// あいさつする: the other team answers in the talk window under its team's name, and the contact stays.
+			Key(KEY.A);
+			TestApp.Frame(app_);
+			Assert.Equal((0, 5), (Top().type_, Top().talkType_));
+			for (int i = 0; i < 60 && !Canvas.GetInstance().GetFrame().Exists(d => d.Contains("こんにちは!")); i++)
+			{
+				TestApp.Frame(app_);
+			}
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("そよかぜ"));
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("こんにちは!"));
+			for (int i = 0; i < 20 && Top().type_ == 0; i++)
+			{
+				Key(KEY.A);
+			}
+			Assert.Equal(SubForm.TYPE_CONTACT, Top().type_);
 		}
 
 		/// <summary>A sortie of 草原の入口 by the pilot in the first plane: the helpers asked for, then the departure.</summary>

@@ -27,6 +27,8 @@ namespace form
 		private int resultStep_;
 		/// <summary>The sides of challengeOtherTeams_ met so far.</summary>
 		private int otherTeams_;
+		/// <summary>The side of the other teams that CONTACT shows, fought when it closes.</summary>
+		private Character[] contactSide_;
 
 		public FieldForm()
 			: base(3)
@@ -126,6 +128,10 @@ namespace form
 						f.unit_.skillUseNum_[d.skill_.id_]--;
 					}
 					UseSkill(f.unit_, d.skill_, f.pilot_.skillLevel_[d.skill_.id_]);
+				}
+				if (d.type_ == SubForm.TYPE_CONTACT)
+				{
+					return StartBattle(contactSide_);
 				}
 				if (d.type_ == SubForm.TYPE_ESCAPE_SELECT && d.result_ >= 0)
 				{
@@ -304,7 +310,7 @@ namespace form
 			// In the challenge the other teams fetched are met first, a side at a time.
 			if (ev == null && field.data_.IsChallenge() && otherTeams_ < apdat_.challengeOtherTeams_.Length)
 			{
-				return StartBattle(apdat_.challengeOtherTeams_[otherTeams_++]);
+				return Contact(apdat_.challengeOtherTeams_[otherTeams_++]);
 			}
 			CreatureData[] creatures = field.GetUsingCreatureList();
 			int[] ratios = new int[creatures.Length];
@@ -327,6 +333,33 @@ namespace form
 			apdat_.frmBattle_.groups_ = new FieldGroup[] { myGroup_, enemy };
 			returnFromBattle_ = false;
 			return formMan_.ChangeCurrentForm(apdat_.frmBattle_);
+		}
+
+		/// <summary>A side of other teams' pilots meets the group: CONTACT shows its teams (members 0-1 and 2-3) and its first pilot's plane.</summary>
+		private bool Contact(Character[] side)
+		{
+			OtherTeam team = new OtherTeam();
+			team.members_ = side;
+			team.teamName_ = new string[2];
+			for (int i = side.Length - 1; i >= 0; i--)
+			{
+				if (side[i] != null)
+				{
+					team.teamName_[i / 2] = side[i].belongTeam_;
+				}
+				if (side[i] != null && side[i].plane_ != null)
+				{
+					Fighter fighter = new Fighter();
+					fighter.Init(1, side[i].plane_, 1, side[i], 0, 100, 100, false, 0);
+					team.unit_ = new FieldUnit();
+					team.unit_.Init(0, fighter);
+				}
+			}
+			apdat_.challengeContact_ = team;
+			contactSide_ = side;
+			dialog_ = new SubForm(SubForm.TYPE_CONTACT);
+			dialog_.object_ = team;
+			return Push(dialog_);
 		}
 
 		/// <summary>A side of other teams' pilots in their planes meets the group and the battle starts.</summary>

@@ -111,6 +111,13 @@ namespace form
 							return true;
 						}
 					}
+					// あいさつする and 話しかける: the other team answers in the contact's talk window (talk type 5); 出発する closes.
+					if (type_ == TYPE_CONTACT && list1_[select_] != EnumTownCommand.LEAVE)
+					{
+						SubForm talk = MakeTalkForm(CONTACT_TALKS[select_], null);
+						talk.talkType_ = 5;
+						return Push(talk);
+					}
 					return Pop(select_);
 				}
 			}
@@ -159,6 +166,8 @@ namespace form
 
 		// The rows a contact with another team offers: あいさつする, 話しかける, 出発する.
 		private const int CONTACT_COMMANDS = 3;
+		// The talks (talk.txt) of the rows あいさつする and 話しかける.
+		private static readonly int[] CONTACT_TALKS = { 17, 18 };
 
 		/// <summary>
 		/// 探検準備: selects_ is {slot, row}, the rows the plane, the pilot, the tools and lunch, and "出発する".
