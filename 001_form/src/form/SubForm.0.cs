@@ -441,6 +441,14 @@ namespace form
 			return f;
 		}
 
+		/// <summary>A message box of the type: the shortages at the departure have their own (TYPE_DIALOG_STAMINA, TYPE_DIALOG_MONEY).</summary>
+		public static SubForm MakeDialog(string text, int type)
+		{
+			SubForm f = MakeDialog(text);
+			f.type_ = type;
+			return f;
+		}
+
 		/// <summary>Asks to spend cost medals; the answer goes back with dialogId_.</summary>
 		public static SubForm MakeMedalDialogYesNo(string text, int cost, int dialogId)
 		{

@@ -369,11 +369,11 @@ namespace form
 			}
 			if (stage_.GetStaminaCost() > (int)apdat_.save_.ints[25])
 			{
-				return Push("スタミナが足りません");
+				return Push(MakeDialog("スタミナが足りません", TYPE_DIALOG_STAMINA));
 			}
 			if (!apdat_.CheckMoney(GetAdventureCost()))
 			{
-				return Push("お金が足りません");
+				return Push(MakeDialog("お金が足りません", TYPE_DIALOG_MONEY));
 			}
 			for (int n = 0; n < apdat_.battleTeam_.Length; n++)
 			{

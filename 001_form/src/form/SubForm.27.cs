@@ -57,8 +57,10 @@ namespace form
 				// A pupil made here joins with its announcement, one called back comes with its own.
 				if (dialog_ != null)
 				{
-					bool made = dialog_.type_ == TYPE_CREATE_PUPIL && dialog_.result_ == 0;
-					bool recalled = dialog_.type_ == TYPE_PUPIL_SELECT && dialog_.result_ == 0;
+					// A list hands on the pupil's page or the new pupil it opened.
+					SubForm done = dialog_.type_ != TYPE_CREATE_PUPIL && dialog_.dialog_ != null ? dialog_.dialog_ : dialog_;
+					bool made = done.type_ == TYPE_CREATE_PUPIL && done.result_ == 0;
+					bool recalled = done.type_ == TYPE_PUPIL_SELECT && done.result_ == 0;
 					dialog_ = null;
 					if (made)
 					{
@@ -74,7 +76,7 @@ namespace form
 				select_ = (select_ + qlist1_.Length + (canvas_.CheckKeyRepeat(CTRL.RIGHT) ? 1 : canvas_.CheckKeyRepeat(CTRL.LEFT) ? -1 : 0)) % qlist1_.Length;
 				if (qlist1_[select_][1] == 1 && canvas_.CheckKeyPulse(CTRL.A))
 				{
-					dialog_ = new SubForm(qlist1_[select_][0] == 4 ? TYPE_CREATE_PUPIL : qlist1_[select_][0] == 6 ? TYPE_PUPIL_SELECT : TYPE_PUPIL_DELETE);
+					dialog_ = new SubForm(qlist1_[select_][0] == 4 ? TYPE_CREATE_PUPIL : qlist1_[select_][0] == 6 ? TYPE_PUPIL_SELECT_LIST : TYPE_PUPIL_DELETE_LIST);
 					return Push(dialog_);
 				}
 			}
@@ -100,28 +102,20 @@ namespace form
 			}
 			else if (type_ == TYPE_PUPIL_SELECT_LIST || type_ == TYPE_PUPIL_DELETE_LIST)
 			{
-				// Left and right turn the tabs; A takes the pupil chosen to hand (the empty row makes
-				// one), or deletes it.
+				// Left and right turn the tabs; A opens the pupil's page (呼び戻す, 登録を削除する) or, on the
+				// empty row, 弟子の作成; the list closes once that is done.
+				if (dialog_ != null && dialog_.result_ == 0)
+				{
+					return Pop(0);
+				}
 				page_ = (page_ + tabs_.Length + (canvas_.CheckKeyRepeat(CTRL.RIGHT) ? 1 : canvas_.CheckKeyRepeat(CTRL.LEFT) ? -1 : 0)) % tabs_.Length;
 				ScrollControl(list1_.Length, BOOK_ROWS);
 				if (list1_.Length > 0 && canvas_.CheckKeyPulse(CTRL.A))
 				{
 					int id = list1_[select_];
-					if (id == -1)
-					{
-						SubForm f = new SubForm(TYPE_CREATE_PUPIL);
-						formMan_.Push(this, f);
-						return Pop(0);
-					}
-					if (type_ == TYPE_PUPIL_DELETE_LIST)
-					{
-						DeletePupil(id);
-					}
-					else
-					{
-						apdat_.save_.ints[TYPE_TOWN] = (SecureInt)id;
-					}
-					return Pop(0);
+					dialog_ = new SubForm(id == -1 ? TYPE_CREATE_PUPIL : type_ == TYPE_PUPIL_SELECT_LIST ? TYPE_PUPIL_SELECT : TYPE_PUPIL_DELETE);
+					dialog_.chara_ = id == -1 ? null : apdat_.characters_[id];
+					return Push(dialog_);
 				}
 			}
 			else if (type_ == TYPE_CREATURE_LIST)
