@@ -39,6 +39,35 @@ namespace Tests
 		}
 
 		[Fact]
+		public void TheDepartureRefusesAShortageOfStaminaOrOfMoneyWithItsOwnMessageBox()
+		{
+			apdat_.save_.ints[25] = (bririlin.unity.util.SecureInt)0;
+			Open(26);
+			Key(KEY.A);
+			Key(KEY.A);
+			TestApp.Frame(app_);
+			SubForm plan = Top();
+			Assert.Equal(SubForm.TYPE_ADVENTURE_PLAN, plan.type_);
+			Key(KEY.Up);
+			Key(KEY.Up);
+			Key(KEY.A);
+			Key(KEY.Down);
+			Key(KEY.Down);
+			Key(KEY.A);
+			Assert.Equal((SubForm.TYPE_DIALOG_STAMINA, "スタミナが足りません"), (Top().type_, Top().text_));
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("メッセージ"));
+			Key(KEY.A);
+			Assert.Same(plan, Top());
+			apdat_.save_.ints[25] = (bririlin.unity.util.SecureInt)apdat_.GetStaminaMax();
+			apdat_.save_.lngs[1] = (bririlin.unity.util.SecureLong)0L;
+			Key(KEY.A);
+			Assert.Equal((SubForm.TYPE_DIALOG_MONEY, "お金が足りません"), (Top().type_, Top().text_));
+			Key(KEY.A);
+			Assert.Same(plan, Top());
+			Assert.Equal(apdat_.GetStaminaMax(), (int)apdat_.save_.ints[25]);
+		}
+
+		[Fact]
 		public void AQuestIsTakenListedAndDoneOnceItsItemsAreHeld()
 		{
 			QuestData iron = apdat_.questData_[2];

@@ -150,7 +150,11 @@ namespace Tests
 			Key(KEY.Right);
 			Key(KEY.A);
 			TestApp.Frame(app_);
-			Assert.Equal(SubForm.TYPE_PUPIL_DELETE, Top().type_);
+			Assert.Equal(SubForm.TYPE_PUPIL_DELETE_LIST, Top().type_);
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("弟子の登録削除"));
+			Key(KEY.A);
+			TestApp.Frame(app_);
+			Assert.Equal((SubForm.TYPE_PUPIL_DELETE, pupil), (Top().type_, Top().chara_));
 			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("どの弟子を削除しますか？"));
 			Key(KEY.A);
 			TestApp.Frame(app_);
@@ -265,20 +269,46 @@ namespace Tests
 		}
 
 		[Fact]
-		public void APupilChosenFromTheListIsTakenToHand()
+		public void TheListsEmptyRowMakesANewPupilAnnouncedByTheManager()
 		{
-			Character pupil = new Character(0) { type_ = 4, name_ = "ミナ" };
-			pupil.NewGame();
-			apdat_.AddNewCharacter(pupil);
-			SubForm list = new SubForm(SubForm.TYPE_PUPIL_SELECT_LIST);
-			app_.GetFormManager().Push(list);
+			Character mina = new Character(0) { type_ = 4, name_ = "ミナ" };
+			Character haru = new Character(0) { type_ = 4, name_ = "ハル" };
+			mina.NewGame();
+			haru.NewGame();
+			apdat_.AddNewCharacter(mina);
+			apdat_.AddNewCharacter(haru);
+			SubForm manager = new SubForm(SubForm.TYPE_PUPIL_MANAGER);
+			app_.GetFormManager().Push(manager);
 			TestApp.Frame(app_);
-			TestApp.Frame(app_);
-			Assert.Equal(new[] { pupil.id_, -1 }, list.list1_);
+			Key(KEY.Right);
+			Key(KEY.Right);
 			Key(KEY.A);
 			TestApp.Frame(app_);
-			Assert.Equal(pupil.id_, (int)apdat_.save_.ints[SubForm.TYPE_TOWN]);
-			Assert.Same(pupil, apdat_.GetPupil());
+			SubForm list = Top();
+			Assert.Equal(new[] { mina.id_, haru.id_, -1 }, list.list1_);
+			Key(KEY.Down);
+			Key(KEY.Down);
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("タッチして新弟子を作成します"));
+			Key(KEY.A);
+			TestApp.Frame(app_);
+			Assert.Equal(SubForm.TYPE_CREATE_PUPIL, Top().type_);
+			answers_.Enqueue("ソウ");
+			Key(KEY.A);
+			Key(KEY.Up);
+			Key(KEY.A);
+			Key(KEY.Down);
+			for (int i = 0; i < SubForm.CREATEPC_POINTS; i++)
+			{
+				Key(KEY.Right);
+			}
+			Key(KEY.Up);
+			Key(KEY.Up);
+			Key(KEY.A);
+			TestApp.Frame(app_);
+			TestApp.Frame(app_);
+			Assert.Equal((SubForm.TYPE_EMPLOY, 1), (Top().type_, Top().arg1_));
+			Assert.Equal("ソウ", Top().chara_.name_);
+			Assert.Equal(3, apdat_.pupilList_.Size());
 		}
 
 		[Fact]
@@ -382,6 +412,10 @@ namespace Tests
 			Key(KEY.Right);
 			Key(KEY.A);
 			TestApp.Frame(app_);
+			Assert.Equal(SubForm.TYPE_PUPIL_SELECT_LIST, Top().type_);
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("弟子の一覧"));
+			Key(KEY.A);
+			TestApp.Frame(app_);
 			Assert.Equal(SubForm.TYPE_PUPIL_SELECT, Top().type_);
 			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("どの弟子を呼び戻しますか？"));
 			// The pupil at hand is not called back.
@@ -389,6 +423,7 @@ namespace Tests
 			Assert.Equal(SubForm.TYPE_PUPIL_SELECT, Top().type_);
 			Key(KEY.Right);
 			Key(KEY.A);
+			TestApp.Frame(app_);
 			TestApp.Frame(app_);
 			Assert.Same(haru, apdat_.GetPupil());
 			Assert.Equal((SubForm.TYPE_EMPLOY, 2), (Top().type_, Top().arg1_));

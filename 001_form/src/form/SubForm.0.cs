@@ -1315,7 +1315,7 @@ namespace form
 					right = AppData.softLabels_[Command.RETURN];
 				}
 			}
-			else if (type_ != 0 && type_ != 1 && type_ != 7 && type_ != 11 && type_ != 12 && type_ != 14 && type_ != TYPE_KIYAKU)
+			else if (type_ != 0 && type_ != 1 && type_ != 7 && type_ != 11 && type_ != 12 && type_ != 14 && type_ != TYPE_DIALOG_STAMINA && type_ != TYPE_DIALOG_MONEY && type_ != TYPE_KIYAKU)
 			{
 				right = AppData.softLabels_[Command.RETURN];
 			}
