@@ -441,6 +441,14 @@ namespace form
 			return f;
 		}
 
+		/// <summary>A message box of the type: the shortages at the departure have their own (TYPE_DIALOG_STAMINA, TYPE_DIALOG_MONEY).</summary>
+		public static SubForm MakeDialog(string text, int type)
+		{
+			SubForm f = MakeDialog(text);
+			f.type_ = type;
+			return f;
+		}
+
 		/// <summary>Asks to spend cost medals; the answer goes back with dialogId_.</summary>
 		public static SubForm MakeMedalDialogYesNo(string text, int cost, int dialogId)
 		{
@@ -1307,7 +1315,7 @@ namespace form
 					right = AppData.softLabels_[Command.RETURN];
 				}
 			}
-			else if (type_ != 0 && type_ != 1 && type_ != 7 && type_ != 11 && type_ != 12 && type_ != 14 && type_ != TYPE_KIYAKU)
+			else if (type_ != 0 && type_ != 1 && type_ != 7 && type_ != 11 && type_ != 12 && type_ != 14 && type_ != TYPE_DIALOG_STAMINA && type_ != TYPE_DIALOG_MONEY && type_ != TYPE_KIYAKU)
 			{
 				right = AppData.softLabels_[Command.RETURN];
 			}
