@@ -17,16 +17,16 @@ namespace form
 {
 	public partial class SubForm : MyFormBase, JRunnable
 	{
-		public const int TYPE_ACQUIRE_SKILL = 13;
+		public const int TYPE_ACQUIRE_SKILL = 54;
 		public const int TYPE_ACQUIRE_SKILL_TRY = 20;
 		public const int TYPE_ADVENTURE_PLAN = 33;
 		public const int TYPE_LOTTERY_SELECT = 42;
 		public const int TYPE_CHARA_JOB = 46;
-		public const int TYPE_ADV_SPECIAL_BONUS = 47;
+		public const int TYPE_ADV_SPECIAL_BONUS = 114;
 		public const int TYPE_SKILL_CHARA = 48;
 		public const int TYPE_AIRPLANE_BOOK = 49;
 		public const int TYPE_TRAINING = 52;
-		public const int TYPE_AIRPLANE_BOOKLIST = 54;
+		public const int TYPE_AIRPLANE_BOOKLIST = 13;
 		public const int TYPE_TARGET_SELECT = 55;
 		public const int TYPE_CREATE_PC = 56;
 		public const int TYPE_EMPLOY = 57;
@@ -35,7 +35,7 @@ namespace form
 		public const int TYPE_NEW_FIELD = 60;
 		public const int TYPE_ANALYZE_CONFIRM = 61;
 		public const int TYPE_ARMS_SELECT = 62;
-		public const int TYPE_ATTRIBUTE_CHART = 63;
+		public const int TYPE_ATTRIBUTE_CHART = 176;
 		public const int TYPE_SE_BOOK = 64;
 		public const int TYPE_ADVENTURE_RESULT = 65;
 		public const int TYPE_SALVAGE = 66;
@@ -73,12 +73,12 @@ namespace form
 		public const int TYPE_PAWN_SHOP = 100;
 		public const int TYPE_DEBUG_TIMEADVANCE = 101;
 		public const int TYPE_DECORATION_LIST = 102;
-		public const int TYPE_DYMMY2 = 114;
+		public const int TYPE_DYMMY2 = 47;
 		public const int TYPE_EMBLEM_SELECT = 104;
 		public const int TYPE_ENDING = 105;
 		public const int TYPE_EQUIP_ITEM = 106;
 		public const int TYPE_EQUIP_SKILL = 107;
-		public const int TYPE_ESCAPE_SELECT = 108;
+		public const int TYPE_ESCAPE_SELECT = 63;
 		public const int TYPE_ESTIMATE_BONUS = 109;
 		public const int TYPE_PAINT_EXEC = 110;
 		public const int TYPE_FIGHTER_STATUS = 111;
@@ -147,7 +147,7 @@ namespace form
 		public const int TYPE_DIALOG_STAMINA = 186;
 		public const int TYPE_MEDAL_SHOP2 = 190;
 		public const int TYPE_PHOTO_BONUS = 139;
-		public const int TYPE_BUILD_FINISH = 200;
+		public const int TYPE_BUILD_FINISH = 188;
 		public const int TYPE_WAIRO_GIFT = 202;
 		public const int TYPE_METHODLOAD = 204;
 		public const int TYPE_TECHNOLOGY_LVUP = 206;
