@@ -186,10 +186,16 @@ namespace Tests
 		}
 
 		[Fact]
-		public void AShopsTitleIsInsideTheView()
+		public void TheTitlesOfAShopAndOfThePostingsChoicesAreInsideTheView()
 		{
 			Open(new SubForm(SubForm.TYPE_TOOL_SHOP));
 			Assert.InRange(At("text", "\"道具屋\"")[1], 0, 240 - 12);
+			SubForm require = Open(new SubForm(SubForm.TYPE_MERCENARY_REQUIRE));
+			// 費用's three choices.
+			Key(KEY.Down);
+			Key(KEY.A);
+			Assert.Equal(1, require.mode_);
+			Assert.InRange(At("text", "\"傭兵募集\"")[1], 0, 240 - 12);
 		}
 
 		[Fact]

@@ -157,7 +157,7 @@ namespace form
 		public const int TYPE_LOST_COMMAND_MENU = 214;
 		public const int TYPE_LOBBY = 216;
 		public const int TYPE_NEW_FLOOR = 218;
-		public const int TYPE_USE_TOOL = 220;
+		public const int TYPE_USE_TOOL = 187;
 		public const int TYPE_CREATURE_LIST = 222;
 		public const int TYPE_PUPIL_SELECT_LIST = 224;
 		public const int TYPE_DYMMY = 226;
