@@ -186,7 +186,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void TheTitlesOfAShopAndOfThePostingsChoicesAreInsideTheView()
+		public void TheTitlesOfAShopThePostingsChoicesAndThePaintsAreInsideTheView()
 		{
 			Open(new SubForm(SubForm.TYPE_TOOL_SHOP));
 			Assert.InRange(At("text", "\"道具屋\"")[1], 0, 240 - 12);
@@ -196,6 +196,11 @@ namespace Tests
 			Key(KEY.A);
 			Assert.Equal(1, require.mode_);
 			Assert.InRange(At("text", "\"傭兵募集\"")[1], 0, 240 - 12);
+			// The paints' window, whose height a town's window shares.
+			SubForm paint = new SubForm(SubForm.TYPE_PAINT_COLOR);
+			paint.airplane_ = (game.Airplane)apdat_.airplanes_.ElementAt(0);
+			Open(paint);
+			Assert.InRange(At("text", "\"カラーの選択\"")[1], 0, 240 - 12);
 		}
 
 		[Fact]

@@ -160,7 +160,7 @@ namespace form
 		public const int TYPE_USE_TOOL = 187;
 		public const int TYPE_CREATURE_LIST = 222;
 		public const int TYPE_PUPIL_SELECT_LIST = 224;
-		public const int TYPE_DYMMY = 226;
+		public const int TYPE_DYMMY = 192;
 		public const int TYPE_LVUP_TECHNOLOGY_LIST = 228;
 
 		// The lottery's plane lot (LotData.type_): the draw counts planes and opens containers for type 1.
