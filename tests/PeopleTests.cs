@@ -268,11 +268,11 @@ namespace Tests
 			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("受賞歴"));
 		}
 
-		[Fact]
-		public void TheListsEmptyRowMakesANewPupilAnnouncedByTheManager()
+		/// <summary>Two pupils, ミナ (at hand) and ハル; the manager's 呼び戻す opens 弟子の一覧.</summary>
+		private SubForm OpenPupilList(out Character mina, out Character haru)
 		{
-			Character mina = new Character(0) { type_ = 4, name_ = "ミナ" };
-			Character haru = new Character(0) { type_ = 4, name_ = "ハル" };
+			mina = new Character(0) { type_ = 4, name_ = "ミナ" };
+			haru = new Character(0) { type_ = 4, name_ = "ハル" };
 			mina.NewGame();
 			haru.NewGame();
 			apdat_.AddNewCharacter(mina);
@@ -284,7 +284,13 @@ namespace Tests
 			Key(KEY.Right);
 			Key(KEY.A);
 			TestApp.Frame(app_);
-			SubForm list = Top();
+			return Top();
+		}
+
+		[Fact]
+		public void TheListsEmptyRowMakesANewPupilAnnouncedByTheManager()
+		{
+			SubForm list = OpenPupilList(out Character mina, out Character haru);
 			Assert.Equal(new[] { mina.id_, haru.id_, -1 }, list.list1_);
 			Key(KEY.Down);
 			Key(KEY.Down);
@@ -398,20 +404,8 @@ namespace Tests
 		[Fact]
 		public void ThePupilManagerCallsAnotherPupilBackToHand()
 		{
-			Character mina = new Character(0) { type_ = 4, name_ = "ミナ" };
-			Character haru = new Character(0) { type_ = 4, name_ = "ハル" };
-			mina.NewGame();
-			haru.NewGame();
-			apdat_.AddNewCharacter(mina);
-			apdat_.AddNewCharacter(haru);
+			OpenPupilList(out Character mina, out Character haru);
 			Assert.Same(mina, apdat_.GetPupil());
-			SubForm manager = new SubForm(SubForm.TYPE_PUPIL_MANAGER);
-			app_.GetFormManager().Push(manager);
-			TestApp.Frame(app_);
-			Key(KEY.Right);
-			Key(KEY.Right);
-			Key(KEY.A);
-			TestApp.Frame(app_);
 			Assert.Equal(SubForm.TYPE_PUPIL_SELECT_LIST, Top().type_);
 			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("弟子の一覧"));
 			Key(KEY.A);
