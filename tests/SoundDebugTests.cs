@@ -183,19 +183,30 @@ namespace Tests
 		}
 
 		[Fact]
-		public void RankUpAndEndingOpenTheirDialogs()
+		public void RankUpTheMedalsAndEndingOpenTheirDialogs()
 		{
 			DebugRow(22);
 			Key(KeyPad.KEY_FIRE);
 			Assert.Equal(SubForm.DO_RANKUP, ((SubForm)app_.GetFormManager().GetTopForm()).type_);
 			((SubForm)app_.GetFormManager().GetTopForm()).Pop();
 			TestApp.Frame(app_);
-			for (int i = 22; i < 27; i++)
+			// 勲章受章 (23) awards the medals and the menu goes on.
+			Key(KeyPad.KEY_DOWN);
+			Assert.True(System.Threading.Tasks.Task.Run(() => Key(KeyPad.KEY_FIRE)).Wait(10000));
+			Assert.True(apdat_.decorationData_[1].acquireOk_);
+			for (int i = 23; i < 27; i++)
 			{
 				Key(KeyPad.KEY_DOWN);
 			}
 			Key(KeyPad.KEY_FIRE);
 			Assert.Equal(SubForm.DO_DEBUG_ENDING, ((SubForm)app_.GetFormManager().GetTopForm()).type_);
+			// Back on the base, the award's ceremony.
+			((SubForm)app_.GetFormManager().GetTopForm()).Pop();
+			TestApp.Frame(app_);
+			Key(4194304);
+			TestApp.Frame(app_);
+			TestApp.Frame(app_);
+			Assert.Equal(SubForm.TYPE_ACQUIRE_DECORATION, ((SubForm)app_.GetFormManager().GetTopForm()).type_);
 		}
 
 		[Fact]

@@ -562,7 +562,8 @@ public class DebugForm : MyFormBase, java.lang.JRunnable {
 							apdat_.save_.ints[AppDefine.IS_DECORATION] = 1;
 						}
 						ShowText(texts[select_][AppDefine.STR_KEY]);
-						return false;
+						// No form is pushed: a repeated pass would see the same FIRE again, without end.
+						return true;
 					}
 				}
 			}

@@ -46,11 +46,19 @@ namespace main
 			return count;
 		}
 
-		/// <summary>A medal whose counted value reaches its next rank's goal is awarded: opcode 35 opens ACQUIRE_DECORATION; null when none.</summary>
+		/// <summary>A medal awarded and not yet announced, or one whose counted value reaches its next rank's goal (opcode 35), opens ACQUIRE_DECORATION; null when none.</summary>
 		public bririlin.unity.form.FormBase AwardDecoration()
 		{
 			foreach (DecorationData deco in decorationData_)
 			{
+				// An award whose notice was not shown (opcode 35 with a third word 0, the debug menu's 勲章受章) shows it now.
+				if (deco != null && deco.acquireOk_)
+				{
+					form.SubForm f = new form.SubForm(form.SubForm.TYPE_ACQUIRE_DECORATION);
+					f.decoration_ = deco;
+					Push(f);
+					return f;
+				}
 				if (deco != null && !deco.acquireOk_ && !deco.CheckRankMax() && deco.GetAcquireValue()[0] >= deco.GetAcquireValue()[1])
 				{
 					return ExecuteScript(new int[][] { new int[] { 35, deco.id_ } });
