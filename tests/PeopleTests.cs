@@ -55,6 +55,20 @@ namespace Tests
 			return training;
 		}
 
+		/// <summary>The creation's second page: every point on the first status, then ゲームを開始する.</summary>
+		private void PlacePointsAndStart()
+		{
+			Key(KEY.Down);
+			for (int i = 0; i < SubForm.CREATEPC_POINTS; i++)
+			{
+				Key(KEY.Right);
+			}
+			Key(KEY.Up);
+			Key(KEY.Up);
+			Key(KEY.A);
+			TestApp.Frame(app_);
+		}
+
 		[Fact]
 		public void ResidentsComeFirstTheLeaderAfterThemAndQuestsAndGuestsPointAtThem()
 		{
@@ -100,15 +114,7 @@ namespace Tests
 			Key(KEY.Up);
 			Key(KEY.A);
 			Assert.Equal(1, create.page_);
-			Key(KEY.Down);
-			for (int i = 0; i < SubForm.CREATEPC_POINTS; i++)
-			{
-				Key(KEY.Right);
-			}
-			Key(KEY.Up);
-			Key(KEY.Up);
-			Key(KEY.A);
-			TestApp.Frame(app_);
+			PlacePointsAndStart();
 			Assert.Equal(id, create.chara_.id_);
 			Assert.Same(create.chara_, apdat_.characters_[id]);
 			Assert.Same(create.chara_, apdat_.pupilList_.ElementAt(0));
@@ -302,15 +308,7 @@ namespace Tests
 			Key(KEY.A);
 			Key(KEY.Up);
 			Key(KEY.A);
-			Key(KEY.Down);
-			for (int i = 0; i < SubForm.CREATEPC_POINTS; i++)
-			{
-				Key(KEY.Right);
-			}
-			Key(KEY.Up);
-			Key(KEY.Up);
-			Key(KEY.A);
-			TestApp.Frame(app_);
+			PlacePointsAndStart();
 			TestApp.Frame(app_);
 			Assert.Equal((SubForm.TYPE_EMPLOY, 1), (Top().type_, Top().arg1_));
 			Assert.Equal("ソウ", Top().chara_.name_);
