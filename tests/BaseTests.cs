@@ -170,11 +170,19 @@ namespace Tests
 		[Fact]
 		public void AJobChangeWaitsForItsLevelAndPoints()
 		{
-			SubForm menu = Open(SubForm.TYPE_CHARA_COMMAND_MENU);
-			Assert.True(menu.menus_ == null || menu.menus_.Length == 0);
+			// The job tab refuses below the level.
+			Open(18);
+			Key(KEY.Right);
+			Key(KEY.A);
+			SubForm job0 = Top();
+			Assert.Equal(SubForm.TYPE_CHARA_JOB, job0.type_);
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("で転職可能"));
+			Key(KEY.A);
+			Assert.Same(job0, Top());
 			Key(SOFT2);
 			leader_.level_ = leader_.GetNextJobLevel();
-			menu = Open(SubForm.TYPE_CHARA_COMMAND_MENU);
+			Key(KEY.A);
+			SubForm menu = Top();
 			Key(KEY.A);
 			SubForm change = Top();
 			Assert.Equal(50, change.type_);
@@ -216,51 +224,6 @@ namespace Tests
 			Key(KEY.A);
 			Assert.Equal(SubForm.TYPE_AIRPLANE_BOOK, Top().type_);
 			Assert.Equal(ids[seen], Top().list1_[Top().page_]);
-		}
-
-		[Fact]
-		public void AQuestsSuccessScriptGivesItsPointsAndPrizes()
-		{
-			QuestData scrap = apdat_.questData_[0];
-			ItemData charm = apdat_.itemData_[11];
-			long charms = charm.GetStock();
-			int points = (int)apdat_.save_.ints[15];
-			SubForm board = Open(30);
-			Key(KEY.A);
-			Key(KEY.A);
-			apdat_.itemData_[scrap.questData_[QuestData.ARRAY_TARGET_NUM]].AddStock(scrap.questData_[QuestData.ARRAY_COUNT]);
-			Key(KEY.Left);
-			Key(KEY.A);
-			Key(KEY.A);
-			// 成功報酬 (43) gives the first prize as it closes.
-			long potions = apdat_.itemData_[1].GetStock();
-			for (int i = 0; i < 20; i++)
-			{
-				TestApp.Frame(app_);
-			}
-			Key(KEY.A);
-			Assert.Equal(potions + scrap.prizes_[0][2], apdat_.itemData_[1].GetStock());
-			Assert.Same(board, Top());
-			Assert.Equal(points + scrap.successScript_[0][1], (int)apdat_.save_.ints[15]);
-			Assert.Equal(charms + 2, charm.GetStock());
-			Assert.NotEqual(0L, scrap.completeDate_);
-		}
-
-		[Fact]
-		public void TheJobTabRefusesAJobChangeBelowItsLevel()
-		{
-			Open(18);
-			Key(KEY.Right);
-			Key(KEY.A);
-			Assert.Equal(SubForm.TYPE_CHARA_JOB, Top().type_);
-			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("で転職可能"));
-			Key(KEY.A);
-			Assert.Equal(SubForm.TYPE_CHARA_JOB, Top().type_);
-			Key(SOFT2);
-			leader_.level_ = leader_.GetNextJobLevel();
-			Key(KEY.A);
-			Key(KEY.A);
-			Assert.Equal(50, Top().type_);
 		}
 
 		[Fact]

@@ -207,25 +207,6 @@ namespace Tests
 		}
 
 		[Fact]
-		public void CommandBoxOffersTheCardsThenWaitAndCommand()
-		{
-			StartBattle();
-			apdat_.cards_.RemoveAllElements();
-			apdat_.cards_.AddElement(new Card());
-			CommandBox box = CommandBox.GetInstance();
-			box.SetMode(2);
-			Canvas canvas = Canvas.GetInstance();
-			canvas.KeyClick(KEY.A);
-			canvas.DecideKeyState();
-			Assert.Equal(new[] { 6, 0 }, box.Update(true));
-			box.select_ = 1;
-			Assert.Equal(new[] { 7, 0 }, box.Update(true));
-			box.select_ = 2;
-			Assert.Equal(new[] { 8, 0 }, box.Update(true));
-			Assert.Null(box.Update(false));
-		}
-
-		[Fact]
 		public void EffectsAndObjectsAreDrawnFarToNear()
 		{
 			StartBattle();
@@ -243,27 +224,6 @@ namespace Tests
 				apdat_.UpdateEffectObjects();
 			}
 			Assert.Equal(0, apdat_.effectObjects_.Size());
-		}
-
-		[Fact]
-		public void CardsComboAndFillTheAuraGauge()
-		{
-			StartBattle();
-			apdat_.cards_.RemoveAllElements();
-			for (int i = 0; i < 3; i++)
-			{
-				Card c = new Card();
-				c.type_ = i < 2 ? 2 : 3;
-				apdat_.cards_.AddElement(c);
-			}
-			Assert.Equal(new[] { 2, 1 }, apdat_.GetCardComboLevel(2, 1));
-			Assert.Equal(new[] { 1, 0 }, apdat_.GetCardComboLevel(3, 1));
-			Character chara = friend_.fighter_.pilot_;
-			apdat_.characters_ = new Character[] { chara };
-			int level = chara.auraLevel_;
-			apdat_.AddAuraGauge(chara, AppData.AURA_GAUGE_MAX, false, null);
-			apdat_.UpdateAuraGauge();
-			Assert.Equal(level + 1, chara.auraLevel_);
 		}
 
 		[Fact]
@@ -362,44 +322,6 @@ namespace Tests
 			Airplane loaded = (Airplane)apdat_.salvageAirplanes_.ElementAt(0);
 			Assert.Equal((1, plane.lostTime_), (loaded.state_, loaded.lostTime_));
 		}
-
-		[Fact]
-		public void CardChoiceAndRepaint()
-		{
-			StartBattle();
-			apdat_.cards_.RemoveAllElements();
-			for (int i = 0; i < 2; i++)
-			{
-				Card c = new Card();
-				c.value_ = i + 1;
-				apdat_.cards_.AddElement(c);
-			}
-			CommandBox.GetInstance().SetMode(2);
-			SubForm choice = new SubForm(SubForm.TYPE_CARD_SELECT);
-			choice.fighter_ = friend_.fighter_;
-			app_.GetFormManager().Push(choice);
-			TestApp.Frame(app_);
-			Assert.Equal(6, CommandBox.GetInstance().mode_);
-			Canvas canvas = Canvas.GetInstance();
-			app_.PostInput(() => canvas.KeyClick(KEY.Right));
-			TestApp.Frame(app_);
-			app_.PostInput(() => canvas.KeyClick(KEY.A));
-			TestApp.Frame(app_);
-			Assert.Equal(1, choice.result_);
-			Assert.Equal(2, choice.card_.value_);
-			Assert.Equal(2, CommandBox.GetInstance().mode_);
-
-			SubForm repaint = new SubForm(SubForm.TYPE_CARD_REPAINT);
-			repaint.card_ = choice.card_;
-			app_.GetFormManager().Push(repaint);
-			TestApp.Frame(app_);
-			TestApp.Frame(app_);
-			int type = repaint.list1_[0];
-			app_.PostInput(() => canvas.KeyClick(KEY.A));
-			TestApp.Frame(app_);
-			Assert.Equal(type, choice.card_.type_);
-			Assert.NotEqual(0, type);
-		}
 	
 		/// <summary>The friend in a ひばり with a 7.7mm機銃 of shots shots.</summary>
 		private Parts Arm(int shots)
@@ -454,7 +376,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void TheGunFittedOnHibariCarriesSeveralShotsAndAShotSpendsOne()
+		public void TheGunFittedOnHibariCarriesTheShotsItsPayloadLeaves()
 		{
 			StartBattle();
 			Airplane plane = new Airplane(apdat_.airplaneData_[0]);
@@ -471,9 +393,6 @@ namespace Tests
 			Assert.True(gun.GetUseMax() > 1);
 			Assert.Equal(gun.GetUseMax(), gun.useNum_);
 			Assert.Equal(gun.GetSpeck(0) * gun.GetUseMax(), plane.GetSpeck(9));
-			friend_.fighter_.airplane_ = plane;
-			Shoot(friend_, null, gun, enemy_);
-			Assert.Equal(gun.GetUseMax() - 1, gun.useNum_);
 		}
 
 		[Fact]

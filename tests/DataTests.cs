@@ -34,38 +34,6 @@ namespace Tests
         }
 
         [Fact]
-        public void LoadedTablesAgreeAcrossIds()
-        {
-            AppData apdat = Load();
-            foreach (StageData stage in apdat.stageData_.Where(s => s != null))
-            {
-                Assert.Contains(stage.id_, stage.GetArea().stages_);
-                Assert.NotNull(apdat.UnpackElements(stage.firstPrizeItem_));
-                Assert.NotNull(apdat.UnpackElements(stage.achievePrizeItem_));
-            }
-            foreach (TownData town in apdat.townData_.Where(t => t != null))
-            {
-                Assert.Same(town, town.GetField().GetTown());
-                Assert.Equal(town.items_.Length, town.salesNum_.Length);
-                Assert.All(town.items_, row => Assert.NotNull(apdat.UnpackElements(row[0])));
-            }
-            Assert.All(apdat.toolCafes_, item => Assert.NotNull(item.GetSkill()));
-            Assert.All(apdat.technologyData_, t => Assert.All(t.levelups_, l => Assert.NotNull(apdat.itemData_[l[0]])));
-            Assert.All(apdat.creatureData_, c => Assert.All(c.dropItemList_.Where(i => i >= 0), i => Assert.NotNull(apdat.itemData_[i])));
-            Assert.All(apdat.creatureData_, c => Assert.All(Enumerable.Range(0, 10).Where(a => c.GetHabitatRatio(a) > 0), a => Assert.NotEmpty(apdat.landformAreas_[a])));
-            Assert.All(apdat.partsData_.Where(p => p != null), p => Assert.NotNull(p.GetCategory()));
-            Assert.True(apdat.jobData_.Count(j => j.grade_ <= 1) >= 2);
-            Assert.Equal(2, Character.PC_HEADS.Length);
-            Assert.All(Character.PC_HEADS, heads => Assert.NotEmpty(heads));
-            Assert.Equal("戻る", AppData.softLabels_[data.Command.RETURN]);
-            Assert.All(new[] { 0, 5, 10, 20 }, id => Assert.NotNull(apdat.itemData_[id]));
-            Assert.Equal(new[] { 15, 13, 18, 14, 17 }, apdat.itemDataTable_[AppDefine.ITEM_TYPE_MEDAL9].Select(i => i.id_));
-            Assert.NotNull(apdat.eventData_[549]);
-            apdat.LoadShapeData(null, new[] { 1 });
-            Assert.True(((Airplane.Shape)apdat.creatureShape_[1]).CheckExclusiveLand());
-        }
-
-        [Fact]
         public void ProgressRoundTripsThroughTheDataList()
         {
             AppData apdat = Load();

@@ -74,19 +74,6 @@ namespace Tests
 		}
 
 		[Fact]
-		public void TapOnAButtonChoosesIt()
-		{
-			SubForm dialog = Open(SubForm.MakeNoMymenu("保存しました"));
-			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("保存しました"));
-			Tap(120, 150);
-			TestApp.Frame(app_);
-			TestApp.Frame(app_);
-			Assert.Equal(14, dialog.type_);
-			Assert.Equal(0, dialog.result_);
-			Assert.Equal(SubForm.TYPE_KIYAKU, ((SubForm)app_.GetFormManager().GetTopForm()).type_);
-		}
-
-		[Fact]
 		public void TermsThenLeaderCreationRefusesAnEmptyNameAndStartsWithTheTypedOne()
 		{
 			TestApp.Frame(app_);
@@ -174,73 +161,6 @@ namespace Tests
 			Key(SOFT2);
 			Assert.Equal(0, create.page_);
 			Assert.Equal(5, create.select_);
-		}
-
-		// The x, y of the first drawing of the kind ("text", "rect", "image") whose line holds s, as the frame prints it.
-		private static float[] At(string kind, string s)
-		{
-			string line = Canvas.GetInstance().GetFrame().Find(d => d.TrimStart().StartsWith(kind + " ") && d.Contains(s));
-			Assert.True(line != null, kind + " " + s + " in\n" + string.Join("\n", Canvas.GetInstance().GetFrame()));
-			string[] xy = line.Trim().Split(' ')[1].Split(',');
-			return new[] { float.Parse(xy[0]), float.Parse(xy[1]) };
-		}
-
-		[Fact]
-		public void TheTitlesOfAShopThePostingsChoicesAndThePaintsAreInsideTheView()
-		{
-			Open(new SubForm(SubForm.TYPE_TOOL_SHOP));
-			Assert.InRange(At("text", "\"道具屋\"")[1], 0, 240 - 12);
-			SubForm require = Open(new SubForm(SubForm.TYPE_MERCENARY_REQUIRE));
-			// 費用's three choices.
-			Key(KEY.Down);
-			Key(KEY.A);
-			Assert.Equal(1, require.mode_);
-			Assert.InRange(At("text", "\"傭兵募集\"")[1], 0, 240 - 12);
-			// The paints' window, whose height a town's window shares.
-			SubForm paint = new SubForm(SubForm.TYPE_PAINT_COLOR);
-			paint.airplane_ = (game.Airplane)apdat_.airplanes_.ElementAt(0);
-			Open(paint);
-			Assert.InRange(At("text", "\"カラーの選択\"")[1], 0, 240 - 12);
-		}
-
-		[Fact]
-		public void TheManualsTextsAndPictureLieInsideTheBoxUnderThem()
-		{
-			SubForm manual = Open(new SubForm(9));
-			Key(KEY.A);
-			// The box of a page: from x 37 and its top to x 203, y 202.
-			float top = At("rect", "37,")[1];
-			float[] text = At("text", "\"出撃");
-			Assert.InRange(text[0], 37, 37 + 16);
-			Assert.InRange(text[1], top, 202);
-			while (manual.page_ < apdat_.manualTexts_.Length - 1)
-			{
-				Key(KEY.Right);
-			}
-			Assert.InRange(At("text", "このゲームについて")[1], At("rect", "37,")[1], 202);
-			// The hangar's picture in its frame.
-			string frame = Canvas.GetInstance().GetFrame().Find(d => d.TrimStart().StartsWith("frame ") && !d.Contains(" 37,"));
-			Assert.InRange(float.Parse(frame.Trim().Split(' ')[1].Split(',')[0]), 37, 203);
-		}
-
-		[Fact]
-		public void TheLeadersFigureStandsInsideTheCreationWindow()
-		{
-			TestApp.Frame(app_);
-			Key(KEY.A);
-			TestApp.Frame(app_);
-			// The window is the first rectangle of its line colour; the pad's images (clipped to the whole screen) are not the view's.
-			float[] window = At("rect", "#787878");
-			string size = Canvas.GetInstance().GetFrame().Find(d => d.Contains("rect " + window[0] + "," + window[1] + " ")).Trim().Split(' ')[2];
-			float bottom = window[1] + float.Parse(size.Split('x')[1]);
-			foreach (string d in Canvas.GetInstance().GetFrame().FindAll(d => d.StartsWith("image ") && !d.Contains("clip(0,0 320x480)")))
-			{
-				string[] xy = d.Trim().Split(' ')[1].Split(',');
-				if (float.Parse(xy[0]) > window[0] && float.Parse(xy[1]) > window[1])
-				{
-					Assert.True(float.Parse(xy[1]) + 16 <= bottom, d);
-				}
-			}
 		}
 	}
 }

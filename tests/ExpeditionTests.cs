@@ -190,14 +190,17 @@ namespace Tests
 		}
 
 		[Fact]
-		public void ARetreatShowsTheTripsTurnsAndKeepsNoBestTurns()
+		public void ARetreatEndsInAFailedResultWithTheTripsTurnsAndKeepsNoBestTurns()
 		{
 			Depart();
 			Key(KEY.Right);
 			Key(KEY.Left);
 			Key(SOFT2);
 			Frames(5);
+			Assert.Equal(SubForm.TYPE_ESCAPE_SELECT, ((SubForm)TopForm()).type_);
 			Key(KEY.A);
+			TestApp.Frame(app_);
+			Assert.Equal((32, "撤退しました"), (((SubForm)TopForm()).type_, ((SubForm)TopForm()).text_));
 			SubForm result = null;
 			for (int i = 0; i < 100 && result == null; i++)
 			{
@@ -205,9 +208,9 @@ namespace Tests
 				Frames(10);
 				result = TopForm() is SubForm s && s.type_ == SubForm.TYPE_ADVENTURE_RESULT ? s : null;
 			}
-			Assert.Equal(2, result.qlist2_[0][0]);
+			Assert.Equal((1, 2), (result.arg1_, result.qlist2_[0][0]));
 			CloseAllToTheBase();
-			Assert.Equal(-1, apdat_.stageData_[0].highscoreTurn_);
+			Assert.Equal((-1, 0), (apdat_.stageData_[0].highscoreTurn_, apdat_.stageData_[0].clearCnt_));
 		}
 
 		[Fact]

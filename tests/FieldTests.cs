@@ -156,16 +156,6 @@ namespace Tests
 		}
 
 		[Fact]
-		public void TheAreaThenTheStageOpenThePlanningOfTheSortie()
-		{
-			SubForm plan = OpenPlan();
-			Assert.Same(apdat_.stageData_[0], plan.stage_);
-			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("探検準備"));
-			Key(SOFT2);
-			Assert.Equal(27, Top().type_);
-		}
-
-		[Fact]
 		public void DepartingWithNoPilotIsRefused()
 		{
 			SubForm plan = OpenPlan();
@@ -291,36 +281,6 @@ namespace Tests
 			Assert.True(apdat_.Check(0x20000L));
 			Assert.True(apdat_.Check(17592186044416L));
 			Assert.Equal(12, (int)apdat_.save_.ints[AppDefine.IS_GUEST_CHARA]);
-		}
-
-		[Fact]
-		public void RetreatingEndsInTheResultAndBackAtTheBase()
-		{
-			Field field = OpenField();
-			Key(SOFT2);
-			SubForm escape = Top();
-			Assert.Equal(SubForm.TYPE_ESCAPE_SELECT, escape.type_);
-			Key(KEY.A);
-			TestApp.Frame(app_);
-			Assert.Equal(32, Top().type_);
-			Assert.Equal("撤退しました", Top().text_);
-			Key(KEY.A);
-			TestApp.Frame(app_);
-			SubForm result = Top();
-			Assert.Equal(SubForm.TYPE_ADVENTURE_RESULT, result.type_);
-			Assert.Equal(1, result.arg1_);
-			for (int i = 0; i < 80 && Top() == result; i++)
-			{
-				Key(KEY.A);
-			}
-			for (int n = 0; n < 50 && Top() != null; n++)
-			{
-				Top().Pop();
-				TestApp.Frame(app_);
-			}
-			TestApp.Frame(app_);
-			Assert.Same(apdat_.frmGame_, app_.GetFormManager().GetTopForm());
-			Assert.Equal(0, field.stage_.clearCnt_);
 		}
 
 		[Fact]

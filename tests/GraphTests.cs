@@ -7,13 +7,6 @@ namespace Tests
     public class GraphTests
     {
         [Fact]
-        public void Curves()
-        {
-            Assert.Equal(new[] { 100, 100 }, Graph.Bezier(0, 0, 100, 200, 200, 0, 2048));
-            Assert.Equal(new[] { 100f, 100f }, Graph.BezierF(0, 0, 100, 200, 200, 0, 2048));
-        }
-
-        [Fact]
         public void BezierEndsAndLargeValues()
         {
             int[] result = new int[2];
@@ -21,6 +14,7 @@ namespace Tests
             Assert.Equal(new[] { 1, 2 }, result);
             Assert.Equal(new[] { 7, 8 }, Graph.Bezier(1, 2, 50, 50, 7, 8, 4096));
             Assert.Equal(new[] { 500000, 0 }, Graph.Bezier(0, 0, 1000000, 0, 0, 0, 2048));
+            Assert.Equal(new[] { 100f, 100f }, Graph.BezierF(0, 0, 100, 200, 200, 0, 2048));
         }
 
         [Fact]

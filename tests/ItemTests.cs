@@ -95,9 +95,12 @@ namespace Tests
 		}
 
 		[Fact]
-		public void AQuestsHandInLowersTheBelongingsByWhatItTook()
+		public void AQuestsHandInTakesItsItemsAndGivesItsPrizes()
 		{
 			apdat_.AddStockItem(2, 0, 5);
+			long potions = apdat_.GetStockItem(1);
+			long charms = apdat_.GetStockItem(11);
+			int points = (int)apdat_.save_.ints[15];
 			// 依頼: 鉄くず集め (3個) is taken, then handed in from 受注.
 			Key(KEY.A);
 			for (int i = 0; i < 4; i++)
@@ -111,7 +114,7 @@ namespace Tests
 			Key(KEY.Left);
 			Key(KEY.A);
 			Key(KEY.A);
-			// 成功報酬 (43) closes back to the board.
+			// 成功報酬 (43) gives the first prize as it closes back to the board; the success script the points and the rest.
 			for (int i = 0; i < 20; i++)
 			{
 				TestApp.Frame(app_);
@@ -119,6 +122,9 @@ namespace Tests
 			Key(KEY.A);
 			Assert.Same(board, Top());
 			Assert.Equal(2L, apdat_.items_[2].GetStock());
+			Assert.Equal(potions + 2, apdat_.GetStockItem(1));
+			Assert.Equal(charms + 2, apdat_.GetStockItem(11));
+			Assert.Equal(points + 20, (int)apdat_.save_.ints[15]);
 			Key(SOFT2);
 			Key(SOFT2);
 			// The auto save's dialog takes a frame over the base.
@@ -197,6 +203,7 @@ namespace Tests
 		public void ASuccessfulAnalysissBlueprintIsInTheBelongings()
 		{
 			apdat_.AddStockItem(11, 0, 2);
+			long money = (long)apdat_.save_.lngs[1];
 			OpenAnalysisPicker();
 			// The picker shows the charms held.
 			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("2個"));
@@ -205,12 +212,14 @@ namespace Tests
 			Key(KEY.A);
 			Until(SubForm.TYPE_ANALYZE_CONFIRM);
 			Key(KEY.A);
+			Assert.Equal(1L, apdat_.GetStockItem(11));
+			Assert.Equal(money - apdat_.items_[apdat_.GetItemIndex(11, 0)].GetAnalyzeCost(), (long)apdat_.save_.lngs[1]);
 			Key(SOFT2);
 			Key(SOFT2);
 			// The auto save's dialog takes a frame over the base.
-			Frames(2);
-			Frames(3);
+			Frames(5);
 			Assert.Same(apdat_.frmGame_, TopForm());
+			Assert.Equal(0, apdat_.hangar_.GetIdleFloors(3));
 			LaboTask task = apdat_.hangar_.floors_.SelectMany(row => row).First(f => f != null && f.laboTask_ != null && f.laboTask_.type_ == 3).laboTask_;
 			// The roll made at the start comes out a success.
 			task.analyzeResult_[0][2] = 1;
@@ -222,6 +231,7 @@ namespace Tests
 			Frames(3);
 			Assert.Same(apdat_.frmGame_, TopForm());
 			Assert.Equal(1L, apdat_.GetStockItem(12));
+			Assert.True(apdat_.itemData_[11].analyzed_);
 			Assert.Contains(12, Belongings());
 		}
 

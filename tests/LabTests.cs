@@ -73,39 +73,6 @@ namespace Tests
 		}
 
 		[Fact]
-		public void AnAnalysisFinishesOnTheClockAndGivesItsItem()
-		{
-			ItemData charm = apdat_.itemData_[11];
-			apdat_.AddStockItem(11, 0, 2);
-			long blueprints = apdat_.itemData_[12].GetStock();
-			long money = (long)apdat_.save_.lngs[1];
-			Open(new SubForm(SubForm.TYPE_ANALYZE));
-			Key(KEY.A);
-			Until(SubForm.TYPE_ANALYZE_ITEM);
-			Key(KEY.A);
-			Key(KEY.Down);
-			Key(KEY.A);
-			Until(SubForm.TYPE_ANALYZE_CONFIRM);
-			Key(KEY.A);
-			LaboTask task = research_.laboTask_;
-			Assert.Equal(3, task.type_);
-			Assert.Equal(1, charm.GetStock());
-			Assert.Equal(money - apdat_.items_[apdat_.GetItemIndex(11, 0)].GetAnalyzeCost(), (long)apdat_.save_.lngs[1]);
-			Frames(3);
-			Assert.Same(apdat_.frmGame_, TopForm());
-			Assert.Equal(0, apdat_.hangar_.GetIdleFloors(3));
-
-			Pass(task);
-			Assert.Equal(SubForm.TYPE_ANALYZE_FINISH, TopType());
-			bool won = task.analyzeResult_[0][2] == 1;
-			Frames(80);
-			Key(KEY.A);
-			Assert.Equal(-1, task.type_);
-			Assert.Equal(won ? blueprints + 1 : blueprints, apdat_.itemData_[12].GetStock());
-			Assert.Equal(won, charm.analyzed_);
-		}
-
-		[Fact]
 		public void ATechnologyRisesALevelWhenItsResearchEnds()
 		{
 			TechnologyData tech = apdat_.technologyData_[0];

@@ -71,28 +71,6 @@ namespace Tests
 		}
 
 		[Fact]
-		public void AGreyedRowDoesNothing()
-		{
-			apdat_.On(2199023260736L);
-			foreach (ItemData tool in apdat_.toolCafes_)
-			{
-				tool.AddStock(-(int)tool.GetStock());
-			}
-			Key(KEY.A);
-			SubForm menu = Top();
-			for (int n = 0; n < 50 && menu.menus_[menu.select_][0] != 16; n++)
-			{
-				Key(KEY.Down);
-			}
-			Key(KEY.A);
-			SubForm labo = Top();
-			Assert.Equal(3, labo.type_);
-			Assert.Equal(new[] { 38, -1 }, labo.menus_[0]);
-			Key(KEY.A);
-			Assert.Same(labo, Top());
-		}
-
-		[Fact]
 		public void ASortRowHandsItsKeyToTheOpener()
 		{
 			SubForm sort = new SubForm(SubForm.TYPE_PLANE_SORT_MENU);

@@ -287,6 +287,7 @@ namespace Tests
 			Assert.Equal(SubForm.TYPE_CHALLENGE_AREA, ((SubForm)TopForm()).type_);
 			Key(KEY.A);
 			SubForm plan = (SubForm)TopForm();
+			Assert.Equal((SubForm.TYPE_ADVENTURE_PLAN, 4, -1), (plan.type_, apdat_.challengeStage_, apdat_.challengeStart_));
 			plan.qlist1_[0][1] = 0;
 			long money = (long)apdat_.save_.lngs[1];
 			int stamina = (int)apdat_.save_.ints[25];
@@ -388,19 +389,6 @@ namespace Tests
 			((SubForm)TopForm()).page_ = 0;
 			Key(KEY.A);
 			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("お金が足りません"));
-		}
-
-		[Fact]
-		public void TheChallengeAreaTakesAStageAndAStartPointToTheSortiesPlan()
-		{
-			apdat_.challengeArea_ = apdat_.areaData_[2];
-			SubForm challenge = new SubForm(SubForm.TYPE_CHALLENGE_AREA);
-			challenge.area_ = apdat_.challengeArea_;
-			Open(challenge);
-			Key(KEY.A);
-			SubForm plan = (SubForm)TopForm();
-			Assert.Equal((SubForm.TYPE_ADVENTURE_PLAN, apdat_.stageData_[4]), (plan.type_, plan.stage_));
-			Assert.Equal((4, -1), (apdat_.challengeStage_, apdat_.challengeStart_));
 		}
 
 		private void RedeemThroughTheMenu(string code)
@@ -642,15 +630,20 @@ namespace Tests
 		public void AtTheStartThePupilsEarningsOnTheServerArePaidOutInTheActivityReport()
 		{
 			RegisterTeam("ゆうやけ");
-			data.Character pupil = new data.Character(0) { name_ = "ミナ" };
-			pupil.NewGame();
-			pupil.type_ = 4;
-			apdat_.AddNewCharacter(pupil);
-			GameDataRecord rec = new GameDataRecord(pupil.pupilNumber_);
-			rec.Add("helper", 2L);
-			rec.Add("gift_gold", 300L);
-			rec.Add("gift_medal", 7L);
-			BririlinService.GetInstance().ConnectGameData(rec);
+			// Each pupil's own record, read once.
+			data.Character pupil = null;
+			foreach (string name in new[] { "ミナ", "ハル" })
+			{
+				pupil = new data.Character(0) { name_ = name };
+				pupil.NewGame();
+				pupil.type_ = 4;
+				apdat_.AddNewCharacter(pupil);
+				GameDataRecord rec = new GameDataRecord(pupil.pupilNumber_);
+				rec.Add("helper", 1L);
+				rec.Add("gift_gold", name == "ミナ" ? 300L : 200L);
+				rec.Add("gift_medal", 7L);
+				BririlinService.GetInstance().ConnectGameData(rec);
+			}
 			long money = (long)apdat_.save_.lngs[1];
 			int medal = apdat_.GetMedal();
 			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
@@ -658,7 +651,7 @@ namespace Tests
 			TestApp.Frame(app_);
 			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("2件"));
 			Key(KEY.A);
-			Assert.Equal((money + 300, medal + 7), ((long)apdat_.save_.lngs[1], apdat_.GetMedal()));
+			Assert.Equal((money + 500, medal + 14), ((long)apdat_.save_.lngs[1], apdat_.GetMedal()));
 			// The server's gifts are collected; the base opens no second report.
 			GameDataRecord own = new GameDataRecord(pupil.pupilNumber_);
 			own.Add("gift_gold");
@@ -666,30 +659,6 @@ namespace Tests
 			Assert.Equal(0, own.GetValue("gift_gold"));
 			TestApp.Frame(app_);
 			Assert.Same(apdat_.frmGame_, TopForm());
-		}
-
-		[Fact]
-		public void EachPupilsEarningsAreReadFromItsOwnRecordOnce()
-		{
-			RegisterTeam("ゆうやけ");
-			long money = (long)apdat_.save_.lngs[1];
-			long gold = 0;
-			foreach (string name in new[] { "ミナ", "ハル" })
-			{
-				data.Character pupil = new data.Character(0) { name_ = name };
-				pupil.NewGame();
-				pupil.type_ = 4;
-				apdat_.AddNewCharacter(pupil);
-				gold += 100;
-				GameDataRecord rec = new GameDataRecord(pupil.pupilNumber_);
-				rec.Add("gift_gold", gold);
-				BririlinService.GetInstance().ConnectGameData(rec);
-			}
-			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
-			StartLogin(() => (TopForm() as SubForm)?.type_ == SubForm.TYPE_LOGIN);
-			TestApp.Frame(app_);
-			Key(KEY.A);
-			Assert.Equal(money + 100 + 200, (long)apdat_.save_.lngs[1]);
 		}
 
 		[Fact]

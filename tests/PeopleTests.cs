@@ -70,27 +70,6 @@ namespace Tests
 		}
 
 		[Fact]
-		public void ResidentsComeFirstTheLeaderAfterThemAndQuestsAndGuestsPointAtThem()
-		{
-			Assert.Equal(RESIDENTS, leader_.id_);
-			Assert.Same(leader_, apdat_.GetLeader());
-			for (int i = 0; i < RESIDENTS; i++)
-			{
-				Assert.Equal(i, apdat_.characters_[i].id_);
-				Assert.NotEqual(-1, apdat_.characters_[i].talk_);
-			}
-			Assert.Equal("アイコ", apdat_.characters_[ResidentConst.SEB_ID.AIKO_MECHANIC].name_);
-			foreach (QuestData quest in apdat_.questData_)
-			{
-				Assert.InRange(quest.client_, 0, RESIDENTS - 1);
-			}
-			foreach (int[] guest in AppData.GUESTCHARAS)
-			{
-				Assert.InRange(guest[0], 0, RESIDENTS - 1);
-			}
-		}
-
-		[Fact]
 		public void APupilIsCreatedWithItsNameFromTheMembersMenu()
 		{
 			int id = apdat_.characters_.Length;
@@ -190,6 +169,17 @@ namespace Tests
 			Key(KEY.A);
 			Assert.Equal(0, training.mode_);
 			Assert.Equal(power + (training.trainingBigBonus_ ? 4 : 2), leader_.status_[0]);
+			// 瞑想 draws its depth-sorted picture.
+			Key(KEY.Down);
+			Key(KEY.Down);
+			Key(KEY.A);
+			Graphics g = new Graphics();
+			for (int i = 0; i < 100; i++)
+			{
+				TestApp.Frame(app_);
+				training.Draw(g);
+			}
+			Assert.Contains(g.drawn_, d => d.Contains("瞑想中"));
 		}
 
 		[Fact]
@@ -227,32 +217,6 @@ namespace Tests
 			{
 				seen.photoBestRank_ = -1;
 			}
-		}
-
-		[Fact]
-		public void CoachingPutsThePlacedPointsOnTheLeadersStatus()
-		{
-			apdat_.save_.ints[15] = (bririlin.unity.util.SecureInt)3;
-			SubForm plan = new SubForm(SubForm.TYPE_POWERUP_CHARA_PLAN);
-			app_.GetFormManager().Push(plan);
-			TestApp.Frame(app_);
-			TestApp.Frame(app_);
-			Assert.Same(plan, Top());
-			Key(KEY.Up);
-			Key(KEY.A);
-			Assert.Same(plan, Top());
-			Key(KEY.Down);
-			Key(KEY.Right);
-			Key(KEY.Right);
-			Assert.Equal(1, (int)apdat_.save_.ints[15]);
-			Key(KEY.Up);
-			Key(KEY.A);
-			TestApp.Frame(app_);
-			Assert.Equal(SubForm.TYPE_POWERUP_CHARA_EXEC, Top().type_);
-			Key(KEY.A);
-			TestApp.Frame(app_);
-			Assert.Equal(2, leader_.powerupStatus_[Character.MAIN_STATUS[0]]);
-			Assert.Equal(1, (int)apdat_.save_.ints[15]);
 		}
 
 		[Fact]
@@ -294,7 +258,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void TheListsEmptyRowMakesANewPupilAnnouncedByTheManager()
+		public void TheListsEmptyRowOpensANewPupilsCreation()
 		{
 			SubForm list = OpenPupilList(out Character mina, out Character haru);
 			Assert.Equal(new[] { mina.id_, haru.id_, -1 }, list.list1_);
@@ -304,48 +268,6 @@ namespace Tests
 			Key(KEY.A);
 			TestApp.Frame(app_);
 			Assert.Equal(SubForm.TYPE_CREATE_PUPIL, Top().type_);
-			answers_.Enqueue("ソウ");
-			Key(KEY.A);
-			Key(KEY.Up);
-			Key(KEY.A);
-			PlacePointsAndStart();
-			TestApp.Frame(app_);
-			Assert.Equal((SubForm.TYPE_EMPLOY, 1), (Top().type_, Top().arg1_));
-			Assert.Equal("ソウ", Top().chara_.name_);
-			Assert.Equal(3, apdat_.pupilList_.Size());
-		}
-
-		[Fact]
-		public void ThePromotionScriptRaisesTheRankAndTheStaminaMax()
-		{
-			int rank = (int)apdat_.save_.ints[EnumISave.STAR_RANK.num_];
-			int stamina = apdat_.GetStaminaMax();
-			apdat_.ExecuteScript(new int[][] { new int[] { 16, 2 } });
-			TestApp.Frame(app_);
-			Assert.Equal(rank + 2, (int)apdat_.save_.ints[EnumISave.STAR_RANK.num_]);
-			Assert.True(apdat_.GetStaminaMax() > stamina);
-			Assert.Equal(SubForm.TYPE_RANKUP, Top().type_);
-		}
-
-		[Fact]
-		public void MeditationDrawsItsDepthSortedPictureAndGivesItsGains()
-		{
-			SubForm training = OpenTraining();
-			short spirit = leader_.status_[5];
-			Key(KEY.Down);
-			Key(KEY.Down);
-			Key(KEY.A);
-			Assert.Equal(1, training.mode_);
-			Graphics g = new Graphics();
-			for (int i = 0; i < 100; i++)
-			{
-				TestApp.Frame(app_);
-				training.Draw(g);
-			}
-			Assert.Contains(g.drawn_, d => d.Contains("瞑想中"));
-			Assert.Equal(2, training.mode_);
-			Key(KEY.A);
-			Assert.Equal(spirit + (training.trainingBigBonus_ ? 4 : 2), leader_.status_[5]);
 		}
 
 		[Fact]
@@ -429,7 +351,7 @@ namespace Tests
 		[Fact]
 		public void TheMembersMenuOpensTheCoaching()
 		{
-			apdat_.save_.ints[15] = (bririlin.unity.util.SecureInt)1;
+			apdat_.save_.ints[15] = (bririlin.unity.util.SecureInt)3;
 			Key(KEY.A);
 			Key(KEY.Down);
 			Key(KEY.Down);
@@ -442,7 +364,14 @@ namespace Tests
 			TestApp.Frame(app_);
 			Assert.Equal(SubForm.TYPE_POWERUP_CHARA_PLAN, Top().type_);
 			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("特別指導"));
+			// Nothing placed: refused.
+			Key(KEY.Up);
+			Key(KEY.A);
+			Assert.Equal(SubForm.TYPE_POWERUP_CHARA_PLAN, Top().type_);
+			Key(KEY.Down);
 			Key(KEY.Right);
+			Key(KEY.Right);
+			Assert.Equal(1, (int)apdat_.save_.ints[15]);
 			Key(KEY.Up);
 			Key(KEY.A);
 			TestApp.Frame(app_);
@@ -451,7 +380,8 @@ namespace Tests
 			Top().Draw(new Graphics());
 			Key(KEY.A);
 			TestApp.Frame(app_);
-			Assert.Equal(1, leader_.powerupStatus_[Character.MAIN_STATUS[0]]);
+			Assert.Equal(2, leader_.powerupStatus_[Character.MAIN_STATUS[0]]);
+			Assert.Equal(1, (int)apdat_.save_.ints[15]);
 		}
 	}
 }

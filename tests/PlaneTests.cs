@@ -145,15 +145,38 @@ namespace Tests
 		}
 
 		[Fact]
-		public void MergingUsesTheMaterialPaysItsCostAndGivesExperience()
+		public void MergingUsesTheMaterialPaysItsCostAndGivesExperienceAndALevelsRise()
 		{
 			Airplane target = Plane(1);
 			Airplane material = Plane(0);
+			material.level_ = 1;
 			long money = (long)apdat_.save_.lngs[1];
 			int exp = apdat_.GetComposeExp(new DataPack(material));
+			int own = target.GetSpeck(AirplaneData.SPECK_SPEED, false);
+			int speed = target.GetSpeck(AirplaneData.SPECK_SPEED);
 			Open(SubForm.TYPE_COMPOSE_MATERIAL, target);
+			SubForm exec = Merge(KEY.Down);
+			Assert.Equal(exp * (exec.value1_ + 1), exec.list1_[0]);
+			Assert.Equal(Parts.GetLevelUpInfo(0, 0, exec.list1_[0]), new[] { target.level_, target.exp_ });
+			Assert.Equal(1, apdat_.airplanes_.Size());
+			Assert.Equal(money - target.GetComposeCost(new DataPack(material)), (long)apdat_.save_.lngs[1]);
+			// The level shows each main spec's rise.
+			Assert.True(target.level_ >= 1);
+			int rise = own * target.level_ / 10;
+			Assert.Equal(speed + rise, target.GetSpeck(AirplaneData.SPECK_SPEED));
+			Assert.Equal(rise, exec.qlist1_[AirplaneData.SPECK_SPEED][1]);
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("+" + rise));
+			Key(KEY.A);
+			// The auto save's dialog closes on its next frame.
+			TestApp.Frame(app_);
+			Assert.Same(apdat_.frmGame_, app_.GetFormManager().GetTopForm());
+		}
+
+		/// <summary>The material list's second column, a row, and 合成実行 run to its end.</summary>
+		private SubForm Merge(int key)
+		{
 			Key(KEY.Right);
-			Key(KEY.Down);
+			Key(key);
 			Key(KEY.A);
 			SubForm exec = Top();
 			Assert.Equal(SubForm.TYPE_COMPOSE_EXECUTE, exec.type_);
@@ -161,14 +184,7 @@ namespace Tests
 			{
 				TestApp.Frame(app_);
 			}
-			Assert.Equal(exp * (exec.value1_ + 1), exec.list1_[0]);
-			Assert.Equal(Parts.GetLevelUpInfo(0, 0, exec.list1_[0]), new[] { target.level_, target.exp_ });
-			Assert.Equal(1, apdat_.airplanes_.Size());
-			Assert.Equal(money - target.GetComposeCost(new DataPack(material)), (long)apdat_.save_.lngs[1]);
-			Key(KEY.A);
-			// The auto save's dialog closes on its next frame.
-			TestApp.Frame(app_);
-			Assert.Same(apdat_.frmGame_, app_.GetFormManager().GetTopForm());
+			return exec;
 		}
 
 		[Fact]
@@ -182,15 +198,7 @@ namespace Tests
 			TestApp.Frame(app_);
 			// Every part of the stock is listed, an empty reinforce slot drawn as none.
 			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("大型爆弾"));
-			Key(KEY.Right);
-			Key(KEY.Up);
-			Key(KEY.A);
-			SubForm exec = Top();
-			Assert.Equal(SubForm.TYPE_COMPOSE_EXECUTE, exec.type_);
-			for (int i = 0; i < 30; i++)
-			{
-				TestApp.Frame(app_);
-			}
+			SubForm exec = Merge(KEY.Up);
 			// A great success (value1_) doubles the experience.
 			Assert.Equal(apdat_.GetComposeExp(new DataPack(armour)) * (exec.value1_ + 1), exec.list1_[0]);
 			Assert.Equal(Parts.GetLevelUpInfo(0, 0, exec.list1_[0]), new[] { engine.level_, engine.exp_ });
@@ -228,22 +236,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void AChosenSpecialEffectGoesToThePartAndIntoItsBook()
-		{
-			Parts gun = Stock("7.7mm機銃");
-			SubForm f = new SubForm(SubForm.TYPE_CHOOSE_PARTS_SE);
-			f.parts_ = gun;
-			f.qlist1_ = new[] { new[] { 1, 5, 0, 0 } };
-			app_.GetFormManager().Push(f);
-			TestApp.Frame(app_);
-			Key(KEY.A);
-			Assert.Equal(1, gun.specialEffects_.Size());
-			SubForm book = Open(SubForm.TYPE_SE_BOOK, null);
-			Assert.Equal(new[] { 1 }, book.list1_);
-		}
-
-		[Fact]
-		public void ASpecialEffectAndALevelRaiseThePlanesSpecs()
+		public void AChosenSpecialEffectGoesToThePartIntoItsBookAndRaisesThePlanesSpec()
 		{
 			Airplane plane = Plane(0);
 			Parts engine = Stock("小型エンジン");
@@ -256,26 +249,10 @@ namespace Tests
 			app_.GetFormManager().Push(f);
 			TestApp.Frame(app_);
 			Key(KEY.A);
+			Assert.Equal(1, engine.specialEffects_.Size());
 			Assert.Equal(speed + 2, plane.GetSpeck(AirplaneData.SPECK_SPEED));
-
-			// A merge that gives a level shows each main spec's rise.
-			Airplane material = Plane(1);
-			material.level_ = 1;
-			int own = plane.GetSpeck(AirplaneData.SPECK_SPEED, false);
-			Open(SubForm.TYPE_COMPOSE_MATERIAL, plane);
-			Key(KEY.Right);
-			Key(KEY.Down);
-			Key(KEY.A);
-			SubForm exec = Top();
-			for (int i = 0; i < 30; i++)
-			{
-				TestApp.Frame(app_);
-			}
-			Assert.True(plane.level_ >= 1);
-			int rise = own * plane.level_ / 10;
-			Assert.Equal(speed + 2 + rise, plane.GetSpeck(AirplaneData.SPECK_SPEED));
-			Assert.Equal(rise, exec.qlist1_[AirplaneData.SPECK_SPEED][1]);
-			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("+" + rise));
+			SubForm book = Open(SubForm.TYPE_SE_BOOK, null);
+			Assert.Equal(new[] { 0 }, book.list1_);
 		}
 
 		[Fact]
@@ -328,7 +305,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void ALostPlaneIsRecoveredForItsPrice()
+		public void ALostPlaneIsRecoveredForItsPriceWithItsJingle()
 		{
 			Airplane plane = Plane(1);
 			apdat_.airplanes_.RemoveElement(plane);
@@ -345,7 +322,11 @@ namespace Tests
 			{
 				Key(KEY.A);
 			}
+			UnityEngine.AudioSource.played_.Clear();
 			Key(KEY.A);
+			TestApp.Frame(app_);
+			// The salvage opens with its jingle, then the base's music.
+			Assert.Equal(new[] { "stop bgm_lobby.ogg", "play bgm_wh02.ogg" }, System.Linq.Enumerable.Take(UnityEngine.AudioSource.played_, 2));
 			Assert.Equal(money - plane.GetSalvageCost(), (long)apdat_.save_.lngs[1]);
 			Assert.True(apdat_.airplanes_.Contains(plane));
 			Assert.Equal(0, apdat_.salvageAirplanes_.Size());

@@ -126,6 +126,9 @@ namespace Tests
 		public void AToolUsedAtTheToolCafeBringsItsItemsOnceItsTimeHasPassed()
 		{
 			ItemData drone = apdat_.itemData_[9];
+			// A medal is worth an hour everywhere.
+			Assert.Equal(0L, drone.GetUseItemTime(1));
+			Assert.Equal(Math.Max(0L, apdat_.floorData_[4].GetBuildTimeLength(0) - LaboTask.MEDAL_TIME), apdat_.floorData_[4].GetBuildTimeLength(1));
 			apdat_.AddStockItem(9, 0, 1);
 			long drones = drone.GetStock();
 			long scrap = apdat_.itemData_[2].GetStock();
@@ -141,6 +144,9 @@ namespace Tests
 			select = new SubForm(SubForm.TYPE_USE_TOOL_SELECT);
 			apdat_.frmGame_.Push(select);
 			TestApp.Frame(app_);
+			Graphics g = new Graphics();
+			select.Draw(g);
+			Assert.Contains(g.drawn_, d => d.Contains("\"0:30:00\"") || d.Contains("\"0:29:59\""));
 			// Not yet: the cafe's list takes no tap on the running tool.
 			Key(KEY.A);
 			Assert.Same(select, Top());
@@ -163,28 +169,6 @@ namespace Tests
 			TestApp.Frame(app_);
 			Assert.Empty(apdat_.frmGame_.GetRoomObjects(2, 0));
 			Assert.Equal(2, apdat_.pubObjects_.Size());
-		}
-
-		[Fact]
-		public void TheToolCafesTimerShowsTheTimeLeftAndAMedalIsWorthAnHourEverywhere()
-		{
-			ItemData drone = apdat_.itemData_[9];
-			Assert.Equal(0L, drone.GetUseItemTime(1));
-			Assert.Equal(Math.Max(0L, apdat_.floorData_[4].GetBuildTimeLength(0) - LaboTask.MEDAL_TIME), apdat_.floorData_[4].GetBuildTimeLength(1));
-			apdat_.AddStockItem(9, 0, 1);
-			apdat_.frmGame_.Push(new SubForm(SubForm.TYPE_USE_TOOL_SELECT));
-			TestApp.Frame(app_);
-			Key(KEY.A);
-			Key(KEY.A);
-			TestApp.Frame(app_);
-			Assert.Equal(9, (int)apdat_.save_.ints[SubForm.TYPE_ADD_FLOOR]);
-			SubForm select = new SubForm(SubForm.TYPE_USE_TOOL_SELECT);
-			apdat_.frmGame_.Push(select);
-			TestApp.Frame(app_);
-			Graphics g = new Graphics();
-			select.Draw(g);
-			// The drone takes 30 minutes.
-			Assert.Contains(g.drawn_, d => d.Contains("\"0:30:00\"") || d.Contains("\"0:29:59\""));
 		}
 
 		[Fact]

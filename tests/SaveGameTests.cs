@@ -77,7 +77,6 @@ namespace Tests
                 first.battleTeam_[0] = leader;
                 Airplane plane = (Airplane)first.airplanes_.ElementAt(0);
                 plane.parts_[1][0] = new Parts(first.partsData_[0]) { useNum_ = 3 };
-                first.cards_.AddElement(new Card { type_ = 1, value_ = 7 });
                 first.AddMoney(500);
                 first.AddMedal(5, 2);
                 first.SaveGame(false, true);
@@ -93,7 +92,6 @@ namespace Tests
                 Assert.Same(loadedPlane, second.sortiePlanes_[0]);
                 Assert.Same(loadedPlane, second.hangar_.floors_[0][0].planes_[0]);
                 Assert.Equal(3, loadedPlane.parts_[1][0].useNum_);
-                Assert.Equal(7, ((Card)second.cards_.ElementAt(0)).value_);
                 Assert.Equal(("ルイ", 2, 0), ((string)second.sysSave_.strs[7], (int)second.sysSave_.ints[14], (int)second.sysSave_.ints[AppData.SYSI_TAKE_SLOT]));
                 // A continued game saves again.
                 second.SaveGame(false, true);

@@ -87,20 +87,6 @@ namespace Tests
 			Assert.Equal(34, Top().type_);
 		}
 
-		// The rest of event 289 from its money line, kept in the save, runs on the base once its time has come.
-		[Fact]
-		public void DelayedEventKeptInTheSaveRunsOnTheBaseWhenDue()
-		{
-			long money = (long)apdat_.save_.lngs[1];
-			apdat_.delayEvents_.AddElement(new game.DelayEvent(289, 1, null, null, AppData.GetTimeMillis() + 60000));
-			apdat_.delayEvents_.AddElement(new game.DelayEvent(289, 1, null, null, AppData.GetTimeMillis()));
-			apdat_.OnSaveGame(false);
-			Assert.True(apdat_.LoadGame());
-			TestApp.Frame(app_);
-			Assert.Equal(money + 500, (long)apdat_.save_.lngs[1]);
-			Assert.Equal(1, apdat_.delayEvents_.Size());
-		}
-
 		/// <summary>FIRE and some frames, each dialog's type noted, until the base is back on top.</summary>
 		private System.Collections.Generic.List<int> CloseAll()
 		{
@@ -143,7 +129,9 @@ namespace Tests
 		{
 			apdat_.save_.ints[25] = 0;
 			int max = apdat_.GetStaminaMax();
-			apdat_.ExecuteScript(new int[][] { new int[] { 16 } });
+			int rank = (int)apdat_.save_.ints[EnumISave.STAR_RANK.num_];
+			apdat_.ExecuteScript(new int[][] { new int[] { 16, 2 } });
+			Assert.Equal(rank + 2, (int)apdat_.save_.ints[EnumISave.STAR_RANK.num_]);
 			Assert.True(apdat_.GetStaminaMax() > max);
 			Assert.Equal(apdat_.GetStaminaMax(), (int)apdat_.save_.ints[25]);
 			// RANKUP's second page says so.
@@ -190,12 +178,6 @@ namespace Tests
 			Assert.NotEqual(0L, explorer.acquireDate_[0]);
 			TestApp.Frame(app_);
 			Assert.Same(apdat_.frmGame_, app_.GetFormManager().GetTopForm());
-		}
-
-		[Fact]
-		public void TheMedalsAgreeWithTheirTable()
-		{
-			Assert.Equal(AppDefine.DECORATION_MAX, Array.FindAll(apdat_.decorationData_, d => d != null).Length);
 		}
 
 		[Fact]

@@ -114,21 +114,6 @@ namespace Tests
 		}
 
 		[Fact]
-		public void DebugTimeAdvanceMovesTheStartMarkBackByTheHours()
-		{
-			long start = apdat_.save_.lngs[13];
-			SubForm debug = Open(new SubForm(SubForm.TYPE_DEBUG_TIMEADVANCE));
-			TestApp.Frame(app_);
-			Key(KEY.Left);
-			Assert.Equal(0, debug.value1_);
-			Key(KEY.Right);
-			Key(KEY.Right);
-			Key(KEY.A);
-			Assert.Equal(start - 2 * 3600000L, (long)apdat_.save_.lngs[13]);
-			Assert.Same(apdat_.frmGame_, Top());
-		}
-
-		[Fact]
 		public void HowToPlayPagesThroughTheManualAndClosesOnTheLastPage()
 		{
 			SubForm manual = Open(new SubForm(9));

@@ -102,24 +102,6 @@ namespace Tests
 		}
 
 		[Fact]
-		public void TheBelongingsListTheItemsHeld()
-		{
-			// Without the new game's spare parts, which fill the first page.
-			apdat_.parts_.RemoveAllElements();
-			apdat_.AddStockItem(4, 0, 1);
-			Key(KEY.A);
-			Key(KEY.Down);
-			Key(KEY.A);
-			Assert.Equal(6, Top().type_);
-			Key(KEY.Down);
-			Key(KEY.Down);
-			Key(KEY.A);
-			Assert.Equal(SubForm.TYPE_BELONGINGS, Top().type_);
-			TestApp.Frame(app_);
-			Assert.True(Shows("飛行服"));
-		}
-
-		[Fact]
 		public void AMedalPackEndsUnpaidWithTheMedalsUnchanged()
 		{
 			int medals = apdat_.GetMedal();

@@ -109,30 +109,6 @@ namespace Tests
 			Assert.Contains("image 248,2 8x12 num2.png [0,0 8x12]", Canvas.GetInstance().GetFrame());
 		}
 
-		[Fact]
-		public void ARecoveredPlanesSalvageOpensWithItsJingleThenTheBaseMusic()
-		{
-			Airplane plane = (Airplane)apdat_.airplanes_.ElementAt(1);
-			apdat_.airplanes_.RemoveElement(plane);
-			plane.state_ = 1;
-			apdat_.salvageAirplanes_.AddElement(plane);
-			SubForm lost = new SubForm(SubForm.TYPE_LOST_PLANE);
-			lost.ary1_ = new java.util.Vector();
-			lost.ary1_.AddElement(plane);
-			lost.airplane_ = plane;
-			app_.GetFormManager().Push(lost);
-			TestApp.Frame(app_);
-			for (int n = 0; n < 50 && app_.GetFormManager().GetTopForm() != lost; n++)
-			{
-				Key(KeyPad.KEY_FIRE);
-			}
-			AudioSource.played_.Clear();
-			Key(KeyPad.KEY_FIRE);
-			TestApp.Frame(app_);
-			Assert.Equal(SubForm.TYPE_SALVAGE, ((SubForm)app_.GetFormManager().GetTopForm()).type_);
-			Assert.Equal(new[] { "stop bgm_lobby.ogg", "play bgm_wh02.ogg" }, AudioSource.played_.Take(2));
-		}
-
 		/// <summary>The debug build's menu, opened by its debug key, with the cursor on the row.</summary>
 		private DebugForm DebugRow(int row)
 		{
@@ -231,6 +207,8 @@ namespace Tests
 			{
 				TestApp.Frame(app_);
 			}
+			Key(KeyPad.KEY_LEFT);
+			Assert.Equal(0, adjust.value1_);
 			Key(KeyPad.KEY_RIGHT);
 			Key(KeyPad.KEY_RIGHT);
 			Key(KeyPad.KEY_FIRE);

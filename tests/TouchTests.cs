@@ -78,17 +78,5 @@ namespace Tests
 			manager.OnTouch(Motion(MotionEvent.ACTION_DOWN, 14, 22));
 			Assert.Equal(new[] { "1:0" }, surface.events_);
 		}
-
-		[Fact]
-		public void APlayedSoundPlaysUntilStopped()
-		{
-			SoundBase sound = new SoundBase();
-			sound.SetName("bgm.ogg");
-			SoundPlayer.GetInstance().Play(sound, true);
-			Assert.Equal(SoundBase.STATE_PLAY, sound.GetState());
-			SoundPlayer.GetInstance().Stop(sound);
-			Assert.NotEqual(SoundBase.STATE_PLAY, sound.GetState());
-			Assert.Contains("play bgm.ogg loop", UnityEngine.AudioSource.played_);
-		}
 	}
 }

@@ -14,10 +14,6 @@ namespace game
 		public int paintX_;
 		public int paintY_;
 
-		public Card()
-		{
-		}
-
 		/// <summary>Reads a card as Serialize wrote it.</summary>
 		public Card(InputStream input)
 		{

@@ -14,15 +14,6 @@ namespace game
 		/// <summary>The time (AppData.GetTimeMillis) at which it runs.</summary>
 		public long time_;
 
-		public DelayEvent(int delayId, int line, string args, int[] argi, long time)
-		{
-			delayId_ = delayId;
-			line_ = line;
-			args_ = args;
-			argi_ = argi;
-			time_ = time;
-		}
-
 		/// <summary>Reads back what Serialize wrote.</summary>
 		public DelayEvent(InputStream bin)
 		{
