@@ -30,30 +30,16 @@ namespace Tests
 
 		private SubForm Open(int type)
 		{
-			SubForm f = new SubForm(type);
-			f.chara_ = leader_;
-			app_.GetFormManager().Push(f);
-			TestApp.Frame(app_);
-			TestApp.Frame(app_);
-			return f;
+			return Open(new SubForm(type) { chara_ = leader_ });
 		}
 
 		[Fact]
 		public void TheDepartureRefusesAShortageOfStaminaOrOfMoneyWithItsOwnMessageBox()
 		{
 			apdat_.save_.ints[25] = (bririlin.unity.util.SecureInt)0;
-			Open(26);
-			Key(KEY.A);
-			Key(KEY.A);
-			TestApp.Frame(app_);
+			OpenPlan();
 			SubForm plan = Top();
-			Assert.Equal(SubForm.TYPE_ADVENTURE_PLAN, plan.type_);
-			Key(KEY.Up);
-			Key(KEY.Up);
-			Key(KEY.A);
-			Key(KEY.Down);
-			Key(KEY.Down);
-			Key(KEY.A);
+			ChooseTheLeaderAndDepart();
 			Assert.Equal((SubForm.TYPE_DIALOG_STAMINA, "スタミナが足りません"), (Top().type_, Top().text_));
 			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("メッセージ"));
 			Key(KEY.A);

@@ -16,36 +16,6 @@ namespace Tests
 	{
 		private const int SOFT2 = 4194304;
 
-		private readonly Queue<string> answers_ = new Queue<string>();
-
-		public DialogTests()
-		{
-			BririlinPlugin.ask_ = prompt => answers_.Count > 0 ? answers_.Dequeue() : null;
-		}
-
-		public override void Dispose()
-		{
-			BririlinPlugin.ask_ = prompt => null;
-			base.Dispose();
-		}
-
-		private void Tap(float x, float y)
-		{
-			SurfaceManagerBase surfaces = Canvas.GetInstance().GetSurfaceManager();
-			float[] pos = { x, y };
-			app_.PostInput(() => surfaces.OnTouch(new MotionEvent(MotionEvent.ACTION_DOWN, new[] { 0 }, pos, null)));
-			app_.PostInput(() => surfaces.OnTouch(new MotionEvent(MotionEvent.ACTION_UP, new[] { 0 }, pos, null)));
-			TestApp.Frame(app_);
-		}
-
-		private SubForm Open(SubForm dialog)
-		{
-			app_.GetFormManager().Push(dialog);
-			TestApp.Frame(app_);
-			TestApp.Frame(app_);
-			return dialog;
-		}
-
 		[Fact]
 		public void MessageDialogReturnsTheChosenButton()
 		{
@@ -92,12 +62,8 @@ namespace Tests
 			Assert.Equal(0, create.arg1_);
 			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("リーダーの作成"));
 
-			answers_.Enqueue("");
-			Key(KEY.A);
-			Assert.Equal("", create.chara_.name_);
-			Key(KEY.Up);
-			Key(KEY.A);
-			Assert.Equal(0, create.page_);
+			EnterNameAndGoOn("");
+			Assert.Equal(("", 0), (create.chara_.name_, create.page_));
 
 			Key(KEY.Down);
 			answers_.Enqueue("ソラ");

@@ -40,48 +40,12 @@ namespace Tests
 			base.Dispose();
 		}
 
-		private bool Shows(string text)
-		{
-			return Canvas.GetInstance().GetFrame().Exists(d => d.Contains(text));
-		}
-
-		/// <summary>Frames (with time for the worker) until the condition holds.</summary>
-		private void Until(Func<bool> done)
-		{
-			for (int i = 0; i < 300 && !done(); i++)
-			{
-				System.Threading.Thread.Sleep(10);
-				TestApp.Frame(app_);
-			}
-		}
-
-		private void Frames(int n)
-		{
-			for (int i = 0; i < n; i++)
-			{
-				TestApp.Frame(app_);
-			}
-		}
-
 		/// <summary>The main menu's 探検に出発, the area, the stage, the leader as pilot in the first plane, and 出発する.</summary>
 		private void Depart()
 		{
-			Key(KEY.A);
-			Key(KEY.A);
-			Key(KEY.A);
-			Key(KEY.A);
-			TestApp.Frame(app_);
-			Assert.Equal(SubForm.TYPE_ADVENTURE_PLAN, ((SubForm)TopForm()).type_);
-			Key(KEY.Up);
-			Key(KEY.Up);
-			Key(KEY.A);
-			Key(KEY.Down);
-			Key(KEY.Down);
-			Key(KEY.A);
-			// No server: the helpers end in the connection error, and the sortie goes on without one.
-			Until(() => TopForm() is SubForm s && s.type_ == 1);
-			Key(KEY.A);
-			Until(() => TopForm() == apdat_.frmField_);
+			OpenPlan();
+			ChooseTheLeaderAndDepart();
+			ToTheField();
 			TestApp.Frame(app_);
 		}
 

@@ -28,39 +28,6 @@ namespace Tests
 			base.Dispose();
 		}
 
-		private int TopType()
-		{
-			return TopForm() is SubForm f ? f.type_ : -1;
-		}
-
-		private void Frames(int n)
-		{
-			for (int i = 0; i < n; i++)
-			{
-				TestApp.Frame(app_);
-			}
-		}
-
-		/// <summary>Presses A on event talk over the dialog until a dialog of type is on top.</summary>
-		private void Until(int type)
-		{
-			for (int i = 0; i < 40 && TopType() != type; i++)
-			{
-				Key(KEY.A);
-			}
-			Assert.Equal(type, TopType());
-		}
-
-		/// <summary>Frames (with time for a worker) until the condition holds.</summary>
-		private void Until(Func<bool> done)
-		{
-			for (int i = 0; i < 300 && !done(); i++)
-			{
-				System.Threading.Thread.Sleep(10);
-				TestApp.Frame(app_);
-			}
-		}
-
 		/// <summary>The main menu's 格納庫, 持ち物: the item ids its list (全て) shows.</summary>
 		private int[] Belongings()
 		{
@@ -240,27 +207,16 @@ namespace Tests
 		{
 			long potions = apdat_.GetStockItem(1);
 			// 探検に出発, the area, the stage; a 回復薬 loaded, the leader as pilot, 出発する.
-			Key(KEY.A);
-			Key(KEY.A);
-			Key(KEY.A);
-			Key(KEY.A);
-			TestApp.Frame(app_);
-			Assert.Equal(SubForm.TYPE_ADVENTURE_PLAN, TopType());
+			OpenPlan();
 			Key(KEY.Up);
 			Key(KEY.A);
 			Assert.Equal(SubForm.TYPE_INVENTORY_SELECT, TopType());
 			Key(KEY.A);
 			Assert.Equal(SubForm.TYPE_ADVENTURE_PLAN, TopType());
 			Assert.Equal(potions - 1, apdat_.GetStockItem(1));
-			Key(KEY.Up);
-			Key(KEY.A);
 			Key(KEY.Down);
-			Key(KEY.Down);
-			Key(KEY.A);
-			// No server: the helpers end in the connection error, and the sortie goes on without one.
-			Until(() => TopForm() is SubForm s && s.type_ == 1);
-			Key(KEY.A);
-			Until(() => TopForm() == apdat_.frmField_);
+			ChooseTheLeaderAndDepart();
+			ToTheField();
 			Assert.Same(apdat_.frmField_, TopForm());
 			Assert.Equal(potions - 1, apdat_.GetStockItem(1));
 			// 戻る and the leader retreats.

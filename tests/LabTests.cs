@@ -32,28 +32,6 @@ namespace Tests
 			base.Dispose();
 		}
 
-		private int TopType()
-		{
-			return TopForm() is SubForm f ? f.type_ : -1;
-		}
-
-		/// <summary>Presses A on event talk over the dialog until a dialog of type is on top.</summary>
-		private void Until(int type)
-		{
-			for (int i = 0; i < 40 && TopType() != type; i++)
-			{
-				Key(KEY.A);
-			}
-			Assert.Equal(type, TopType());
-		}
-
-		private SubForm Open(SubForm f)
-		{
-			app_.GetFormManager().Push(f);
-			TestApp.Frame(app_);
-			return f;
-		}
-
 		/// <summary>The work's time passes; the base shows its finish.</summary>
 		private void Pass(LaboTask task)
 		{
@@ -62,14 +40,6 @@ namespace Tests
 			Assert.Equal(100, task.GetProgressRatio());
 			TestApp.Frame(app_);
 			TestApp.Frame(app_);
-		}
-
-		private void Frames(int n)
-		{
-			for (int i = 0; i < n; i++)
-			{
-				TestApp.Frame(app_);
-			}
 		}
 
 		[Fact]

@@ -21,16 +21,6 @@ namespace Tests
 			TestApp.Frame(app_);
 		}
 
-		private void Tap(float x, float y)
-		{
-			bririlin.unity.surface.SurfaceManagerBase surfaces = Canvas.GetInstance().GetSurfaceManager();
-			float[] pos = { x, y };
-			app_.PostInput(() => surfaces.OnTouch(new bririlin.unity.surface.MotionEvent(bririlin.unity.surface.MotionEvent.ACTION_DOWN, new[] { 0 }, pos, null)));
-			app_.PostInput(() => surfaces.OnTouch(new bririlin.unity.surface.MotionEvent(bririlin.unity.surface.MotionEvent.ACTION_UP, new[] { 0 }, pos, null)));
-			TestApp.Frame(app_);
-			TestApp.Frame(app_);
-		}
-
 		[Fact]
 		public void TapsOpenTheMenuAndARowAndATapBesideGoesBack()
 		{
@@ -42,6 +32,8 @@ namespace Tests
 			Tap(300, 200);
 			Assert.Equal(2, Top().type_);
 			Tap(300, 200);
+			// The auto save's dialog closes on its next frame.
+			TestApp.Frame(app_);
 			Assert.Same(apdat_.frmGame_, app_.GetFormManager().GetTopForm());
 		}
 

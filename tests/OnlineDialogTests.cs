@@ -19,8 +19,6 @@ namespace Tests
 	{
 		private readonly GameServer.Server server_;
 		private readonly string giftFile_ = System.IO.Path.GetTempFileName();
-		private readonly Queue<string> answers_ = new Queue<string>();
-
 		public OnlineDialogTests()
 		{
 			apdat_.NewGame();
@@ -41,25 +39,15 @@ namespace Tests
 			server_.Start();
 			Environment.SetEnvironmentVariable("BRIRILIN_SERVER", "http://127.0.0.1:" + port + "/");
 			TestApp.Player(null);
-			BririlinPlugin.ask_ = prompt => answers_.Count > 0 ? answers_.Dequeue() : null;
 		}
 
 		public override void Dispose()
 		{
 			server_.Stop();
-			BririlinPlugin.ask_ = prompt => null;
 			Environment.SetEnvironmentVariable("BRIRILIN_SERVER", null);
 			TestApp.Player(null);
 			bririlin.unity.io.Http.errorCode_ = 0;
 			base.Dispose();
-		}
-
-		private SubForm Open(SubForm dialog)
-		{
-			app_.GetFormManager().Push(dialog);
-			TestApp.Frame(app_);
-			TestApp.Frame(app_);
-			return dialog;
 		}
 
 		/// <summary>Frames until the worker of the dialog has ended and its end is read.</summary>
@@ -168,24 +156,14 @@ namespace Tests
 		{
 			RegisterTeam("そよかぜ");
 			int a = BririlinService.GetInstance().GetFriendIdInt();
-			data.Character pupil = new data.Character(0) { name_ = "ミナ" };
-			pupil.NewGame();
-			pupil.type_ = 4;
-			apdat_.AddNewCharacter(pupil);
+			data.Character pupil = AddPupil("ミナ");
 			apdat_.save_.ints[SubForm.TYPE_TOWN] = pupil.id_;
 			// Its plane's gun loaded: a helper with no bullets is not offered.
 			game.Parts gun = new game.Parts(apdat_.partsData_[2]);
 			gun.SetUseMax(10);
 			((game.Airplane)apdat_.airplanes_.ElementAt(0)).parts_[1][0] = gun;
 			// A's sortie with its pupil at hand: the helpers are asked for, one is taken and the departure uploads the pupil.
-			SubForm plan = new SubForm(SubForm.TYPE_ADVENTURE_PLAN) { area_ = apdat_.areaData_[0], stage_ = apdat_.stageData_[0] };
-			Open(plan);
-			plan.qlist1_[0] = new[] { pupil.id_, 0 };
-			Key(KEY.A);
-			Wait(plan);
-			Key(KEY.A);
-			Wait(plan);
-			Assert.Same(apdat_.frmField_, app_.GetFormManager().GetForm(0));
+			Depart(pupil);
 			return a;
 		}
 
@@ -220,11 +198,7 @@ namespace Tests
 			TestApp.Player(null);
 			RegisterTeam("ゆうやけ");
 			apdat_.save_.ints[SubForm.TYPE_TOWN] = -1;
-			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
-			SubForm plan = Open(new SubForm(SubForm.TYPE_ADVENTURE_PLAN) { area_ = apdat_.areaData_[0], stage_ = apdat_.stageData_[0] });
-			plan.qlist1_[0] = new[] { apdat_.GetLeader().id_, 0 };
-			Key(KEY.A);
-			Wait(plan);
+			SubForm plan = AskForHelpers(apdat_.GetLeader());
 			SubForm choice = (SubForm)TopForm();
 			choice.select_ = Array.FindIndex(choice.consortList_, c => c.belongTeamId_ == team);
 			Key(KEY.A);
@@ -590,27 +564,40 @@ namespace Tests
 			Assert.Equal(SubForm.TYPE_CONTACT, Top().type_);
 		}
 
-		/// <summary>A sortie of 草原の入口 by the pilot in the first plane: the helpers asked for, then the departure.</summary>
-		private void Depart(data.Character pilot)
+		/// <summary>探検準備 of 草原の入口 over the base, the pilot in the first plane; 出発する asks for the helpers.</summary>
+		private SubForm AskForHelpers(data.Character pilot)
 		{
 			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
 			SubForm plan = Open(new SubForm(SubForm.TYPE_ADVENTURE_PLAN) { area_ = apdat_.areaData_[0], stage_ = apdat_.stageData_[0] });
 			plan.qlist1_[0] = new[] { pilot.id_, 0 };
 			Key(KEY.A);
 			Wait(plan);
+			return plan;
+		}
+
+		/// <summary>A sortie of 草原の入口 by the pilot in the first plane: the helpers asked for, then the departure.</summary>
+		private void Depart(data.Character pilot)
+		{
+			SubForm plan = AskForHelpers(pilot);
 			Key(KEY.A);
 			Wait(plan);
 			Assert.Same(apdat_.frmField_, app_.GetFormManager().GetForm(0));
+		}
+
+		private data.Character AddPupil(string name)
+		{
+			data.Character pupil = new data.Character(0) { name_ = name };
+			pupil.NewGame();
+			pupil.type_ = 4;
+			apdat_.AddNewCharacter(pupil);
+			return pupil;
 		}
 
 		[Fact]
 		public void WithTheServerStoppedATeamWithAPupilDeparts()
 		{
 			server_.Stop();
-			data.Character pupil = new data.Character(0) { name_ = "ミナ" };
-			pupil.NewGame();
-			pupil.type_ = 4;
-			apdat_.AddNewCharacter(pupil);
+			data.Character pupil = AddPupil("ミナ");
 			// The helpers fail ("通信に失敗しました", A closes it), then the pupil's upload: the team departs all the same.
 			Depart(pupil);
 		}
@@ -634,10 +621,7 @@ namespace Tests
 			data.Character pupil = null;
 			foreach (string name in new[] { "ミナ", "ハル" })
 			{
-				pupil = new data.Character(0) { name_ = name };
-				pupil.NewGame();
-				pupil.type_ = 4;
-				apdat_.AddNewCharacter(pupil);
+				pupil = AddPupil(name);
 				GameDataRecord rec = new GameDataRecord(pupil.pupilNumber_);
 				rec.Add("helper", 1L);
 				rec.Add("gift_gold", name == "ミナ" ? 300L : 200L);

@@ -17,11 +17,8 @@ namespace Tests
 		private const int SOFT1 = 2097152;
 
 		private readonly Character leader_;
-		private readonly Queue<string> answers_ = new Queue<string>();
-
 		public PeopleTests()
 		{
-			BririlinPlugin.ask_ = prompt => answers_.Count > 0 ? answers_.Dequeue() : null;
 			leader_ = new Character(apdat_.characters_.Length);
 			leader_.type_ = 3;
 			leader_.name_ = "ソラ";
@@ -29,12 +26,6 @@ namespace Tests
 			apdat_.AddNewCharacter(leader_);
 			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
 			TestApp.Frame(app_);
-		}
-
-		public override void Dispose()
-		{
-			BririlinPlugin.ask_ = prompt => null;
-			base.Dispose();
 		}
 
 		/// <summary>The main menu, メンバー, 訓練, and the pilot shown first: the training of the leader.</summary>
@@ -87,12 +78,8 @@ namespace Tests
 			Assert.Equal(SubForm.TYPE_CREATE_PUPIL, create.type_);
 			TestApp.Frame(app_);
 			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("弟子の作成"));
-			answers_.Enqueue("ミナ");
-			Key(KEY.A);
-			Assert.Equal("ミナ", create.chara_.name_);
-			Key(KEY.Up);
-			Key(KEY.A);
-			Assert.Equal(1, create.page_);
+			EnterNameAndGoOn("ミナ");
+			Assert.Equal(("ミナ", 1), (create.chara_.name_, create.page_));
 			PlacePointsAndStart();
 			Assert.Equal(id, create.chara_.id_);
 			Assert.Same(create.chara_, apdat_.characters_[id]);

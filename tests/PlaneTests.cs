@@ -23,11 +23,7 @@ namespace Tests
 
 		private SubForm Open(int type, Airplane plane)
 		{
-			SubForm f = new SubForm(type);
-			f.airplane_ = plane;
-			app_.GetFormManager().Push(f);
-			TestApp.Frame(app_);
-			return f;
+			return Open(new SubForm(type) { airplane_ = plane });
 		}
 
 		private Airplane Plane(int index)

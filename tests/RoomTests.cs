@@ -113,12 +113,9 @@ namespace Tests
 			Assert.Equal(2, info.floor_.modelId_);
 			Key(KEY.Right);
 			Key(KEY.A);
-			// The customisation's help runs first, over its list.
-			Assert.Equal(0, Top().type_);
-			Top().Pop();
-			TestApp.Frame(app_);
-			Assert.Equal(34, Top().type_);
-			Assert.Same(info.floor_, Top().floor_);
+			// The customisation's list of this room, under its help.
+			SubForm work = (SubForm)app_.GetFormManager().GetForm(app_.GetFormManager().GetFormsNum() - 2);
+			Assert.Equal((34, info.floor_), (work.type_, work.floor_));
 		}
 
 		// The drone (item 9) takes 30 minutes and brings 3 scrap and a potion.

@@ -12,56 +12,14 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>Settings, how to play, saving and the talk window, on the game's start with a new game.</summary>
-	public class SettingsTests : IDisposable
+	public class SettingsTests : GameTest
 	{
 		private const int SOFT2 = 4194304;
 
-		private GameMain app_;
-		private AppData apdat_;
-
 		public SettingsTests()
 		{
-			app_ = TestApp.StartGame();
-			apdat_ = AppData.GetInstance();
-			Character leader = new Character(0);
-			leader.type_ = 3;
-			leader.name_ = "ソラ";
-			apdat_.AddNewCharacter(leader);
+			AddLeader();
 			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
-		}
-
-		public void Dispose()
-		{
-			TestApp.Restore();
-		}
-
-		private void Key(int key)
-		{
-			Canvas canvas = Canvas.GetInstance();
-			app_.PostInput(() => canvas.KeyClick(key));
-			TestApp.Frame(app_);
-		}
-
-		private void Tap(float x, float y)
-		{
-			SurfaceManagerBase surfaces = Canvas.GetInstance().GetSurfaceManager();
-			float[] pos = { x, y };
-			app_.PostInput(() => surfaces.OnTouch(new MotionEvent(MotionEvent.ACTION_DOWN, new[] { 0 }, pos, null)));
-			app_.PostInput(() => surfaces.OnTouch(new MotionEvent(MotionEvent.ACTION_UP, new[] { 0 }, pos, null)));
-			TestApp.Frame(app_);
-		}
-
-		private SubForm Open(SubForm dialog)
-		{
-			app_.GetFormManager().Push(dialog);
-			TestApp.Frame(app_);
-			TestApp.Frame(app_);
-			return dialog;
-		}
-
-		private object Top()
-		{
-			return app_.GetFormManager().GetTopForm();
 		}
 
 		/// <summary>A new start on the same save folder, as the player's next run.</summary>
@@ -97,7 +55,7 @@ namespace Tests
 			}
 			Assert.Equal(6, settings.GetTouchValue(SubForm.CONFIG_VALUES[0], 0));
 			Key(SOFT2);
-			Assert.Same(apdat_.frmGame_, Top());
+			Assert.Same(apdat_.frmGame_, TopForm());
 			Restart();
 			SubForm again = Open(new SubForm(8));
 			Assert.Equal(6, again.GetTouchValue(SubForm.CONFIG_VALUES[0], 0));
@@ -110,7 +68,7 @@ namespace Tests
 			SubForm settings = Open(new SubForm(8));
 			Tap(180, 115);
 			Assert.Equal(1, settings.GetTouchValue(SubForm.CONFIG_VALUES[2], 0));
-			Assert.Same(settings, Top());
+			Assert.Same(settings, TopForm());
 		}
 
 		[Fact]
@@ -135,7 +93,7 @@ namespace Tests
 			Key(KEY.Right);
 			Assert.Equal(pages - 1, manual.page_);
 			Key(KEY.A);
-			Assert.Same(apdat_.frmGame_, Top());
+			Assert.Same(apdat_.frmGame_, TopForm());
 		}
 
 		[Fact]
@@ -144,9 +102,9 @@ namespace Tests
 			SubForm talk = Open(SubForm.MakeTalkForm(0, new[] { "こんにちは", "よろしく" }, null));
 			Key(KEY.A);
 			Assert.True(talk.textLay_.IsEnd());
-			Assert.Same(talk, Top());
+			Assert.Same(talk, TopForm());
 			Key(KEY.A);
-			Assert.Same(apdat_.frmGame_, Top());
+			Assert.Same(apdat_.frmGame_, TopForm());
 		}
 
 		[Fact]
@@ -160,7 +118,7 @@ namespace Tests
 			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("悲しみ"));
 			Key(KEY.A);
 			Key(KEY.A);
-			Assert.Same(apdat_.frmGame_, Top());
+			Assert.Same(apdat_.frmGame_, TopForm());
 		}
 
 		[Fact]
@@ -169,7 +127,7 @@ namespace Tests
 			SubForm news = Open(SubForm.MakeNews(0, null));
 			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("創刊号"));
 			Key(KEY.A);
-			Assert.Same(apdat_.frmGame_, Top());
+			Assert.Same(apdat_.frmGame_, TopForm());
 			Assert.Equal(1, (int)apdat_.save_.ints[SubForm.TYPE_PAINT_COLOR]);
 		}
 
@@ -182,7 +140,7 @@ namespace Tests
 			Assert.Equal(2, save.saveState_);
 			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("セーブしました"));
 			Key(KEY.A);
-			Assert.Same(apdat_.frmGame_, Top());
+			Assert.Same(apdat_.frmGame_, TopForm());
 			Assert.Equal("4321", (string)apdat_.sysSave_.strs[2 + apdat_.currentSaveSlot_]);
 			Restart();
 			Assert.Equal(4321L, (long)apdat_.save_.lngs[1]);

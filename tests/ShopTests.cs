@@ -38,22 +38,15 @@ namespace Tests
 			base.Dispose();
 		}
 
-		private SubForm Open(SubForm dialog)
+		private SubForm OpenShop(SubForm dialog)
 		{
-			app_.GetFormManager().Push(dialog);
-			TestApp.Frame(app_);
-			TestApp.Frame(app_);
+			Open(dialog);
 			// The medal shop takes no key while its worker reads the store.
 			for (int i = 0; i < 500 && dialog.thState_ == 1; i++)
 			{
 				System.Threading.Thread.Sleep(10);
 			}
 			return dialog;
-		}
-
-		private bool Shows(string text)
-		{
-			return Canvas.GetInstance().GetFrame().Exists(d => d.Contains(text));
 		}
 
 		[Fact]
@@ -63,7 +56,7 @@ namespace Tests
 			apdat_.AddShopGoods(new DataPack(new Item(apdat_.itemData_[3])), 500);
 			apdat_.save_.lngs[1] = 700;
 			long potions = apdat_.GetStockItem(1);
-			SubForm shop = Open(new SubForm(21));
+			SubForm shop = OpenShop(new SubForm(21));
 			Assert.True(Shows("回復薬") && Shows("飛行帽"));
 			Key(KEY.A);
 			Assert.Contains("買いますか", Top().text_);
@@ -91,7 +84,7 @@ namespace Tests
 			apdat_.save_.lngs[1] = 0;
 			SubForm pawn = new SubForm(SubForm.TYPE_PAWN_SHOP);
 			pawn.chara_ = apdat_.characters_[4];
-			Open(pawn);
+			OpenShop(pawn);
 			Assert.True(Shows("飛行帽"));
 			Key(KEY.A);
 			Key(KEY.A);
@@ -105,7 +98,7 @@ namespace Tests
 		public void AMedalPackEndsUnpaidWithTheMedalsUnchanged()
 		{
 			int medals = apdat_.GetMedal();
-			SubForm shop = Open(new SubForm(SubForm.TYPE_MEDAL_SHOP));
+			SubForm shop = OpenShop(new SubForm(SubForm.TYPE_MEDAL_SHOP));
 			TestApp.Frame(app_);
 			Key(KEY.A);
 			TestApp.Frame(app_);
@@ -134,7 +127,7 @@ namespace Tests
 			SubForm buy = new SubForm(SubForm.TYPE_BUY_BILLING_ITEM);
 			buy.billingItem_ = (system.billing.ui.BillingItem)system.billing.MyBilling.GetInstance().GetItemList(false).ElementAt(0);
 			buy.billingItem_.state_ = 1;
-			Open(buy);
+			OpenShop(buy);
 			for (int i = 0; i < 500 && buy.thState_ == 1; i++)
 			{
 				System.Threading.Thread.Sleep(10);
@@ -147,7 +140,7 @@ namespace Tests
 		[Fact]
 		public void APlanRowShowsItsBadgesPerksWhoseNextGoesOnToTheUnpaidPurchase()
 		{
-			SubForm shop = Open(new SubForm(SubForm.TYPE_MEDAL_SHOP));
+			SubForm shop = OpenShop(new SubForm(SubForm.TYPE_MEDAL_SHOP));
 			TestApp.Frame(app_);
 			Key(KEY.A);
 			TestApp.Frame(app_);
@@ -176,7 +169,7 @@ namespace Tests
 			{
 				apdat_.resSound_.sound[i] = new bririlin.unity.ui.SoundBase();
 			}
-			SubForm select = Open(new SubForm(SubForm.TYPE_LOTTERY_SELECT));
+			SubForm select = OpenShop(new SubForm(SubForm.TYPE_LOTTERY_SELECT));
 			for (int i = 0; i < 6; i++)
 			{
 				TestApp.Frame(app_);
@@ -302,7 +295,7 @@ namespace Tests
 			{
 				apdat_.AddStockParts(new Parts(apdat_.partsData_[0]));
 			}
-			Open(new SubForm(21));
+			OpenShop(new SubForm(21));
 			Key(KEY.A);
 			Assert.Equal("持ち物がいっぱいです", Top().text_);
 			Assert.Equal(1000L, (long)apdat_.save_.lngs[1]);
@@ -311,7 +304,7 @@ namespace Tests
 		[Fact]
 		public void MedalGoodsCostTheirMedalsAndAreRefusedWithTooFew()
 		{
-			SubForm shop = Open(new SubForm(SubForm.TYPE_MEDAL_SHOP));
+			SubForm shop = OpenShop(new SubForm(SubForm.TYPE_MEDAL_SHOP));
 			TestApp.Frame(app_);
 			Key(KEY.Down);
 			Key(KEY.A);
@@ -333,7 +326,7 @@ namespace Tests
 			Assert.True(apdat_.GetItem(goods.id_, 0).IsBelongings());
 			Assert.Equal(2 * goods.medalshopBaseCost_, goods.GetMedalCost());
 			goods.lastBuyTime_ -= 3600000L;
-			Open(new SubForm(SubForm.TYPE_MEDAL_SHOP));
+			OpenShop(new SubForm(SubForm.TYPE_MEDAL_SHOP));
 			Assert.Equal(goods.medalshopBaseCost_, goods.GetMedalCost());
 		}
 
@@ -370,19 +363,10 @@ namespace Tests
 			}
 		}
 
-		private void Tap(float x, float y)
-		{
-			bririlin.unity.surface.SurfaceManagerBase surfaces = Canvas.GetInstance().GetSurfaceManager();
-			float[] pos = { x, y };
-			app_.PostInput(() => surfaces.OnTouch(new bririlin.unity.surface.MotionEvent(bririlin.unity.surface.MotionEvent.ACTION_DOWN, new[] { 0 }, pos, null)));
-			app_.PostInput(() => surfaces.OnTouch(new bririlin.unity.surface.MotionEvent(bririlin.unity.surface.MotionEvent.ACTION_UP, new[] { 0 }, pos, null)));
-			TestApp.Frame(app_);
-		}
-
 		[Fact]
 		public void TheMedalShopsHistoryButtonAndTheShortagesMedalBarOpenTheirDialogsByATap()
 		{
-			SubForm shop = Open(new SubForm(SubForm.TYPE_MEDAL_SHOP));
+			SubForm shop = OpenShop(new SubForm(SubForm.TYPE_MEDAL_SHOP));
 			TestApp.Frame(app_);
 			// 「メダルの購入履歴」 under the window.
 			Tap(100, 233);
@@ -391,7 +375,7 @@ namespace Tests
 			Top().Pop(-1);
 			TestApp.Frame(app_);
 			// The shortage's 「青空ﾒﾀﾞﾙをｹﾞｯﾄする」 bar, over the OK that catches the rest of the screen.
-			Open(shop.MakeMedalDialogInfo("青空ﾒﾀﾞﾙが足りません", apdat_.GetMedal() + 1, -1));
+			OpenShop(shop.MakeMedalDialogInfo("青空ﾒﾀﾞﾙが足りません", apdat_.GetMedal() + 1, -1));
 			TestApp.Frame(app_);
 			Tap(120, 70);
 			TestApp.Frame(app_);
@@ -401,7 +385,7 @@ namespace Tests
 		[Fact]
 		public void TheMedalShopsLastRowOpensTheLottery()
 		{
-			Open(new SubForm(SubForm.TYPE_MEDAL_SHOP));
+			OpenShop(new SubForm(SubForm.TYPE_MEDAL_SHOP));
 			TestApp.Frame(app_);
 			Key(KEY.Down);
 			Key(KEY.Down);
@@ -415,7 +399,7 @@ namespace Tests
 			apdat_.save_.lngs[1] = 0;
 			Airplane sold = (Airplane)apdat_.airplanes_.ElementAt(0);
 			int planes = apdat_.airplanes_.Size();
-			Open(new SubForm(SubForm.TYPE_PLANE_SHOP));
+			OpenShop(new SubForm(SubForm.TYPE_PLANE_SHOP));
 			Key(KEY.A);
 			Assert.Equal(SubForm.TYPE_SALEPLANE_LIST, Top().type_);
 			Key(KEY.A);
@@ -471,7 +455,7 @@ namespace Tests
 			Assert.True(apdat_.airplanes_.Size() >= max);
 			SubForm select = new SubForm(SubForm.TYPE_CREATE_FLOOR_SELECT);
 			select.floor_ = apdat_.hangar_.floors_[0][3];
-			Open(select);
+			OpenShop(select);
 			Assert.Equal(1, select.list1_[0]);
 			Key(KEY.A);
 			Assert.Equal(SubForm.TYPE_BUILD_CONFIRM, Top().type_);
@@ -491,7 +475,7 @@ namespace Tests
 			{
 				SubForm buy = new SubForm(SubForm.TYPE_BUY_BILLING_ITEM);
 				buy.billingItem_ = (system.billing.ui.BillingItem)system.billing.MyBilling.GetInstance().GetItemList(false).ElementAt(0);
-				Open(buy);
+				OpenShop(buy);
 				Key(KEY.A);
 				Assert.Equal(SubForm.TYPE_MARKET_NOTES, Top().type_);
 				Assert.True(Shows("1/3"));

@@ -14,46 +14,21 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>The sounds and the debug menu of a new game at its base.</summary>
-	public class SoundDebugTests : IDisposable
+	public class SoundDebugTests : GameTest
 	{
-		private readonly GameMain app_;
-		private readonly AppData apdat_;
-
 		public SoundDebugTests()
 		{
 			AudioSource.played_.Clear();
-			app_ = TestApp.StartGame();
-			apdat_ = AppData.GetInstance();
-			Character leader = new Character(0);
-			leader.type_ = 3;
-			leader.name_ = "ソラ";
-			apdat_.AddNewCharacter(leader);
 			// As a saved team holds its leader.
-			apdat_.members_.AddElement(leader);
+			apdat_.members_.AddElement(AddLeader());
 			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
 			TestApp.Frame(app_);
 		}
 
-		public void Dispose()
+		public override void Dispose()
 		{
 			Config.DEBUG = false;
-			TestApp.Restore();
-		}
-
-		private void Key(int key)
-		{
-			Canvas.GetInstance().KeyClick(key);
-			TestApp.Frame(app_);
-		}
-
-		/// <summary>A touch at the screen point, let go at once, as the player's "tap" gives it.</summary>
-		private void Tap(float x, float y)
-		{
-			float[] pos = { x, y };
-			SurfaceManagerBase surfaces = Canvas.GetInstance().GetSurfaceManager();
-			surfaces.OnTouch(new MotionEvent(MotionEvent.ACTION_DOWN, new[] { 0 }, pos, null));
-			surfaces.OnTouch(new MotionEvent(MotionEvent.ACTION_UP, new[] { 0 }, pos, null));
-			TestApp.Frame(app_);
+			base.Dispose();
 		}
 
 		[Fact]
@@ -121,11 +96,6 @@ namespace Tests
 				Key(KeyPad.KEY_DOWN);
 			}
 			return debug;
-		}
-
-		private bool Shows(string text)
-		{
-			return Canvas.GetInstance().GetFrame().Exists(d => d.Contains(text));
 		}
 
 		[Fact]

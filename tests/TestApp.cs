@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using bririlin.unity.input.constant;
 using bririlin.unity.ui;
 using Xunit;
 
@@ -86,11 +87,15 @@ namespace Tests
     /// <summary>A test of a new game as the player starts it, driven by keys; Dispose puts the folders back.</summary>
     public abstract class GameTest : System.IDisposable
     {
-        protected readonly main.GameMain app_;
-        protected readonly main.AppData apdat_;
+        protected main.GameMain app_;
+        protected main.AppData apdat_;
+
+        /// <summary>The player's answers to the text panels and message boxes, in turn (none left: cancelled).</summary>
+        protected readonly System.Collections.Generic.Queue<string> answers_ = new System.Collections.Generic.Queue<string>();
 
         protected GameTest()
         {
+            bririlin.unity.native.BririlinPlugin.ask_ = prompt => answers_.Count > 0 ? answers_.Dequeue() : null;
             app_ = TestApp.StartGame();
             apdat_ = main.AppData.GetInstance();
         }
@@ -107,6 +112,7 @@ namespace Tests
 
         public virtual void Dispose()
         {
+            bririlin.unity.native.BririlinPlugin.ask_ = prompt => null;
             TestApp.Restore();
         }
 
@@ -126,6 +132,102 @@ namespace Tests
         protected object TopForm()
         {
             return app_.GetFormManager().GetTopForm();
+        }
+
+        protected int TopType()
+        {
+            return TopForm() is form.SubForm f ? f.type_ : -1;
+        }
+
+        /// <summary>A creation's name row: the name given at the text panel, then 次へ (UP, FIRE).</summary>
+        protected void EnterNameAndGoOn(string name)
+        {
+            answers_.Enqueue(name);
+            Key(KEY.A);
+            Key(KEY.Up);
+            Key(KEY.A);
+        }
+
+        /// <summary>A touch at the screen point, let go at once, as the player's "tap" gives it, and a frame.</summary>
+        protected void Tap(float x, float y)
+        {
+            bririlin.unity.surface.SurfaceManagerBase surfaces = Canvas.GetInstance().GetSurfaceManager();
+            float[] pos = { x, y };
+            app_.PostInput(() => surfaces.OnTouch(new bririlin.unity.surface.MotionEvent(bririlin.unity.surface.MotionEvent.ACTION_DOWN, new[] { 0 }, pos, null)));
+            app_.PostInput(() => surfaces.OnTouch(new bririlin.unity.surface.MotionEvent(bririlin.unity.surface.MotionEvent.ACTION_UP, new[] { 0 }, pos, null)));
+            TestApp.Frame(app_);
+        }
+
+        /// <summary>The dialog pushed over the top, and two frames.</summary>
+        protected form.SubForm Open(form.SubForm dialog)
+        {
+            app_.GetFormManager().Push(dialog);
+            TestApp.Frame(app_);
+            TestApp.Frame(app_);
+            return dialog;
+        }
+
+        protected void Frames(int n)
+        {
+            for (int i = 0; i < n; i++)
+            {
+                TestApp.Frame(app_);
+            }
+        }
+
+        /// <summary>Presses A on event talk over the dialog until a dialog of type is on top.</summary>
+        protected void Until(int type)
+        {
+            for (int i = 0; i < 40 && TopType() != type; i++)
+            {
+                Key(KEY.A);
+            }
+            Xunit.Assert.Equal(type, TopType());
+        }
+
+        /// <summary>Frames (with time for a worker) until the condition holds.</summary>
+        protected void Until(System.Func<bool> done)
+        {
+            for (int i = 0; i < 300 && !done(); i++)
+            {
+                System.Threading.Thread.Sleep(10);
+                TestApp.Frame(app_);
+            }
+        }
+
+        protected bool Shows(string text)
+        {
+            return Canvas.GetInstance().GetFrame().Exists(d => d.Contains(text));
+        }
+
+        /// <summary>From the base: the main menu's 探検に出発, the area and the stage open 探検準備.</summary>
+        protected void OpenPlan()
+        {
+            Key(KEY.A);
+            Key(KEY.A);
+            Key(KEY.A);
+            Key(KEY.A);
+            TestApp.Frame(app_);
+            Xunit.Assert.Equal(form.SubForm.TYPE_ADVENTURE_PLAN, TopType());
+        }
+
+        /// <summary>探検準備 from its 出発する row: the leader as the first slot's pilot, then 出発する.</summary>
+        protected void ChooseTheLeaderAndDepart()
+        {
+            Key(KEY.Up);
+            Key(KEY.Up);
+            Key(KEY.A);
+            Key(KEY.Down);
+            Key(KEY.Down);
+            Key(KEY.A);
+        }
+
+        /// <summary>No server: the helpers end in the connection error, and the sortie goes on to the field without one.</summary>
+        protected void ToTheField()
+        {
+            Until(() => TopForm() is form.SubForm s && s.type_ == 1);
+            Key(KEY.A);
+            Until(() => TopForm() == apdat_.frmField_);
         }
     }
 }
