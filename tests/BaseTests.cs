@@ -18,12 +18,9 @@ namespace Tests
 
 		public BaseTests()
 		{
-			leader_ = new Character(0);
-			leader_.type_ = 3;
-			leader_.name_ = "ソラ";
+			leader_ = AddLeader();
 			leader_.NewGame();
 			leader_.ChangeJob(0, false);
-			apdat_.AddNewCharacter(leader_);
 			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
 			TestApp.Frame(app_);
 		}

@@ -24,11 +24,7 @@ namespace Tests
 				resident.NewGame();
 				apdat_.AddNewCharacter(resident);
 			}
-			Character leader = new Character(0);
-			leader.NewGame();
-			leader.type_ = 3;
-			leader.name_ = "ソラ";
-			apdat_.AddNewCharacter(leader);
+			AddLeader().NewGame();
 			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
 			TestApp.Frame(app_);
 		}

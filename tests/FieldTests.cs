@@ -20,12 +20,7 @@ namespace Tests
 
 		public FieldTests()
 		{
-			leader_ = new Character(0);
-			leader_.type_ = 3;
-			leader_.name_ = "ソラ";
-			apdat_.AddNewCharacter(leader_);
-			apdat_.members_.AddElement(leader_);
-			leader_.ChangeState(2);
+			leader_ = AddLeader();
 			// Airplane's members are another issue's: the plan starts with the plane out of the list.
 			plane_ = (Airplane)apdat_.airplanes_.ElementAt(0);
 			apdat_.airplanes_.RemoveAllElements();

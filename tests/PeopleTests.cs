@@ -19,11 +19,8 @@ namespace Tests
 		private readonly Character leader_;
 		public PeopleTests()
 		{
-			leader_ = new Character(apdat_.characters_.Length);
-			leader_.type_ = 3;
-			leader_.name_ = "ソラ";
+			leader_ = AddLeader();
 			leader_.NewGame();
-			apdat_.AddNewCharacter(leader_);
 			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
 			TestApp.Frame(app_);
 		}

@@ -19,8 +19,7 @@ namespace Tests
 		public SoundDebugTests()
 		{
 			AudioSource.played_.Clear();
-			// As a saved team holds its leader.
-			apdat_.members_.AddElement(AddLeader());
+			AddLeader();
 			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
 			TestApp.Frame(app_);
 		}
