@@ -24,11 +24,7 @@ namespace Tests
 				resident.NewGame();
 				apdat_.AddNewCharacter(resident);
 			}
-			Character leader = new Character(0);
-			leader.NewGame();
-			leader.type_ = 3;
-			leader.name_ = "ソラ";
-			apdat_.AddNewCharacter(leader);
+			AddLeader().NewGame();
 			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
 			TestApp.Frame(app_);
 		}
@@ -40,48 +36,12 @@ namespace Tests
 			base.Dispose();
 		}
 
-		private bool Shows(string text)
-		{
-			return Canvas.GetInstance().GetFrame().Exists(d => d.Contains(text));
-		}
-
-		/// <summary>Frames (with time for the worker) until the condition holds.</summary>
-		private void Until(Func<bool> done)
-		{
-			for (int i = 0; i < 300 && !done(); i++)
-			{
-				System.Threading.Thread.Sleep(10);
-				TestApp.Frame(app_);
-			}
-		}
-
-		private void Frames(int n)
-		{
-			for (int i = 0; i < n; i++)
-			{
-				TestApp.Frame(app_);
-			}
-		}
-
 		/// <summary>The main menu's 探検に出発, the area, the stage, the leader as pilot in the first plane, and 出発する.</summary>
 		private void Depart()
 		{
-			Key(KEY.A);
-			Key(KEY.A);
-			Key(KEY.A);
-			Key(KEY.A);
-			TestApp.Frame(app_);
-			Assert.Equal(SubForm.TYPE_ADVENTURE_PLAN, ((SubForm)TopForm()).type_);
-			Key(KEY.Up);
-			Key(KEY.Up);
-			Key(KEY.A);
-			Key(KEY.Down);
-			Key(KEY.Down);
-			Key(KEY.A);
-			// No server: the helpers end in the connection error, and the sortie goes on without one.
-			Until(() => TopForm() is SubForm s && s.type_ == 1);
-			Key(KEY.A);
-			Until(() => TopForm() == apdat_.frmField_);
+			OpenPlan();
+			ChooseTheLeaderAndDepart();
+			ToTheField();
 			TestApp.Frame(app_);
 		}
 
@@ -190,14 +150,17 @@ namespace Tests
 		}
 
 		[Fact]
-		public void ARetreatShowsTheTripsTurnsAndKeepsNoBestTurns()
+		public void ARetreatEndsInAFailedResultWithTheTripsTurnsAndKeepsNoBestTurns()
 		{
 			Depart();
 			Key(KEY.Right);
 			Key(KEY.Left);
 			Key(SOFT2);
 			Frames(5);
+			Assert.Equal(SubForm.TYPE_ESCAPE_SELECT, ((SubForm)TopForm()).type_);
 			Key(KEY.A);
+			TestApp.Frame(app_);
+			Assert.Equal((32, "撤退しました"), (((SubForm)TopForm()).type_, ((SubForm)TopForm()).text_));
 			SubForm result = null;
 			for (int i = 0; i < 100 && result == null; i++)
 			{
@@ -205,9 +168,9 @@ namespace Tests
 				Frames(10);
 				result = TopForm() is SubForm s && s.type_ == SubForm.TYPE_ADVENTURE_RESULT ? s : null;
 			}
-			Assert.Equal(2, result.qlist2_[0][0]);
+			Assert.Equal((1, 2), (result.arg1_, result.qlist2_[0][0]));
 			CloseAllToTheBase();
-			Assert.Equal(-1, apdat_.stageData_[0].highscoreTurn_);
+			Assert.Equal((-1, 0), (apdat_.stageData_[0].highscoreTurn_, apdat_.stageData_[0].clearCnt_));
 		}
 
 		[Fact]

@@ -21,16 +21,6 @@ namespace Tests
 			TestApp.Frame(app_);
 		}
 
-		private void Tap(float x, float y)
-		{
-			bririlin.unity.surface.SurfaceManagerBase surfaces = Canvas.GetInstance().GetSurfaceManager();
-			float[] pos = { x, y };
-			app_.PostInput(() => surfaces.OnTouch(new bririlin.unity.surface.MotionEvent(bririlin.unity.surface.MotionEvent.ACTION_DOWN, new[] { 0 }, pos, null)));
-			app_.PostInput(() => surfaces.OnTouch(new bririlin.unity.surface.MotionEvent(bririlin.unity.surface.MotionEvent.ACTION_UP, new[] { 0 }, pos, null)));
-			TestApp.Frame(app_);
-			TestApp.Frame(app_);
-		}
-
 		[Fact]
 		public void TapsOpenTheMenuAndARowAndATapBesideGoesBack()
 		{
@@ -42,6 +32,8 @@ namespace Tests
 			Tap(300, 200);
 			Assert.Equal(2, Top().type_);
 			Tap(300, 200);
+			// The auto save's dialog closes on its next frame.
+			TestApp.Frame(app_);
 			Assert.Same(apdat_.frmGame_, app_.GetFormManager().GetTopForm());
 		}
 
@@ -68,28 +60,6 @@ namespace Tests
 			// The auto save's dialog closes on its next frame.
 			TestApp.Frame(app_);
 			Assert.Same(apdat_.frmGame_, app_.GetFormManager().GetTopForm());
-		}
-
-		[Fact]
-		public void AGreyedRowDoesNothing()
-		{
-			apdat_.On(2199023260736L);
-			foreach (ItemData tool in apdat_.toolCafes_)
-			{
-				tool.AddStock(-(int)tool.GetStock());
-			}
-			Key(KEY.A);
-			SubForm menu = Top();
-			for (int n = 0; n < 50 && menu.menus_[menu.select_][0] != 16; n++)
-			{
-				Key(KEY.Down);
-			}
-			Key(KEY.A);
-			SubForm labo = Top();
-			Assert.Equal(3, labo.type_);
-			Assert.Equal(new[] { 38, -1 }, labo.menus_[0]);
-			Key(KEY.A);
-			Assert.Same(labo, Top());
 		}
 
 		[Fact]

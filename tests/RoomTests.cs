@@ -113,12 +113,9 @@ namespace Tests
 			Assert.Equal(2, info.floor_.modelId_);
 			Key(KEY.Right);
 			Key(KEY.A);
-			// The customisation's help runs first, over its list.
-			Assert.Equal(0, Top().type_);
-			Top().Pop();
-			TestApp.Frame(app_);
-			Assert.Equal(34, Top().type_);
-			Assert.Same(info.floor_, Top().floor_);
+			// The customisation's list of this room, under its help.
+			SubForm work = (SubForm)app_.GetFormManager().GetForm(app_.GetFormManager().GetFormsNum() - 2);
+			Assert.Equal((34, info.floor_), (work.type_, work.floor_));
 		}
 
 		// The drone (item 9) takes 30 minutes and brings 3 scrap and a potion.
@@ -126,6 +123,9 @@ namespace Tests
 		public void AToolUsedAtTheToolCafeBringsItsItemsOnceItsTimeHasPassed()
 		{
 			ItemData drone = apdat_.itemData_[9];
+			// A medal is worth an hour everywhere.
+			Assert.Equal(0L, drone.GetUseItemTime(1));
+			Assert.Equal(Math.Max(0L, apdat_.floorData_[4].GetBuildTimeLength(0) - LaboTask.MEDAL_TIME), apdat_.floorData_[4].GetBuildTimeLength(1));
 			apdat_.AddStockItem(9, 0, 1);
 			long drones = drone.GetStock();
 			long scrap = apdat_.itemData_[2].GetStock();
@@ -141,6 +141,9 @@ namespace Tests
 			select = new SubForm(SubForm.TYPE_USE_TOOL_SELECT);
 			apdat_.frmGame_.Push(select);
 			TestApp.Frame(app_);
+			Graphics g = new Graphics();
+			select.Draw(g);
+			Assert.Contains(g.drawn_, d => d.Contains("\"0:30:00\"") || d.Contains("\"0:29:59\""));
 			// Not yet: the cafe's list takes no tap on the running tool.
 			Key(KEY.A);
 			Assert.Same(select, Top());
@@ -163,28 +166,6 @@ namespace Tests
 			TestApp.Frame(app_);
 			Assert.Empty(apdat_.frmGame_.GetRoomObjects(2, 0));
 			Assert.Equal(2, apdat_.pubObjects_.Size());
-		}
-
-		[Fact]
-		public void TheToolCafesTimerShowsTheTimeLeftAndAMedalIsWorthAnHourEverywhere()
-		{
-			ItemData drone = apdat_.itemData_[9];
-			Assert.Equal(0L, drone.GetUseItemTime(1));
-			Assert.Equal(Math.Max(0L, apdat_.floorData_[4].GetBuildTimeLength(0) - LaboTask.MEDAL_TIME), apdat_.floorData_[4].GetBuildTimeLength(1));
-			apdat_.AddStockItem(9, 0, 1);
-			apdat_.frmGame_.Push(new SubForm(SubForm.TYPE_USE_TOOL_SELECT));
-			TestApp.Frame(app_);
-			Key(KEY.A);
-			Key(KEY.A);
-			TestApp.Frame(app_);
-			Assert.Equal(9, (int)apdat_.save_.ints[SubForm.TYPE_ADD_FLOOR]);
-			SubForm select = new SubForm(SubForm.TYPE_USE_TOOL_SELECT);
-			apdat_.frmGame_.Push(select);
-			TestApp.Frame(app_);
-			Graphics g = new Graphics();
-			select.Draw(g);
-			// The drone takes 30 minutes.
-			Assert.Contains(g.drawn_, d => d.Contains("\"0:30:00\"") || d.Contains("\"0:29:59\""));
 		}
 
 		[Fact]

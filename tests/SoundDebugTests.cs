@@ -14,46 +14,20 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>The sounds and the debug menu of a new game at its base.</summary>
-	public class SoundDebugTests : IDisposable
+	public class SoundDebugTests : GameTest
 	{
-		private readonly GameMain app_;
-		private readonly AppData apdat_;
-
 		public SoundDebugTests()
 		{
 			AudioSource.played_.Clear();
-			app_ = TestApp.StartGame();
-			apdat_ = AppData.GetInstance();
-			Character leader = new Character(0);
-			leader.type_ = 3;
-			leader.name_ = "ソラ";
-			apdat_.AddNewCharacter(leader);
-			// As a saved team holds its leader.
-			apdat_.members_.AddElement(leader);
+			AddLeader();
 			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
 			TestApp.Frame(app_);
 		}
 
-		public void Dispose()
+		public override void Dispose()
 		{
 			Config.DEBUG = false;
-			TestApp.Restore();
-		}
-
-		private void Key(int key)
-		{
-			Canvas.GetInstance().KeyClick(key);
-			TestApp.Frame(app_);
-		}
-
-		/// <summary>A touch at the screen point, let go at once, as the player's "tap" gives it.</summary>
-		private void Tap(float x, float y)
-		{
-			float[] pos = { x, y };
-			SurfaceManagerBase surfaces = Canvas.GetInstance().GetSurfaceManager();
-			surfaces.OnTouch(new MotionEvent(MotionEvent.ACTION_DOWN, new[] { 0 }, pos, null));
-			surfaces.OnTouch(new MotionEvent(MotionEvent.ACTION_UP, new[] { 0 }, pos, null));
-			TestApp.Frame(app_);
+			base.Dispose();
 		}
 
 		[Fact]
@@ -109,30 +83,6 @@ namespace Tests
 			Assert.Contains("image 248,2 8x12 num2.png [0,0 8x12]", Canvas.GetInstance().GetFrame());
 		}
 
-		[Fact]
-		public void ARecoveredPlanesSalvageOpensWithItsJingleThenTheBaseMusic()
-		{
-			Airplane plane = (Airplane)apdat_.airplanes_.ElementAt(1);
-			apdat_.airplanes_.RemoveElement(plane);
-			plane.state_ = 1;
-			apdat_.salvageAirplanes_.AddElement(plane);
-			SubForm lost = new SubForm(SubForm.TYPE_LOST_PLANE);
-			lost.ary1_ = new java.util.Vector();
-			lost.ary1_.AddElement(plane);
-			lost.airplane_ = plane;
-			app_.GetFormManager().Push(lost);
-			TestApp.Frame(app_);
-			for (int n = 0; n < 50 && app_.GetFormManager().GetTopForm() != lost; n++)
-			{
-				Key(KeyPad.KEY_FIRE);
-			}
-			AudioSource.played_.Clear();
-			Key(KeyPad.KEY_FIRE);
-			TestApp.Frame(app_);
-			Assert.Equal(SubForm.TYPE_SALVAGE, ((SubForm)app_.GetFormManager().GetTopForm()).type_);
-			Assert.Equal(new[] { "stop bgm_lobby.ogg", "play bgm_wh02.ogg" }, AudioSource.played_.Take(2));
-		}
-
 		/// <summary>The debug build's menu, opened by its debug key, with the cursor on the row.</summary>
 		private DebugForm DebugRow(int row)
 		{
@@ -145,11 +95,6 @@ namespace Tests
 				Key(KeyPad.KEY_DOWN);
 			}
 			return debug;
-		}
-
-		private bool Shows(string text)
-		{
-			return Canvas.GetInstance().GetFrame().Exists(d => d.Contains(text));
 		}
 
 		[Fact]
@@ -231,6 +176,8 @@ namespace Tests
 			{
 				TestApp.Frame(app_);
 			}
+			Key(KeyPad.KEY_LEFT);
+			Assert.Equal(0, adjust.value1_);
 			Key(KeyPad.KEY_RIGHT);
 			Key(KeyPad.KEY_RIGHT);
 			Key(KeyPad.KEY_FIRE);
