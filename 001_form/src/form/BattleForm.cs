@@ -212,7 +212,8 @@ public partial class BattleForm : MyFormBase {
 				int x = r[0]+(int)(f.x_-commandView_[1].camera_[0]);
 				g.SetColor(255, 255, 255);
 				g.DrawString(f.GetName(), x, r[1]+(int)f.y_+18, Graphics.HCENTER);
-				StatusBox.DrawStatusBar(g, x-20, r[1]+(int)f.y_+44, f.GetStatus(0), f.GetStatusLimit(0)[1], 40, 0);
+				g.DrawString(""+f.GetStatus(0), x+StatusBox.BAR_WIDTH/2, r[1]+(int)f.y_+34, Graphics.RIGHT);
+				StatusBox.DrawStatusBar(g, x-StatusBox.BAR_WIDTH/2, r[1]+(int)f.y_+44, f.GetStatus(0), f.GetStatusLimit(0)[1], f.GetStatusLimit(0)[1], 0);
 			}
 		}
 		if(activeUnit_!=null && state_==3) {

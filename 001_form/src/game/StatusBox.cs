@@ -10,6 +10,8 @@ namespace game
 		public static readonly int[] STATUSTABLE = { 0, 1 };
 		/// <summary>Per STATUSTABLE row: {icon sprite of resField_, number font of resCom_}.</summary>
 		public static int[][] STATUSSEB = { new int[] { 21, 20 }, new int[] { 22, 20 } };
+		/// <summary>A status bar's width in pixels.</summary>
+		public const int BAR_WIDTH = 20;
 
 		private game.field.FieldUnit unit_;
 		// Per STATUSTABLE row, the frames its bar still flashes.
@@ -36,15 +38,13 @@ namespace game
 			}
 		}
 
-		/// <summary>The bar of value out of max, drawMax pixels wide at full, with its number.</summary>
+		/// <summary>The bar of value (at most max), BAR_WIDTH pixels at drawMax; the callers draw the number.</summary>
 		public static void DrawStatusBar(Graphics g, int x, int y, int value, int max, int drawMax, int status)
 		{
 			g.SetColor(40, 40, 40);
-			g.FillRect(x, y, drawMax, 4);
+			g.FillRect(x, y, BAR_WIDTH, 4);
 			g.SetColor(status == 0 ? Graphics.GetColorOfRGB(80, 220, 80) : Graphics.GetColorOfRGB(80, 160, 255));
-			g.FillRect(x, y, max <= 0 ? 0 : drawMax * Math.Max(value, 0) / max, 4);
-			g.SetColor(255, 255, 255);
-			g.DrawString("" + value, x + drawMax, y - 10, Graphics.RIGHT);
+			g.FillRect(x, y, drawMax <= 0 ? 0 : BAR_WIDTH * Math.Min(Math.Max(value, 0), max) / drawMax, 4);
 		}
 
 		/// <summary>Flashes the bar of a status that changed.</summary>
@@ -76,11 +76,12 @@ namespace game
 			for (int i = 0; i < STATUSTABLE.Length; i++)
 			{
 				int s = STATUSTABLE[i];
-				DrawStatusBar(g, x, y + 24 + i * 14, f.GetStatus(s), f.GetStatusLimit(s)[1], 60, s);
+				DrawStatusBar(g, x, y + 24 + i * 14, f.GetStatus(s), f.GetStatusLimit(s)[1], f.GetStatusLimit(s)[1], s);
+				g.SetColor(255, 255, 255);
+				g.DrawString("" + f.GetStatus(s), x + BAR_WIDTH, y + 14 + i * 14, Graphics.RIGHT);
 				if (effect_[i] > 0)
 				{
-					g.SetColor(255, 255, 255);
-					g.DrawRect(x - 1, y + 23 + i * 14, 62, 6);
+					g.DrawRect(x - 1, y + 23 + i * 14, BAR_WIDTH + 2, 6);
 				}
 			}
 		}
