@@ -562,9 +562,12 @@ namespace form
 			return f;
 		}
 
+		/// <summary>A form placed at (x_, y_) draws from there; a menu places its rows itself (DrawMenu).</summary>
 		public override void Draw(Graphics g)
 		{
+			g.PushOrigin(IsMenu() ? 0 : x_, IsMenu() ? 0 : y_);
 			_draw(g);
+			g.PopOrigin();
 		}
 
 		public override bool Update()
