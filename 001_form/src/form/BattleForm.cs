@@ -681,7 +681,7 @@ public partial class BattleForm : MyFormBase {
 			b.baseH_ = b.h_ = pos[2];
 			b.depth_ = pos[3];
 			b.hitPoint_ = new float[]{pos[0], pos[1], pos[2]};
-			b.hitStruckOffset_ = new float[][]{new float[]{0, 0, 0, pos[3]}};
+			b.hitStruckOffset_ = new float[][]{new float[]{pos[0], pos[1], pos[2], pos[3]}};
 			b.speed_ = 10f;
 			// The shot comes in from the shooter's side.
 			b.move_ = new float[]{unit.GetGroupType()==0 ? b.speed_ : -b.speed_, 0, 0};
