@@ -203,6 +203,7 @@ public partial class BattleForm : MyFormBase {
 		}
 		if(commandView_[1].visible_) {
 			int[] r = commandView_[1].GetViewRect();
+			g.PushClip(r[0], r[1], r[2], r[3]);
 			for(int i=0;i<groups_[1].units_.Length;i++) {
 				FieldUnit u = groups_[1].units_[i];
 				if(u==null || u.fighter_.state_==3) {
@@ -215,6 +216,7 @@ public partial class BattleForm : MyFormBase {
 				g.DrawString(""+f.GetStatus(0), x+StatusBox.BAR_WIDTH/2, r[1]+(int)f.y_+34, Graphics.RIGHT);
 				StatusBox.DrawStatusBar(g, x-StatusBox.BAR_WIDTH/2, r[1]+(int)f.y_+44, f.GetStatus(0), f.GetStatusLimit(0)[1], f.GetStatusLimit(0)[1], 0);
 			}
+			g.PopClip();
 		}
 		if(activeUnit_!=null && state_==3) {
 			g.SetColor(255, 255, 0);
@@ -785,7 +787,7 @@ public partial class BattleForm : MyFormBase {
 		if(unit.GetGroupType()==0) {
 			return new int[]{30+(slot%2)*30, 50+slot*36, 0};
 		}
-		return new int[]{VIEW_W-BORDERRIGHT_WIDTH/2-(slot%2)*24, 50+slot*36, 0};
+		return new int[]{BORDERRIGHT_WIDTH/2-(slot%2)*24, 50+slot*36, 0};
 		}
 
 	private int[] GetBattleMapUnitOffset(FieldUnit unit) {
