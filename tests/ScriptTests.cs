@@ -184,6 +184,10 @@ namespace Tests
 			apdat_.stageData_[0].clearCnt_ = (int)explorer.acquireValues_[0];
 			TestApp.Frame(app_);
 			Assert.Equal(SubForm.TYPE_ACQUIRE_DECORATION, Top().type_);
+			TestApp.Frame(app_);
+			TestApp.Frame(app_);
+			// Its picture, drawn into itself each frame, holds itself once.
+			Assert.DoesNotContain(Top().offscreen_.Image.drawn_, line => line.StartsWith("  "));
 			Assert.Equal(0, explorer.acquireRank_);
 			CloseAll();
 			Assert.Equal(1, explorer.acquireRank_);

@@ -48,7 +48,7 @@ namespace bririlin.unity.graphics
 			new Offscreen(image).Draw(method, null, 0, 0);
 		}
 
-		/// <summary>The image, rendered first when due; a render method reading it gets it as it is.</summary>
+		/// <summary>The image, rendered first when due; a render method reading it gets it as last finished.</summary>
 		public Image Image
 		{
 			get
@@ -80,6 +80,9 @@ namespace bririlin.unity.graphics
 			Graphics g = new Graphics(false);
 			g.SetOrigin(-x, -y);
 			rendering_ = true;
+			// A render drawing the image gets it as last finished; its draws are printed where it is shown, not again inside it.
+			System.Collections.Generic.List<string> finished = image_.drawn_;
+			image_.drawn_ = null;
 			try
 			{
 				bool drawn = first != null && first(g, this);
@@ -103,6 +106,7 @@ namespace bririlin.unity.graphics
 			}
 			finally
 			{
+				image_.drawn_ = image_.drawn_ ?? finished;
 				rendering_ = false;
 			}
 		}
