@@ -36,7 +36,7 @@ namespace Tests
             Assert.Equal("hello", Text("msg.txt"));
             Assert.Null(AssetReader.GetData("none.txt"));
             byte[] buf = new byte[8];
-            Assert.Equal(5, AssetReader.GetInputStream("msg.txt").Read(buf));
+            Assert.Equal(5, AssetReader.GetInputStream("msg.txt").Read(buf, 0, buf.Length));
             Assert.Null(AssetReader.GetInputStream("none.txt"));
         }
 

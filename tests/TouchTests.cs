@@ -30,7 +30,7 @@ namespace Tests
 			manager.BeginTouchRegist(null);
 			foreach (TouchComponent c in components)
 			{
-				surface.AddTouchComponent(c.id, c.x, c.y, c.width, c.height, c.value, c.option);
+				surface.AddTouchComponent(c.id, c.x_, c.y_, c.width_, c.height_, c.value, c.option_);
 			}
 			manager.EndTouchRegist(null);
 			return (manager, surface);

@@ -60,7 +60,6 @@ namespace UnityEngine
 
     public enum RuntimePlatform
     {
-        WindowsEditor,
         LinuxPlayer,
         Android,
         IPhonePlayer,

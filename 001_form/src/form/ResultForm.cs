@@ -24,9 +24,6 @@ namespace form
 
 		private FormBase field_;
 		private int mode_;
-		private AreaData area_;
-		private StageData stage_;
-		private Quest quest_;
 		private int exp_;
 		private readonly List<Member> members_ = new List<Member>();
 		private readonly List<DataPack> bossItems_ = new List<DataPack>();
@@ -132,9 +129,6 @@ namespace form
 		{
 			field_ = field;
 			mode_ = mode;
-			area_ = area;
-			stage_ = stage;
-			quest_ = quest;
 		}
 
 		public void AddUnit(FieldUnit unit, int exp)

@@ -11,7 +11,6 @@ namespace form
 		// The frames the landing takes.
 		private const int LANDING_FRAMES = 40;
 
-		public int mode_;
 		public Airplane airplane_;
 		private int frame_;
 
@@ -23,7 +22,6 @@ namespace form
 		public RunwayForm(int mode)
 			: this()
 		{
-			mode_ = mode;
 		}
 
 		public override bool Init()

@@ -565,17 +565,10 @@ namespace game
 			return pilot_ != null && pilot_.useAuraType_ == type ? pilot_.auraLevel_ : -1;
 		}
 
-		/// <summary>What the fighter is doing (phase; 2 and 3 being hit by from); a weapon it fires itself is its last arms.</summary>
+		/// <summary>The weapon of the fighter's action (from: who fires it); a weapon it fires itself is its last arms.</summary>
 		public void SetActionInfo(data.SkillData skill, int skillLevel, Parts arms, data.ItemData item, int auraLevel, Fighter from, int armsCategory, int phase)
 		{
-			actionSkill_ = skill;
-			actionSkillLevel_ = skillLevel;
 			actionArms_ = arms;
-			actionItem_ = item;
-			actionAuraLevel_ = auraLevel;
-			actionFrom_ = from;
-			actionArmsCategory_ = armsCategory;
-			actionPhase_ = phase;
 			if (arms != null && (from == null || from == this))
 			{
 				lastArms_ = arms;
@@ -584,14 +577,7 @@ namespace game
 
 		// The speck of a weapon's rounds a shot (連射, PartsData.SPECKNAMES).
 		private const int PARTS_SPECK_RAPID = 13;
-		public data.SkillData actionSkill_;
-		public int actionSkillLevel_;
 		public Parts actionArms_;
-		public data.ItemData actionItem_;
-		public int actionAuraLevel_;
-		public Fighter actionFrom_;
-		public int actionArmsCategory_;
-		public int actionPhase_;
 
 		public bool CheckUsableSkill(data.SkillData skill, bool field, Card card, data.ItemData item)
 		{

@@ -12,10 +12,6 @@ namespace game
 		public string teamName_;
 		public data.Character[] members_;
 
-		public LobbyPlayer()
-		{
-		}
-
 		/// <summary>
 		/// A team from its challenge record (t_gamedata_chal): t_user.name and s_info, the skill
 		/// selection then "|name,gender,head,job,level,skills" a member, skills "id@level&amp;-1&amp;...".

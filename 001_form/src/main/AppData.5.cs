@@ -163,11 +163,6 @@ namespace main
 			g.PopMatrix();
 		}
 
-		public void DrawAirplane(Graphics g, int x, int y, int a, int b, Airplane plane, int c, int d, Character pilot, int frame, int scale, bool e, int f, bool h)
-		{
-			DrawAirplane(g, x, y, a, b, plane.GetData(), c, d, pilot, frame, scale, e, f, h);
-		}
-
 		/// <summary>The plane at x, y cut to the box left, top, right, bottom.</summary>
 		public void DrawScaledAirplane(Graphics g, int x, int y, Airplane plane, int a, int left, int top, int right, int bottom, bool b, int c)
 		{

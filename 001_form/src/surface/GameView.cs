@@ -123,10 +123,10 @@ namespace surface
 			}
 			TouchComponent c = evt.component;
 			Canvas canvas = Canvas.GetInstance();
-			bool pressed = ApplyTouchValue(c.value) | ApplyTouchValue(c.option.extendValues);
-			if (c.option.keys != null)
+			bool pressed = ApplyTouchValue(c.value) | ApplyTouchValue(c.option_.extendValues_);
+			if (c.option_.keys_ != null)
 			{
-				foreach (int key in c.option.keys)
+				foreach (int key in c.option_.keys_)
 				{
 					canvas.KeyClick(key);
 				}

@@ -81,12 +81,10 @@ namespace bririlin.unity.form
 	public class AppEvent
 	{
 		public readonly AppEventType Type;
-		public readonly object[] Args;
 
 		public AppEvent(AppEventType type, object[] args)
 		{
 			Type = type;
-			Args = args;
 		}
 	}
 }

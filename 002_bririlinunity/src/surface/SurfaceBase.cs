@@ -133,17 +133,17 @@ namespace bririlin.unity.surface
 
 		private static long Area(TouchComponent c)
 		{
-			int[] m = c.option.margin;
-			return (long)(c.width + m[0] + m[1]) * (c.height + m[2] + m[3]);
+			int[] m = c.option_.margin_;
+			return (long)(c.width_ + m[0] + m[1]) * (c.height_ + m[2] + m[3]);
 		}
 
-		internal void Press(int pointer, TouchComponent component, float x, float y)
+		internal void Press(int pointer, TouchComponent component)
 		{
 			Touch touch = new Touch();
 			touch.component_ = component;
 			touch.inside_ = true;
 			touches_[pointer] = touch;
-			Send(component, TouchEvent.PRESS, x, y);
+			Send(component, TouchEvent.PRESS);
 		}
 
 		/// <summary>
@@ -161,13 +161,13 @@ namespace bririlin.unity.surface
 			touch.inside_ = touch.component_.Is(hit);
 			if (hit != null && !touch.inside_ && Slides(touch.component_) && Slides(hit))
 			{
-				Send(touch.component_, TouchEvent.CANCEL, x, y);
+				Send(touch.component_, TouchEvent.CANCEL);
 				touch.component_ = hit;
 				touch.inside_ = true;
-				Send(hit, TouchEvent.PRESS, x, y);
+				Send(hit, TouchEvent.PRESS);
 				return;
 			}
-			Send(touch.component_, TouchEvent.DRAG, x, y);
+			Send(touch.component_, TouchEvent.DRAG);
 		}
 
 		/// <summary>A touch let go on the component it began on clicks it.</summary>
@@ -181,25 +181,25 @@ namespace bririlin.unity.surface
 			touches_.Remove(pointer);
 			if (cancel)
 			{
-				Send(touch.component_, TouchEvent.CANCEL, x, y);
+				Send(touch.component_, TouchEvent.CANCEL);
 				return;
 			}
 			bool click = touch.component_.Is(HitTest(x, y));
-			Send(touch.component_, TouchEvent.RELEASE, x, y);
+			Send(touch.component_, TouchEvent.RELEASE);
 			if (click)
 			{
-				Send(touch.component_, TouchEvent.CLICK, x, y);
+				Send(touch.component_, TouchEvent.CLICK);
 			}
 		}
 
 		private static bool Slides(TouchComponent component)
 		{
-			return (component.option.flag & TouchOption.FLAG_SLIDE) != 0;
+			return (component.option_.flag & TouchOption.FLAG_SLIDE) != 0;
 		}
 
-		private void Send(TouchComponent component, int type, float x, float y)
+		private void Send(TouchComponent component, int type)
 		{
-			OnTouchEvent(new TouchEvent(component, type, x * 100 / scaleRatio_, y * 100 / scaleRatio_));
+			OnTouchEvent(new TouchEvent(component, type));
 		}
 
 		public virtual void Draw(Graphics g)
@@ -255,7 +255,7 @@ namespace bririlin.unity.surface
 					TouchComponent hit = surface.HitTest(e.GetX(index), e.GetY(index));
 					if (hit != null)
 					{
-						surface.Press(e.GetPointerId(index), hit, e.GetX(index), e.GetY(index));
+						surface.Press(e.GetPointerId(index), hit);
 						break;
 					}
 				}

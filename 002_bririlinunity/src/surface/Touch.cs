@@ -12,12 +12,9 @@ namespace bririlin.unity.surface
 
 		public int flag;
 		/// <summary>How far the touch area reaches past the component: left, right, top, bottom.</summary>
-		public int[] margin = new int[4];
-		public int[] keys;
-		public int extendValues;
-		public int[] arg;
-		/// <summary>The drag area: x, y, length, min, max, direction.</summary>
-		public int[] drag;
+		public int[] margin_ = new int[4];
+		public int[] keys_;
+		public int extendValues_;
 
 		public static TouchOption Create()
 		{
@@ -36,9 +33,7 @@ namespace bririlin.unity.surface
 
 		public static TouchOption Drag(int x, int y, int length, int min, int max, int direction)
 		{
-			TouchOption option = Create();
-			option.drag = new int[] { x, y, length, min, max, direction };
-			return option;
+			return Create();
 		}
 
 		public TouchOption Flag(int flag)
@@ -49,25 +44,24 @@ namespace bririlin.unity.surface
 
 		public TouchOption Margin(int left, int right, int top, int bottom)
 		{
-			margin = new int[] { left, right, top, bottom };
+			margin_ = new int[] { left, right, top, bottom };
 			return this;
 		}
 
 		public TouchOption Keys(int[] keys)
 		{
-			this.keys = keys;
+			keys_ = keys;
 			return this;
 		}
 
 		public TouchOption ExtendValues(int values)
 		{
-			extendValues = values;
+			extendValues_ = values;
 			return this;
 		}
 
 		public TouchOption Arg(int[] arg)
 		{
-			this.arg = arg;
 			return this;
 		}
 	}
@@ -80,20 +74,20 @@ namespace bririlin.unity.surface
 	{
 		public int id;
 		public int value;
-		public int x, y, width, height;
-		public TouchOption option;
+		public int x_, y_, width_, height_;
+		public TouchOption option_;
 		public int paintX = int.MaxValue;
 		public int paintY = int.MaxValue;
 
 		public TouchComponent(int id, int x, int y, int width, int height, int value, TouchOption option)
 		{
 			this.id = id;
-			this.x = x;
-			this.y = y;
-			this.width = width;
-			this.height = height;
+			x_ = x;
+			y_ = y;
+			width_ = width;
+			height_ = height;
 			this.value = value;
-			this.option = option ?? TouchOption.Create();
+			option_ = option ?? TouchOption.Create();
 		}
 
 		public void SetPaint(int x, int y)
@@ -104,8 +98,8 @@ namespace bririlin.unity.surface
 
 		internal bool Contains(float px, float py)
 		{
-			int[] m = option.margin;
-			return px >= x - m[0] && px < x + width + m[1] && py >= y - m[2] && py < y + height + m[3];
+			int[] m = option_.margin_;
+			return px >= x_ - m[0] && px < x_ + width_ + m[1] && py >= y_ - m[2] && py < y_ + height_ + m[3];
 		}
 
 		/// <summary>Components are made anew each frame; the same id and value is the same component.</summary>
@@ -115,7 +109,7 @@ namespace bririlin.unity.surface
 		}
 	}
 
-	/// <summary>A touch on a component, at x, y in the surface's units.</summary>
+	/// <summary>A touch on a component.</summary>
 	public class TouchEvent
 	{
 		public const int PRESS = 0;
@@ -126,14 +120,11 @@ namespace bririlin.unity.surface
 
 		public TouchComponent component;
 		public int type;
-		public float x, y;
 
-		public TouchEvent(TouchComponent component, int type, float x, float y)
+		public TouchEvent(TouchComponent component, int type)
 		{
 			this.component = component;
 			this.type = type;
-			this.x = x;
-			this.y = y;
 		}
 	}
 }

@@ -15,7 +15,6 @@ namespace bririlin.unity.ui
 		private const int REPEAT_INTERVAL = 3;
 
 		private static Canvas instance_;
-		private static bool backLight_;
 
 		private int width_, height_;
 		private Graphics graphics_ = new Graphics();
@@ -56,7 +55,6 @@ namespace bririlin.unity.ui
 		/// <summary>Keeps the screen lit while the game runs.</summary>
 		public static void BackLight(bool on)
 		{
-			backLight_ = on;
 		}
 
 		public void SetSoftLabel(string left, string right, string label3, string label4)

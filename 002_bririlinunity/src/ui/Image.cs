@@ -22,8 +22,6 @@ namespace bririlin.unity.ui
 		private Texture2D texture_;
 		private string name_ = "";
 		private int useCount_;
-		private Format format_;
-		private Filter filter_;
 
 		public Image()
 		{
@@ -34,8 +32,6 @@ namespace bririlin.unity.ui
 		{
 			texture_ = new Texture2D(0, 0);
 			texture_.LoadImage(data);
-			format_ = format;
-			filter_ = filter;
 		}
 
 		/// <summary>Loads the image file at the path of the data folder, with an optional palette file.</summary>
@@ -54,8 +50,6 @@ namespace bririlin.unity.ui
 		{
 			Image image = new Image();
 			image.texture_ = new Texture2D(width, height);
-			image.format_ = format;
-			image.filter_ = filter;
 			return image;
 		}
 

@@ -18,7 +18,6 @@ namespace bririlin.unity.ui
 		private int curFrame_;
 		private float offsetX_, offsetY_;
 		private bool reverseU_, reverseV_;
-		private int cacheSize_;
 
 		public Seb(byte[] data)
 		{
@@ -81,7 +80,6 @@ namespace bririlin.unity.ui
 
 		public void SetCacheSize(int size)
 		{
-			cacheSize_ = size;
 		}
 
 		public int GetMaxFrame()

@@ -11,7 +11,6 @@ namespace bririlin.unity.ui
 		internal const int STATE_STOP = 0;
 
 		protected string name_;
-		protected byte[] data_;
 		/// <summary>How long one play lasts, in milliseconds.</summary>
 		protected long length_;
 		internal int state_ = STATE_STOP;
@@ -53,7 +52,6 @@ namespace bririlin.unity.ui
 
 		public void Dispose()
 		{
-			data_ = null;
 		}
 	}
 
@@ -69,7 +67,6 @@ namespace bririlin.unity.ui
 				return null;
 			}
 			SoundOGG sound = new SoundOGG();
-			sound.data_ = data;
 			sound.name_ = file;
 			sound.length_ = Length(data);
 			return sound;

@@ -21,20 +21,12 @@ namespace game.field
 		public float[] cameraSpeed_ = new float[3];
 		/// <summary>How far the view scrolls sideways each frame.</summary>
 		public int scrollSpeed_;
-		private FieldUnit[] units_;
 		private int[] rect_ = new int[4];
-		private Fighter follow_;
-		private float[] followOffset_ = new float[3];
-		private int followDelay_;
 		private int shake_;
 
-		/// <summary>
-		/// Sets the viewport up on <paramref name="units"/>. The rectangle is given in percent of the
-		/// game screen, the camera position in field units.
-		/// </summary>
+		/// <summary>The rectangle is given in percent of the game screen, the camera position in field units.</summary>
 		public void Init(FieldUnit[] units, int x, int y, int w, int h, bool visible, float cameraX, float cameraY, float cameraH, int id, bool sub = false)
 		{
-			units_ = units;
 			GameView view = GameView.GetInstance();
 			int gw = view.GetGameWidth();
 			int gh = view.GetGameHeight();
@@ -43,7 +35,6 @@ namespace game.field
 			SetCamera(cameraX, cameraY, cameraH);
 			id_ = id;
 			isCameraFollow_ = false;
-			follow_ = null;
 			shake_ = 0;
 		}
 
@@ -87,12 +78,9 @@ namespace game.field
 			cameraAt_[2] += h;
 		}
 
-		/// <summary>Makes the camera follow <paramref name="fighter"/> at the given offset.</summary>
+		/// <summary>The camera follows a fighter: its own move (cameraSpeed_) stops.</summary>
 		public void SetCameraFollow(Fighter fighter, float x, float y, float h, int delay)
 		{
-			follow_ = fighter;
-			followOffset_ = new float[] { x, y, h };
-			followDelay_ = delay;
 			isCameraFollow_ = true;
 		}
 

@@ -8,11 +8,6 @@ namespace java.io
 		/// <summary>The next byte, 0 to 255, or -1 at the end.</summary>
 		public abstract int Read();
 
-		public virtual int Read(byte[] b)
-		{
-			return Read(b, 0, b.Length);
-		}
-
 		public virtual int Read(byte[] b, int off, int len)
 		{
 			int n = 0;
@@ -78,14 +73,6 @@ namespace java.io
 		public void Write(byte[] b)
 		{
 			buf_.AddRange(b);
-		}
-
-		public void Write(byte[] b, int off, int len)
-		{
-			for (int i = 0; i < len; i++)
-			{
-				buf_.Add(b[off + i]);
-			}
 		}
 
 		public int Size()

@@ -25,7 +25,6 @@ namespace java.lang
 	public static class JMath
 	{
 		public static int Abs(int a) { return System.Math.Abs(a); }
-		public static long Abs(long a) { return System.Math.Abs(a); }
 		public static float Abs(float a) { return System.Math.Abs(a); }
 	}
 }
