@@ -93,13 +93,25 @@ public class DebugForm : MyFormBase, java.lang.JRunnable {
 	/// </summary>
 	public override bool Init() {
 		base.Init();
-		floors_ = apdat_.floorData_.Where(f => f != null).ToArray();
+		List<FloorData> floors = new List<FloorData>();
+		foreach (FloorData f in apdat_.floorData_) {if (f != null) {
+			floors.Add(f);
+		}}
+		floors_ = floors.ToArray();
 		beginGuestChara_ = apdat_.save_.ints[AppDefine.IS_GUEST_CHARA];
-		guestList_ = new int[]{-1}.Concat(AppData.GUESTCHARAS.Select(row => row[0])).ToArray();
+		guestList_ = new int[AppData.GUESTCHARAS.Length + 1];
+		guestList_[0] = -1;
+		for (int i = 0;i < AppData.GUESTCHARAS.Length;i++) {
+			guestList_[i + 1] = AppData.GUESTCHARAS[i][0];
+		}
 		guestIndex_ = Math.Max(Array.IndexOf(guestList_, beginGuestChara_), 0);
-		itemList_ = Enumerable.Range(0, apdat_.itemData_.Length).Where(i => apdat_.itemData_[i] != null).ToArray();
-		charaList_ = Enumerable.Range(0, apdat_.characters_.Length).Where(i => apdat_.characters_[i] != null).ToArray();
-		airplanes_ = apdat_.airplaneData_.Where(d => d != null).Select(d => new Airplane(d)).ToArray();
+		itemList_ = GetIndices(apdat_.itemData_);
+		charaList_ = GetIndices(apdat_.characters_);
+		List<Airplane> airplanes = new List<Airplane>();
+		foreach (AirplaneData d in apdat_.airplaneData_) {if (d != null) {
+			airplanes.Add(new Airplane(d));
+		}}
+		airplanes_ = airplanes.ToArray();
 		apdat_.UpdateAirplaneResource(airplanes_);
 		List<int[]> emblems = new List<int[]>();
 		for (int i = 0;i < apdat_.emblemData_.Length;i++) {if (apdat_.emblemData_[i] != null) {
@@ -109,15 +121,28 @@ public class DebugForm : MyFormBase, java.lang.JRunnable {
 		}}
 		emblemList_ = emblems.ToArray();
 		emblem_ = new int[2];
-		int[][] heads = charaList_.Select(i => new int[]{apdat_.characters_[i].head_, apdat_.characters_[i].gender_}).ToArray();
 		int columns = (view_.GetGameWidth() - 8) / 16;
-		headTable_ = new int[(heads.Length + columns - 1) / columns][][];
+		headTable_ = new int[(charaList_.Length + columns - 1) / columns][][];
 		for (int y = 0;y < headTable_.Length;y++) {
-			headTable_[y] = heads.Skip(y * columns).Take(columns).ToArray();
+			headTable_[y] = new int[Math.Min(columns, charaList_.Length - y * columns)][];
+			for (int x = 0;x < headTable_[y].Length;x++) {
+				Character chara = apdat_.characters_[charaList_[y * columns + x]];
+				headTable_[y][x] = new int[]{chara.head_, chara.gender_};
+			}
 		}
 		// The motion test's fields: each area's map of its first stage.
-		fieldList_ = apdat_.areaData_.Where(a => a != null && a.stages_.Length > 0).Select(a => {Field f = new Field(); f.Init(a, apdat_.stageData_[a.stages_[0]]); return f;}).ToArray();
-		creatureList_ = apdat_.creatureData_.Where(c => c != null).Select(c => new int[]{c.id_, c.actionData_ == null ? 0 : c.actionData_.Length}).ToArray();
+		List<Field> fields = new List<Field>();
+		foreach (AreaData a in apdat_.areaData_) {if (a != null && a.stages_.Length > 0) {
+			Field f = new Field();
+			f.Init(a, apdat_.stageData_[a.stages_[0]]);
+			fields.Add(f);
+		}}
+		fieldList_ = fields.ToArray();
+		List<int[]> creatures = new List<int[]>();
+		foreach (CreatureData c in apdat_.creatureData_) {if (c != null) {
+			creatures.Add(new int[]{c.id_, c.actionData_ == null ? 0 : c.actionData_.Length});
+		}}
+		creatureList_ = creatures.ToArray();
 		fieldResourceFiles_ = new java.util.Vector();
 		creatureResourceFiles_ = new java.util.Vector();
 		viewport_ = new Viewport();
@@ -127,11 +152,23 @@ public class DebugForm : MyFormBase, java.lang.JRunnable {
 			sounds_[j] = new List<SoundBase>();
 		}
 		foreach (SoundBase sound in apdat_.resSound_.sound) {if (sound != null) {
-			int kind = Array.FindIndex(kinds, k => sound.GetName().StartsWith(k));
-			sounds_[kind == -1 ? 2 : kind].Add(sound);
+			int kind = 0;
+			while (kind < kinds.Length && !sound.GetName().StartsWith(kinds[kind])) {
+				kind++;
+			}
+			sounds_[kind].Add(sound);
 		}}
 		SetSoftLabel("", AppData.softLabels_[1]);
 		return true;
+	}
+
+	/// <summary>The indices of a table's rows that are there.</summary>
+	static int[] GetIndices(object[] table) {
+		List<int> indices = new List<int>();
+		for (int i = 0;i < table.Length;i++) {if (table[i] != null) {
+			indices.Add(i);
+		}}
+		return indices.ToArray();
 	}
 
 	int select_;

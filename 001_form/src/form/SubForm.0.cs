@@ -698,7 +698,7 @@ namespace form
 			if (System.Array.IndexOf(PLANE_TYPES, type_) != -1) return _updatePlane();
 			if (System.Array.IndexOf(SHOP_TYPES, type_) != -1) return _updateShop();
 			if (System.Array.IndexOf(BASE_TYPES, type_) != -1) return _updateBase();
-			if (System.Array.IndexOf(BATTLE_TYPES, type_) != -1) return _updateBattle();
+			if (System.Array.IndexOf(COMMAND_TYPES, type_) != -1 || System.Array.IndexOf(REWARD_TYPES, type_) != -1) return _updateBattle();
 			if (System.Array.IndexOf(FIELD_TYPES, type_) != -1) return _updateField();
 			if (type_ == 8)
 			{

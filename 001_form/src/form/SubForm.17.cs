@@ -32,16 +32,16 @@ namespace form
 		private const int EFFECT_SHINE_ROPE = 0;
 		private const int EFFECT_SHINE_ROPE_RARE = 1;
 
-		/// <summary>w rows of TABLE_ROW_HEIGHT from x, y in h columns of the widths cols, each filled with its colour of colors (-1 white).</summary>
-		private void DrawTable(Graphics g, float x, float y, float w, float h, int[] rows, int[] cols)
+		/// <summary>rowCount rows of TABLE_ROW_HEIGHT from x, y in columnCount columns of the widths, each filled with its colour of colors (-1 white).</summary>
+		private void DrawTable(Graphics g, float x, float y, int rowCount, int columnCount, int[] widths, int[] colors)
 		{
-			for (int i = 0; i < (int)w; i++)
+			for (int i = 0; i < rowCount; i++)
 			{
 				float cx = x;
-				for (int j = 0; j < (int)h && j < rows.Length; j++)
+				for (int j = 0; j < columnCount && j < widths.Length; j++)
 				{
-					FillRect2(g, cx, y + i * TABLE_ROW_HEIGHT, rows[j], TABLE_ROW_HEIGHT + 1, AppData.COLOR_LINE, cols[j] == -1 ? Graphics.GetColorOfRGB(255, 255, 255) : cols[j]);
-					cx += rows[j] - 1;
+					FillRect2(g, cx, y + i * TABLE_ROW_HEIGHT, widths[j], TABLE_ROW_HEIGHT + 1, AppData.COLOR_LINE, colors[j] == -1 ? Graphics.GetColorOfRGB(255, 255, 255) : colors[j]);
+					cx += widths[j] - 1;
 				}
 			}
 		}

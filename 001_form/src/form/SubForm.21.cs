@@ -264,11 +264,22 @@ namespace form
 		/// </summary>
 		private int[] SortPlaneList(int[] list, int key)
 		{
-			if (key == 28)
+			// Only planes strictly after their neighbour are swapped, so equal ones keep their order.
+			for (int i = 0; key != 0 && i < list.Length - 1; i++)
 			{
-				return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.OrderBy(list, i => GetListPlane(i).GetName(), System.StringComparer.Ordinal));
+				for (int j = list.Length - 1; j > i; j--)
+				{
+					Airplane a = GetListPlane(list[j - 1]);
+					Airplane b = GetListPlane(list[j]);
+					if (key == 28 ? string.CompareOrdinal(a.GetName(), b.GetName()) > 0 : GetPlaneSortValue(a, key) > GetPlaneSortValue(b, key))
+					{
+						int t = list[j];
+						list[j] = list[j - 1];
+						list[j - 1] = t;
+					}
+				}
 			}
-			return key == 0 ? list : System.Linq.Enumerable.ToArray(System.Linq.Enumerable.OrderBy(list, i => GetPlaneSortValue(GetListPlane(i), key)));
+			return list;
 		}
 
 		private static int GetPlaneSortValue(Airplane plane, int key)

@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using data;
 using game;
 using game.field;
@@ -22,7 +21,6 @@ namespace form
 		private const int TOWN_GROWTH_MAX = 10000;
 		// The battle's command dialogs: 155 the command (attack or skill), 53 a skill card, 51 an arms card.
 		private static readonly int[] COMMAND_TYPES = { TYPE_SKILL_CHARA, TYPE_SKILL_SELECT, TYPE_ARMS_SELECT, TYPE_TARGET_SELECT, TYPE_CARD_SELECT, TYPE_CARD_REPAINT, 51, 53, 155 };
-		private static readonly int[] BATTLE_TYPES = COMMAND_TYPES.Concat(REWARD_TYPES).ToArray();
 
 		/// <summary>
 		/// The battle's command dialogs. Each passes its child's answer up: a chosen target comes back

@@ -248,11 +248,14 @@ namespace form
 			}
 			if (floor.modelId_ == 0)
 			{
-				if (!Array.Exists(apdat_.floorData_, d => d != null && d.state_ == 1 && d.Check(2)))
+				foreach (FloorData d in apdat_.floorData_)
 				{
-					return Push("建設できる部屋がありません");
+					if (d != null && d.state_ == 1 && d.Check(2))
+					{
+						return Push(PushRoom(TYPE_CREATE_FLOOR_SELECT, floor));
+					}
 				}
-				return Push(PushRoom(TYPE_CREATE_FLOOR_SELECT, floor));
+				return Push("建設できる部屋がありません");
 			}
 			return Push(PushRoom(TYPE_FLOOR_INFO, floor));
 		}
@@ -260,8 +263,17 @@ namespace form
 		// A room the player built (flag 2), finished, with no work running and no plane in it.
 		private bool CheckRemoveFloor()
 		{
-			return floor_.GetData() != null && floor_.GetData().Check(2) && floor_.state_ == 0 && (floor_.laboTask_ == null || floor_.laboTask_.type_ == -1)
-				&& (floor_.planes_ == null || Array.TrueForAll(floor_.planes_, p => p == null));
+			if (floor_.planes_ != null)
+			{
+				foreach (Airplane p in floor_.planes_)
+				{
+					if (p != null)
+					{
+						return false;
+					}
+				}
+			}
+			return floor_.GetData() != null && floor_.GetData().Check(2) && floor_.state_ == 0 && (floor_.laboTask_ == null || floor_.laboTask_.type_ == -1);
 		}
 
 		/// <summary>A building room speeds up; an idle lab opens its rows' work; a running one speeds up or stops; a plane room shows its plane, the store its belongings; 撤去 opens its removal.</summary>

@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using game.field;
 
 namespace game

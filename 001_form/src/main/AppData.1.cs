@@ -48,8 +48,15 @@ namespace main
 
 			airplaneData_ = LoadTable<AirplaneData>("airplane.tsv");
 			areaData_ = LoadTable<AreaData>("area.tsv");
-			// The challenge dungeon is the table's area of type 1.
-			challengeArea_ = Array.Find(areaData_, a => a != null && a.IsChallenge());
+			// The challenge dungeon is the table's (first) area of type 1.
+			challengeArea_ = null;
+			for (int i = areaData_.Length - 1; i >= 0; i--)
+			{
+				if (areaData_[i] != null && areaData_[i].IsChallenge())
+				{
+					challengeArea_ = areaData_[i];
+				}
+			}
 			attributeData_ = LoadTable<AttributeData>("attribute.tsv");
 			creatureData_ = LoadTable<CreatureData>("creature.tsv");
 			decorationData_ = LoadTable<DecorationData>("decoration.tsv");
@@ -92,21 +99,59 @@ namespace main
 			landformAreas_ = new AreaData[AreaData.LANDFORMNAMES.Length][];
 			for (int i = 0; i < landformAreas_.Length; i++)
 			{
-				int landform = i;
-				landformAreas_[i] = Array.FindAll(areaData_, a => a != null && a.baseLandform_ == landform);
+				List<AreaData> areas = new List<AreaData>();
+				foreach (AreaData a in areaData_)
+				{
+					if (a != null && a.baseLandform_ == i)
+					{
+						areas.Add(a);
+					}
+				}
+				landformAreas_[i] = areas.ToArray();
 			}
-			// Items by category, each in sort_ order.
+			// Items by category, each in sort_ order (then id_): each goes in before the rows that sort after it.
 			itemDataTable_ = new ItemData[ItemData.CATEGORYNAMES.Length][];
 			for (int i = 0; i < itemDataTable_.Length; i++)
 			{
-				int category = i;
-				itemDataTable_[i] = Array.FindAll(itemData_, d => d != null && d.category_ == category);
-				Array.Sort(itemDataTable_[i], (a, b) => a.sort_ != b.sort_ ? a.sort_ - b.sort_ : a.id_ - b.id_);
+				List<ItemData> items = new List<ItemData>();
+				foreach (ItemData d in itemData_)
+				{
+					if (d != null && d.category_ == i)
+					{
+						int at = items.Count;
+						while (at > 0 && (items[at - 1].sort_ > d.sort_ || items[at - 1].sort_ == d.sort_ && items[at - 1].id_ > d.id_))
+						{
+							at--;
+						}
+						items.Insert(at, d);
+					}
+				}
+				itemDataTable_[i] = items.ToArray();
 			}
-			toolCafes_ = Array.FindAll(itemData_, d => d != null && d.IsTool());
+			List<ItemData> tools = new List<ItemData>();
+			foreach (ItemData d in itemData_)
+			{
+				if (d != null && d.IsTool())
+				{
+					tools.Add(d);
+				}
+			}
+			toolCafes_ = tools.ToArray();
 			advInventory_ = new ItemData[ADV_INVENTORY_SLOTS];
-			sortedSkillData_ = Array.FindAll(skillData_, d => d != null);
-			Array.Sort(sortedSkillData_, (a, b) => a.sort_ != b.sort_ ? a.sort_ - b.sort_ : a.id_ - b.id_);
+			List<SkillData> skills = new List<SkillData>();
+			foreach (SkillData d in skillData_)
+			{
+				if (d != null)
+				{
+					int at = skills.Count;
+					while (at > 0 && (skills[at - 1].sort_ > d.sort_ || skills[at - 1].sort_ == d.sort_ && skills[at - 1].id_ > d.id_))
+					{
+						at--;
+					}
+					skills.Insert(at, d);
+				}
+			}
+			sortedSkillData_ = skills.ToArray();
 			foreach (StageData stage in stageData_)
 			{
 				if (stage != null)

@@ -50,13 +50,33 @@ namespace bririlin.unity.ui
 		/// <summary>The clip in screen pixels.</summary>
 		private float clipX_, clipY_, clipWidth_, clipHeight_;
 
+		/// <summary>A clip kept for PopClip.</summary>
+		private class Clip
+		{
+			public bool enable_;
+			public float x_, y_, width_, height_;
+		}
+
+		private class Blend
+		{
+			public int mode_;
+			public Color color_;
+		}
+
+		/// <summary>What BeginLocal keeps for EndLocalCoordination.</summary>
+		private class Local
+		{
+			public Matrix local_, matrix_;
+			public int originX_, originY_;
+		}
+
 		private readonly Stack<int[]> origins_ = new Stack<int[]>();
-		private readonly Stack<(bool, float, float, float, float)> clips_ = new Stack<(bool, float, float, float, float)>();
+		private readonly Stack<Clip> clips_ = new Stack<Clip>();
 		private readonly Stack<Font> fonts_ = new Stack<Font>();
 		private readonly Stack<Matrix> matrices_ = new Stack<Matrix>();
-		private readonly Stack<(int, Color)> blends_ = new Stack<(int, Color)>();
+		private readonly Stack<Blend> blends_ = new Stack<Blend>();
 		private readonly Stack<int[]> renderModes_ = new Stack<int[]>();
-		private readonly Stack<(Matrix, Matrix, int, int)> locals_ = new Stack<(Matrix, Matrix, int, int)>();
+		private readonly Stack<Local> locals_ = new Stack<Local>();
 
 		public Graphics()
 		{
@@ -131,7 +151,7 @@ namespace bririlin.unity.ui
 		{
 			if (push)
 			{
-				clips_.Push((clipEnable_, clipX_, clipY_, clipWidth_, clipHeight_));
+				KeepClip();
 			}
 			float[] r = Intersect(clipEnable_ ? new float[] { clipX_, clipY_, clipWidth_, clipHeight_ } : null, ScreenRect(x, y, width, height));
 			clipX_ = r[0];
@@ -144,7 +164,7 @@ namespace bririlin.unity.ui
 		/// <summary>Keeps the clip for PopClip and sets it to the rectangle.</summary>
 		public void PushClip(float x, float y, float width, float height)
 		{
-			clips_.Push((clipEnable_, clipX_, clipY_, clipWidth_, clipHeight_));
+			KeepClip();
 			SetClip(x, y, width, height);
 		}
 
@@ -152,8 +172,24 @@ namespace bririlin.unity.ui
 		{
 			if (clips_.Count > 0)
 			{
-				(clipEnable_, clipX_, clipY_, clipWidth_, clipHeight_) = clips_.Pop();
+				Clip c = clips_.Pop();
+				clipEnable_ = c.enable_;
+				clipX_ = c.x_;
+				clipY_ = c.y_;
+				clipWidth_ = c.width_;
+				clipHeight_ = c.height_;
 			}
+		}
+
+		private void KeepClip()
+		{
+			Clip c = new Clip();
+			c.enable_ = clipEnable_;
+			c.x_ = clipX_;
+			c.y_ = clipY_;
+			c.width_ = clipWidth_;
+			c.height_ = clipHeight_;
+			clips_.Push(c);
 		}
 
 		public void SetColor(int rgb)
@@ -244,7 +280,12 @@ namespace bririlin.unity.ui
 
 		internal void BeginLocal(float x, float y)
 		{
-			locals_.Push((local_, matrix_, originX_, originY_));
+			Local l = new Local();
+			l.local_ = local_;
+			l.matrix_ = matrix_;
+			l.originX_ = originX_;
+			l.originY_ = originY_;
+			locals_.Push(l);
 			local_ = local_.Concat(Matrix.Translate(originX_ + x, originY_ + y)).Concat(matrix_);
 			matrix_ = new Matrix();
 			originX_ = originY_ = 0;
@@ -254,14 +295,21 @@ namespace bririlin.unity.ui
 		{
 			if (locals_.Count > 0)
 			{
-				(local_, matrix_, originX_, originY_) = locals_.Pop();
+				Local l = locals_.Pop();
+				local_ = l.local_;
+				matrix_ = l.matrix_;
+				originX_ = l.originX_;
+				originY_ = l.originY_;
 			}
 		}
 
 		/// <summary>mode 1 tints what is drawn with the colour r, g, b at strength a, until PopBlendMode.</summary>
 		public void PushBlendMode(int mode, int r, int g, int b, int a)
 		{
-			blends_.Push((blendMode_, blendColor_));
+			Blend blend = new Blend();
+			blend.mode_ = blendMode_;
+			blend.color_ = blendColor_;
+			blends_.Push(blend);
 			blendMode_ = mode;
 			blendColor_ = new Color(r / 255f, g / 255f, b / 255f, a / 255f);
 		}
@@ -270,7 +318,9 @@ namespace bririlin.unity.ui
 		{
 			if (blends_.Count > 0)
 			{
-				(blendMode_, blendColor_) = blends_.Pop();
+				Blend blend = blends_.Pop();
+				blendMode_ = blend.mode_;
+				blendColor_ = blend.color_;
 			}
 		}
 

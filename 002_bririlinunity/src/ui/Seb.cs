@@ -131,7 +131,8 @@ namespace bririlin.unity.ui
 		/// <summary>The bounding rect of the current frame.</summary>
 		public int[] GetBoundingRect()
 		{
-			return System.Array.ConvertAll(GetBoundingRect(curFrame_), v => (int)v);
+			short[] r = GetBoundingRect(curFrame_);
+			return new int[] { r[0], r[1], r[2], r[3] };
 		}
 
 		/// <summary>

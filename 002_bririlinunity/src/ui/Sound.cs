@@ -135,7 +135,13 @@ namespace bririlin.unity.ui
 			lock (playing_)
 			{
 				// Sounds that have run their length are no longer kept.
-				playing_.RemoveAll(s => s == sound || s.GetState() != SoundBase.STATE_PLAY);
+				for (int i = playing_.Count - 1; i >= 0; i--)
+				{
+					if (playing_[i] == sound || playing_[i].GetState() != SoundBase.STATE_PLAY)
+					{
+						playing_.RemoveAt(i);
+					}
+				}
 				playing_.Add(sound);
 			}
 		}

@@ -29,10 +29,15 @@ namespace bririlin.unity.util
 				return s;
 			}
 			string[] a = Split(args, "\t");
-			return Regex.Replace(s, "<([0-9]+)>", m => {
+			StringBuilder text = new StringBuilder();
+			int last = 0;
+			foreach (Match m in Regex.Matches(s, "<([0-9]+)>"))
+			{
 				int i;
-				return int.TryParse(m.Groups[1].Value, out i) && i < a.Length ? a[i] : m.Value;
-			});
+				text.Append(s, last, m.Index - last).Append(int.TryParse(m.Groups[1].Value, out i) && i < a.Length ? a[i] : m.Value);
+				last = m.Index + m.Length;
+			}
+			return text.Append(s, last, s.Length - last).ToString();
 		}
 
 		/// <summary>Pads s with leading zeros to length characters; a longer s is kept whole.</summary>
