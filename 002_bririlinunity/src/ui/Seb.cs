@@ -18,7 +18,6 @@ namespace bririlin.unity.ui
 		private int curFrame_;
 		private float offsetX_, offsetY_;
 		private bool reverseU_, reverseV_;
-		private int cacheSize_;
 
 		public Seb(byte[] data)
 		{
@@ -81,7 +80,6 @@ namespace bririlin.unity.ui
 
 		public void SetCacheSize(int size)
 		{
-			cacheSize_ = size;
 		}
 
 		public int GetMaxFrame()
@@ -133,7 +131,8 @@ namespace bririlin.unity.ui
 		/// <summary>The bounding rect of the current frame.</summary>
 		public int[] GetBoundingRect()
 		{
-			return System.Array.ConvertAll(GetBoundingRect(curFrame_), v => (int)v);
+			short[] r = GetBoundingRect(curFrame_);
+			return new int[] { r[0], r[1], r[2], r[3] };
 		}
 
 		/// <summary>
