@@ -133,7 +133,8 @@ namespace Tests
 		[Fact]
 		public void APilotLearnsASkillForItsPointsAndEquipsIt()
 		{
-			SkillData skill = apdat_.skillData_[1];
+			// 応急修理, a field skill.
+			SkillData skill = apdat_.skillData_[0];
 			apdat_.AddPoint(1000);
 			int points = apdat_.save_.ints[15];
 			SubForm info = Open(15);
@@ -311,10 +312,11 @@ namespace Tests
 			Assert.Equal("num9.png", FirstSkillsCost());
 		}
 
-		// The number images on the skill list's first row (応急修理), its cost for the next level.
+		// The number images on the first row of the skill list's ﾉｰﾏﾙｽｷﾙ tab (応急修理), its cost for the next level.
 		private string FirstSkillsCost()
 		{
 			SubForm list = Open(SubForm.TYPE_ACQUIRE_SKILL);
+			Key(KEY.Right);
 			Graphics g = new Graphics();
 			list.Draw(g);
 			list.Pop();
