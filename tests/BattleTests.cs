@@ -103,12 +103,23 @@ namespace Tests
 		}
 
 		[Fact]
-		public void FireAgainstAFireCreatureDoesHalf()
+		public void TheForestSpringsColdGunDoesDoubleAndFireHalfAgainstAFireCreature()
 		{
 			StartBattle();
-			Fighter lizard = new Fighter();
+			// 森の泉's exploration prize, its 7.7mm機銃, takes the stage's attribute: 冷気.
+			SubForm bonus = new SubForm(SubForm.TYPE_ADV_SPECIAL_BONUS);
+			bonus.stage_ = apdat_.stageData_[3];
+			bonus.arg1_ = 1;
+			app_.GetFormManager().Push(bonus);
+			TestApp.Frame(app_);
+			app_.PostInput(() => Canvas.GetInstance().KeyClick(KEY.A));
+			TestApp.Frame(app_);
+			Parts gun = (Parts)apdat_.parts_.LastElement();
+			Assert.Equal(2, gun.GetAttribute());
+			Fighter lizard = enemy_.fighter_;
 			lizard.Init(1, apdat_.creatureData_[2], 1, 100, false, 0);
-			Assert.Equal(50, lizard.GetAttributeDamageRatio(1));
+			Bullet shot = Shoot(friend_, null, gun, enemy_);
+			Assert.Equal((40 - 3) * 200 / 100, lizard.GetAttackDamage(friend_.fighter_, shot.damage_[0], shot.attribute_, 0, 0, false));
 			Assert.Equal((40 - 3) * 50 / 100, lizard.GetAttackDamage(friend_.fighter_, 40, 1, 0, 0, false));
 		}
 
