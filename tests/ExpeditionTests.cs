@@ -103,8 +103,8 @@ namespace Tests
 			Assert.True(Shows("ソラの7.7mm機銃!!"));
 		}
 
-		/// <summary>FIRE and some frames, each dialog's type noted, until the base is back on top.</summary>
-		private System.Collections.Generic.List<int> CloseAllToTheBase()
+		/// <summary>FIRE and some frames, each dialog's type and each frame's drawing noted, until the base is back on top.</summary>
+		private System.Collections.Generic.List<int> CloseAllToTheBase(System.Collections.Generic.List<string> drawn)
 		{
 			System.Collections.Generic.List<int> seen = new System.Collections.Generic.List<int>();
 			for (int i = 0; i < 100 && TopForm() != apdat_.frmGame_; i++)
@@ -115,6 +115,7 @@ namespace Tests
 				}
 				Key(KEY.A);
 				Frames(40);
+				drawn.AddRange(Canvas.GetInstance().GetFrame());
 			}
 			Assert.Same(apdat_.frmGame_, TopForm());
 			return seen;
@@ -136,8 +137,12 @@ namespace Tests
 				Key(key);
 			}
 			Assert.Equal(1, apdat_.stageData_[0].clearCnt_);
-			System.Collections.Generic.List<int> seen = CloseAllToTheBase();
+			System.Collections.Generic.List<string> drawn = new System.Collections.Generic.List<string>();
+			System.Collections.Generic.List<int> seen = CloseAllToTheBase(drawn);
 			Assert.Contains(SubForm.TYPE_ADV_SPECIAL_BONUS, seen);
+			// The bonus's box draws its markup: the prize in colour, 獲得しました!! on the next line.
+			Assert.Contains(drawn, d => d.Contains("\"鉄くず 5個\"#0070ff"));
+			Assert.DoesNotContain(drawn, d => d.Contains("<co="));
 			Assert.Contains(SubForm.TYPE_TOWN_GROWTH, seen);
 			Assert.Contains(SubForm.TYPE_GUEST, seen);
 			Assert.Contains(SubForm.TYPE_GIFT, seen);
@@ -169,7 +174,7 @@ namespace Tests
 				result = TopForm() is SubForm s && s.type_ == SubForm.TYPE_ADVENTURE_RESULT ? s : null;
 			}
 			Assert.Equal((1, 2), (result.arg1_, result.qlist2_[0][0]));
-			CloseAllToTheBase();
+			CloseAllToTheBase(new System.Collections.Generic.List<string>());
 			Assert.Equal((-1, 0), (apdat_.stageData_[0].highscoreTurn_, apdat_.stageData_[0].clearCnt_));
 		}
 

@@ -153,6 +153,9 @@ namespace Tests
 			Assert.Equal(scrap + 3, apdat_.itemData_[2].GetStock());
 			Assert.Equal(drones - 1, drone.GetStock());
 			Assert.Equal(-1, (int)apdat_.save_.ints[SubForm.TYPE_ADD_FLOOR]);
+			// Once the box has opened, the window over it lists the finds.
+			Frames(90);
+			Assert.True(Shows("\"鉄くず\"") && Shows("\"回復薬\""));
 		}
 
 		[Fact]

@@ -226,15 +226,15 @@ namespace form
 		private const int GET_ITEM_WINDOW_FRAMES = 5;
 
 		/// <summary>A window opening over GET_ITEM_WINDOW_FRAMES, then the packs' icons and names in rows (a lottery's entries hold their pack first).</summary>
-		private void DrawGetItemWindow(Graphics g, float x, float y, float w, float h, int frame, Vector packs, bool open)
+		private void DrawGetItemWindow(Graphics g, float x, float y, float w, float h, int frame, Vector packs, bool lottery)
 		{
 			float oh = h * AppData.Clamp(frame, 0, GET_ITEM_WINDOW_FRAMES) / GET_ITEM_WINDOW_FRAMES;
 			FillRect2(g, x, y + (h - oh) / 2, w, oh, AppData.COLOR_LINE, Graphics.GetColorOfRGB(255, 255, 255));
-			if (!open || frame < GET_ITEM_WINDOW_FRAMES)
+			if (frame < GET_ITEM_WINDOW_FRAMES)
 				return;
 			for (int i = 0; i < packs.Size(); i++)
 			{
-				DataPack pack = packs.ElementAt(i) as DataPack ?? (DataPack)((object[])packs.ElementAt(i))[0];
+				DataPack pack = lottery ? (DataPack)((object[])packs.ElementAt(i))[0] : (DataPack)packs.ElementAt(i);
 				DrawIcon(g, pack, x + 6, y + 6 + i * LIST_ROW_HEIGHT, 16, false, false);
 				g.SetColor(AppData.COLOR_FONT_BLACK);
 				g.DrawString(pack.GetName(), x + 26, y + 8 + i * LIST_ROW_HEIGHT);
@@ -249,8 +249,7 @@ namespace form
 			g.DrawString(subtitle, r[9], GetBoxHeaderY(r[6]));
 			if (open)
 			{
-				g.SetColor(AppData.COLOR_FONT_BLACK);
-				g.DrawText(text, r[9] + 5, r[6] + 5, r[10] - 10, Graphics.LEFT);
+				TextLayout.Draw(g, text, r[9] + 5, r[6] + 5, r[10] - 10, r[11] - 10, AppData.COLOR_FONT_BLACK, 0, Graphics.LEFT);
 			}
 			return r;
 		}

@@ -511,7 +511,7 @@ namespace bririlin.unity.ui
 				+ font_.GetSize() + "px" + fit + extra + Colour());
 		}
 
-		/// <summary>Removes the colour tags; colors gets each character's colour, -1 for the current one.</summary>
+		/// <summary>Removes the colour tags and turns &lt;br&gt; into a line break; colors gets each character's colour, -1 for the current one.</summary>
 		internal static string Untag(string text, List<int> colors)
 		{
 			System.Text.StringBuilder sb = new System.Text.StringBuilder();
@@ -530,6 +530,12 @@ namespace bririlin.unity.ui
 				{
 					color = -1;
 					i += 4;
+				}
+				else if (string.CompareOrdinal(text, i, "<br>", 0, 4) == 0)
+				{
+					sb.Append('\n');
+					colors.Add(color);
+					i += 3;
 				}
 				else
 				{
