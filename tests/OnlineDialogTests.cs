@@ -190,13 +190,18 @@ namespace Tests
 			Assert.Equal((a, "ミナ"), (((game.DataPack)list.ary1_.ElementAt(0)).GetChara().belongTeamId_, ((game.DataPack)list.ary1_.ElementAt(0)).GetChara().name_));
 		}
 
-		/// <summary>A second team departs with the first's pupil (a) as its helper and retreats: the helper's 戦績評価 is on top.</summary>
-		private SubForm RetreatWithAnotherTeamsHelper(out int a)
+		/// <summary>A second team (the first's friend when friend) departs with the first's pupil (a) as its helper and retreats: the helper's 戦績評価 is on top.</summary>
+		private SubForm RetreatWithAnotherTeamsHelper(out int a, bool friend = false)
 		{
 			int team = DepartWithAPupil();
 			a = team;
 			TestApp.Player(null);
 			RegisterTeam("ゆうやけ");
+			if (friend)
+			{
+				MyFriend.GetInstance().CgiApplyFriend(team);
+				MyFriend.GetInstance().GetFriend(team).state_ = system.friend.ui.Friend.STATE_COMPLETED;
+			}
 			apdat_.save_.ints[SubForm.TYPE_TOWN] = -1;
 			SubForm plan = AskForHelpers(apdat_.GetLeader());
 			SubForm choice = (SubForm)TopForm();
@@ -231,7 +236,12 @@ namespace Tests
 		[Fact]
 		public void AfterTheExpeditionTheHelpersRatingIsSentAndItsBonusReceived()
 		{
-			SubForm consort = RetreatWithAnotherTeamsHelper(out int a);
+			SubForm consort = RetreatWithAnotherTeamsHelper(out int a, true);
+			// A friend's helper brings its team 5 medals, once.
+			GameDataRecord helper = new GameDataRecord(a, consort.chara_.belongNumber_);
+			helper.Add("gift_medal");
+			BririlinService.GetInstance().ConnectGameData(helper);
+			Assert.Equal(5, helper.GetValue("gift_medal"));
 			int points = (int)apdat_.save_.ints[15];
 			// 評価を送信, the button the row starts on.
 			Key(KEY.Down);
@@ -648,7 +658,7 @@ namespace Tests
 		[Fact]
 		public void AMercenarysContractEndsAfterItsSortiesAndIsRenewed()
 		{
-			data.Character merc = new data.Character(0) { name_ = "ハル" };
+			data.Character merc = new data.Character(0) { name_ = "ハル", omit_ = "ハル" };
 			merc.NewGame();
 			merc.type_ = 1;
 			merc.state_ = 2;
@@ -658,6 +668,9 @@ namespace Tests
 			merc.sortieCount_ = 11;
 			Depart(merc);
 			Assert.Equal(12, merc.sortieCount_);
+			// 機体の状態一覧 names the helper of no team (named after its job) too.
+			Open(new SubForm(SubForm.TYPE_FIGHTER_STATUS_LIST));
+			Assert.True(Shows("\"" + apdat_.battleTeam_[apdat_.battleTeam_.Length - 1].name_ + "\""));
 			// Back at the base, the contract asks for its renewal; はい renews it for its fee.
 			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
 			TestApp.Frame(app_);

@@ -272,7 +272,7 @@ namespace Tests
 		public void APilotsInformationOpensItsCommandMenuForTheJobChangeAndTheContractsEnd()
 		{
 			leader_.level_ = 20;
-			Character mercenary = new Character(0) { type_ = 2, name_ = "ケン" };
+			Character mercenary = new Character(0) { type_ = 2, name_ = "ケン", mercenarySortieMax_ = 12 };
 			mercenary.NewGame();
 			apdat_.AddNewCharacter(mercenary);
 			apdat_.members_.AddElement(mercenary);

@@ -74,9 +74,10 @@ namespace data
 		{
 		}
 
+		/// <summary>A pilot of no team (1) or of another team (2) under a contract; a helper has none.</summary>
 		public bool IsMercenary()
 		{
-			return type_ == 1 || type_ == 2;
+			return (type_ == 1 || type_ == 2) && mercenarySortieMax_ > 0;
 		}
 
 		public int GetSortieRemain()

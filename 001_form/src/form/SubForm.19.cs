@@ -290,7 +290,7 @@ namespace form
 			return vec;
 		}
 
-		/// <summary>A table pilot (type 1) of no team: a random gender, head and job, named after its job.</summary>
+		/// <summary>A table pilot (type 1) of no team: a random gender, head and job, named (and short-named) after its job.</summary>
 		private Character MakeNpc(int level)
 		{
 			Character npc = new Character(-1);
@@ -301,6 +301,7 @@ namespace form
 			npc.ChangeJob(main.Util.Random(apdat_.jobData_.Length), true);
 			npc.level_ = level;
 			npc.name_ = npc.GetJob().name_;
+			npc.omit_ = npc.name_;
 			return npc;
 		}
 
