@@ -269,7 +269,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void TheSecondDayInARowOpensTheLoginBonus()
+		public void EachNewDayOpensTheLoginBonusTheSecondInARowWithItsStreak()
 		{
 			apdat_.save_.lngs[AppDefine.LS_LOGIN_DAY] = AppData.GetLoginDay() - 1;
 			int medals = apdat_.GetMedal();
@@ -292,6 +292,11 @@ namespace Tests
 			// Once a day.
 			TestApp.Frame(app_);
 			Assert.Same(apdat_.frmGame_, TopForm());
+			// The day after a skipped day starts the streak again, with its bonus.
+			apdat_.save_.lngs[AppDefine.LS_LOGIN_DAY] = AppData.GetLoginDay() - 2;
+			TestApp.Frame(app_);
+			TestApp.Frame(app_);
+			Assert.Equal((1, SubForm.TYPE_LOGIN_BONUS), ((int)apdat_.save_.ints[SubForm.TYPE_PAWN_SHOP], Top().type_));
 		}
 	}
 }

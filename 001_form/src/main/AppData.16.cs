@@ -77,7 +77,7 @@ namespace main
 
 		/// <summary>
 		/// On the first start of a day the streak of days in a row (save ints[100]) grows, or starts
-		/// again at 1, and the day's news (おしらせ) opens; after it, from a streak of 2, the login bonus.
+		/// again at 1, and the day's news (おしらせ) opens; after it, the login bonus.
 		/// </summary>
 		public form.SubForm GetLoginForm()
 		{
@@ -87,7 +87,7 @@ namespace main
 				bool next = (long)save_.lngs[AppDefine.LS_LOGIN_DAY] == today - 1;
 				save_.ints[form.SubForm.TYPE_PAWN_SHOP] = next ? (int)save_.ints[form.SubForm.TYPE_PAWN_SHOP] + 1 : 1;
 				save_.lngs[AppDefine.LS_LOGIN_DAY] = today;
-				loginBonus_ = (int)save_.ints[form.SubForm.TYPE_PAWN_SHOP] >= 2;
+				loginBonus_ = true;
 				System.DateTime date = System.DateTimeOffset.FromUnixTimeMilliseconds(GetTimeMillis()).ToLocalTime().DateTime;
 				form.SubForm news = new form.SubForm(form.SubForm.TYPE_LOGIN_NEWS);
 				news.list1_ = new int[] { date.Year, date.Month, date.Day, (int)date.DayOfWeek };
