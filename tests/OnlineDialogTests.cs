@@ -682,12 +682,20 @@ namespace Tests
 			Wait(expired);
 			Assert.Equal(SubForm.TYPE_CONTRACT_CONTINUE, ((SubForm)TopForm()).type_);
 			Assert.Equal((0, 1, money - expired.value1_), (merc.sortieCount_, merc.contractContinue_, (long)apdat_.save_.lngs[1]));
-			// 契約の解除 lets it go: はい takes it off the members.
+			// 契約の解除 (the page's メニュー) lets it go: はい takes it off the members, the page and the list under it show the leader.
 			Key(KEY.A);
-			Open(new SubForm(17));
+			SubForm list = Open(new SubForm(18));
+			Key(KEY.Down);
+			Key(KEY.A);
+			// メニュー (SOFT1).
+			Key(2097152);
+			Key(KEY.Down);
+			Key(KEY.A);
 			Key(KEY.A);
 			Key(KEY.A);
 			Assert.DoesNotContain(merc, apdat_.GetMercenaries());
+			Assert.Equal((15, apdat_.GetLeader().id_), (Top().type_, Top().list1_[Top().page_]));
+			Assert.DoesNotContain(merc.id_, list.list1_);
 		}
 
 		[Fact]

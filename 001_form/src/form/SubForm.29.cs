@@ -137,6 +137,30 @@ namespace form
 					if (type_ == 17)
 					{
 						apdat_.members_.RemoveElement(apdat_.characters_[list1_[page_]]);
+						// The member list and the page under this dialog show the members left; the menu that offered 契約の解除 closes with it.
+						int[] ids = new int[apdat_.members_.Size()];
+						for (int i = 0; i < ids.Length; i++)
+						{
+							ids[i] = ((Character)apdat_.members_.ElementAt(i)).id_;
+						}
+						for (int i = formMan_.GetFormsNum() - 1; i >= 0; i--)
+						{
+							SubForm list = formMan_.GetForm(i) as SubForm;
+							if (list != null && list.type_ == 15)
+							{
+								list.list1_ = ids;
+								list.page_ = System.Math.Min(list.page_, ids.Length - 1);
+							}
+							if (list != null && list.type_ == 18)
+							{
+								list.list1_ = ids;
+								list.select_ = System.Math.Min(list.select_, ids.Length - 1);
+							}
+							if (list != null && list.type_ == TYPE_CHARA_COMMAND_MENU)
+							{
+								formMan_.Pop(list);
+							}
+						}
 						return Pop(0);
 					}
 				}
