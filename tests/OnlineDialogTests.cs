@@ -636,6 +636,9 @@ namespace Tests
 				rec.Add("helper", 1L);
 				rec.Add("gift_gold", name == "ミナ" ? 300L : 200L);
 				rec.Add("gift_medal", 7L);
+				// Two ratings sent by helpers' teams: one star and three.
+				rec.Add("es1", 1L);
+				rec.Add("es3", 1L);
 				BririlinService.GetInstance().ConnectGameData(rec);
 			}
 			long money = (long)apdat_.save_.lngs[1];
@@ -644,6 +647,7 @@ namespace Tests
 			StartLogin(() => (TopForm() as SubForm)?.type_ == SubForm.TYPE_LOGIN);
 			TestApp.Frame(app_);
 			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("2件"));
+			Assert.True(Shows("(2.00)") && Shows("\"メダル\""));
 			Key(KEY.A);
 			Assert.Equal((money + 500, medal + 14), ((long)apdat_.save_.lngs[1], apdat_.GetMedal()));
 			// The server's gifts are collected; the base opens no second report.

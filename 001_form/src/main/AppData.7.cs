@@ -52,9 +52,9 @@ namespace main
 		private static readonly string[] PUPIL_LOGIN_COLUMNS = { "mercenary", "helper", "gift_point", "gift_gold", "gift_medal" };
 
 		/// <summary>
-		/// At the start a registered team reads its friends anew, and the pupils' records: their counts and
-		/// their gifts up to the login's maxima (the rest stays on the server for the next start) go into
-		/// pupilLoginInfo_, which the base shows as 活動報告.
+		/// At the start a registered team reads its friends anew, and the pupils' records: their ratings, and
+		/// their counts and their gifts up to the login's maxima (the rest stays on the server for the next
+		/// start) go into pupilLoginInfo_, which the base shows as 活動報告.
 		/// </summary>
 		public void StartPupilLogin()
 		{
@@ -65,12 +65,18 @@ namespace main
 			}
 			string team = friend.friSave_.strs[0].Get();
 			bririlin.unity.system.GameDataRecord[] recs = new bririlin.unity.system.GameDataRecord[pupilList_.Size()];
+			data.Character[] pupils = new data.Character[recs.Length];
 			for (int i = 0; i < recs.Length; i++)
 			{
-				recs[i] = new bririlin.unity.system.GameDataRecord(((data.Character)pupilList_.ElementAt(i)).pupilNumber_);
+				pupils[i] = (data.Character)pupilList_.ElementAt(i);
+				recs[i] = new bririlin.unity.system.GameDataRecord(pupils[i].pupilNumber_);
 				foreach (string column in PUPIL_LOGIN_COLUMNS)
 				{
 					recs[i].Add(column);
+				}
+				for (int k = 1; k <= data.Character.ESTIMATION_STARS; k++)
+				{
+					recs[i].Add("es" + k);
 				}
 			}
 			long[] max = { int.MaxValue, int.MaxValue, GetLoginPointMax(), GetLoginGoldMax(), System.Math.Max(GetLoginMedalMax(), 0) };
@@ -99,6 +105,14 @@ namespace main
 					ser.ConnectGameData(takes);
 					bririlin.unity.system.BririlinBase.PostAsyncConnect(() =>
 					{
+						// Each pupil's ratings (es1-es3: the helpers' 評価を送信) as its record holds them.
+						for (int i = 0; i < recs.Length; i++)
+						{
+							for (int k = 0; recs[i].Exist() && k < data.Character.ESTIMATION_STARS; k++)
+							{
+								pupils[i].estimation_[k] = (int)recs[i].GetValue("es" + (k + 1));
+							}
+						}
 						pupilLoginInfo_[0] = info[0];
 						pupilLoginInfo_[1] = info[1];
 						for (int k = 2; k < info.Length; k++)
