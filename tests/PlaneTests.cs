@@ -195,6 +195,10 @@ namespace Tests
 			// Every part of the stock is listed, an empty reinforce slot drawn as none.
 			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("大型爆弾"));
 			SubForm exec = Merge(KEY.Up);
+			// Each spec of the category is drawn once, each in its own place.
+			int[] specks = engine.GetCategory().specks_;
+			System.Collections.Generic.List<string> labels = Canvas.GetInstance().GetFrame().FindAll(d => Array.Exists(specks, s => d.Contains("\"" + PartsData.SPECKNAMES[s] + "\"")));
+			Assert.Equal((specks.Length, specks.Length), (labels.Count, new System.Collections.Generic.HashSet<string>(labels.ConvertAll(d => d.Split(' ')[1])).Count));
 			// A great success (value1_) doubles the experience.
 			Assert.Equal(apdat_.GetComposeExp(new DataPack(armour)) * (exec.value1_ + 1), exec.list1_[0]);
 			Assert.Equal(Parts.GetLevelUpInfo(0, 0, exec.list1_[0]), new[] { engine.level_, engine.exp_ });

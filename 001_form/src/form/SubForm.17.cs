@@ -314,11 +314,12 @@ namespace form
 			g.DrawRect(x - 2, y - 2, w + 3, h + 3);
 		}
 
-		/// <summary>The part's (Parts, or PartsData as a new part) specs of its category in two columns w wide, at font size when given.</summary>
+		/// <summary>The part's (Parts, or PartsData as a new part) weight and specs of its category in two columns w wide, at font size when given.</summary>
 		private void DrawPartsInfo(Graphics g, float x, float y, float w, object parts, object data = null, int size = 0)
 		{
 			Parts p = parts as Parts ?? new Parts((PartsData)parts);
-			int[] specks = p.GetCategory().specks_;
+			int[] specks = new int[p.GetCategory().specks_.Length + 1];
+			System.Array.Copy(p.GetCategory().specks_, 0, specks, 1, specks.Length - 1);
 			if (size > 0)
 				g.PushFont(size);
 			for (int i = 0; i < specks.Length; i++)

@@ -647,11 +647,11 @@ namespace form
 			g.SetColor(60, 100, 200);
 			g.DrawString(category.name_, x + 10, y);
 			int right = rect[7] - 10;
-			// Tab 0 shows the first specs after the weight, as many as fit.
-			int specks = System.Math.Min(category.specks_.Length, PARTS_TABLE_SPECKS + 1);
+			// Tab 0 shows the category's specs, as many as fit.
+			int specks = System.Math.Min(category.specks_.Length, PARTS_TABLE_SPECKS);
 			if (tab == 0)
 			{
-				for (int j = 1; j < specks; j++)
+				for (int j = 0; j < specks; j++)
 				{
 					g.DrawString(PartsData.SPECKNAMES[category.specks_[j]], right - (specks - 1 - j) * 36, y, Graphics.RIGHT);
 				}
@@ -696,7 +696,7 @@ namespace form
 					g.SetColor(col);
 					if (tab == 0)
 					{
-						for (int j = 1; j < specks; j++)
+						for (int j = 0; j < specks; j++)
 						{
 							g.DrawString(p.GetSpeck(category.specks_[j]), right - (specks - 1 - j) * 36, y, Graphics.RIGHT);
 						}

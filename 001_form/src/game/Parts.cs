@@ -256,8 +256,8 @@ namespace game
 			for (int i = 0; i < slots.Length; i++)
 			{
 				slots[i] = i < reinforceSlot_.Length ? reinforceSlot_[i] : new ReinforceSlot();
-				// Slots take turns over the spec rows the category shows, weights excluded.
-				slots[i].type_ = i < reinforceSlot_.Length ? reinforceSlot_[i].type_ : GetCategory().specks_[1 + i % (GetCategory().specks_.Length - 1)];
+				// Slots take turns over the spec rows the category shows.
+				slots[i].type_ = i < reinforceSlot_.Length ? reinforceSlot_[i].type_ : GetCategory().specks_[i % GetCategory().specks_.Length];
 			}
 			reinforceSlot_ = slots;
 		}
