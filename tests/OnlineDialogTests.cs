@@ -190,13 +190,18 @@ namespace Tests
 			Assert.Equal((a, "ミナ"), (((game.DataPack)list.ary1_.ElementAt(0)).GetChara().belongTeamId_, ((game.DataPack)list.ary1_.ElementAt(0)).GetChara().name_));
 		}
 
-		/// <summary>A second team departs with the first's pupil (a) as its helper and retreats: the helper's 戦績評価 is on top.</summary>
-		private SubForm RetreatWithAnotherTeamsHelper(out int a)
+		/// <summary>A second team (the first's friend when friend) departs with the first's pupil (a) as its helper and retreats: the helper's 戦績評価 is on top.</summary>
+		private SubForm RetreatWithAnotherTeamsHelper(out int a, bool friend = false)
 		{
 			int team = DepartWithAPupil();
 			a = team;
 			TestApp.Player(null);
 			RegisterTeam("ゆうやけ");
+			if (friend)
+			{
+				MyFriend.GetInstance().CgiApplyFriend(team);
+				MyFriend.GetInstance().GetFriend(team).state_ = system.friend.ui.Friend.STATE_COMPLETED;
+			}
 			apdat_.save_.ints[SubForm.TYPE_TOWN] = -1;
 			SubForm plan = AskForHelpers(apdat_.GetLeader());
 			SubForm choice = (SubForm)TopForm();
@@ -231,7 +236,12 @@ namespace Tests
 		[Fact]
 		public void AfterTheExpeditionTheHelpersRatingIsSentAndItsBonusReceived()
 		{
-			SubForm consort = RetreatWithAnotherTeamsHelper(out int a);
+			SubForm consort = RetreatWithAnotherTeamsHelper(out int a, true);
+			// A friend's helper brings its team 5 medals, once.
+			GameDataRecord helper = new GameDataRecord(a, consort.chara_.belongNumber_);
+			helper.Add("gift_medal");
+			BririlinService.GetInstance().ConnectGameData(helper);
+			Assert.Equal(5, helper.GetValue("gift_medal"));
 			int points = (int)apdat_.save_.ints[15];
 			// 評価を送信, the button the row starts on.
 			Key(KEY.Down);
@@ -626,6 +636,9 @@ namespace Tests
 				rec.Add("helper", 1L);
 				rec.Add("gift_gold", name == "ミナ" ? 300L : 200L);
 				rec.Add("gift_medal", 7L);
+				// Two ratings sent by helpers' teams: one star and three.
+				rec.Add("es1", 1L);
+				rec.Add("es3", 1L);
 				BririlinService.GetInstance().ConnectGameData(rec);
 			}
 			long money = (long)apdat_.save_.lngs[1];
@@ -634,6 +647,7 @@ namespace Tests
 			StartLogin(() => (TopForm() as SubForm)?.type_ == SubForm.TYPE_LOGIN);
 			TestApp.Frame(app_);
 			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("2件"));
+			Assert.True(Shows("(2.00)") && Shows("\"メダル\""));
 			Key(KEY.A);
 			Assert.Equal((money + 500, medal + 14), ((long)apdat_.save_.lngs[1], apdat_.GetMedal()));
 			// The server's gifts are collected; the base opens no second report.
@@ -648,7 +662,7 @@ namespace Tests
 		[Fact]
 		public void AMercenarysContractEndsAfterItsSortiesAndIsRenewed()
 		{
-			data.Character merc = new data.Character(0) { name_ = "ハル" };
+			data.Character merc = new data.Character(0) { name_ = "ハル", omit_ = "ハル" };
 			merc.NewGame();
 			merc.type_ = 1;
 			merc.state_ = 2;
@@ -658,6 +672,9 @@ namespace Tests
 			merc.sortieCount_ = 11;
 			Depart(merc);
 			Assert.Equal(12, merc.sortieCount_);
+			// 機体の状態一覧 names the helper of no team (named after its job) too.
+			Open(new SubForm(SubForm.TYPE_FIGHTER_STATUS_LIST));
+			Assert.True(Shows("\"" + apdat_.battleTeam_[apdat_.battleTeam_.Length - 1].name_ + "\""));
 			// Back at the base, the contract asks for its renewal; はい renews it for its fee.
 			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
 			TestApp.Frame(app_);
@@ -669,12 +686,20 @@ namespace Tests
 			Wait(expired);
 			Assert.Equal(SubForm.TYPE_CONTRACT_CONTINUE, ((SubForm)TopForm()).type_);
 			Assert.Equal((0, 1, money - expired.value1_), (merc.sortieCount_, merc.contractContinue_, (long)apdat_.save_.lngs[1]));
-			// 契約の解除 lets it go: はい takes it off the members.
+			// 契約の解除 (the page's メニュー) lets it go: はい takes it off the members, the page and the list under it show the leader.
 			Key(KEY.A);
-			Open(new SubForm(17));
+			SubForm list = Open(new SubForm(18));
+			Key(KEY.Down);
+			Key(KEY.A);
+			// メニュー (SOFT1).
+			Key(2097152);
+			Key(KEY.Down);
+			Key(KEY.A);
 			Key(KEY.A);
 			Key(KEY.A);
 			Assert.DoesNotContain(merc, apdat_.GetMercenaries());
+			Assert.Equal((15, apdat_.GetLeader().id_), (Top().type_, Top().list1_[Top().page_]));
+			Assert.DoesNotContain(merc.id_, list.list1_);
 		}
 
 		[Fact]
