@@ -42,6 +42,8 @@ namespace form
 		public override bool Update()
 		{
 			base.Update();
+			// Back on top, the base's music again (a form over it may have played its own).
+			apdat_.PlayBgm(EnumBgm.LOBBY);
 			if (ReserveAutoSave)
 			{
 				ReserveAutoSave = false;

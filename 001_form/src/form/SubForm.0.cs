@@ -642,6 +642,12 @@ namespace form
 				if (page_ == 1 && clist1_[1][select_][0] == 5 && value1_ <= 0 && canvas_.CheckKeyPulse(CTRL.A))
 				{
 					apdat_.AddNewCharacter(chara_);
+					// A new game's leader stands in the base at once.
+					if (type_ == TYPE_CREATE_PC)
+					{
+						apdat_.PlaceRoomObjects();
+						apdat_.frmGame_.ResetOffscreen();
+					}
 					return Pop(0);
 				}
 			}
@@ -1363,20 +1369,29 @@ namespace form
 			}
 		}
 
-		/// <summary>Orders packs by kind, then items by their sort order and the rest by their record id; equal ones keep their order.</summary>
+		/// <summary>Orders packs by kind, then items by their sort order and the rest by their record id; equal ones keep their order, and the null row (外す) stays first.</summary>
 		private void DataSort(Vector data)
 		{
-			System.Collections.Generic.List<DataPack> packs = new System.Collections.Generic.List<DataPack>();
-			for (int i = 0; i < data.Size(); i++)
+			for (int i = 1; i < data.Size(); i++)
 			{
-				packs.Add((DataPack)data.ElementAt(i));
+				DataPack pack = (DataPack)data.ElementAt(i);
+				int n = i;
+				while (n > 0 && DataSortAfter((DataPack)data.ElementAt(n - 1), pack))
+				{
+					n--;
+				}
+				data.RemoveElementAt(i);
+				data.InsertElementAt(pack, n);
 			}
-			DataPack[] sorted = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.ThenBy(System.Linq.Enumerable.OrderBy(packs, p => p.type_), p => DataSortKey(p)));
-			data.RemoveAllElements();
-			foreach (DataPack p in sorted)
+		}
+
+		private static bool DataSortAfter(DataPack a, DataPack b)
+		{
+			if (a == null || b == null)
 			{
-				data.AddElement(p);
+				return b == null && a != null;
 			}
+			return a.type_ != b.type_ ? a.type_ > b.type_ : DataSortKey(a) > DataSortKey(b);
 		}
 
 		private static int DataSortKey(DataPack pack)

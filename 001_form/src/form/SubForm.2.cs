@@ -195,6 +195,11 @@ namespace form
                             {
                                 apdat_.save_.ints[EnumISave.ADVENTURE_STAR.num_] = 0;
                             }
+                            // A clear (arg1_ 0) marks the stage cleared (state 2).
+                            if (arg1_ == 0)
+                            {
+                                stage_.ChangeState(2);
+                            }
                             // Fewer turns is better, and -1 means no record yet; only a clear (arg1_ 0) sets it.
                             if (arg1_ == 0 && (stage_.highscoreTurn_ == -1 || qlist2_[0][0] < stage_.highscoreTurn_))
                             {

@@ -676,7 +676,8 @@ namespace form
 				System.Collections.Generic.List<ItemData> list = new System.Collections.Generic.List<ItemData>();
 				foreach (ItemData d in apdat_.itemData_)
 				{
-					if (d != null && d.GetPrice() > 0 && !d.IsMedalshopCategory() && (d.GetRank() >= 2) == rare)
+					// Money (category 5) is no item to win.
+					if (d != null && d.GetPrice() > 0 && d.category_ != 5 && !d.IsMedalshopCategory() && (d.GetRank() >= 2) == rare)
 					{
 						list.Add(d);
 					}

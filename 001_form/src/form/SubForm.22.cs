@@ -257,7 +257,8 @@ namespace form
 			Character chara = apdat_.characters_[list1_[page_]];
 			int tab = tabs_[scrollValue_];
 			int rows = tab == 0 ? chara.GetEquipSkillMax() : tab == 1 ? chara.equips_.Length : 0;
-			if (apdat_.IsPushSoftLabel(Command.MENU))
+			// The menu (TYPE_CHARA_COMMAND_MENU) has a row for a job change or for a member not the leader.
+			if (apdat_.IsPushSoftLabel(Command.MENU) && (chara.CheckJobChange() || chara.type_ != 3))
 			{
 				SubForm menu = new SubForm(TYPE_CHARA_COMMAND_MENU);
 				menu.chara_ = chara;

@@ -311,6 +311,7 @@ namespace form
 					dialog_.reinSlot_ = parts_.reinforceSlot_[select_];
 					dialog_.item_ = qlist1_[select_][0] != -1 ? apdat_.items_[qlist1_[select_][0]] : null;
 					dialog_.list1_ = GetReinforceItems();
+					dialog_.list2_ = list1_;
 					return Push(dialog_);
 				}
 				return StartReinforce();

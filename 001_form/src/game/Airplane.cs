@@ -260,7 +260,7 @@ namespace game
 		public bool CheckEquipPossible(Parts parts)
 		{
 			int free = GetSpeck(data.AirplaneData.SPECK_CHARGE) - GetWeightParts() - GetWeightArms();
-			return parts.GetSpeck(0) <= free;
+			return parts == null || parts.GetSpeck(0) <= free;
 		}
 
 		public bool IsArmsBonus(Parts parts)

@@ -117,13 +117,14 @@ namespace main
 			return null;
 		}
 
-		/// <summary>The character joins the team's members.</summary>
+		/// <summary>The character joins the team's members, ready to fly (state 2, as the sortie reads it).</summary>
 		public void Employ(Character chara)
 		{
 			if (!members_.Contains(chara))
 			{
 				members_.AddElement(chara);
 			}
+			chara.ChangeState(2);
 		}
 	}
 }
