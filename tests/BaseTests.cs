@@ -168,6 +168,35 @@ namespace Tests
 		}
 
 		[Fact]
+		public void AnAccessoryOnItsSlotIsChangedAndTakenOff()
+		{
+			ItemData charm = apdat_.itemData_[11];
+			charm.AddStock(2);
+			long stock = charm.GetStock();
+			SubForm info = Open(15);
+			// The tutorial of the first item to equip (529) first.
+			for (int i = 0; i < 20 && Top() != info; i++)
+			{
+				Key(KEY.A);
+			}
+			Key(KEY.Right);
+			Key(KEY.Down);
+			Key(KEY.Down);
+			Key(KEY.A);
+			Key(KEY.A);
+			Assert.Same(charm, leader_.equips_[charm.GetEquipId()].GetData());
+			// On the filled slot the list has [外す] first and the cursor on the one worn: another お守り changes it, [外す] takes it off.
+			Key(KEY.A);
+			Assert.Null(Top().ary1_.ElementAt(0));
+			Key(KEY.A);
+			Assert.Equal((info, stock - 1), (Top(), charm.GetStock()));
+			Key(KEY.A);
+			Key(KEY.Up);
+			Key(KEY.A);
+			Assert.Equal((info, stock, null), (Top(), charm.GetStock(), leader_.equips_[charm.GetEquipId()]));
+		}
+
+		[Fact]
 		public void AJobChangeWaitsForItsLevelAndPoints()
 		{
 			SubForm menu = Open(SubForm.TYPE_CHARA_COMMAND_MENU);

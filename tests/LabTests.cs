@@ -227,6 +227,8 @@ namespace Tests
 			Until(39);
 			Key(KEY.A);
 			Until(38);
+			// The picker shows each material's count held (所有).
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("3個"));
 			Key(KEY.A);
 			Until(39);
 			Key(KEY.Up);

@@ -13,6 +13,7 @@ namespace Tests
 	public class PlaneTests : GameTest
 	{
 		private const int SOFT1 = 2097152;
+		private const int SOFT2 = 4194304;
 
 		public PlaneTests()
 		{
@@ -46,7 +47,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void AnArmFitsWithinThePayloadAndOneTooHeavyIsRefused()
+		public void AnArmFitsWithinThePayloadOneTooHeavyIsRefusedAndTheFittedOneComesOff()
 		{
 			Airplane plane = Plane(0);
 			Parts gun = Stock("7.7mm機銃");
@@ -68,6 +69,17 @@ namespace Tests
 			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("積載量が足りません"));
 			Assert.Null(plane.parts_[1][1]);
 			Assert.NotNull(Stock("大型爆弾"));
+
+			// The gun's slot: its [外す] row shows the payload without the gun and takes the gun off.
+			Key(KEY.A);
+			Key(SOFT2);
+			Key(KEY.Up);
+			Key(KEY.A);
+			Key(KEY.Up);
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("0kg/100kg"));
+			Key(KEY.A);
+			Assert.Null(plane.parts_[1][0]);
+			Assert.Same(gun, Stock("7.7mm機銃"));
 		}
 
 		[Fact]
