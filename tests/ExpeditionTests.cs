@@ -164,7 +164,7 @@ namespace Tests
 		private static readonly int[] CLEAR_ROUTE = { KEY.Right, KEY.Right, KEY.Left, KEY.Right, KEY.Right, KEY.Down, KEY.Right };
 
 		[Fact]
-		public void AFirstClearGivesItsBonusesGrowsTheTownAndOpensTheNextStage()
+		public void AFirstClearGivesItsBonusesGrowsTheTownOpensTheNextStageAndMarksItsOwnForTheBell()
 		{
 			TownData town = apdat_.townData_[0];
 			town.ChangeState(1);
@@ -187,6 +187,30 @@ namespace Tests
 			Assert.True(town.growth_ > 0);
 			Assert.NotEqual(0, apdat_.stageData_[1].state_);
 			Assert.Equal(7, apdat_.stageData_[0].highscoreTurn_);
+
+			// The clear marks the stage (state 2): the bell ringer, come to the base, rings there for its cost, and refuses without the money.
+			StageData stage = apdat_.stageData_[0];
+			Assert.Equal(2, stage.state_);
+			long money = (long)apdat_.save_.lngs[1];
+			long cost = stage.GetBellCost();
+			int level = stage.GetLevel();
+			apdat_.SetGuestChara(19, true);
+			Key(KEY.A);
+			Top().SetTouchValue(786432 | 19, 19);
+			Key(33554432);
+			Assert.Equal(SubForm.TYPE_BELL_FIELD, Top().type_);
+			Key(KEY.A);
+			Key(KEY.A);
+			Assert.Equal((SubForm.TYPE_BELL_EXEC, money - cost, level + 1), (Top().type_, (long)apdat_.save_.lngs[1], stage.GetLevel()));
+			// Back on the main menu.
+			Key(KEY.A);
+			Key(KEY.A);
+			apdat_.save_.lngs[1] = 0L;
+			Top().SetTouchValue(786432 | 19, 19);
+			Key(33554432);
+			Key(KEY.A);
+			Key(KEY.A);
+			Assert.True(Shows("お金が足りません"));
 		}
 
 		[Fact]

@@ -363,34 +363,6 @@ namespace Tests
 		}
 
 		[Fact]
-		public void ABellRungOnAClearedStageRaisesItsLevelForItsCost()
-		{
-			data.StageData stage = apdat_.stageData_[0];
-			stage.state_ = 2;
-			SubForm field = Open(new SubForm(SubForm.TYPE_BELL_FIELD));
-			Key(KEY.A);
-			SubForm where = (SubForm)TopForm();
-			Assert.Equal(SubForm.TYPE_BELL_STAGE, where.type_);
-			long money = (long)apdat_.save_.lngs[1];
-			long cost = stage.GetBellCost();
-			int level = stage.GetLevel();
-			where.page_ = 0;
-			Key(KEY.A);
-			Assert.Equal((SubForm.TYPE_BELL_EXEC, money - cost, level + 1), (((SubForm)TopForm()).type_, (long)apdat_.save_.lngs[1], stage.GetLevel()));
-			Key(KEY.A);
-			Key(KEY.A);
-			TestApp.Frame(app_);
-			Assert.NotSame(field, TopForm());
-			// Without the money the bell refuses.
-			apdat_.save_.lngs[1] = 0;
-			Open(new SubForm(SubForm.TYPE_BELL_FIELD));
-			Key(KEY.A);
-			((SubForm)TopForm()).page_ = 0;
-			Key(KEY.A);
-			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("お金が足りません"));
-		}
-
-		[Fact]
 		public void TheChallengeAreaTakesAStageAndAStartPointToTheSortiesPlan()
 		{
 			apdat_.challengeArea_ = apdat_.areaData_[2];
@@ -743,23 +715,6 @@ namespace Tests
 			Assert.False(apdat_.CheckFriend(a));
 			StartLogin(() => apdat_.CheckFriend(a));
 			Assert.True(apdat_.CheckFriend(a));
-		}
-
-		[Fact]
-		public void TheBellRingerVisitingTheBaseOpensTheBells()
-		{
-			while (apdat_.characters_.Length <= 19)
-			{
-				apdat_.AddNewCharacter(new data.Character(0) { name_ = "鐘つき" });
-			}
-			apdat_.SetGuestChara(19, true);
-			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
-			TestApp.Frame(app_);
-			Key(KEY.A);
-			// A tap on the guest.
-			Top().SetTouchValue(786432 | 19, 19);
-			Key(33554432);
-			Assert.Equal(SubForm.TYPE_BELL_FIELD, Top().type_);
 		}
 	}
 }
