@@ -230,6 +230,8 @@ namespace Tests
 			}
 			Assert.NotEqual(0, apdat_.areaData_[1].state_);
 			Assert.NotEqual(0, apdat_.stageData_[2].state_);
+			// The pilot who joins (opcode 13, テストパイロット) is ready to fly: state 2, as the sorties take their pilots.
+			Assert.Equal(2, apdat_.characters_[1].state_);
 			Assert.Null(apdat_.ExecEvent(AppData.EVENT_STAGE_CLEAR + 1, "ソラ"));
 			apdat_.ExecEvent(AppData.EVENT_STAGE_CLEAR + 2);
 			Assert.Contains(SubForm.TYPE_ADD_FLOOR, CloseAll());
