@@ -148,6 +148,8 @@ namespace Tests
 			Assert.Equal(power + SubForm.CREATEPC_POINTS, create.chara_.status_[0]);
 			Assert.Contains(create.chara_, apdat_.characters_);
 			Assert.Same(apdat_.frmGame_, app_.GetFormManager().GetTopForm());
+			// The base shows the leader at once, in the first 格納庫.
+			Assert.Contains(apdat_.frmGame_.GetRoomObjects(1, 0), o => o.GetChara() == create.chara_);
 		}
 
 		[Fact]

@@ -365,6 +365,8 @@ namespace Tests
 		[Fact]
 		public void APilotsInformationOpensItsCommandMenuForTheJobChangeAndTheContractsEnd()
 		{
+			// Below its job change's level the leader's menu has no row: メニュー leaves the page as it is.
+			Assert.Equal(15, OpenCommandMenu(leader_).type_);
 			leader_.level_ = 20;
 			Character mercenary = new Character(0) { type_ = 2, name_ = "ケン" };
 			mercenary.NewGame();
@@ -383,7 +385,7 @@ namespace Tests
 			Assert.Equal(new[] { mercenary.id_ }, Top().list1_);
 		}
 
-		// The pilot's information (from the member list) and its left soft key, メニュー.
+		// The pilot's information (from the member list) and its left soft key, メニュー: the form then on top.
 		private SubForm OpenCommandMenu(Character chara)
 		{
 			SubForm info = new SubForm(15);
@@ -394,7 +396,6 @@ namespace Tests
 			TestApp.Frame(app_);
 			Key(SOFT1);
 			TestApp.Frame(app_);
-			Assert.Equal(SubForm.TYPE_CHARA_COMMAND_MENU, Top().type_);
 			Assert.Same(chara, Top().chara_);
 			return Top();
 		}

@@ -233,6 +233,8 @@ namespace Tests
 			Key(KEY.A);
 			Assert.Equal(4, lottery.mode_);
 			Item prize = ((DataPack)((object[])((java.util.Vector)lottery.ary3_.ElementAt(0)).ElementAt(0))[0]).GetItem();
+			// Money (category 5, お金) is no prize.
+			Assert.NotEqual(5, prize.GetData().category_);
 			long stock = apdat_.GetStockItem(prize.GetItemId());
 			for (int i = 0; i < 600 && lottery.mode_ != 5; i++)
 			{

@@ -153,7 +153,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void ThePlaneAndMotionViewersShowTheirListsAndTheBackKeyLeavesThem()
+		public void ThePlaneAndMotionViewersShowTheirListsAndTheBackKeyLeavesThemToTheBasesMusic()
 		{
 			DebugForm debug = DebugRow(18);
 			Assert.Equal("戻る", Canvas.GetInstance().GetSoftLabel(1));
@@ -168,6 +168,11 @@ namespace Tests
 			Key(4194304);
 			Assert.True(Shows("モーション確認"));
 			Assert.Same(debug, app_.GetFormManager().GetTopForm());
+			// The motion view's music stops back on the base, whose own plays again.
+			Assert.Contains("play bgm_wh02.ogg loop", AudioSource.played_);
+			Key(4194304);
+			TestApp.Frame(app_);
+			Assert.Equal("play bgm_lobby.ogg loop", AudioSource.played_.Last());
 		}
 
 		[Fact]
