@@ -1092,11 +1092,14 @@ namespace form
 		/// </summary>
 		private int[] DrawWindow(Graphics g, int w, int h, string title, int a, int b, int c, int option = 0, int page = 0, int pageMax = 0)
 		{
-			apdat_.DrawWindow(g, w, h, 0, title);
 			int x = (AppData.DIALOG_WIDTH - w) / 2;
-			int y = (view_.GetGameHeight() - h) / 2;
+			// Centred, or lower (to the view's bottom at most) where the title, at the view's top, would meet the
+			// header that the strip over the box holds from 4 under the window's top. The title goes over the box.
+			int y = AppData.ClampMax(AppData.ClampMin((view_.GetGameHeight() - h) / 2, 10), view_.GetGameHeight() - h);
+			apdat_.DrawWindow(g, x, y, w, h);
 			int[] r = { y, x + w, y + h, x, w, h, y + b, x + w - a, y + h - c, x + a, w - a * 2, h - b - c };
 			apdat_.DrawBox(g, r[9], r[6], r[7], r[8]);
+			apdat_.DrawWindowTitle(g, x, y, title);
 			if ((option & WINDOW_OPTION_PAGE) != 0 && pageMax > 1)
 			{
 				g.SetColor(AppData.COLOR_FONT_BLACK);

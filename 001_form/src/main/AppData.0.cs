@@ -628,16 +628,29 @@ namespace main
 			surface.GameView view = surface.GameView.GetInstance();
 			int x = (DIALOG_WIDTH - w) / 2;
 			int y = (view.GetGameHeight() - h) / 2;
+			DrawWindow(g, x, y, w, h);
+			DrawWindowTitle(g, x, y, title);
+		}
+
+		/// <summary>A window of w by h at x, y, without a title.</summary>
+		public void DrawWindow(Graphics g, int x, int y, int w, int h)
+		{
 			g.SetColor(COLOR_LINE);
 			g.FillRect(x, y, w, h);
 			g.SetColor(240, 240, 245);
 			g.FillRect(x + 1, y + 1, w - 2, h - 2);
+		}
+
+		/// <summary>The caption of the title of the window at x, y: above it, and over its top where the view has no room above.</summary>
+		public void DrawWindowTitle(Graphics g, int x, int y, string title)
+		{
 			if (title != null && title.Length > 0)
 			{
 				int tw = g.StringWidth(title) + 16;
-				FillGradientRect(g, x + 4, y - 14, tw, 16, COLOR_SELECT_BG, Graphics.GetColorOfRGB(30, 60, 150), 0);
+				y = ClampMin(y - 14, 0);
+				FillGradientRect(g, x + 4, y, tw, 16, COLOR_SELECT_BG, Graphics.GetColorOfRGB(30, 60, 150), 0);
 				g.SetColor(COLOR_SELECT_TEXT);
-				g.DrawString(title, x + 12, y - 12);
+				g.DrawString(title, x + 12, y + 2);
 			}
 		}
 
