@@ -110,7 +110,7 @@ namespace form
 		public const int TYPE_MERCENARY_REQUIRE = 138;
 		public const int TYPE_MINSTREL = 198;
 		public const int TYPE_LOGIN_BONUS = 140;
-		public const int TYPE_NEW_AIRPLANE = 141;
+		public const int TYPE_NEW_AIRPLANE = 228;
 		public const int TYPE_NEW_LUNCH = 142;
 		public const int TYPE_NEW_PARTS = 143;
 		public const int TYPE_PAINT_COLOR = 144;
@@ -161,7 +161,7 @@ namespace form
 		public const int TYPE_CREATURE_LIST = 222;
 		public const int TYPE_PUPIL_SELECT_LIST = 224;
 		public const int TYPE_DYMMY = 192;
-		public const int TYPE_LVUP_TECHNOLOGY_LIST = 228;
+		public const int TYPE_LVUP_TECHNOLOGY_LIST = 141;
 
 		// The lottery's plane lot (LotData.type_): the draw counts planes and opens containers for type 1.
 		public const int TYPE_PARTS = 1;
