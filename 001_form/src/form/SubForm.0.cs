@@ -20,7 +20,7 @@ namespace form
 		public const int TYPE_ACQUIRE_SKILL = 54;
 		public const int TYPE_ACQUIRE_SKILL_TRY = 20;
 		public const int TYPE_ADVENTURE_PLAN = 33;
-		public const int TYPE_LOTTERY_SELECT = 42;
+		public const int TYPE_LOTTERY_SELECT = 86;
 		public const int TYPE_CHARA_JOB = 46;
 		public const int TYPE_ADV_SPECIAL_BONUS = 114;
 		public const int TYPE_SKILL_CHARA = 48;
@@ -57,7 +57,7 @@ namespace form
 		public const int TYPE_CARD_REPAINT = 82;
 		public const int TYPE_CHALLENGE_AREA = 83;
 		public const int TYPE_CHARA_COMMAND_MENU = 85;
-		public const int TYPE_CHOOSE_PARTS_ATTRIBUTE = 86;
+		public const int TYPE_CHOOSE_PARTS_ATTRIBUTE = 42;
 		public const int TYPE_CHOOSE_PARTS_SE = 87;
 		public const int TYPE_COMPOSE_EXECUTE = 88;
 		public const int TYPE_COMPOSE_MATERIAL = 89;

@@ -9,7 +9,7 @@ namespace main
 	/// <summary>The drawing helpers of icons, figures, bubbles and gauges, and the texts of times and weights.</summary>
 	public partial class AppData
 	{
-		// resCom_'s sheets whose number the code does not name: the item icons are sheet 9 and the skill icons 42.
+		// resCom_'s sheets whose number the code does not name: the item icons are sheet 9.
 		public const int SEB_NEW = 45;
 		public const int SEB_FUKIDASHI = 46;
 		public const int SEB_PARTS_ICON = 47;
@@ -206,10 +206,10 @@ namespace main
 			resCom_.DrawSeb(g, x, y, SEB_TECHNOLOGY_ICON, technology.icon_);
 		}
 
-		/// <summary>The skill's icon (resCom_'s sheet 42), an empty slot for none; a level above 0 at its corner; dimmed when not usable.</summary>
+		/// <summary>The skill's icon (resCom_'s sheet of the skill icons, as the dialogs draw it), an empty slot for none; a level above 0 at its corner; dimmed when not usable.</summary>
 		public void DrawIcon(Graphics g, float x, float y, SkillData skill, int level, bool usable)
 		{
-			resCom_.DrawSeb(g, x, y, 42, skill == null ? 0 : skill.icon_);
+			resCom_.DrawSeb(g, x, y, form.SubForm.TYPE_LOTTERY_SELECT, skill == null ? 0 : skill.icon_);
 			if (skill != null && level > 0)
 				DrawSkillLevel(g, x + 15, y + 15, skill, level, Graphics.RIGHT | Graphics.BOTTOM);
 			if (!usable)
