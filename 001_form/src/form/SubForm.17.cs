@@ -225,9 +225,14 @@ namespace form
 
 		private const int GET_ITEM_WINDOW_FRAMES = 5;
 
-		/// <summary>A window opening over GET_ITEM_WINDOW_FRAMES, then the packs' icons and names in rows (a lottery's entries hold their pack first).</summary>
+		/// <summary>
+		/// A window of the packs' rows in the middle of the area x, y, w, h, opening over GET_ITEM_WINDOW_FRAMES,
+		/// then the packs' icons and names in rows (a lottery's entries hold their pack first).
+		/// </summary>
 		private void DrawGetItemWindow(Graphics g, float x, float y, float w, float h, int frame, Vector packs, bool lottery)
 		{
+			y += (h - packs.Size() * LIST_ROW_HEIGHT - 12) / 2;
+			h = packs.Size() * LIST_ROW_HEIGHT + 12;
 			float oh = h * AppData.Clamp(frame, 0, GET_ITEM_WINDOW_FRAMES) / GET_ITEM_WINDOW_FRAMES;
 			FillRect2(g, x, y + (h - oh) / 2, w, oh, AppData.COLOR_LINE, Graphics.GetColorOfRGB(255, 255, 255));
 			if (frame < GET_ITEM_WINDOW_FRAMES)
