@@ -30,9 +30,18 @@ namespace bririlin.unity.ui
 		public int StringWidth(string s)
 		{
 			int half = 0, full = 0;
-			foreach (char c in s ?? "")
+			s = s ?? "";
+			for (int i = 0; i < s.Length; i++)
 			{
-				if (c < 0x80 || (c >= '\uff61' && c <= '\uff9f'))
+				char c = s[i];
+				int end = s.IndexOf('>', i);
+				if (end > 0 && string.CompareOrdinal(s, i, "<pic=", 0, 5) == 0)
+				{
+					// A picture tag (<pic=name>) stands for one picture, as wide as a full-width character.
+					full++;
+					i = end;
+				}
+				else if (c < 0x80 || (c >= '\uff61' && c <= '\uff9f'))
 				{
 					half++;
 				}
