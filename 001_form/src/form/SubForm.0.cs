@@ -20,7 +20,7 @@ namespace form
 		public const int TYPE_ACQUIRE_SKILL = 54;
 		public const int TYPE_ACQUIRE_SKILL_TRY = 20;
 		public const int TYPE_ADVENTURE_PLAN = 33;
-		public const int TYPE_LOTTERY_SELECT = 42;
+		public const int TYPE_LOTTERY_SELECT = 86;
 		public const int TYPE_CHARA_JOB = 46;
 		public const int TYPE_ADV_SPECIAL_BONUS = 114;
 		public const int TYPE_SKILL_CHARA = 48;
@@ -57,7 +57,7 @@ namespace form
 		public const int TYPE_CARD_REPAINT = 82;
 		public const int TYPE_CHALLENGE_AREA = 83;
 		public const int TYPE_CHARA_COMMAND_MENU = 85;
-		public const int TYPE_CHOOSE_PARTS_ATTRIBUTE = 86;
+		public const int TYPE_CHOOSE_PARTS_ATTRIBUTE = 42;
 		public const int TYPE_CHOOSE_PARTS_SE = 87;
 		public const int TYPE_COMPOSE_EXECUTE = 88;
 		public const int TYPE_COMPOSE_MATERIAL = 89;
@@ -110,7 +110,7 @@ namespace form
 		public const int TYPE_MERCENARY_REQUIRE = 138;
 		public const int TYPE_MINSTREL = 198;
 		public const int TYPE_LOGIN_BONUS = 140;
-		public const int TYPE_NEW_AIRPLANE = 141;
+		public const int TYPE_NEW_AIRPLANE = 228;
 		public const int TYPE_NEW_LUNCH = 142;
 		public const int TYPE_NEW_PARTS = 143;
 		public const int TYPE_PAINT_COLOR = 144;
@@ -161,7 +161,7 @@ namespace form
 		public const int TYPE_CREATURE_LIST = 222;
 		public const int TYPE_PUPIL_SELECT_LIST = 224;
 		public const int TYPE_DYMMY = 192;
-		public const int TYPE_LVUP_TECHNOLOGY_LIST = 228;
+		public const int TYPE_LVUP_TECHNOLOGY_LIST = 141;
 
 		// The lottery's plane lot (LotData.type_): the draw counts planes and opens containers for type 1.
 		public const int TYPE_PARTS = 1;
@@ -1092,11 +1092,14 @@ namespace form
 		/// </summary>
 		private int[] DrawWindow(Graphics g, int w, int h, string title, int a, int b, int c, int option = 0, int page = 0, int pageMax = 0)
 		{
-			apdat_.DrawWindow(g, w, h, 0, title);
 			int x = (AppData.DIALOG_WIDTH - w) / 2;
-			int y = (view_.GetGameHeight() - h) / 2;
+			// Centred, or lower (to the view's bottom at most) where the title, at the view's top, would meet the
+			// header that the strip over the box holds from 4 under the window's top. The title goes over the box.
+			int y = AppData.ClampMax(AppData.ClampMin((view_.GetGameHeight() - h) / 2, 10), view_.GetGameHeight() - h);
+			apdat_.DrawWindow(g, x, y, w, h);
 			int[] r = { y, x + w, y + h, x, w, h, y + b, x + w - a, y + h - c, x + a, w - a * 2, h - b - c };
 			apdat_.DrawBox(g, r[9], r[6], r[7], r[8]);
+			apdat_.DrawWindowTitle(g, x, y, title);
 			if ((option & WINDOW_OPTION_PAGE) != 0 && pageMax > 1)
 			{
 				g.SetColor(AppData.COLOR_FONT_BLACK);
