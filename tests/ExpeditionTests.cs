@@ -10,10 +10,9 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>The expedition end to end through the game's own forms and keys: plan, field, battle, result, retreat.</summary>
-	public class ExpeditionTests : GameTest
+	public class ExpeditionTests : DepartureTest
 	{
 		private const int SOFT2 = 4194304;
-
 
 		public ExpeditionTests()
 		{
@@ -24,16 +23,6 @@ namespace Tests
 				resident.NewGame();
 				apdat_.AddNewCharacter(resident);
 			}
-			AddLeader().NewGame();
-			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
-			TestApp.Frame(app_);
-		}
-
-		public override void Dispose()
-		{
-			// The workers' connections that failed end before the save folder is put back.
-			System.Threading.Thread.Sleep(500);
-			base.Dispose();
 		}
 
 		/// <summary>The main menu's 探検に出発, the area, the stage, the leader as pilot in the first plane, and 出発する.</summary>

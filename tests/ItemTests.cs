@@ -10,23 +10,9 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>An item's one count, as 持ち物, the quest board, the tool cafe, analysis and an expedition read and change it, on a new game.</summary>
-	public class ItemTests : GameTest
+	public class ItemTests : DepartureTest
 	{
 		private const int SOFT2 = 4194304;
-
-		public ItemTests()
-		{
-			AddLeader().NewGame();
-			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
-			TestApp.Frame(app_);
-		}
-
-		public override void Dispose()
-		{
-			// A failed connection's worker ends before the save folder is put back.
-			System.Threading.Thread.Sleep(500);
-			base.Dispose();
-		}
 
 		/// <summary>The main menu's 格納庫, 持ち物: the item ids its list (全て) shows.</summary>
 		private int[] Belongings()

@@ -65,9 +65,7 @@ namespace Tests
 		[Fact]
 		public void ASortRowHandsItsKeyToTheOpener()
 		{
-			SubForm sort = new SubForm(SubForm.TYPE_PLANE_SORT_MENU);
-			app_.GetFormManager().Push(sort);
-			TestApp.Frame(app_);
+			SubForm sort = Open(new SubForm(SubForm.TYPE_PLANE_SORT_MENU));
 			Key(KEY.Down);
 			Key(KEY.A);
 			Assert.Equal(28, sort.result_);

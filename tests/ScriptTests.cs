@@ -187,12 +187,8 @@ namespace Tests
 		[Fact]
 		public void TheEndingDraws()
 		{
-			SubForm ending = new SubForm(SubForm.TYPE_ENDING);
-			app_.GetFormManager().Push(ending);
-			for (int i = 0; i < 60; i++)
-			{
-				TestApp.Frame(app_);
-			}
+			Open(new SubForm(SubForm.TYPE_ENDING));
+			Frames(60);
 			Assert.Contains("クリア", string.Join("\n", bririlin.unity.ui.Canvas.GetInstance().GetFrame()));
 		}
 

@@ -84,6 +84,23 @@ namespace Tests
         }
     }
 
+    /// <summary>A new game with its leader at the base, whose sorties find no server: a failed connection's worker ends before the folders are put back.</summary>
+    public abstract class DepartureTest : GameTest
+    {
+        protected DepartureTest()
+        {
+            AddLeader().NewGame();
+            app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
+            TestApp.Frame(app_);
+        }
+
+        public override void Dispose()
+        {
+            System.Threading.Thread.Sleep(500);
+            base.Dispose();
+        }
+    }
+
     /// <summary>A test of a new game as the player starts it, driven by keys; Dispose puts the folders back.</summary>
     public abstract class GameTest : System.IDisposable
     {

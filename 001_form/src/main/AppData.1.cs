@@ -50,11 +50,11 @@ namespace main
 			areaData_ = LoadTable<AreaData>("area.tsv");
 			// The challenge dungeon is the table's (first) area of type 1.
 			challengeArea_ = null;
-			for (int i = areaData_.Length - 1; i >= 0; i--)
+			foreach (AreaData a in areaData_)
 			{
-				if (areaData_[i] != null && areaData_[i].IsChallenge())
+				if (challengeArea_ == null && a != null && a.IsChallenge())
 				{
-					challengeArea_ = areaData_[i];
+					challengeArea_ = a;
 				}
 			}
 			attributeData_ = LoadTable<AttributeData>("attribute.tsv");
