@@ -53,7 +53,7 @@ namespace form
 		public const int TYPE_TEAM_INFO = 78;
 		public const int TYPE_BUY_BILLING_ITEM = 79;
 		public const int TYPE_LVUP_TECHNOLOGY_CONFIRM = 80;
-		public const int TYPE_BUY_PLANE_SELECT = 81;
+		public const int TYPE_BUY_PLANE_SELECT = 104;
 		public const int TYPE_CARD_REPAINT = 82;
 		public const int TYPE_CHALLENGE_AREA = 83;
 		public const int TYPE_CHARA_COMMAND_MENU = 85;
@@ -74,7 +74,7 @@ namespace form
 		public const int TYPE_DEBUG_TIMEADVANCE = 101;
 		public const int TYPE_DECORATION_LIST = 102;
 		public const int TYPE_DYMMY2 = 47;
-		public const int TYPE_EMBLEM_SELECT = 104;
+		public const int TYPE_EMBLEM_SELECT = 81;
 		public const int TYPE_ENDING = 105;
 		public const int TYPE_EQUIP_ITEM = 106;
 		public const int TYPE_EQUIP_SKILL = 107;
@@ -88,7 +88,7 @@ namespace form
 		public const int TYPE_FLOOR_EDIT = 115;
 		public const int TYPE_FLOOR_INFO = 116;
 		public const int TYPE_ADD_FLOOR = 117;
-		public const int TYPE_IMPROVE_CONFIRM = 118;
+		public const int TYPE_IMPROVE_CONFIRM = 69;
 		public const int TYPE_IMPROVE_FINISH = 119;
 		public const int TYPE_CARD_SELECT = 120;
 		public const int TYPE_KIYAKU = 121;
