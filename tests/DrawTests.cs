@@ -34,6 +34,17 @@ namespace Tests
 		}
 
 		[Fact]
+		public void TextDrawsItsColourAndPictureTags()
+		{
+			g_.DrawString("レア飛行機を<co=0,112,192>1機</co>", 0, 0, Graphics.LEFT);
+			g_.DrawString("<pic=medal>メダルの購入履歴", 120, 20, Graphics.HCENTER);
+			Assert.Contains(g_.drawn_, s => s.Contains("\"1機\"#0070c0"));
+			Assert.Contains(g_.drawn_, s => s.StartsWith("image 66,20 12x12"));
+			Assert.Contains(g_.drawn_, s => s.StartsWith("text 78,20 \"メダルの購入履歴\""));
+			Assert.DoesNotContain(g_.drawn_, s => s.Contains("<"));
+		}
+
+		[Fact]
 		public void PhotoFrameGivesThePhotosPlaceInside()
 		{
 			Assert.Equal(new[] { 4, 4, 72, 144 }, apdat_.DrawPhotoFrame(g_, 10, 10, null, 72, 144));

@@ -99,6 +99,11 @@ namespace Tests
 			plane.durability_ -= 50;
 			Assert.Equal(100, plane.GetRepairCost());
 			Open(19, plane);
+			// The 強化する button's box frames its text (four characters, 48 wide).
+			System.Collections.Generic.List<string> frame = Canvas.GetInstance().GetFrame();
+			int text = frame.FindIndex(d => d.Contains("\"強化する\""));
+			string[] box = frame[frame.FindLastIndex(text, d => d.Contains("x18 "))].Trim().Split(' ', ',', 'x');
+			Assert.InRange(float.Parse(frame[text].Trim().Split(' ', ',')[1]), float.Parse(box[1]), float.Parse(box[1]) + float.Parse(box[3]) - 48);
 			Key(KEY.Down);
 			Key(KEY.Down);
 			Key(KEY.Down);

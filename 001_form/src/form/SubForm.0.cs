@@ -1121,22 +1121,17 @@ namespace form
 			return rect;
 		}
 
-		/// <summary>A button as wide as its text and padding on each side; returns its {x, y, w, h}.</summary>
+		/// <summary>A button as wide as its text and padding on each side, placed by anchor; returns its {x, y, w, h}.</summary>
 		private int[] DrawCommand(Graphics g, string text, float x, float y, int anchor, bool select, int touchType, bool cursor, int color = -1)
 		{
-			int icon = text.StartsWith("<pic=") ? ICON_WIDTH : 0;
-			return DrawCommand(g, text, x, y, g.StringWidth(text.Substring(text.IndexOf('>') + 1)) + icon + touchType * 2, anchor, select, cursor, color);
+			int width = g.StringWidth(text) + touchType * 2;
+			return DrawCommand(g, text, Graphics.GetAnchorPositionF(x, y, width, 18, anchor)[0], y, width, anchor, select, cursor, color);
 		}
 
-		// A command's text may start with <pic=gold> or <pic=medal>: the money's or the medal's icon (resCom_'s sheets) before it.
-		private const int ICON_WIDTH = 16;
-		private static readonly System.Collections.Generic.Dictionary<string, int> PIC_SHEETS = new System.Collections.Generic.Dictionary<string, int> { { "gold", 24 }, { "medal", TYPE_SALEPLANE_LIST } };
-
-		/// <summary>A button of the width at (x, y) placed by anchor, its text centred; cursor marks it.</summary>
+		/// <summary>A button of the width from x, its text centred; cursor marks it.</summary>
 		private int[] DrawCommand(Graphics g, string text, float x, float y, int width, int anchor, bool select, bool cursor, int color = -1)
 		{
-			float[] p = Graphics.GetAnchorPositionF(x, y - 3, width, 18, anchor);
-			int[] rect = { (int)p[0], (int)p[1], width, 18 };
+			int[] rect = { (int)x, (int)y - 3, width, 18 };
 			if (select)
 			{
 				FillCaption4(g, rect[0], rect[1], rect[2], rect[3], Graphics.GetColorOfRGB(255, 200, 120), Graphics.GetColorOfRGB(255, 160, 60), Graphics.GetColorOfRGB(240, 130, 30), Graphics.GetColorOfRGB(250, 170, 80));
@@ -1146,18 +1141,7 @@ namespace form
 				FillCaption4(g, rect[0], rect[1], rect[2], rect[3], Graphics.GetColorOfRGB(130, 160, 230), Graphics.GetColorOfRGB(70, 110, 210), Graphics.GetColorOfRGB(50, 90, 190), Graphics.GetColorOfRGB(90, 130, 220));
 			}
 			g.SetColor(color == -1 ? AppData.COLOR_COMMAND_TEXT : color);
-			if (text.StartsWith("<pic="))
-			{
-				string pic = text.Substring(5, text.IndexOf('>') - 5);
-				text = text.Substring(text.IndexOf('>') + 1);
-				float left = rect[0] + (width - g.StringWidth(text) - ICON_WIDTH) / 2;
-				apdat_.resCom_.DrawSeb(g, left, rect[1] + 1, PIC_SHEETS[pic], 0);
-				g.DrawString(text, left + ICON_WIDTH, rect[1] + 3, Graphics.LEFT);
-			}
-			else
-			{
-				g.DrawString(text, rect[0] + width / 2, rect[1] + 3, Graphics.HCENTER);
-			}
+			g.DrawString(text, rect[0] + width / 2, rect[1] + 3, Graphics.HCENTER);
 			if (cursor)
 			{
 				apdat_.resCom_.DrawSeb(g, rect[0] - 4 - loopCounter_ / 5 % 2, rect[1] + 9, 44, 1);

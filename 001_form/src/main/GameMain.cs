@@ -43,6 +43,9 @@ namespace main
 			}
 			// The sound list; its sounds are files beside it, in Data/sound/.
 			apdat.resSound_.Load("sound/sound");
+			// The money's and the medal's icons, that texts draw for <pic=gold> and <pic=medal>.
+			Graphics.SetPicture("gold", apdat.resCom_, 24);
+			Graphics.SetPicture("medal", apdat.resCom_, SubForm.TYPE_SALEPLANE_LIST);
 			GamePad.Load(new JarInflater("pad"));
 			// The field's stage images, the lobby and the lottery read their resources as records 4, 23 and 24 of store 1, kept from the jars.
 			RecordStore store = RecordStore.OpenRecordStore(1);

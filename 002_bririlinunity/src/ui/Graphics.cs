@@ -436,8 +436,14 @@ namespace bririlin.unity.ui
 			DrawString(text, x, y, LEFT | TOP);
 		}
 
+		/// <summary>Text with tags (&lt;co=…&gt;, &lt;pic=…&gt;) is drawn as DrawString2 draws it.</summary>
 		public void DrawString(string text, float x, float y, int anchor)
 		{
+			if (text != null && text.IndexOf('<') >= 0)
+			{
+				DrawString2(text, x, y, anchor);
+				return;
+			}
 			Text("text", text, x, y, float.MaxValue, anchor, "");
 		}
 
@@ -511,6 +517,14 @@ namespace bririlin.unity.ui
 				+ font_.GetSize() + "px" + fit + extra + Colour());
 		}
 
+		/// <summary>The picture that a text's &lt;pic=name&gt; draws: a sheet of a resource manager.</summary>
+		public static void SetPicture(string name, ResourceManager manager, int seb)
+		{
+			pictures_[name] = new KeyValuePair<ResourceManager, int>(manager, seb);
+		}
+
+		private static readonly Dictionary<string, KeyValuePair<ResourceManager, int>> pictures_ = new Dictionary<string, KeyValuePair<ResourceManager, int>>();
+
 		/// <summary>Removes the colour tags and turns &lt;br&gt; into a line break; colors gets each character's colour, -1 for the current one.</summary>
 		internal static string Untag(string text, List<int> colors)
 		{
@@ -549,6 +563,34 @@ namespace bririlin.unity.ui
 		/// <summary>Draws plain[start, end) as one line, each run of characters in its own colour (-1: color).</summary>
 		internal void DrawColored(string plain, List<int> colors, int start, int end, int color, float x, float y, int anchor)
 		{
+			int pic = plain.IndexOf("<pic=", start, end - start, System.StringComparison.Ordinal);
+			int close = pic < 0 ? -1 : plain.IndexOf('>', pic, end - pic);
+			if (close > 0)
+			{
+				// <pic=name> or <pic=name,frame>: the text before it, its picture scaled to a full-width character, the text after it.
+				float[] p = GetAnchorPositionF(x, y, font_.StringWidth(plain.Substring(start, end - start)), font_.GetSize(), anchor);
+				float px = p[0] + font_.StringWidth(plain.Substring(start, pic - start));
+				if (pic > start)
+				{
+					DrawColored(plain, colors, start, pic, color, p[0], p[1], LEFT | TOP);
+				}
+				string[] f = plain.Substring(pic + 5, close - pic - 5).Split(',');
+				KeyValuePair<ResourceManager, int> sheet;
+				if (pictures_.TryGetValue(f[0], out sheet))
+				{
+					int frame = f.Length > 1 ? int.Parse(f[1]) : 0;
+					short[] b = sheet.Key.seb[sheet.Value].GetBoundingRect(frame % sheet.Key.seb[sheet.Value].GetMaxFrame());
+					float k = (float)font_.GetSize() / System.Math.Max(1, System.Math.Max((int)b[2], b[3]));
+					PushMatrix(Matrix.Scale(k, k));
+					sheet.Key.DrawSeb(this, px - b[0] * k, p[1] - b[1] * k, sheet.Value, frame);
+					PopMatrix();
+				}
+				if (close + 1 < end)
+				{
+					DrawColored(plain, colors, close + 1, end, color, px + font_.GetSize(), p[1], LEFT | TOP);
+				}
+				return;
+			}
 			string line = plain.Substring(start, end - start);
 			string runs = "";
 			for (int i = start; i < end; )
