@@ -151,6 +151,27 @@ namespace Tests
 			Assert.Equal(SubForm.TYPE_MERCENARY_REQUIRE, ((SubForm)TopForm()).type_);
 		}
 
+		[Fact]
+		public void AnApplicantOfNoTeamHasTheStatusesOfTheLeadersLevel()
+		{
+			SubForm require = Open(new SubForm(SubForm.TYPE_MERCENARY_REQUIRE));
+			Key(KEY.Up);
+			Key(KEY.A);
+			Key(KEY.A);
+			Wait(require);
+			SubForm list = Open(new SubForm(SubForm.TYPE_RECRUIT_LIST));
+			data.Character low = ((game.DataPack)list.ary1_.ElementAt(0)).GetChara();
+			list.Pop(-1);
+			// Ten levels up, more than a roll's spread: every status of the higher applicant is higher.
+			for (int i = 0; i < 10; i++)
+			{
+				apdat_.GetLeader().LevelUp();
+			}
+			data.Character high = ((game.DataPack)Open(new SubForm(SubForm.TYPE_RECRUIT_LIST)).ary1_.ElementAt(0)).GetChara();
+			Assert.Equal((-1L, 2, 12), (low.belongTeamId_, low.level_, high.level_));
+			Assert.All(data.Character.MAIN_STATUS, s => Assert.InRange(low.status_[s], 1, high.status_[s] - 1));
+		}
+
 		/// <summary>Team A's sortie with its pupil at hand, whose departure uploads the pupil; A's friend id.</summary>
 		private int DepartWithAPupil()
 		{

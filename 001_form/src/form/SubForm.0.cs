@@ -1427,12 +1427,18 @@ namespace form
 				{
 					if (clist1_[i][j][0] == 4)
 					{
-						chara_.status_[clist1_[i][j][1]] = (short)(CREATEPC_STATUS_BASE + Util.Random(CREATEPC_STATUS_ROLL));
+						chara_.status_[clist1_[i][j][1]] = RollPcStatus();
 						clist1_[i][j][2] = 0;
 					}
 				}
 			}
 			value1_ = CREATEPC_POINTS;
+		}
+
+		/// <summary>A new pilot's status before any point is placed on it.</summary>
+		private static short RollPcStatus()
+		{
+			return (short)(CREATEPC_STATUS_BASE + Util.Random(CREATEPC_STATUS_ROLL));
 		}
 
 		/// <summary>A random face of the character's gender and a random first job; all picks the gender too.</summary>

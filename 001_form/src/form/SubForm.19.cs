@@ -290,7 +290,7 @@ namespace form
 			return vec;
 		}
 
-		/// <summary>A table pilot (type 1) of no team: a random gender, head and job, named (and short-named) after its job.</summary>
+		/// <summary>A table pilot (type 1) of no team: a random gender, head and job, named (and short-named) after its job; its statuses rolled as a new pilot's and raised by a level-up for each level above the first.</summary>
 		private Character MakeNpc(int level)
 		{
 			Character npc = new Character(-1);
@@ -299,7 +299,14 @@ namespace form
 			npc.gender_ = main.Util.Random(Character.GENDERNAMES.Length);
 			npc.head_ = Character.PC_HEADS[npc.gender_][main.Util.Random(Character.PC_HEADS[npc.gender_].Length)];
 			npc.ChangeJob(main.Util.Random(apdat_.jobData_.Length), true);
-			npc.level_ = level;
+			foreach (int status in Character.MAIN_STATUS)
+			{
+				npc.status_[status] = RollPcStatus();
+			}
+			while (npc.level_ < level)
+			{
+				npc.LevelUp();
+			}
 			npc.name_ = npc.GetJob().name_;
 			npc.omit_ = npc.name_;
 			return npc;
