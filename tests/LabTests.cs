@@ -61,6 +61,11 @@ namespace Tests
 			Assert.Equal(-1, research_.laboTask_.type_);
 			Frames(LAB_FRAMES);
 			Key(KEY.A);
+			// Saved as it closes (ゲームセーブ中): the next start keeps the level and shows no second finish.
+			Frames(3);
+			Assert.True(apdat_.LoadGame());
+			TestApp.Frame(app_);
+			Assert.Equal(1, apdat_.technologyData_[0].level_);
 			Assert.Same(apdat_.frmGame_, TopForm());
 		}
 

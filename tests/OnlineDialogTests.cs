@@ -615,13 +615,18 @@ namespace Tests
 			}
 			long money = (long)apdat_.save_.lngs[1];
 			int medal = apdat_.GetMedal();
+			// A start before kept them unpaid in the save; this start's read finds 30G more.
+			StartLogin(() => apdat_.pupilLoginInfo_[3] > 0);
+			GameDataRecord more = new GameDataRecord(pupil.pupilNumber_);
+			more.Add("gift_gold", 30L);
+			BririlinService.GetInstance().ConnectGameData(more);
 			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
 			StartLogin(() => (TopForm() as SubForm)?.type_ == SubForm.TYPE_LOGIN);
 			TestApp.Frame(app_);
 			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("2件"));
-			Assert.True(Shows("(2.00)") && Shows("\"メダル\""));
+			Assert.True(Shows("(2.00)") && Shows("\"メダル\"") && Shows("530G"));
 			Key(KEY.A);
-			Assert.Equal((money + 500, medal + 14), ((long)apdat_.save_.lngs[1], apdat_.GetMedal()));
+			Assert.Equal((money + 530, medal + 14), ((long)apdat_.save_.lngs[1], apdat_.GetMedal()));
 			// The server's gifts are collected; the base opens no second report.
 			GameDataRecord own = new GameDataRecord(pupil.pupilNumber_);
 			own.Add("gift_gold");
@@ -631,8 +636,8 @@ namespace Tests
 			Assert.Same(apdat_.frmGame_, TopForm());
 		}
 
-		[Fact]
-		public void AMercenarysContractEndsAfterItsSortiesAndIsRenewed()
+		/// <summary>A mercenary hired for 12 sorties, with one left.</summary>
+		private data.Character Hire()
 		{
 			data.Character merc = new data.Character(0) { name_ = "ハル", omit_ = "ハル" };
 			merc.NewGame();
@@ -642,6 +647,26 @@ namespace Tests
 			apdat_.Employ(merc);
 			merc.mercenarySortieMax_ = 12;
 			merc.sortieCount_ = 11;
+			return merc;
+		}
+
+		[Fact]
+		public void AMercenaryNotRenewedIsGoneAtTheNextStart()
+		{
+			Hire().sortieCount_ = 12;
+			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
+			TestApp.Frame(app_);
+			Assert.Equal(SubForm.TYPE_MERCENARY_EXPIRED, TopType());
+			// 戻る (SOFT2) lets it go.
+			Key(4194304);
+			Assert.True(apdat_.LoadGame());
+			Assert.Empty(apdat_.GetMercenaries());
+		}
+
+		[Fact]
+		public void AMercenarysContractEndsAfterItsSortiesAndIsRenewed()
+		{
+			data.Character merc = Hire();
 			Depart(merc);
 			Assert.Equal(12, merc.sortieCount_);
 			// 機体の状態一覧 names the helper of no team (named after its job) too.

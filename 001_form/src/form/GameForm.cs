@@ -60,9 +60,9 @@ namespace form
 			{
 				return true;
 			}
-			// The pupils' earnings that the start read from the server show as 活動報告 (their counts as they rise).
+			// The pupils' earnings that the start read from the server show as 活動報告 (their counts as they rise), once the read is done.
 			int[] login = apdat_.pupilLoginInfo_;
-			if (apdat_.GetPupil() != null && (login[2] > 0 || login[3] > 0 || login[4] > 0
+			if (apdat_.GetPupil() != null && !apdat_.pupilLoginReading_ && (login[2] > 0 || login[3] > 0 || login[4] > 0
 				|| login[0] > (int)apdat_.save_.ints[SubForm.TYPE_ARMS_SELECT] || login[1] > (int)apdat_.save_.ints[SubForm.TYPE_TARGET_SELECT]))
 			{
 				return Push(new SubForm(SubForm.TYPE_LOGIN));

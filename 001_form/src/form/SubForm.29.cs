@@ -205,6 +205,7 @@ namespace form
 				{
 					// Not renewed, the mercenary leaves the team.
 					apdat_.members_.RemoveElement(chara_);
+					apdat_.AutoSave();
 					return Pop(-1);
 				}
 			}

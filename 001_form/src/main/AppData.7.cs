@@ -51,6 +51,9 @@ namespace main
 		// The columns of a pupil's record that the start reads: its mercenary and helper counts, then the gifts it earned.
 		private static readonly string[] PUPIL_LOGIN_COLUMNS = { "mercenary", "helper", "gift_point", "gift_gold", "gift_medal" };
 
+		// While the start's read runs, the base holds 活動報告 back: the report pays and clears the counts as it opened with them.
+		public bool pupilLoginReading_;
+
 		/// <summary>
 		/// At the start a registered team reads its friends anew, and the pupils' records: their ratings, and
 		/// their counts and their gifts up to the login's maxima (the rest stays on the server for the next
@@ -64,6 +67,7 @@ namespace main
 				return;
 			}
 			string team = friend.friSave_.strs[0].Get();
+			pupilLoginReading_ = true;
 			bririlin.unity.system.GameDataRecord[] recs = new bririlin.unity.system.GameDataRecord[pupilList_.Size()];
 			data.Character[] pupils = new data.Character[recs.Length];
 			for (int i = 0; i < recs.Length; i++)
@@ -119,12 +123,14 @@ namespace main
 						{
 							pupilLoginInfo_[k] += info[k];
 						}
+						pupilLoginReading_ = false;
 						AutoSave();
 					});
 				}
 				catch (System.Exception e)
 				{
 					bririlin.unity.util.Log.Error("pupil login", e);
+					pupilLoginReading_ = false;
 				}
 			}).Start();
 		}
