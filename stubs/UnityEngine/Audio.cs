@@ -7,12 +7,9 @@ namespace UnityEngine
 {
     public class AudioClip : Object
     {
-        /// <summary>Seconds.</summary>
-        public float length;
-
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
-            return new AudioClip { name = name, length = frequency > 0 ? (float)lengthSamples / frequency : 0 };
+            return new AudioClip { name = name };
         }
     }
 
@@ -28,7 +25,7 @@ namespace UnityEngine
         private bool playing_;
         private bool paused_;
 
-        public bool isPlaying
+        private bool isPlaying
         {
             get { return playing_ && !paused_; }
         }

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine: Resources.Load reads plain files from the game's resource folder.
-// The folder is set with Resources.root_ or the UNITY_RESOURCES environment variable; by default it is
-// the game's resource folder that its build copies beside the program.
+// The folder is set with Resources.root_; by default it is the game's resource folder that its build
+// copies beside the program.
 using System;
 using System.IO;
 
@@ -26,7 +26,7 @@ namespace UnityEngine
         public static readonly string DEFAULT_ROOT = Path.Combine(AppContext.BaseDirectory, "Resources");
 
         /// <summary>The game's own resource folder, which its build copies beside the program, unless set.</summary>
-        public static string root_ = Environment.GetEnvironmentVariable("UNITY_RESOURCES") ?? DEFAULT_ROOT;
+        public static string root_ = DEFAULT_ROOT;
 
         /// <summary>
         /// Loads the file at the path, or, as Unity does for paths without an extension, the one

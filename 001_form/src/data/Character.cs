@@ -98,7 +98,7 @@ namespace data
 		/// <summary>The team the pilot comes from; empty for a pilot of no other team.</summary>
 		public string GetBelongTeamName()
 		{
-			return belongTeam_ ?? string.Empty;
+			return belongTeam_ != null ? belongTeam_ : string.Empty;
 		}
 
 		public bool CheckEquipSkill(int skillId)

@@ -113,8 +113,8 @@ namespace form
 			int cx = (int)(x + w / 2 + ox);
 			if (shadow)
 				FillRect(g, cx - w / 4, groundY - 1, w / 2, 3, Graphics.GetColorOfRGB(120, 120, 110));
-			if (airplane is Airplane plane)
-				apdat_.DrawAirplane(g, cx, (int)groundY, 0, 2, plane, 0, null, 3, scale, true, 0, false);
+			if (airplane is Airplane)
+				apdat_.DrawAirplane(g, cx, (int)groundY, 0, 2, (Airplane)airplane, 0, null, 3, scale, true, 0, false);
 			else if (airplane != null)
 				apdat_.DrawAirplane(g, cx, (int)groundY, 0, 2, (AirplaneData)airplane, 0, 0, null, 3, scale, true, 0, false);
 			g.PopClip();
@@ -322,7 +322,9 @@ namespace form
 		/// <summary>The part's (Parts, or PartsData as a new part) weight and specs of its category in two columns w wide, at font size when given.</summary>
 		private void DrawPartsInfo(Graphics g, float x, float y, float w, object parts, object data = null, int size = 0)
 		{
-			Parts p = parts as Parts ?? new Parts((PartsData)parts);
+			Parts p = parts as Parts;
+			if (p == null)
+				p = new Parts((PartsData)parts);
 			int[] specks = new int[p.GetCategory().specks_.Length + 1];
 			System.Array.Copy(p.GetCategory().specks_, 0, specks, 1, specks.Length - 1);
 			if (size > 0)
@@ -375,8 +377,9 @@ namespace form
 		private void DrawReinforceEffect(Graphics g, object slot, Parts parts, float x, float y, float w, float h, bool select, int style = 0, int[] colType = null)
 		{
 			int[][] eff = slot as int[][];
-			if (slot is Parts.ReinforceSlot rs)
+			if (slot is Parts.ReinforceSlot)
 			{
+				Parts.ReinforceSlot rs = (Parts.ReinforceSlot)slot;
 				if (rs.itemId_ < 0)
 					return;
 				eff = parts.GetReinforce(rs.type_, apdat_.itemData_[rs.itemId_], rs.quality_, rs.bonus_);
@@ -394,11 +397,11 @@ namespace form
 		{
 			Vector effects = new Vector();
 			// A model's record (the encyclopedia's rows) carries no parts, so its slots show empty.
-			if (target is Parts p)
-				effects = p.specialEffects_;
-			else if (target is Airplane plane)
+			if (target is Parts)
+				effects = ((Parts)target).specialEffects_;
+			else if (target is Airplane)
 			{
-				foreach (Parts[] slots in plane.parts_)
+				foreach (Parts[] slots in ((Airplane)target).parts_)
 				{
 					foreach (Parts ps in slots)
 					{

@@ -303,7 +303,11 @@ namespace form
 			}
 			else
 			{
-				Airplane plane = pack.GetPlane() ?? new Airplane(pack.GetPlaneData());
+				Airplane plane = pack.GetPlane();
+				if (plane == null)
+				{
+					plane = new Airplane(pack.GetPlaneData());
+				}
 				plane.GetData().SetAcquire();
 				plane.Regist();
 				apdat_.AddAirplane(plane);

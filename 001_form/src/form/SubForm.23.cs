@@ -236,7 +236,10 @@ namespace form
 				{
 					// The helper flies in the team's last slot, where the battle start looks for it.
 					Character helper = d.type_ == 45 && d.result_ != -1 ? consortList_[d.result_] : null;
-					apdat_.battleTeam_[apdat_.battleTeam_.Length - 1] = helper ?? apdat_.battleTeam_[apdat_.battleTeam_.Length - 1];
+					if (helper != null)
+					{
+						apdat_.battleTeam_[apdat_.battleTeam_.Length - 1] = helper;
+					}
 					ThreadStart(1);
 				}
 				return true;

@@ -331,7 +331,10 @@ namespace form
 				int kind = System.Array.IndexOf(GIFT_KINDS, g[0]);
 				DataPack pack = new DataPack(apdat_.itemTable_[kind != -1 ? GIFT_ITEMS[kind] : JInteger.ParseInt(g[0])][0]).SetOption(JInteger.ParseInt(g[1]));
 				GiveGift(pack);
-				data_ = data_ ?? pack;
+				if (data_ == null)
+				{
+					data_ = pack;
+				}
 			}
 			if (data_ == null)
 			{

@@ -37,8 +37,8 @@ namespace game
 		{
 			type_ = src.type_;
 			obj_ = src.obj_;
-			opt_ = (int[])src.opt_?.Clone();
-			optL_ = (long[])src.optL_?.Clone();
+			opt_ = src.opt_ != null ? (int[])src.opt_.Clone() : null;
+			optL_ = src.optL_ != null ? (long[])src.optL_.Clone() : null;
 		}
 
 		public DataPack(Item item) : this(TYPE_ITEM, item) { }
@@ -123,9 +123,9 @@ namespace game
 		/// <summary>The data record held, or with fromObject that of the item held.</summary>
 		public data.ItemData GetItemData(bool fromObject)
 		{
-			if (fromObject && obj_ is Item item)
+			if (fromObject && obj_ is Item)
 			{
-				return item.GetData();
+				return ((Item)obj_).GetData();
 			}
 			return obj_ as data.ItemData;
 		}
@@ -137,9 +137,9 @@ namespace game
 
 		public data.PartsData GetPartsData(bool fromObject)
 		{
-			if (fromObject && obj_ is Parts parts)
+			if (fromObject && obj_ is Parts)
 			{
-				return parts.GetData();
+				return ((Parts)obj_).GetData();
 			}
 			return obj_ as data.PartsData;
 		}
@@ -151,9 +151,9 @@ namespace game
 
 		public data.AirplaneData GetPlaneData(bool fromObject)
 		{
-			if (fromObject && obj_ is Airplane plane)
+			if (fromObject && obj_ is Airplane)
 			{
-				return plane.GetData();
+				return ((Airplane)obj_).GetData();
 			}
 			return obj_ as data.AirplaneData;
 		}

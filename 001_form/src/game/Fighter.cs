@@ -412,7 +412,7 @@ namespace game
 			silhouetteColor_ = color;
 			silhouetteFrame_ = frame;
 			silhouetteLength_ = frame;
-			silhouetteAlpha_ = alpha ?? new int[] { 255, 255 };
+			silhouetteAlpha_ = alpha != null ? alpha : new int[] { 255, 255 };
 		}
 
 		/// <summary>The silhouette's alpha this frame, from alpha[0] at its start to alpha[1] at its end.</summary>

@@ -87,7 +87,7 @@ namespace main
 		/// <summary>Parses comma-separated ints; an empty string gives an empty array.</summary>
 		public static int[] GetIntArray(string s)
 		{
-			string[] parts = (s ?? string.Empty).Split(',', System.StringSplitOptions.RemoveEmptyEntries | System.StringSplitOptions.TrimEntries);
+			string[] parts = (s != null ? s : string.Empty).Split(',', System.StringSplitOptions.RemoveEmptyEntries | System.StringSplitOptions.TrimEntries);
 			int[] r = new int[parts.Length];
 			for (int i = 0; i < parts.Length; i++)
 			{

@@ -173,7 +173,8 @@ namespace system
 
 		private static string GetServerUrl()
 		{
-			return Environment.GetEnvironmentVariable("BRIRILIN_SERVER") ?? main.AppData.serverUrl_;
+			string url = Environment.GetEnvironmentVariable("BRIRILIN_SERVER");
+			return url != null ? url : main.AppData.serverUrl_;
 		}
 
 		private static string[] Lines(byte[] reply)

@@ -106,7 +106,10 @@ namespace bririlin.unity.graphics
 			}
 			finally
 			{
-				image_.drawn_ = image_.drawn_ ?? finished;
+				if (image_.drawn_ == null)
+				{
+					image_.drawn_ = finished;
+				}
 				rendering_ = false;
 			}
 		}

@@ -87,7 +87,7 @@ namespace bririlin.unity.surface
 			width_ = width;
 			height_ = height;
 			this.value = value;
-			option_ = option ?? TouchOption.Create();
+			option_ = option != null ? option : TouchOption.Create();
 		}
 
 		public void SetPaint(int x, int y)

@@ -30,7 +30,10 @@ namespace bririlin.unity.ui
 		public int StringWidth(string s)
 		{
 			int half = 0, full = 0;
-			s = s ?? "";
+			if (s == null)
+			{
+				s = "";
+			}
 			for (int i = 0; i < s.Length; i++)
 			{
 				char c = s[i];

@@ -447,18 +447,18 @@ namespace bririlin.unity.ui
 			Text("text", text, x, y, float.MaxValue, anchor, "");
 		}
 
-		/// <summary>
-		/// Draws with a layout "size,x,y" (as from a language table): an empty field keeps the
-		/// value, a signed number adds to it, an unsigned one replaces the size or adds to x, y.
-		/// </summary>
 		public void DrawString(long value, float x, float y, int anchor)
 		{
 			DrawString(value.ToString(), x, y, anchor);
 		}
 
+		/// <summary>
+		/// Draws with a layout "size,x,y" (as from a language table): an empty field keeps the
+		/// value, a signed number adds to it, an unsigned one replaces the size or adds to x, y.
+		/// </summary>
 		public void DrawString(string layout, string text, float x, float y, int anchor)
 		{
-			string[] f = (layout ?? "").Split(',');
+			string[] f = (layout != null ? layout : "").Split(',');
 			PushFont(Adjust(f, 0, font_.GetSize()));
 			DrawString(text, x + Adjust(f, 1, 0), y + Adjust(f, 2, 0), anchor);
 			PopFont();

@@ -50,7 +50,7 @@ namespace bririlin.unity.ui
 		public void SetText(string text)
 		{
 			colors_ = new List<int>();
-			plain_ = Graphics.Untag(text ?? "", colors_);
+			plain_ = Graphics.Untag(text != null ? text : "", colors_);
 			lines_ = null;
 			shown_ = 0;
 		}

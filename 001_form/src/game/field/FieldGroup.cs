@@ -25,7 +25,7 @@ namespace game.field
 		{
 			type_ = type;
 			// No units (null) is a group with no slot in front, whose units come by SetUnit.
-			units_ = units ?? new FieldUnit[0];
+			units_ = units != null ? units : new FieldUnit[0];
 			for (int i = 0; i < units_.Length; i++)
 			{
 				SetUnit(units_[i]);
