@@ -90,8 +90,7 @@ namespace Tests
         protected DepartureTest()
         {
             AddLeader().NewGame();
-            app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
-            TestApp.Frame(app_);
+            ShowTheBase();
         }
 
         public override void Dispose()
@@ -104,6 +103,10 @@ namespace Tests
     /// <summary>A test of a new game as the player starts it, driven by keys; Dispose puts the folders back.</summary>
     public abstract class GameTest : System.IDisposable
     {
+        /// <summary>The pad's soft keys (GamePad.KEY_SOFT1, KEY_SOFT2).</summary>
+        protected const int SOFT1 = 2097152;
+        protected const int SOFT2 = 4194304;
+
         protected main.GameMain app_;
         protected main.AppData apdat_;
 
@@ -125,6 +128,13 @@ namespace Tests
             leader.name_ = "ソラ";
             apdat_.AddNewCharacter(leader);
             return leader;
+        }
+
+        /// <summary>The base screen on top, drawn once.</summary>
+        protected void ShowTheBase()
+        {
+            app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
+            TestApp.Frame(app_);
         }
 
         public virtual void Dispose()
