@@ -151,6 +151,27 @@ namespace Tests
 			Assert.Equal(SubForm.TYPE_MERCENARY_REQUIRE, ((SubForm)TopForm()).type_);
 		}
 
+		[Fact]
+		public void AnApplicantOfNoTeamHasTheStatusesOfTheLeadersLevel()
+		{
+			SubForm require = Open(new SubForm(SubForm.TYPE_MERCENARY_REQUIRE));
+			Key(KEY.Up);
+			Key(KEY.A);
+			Key(KEY.A);
+			Wait(require);
+			SubForm list = Open(new SubForm(SubForm.TYPE_RECRUIT_LIST));
+			data.Character low = ((game.DataPack)list.ary1_.ElementAt(0)).GetChara();
+			list.Pop(-1);
+			// Ten levels up, more than a roll's spread: every status of the higher applicant is higher.
+			for (int i = 0; i < 10; i++)
+			{
+				apdat_.GetLeader().LevelUp();
+			}
+			data.Character high = ((game.DataPack)Open(new SubForm(SubForm.TYPE_RECRUIT_LIST)).ary1_.ElementAt(0)).GetChara();
+			Assert.Equal((-1L, 2, 12), (low.belongTeamId_, low.level_, high.level_));
+			Assert.All(data.Character.MAIN_STATUS, s => Assert.InRange(low.status_[s], 1, high.status_[s] - 1));
+		}
+
 		/// <summary>Team A's sortie with its pupil at hand, whose departure uploads the pupil; A's friend id.</summary>
 		private int DepartWithAPupil()
 		{
@@ -615,13 +636,18 @@ namespace Tests
 			}
 			long money = (long)apdat_.save_.lngs[1];
 			int medal = apdat_.GetMedal();
+			// A start before kept them unpaid in the save; this start's read finds 30G more.
+			StartLogin(() => apdat_.pupilLoginInfo_[3] > 0);
+			GameDataRecord more = new GameDataRecord(pupil.pupilNumber_);
+			more.Add("gift_gold", 30L);
+			BririlinService.GetInstance().ConnectGameData(more);
 			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
 			StartLogin(() => (TopForm() as SubForm)?.type_ == SubForm.TYPE_LOGIN);
 			TestApp.Frame(app_);
 			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("2件"));
-			Assert.True(Shows("(2.00)") && Shows("\"メダル\""));
+			Assert.True(Shows("(2.00)") && Shows("\"メダル\"") && Shows("530G"));
 			Key(KEY.A);
-			Assert.Equal((money + 500, medal + 14), ((long)apdat_.save_.lngs[1], apdat_.GetMedal()));
+			Assert.Equal((money + 530, medal + 14), ((long)apdat_.save_.lngs[1], apdat_.GetMedal()));
 			// The server's gifts are collected; the base opens no second report.
 			GameDataRecord own = new GameDataRecord(pupil.pupilNumber_);
 			own.Add("gift_gold");
@@ -631,8 +657,8 @@ namespace Tests
 			Assert.Same(apdat_.frmGame_, TopForm());
 		}
 
-		[Fact]
-		public void AMercenarysContractEndsAfterItsSortiesAndIsRenewed()
+		/// <summary>A mercenary hired for 12 sorties, with one left.</summary>
+		private data.Character Hire()
 		{
 			data.Character merc = new data.Character(0) { name_ = "ハル", omit_ = "ハル" };
 			merc.NewGame();
@@ -642,6 +668,26 @@ namespace Tests
 			apdat_.Employ(merc);
 			merc.mercenarySortieMax_ = 12;
 			merc.sortieCount_ = 11;
+			return merc;
+		}
+
+		[Fact]
+		public void AMercenaryNotRenewedIsGoneAtTheNextStart()
+		{
+			Hire().sortieCount_ = 12;
+			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
+			TestApp.Frame(app_);
+			Assert.Equal(SubForm.TYPE_MERCENARY_EXPIRED, TopType());
+			// 戻る (SOFT2) lets it go.
+			Key(4194304);
+			Assert.True(apdat_.LoadGame());
+			Assert.Empty(apdat_.GetMercenaries());
+		}
+
+		[Fact]
+		public void AMercenarysContractEndsAfterItsSortiesAndIsRenewed()
+		{
+			data.Character merc = Hire();
 			Depart(merc);
 			Assert.Equal(12, merc.sortieCount_);
 			// 機体の状態一覧 names the helper of no team (named after its job) too.
