@@ -23,13 +23,7 @@ namespace Tests
 			research_ = new HangarFloor(3);
 			apdat_.hangar_.floors_ = new HangarFloor[][] { new HangarFloor[] { new HangarFloor(1), heavy_, research_ } };
 			apdat_.AddMoney(10000);
-			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
-			TestApp.Frame(app_);
-		}
-
-		public override void Dispose()
-		{
-			base.Dispose();
+			ShowTheBase();
 		}
 
 		/// <summary>The work's time passes; the base shows its finish.</summary>
@@ -38,8 +32,7 @@ namespace Tests
 			Assert.True(task.GetRemainingTime() > 0);
 			task.timeBegin_ -= task.timeLength_;
 			Assert.Equal(100, task.GetProgressRatio());
-			TestApp.Frame(app_);
-			TestApp.Frame(app_);
+			Frames(2);
 		}
 
 		[Fact]
