@@ -160,18 +160,15 @@ namespace game
 
 		public string GetName()
 		{
-			switch (obj_)
-			{
-				case Item o: return o.GetName();
-				case data.ItemData o: return o.GetName();
-				case Parts o: return o.GetName();
-				case data.PartsData o: return o.name_;
-				case Airplane o: return o.GetName();
-				case data.AirplaneData o: return o.GetName();
-				case data.Character o: return o.name_;
-				case data.TechnologyData o: return o.name_;
-				case BillingItem o: return o.GetName();
-			}
+			if (obj_ is Item) return ((Item)obj_).GetName();
+			if (obj_ is data.ItemData) return ((data.ItemData)obj_).GetName();
+			if (obj_ is Parts) return ((Parts)obj_).GetName();
+			if (obj_ is data.PartsData) return ((data.PartsData)obj_).name_;
+			if (obj_ is Airplane) return ((Airplane)obj_).GetName();
+			if (obj_ is data.AirplaneData) return ((data.AirplaneData)obj_).GetName();
+			if (obj_ is data.Character) return ((data.Character)obj_).name_;
+			if (obj_ is data.TechnologyData) return ((data.TechnologyData)obj_).name_;
+			if (obj_ is BillingItem) return ((BillingItem)obj_).GetName();
 			return "";
 		}
 
@@ -184,19 +181,16 @@ namespace game
 			StreamUtil.WriteInt(bout, type_);
 			StreamUtil.WriteArray(bout, opt_, 4);
 			StreamUtil.WriteArray(bout, optL_, 8);
-			switch (obj_)
-			{
-				case Item o: StreamUtil.WriteByte(bout, 1); o.Serialize(bout); break;
-				case data.ItemData o: StreamUtil.WriteByte(bout, 2); StreamUtil.WriteInt(bout, o.id_); break;
-				case Parts o: StreamUtil.WriteByte(bout, 3); o.Serialize(bout); break;
-				case data.PartsData o: StreamUtil.WriteByte(bout, 4); StreamUtil.WriteInt(bout, o.id_); break;
-				case Airplane o: StreamUtil.WriteByte(bout, 5); o.Serialize(bout); break;
-				case data.AirplaneData o: StreamUtil.WriteByte(bout, 6); StreamUtil.WriteInt(bout, o.id_); break;
-				case data.Character o: StreamUtil.WriteByte(bout, 7); StreamUtil.WriteInt(bout, o.id_); break;
-				case data.TechnologyData o: StreamUtil.WriteByte(bout, 8); StreamUtil.WriteInt(bout, o.id_); break;
-				case BillingItem o: StreamUtil.WriteByte(bout, 9); StreamUtil.WriteInt(bout, o.id_); break;
-				default: StreamUtil.WriteByte(bout, 0); break;
-			}
+			if (obj_ is Item) { StreamUtil.WriteByte(bout, 1); ((Item)obj_).Serialize(bout); }
+			else if (obj_ is data.ItemData) { StreamUtil.WriteByte(bout, 2); StreamUtil.WriteInt(bout, ((data.ItemData)obj_).id_); }
+			else if (obj_ is Parts) { StreamUtil.WriteByte(bout, 3); ((Parts)obj_).Serialize(bout); }
+			else if (obj_ is data.PartsData) { StreamUtil.WriteByte(bout, 4); StreamUtil.WriteInt(bout, ((data.PartsData)obj_).id_); }
+			else if (obj_ is Airplane) { StreamUtil.WriteByte(bout, 5); ((Airplane)obj_).Serialize(bout); }
+			else if (obj_ is data.AirplaneData) { StreamUtil.WriteByte(bout, 6); StreamUtil.WriteInt(bout, ((data.AirplaneData)obj_).id_); }
+			else if (obj_ is data.Character) { StreamUtil.WriteByte(bout, 7); StreamUtil.WriteInt(bout, ((data.Character)obj_).id_); }
+			else if (obj_ is data.TechnologyData) { StreamUtil.WriteByte(bout, 8); StreamUtil.WriteInt(bout, ((data.TechnologyData)obj_).id_); }
+			else if (obj_ is BillingItem) { StreamUtil.WriteByte(bout, 9); StreamUtil.WriteInt(bout, ((BillingItem)obj_).id_); }
+			else StreamUtil.WriteByte(bout, 0);
 		}
 	}
 }
