@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using bririlin.unity.input.constant;
 using bririlin.unity.ui;
 using data;
@@ -12,8 +11,6 @@ namespace Tests
 	/// <summary>The expedition end to end through the game's own forms and keys: plan, field, battle, result, retreat.</summary>
 	public class ExpeditionTests : DepartureTest
 	{
-		private const int SOFT2 = 4194304;
-
 		public ExpeditionTests()
 		{
 			// The residents are another job's; the battle start reads characters_[1].
@@ -49,16 +46,22 @@ namespace Tests
 		public void APlannedSortieShowsTheFieldAndMeetsAnEnemyInBattle()
 		{
 			int stamina = (int)apdat_.save_.ints[25];
-			Depart();
+			// No server: the helpers end in the connection error, the upload of the pupil at hand fails, and the team departs all the same.
+			Character pupil = new Character(0) { type_ = 4 };
+			pupil.NewGame();
+			apdat_.AddNewCharacter(pupil);
+			OpenPlan();
+			ChooseTheLeaderAndDepart();
+			Until(() => TopType() == 1);
+			Assert.StartsWith("通信に失敗しました", Top().text_);
+			ToTheField();
+			TestApp.Frame(app_);
 			Assert.True(Shows("草原の入口"));
 			Assert.Equal(stamina - apdat_.stageData_[0].GetStaminaCost(), (int)apdat_.save_.ints[25]);
 			MeetEnemy();
 			// Every fourth turn on plain ground meets an enemy.
 			Assert.Equal(FieldForm.ENCOUNTER_TURNS, apdat_.field_.GetTurn());
-			for (int i = 0; i < 60; i++)
-			{
-				TestApp.Frame(app_);
-			}
+			Frames(60);
 			Assert.True(Shows("ソラ"));
 			Assert.True(Shows("ワタリドリ") || Shows("イワガメ") || Shows("ヒノトカゲ"));
 		}
@@ -98,10 +101,7 @@ namespace Tests
 			System.Collections.Generic.List<int> seen = new System.Collections.Generic.List<int>();
 			for (int i = 0; i < 100 && TopForm() != apdat_.frmGame_; i++)
 			{
-				if (TopForm() is SubForm s)
-				{
-					seen.Add(s.type_);
-				}
+				seen.Add(TopType());
 				Key(KEY.A);
 				Frames(40);
 				drawn.AddRange(Canvas.GetInstance().GetFrame());
@@ -175,17 +175,12 @@ namespace Tests
 			Key(KEY.Left);
 			Key(SOFT2);
 			Frames(5);
-			Assert.Equal(SubForm.TYPE_ESCAPE_SELECT, ((SubForm)TopForm()).type_);
+			Assert.Equal(SubForm.TYPE_ESCAPE_SELECT, TopType());
 			Key(KEY.A);
 			TestApp.Frame(app_);
-			Assert.Equal((32, "撤退しました"), (((SubForm)TopForm()).type_, ((SubForm)TopForm()).text_));
-			SubForm result = null;
-			for (int i = 0; i < 100 && result == null; i++)
-			{
-				Key(KEY.A);
-				Frames(10);
-				result = TopForm() is SubForm s && s.type_ == SubForm.TYPE_ADVENTURE_RESULT ? s : null;
-			}
+			Assert.Equal((32, "撤退しました"), (Top().type_, Top().text_));
+			Until(SubForm.TYPE_ADVENTURE_RESULT);
+			SubForm result = Top();
 			Assert.Equal((1, 2), (result.arg1_, result.qlist2_[0][0]));
 			CloseAllToTheBase(new System.Collections.Generic.List<string>());
 			Assert.Equal((-1, 0), (apdat_.stageData_[0].highscoreTurn_, apdat_.stageData_[0].clearCnt_));
@@ -194,12 +189,8 @@ namespace Tests
 		[Fact]
 		public void ThePlaneCellPicksAPlaneWhoseSlotTakesTheSlotsPlaneBefore()
 		{
-			Key(KEY.A);
-			Key(KEY.A);
-			Key(KEY.A);
-			Key(KEY.A);
-			TestApp.Frame(app_);
-			SubForm plan = (SubForm)TopForm();
+			OpenPlan();
+			SubForm plan = Top();
 			Key(KEY.Up);
 			Key(KEY.Up);
 			Key(KEY.A);

@@ -13,19 +13,14 @@ namespace Tests
 	/// <summary>Expeditions: planning a sortie, the field and its end, on a new game with its leader.</summary>
 	public class FieldTests : GameTest
 	{
-		private const int SOFT2 = 4194304;
-
 		private readonly Character leader_;
 		private readonly Airplane plane_;
 
 		public FieldTests()
 		{
 			leader_ = AddLeader();
-			// Airplane's members are another issue's: the plan starts with the plane out of the list.
 			plane_ = (Airplane)apdat_.airplanes_.ElementAt(0);
-			apdat_.airplanes_.RemoveAllElements();
-			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
-			TestApp.Frame(app_);
+			ShowTheBase();
 		}
 
 		[Fact]
@@ -42,31 +37,6 @@ namespace Tests
 			// A new start has the data's stages only; the made stage's record is passed over.
 			apdat_.LoadData();
 			Assert.True(apdat_.LoadGame());
-		}
-
-		private SubForm OpenPlan()
-		{
-			SubForm areas = new SubForm(26);
-			app_.GetFormManager().Push(areas);
-			TestApp.Frame(app_);
-			Key(KEY.A);
-			Assert.Equal(27, Top().type_);
-			Key(KEY.A);
-			TestApp.Frame(app_);
-			Assert.Equal(SubForm.TYPE_ADVENTURE_PLAN, Top().type_);
-			return Top();
-		}
-
-		/// <summary>Frames until the dialog's worker has ended.</summary>
-		private void WaitThread(SubForm dialog)
-		{
-			for (int i = 0; i < 200 && dialog.thState_ == 1; i++)
-			{
-				System.Threading.Thread.Sleep(20);
-				TestApp.Frame(app_);
-			}
-			TestApp.Frame(app_);
-			TestApp.Frame(app_);
 		}
 
 		/// <summary>The field of stage 0 with the leader's unit in front, made by hand (Fighter is another issue's).</summary>
@@ -153,7 +123,8 @@ namespace Tests
 		[Fact]
 		public void DepartingWithNoPilotIsRefused()
 		{
-			SubForm plan = OpenPlan();
+			OpenPlan();
+			SubForm plan = Top();
 			Assert.Equal(3, plan.selects_[1]);
 			Key(KEY.A);
 			Assert.Equal(1, Top().type_);
@@ -162,53 +133,12 @@ namespace Tests
 		}
 
 		[Fact]
-		public void APilotChosenDepartsAndTheHelpersWithNoServerEndInTheConnectionError()
-		{
-			SubForm plan = OpenPlan();
-			apdat_.airplanes_.AddElement(plane_);
-			Key(KEY.Up);
-			Key(KEY.Up);
-			Key(KEY.A);
-			Assert.Equal(leader_.id_, plan.qlist1_[0][0]);
-			plan.qlist1_[0][1] = 0;
-			Key(KEY.Down);
-			Key(KEY.Down);
-			Key(KEY.A);
-			Assert.Same(leader_, apdat_.sortiePilots_[0]);
-			Assert.Same(plane_, leader_.plane_);
-			WaitThread(plan);
-			Assert.Equal(1, Top().type_);
-			Assert.StartsWith("通信に失敗しました", Top().text_);
-		}
-
-		[Fact]
-		public void AHelperChosenFliesInTheTeamsLastSlotAndTheFieldIsBuilt()
-		{
-			SubForm plan = OpenPlan();
-			plan.qlist1_[0][0] = leader_.id_;
-			apdat_.airplanes_.AddElement(plane_);
-			plan.qlist1_[0][1] = 0;
-			Character helper = new Character(-1);
-			helper.name_ = "ヘルパー";
-			plan.thMode_ = 0;
-			plan.thResult_ = new Character[] { helper };
-			plan.thState_ = 2;
-			TestApp.Frame(app_);
-			TestApp.Frame(app_);
-			Assert.Equal(45, Top().type_);
-			Key(KEY.A);
-			TestApp.Frame(app_);
-			Assert.Same(helper, apdat_.battleTeam_[apdat_.battleTeam_.Length - 1]);
-			Assert.Equal(1, plan.thMode_);
-			WaitThread(plan);
-		}
-
-		[Fact]
 		public void AToolAndALunchAreTakenAlong()
 		{
 			apdat_.On(0x20000L);
 			apdat_.itemData_[6].ChangeState(1);
-			SubForm plan = OpenPlan();
+			OpenPlan();
+			SubForm plan = Top();
 			long stock = apdat_.itemData_[1].GetStock();
 			Key(KEY.Up);
 			Key(KEY.A);

@@ -53,11 +53,7 @@ namespace Tests
 		/// <summary>Frames until the worker of the dialog has ended and its end is read.</summary>
 		private void Wait(SubForm dialog)
 		{
-			for (int i = 0; i < 500 && dialog.thState_ != 0; i++)
-			{
-				System.Threading.Thread.Sleep(10);
-				TestApp.Frame(app_);
-			}
+			Until(() => dialog.thState_ == 0);
 			TestApp.Frame(app_);
 		}
 
@@ -231,11 +227,8 @@ namespace Tests
 			Wait(plan);
 			// Retreat: the banner, the result, then the helper's.
 			apdat_.frmField_.ChangeResult(2);
-			for (int i = 0; i < 150 && ((TopForm() as SubForm)?.type_ ?? 0) != SubForm.TYPE_CONSORT_RESULT; i++)
-			{
-				Key(KEY.A);
-			}
-			return (SubForm)TopForm();
+			Until(SubForm.TYPE_CONSORT_RESULT);
+			return Top();
 		}
 
 		[Fact]
@@ -250,7 +243,7 @@ namespace Tests
 			Wait(consort);
 			Assert.NotNull(MyFriend.GetInstance().GetFriend(a));
 			// 戻る (SOFT2) closes it.
-			Key(4194304);
+			Key(SOFT2);
 			Assert.NotSame(consort, TopForm());
 		}
 
@@ -270,10 +263,7 @@ namespace Tests
 			Wait(consort);
 			SubForm bonus = (SubForm)TopForm();
 			Assert.Equal(SubForm.TYPE_ESTIMATE_BONUS, bonus.type_);
-			for (int i = 0; i < 40 && bonus.mode_ != 2; i++)
-			{
-				TestApp.Frame(app_);
-			}
+			Until(() => bonus.mode_ == 2);
 			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("評価を送信完了!"));
 			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("ﾎﾞｰﾅｽをうけとる"));
 			Key(KEY.A);
@@ -444,7 +434,7 @@ namespace Tests
 			Assert.Same(regist, app_.GetFormManager().GetForm(app_.GetFormManager().GetFormsNum() - 2));
 			// チームの登録 is left with 戻る.
 			Key(KEY.A);
-			Key(4194304);
+			Key(SOFT2);
 			Assert.Same(rating, TopForm());
 		}
 
@@ -456,10 +446,7 @@ namespace Tests
 			apdat_.field_ = new game.field.Field();
 			apdat_.field_.Init(apdat_.areaData_[0], apdat_.stageData_[0]);
 			SubForm consort = Open(new SubForm(SubForm.TYPE_CONSORT_RESULT) { unit_ = apdat_.field_.myGroup_.units_[0] });
-			for (int i = 0; i < 10; i++)
-			{
-				TestApp.Frame(app_);
-			}
+			Frames(10);
 			Assert.Equal(SubForm.MODE_RUNNING, consort.mode_);
 			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("命中率"));
 		}
@@ -554,17 +541,10 @@ namespace Tests
 			Key(KEY.A);
 			TestApp.Frame(app_);
 			Assert.Equal((0, 5), (Top().type_, Top().talkType_));
-			for (int i = 0; i < 60 && !Canvas.GetInstance().GetFrame().Exists(d => d.Contains("こんにちは!")); i++)
-			{
-				TestApp.Frame(app_);
-			}
+			Until(() => Shows("こんにちは!"));
 			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("そよかぜ"));
 			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("こんにちは!"));
-			for (int i = 0; i < 20 && Top().type_ == 0; i++)
-			{
-				Key(KEY.A);
-			}
-			Assert.Equal(SubForm.TYPE_CONTACT, Top().type_);
+			Until(SubForm.TYPE_CONTACT);
 		}
 
 		/// <summary>探検準備 of 草原の入口 over the base, the pilot in the first plane; 出発する asks for the helpers.</summary>
@@ -596,24 +576,11 @@ namespace Tests
 			return pupil;
 		}
 
-		[Fact]
-		public void WithTheServerStoppedATeamWithAPupilDeparts()
-		{
-			server_.Stop();
-			data.Character pupil = AddPupil("ミナ");
-			// The helpers fail ("通信に失敗しました", A closes it), then the pupil's upload: the team departs all the same.
-			Depart(pupil);
-		}
-
 		/// <summary>The start's reading of the server (as GameMain runs it for a saved game), until done holds; bounded.</summary>
 		private void StartLogin(Func<bool> done)
 		{
 			apdat_.StartPupilLogin();
-			for (int i = 0; i < 300 && !done(); i++)
-			{
-				System.Threading.Thread.Sleep(10);
-				TestApp.Frame(app_);
-			}
+			Until(done);
 		}
 
 		[Fact]
@@ -642,7 +609,7 @@ namespace Tests
 			more.Add("gift_gold", 30L);
 			BririlinService.GetInstance().ConnectGameData(more);
 			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
-			StartLogin(() => (TopForm() as SubForm)?.type_ == SubForm.TYPE_LOGIN);
+			StartLogin(() => TopType() == SubForm.TYPE_LOGIN);
 			TestApp.Frame(app_);
 			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("2件"));
 			Assert.True(Shows("(2.00)") && Shows("\"メダル\"") && Shows("530G"));
@@ -675,11 +642,10 @@ namespace Tests
 		public void AMercenaryNotRenewedIsGoneAtTheNextStart()
 		{
 			Hire().sortieCount_ = 12;
-			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
-			TestApp.Frame(app_);
+			ShowTheBase();
 			Assert.Equal(SubForm.TYPE_MERCENARY_EXPIRED, TopType());
 			// 戻る (SOFT2) lets it go.
-			Key(4194304);
+			Key(SOFT2);
 			Assert.True(apdat_.LoadGame());
 			Assert.Empty(apdat_.GetMercenaries());
 		}
@@ -694,8 +660,7 @@ namespace Tests
 			Open(new SubForm(SubForm.TYPE_FIGHTER_STATUS_LIST));
 			Assert.True(Shows("\"" + apdat_.battleTeam_[apdat_.battleTeam_.Length - 1].name_ + "\""));
 			// Back at the base, the contract asks for its renewal; はい renews it for its fee.
-			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
-			TestApp.Frame(app_);
+			ShowTheBase();
 			SubForm expired = (SubForm)TopForm();
 			Assert.Equal((SubForm.TYPE_MERCENARY_EXPIRED, merc), (expired.type_, expired.chara_));
 			long money = (long)apdat_.save_.lngs[1];
@@ -710,7 +675,7 @@ namespace Tests
 			Key(KEY.Down);
 			Key(KEY.A);
 			// メニュー (SOFT1).
-			Key(2097152);
+			Key(SOFT1);
 			Key(KEY.Down);
 			Key(KEY.A);
 			Key(KEY.A);

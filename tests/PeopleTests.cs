@@ -11,18 +11,12 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>The residents, pupils, training and rank, on a new game with its leader over the base.</summary>
-	public class PeopleTests : GameTest
+	public class PeopleTests : DepartureTest
 	{
-		private const int RESIDENTS = 32;
-		private const int SOFT1 = 2097152;
-
 		private readonly Character leader_;
 		public PeopleTests()
 		{
-			leader_ = AddLeader();
-			leader_.NewGame();
-			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
-			TestApp.Frame(app_);
+			leader_ = apdat_.GetLeader();
 		}
 
 		/// <summary>The main menu, メンバー, 訓練, and the pilot shown first: the training of the leader.</summary>
@@ -85,10 +79,7 @@ namespace Tests
 			Assert.Same(create.chara_, apdat_.GetPupil());
 			Assert.Equal((SubForm.TYPE_EMPLOY, 1), (Top().type_, Top().arg1_));
 			Assert.Same(create.chara_, Top().chara_);
-			for (int i = 0; i < 20; i++)
-			{
-				TestApp.Frame(app_);
-			}
+			Frames(20);
 			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("弟子に取りました!!"));
 			Key(KEY.A);
 			Assert.Same(manager, Top());
@@ -110,10 +101,7 @@ namespace Tests
 			Character pupil = new Character(0) { type_ = 4, name_ = "ミナ" };
 			pupil.NewGame();
 			apdat_.AddNewCharacter(pupil);
-			SubForm manager = new SubForm(SubForm.TYPE_PUPIL_MANAGER);
-			app_.GetFormManager().Push(manager);
-			TestApp.Frame(app_);
-			TestApp.Frame(app_);
+			SubForm manager = Open(new SubForm(SubForm.TYPE_PUPIL_MANAGER));
 			Assert.Equal(SubForm.TYPE_PUPIL_MANAGER, Top().type_);
 			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("弟子の管理"));
 			Key(KEY.Right);
@@ -144,10 +132,7 @@ namespace Tests
 			Assert.Equal(1, training.mode_);
 			Assert.Equal(money - 100, (long)apdat_.save_.lngs[1]);
 			Assert.Equal(energy - 10, leader_.energy_);
-			for (int i = 0; i < 100; i++)
-			{
-				TestApp.Frame(app_);
-			}
+			Frames(100);
 			Assert.Equal(2, training.mode_);
 			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("完了") || d.Contains("大成功!!"));
 			Key(KEY.A);
@@ -186,10 +171,7 @@ namespace Tests
 			seen.photoBestRank_ = 0;
 			try
 			{
-				SubForm list = new SubForm(SubForm.TYPE_CREATURE_LIST);
-				app_.GetFormManager().Push(list);
-				TestApp.Frame(app_);
-				TestApp.Frame(app_);
+				SubForm list = Open(new SubForm(SubForm.TYPE_CREATURE_LIST));
 				Assert.Equal(new[] { seen.id_ }, list.qlist1_[list.page_]);
 				Key(KEY.A);
 				TestApp.Frame(app_);
@@ -207,9 +189,7 @@ namespace Tests
 		public void TheTeamsMedalPageShowsTheNextRanksTerms()
 		{
 			apdat_.decorationData_[0].acquireRank_ = 1;
-			SubForm info = new SubForm(SubForm.TYPE_TEAM_INFO);
-			app_.GetFormManager().Push(info);
-			TestApp.Frame(app_);
+			Open(new SubForm(SubForm.TYPE_TEAM_INFO));
 			Key(KEY.Left);
 			TestApp.Frame(app_);
 			Assert.Equal(1, apdat_.GetAcquireDecorations());
@@ -231,9 +211,7 @@ namespace Tests
 			haru.NewGame();
 			apdat_.AddNewCharacter(mina);
 			apdat_.AddNewCharacter(haru);
-			SubForm manager = new SubForm(SubForm.TYPE_PUPIL_MANAGER);
-			app_.GetFormManager().Push(manager);
-			TestApp.Frame(app_);
+			Open(new SubForm(SubForm.TYPE_PUPIL_MANAGER));
 			Key(KEY.Right);
 			Key(KEY.Right);
 			Key(KEY.A);
@@ -294,12 +272,7 @@ namespace Tests
 		// The pilot's information (from the member list) and its left soft key, メニュー: the form then on top.
 		private SubForm OpenCommandMenu(Character chara)
 		{
-			SubForm info = new SubForm(15);
-			info.chara_ = chara;
-			info.list1_ = new[] { chara.id_ };
-			app_.GetFormManager().Push(info);
-			TestApp.Frame(app_);
-			TestApp.Frame(app_);
+			Open(new SubForm(15) { chara_ = chara, list1_ = new[] { chara.id_ } });
 			Key(SOFT1);
 			TestApp.Frame(app_);
 			Assert.Same(chara, Top().chara_);
@@ -322,14 +295,10 @@ namespace Tests
 			Assert.Equal(SubForm.TYPE_PUPIL_SELECT, Top().type_);
 			Key(KEY.Right);
 			Key(KEY.A);
-			TestApp.Frame(app_);
-			TestApp.Frame(app_);
+			Frames(2);
 			Assert.Same(haru, apdat_.GetPupil());
 			Assert.Equal((SubForm.TYPE_EMPLOY, 2), (Top().type_, Top().arg1_));
-			for (int i = 0; i < 20; i++)
-			{
-				TestApp.Frame(app_);
-			}
+			Frames(20);
 			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("呼び戻しました!!"));
 		}
 

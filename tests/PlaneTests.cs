@@ -12,14 +12,10 @@ namespace Tests
 	/// <summary>The planes and parts on a new game: its two planes and the parts of its starting stock.</summary>
 	public class PlaneTests : GameTest
 	{
-		private const int SOFT1 = 2097152;
-		private const int SOFT2 = 4194304;
-
 		public PlaneTests()
 		{
 			AddLeader();
-			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
-			TestApp.Frame(app_);
+			ShowTheBase();
 		}
 
 		private SubForm Open(int type, Airplane plane)
@@ -133,11 +129,7 @@ namespace Tests
 			SubForm exec = Top();
 			Assert.Equal(SubForm.TYPE_PAINT_EXEC, exec.type_);
 			Assert.Equal(money - color.qlist1_[1][1], (long)apdat_.save_.lngs[1]);
-			for (int i = 0; i < 1000 && exec.mode_ != 2; i++)
-			{
-				System.Threading.Thread.Sleep(5);
-				TestApp.Frame(app_);
-			}
+			Until(() => exec.mode_ == 2);
 			Assert.Equal(AirplaneData.PAINTCOLOR[paint][plane.GetData().colorPattern_], plane.color_);
 			Key(KEY.A);
 			Assert.Same(apdat_.frmGame_, app_.GetFormManager().GetTopForm());
@@ -193,10 +185,7 @@ namespace Tests
 			Key(KEY.A);
 			SubForm exec = Top();
 			Assert.Equal(SubForm.TYPE_COMPOSE_EXECUTE, exec.type_);
-			for (int i = 0; i < 30; i++)
-			{
-				TestApp.Frame(app_);
-			}
+			Frames(30);
 			return exec;
 		}
 
@@ -205,10 +194,7 @@ namespace Tests
 		{
 			Parts engine = Stock("小型エンジン");
 			Parts armour = Stock("軽装甲");
-			SubForm f = new SubForm(SubForm.TYPE_COMPOSE_MATERIAL);
-			f.parts_ = engine;
-			app_.GetFormManager().Push(f);
-			TestApp.Frame(app_);
+			Open(new SubForm(SubForm.TYPE_COMPOSE_MATERIAL) { parts_ = engine });
 			// Every part of the stock is listed, an empty reinforce slot drawn as none.
 			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("大型爆弾"));
 			SubForm exec = Merge(KEY.Up);
@@ -241,11 +227,7 @@ namespace Tests
 		public void TheChosenAttributeGoesToThePart()
 		{
 			Parts gun = Stock("7.7mm機銃");
-			SubForm f = new SubForm(SubForm.TYPE_CHOOSE_PARTS_ATTRIBUTE);
-			f.parts_ = gun;
-			f.list1_ = new[] { 1, 2 };
-			app_.GetFormManager().Push(f);
-			TestApp.Frame(app_);
+			SubForm f = Open(new SubForm(SubForm.TYPE_CHOOSE_PARTS_ATTRIBUTE) { parts_ = gun, list1_ = new[] { 1, 2 } });
 			Key(KEY.Down);
 			Key(KEY.A);
 			Assert.Equal(2, gun.GetAttribute());
@@ -260,11 +242,7 @@ namespace Tests
 			plane.parts_[0][0] = engine;
 			int speed = plane.GetSpeck(AirplaneData.SPECK_SPEED);
 			// 高速 (effect 0) +2 chosen for the fitted engine.
-			SubForm f = new SubForm(SubForm.TYPE_CHOOSE_PARTS_SE);
-			f.parts_ = engine;
-			f.qlist1_ = new[] { new[] { 0, 2, 0, 0 } };
-			app_.GetFormManager().Push(f);
-			TestApp.Frame(app_);
+			Open(new SubForm(SubForm.TYPE_CHOOSE_PARTS_SE) { parts_ = engine, qlist1_ = new[] { new[] { 0, 2, 0, 0 } } });
 			Key(KEY.A);
 			Assert.Equal(1, engine.specialEffects_.Size());
 			Assert.Equal(speed + 2, plane.GetSpeck(AirplaneData.SPECK_SPEED));
@@ -289,13 +267,8 @@ namespace Tests
 			Parts engine = Stock("小型エンジン");
 			apdat_.AddStockItem(2, 0, 1);
 			engine.reinforceSlot_[0].itemId_ = 2;
-			SubForm f = new SubForm(39);
-			f.parts_ = engine;
-			app_.GetFormManager().Push(f);
-			for (int i = 0; i < 20 && Top() != f; i++)
-			{
-				Key(KEY.A);
-			}
+			app_.GetFormManager().Push(new SubForm(39) { parts_ = engine });
+			Until(39);
 			Key(KEY.A);
 			TestApp.Frame(app_);
 			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("所有"));
@@ -312,8 +285,7 @@ namespace Tests
 			SubForm f = new SubForm(41);
 			f.floor_ = heavy;
 			app_.GetFormManager().Push(f);
-			for (int i = 0; i < 25; i++)
-				TestApp.Frame(app_);
+			Frames(25);
 			Key(KEY.A);
 			Assert.Equal(SubForm.TYPE_CHOOSE_PARTS_SE, Top().type_);
 			Assert.Equal(new[] { 0, 1, 0, 0 }, Top().qlist1_[0]);
@@ -322,43 +294,16 @@ namespace Tests
 		}
 
 		[Fact]
-		public void ALostPlaneIsRecoveredForItsPriceWithItsJingle()
+		public void TwoLostPlanesAreRecoveredOneAfterTheOtherFromTheListForTheirPriceWithTheJingle()
 		{
-			Airplane plane = Plane(1);
-			apdat_.airplanes_.RemoveElement(plane);
-			plane.state_ = 1;
-			apdat_.salvageAirplanes_.AddElement(plane);
+			Airplane[] lost = { Plane(0), Plane(1) };
 			long money = (long)apdat_.save_.lngs[1];
-			SubForm f = new SubForm(SubForm.TYPE_LOST_PLANE);
-			f.ary1_ = new java.util.Vector();
-			f.ary1_.AddElement(plane);
-			f.airplane_ = plane;
-			app_.GetFormManager().Push(f);
-			TestApp.Frame(app_);
-			for (int n = 0; n < 50 && Top() != f; n++)
-			{
-				Key(KEY.A);
-			}
-			UnityEngine.AudioSource.played_.Clear();
-			Key(KEY.A);
-			TestApp.Frame(app_);
-			// The salvage opens with its jingle, then the base's music.
-			Assert.Equal(new[] { "stop bgm_lobby.ogg", "play bgm_wh02.ogg" }, System.Linq.Enumerable.Take(UnityEngine.AudioSource.played_, 2));
-			Assert.Equal(money - plane.GetSalvageCost(), (long)apdat_.save_.lngs[1]);
-			Assert.True(apdat_.airplanes_.Contains(plane));
-			Assert.Equal(0, apdat_.salvageAirplanes_.Size());
-			Assert.Equal(0, plane.state_);
-			Assert.Equal(SubForm.TYPE_SALVAGE, Top().type_);
-		}
-
-		[Fact]
-		public void TwoLostPlanesAreRecoveredOneAfterTheOtherFromTheList()
-		{
-			foreach (Airplane plane in new[] { Plane(0), Plane(1) })
+			foreach (Airplane plane in lost)
 			{
 				apdat_.airplanes_.RemoveElement(plane);
 				plane.state_ = 1;
 				apdat_.salvageAirplanes_.AddElement(plane);
+				money -= plane.GetSalvageCost();
 			}
 			SubForm list = Open(28, null);
 			for (int n = 2; n > 0; n--)
@@ -366,21 +311,19 @@ namespace Tests
 				Key(KEY.A);
 				Assert.Equal(SubForm.TYPE_LOST_COMMAND_MENU, Top().type_);
 				Key(KEY.A);
-				for (int i = 0; i < 20 && Top().type_ != SubForm.TYPE_LOST_PLANE; i++)
-				{
-					Key(KEY.A);
-				}
+				Until(SubForm.TYPE_LOST_PLANE);
+				UnityEngine.AudioSource.played_.Clear();
 				Key(KEY.A);
 				Assert.Equal(SubForm.TYPE_SALVAGE, Top().type_);
+				// The salvage opens with its jingle, then the base's music.
+				System.Collections.Generic.List<string> played = UnityEngine.AudioSource.played_;
+				Assert.Equal(("stop bgm_lobby.ogg", "play bgm_wh02.ogg"), (played[0], played[played.Count - 1]));
 				// The salvage's sheet and talk close back to the list: its menus close with it.
-				for (int i = 0; i < 20 && Top() != list; i++)
-				{
-					Key(KEY.A);
-				}
+				Until(28);
 				Assert.Same(list, Top());
 				Assert.Equal(n - 1, apdat_.salvageAirplanes_.Size());
 			}
-			Assert.Equal(2, apdat_.airplanes_.Size());
+			Assert.Equal((2, money, 0, 0), (apdat_.airplanes_.Size(), (long)apdat_.save_.lngs[1], lost[0].state_, lost[1].state_));
 		}
 
 		[Fact]
