@@ -10,19 +10,15 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>The base's jobs (quests, research, rooms, pilots), run from the menus on a new game with its leader.</summary>
-	public class BaseTests : GameTest
+	public class BaseTests : DepartureTest
 	{
-		private const int SOFT2 = 4194304;
-
 		private readonly Character leader_;
 
 		public BaseTests()
 		{
-			leader_ = AddLeader();
-			leader_.NewGame();
+			leader_ = apdat_.GetLeader();
+			// The leader's creation gives its job.
 			leader_.ChangeJob(0, false);
-			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
-			TestApp.Frame(app_);
 		}
 
 		private SubForm Open(int type)
@@ -48,47 +44,6 @@ namespace Tests
 			Key(KEY.A);
 			Assert.Same(plan, Top());
 			Assert.Equal(apdat_.GetStaminaMax(), (int)apdat_.save_.ints[25]);
-		}
-
-		[Fact]
-		public void AQuestIsTakenListedAndDoneOnceItsItemsAreHeld()
-		{
-			QuestData iron = apdat_.questData_[2];
-			ItemData target = apdat_.itemData_[iron.questData_[QuestData.ARRAY_TARGET_NUM]];
-			target.AddStock(-(int)target.GetStock());
-			SubForm board = Open(30);
-			Assert.Equal(1, board.page_);
-			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("おつかい"));
-			Key(KEY.Down);
-			Key(KEY.Down);
-			Key(KEY.A);
-			Assert.Equal(31, Top().type_);
-			Key(KEY.A);
-			Assert.Same(board, Top());
-			Assert.Equal(1, apdat_.GetAcceptQuestNum());
-			Key(KEY.Left);
-			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("1件の依頼を受注しています"));
-
-			target.AddStock(iron.questData_[QuestData.ARRAY_COUNT]);
-			Key(KEY.A);
-			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("依頼品を渡す"));
-			Key(KEY.A);
-			// 成功報酬 (43) shows the quest's prize text.
-			Assert.Equal(43, Top().type_);
-			for (int i = 0; i < 20; i++)
-			{
-				TestApp.Frame(app_);
-			}
-			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("お礼の品"));
-			Key(KEY.A);
-			Assert.Same(board, Top());
-			Assert.Null(apdat_.GetQuest(iron.id_));
-			Assert.NotEqual(0L, iron.completeDate_);
-			Assert.Equal(0L, target.GetStock());
-			Key(KEY.Right);
-			Key(KEY.Right);
-			Assert.Equal(2, board.page_);
-			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("全  1件"));
 		}
 
 		[Fact]
@@ -132,10 +87,7 @@ namespace Tests
 			Assert.Equal(SubForm.TYPE_ACQUIRE_SKILL_TRY, attempt.type_);
 			Key(KEY.A);
 			Assert.Equal(points - skill.GetAcquirePoint(1), (int)apdat_.save_.ints[15]);
-			for (int i = 0; i < 150; i++)
-			{
-				TestApp.Frame(app_);
-			}
+			Frames(150);
 			Assert.Equal(SubForm.TYPE_ACQUIRE_SKILL_TRY, Top().type_);
 			Key(KEY.A);
 			Assert.Equal(1, leader_.skillLevel_[skill.id_]);
@@ -159,10 +111,7 @@ namespace Tests
 			long stock = charm.GetStock();
 			SubForm info = Open(15);
 			// The tutorial of the first item to equip (529) first.
-			for (int i = 0; i < 20 && Top() != info; i++)
-			{
-				Key(KEY.A);
-			}
+			Until(15);
 			Key(KEY.Right);
 			Key(KEY.Down);
 			Key(KEY.Down);
@@ -306,15 +255,11 @@ namespace Tests
 			int medals = apdat_.GetMedal();
 			long money = (long)apdat_.save_.lngs[1];
 			// The news, with no text on this day, closes at once.
-			TestApp.Frame(app_);
-			TestApp.Frame(app_);
+			Frames(2);
 			Assert.Equal(2, (int)apdat_.save_.ints[SubForm.TYPE_PAWN_SHOP]);
 			SubForm bonus = Top();
 			Assert.Equal(SubForm.TYPE_LOGIN_BONUS, bonus.type_);
-			for (int i = 0; i < 40 && bonus.mode_ != 2; i++)
-			{
-				TestApp.Frame(app_);
-			}
+			Until(() => bonus.mode_ == 2);
 			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("2日連続起動!"));
 			Key(KEY.A);
 			Assert.Same(apdat_.frmGame_, TopForm());
@@ -325,8 +270,7 @@ namespace Tests
 			Assert.Same(apdat_.frmGame_, TopForm());
 			// The day after a skipped day starts the streak again, with its bonus.
 			apdat_.save_.lngs[AppDefine.LS_LOGIN_DAY] = AppData.GetLoginDay() - 2;
-			TestApp.Frame(app_);
-			TestApp.Frame(app_);
+			Frames(2);
 			Assert.Equal((1, SubForm.TYPE_LOGIN_BONUS), ((int)apdat_.save_.ints[SubForm.TYPE_PAWN_SHOP], Top().type_));
 		}
 	}

@@ -11,14 +11,10 @@ namespace Tests
 	/// <summary>The menus over the base screen, on a new game with its leader.</summary>
 	public class MenuTests : GameTest
 	{
-		private const int SOFT2 = 4194304;
-
-
 		public MenuTests()
 		{
 			AddLeader();
-			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
-			TestApp.Frame(app_);
+			ShowTheBase();
 		}
 
 		[Fact]

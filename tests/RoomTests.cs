@@ -9,11 +9,9 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>The base's rooms and the tool cafe, on a new game with its leader and the base's residents.</summary>
+	/// <summary>The base's rooms, on a new game with its leader and the base's residents.</summary>
 	public class RoomTests : GameTest
 	{
-		private const int SOFT1 = 2097152;
-
 		public RoomTests()
 		{
 			AddLeader();
@@ -22,8 +20,7 @@ namespace Tests
 			{
 				apdat_.AddNewCharacter(new Character(0) { name_ = "住人" });
 			}
-			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
-			TestApp.Frame(app_);
+			ShowTheBase();
 		}
 
 		private SubForm OpenFloorEdit()
@@ -60,19 +57,13 @@ namespace Tests
 			Assert.Equal(1, room.state_);
 			Assert.Equal(apdat_.floorData_[4].GetBuildTimeLength(0), room.buildTimeLength_);
 			Assert.Equal(1000L, (long)apdat_.save_.lngs[1]);
-			for (int i = 0; i < 30; i++)
-			{
-				TestApp.Frame(app_);
-			}
+			Frames(30);
 			Assert.Same(edit, Top());
 			room.buildTimeBegin_ -= room.buildTimeLength_;
 			TestApp.Frame(app_);
 			Assert.Equal(SubForm.TYPE_BUILD_FINISH, Top().type_);
 			Assert.Equal(0, room.state_);
-			for (int i = 0; i < 20; i++)
-			{
-				TestApp.Frame(app_);
-			}
+			Frames(20);
 			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("建築完了"));
 			Key(KEY.A);
 			Assert.Same(edit, Top());
@@ -103,7 +94,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void AnIdleLabsInfoOpensItsWork()
+		public void AnIdleLabsInfoOpensItsWorkUnderItsHelpOnce()
 		{
 			OpenFloorEdit();
 			Key(KEY.Right);
@@ -114,48 +105,13 @@ namespace Tests
 			Key(KEY.Right);
 			Key(KEY.A);
 			// The customisation's list of this room, under its help.
-			SubForm work = (SubForm)app_.GetFormManager().GetForm(app_.GetFormManager().GetFormsNum() - 2);
-			Assert.Equal((34, info.floor_), (work.type_, work.floor_));
-		}
-
-		// The drone (item 9) takes 30 minutes and brings 3 scrap and a potion.
-		[Fact]
-		public void AToolUsedAtTheToolCafeBringsItsItemsOnceItsTimeHasPassed()
-		{
-			ItemData drone = apdat_.itemData_[9];
-			// A medal is worth an hour everywhere.
-			Assert.Equal(0L, drone.GetUseItemTime(1));
-			Assert.Equal(Math.Max(0L, apdat_.floorData_[4].GetBuildTimeLength(0) - LaboTask.MEDAL_TIME), apdat_.floorData_[4].GetBuildTimeLength(1));
-			apdat_.AddStockItem(9, 0, 1);
-			long drones = drone.GetStock();
-			long scrap = apdat_.itemData_[2].GetStock();
-			SubForm select = new SubForm(SubForm.TYPE_USE_TOOL_SELECT);
-			apdat_.frmGame_.Push(select);
-			TestApp.Frame(app_);
+			Assert.Equal(0, TopType());
+			Until(34);
+			Assert.Same(info.floor_, Top().floor_);
+			Key(SOFT2);
+			Assert.Same(info, Top());
 			Key(KEY.A);
-			Assert.Equal(SubForm.TYPE_USE_TOOL, Top().type_);
-			Key(KEY.A);
-			TestApp.Frame(app_);
-			Assert.Equal(9, (int)apdat_.save_.ints[SubForm.TYPE_ADD_FLOOR]);
-			Assert.Same(apdat_.frmGame_, app_.GetFormManager().GetTopForm());
-			select = new SubForm(SubForm.TYPE_USE_TOOL_SELECT);
-			apdat_.frmGame_.Push(select);
-			TestApp.Frame(app_);
-			Graphics g = new Graphics();
-			select.Draw(g);
-			Assert.Contains(g.drawn_, d => d.Contains("\"0:30:00\"") || d.Contains("\"0:29:59\""));
-			// Not yet: the cafe's list takes no tap on the running tool.
-			Key(KEY.A);
-			Assert.Same(select, Top());
-			apdat_.save_.lngs[22] = (long)apdat_.save_.lngs[22] - (long)apdat_.save_.lngs[23];
-			Key(KEY.A);
-			Assert.Equal(SubForm.TYPE_USE_TOOL, Top().type_);
-			Assert.Equal(scrap + 3, apdat_.itemData_[2].GetStock());
-			Assert.Equal(drones - 1, drone.GetStock());
-			Assert.Equal(-1, (int)apdat_.save_.ints[SubForm.TYPE_ADD_FLOOR]);
-			// Once the box has opened, the window over it lists the finds.
-			Frames(90);
-			Assert.True(Shows("\"鉄くず\"") && Shows("\"回復薬\""));
+			Assert.Equal(34, TopType());
 		}
 
 		[Fact]

@@ -9,17 +9,10 @@ namespace Tests
 	/// <summary>Event scripts run through the game's frames. The talk window's input is another issue's, so a test closes a talk by hand (Pop).</summary>
 	public class ScriptTests : GameTest
 	{
-
 		public ScriptTests()
 		{
 			AddLeader();
-			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
-			TestApp.Frame(app_);
-		}
-
-		public override void Dispose()
-		{
-			base.Dispose();
+			ShowTheBase();
 		}
 
 		// Event 289 (a town's first visit): a talk, then 500 money.
@@ -49,42 +42,13 @@ namespace Tests
 			Assert.True(apdat_.LoadGame());
 			Assert.True(apdat_.CheckAlreadyEvent(289));
 			talk.Pop();
-			TestApp.Frame(app_);
-			TestApp.Frame(app_);
+			Frames(2);
 			Assert.Equal(money + 500, (long)apdat_.save_.lngs[1]);
 			Assert.Equal(0, apdat_.popupScriptBuffer_.Size());
 			apdat_.OnSaveGame(false);
 			Assert.True(apdat_.LoadGame());
 			Assert.True(apdat_.CheckAlreadyEvent(289));
 			Assert.Equal(money + 500, (long)apdat_.save_.lngs[1]);
-		}
-
-		// The same through the menus: 施設 shows on a new game, and its labs let 機体のｶｽﾀﾏｲｽﾞ open.
-		[Fact]
-		public void CustomisationFromTheFacilitiesMenuShowsItsHelpOnce()
-		{
-			Key(bririlin.unity.input.constant.KEY.A);
-			for (int i = 0; i < 3; i++)
-			{
-				Key(bririlin.unity.input.constant.KEY.Down);
-			}
-			Key(bririlin.unity.input.constant.KEY.A);
-			SubForm menu = Top();
-			Assert.Equal(3, menu.type_);
-			for (int n = 0; n < 50 && menu.menus_[menu.select_][0] != 15; n++)
-			{
-				Key(bririlin.unity.input.constant.KEY.Down);
-			}
-			Key(bririlin.unity.input.constant.KEY.A);
-			Assert.Equal(0, Top().type_);
-			Top().Pop();
-			TestApp.Frame(app_);
-			Assert.Equal(34, Top().type_);
-			Top().Pop();
-			TestApp.Frame(app_);
-			Assert.Same(menu, Top());
-			Key(bririlin.unity.input.constant.KEY.A);
-			Assert.Equal(34, Top().type_);
 		}
 
 		/// <summary>FIRE and some frames, each dialog's type noted, until the base is back on top.</summary>
@@ -98,10 +62,7 @@ namespace Tests
 					seen.Add(Top().type_);
 				}
 				Key(bririlin.unity.input.constant.KEY.A);
-				for (int j = 0; j < 40; j++)
-				{
-					TestApp.Frame(app_);
-				}
+				Frames(40);
 			}
 			Assert.Same(apdat_.frmGame_, app_.GetFormManager().GetTopForm());
 			return seen;
@@ -135,16 +96,10 @@ namespace Tests
 			Assert.True(apdat_.GetStaminaMax() > max);
 			Assert.Equal(apdat_.GetStaminaMax(), (int)apdat_.save_.ints[25]);
 			// RANKUP's second page says so.
-			for (int i = 0; i < 20; i++)
-			{
-				TestApp.Frame(app_);
-			}
+			Frames(20);
 			Assert.Equal(SubForm.TYPE_RANKUP, Top().type_);
 			Key(bririlin.unity.input.constant.KEY.A);
-			for (int i = 0; i < 20; i++)
-			{
-				TestApp.Frame(app_);
-			}
+			Frames(20);
 			Assert.Contains(bririlin.unity.ui.Canvas.GetInstance().GetFrame(), d => d.Contains("ｽﾀﾐﾅ"));
 			Key(bririlin.unity.input.constant.KEY.A);
 			Assert.Same(apdat_.frmGame_, app_.GetFormManager().GetTopForm());
@@ -172,8 +127,7 @@ namespace Tests
 			apdat_.stageData_[0].clearCnt_ = (int)explorer.acquireValues_[0];
 			TestApp.Frame(app_);
 			Assert.Equal(SubForm.TYPE_ACQUIRE_DECORATION, Top().type_);
-			TestApp.Frame(app_);
-			TestApp.Frame(app_);
+			Frames(2);
 			// Its picture, drawn into itself each frame, holds itself once.
 			Assert.DoesNotContain(Top().offscreen_.Image.drawn_, line => line.StartsWith("  "));
 			Assert.Equal(0, explorer.acquireRank_);

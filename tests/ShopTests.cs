@@ -12,11 +12,9 @@ namespace Tests
 	/// <summary>The shops, the belongings, the medal shop and the lottery, on a new game with its leader.</summary>
 	public class ShopTests : GameTest
 	{
-		private const int SOFT2 = 4194304;
 		// The key a tap on a guest presses, and the kind of value that names the guest.
 		private const int PICK = 33554432;
 		private const int TOUCH_GUEST = 786432;
-
 
 		public ShopTests()
 		{
@@ -28,8 +26,7 @@ namespace Tests
 				resident.name_ = "店主";
 				apdat_.AddNewCharacter(resident);
 			}
-			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
-			TestApp.Frame(app_);
+			ShowTheBase();
 		}
 
 		public override void Dispose()
@@ -42,10 +39,7 @@ namespace Tests
 		{
 			Open(dialog);
 			// The medal shop takes no key while its worker reads the store.
-			for (int i = 0; i < 500 && dialog.thState_ == 1; i++)
-			{
-				System.Threading.Thread.Sleep(10);
-			}
+			Until(() => dialog.thState_ != 1);
 			return dialog;
 		}
 
@@ -101,8 +95,7 @@ namespace Tests
 			SubForm shop = OpenShop(new SubForm(SubForm.TYPE_MEDAL_SHOP));
 			TestApp.Frame(app_);
 			Key(KEY.A);
-			TestApp.Frame(app_);
-			TestApp.Frame(app_);
+			Frames(2);
 			Assert.Equal(1, shop.mode_);
 			Assert.True(Shows("青空ﾒﾀﾞﾙ"));
 			Key(KEY.A);
@@ -110,10 +103,7 @@ namespace Tests
 			Assert.Equal(SubForm.TYPE_BUY_BILLING_ITEM, buy.type_);
 			Key(KEY.Down);
 			Key(KEY.A);
-			for (int i = 0; i < 500 && buy.thState_ == 1; i++)
-			{
-				System.Threading.Thread.Sleep(10);
-			}
+			Until(() => buy.thState_ != 1);
 			TestApp.Frame(app_);
 			Assert.Same(buy, Top());
 			Assert.Equal(0, buy.billingItem_.GetState());
@@ -128,10 +118,6 @@ namespace Tests
 			buy.billingItem_ = (system.billing.ui.BillingItem)system.billing.MyBilling.GetInstance().GetItemList(false).ElementAt(0);
 			buy.billingItem_.state_ = 1;
 			OpenShop(buy);
-			for (int i = 0; i < 500 && buy.thState_ == 1; i++)
-			{
-				System.Threading.Thread.Sleep(10);
-			}
 			TestApp.Frame(app_);
 			Assert.Equal(medals + buy.billingItem_.GetProvisionValue(), apdat_.GetMedal());
 			Assert.Equal(SubForm.TYPE_RECEIVED_MARKET, Top().type_);
@@ -143,8 +129,7 @@ namespace Tests
 			SubForm shop = OpenShop(new SubForm(SubForm.TYPE_MEDAL_SHOP));
 			TestApp.Frame(app_);
 			Key(KEY.A);
-			TestApp.Frame(app_);
-			TestApp.Frame(app_);
+			Frames(2);
 			Key(KEY.Down);
 			Key(KEY.Down);
 			Key(KEY.A);
@@ -170,10 +155,7 @@ namespace Tests
 				apdat_.resSound_.sound[i] = new bririlin.unity.ui.SoundBase();
 			}
 			SubForm select = OpenShop(new SubForm(SubForm.TYPE_LOTTERY_SELECT));
-			for (int i = 0; i < 6; i++)
-			{
-				TestApp.Frame(app_);
-			}
+			Frames(6);
 			for (int i = 0; i < 4 && select.qlist1_[select.selects_[1]][select.selects_[0]] != lot; i++)
 			{
 				Key(i % 2 == 0 ? KEY.Right : KEY.Down);
@@ -183,10 +165,7 @@ namespace Tests
 			if (lottery.type_ == SubForm.TYPE_LOTTERY)
 			{
 				Assert.Same(apdat_.lotData_[lot], lottery.lot_);
-				for (int i = 0; i < 20; i++)
-				{
-					TestApp.Frame(app_);
-				}
+				Frames(20);
 			}
 			return lottery;
 		}
@@ -201,24 +180,15 @@ namespace Tests
 		/// <summary>Past the cells' shuffle, A draws; an item lot's prizes then open in their window, and A takes them.</summary>
 		private Item DrawItem(SubForm lottery)
 		{
-			for (int i = 0; i < 10; i++)
-			{
-				TestApp.Frame(app_);
-			}
+			Frames(10);
 			Key(KEY.A);
 			Assert.Equal(4, lottery.mode_);
 			Item prize = ((DataPack)((object[])((java.util.Vector)lottery.ary3_.ElementAt(0)).ElementAt(0))[0]).GetItem();
 			// Money (category 5, お金) is no prize.
 			Assert.NotEqual(5, prize.GetData().category_);
 			long stock = apdat_.GetStockItem(prize.GetItemId());
-			for (int i = 0; i < 600 && lottery.mode_ != 5; i++)
-			{
-				TestApp.Frame(app_);
-			}
-			for (int i = 0; i < 10; i++)
-			{
-				TestApp.Frame(app_);
-			}
+			Until(() => lottery.mode_ == 5);
+			Frames(10);
 			Assert.True(Shows(prize.GetName()));
 			Key(KEY.A);
 			Assert.Equal(6, lottery.mode_);
@@ -263,27 +233,18 @@ namespace Tests
 			apdat_.AddMedal(1, 0);
 			Key(KEY.A);
 			SubForm lottery = Top();
-			for (int i = 0; i < 20; i++)
-			{
-				TestApp.Frame(app_);
-			}
+			Frames(20);
 			Start(lottery);
 			// A plane lot asks first when the hangars have no room; "続行" goes on.
 			Assert.StartsWith("格納庫に空きがありません", Top().text_);
 			Key(KEY.A);
 			TestApp.Frame(app_);
 			Assert.Equal(0, apdat_.GetMedal());
-			for (int i = 0; i < 10; i++)
-			{
-				TestApp.Frame(app_);
-			}
+			Frames(10);
 			Key(KEY.A);
 			Assert.Equal(4, lottery.mode_);
 			Airplane prize = ((DataPack)((object[])((java.util.Vector)lottery.ary3_.ElementAt(0)).ElementAt(0))[0]).GetPlane();
-			for (int i = 0; i < 200 && lottery.mode_ != 1; i++)
-			{
-				TestApp.Frame(app_);
-			}
+			Until(() => lottery.mode_ == 6);
 			Assert.Equal(planes + 1, apdat_.airplanes_.Size());
 			Assert.Same(prize, apdat_.airplanes_.ElementAt(planes));
 		}
@@ -310,8 +271,7 @@ namespace Tests
 			TestApp.Frame(app_);
 			Key(KEY.Down);
 			Key(KEY.A);
-			TestApp.Frame(app_);
-			TestApp.Frame(app_);
+			Frames(2);
 			ItemData goods = apdat_.itemData_[13];
 			apdat_.SubMedal(apdat_.GetMedal(), 0);
 			apdat_.AddMedal(goods.GetMedalCost() - 1, 0);
@@ -360,8 +320,7 @@ namespace Tests
 				Assert.True(Shows("持ち物の売却"));
 				Top().Pop(-1);
 				menu.Pop(-1);
-				TestApp.Frame(app_);
-				TestApp.Frame(app_);
+				Frames(2);
 			}
 		}
 
