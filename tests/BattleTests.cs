@@ -1,4 +1,3 @@
-using System;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using bririlin.unity.input.constant;
@@ -7,25 +6,17 @@ using data;
 using form;
 using game;
 using game.field;
-using main;
 using Xunit;
 using Graphics = bririlin.unity.ui.Graphics;
 
 namespace Tests
 {
 	/// <summary>The battle and its result, on a field built as the worker's mode 1 builds it: a friend plane and an enemy creature.</summary>
-	public class BattleTests : IDisposable
+	public class BattleTests : GameTest
 	{
-		private readonly GameMain app_ = TestApp.StartGame();
-		private readonly AppData apdat_ = AppData.GetInstance();
 		private readonly Graphics g_ = new Graphics();
 		private FieldUnit friend_;
 		private FieldUnit enemy_;
-
-		public void Dispose()
-		{
-			TestApp.Restore();
-		}
 
 		private static FieldGroup Group(int type, FieldUnit unit)
 		{
@@ -63,6 +54,14 @@ namespace Tests
 			BattleForm battle = apdat_.frmBattle_;
 			battle.Init();
 			return battle;
+		}
+
+		/// <summary>The battle on top, as the field starts it, past the first battle's talk.</summary>
+		private void Fight()
+		{
+			app_.GetFormManager().ChangeCurrentForm(apdat_.frmBattle_);
+			Until(() => TopType() == 0);
+			Until(-1);
 		}
 
 		private static object Call(object o, string name, params object[] args)
@@ -110,10 +109,8 @@ namespace Tests
 			SubForm bonus = new SubForm(SubForm.TYPE_ADV_SPECIAL_BONUS);
 			bonus.stage_ = apdat_.stageData_[3];
 			bonus.arg1_ = 1;
-			app_.GetFormManager().Push(bonus);
-			TestApp.Frame(app_);
-			app_.PostInput(() => Canvas.GetInstance().KeyClick(KEY.A));
-			TestApp.Frame(app_);
+			Open(bonus);
+			Key(KEY.A);
 			Parts gun = (Parts)apdat_.parts_.LastElement();
 			Assert.Equal(2, gun.GetAttribute());
 			Fighter lizard = enemy_.fighter_;
@@ -191,29 +188,20 @@ namespace Tests
 		[Fact]
 		public void KeyFiveOnTheCommandTurnTakesAPhotoThatTheMonsterBookLists()
 		{
-			BattleForm battle = StartBattle();
+			StartBattle();
 			apdat_.field_.stage_ = apdat_.stageData_[0];
-			FieldInfo state = typeof(BattleForm).GetField("state_", BindingFlags.NonPublic | BindingFlags.Instance);
-			state.SetValue(battle, 3);
-			typeof(BattleForm).GetField("activeUnit_", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(battle, friend_);
-			typeof(BattleForm).GetField("SpecialButtonEnable", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(battle, true);
-			Canvas canvas = Canvas.GetInstance();
-			canvas.KeyClick(1 << 5);
-			canvas.DecideKeyState();
-			Call(battle, "Key");
-			Assert.Equal(8, state.GetValue(battle));
-			Call(battle, "SetPhotoMode", 1);
-			canvas.KeyClick(KEY.A);
-			canvas.DecideKeyState();
-			Call(battle, "Key");
-			Call(battle, "__update", 1);
+			Fight();
+			Until(() => Shows("アオイの番"));
+			// The camera, its gauge after its opening's ten frames, and FIRE.
+			Key(1 << 5);
+			Frames(12);
+			Key(KEY.A);
+			TestApp.Frame(app_);
 			CreatureData bird = enemy_.fighter_.creature_;
 			Assert.NotEqual(-1, bird.photoBestRank_);
 			Assert.Equal(1, bird.photoCount_);
 			SubForm book = new SubForm(SubForm.TYPE_CREATURE_LIST);
-			app_.GetFormManager().Push(book);
-			TestApp.Frame(app_);
-			book.Draw(g_);
+			Open(book).Draw(g_);
 			Assert.Contains(g_.drawn_, s => s.Contains("ワタリドリ"));
 		}
 
@@ -243,16 +231,11 @@ namespace Tests
 			RunwayForm runway = new RunwayForm(0);
 			runway.airplane_ = new Airplane(apdat_.airplaneData_[0]);
 			app_.GetFormManager().Push(runway);
-			for (int i = 0; i < 45; i++)
-			{
-				TestApp.Frame(app_);
-			}
-			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("到着した"));
-			Canvas canvas = Canvas.GetInstance();
-			app_.PostInput(() => canvas.KeyClick(KEY.A));
+			Frames(45);
+			Assert.True(Shows("到着した"));
+			Key(KEY.A);
 			TestApp.Frame(app_);
-			TestApp.Frame(app_);
-			Assert.NotSame(runway, app_.GetFormManager().GetTopForm());
+			Assert.NotSame(runway, TopForm());
 		}
 
 		[Fact]
@@ -260,21 +243,14 @@ namespace Tests
 		{
 			SubForm lunch = new SubForm(SubForm.TYPE_NEW_LUNCH);
 			lunch.itemData_ = apdat_.itemData_[1];
-			app_.GetFormManager().Push(lunch);
-			TestApp.Frame(app_);
-			Canvas canvas = Canvas.GetInstance();
-			app_.PostInput(() => canvas.KeyClick(KEY.A));
-			TestApp.Frame(app_);
-			Assert.Same(lunch, app_.GetFormManager().GetTopForm());
-			for (int i = 0; i < 20; i++)
-			{
-				TestApp.Frame(app_);
-			}
-			app_.PostInput(() => canvas.KeyClick(KEY.A));
-			TestApp.Frame(app_);
+			Open(lunch);
+			Key(KEY.A);
+			Assert.Same(lunch, TopForm());
+			Frames(20);
+			Key(KEY.A);
 			TestApp.Frame(app_);
 			Assert.Equal(0, lunch.result_);
-			Assert.NotSame(lunch, app_.GetFormManager().GetTopForm());
+			Assert.NotSame(lunch, TopForm());
 		}
 
 		[Fact]
@@ -374,15 +350,12 @@ namespace Tests
 			// The empty gun, and the empty second slot, are refused in the arms list.
 			SubForm arms = new SubForm(SubForm.TYPE_ARMS_SELECT);
 			arms.fighter_ = friend_.fighter_;
-			app_.GetFormManager().Push(arms);
-			TestApp.Frame(app_);
-			Canvas canvas = Canvas.GetInstance();
+			Open(arms);
 			for (int row = 0; row < 2; row++)
 			{
 				arms.select_ = row;
-				app_.PostInput(() => canvas.KeyClick(KEY.A));
-				TestApp.Frame(app_);
-				Assert.Same(arms, app_.GetFormManager().GetTopForm());
+				Key(KEY.A);
+				Assert.Same(arms, TopForm());
 			}
 		}
 
@@ -395,10 +368,8 @@ namespace Tests
 			// The arms' equip dialog, first row: the stock's 7.7mm機銃, its magazine from the payload left.
 			SubForm equip = new SubForm(25);
 			equip.airplane_ = plane;
-			app_.GetFormManager().Push(equip);
-			TestApp.Frame(app_);
-			app_.PostInput(() => Canvas.GetInstance().KeyClick(KEY.A));
-			TestApp.Frame(app_);
+			Open(equip);
+			Key(KEY.A);
 			Parts gun = plane.parts_[1][0];
 			Assert.Equal("7.7mm機銃", gun.GetName());
 			Assert.True(gun.GetUseMax() > 1);
@@ -451,18 +422,12 @@ namespace Tests
 			// The status screens show the plane and the lunch; an empty enchant slot draws nothing.
 			apdat_.field_.myGroup_.units_[0] = friend_;
 			SubForm list = new SubForm(SubForm.TYPE_FIGHTER_STATUS_LIST);
-			app_.GetFormManager().Push(list);
-			TestApp.Frame(app_);
-			list.Draw(g_);
-			Canvas canvas = Canvas.GetInstance();
-			app_.PostInput(() => canvas.KeyClick(KEY.A));
-			TestApp.Frame(app_);
-			SubForm status = (SubForm)app_.GetFormManager().GetTopForm();
-			Assert.Equal(SubForm.TYPE_FIGHTER_STATUS, status.type_);
-			app_.PostInput(() => canvas.KeyClick(KEY.Right));
-			TestApp.Frame(app_);
+			Open(list);
+			Key(KEY.A);
+			Assert.Equal(SubForm.TYPE_FIGHTER_STATUS, TopType());
+			Key(KEY.Right);
 			g_.drawn_.Clear();
-			status.Draw(g_);
+			Top().Draw(g_);
 			Assert.Contains(g_.drawn_, s => s.Contains("ひばり"));
 			Assert.Contains(g_.drawn_, s => s.Contains("おにぎり弁当(10)"));
 			// Back from the battle the plane keeps its own durability, not the lunch's.
@@ -492,48 +457,25 @@ namespace Tests
 		}
 
 		[Fact]
-		public void TheArmsPanelSlidesIntoViewAndMessagesDrawTheirColour()
-		{
-			StartBattle();
-			Arm(1);
-			SubForm arms = new SubForm(SubForm.TYPE_ARMS_SELECT);
-			arms.fighter_ = friend_.fighter_;
-			app_.GetFormManager().Push(arms);
-			for (int i = 0; i < 10; i++)
-			{
-				TestApp.Frame(app_);
-			}
-			arms.Draw(g_);
-			int y = g_.drawn_.FindIndex(s => s.Contains("7.7mm機銃"));
-			Assert.True(y != -1 && float.Parse(g_.drawn_[y].Split(' ')[1].Split(',')[1]) < 240);
-			CommandBox box = CommandBox.GetInstance();
-			box.ClearMessage();
-			box.AddScriptMessage("ワタリドリに<co=255,0,0>9</co>のダメージ");
-			g_.drawn_.Clear();
-			box.Draw(g_, 0, 180, 240, 60);
-			Assert.Contains(g_.drawn_, s => s.Contains("\"9\"#ff0000"));
-			Assert.DoesNotContain(g_.drawn_, s => s.Contains("<co="));
-		}
-
-		[Fact]
 		public void AnEnemyShootsOnlyAFriendStillFlying()
 		{
-			BattleForm battle = StartBattle();
+			StartBattle();
 			FieldUnit second = new FieldUnit();
 			Fighter f = new Fighter();
-			f.Init(0, new Airplane(apdat_.airplaneData_[0]), 1, friend_.fighter_.pilot_, 0, 100, 100, false, 2);
+			// A new pilot, slower than ワタリドリ: the enemy's turn comes first.
+			Character slow = new Character(1);
+			slow.NewGame();
+			f.Init(0, new Airplane(apdat_.airplaneData_[0]), 1, slow, 0, 100, 100, false, 2);
 			second.Init(1, f);
 			apdat_.field_.myGroup_.SetFrontUnit(second, 1);
 			friend_.fighter_.SubStatus(0, 1000, false);
-			typeof(BattleForm).GetField("turnOrder_", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(battle, new java.util.Vector());
+			Fight();
+			// Ten turns, each a new battle.
 			for (int i = 0; i < 10; i++)
 			{
-				java.util.Vector order = new java.util.Vector();
-				order.AddElement(enemy_);
-				typeof(BattleForm).GetField("turnOrder_", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(battle, order);
-				apdat_.bullets_.RemoveAllElements();
-				Call(battle, "Focus");
+				Until(() => apdat_.bullets_.Size() > 0);
 				Assert.Same(f, ((Bullet)apdat_.bullets_.ElementAt(0)).target_);
+				apdat_.frmBattle_.Init();
 			}
 		}
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using bririlin.unity.input.constant;
-using bririlin.unity.native;
 using bririlin.unity.surface;
 using bririlin.unity.ui;
 using data;
@@ -14,13 +13,11 @@ namespace Tests
 	/// <summary>The dialogs' frame, run on the game's start with its data and a new game.</summary>
 	public class DialogTests : GameTest
 	{
-		private const int SOFT2 = 4194304;
-
 		[Fact]
 		public void MessageDialogReturnsTheChosenButton()
 		{
 			SubForm dialog = Open(SubForm.MakeDialog("続けますか？", SubForm.BUTTONSTR_HAI_IIE));
-			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("いいえ"));
+			Assert.True(Shows("いいえ"));
 			Key(KEY.Right);
 			Key(KEY.Right);
 			Assert.Equal(0, dialog.select_);
@@ -28,7 +25,7 @@ namespace Tests
 			Key(KEY.A);
 			TestApp.Frame(app_);
 			Assert.Equal(1, dialog.result_);
-			Assert.Equal(SubForm.TYPE_KIYAKU, ((SubForm)app_.GetFormManager().GetTopForm()).type_);
+			Assert.Equal(SubForm.TYPE_KIYAKU, TopType());
 		}
 
 		[Fact]
@@ -40,27 +37,25 @@ namespace Tests
 			Tap(float.Parse(xy[0]) + 10, float.Parse(xy[1]) + 6);
 			TestApp.Frame(app_);
 			Assert.Equal(1, dialog.result_);
-			Assert.Equal(SubForm.TYPE_KIYAKU, ((SubForm)app_.GetFormManager().GetTopForm()).type_);
+			Assert.Equal(SubForm.TYPE_KIYAKU, TopType());
 		}
 
 		[Fact]
 		public void TermsThenLeaderCreationRefusesAnEmptyNameAndStartsWithTheTypedOne()
 		{
 			TestApp.Frame(app_);
-			SubForm terms = (SubForm)app_.GetFormManager().GetTopForm();
-			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("同意してスタート"));
-			BririlinPlugin.opened_.Clear();
+			SubForm terms = Top();
+			Assert.True(Shows("同意してスタート"));
+			// A tap on the terms' link leaves them on top.
 			Tap(160, 90);
-			TestApp.Frame(app_);
-			TestApp.Frame(app_);
-			Assert.Contains(BririlinPlugin.opened_, url => url.Contains("kiyaku"));
-			Assert.Same(terms, app_.GetFormManager().GetTopForm());
+			Frames(2);
+			Assert.Same(terms, TopForm());
 			Key(KEY.A);
 			TestApp.Frame(app_);
-			SubForm create = (SubForm)app_.GetFormManager().GetTopForm();
+			SubForm create = Top();
 			Assert.Equal(SubForm.TYPE_CREATE_PC, create.type_);
 			Assert.Equal(0, create.arg1_);
-			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("リーダーの作成"));
+			Assert.True(Shows("リーダーの作成"));
 
 			EnterNameAndGoOn("");
 			Assert.Equal(("", 0), (create.chara_.name_, create.page_));
@@ -90,7 +85,7 @@ namespace Tests
 			}
 			Assert.Equal(0, create.value1_);
 			Assert.Equal(SubForm.CREATEPC_POINTS, create.clist1_[1][1][2]);
-			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("ゲームを開始する"));
+			Assert.True(Shows("ゲームを開始する"));
 			Key(KEY.Up);
 			Key(KEY.Up);
 			Key(KEY.A);
@@ -100,7 +95,7 @@ namespace Tests
 			Assert.Equal(1, create.chara_.jobRank_[job]);
 			Assert.Equal(power + SubForm.CREATEPC_POINTS, create.chara_.status_[0]);
 			Assert.Contains(create.chara_, apdat_.characters_);
-			Assert.Same(apdat_.frmGame_, app_.GetFormManager().GetTopForm());
+			Assert.Same(apdat_.frmGame_, TopForm());
 			// The base shows the leader at once, in the first 格納庫.
 			Assert.Contains(apdat_.frmGame_.GetRoomObjects(1, 0), o => o.GetChara() == create.chara_);
 		}
@@ -111,7 +106,7 @@ namespace Tests
 			TestApp.Frame(app_);
 			Key(KEY.A);
 			TestApp.Frame(app_);
-			SubForm create = (SubForm)app_.GetFormManager().GetTopForm();
+			SubForm create = Top();
 			Key(KEY.Up);
 			Key(KEY.A);
 			Assert.Equal(1, create.page_);

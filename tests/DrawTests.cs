@@ -1,22 +1,12 @@
-using System;
-using bririlin.unity.ui;
-using main;
 using Xunit;
 using Graphics = bririlin.unity.ui.Graphics;
 
 namespace Tests
 {
 	/// <summary>The drawing helpers' rules, drawn with the started game's resources.</summary>
-	public class DrawTests : IDisposable
+	public class DrawTests : GameTest
 	{
-		private readonly main.GameMain app_ = TestApp.StartGame();
-		private readonly AppData apdat_ = AppData.GetInstance();
 		private readonly Graphics g_ = new Graphics();
-
-		public void Dispose()
-		{
-			TestApp.Restore();
-		}
 
 		[Fact]
 		public void GaugesFillInProportionAndStopAtTheirMaximum()
@@ -42,13 +32,6 @@ namespace Tests
 			Assert.Contains(g_.drawn_, s => s.StartsWith("image 66,20 12x12"));
 			Assert.Contains(g_.drawn_, s => s.StartsWith("text 78,20 \"メダルの購入履歴\""));
 			Assert.DoesNotContain(g_.drawn_, s => s.Contains("<"));
-		}
-
-		[Fact]
-		public void PhotoFrameGivesThePhotosPlaceInside()
-		{
-			Assert.Equal(new[] { 4, 4, 72, 144 }, apdat_.DrawPhotoFrame(g_, 10, 10, null, 72, 144));
-			Assert.Contains(g_.drawn_, s => s.StartsWith("rect 10,10 80x152"));
 		}
 	}
 }

@@ -79,6 +79,7 @@ namespace Tests
                 plane.parts_[1][0] = new Parts(first.partsData_[0]) { useNum_ = 3 };
                 first.AddMoney(500);
                 first.AddMedal(5, 2);
+                first.AddStockItem(2, 0, 3);
                 first.SaveGame(false, true);
 
                 AppData second = NewAppData();
@@ -93,28 +94,11 @@ namespace Tests
                 Assert.Same(loadedPlane, second.hangar_.floors_[0][0].planes_[0]);
                 Assert.Equal(3, loadedPlane.parts_[1][0].useNum_);
                 Assert.Equal(("ルイ", 2, 0), ((string)second.sysSave_.strs[7], (int)second.sysSave_.ints[14], (int)second.sysSave_.ints[AppData.SYSI_TAKE_SLOT]));
-                // A continued game saves again.
-                second.SaveGame(false, true);
-                Assert.True(NewAppData().LoadGame());
-            });
-        }
-
-        [Fact]
-        public void ALoadAfterALoadKeepsTheItemCounts()
-        {
-            InTempFolders(() =>
-            {
-                AppData first = NewAppData();
-                first.NewGame();
-                first.AddNewCharacter(new Character(first.characters_.Length) { type_ = 3, name_ = "ルイ" });
-                first.AddStockItem(2, 0, 3);
-                first.SaveGame(false, true);
-                AppData second = NewAppData();
-                Assert.True(second.LoadGame());
+                // A continued game saves again, and a load after a load keeps the item counts:
+                // the new game's 3 and 1 (defsave.tsv), and the 3 added.
                 second.SaveGame(false, true);
                 AppData third = NewAppData();
                 Assert.True(third.LoadGame());
-                // The new game's 3 and 1 (defsave.tsv), and the 3 added.
                 Assert.Equal((3L, 1L, 3L), (third.GetStockItem(1), third.GetStockItem(9), third.items_[2].GetStock()));
             });
         }

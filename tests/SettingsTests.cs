@@ -1,10 +1,5 @@
-using System;
 using System.Reflection;
 using bririlin.unity.input.constant;
-using bririlin.unity.native;
-using bririlin.unity.surface;
-using bririlin.unity.ui;
-using data;
 using form;
 using main;
 using Xunit;
@@ -14,12 +9,10 @@ namespace Tests
 	/// <summary>Settings, how to play, saving and the talk window, on the game's start with a new game.</summary>
 	public class SettingsTests : GameTest
 	{
-		private const int SOFT2 = 4194304;
-
 		public SettingsTests()
 		{
 			AddLeader();
-			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
+			ShowTheBase();
 		}
 
 		/// <summary>A new start on the same save folder, as the player's next run.</summary>
@@ -37,7 +30,7 @@ namespace Tests
 		public void SettingChangedAndClosedReadsBackAfterANewStart()
 		{
 			SubForm settings = Open(new SubForm(8));
-			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("画面の向き"));
+			Assert.True(Shows("画面の向き"));
 			// A new system save starts the volumes at 6.
 			Key(KEY.Left);
 			Key(KEY.Left);
@@ -76,10 +69,10 @@ namespace Tests
 		{
 			SubForm manual = Open(new SubForm(9));
 			int pages = apdat_.manualTexts_.Length;
-			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("遊び方 1/" + pages));
+			Assert.True(Shows("遊び方 1/" + pages));
 			Key(KEY.A);
 			Assert.Equal(1, manual.page_);
-			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("遊び方 2/" + pages));
+			Assert.True(Shows("遊び方 2/" + pages));
 			Key(KEY.Left);
 			Assert.Equal(0, manual.page_);
 			// The second command opens the attribute table's page.
@@ -115,7 +108,7 @@ namespace Tests
 			Key(KEY.A);
 			Key(KEY.A);
 			Assert.Equal(1, scene.page_);
-			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("悲しみ"));
+			Assert.True(Shows("悲しみ"));
 			Key(KEY.A);
 			Key(KEY.A);
 			Assert.Same(apdat_.frmGame_, TopForm());
@@ -125,7 +118,7 @@ namespace Tests
 		public void NewsShowsItsIssueAndCountsIt()
 		{
 			SubForm news = Open(SubForm.MakeNews(0, null));
-			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("創刊号"));
+			Assert.True(Shows("創刊号"));
 			Key(KEY.A);
 			Assert.Same(apdat_.frmGame_, TopForm());
 			Assert.Equal(1, (int)apdat_.save_.ints[SubForm.TYPE_PAINT_COLOR]);
@@ -138,7 +131,7 @@ namespace Tests
 			SubForm save = Open(new SubForm(10));
 			TestApp.Frame(app_);
 			Assert.Equal(2, save.saveState_);
-			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("セーブしました"));
+			Assert.True(Shows("セーブしました"));
 			Key(KEY.A);
 			Assert.Same(apdat_.frmGame_, TopForm());
 			Assert.Equal("4321", (string)apdat_.sysSave_.strs[2 + apdat_.currentSaveSlot_]);

@@ -20,8 +20,7 @@ namespace Tests
 		{
 			AudioSource.played_.Clear();
 			AddLeader();
-			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
-			TestApp.Frame(app_);
+			ShowTheBase();
 		}
 
 		public override void Dispose()
@@ -62,23 +61,15 @@ namespace Tests
 		[Fact]
 		public void TheDebugBuildsDebugKeyOpensTheMenuWhoseMedalRowAddsMedals()
 		{
-			Config.DEBUG = true;
 			int medals = apdat_.GetMedal();
-			// The pad draws its debug bar; its "debug" button lies at 3,300 (28x15) on the screen.
-			TestApp.Frame(app_);
-			Tap(15, 307);
-			Assert.IsType<DebugForm>(app_.GetFormManager().GetTopForm());
 			// The rows: 経過時間, 資金, ﾏｲﾙﾎﾟｲﾝﾄ, メダル.
-			for (int i = 0; i < 3; i++)
-			{
-				Key(KeyPad.KEY_DOWN);
-			}
+			DebugRow(3);
 			Key(KeyPad.KEY_RIGHT);
 			Assert.Equal(medals + 10, apdat_.GetMedal());
-			// The right soft key (SOFT2) shows the leave label.
-			Key(4194304);
+			// The right soft key shows the leave label.
+			Key(SOFT2);
 			TestApp.Frame(app_);
-			Assert.Same(apdat_.frmGame_, app_.GetFormManager().GetTopForm());
+			Assert.Same(apdat_.frmGame_, TopForm());
 			// The header's medal digits.
 			Assert.Contains("image 248,2 8x12 num2.png [0,0 8x12]", Canvas.GetInstance().GetFrame());
 		}
@@ -87,9 +78,10 @@ namespace Tests
 		private DebugForm DebugRow(int row)
 		{
 			Config.DEBUG = true;
+			// The pad draws its debug bar; its "debug" button lies at 3,300 (28x15) on the screen.
 			TestApp.Frame(app_);
 			Tap(15, 307);
-			DebugForm debug = (DebugForm)app_.GetFormManager().GetTopForm();
+			DebugForm debug = (DebugForm)TopForm();
 			for (int i = 0; i < row; i++)
 			{
 				Key(KeyPad.KEY_DOWN);
@@ -105,17 +97,17 @@ namespace Tests
 			Key(KeyPad.KEY_FIRE);
 			Key(KeyPad.KEY_RIGHT);
 			Assert.True(Shows("機体 [001/"));
-			Key(4194304);
+			Key(SOFT2);
 			Key(KeyPad.KEY_DOWN);
 			Key(KeyPad.KEY_FIRE);
 			TestApp.Frame(app_);
 			Assert.True(Shows("ﾌｨｰﾙﾄﾞ  000/"));
-			Key(4194304);
+			Key(SOFT2);
 			Assert.True(Shows("モーション確認"));
-			Assert.Same(debug, app_.GetFormManager().GetTopForm());
+			Assert.Same(debug, TopForm());
 			// The motion view's music stops back on the base, whose own plays again.
 			Assert.Contains("play bgm_wh02.ogg loop", AudioSource.played_);
-			Key(4194304);
+			Key(SOFT2);
 			TestApp.Frame(app_);
 			Assert.Equal("play bgm_lobby.ogg loop", AudioSource.played_.Last());
 		}
@@ -126,7 +118,7 @@ namespace Tests
 			DebugRow(25);
 			Key(KeyPad.KEY_FIRE);
 			Assert.True(Shows("\"ON\""));
-			Key(4194304);
+			Key(SOFT2);
 			TestApp.Frame(app_);
 			Key(KeyPad.KEY_FIRE);
 			Assert.Contains(Canvas.GetInstance().GetFrame(), d => System.Text.RegularExpressions.Regex.IsMatch(d, "\"\\d+日 *\\d+時 *\\d+分\""));
@@ -137,8 +129,8 @@ namespace Tests
 		{
 			DebugRow(22);
 			Key(KeyPad.KEY_FIRE);
-			Assert.Equal(SubForm.DO_RANKUP, ((SubForm)app_.GetFormManager().GetTopForm()).type_);
-			((SubForm)app_.GetFormManager().GetTopForm()).Pop();
+			Assert.Equal(SubForm.DO_RANKUP, TopType());
+			Top().Pop();
 			TestApp.Frame(app_);
 			// 勲章受章 (23) awards the medals and the menu goes on.
 			Key(KeyPad.KEY_DOWN);
@@ -149,14 +141,13 @@ namespace Tests
 				Key(KeyPad.KEY_DOWN);
 			}
 			Key(KeyPad.KEY_FIRE);
-			Assert.Equal(SubForm.DO_DEBUG_ENDING, ((SubForm)app_.GetFormManager().GetTopForm()).type_);
+			Assert.Equal(SubForm.DO_DEBUG_ENDING, TopType());
 			// Back on the base, the award's ceremony.
-			((SubForm)app_.GetFormManager().GetTopForm()).Pop();
+			Top().Pop();
 			TestApp.Frame(app_);
-			Key(4194304);
-			TestApp.Frame(app_);
-			TestApp.Frame(app_);
-			Assert.Equal(SubForm.TYPE_ACQUIRE_DECORATION, ((SubForm)app_.GetFormManager().GetTopForm()).type_);
+			Key(SOFT2);
+			Frames(2);
+			Assert.Equal(SubForm.TYPE_ACQUIRE_DECORATION, TopType());
 		}
 
 		[Fact]
@@ -164,7 +155,7 @@ namespace Tests
 		{
 			// The key that the debug build's debug button gives (GamePad.KEY_DEBUG); the release pad has no such button.
 			Key(KeyPad.KEY_NUM0);
-			Assert.Same(apdat_.frmGame_, app_.GetFormManager().GetTopForm());
+			Assert.Same(apdat_.frmGame_, TopForm());
 		}
 
 		[Fact]
@@ -175,19 +166,16 @@ namespace Tests
 			TestApp.Frame(app_);
 			Key(KeyPad.KEY_FIRE);
 			TestApp.Frame(app_);
-			SubForm adjust = (SubForm)app_.GetFormManager().GetTopForm();
+			SubForm adjust = Top();
 			Assert.Equal(SubForm.TYPE_DEBUG_TIMEADVANCE, adjust.type_);
-			for (int i = 0; i < 3; i++)
-			{
-				TestApp.Frame(app_);
-			}
+			Frames(3);
 			Key(KeyPad.KEY_LEFT);
 			Assert.Equal(0, adjust.value1_);
 			Key(KeyPad.KEY_RIGHT);
 			Key(KeyPad.KEY_RIGHT);
 			Key(KeyPad.KEY_FIRE);
 			Assert.Equal(start - 2 * 3600000L, (long)apdat_.save_.lngs[13]);
-			Assert.IsType<DebugForm>(app_.GetFormManager().GetTopForm());
+			Assert.IsType<DebugForm>(TopForm());
 		}
 	}
 }

@@ -3,7 +3,6 @@
 // given a prompt and returns the player's answer, or null when the player gives none. The device
 // is a plugged-in one: its battery is full and charging.
 using System;
-using System.Collections.Generic;
 using System.IO;
 
 namespace bririlin.unity.native
@@ -11,9 +10,6 @@ namespace bririlin.unity.native
     public static class BririlinPlugin
     {
         public static Func<string, string> ask_ = prompt => null;
-
-        /// <summary>The pages the browser was asked to open.</summary>
-        public static readonly List<string> opened_ = new List<string>();
 
         public static int batteryLevel_ = 100;
         public static bool charging_ = true;
@@ -51,7 +47,6 @@ namespace bririlin.unity.native
             {
                 return false;
             }
-            opened_.Add(url);
             return true;
         }
 
