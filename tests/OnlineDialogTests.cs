@@ -147,15 +147,21 @@ namespace Tests
 			Assert.Equal(SubForm.TYPE_MERCENARY_REQUIRE, ((SubForm)TopForm()).type_);
 		}
 
-		[Fact]
-		public void AnApplicantOfNoTeamHasTheStatusesOfTheLeadersLevel()
+		/// <summary>傭兵募集 posts (its worker done), then the applicants' list opens.</summary>
+		private SubForm PostAndOpenTheApplicants()
 		{
 			SubForm require = Open(new SubForm(SubForm.TYPE_MERCENARY_REQUIRE));
 			Key(KEY.Up);
 			Key(KEY.A);
 			Key(KEY.A);
 			Wait(require);
-			SubForm list = Open(new SubForm(SubForm.TYPE_RECRUIT_LIST));
+			return Open(new SubForm(SubForm.TYPE_RECRUIT_LIST));
+		}
+
+		[Fact]
+		public void AnApplicantOfNoTeamHasTheStatusesOfTheLeadersLevel()
+		{
+			SubForm list = PostAndOpenTheApplicants();
 			data.Character low = ((game.DataPack)list.ary1_.ElementAt(0)).GetChara();
 			list.Pop(-1);
 			// Ten levels up, more than a roll's spread: every status of the higher applicant is higher.
@@ -198,12 +204,7 @@ namespace Tests
 			// A friend's posting has the same pupil among its applicants.
 			MyFriend.GetInstance().CgiApplyFriend(a);
 			app_.GetFormManager().ChangeCurrentForm(apdat_.frmGame_);
-			SubForm require = Open(new SubForm(SubForm.TYPE_MERCENARY_REQUIRE));
-			Key(KEY.Up);
-			Key(KEY.A);
-			Key(KEY.A);
-			Wait(require);
-			SubForm list = Open(new SubForm(SubForm.TYPE_RECRUIT_LIST));
+			SubForm list = PostAndOpenTheApplicants();
 			Assert.Equal((a, "ミナ"), (((game.DataPack)list.ary1_.ElementAt(0)).GetChara().belongTeamId_, ((game.DataPack)list.ary1_.ElementAt(0)).GetChara().name_));
 		}
 
