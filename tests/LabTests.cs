@@ -197,6 +197,16 @@ namespace Tests
 			Key(KEY.A);
 			Assert.Equal(2, engine.reinforceSlot_[0].itemId_);
 			Assert.Equal(-1, heavy.laboTask_.type_);
+			// パーツ特性の選択 follows; each is saved as it closes: the next start keeps both and shows neither again.
+			Assert.Equal(SubForm.TYPE_CHOOSE_PARTS_SE, TopType());
+			Key(KEY.A);
+			int effects = engine.specialEffects_.Size();
+			Frames(3);
+			Assert.True(apdat_.LoadGame());
+			TestApp.Frame(app_);
+			engine = (Parts)apdat_.parts_.ElementAt(at);
+			Assert.Equal((2, effects), (engine.reinforceSlot_[0].itemId_, engine.specialEffects_.Size()));
+			Assert.Same(apdat_.frmGame_, TopForm());
 		}
 
 		[Fact]

@@ -320,6 +320,12 @@ namespace Tests
 		public void TheLobbyPostsARequestAnotherTeamJoinsItAndThePosterDepartsWithIt()
 		{
 			apdat_.GetLeader().plane_ = (game.Airplane)apdat_.airplanes_.ElementAt(0);
+			// The poster flies two pilots.
+			data.Character second = new data.Character(apdat_.characters_.Length) { name_ = "ハル", state_ = 2 };
+			second.NewGame();
+			apdat_.AddNewCharacter(second);
+			second.plane_ = (game.Airplane)apdat_.airplanes_.ElementAt(1);
+			apdat_.battleTeam_[1] = second;
 			RegisterTeam("そよかぜ");
 			SubForm lobby = OpenLobby();
 			Assert.Empty(lobby.lobbyList_);
@@ -341,6 +347,8 @@ namespace Tests
 			Wait(lobby);
 			Assert.NotSame(lobby, TopForm());
 			Assert.Equal(0, lobby.result_);
+			// Its two pilots fly beside ours, in the slots after the team's two.
+			Assert.Equal(new long[] { a, a }, Array.ConvertAll(apdat_.field_.myGroup_.units_[2..], u => u.fighter_.pilot_.belongTeamId_));
 			int b = BririlinService.GetInstance().GetFriendIdInt();
 
 			TestApp.Player(saveA);

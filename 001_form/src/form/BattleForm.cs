@@ -152,7 +152,7 @@ public partial class BattleForm : MyFormBase {
 		commandView_[1].SetViewportRect(VIEW_X, VIEW_Y, VIEW_W, VIEW_H);
 		commandView_[1].camera_[0] = -BORDERRIGHT_WIDTH;
 		if(apdat_.statusBox_==null) {
-			apdat_.statusBox_ = new StatusBox[3];
+			apdat_.statusBox_ = new StatusBox[apdat_.battleTeam_.Length];
 		}
 		for(int i=0;i<apdat_.statusBox_.Length;i++) {
 			if(apdat_.statusBox_[i]==null) {

@@ -48,7 +48,7 @@ namespace form
 			// The units' status boxes, as the battle makes them: a pilot who joins on the field (opcode 13) takes one.
 			if (apdat_.statusBox_ == null)
 			{
-				apdat_.statusBox_ = new StatusBox[3];
+				apdat_.statusBox_ = new StatusBox[apdat_.battleTeam_.Length];
 				for (int i = 0; i < apdat_.statusBox_.Length; i++)
 				{
 					apdat_.statusBox_[i] = new StatusBox();

@@ -377,7 +377,8 @@ namespace form
 			{
 				return Push(MakeDialog("お金が足りません", TYPE_DIALOG_MONEY));
 			}
-			for (int n = 0; n < apdat_.battleTeam_.Length; n++)
+			apdat_.battleTeam_[apdat_.battleTeam_.Length - 1] = null;
+			for (int n = 0; n < apdat_.sortiePilots_.Length; n++)
 			{
 				apdat_.sortiePilots_[n] = n < qlist1_.Length && qlist1_[n][0] != -1 ? apdat_.characters_[qlist1_[n][0]] : null;
 				apdat_.sortiePlanes_[n] = n < qlist1_.Length && qlist1_[n][1] != -1 ? (Airplane)apdat_.airplanes_.ElementAt(qlist1_[n][1]) : null;
@@ -392,7 +393,7 @@ namespace form
 			{
 				return PushLobby();
 			}
-			if (apdat_.battleTeam_[apdat_.battleTeam_.Length - 1] != null)
+			if (apdat_.sortiePilots_[apdat_.sortiePilots_.Length - 1] != null)
 			{
 				ThreadStart(1);
 			}

@@ -31,7 +31,7 @@ namespace main
 		private const int SYS_LNG_NUM = 8;
 		private const int SYS_STR_NUM = 16;
 
-		/// <summary>Pilots and planes of a sortie, and of the battle team the save writes.</summary>
+		/// <summary>Pilots and planes of a sortie, and of the battle team the save writes; the battle team has a slot more, the helper's.</summary>
 		private const int SORTIE_MAX = 3;
 		private const int TOUCH_GUIDE_NUM = 32;
 		private const int PUPIL_LOGIN_INFO_NUM = 5;
@@ -157,7 +157,7 @@ namespace main
 		/// <summary>The lists and arrays of a game, empty, in the sizes the save reads them back.</summary>
 		private void InitGameState()
 		{
-			battleTeam_ = new Character[SORTIE_MAX];
+			battleTeam_ = new Character[SORTIE_MAX + 1];
 			sortiePilots_ = new Character[SORTIE_MAX];
 			sortiePlanes_ = new Airplane[SORTIE_MAX];
 			itemTable_ = new Item[itemData_.Length][];
@@ -370,7 +370,7 @@ namespace main
 			{
 				sortiePlanes_[i] = SearchAirplane(StreamUtil.ReadInt(bin));
 			}
-			for (int i = 0; i < battleTeam_.Length; i++)
+			for (int i = 0; i < SORTIE_MAX; i++)
 			{
 				battleTeam_[i] = GetCharacter(StreamUtil.ReadInt(bin));
 			}
