@@ -498,15 +498,21 @@ namespace bririlin.unity.ui
 			Text("bold", text, x, y, float.MaxValue, anchor, " edge#" + (edgeColor & 0xffffff).ToString("x6"));
 		}
 
-		/// <summary>Text squeezed sideways to fit width when it is wider.</summary>
+		/// <summary>Text in the box x..x + width, placed in it by the anchor, squeezed sideways to fit when it is wider.</summary>
 		public void DrawText(string text, float x, float y, float width, int anchor)
 		{
-			Text("text", text, x, y, width, anchor, "");
+			Text("text", text, InBox(x, width, anchor), y, width, anchor, "");
 		}
 
 		public void DrawTextBold(string text, float x, float y, float width, int edgeColor, int anchor)
 		{
-			Text("bold", text, x, y, width, anchor, " edge#" + (edgeColor & 0xffffff).ToString("x6"));
+			Text("bold", text, InBox(x, width, anchor), y, width, anchor, " edge#" + (edgeColor & 0xffffff).ToString("x6"));
+		}
+
+		/// <summary>The anchor point of the box x..x + width: its centre with HCENTER, its right edge with RIGHT.</summary>
+		private static float InBox(float x, float width, int anchor)
+		{
+			return (anchor & HCENTER) != 0 ? x + width / 2 : (anchor & RIGHT) != 0 ? x + width : x;
 		}
 
 		private void Text(string kind, string text, float x, float y, float maxWidth, int anchor, string extra)
