@@ -255,7 +255,7 @@ namespace main
 		{
 			DrawIcon(g, x, y, parts, a, b, c, true, plane);
 			if (parts != null && parts.IsArms())
-				DrawArmsShotNum(g, x + 15, y + 8, parts.useNum_);
+				DrawArmsShotNum(g, x + 15, y + 1, parts.useNum_);
 		}
 
 		public void DrawEmblem(Graphics g, int x, int y, int emblem, int a, int anchor)
