@@ -23,7 +23,7 @@ namespace main
 	{
 		private static readonly string[] ARRAY_SEPARATORS = { "|", "/", ";", "," };
 		// Slots of the adventure inventory (the tools carried on a sortie).
-		private const int ADV_INVENTORY_SLOTS = 6;
+		private const int ADV_INVENTORY_SLOTS = 3;
 
 		// A packed element id: kind (0 item, 1 parts, 2 plane) * 100000 + level * 10000 + quality * 1000 + data index.
 		public const int PACK_KIND = 100000;
