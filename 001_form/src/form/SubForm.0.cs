@@ -39,7 +39,7 @@ namespace form
 		public const int TYPE_SE_BOOK = 64;
 		public const int TYPE_ADVENTURE_RESULT = 65;
 		public const int TYPE_SALVAGE = 66;
-		public const int TYPE_AUTO_SAVE = 67;
+		public const int TYPE_AUTO_SAVE = 105;
 		public const int TYPE_REPAIR_FINISH = 68;
 		public const int TYPE_DUMMY1 = 69;
 		public const int TYPE_ANALYZE_FINISH = 70;
@@ -75,7 +75,7 @@ namespace form
 		public const int TYPE_DECORATION_LIST = 102;
 		public const int TYPE_DYMMY2 = 47;
 		public const int TYPE_EMBLEM_SELECT = 81;
-		public const int TYPE_ENDING = 105;
+		public const int TYPE_ENDING = 67;
 		public const int TYPE_EQUIP_ITEM = 106;
 		public const int TYPE_EQUIP_SKILL = 107;
 		public const int TYPE_ESCAPE_SELECT = 63;
