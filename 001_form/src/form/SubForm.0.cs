@@ -63,7 +63,7 @@ namespace form
 		public const int TYPE_COMPOSE_MATERIAL = 89;
 		public const int TYPE_POWERUP_CHARA_PLAN = 90;
 		public const int TYPE_COMPOSE_PARTS_SELECT = 91;
-		public const int TYPE_COMPOSE_PLANE_SELECT = 92;
+		public const int TYPE_COMPOSE_PLANE_SELECT = 158;
 		public const int TYPE_CONSORT_RESULT = 93;
 		public const int TYPE_CONTACT = 94;
 		public const int TYPE_CREATE_FLOOR_SELECT = 95;
@@ -126,7 +126,7 @@ namespace form
 		public const int TYPE_RATING_UP = 154;
 		public const int TYPE_RECEIVED_INSTALLBONUS = 156;
 		public const int TYPE_RECEIVED_MARKET = 157;
-		public const int TYPE_RECRUIT_LIST = 158;
+		public const int TYPE_RECRUIT_LIST = 92;
 		public const int TYPE_REINFORCE_CONFIRM = 159;
 		public const int TYPE_SALE_PLANE_SELECT = 160;
 		public const int TYPE_SKILL_SELECT = 161;
