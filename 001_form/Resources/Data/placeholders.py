@@ -14,7 +14,7 @@ def seb(w, h, frames=1, layers=1):  # each frame: its sprite count, sprites {fla
 SLOTS = 256
 # resCom_'s number sheets (DrawNumImage styles): frame f is the character '0' + f, drawn from image
 # NUM_IMAGE + f, which is named after it, so that the printed frame reads as the number.
-NUM_STYLES = [20, 25, 29, 34, 35, 38, 72, 94, 121, 122, 138, 162, 197]
+NUM_STYLES = [20, 25, 29, 34, 35, 38, 72, 89, 94, 121, 122, 162, 197]
 NUM_IMAGE = 240
 def numseb():
 	return struct.pack('>h', 16) + b''.join(struct.pack('>h', 1) + struct.pack('>8h', 0, NUM_IMAGE + f, 0, 0, 8, 12, 0, 0) for f in range(16))

@@ -60,7 +60,7 @@ namespace form
 		public const int TYPE_CHOOSE_PARTS_ATTRIBUTE = 42;
 		public const int TYPE_CHOOSE_PARTS_SE = 87;
 		public const int TYPE_COMPOSE_EXECUTE = 88;
-		public const int TYPE_COMPOSE_MATERIAL = 89;
+		public const int TYPE_COMPOSE_MATERIAL = 138;
 		public const int TYPE_POWERUP_CHARA_PLAN = 90;
 		public const int TYPE_COMPOSE_PARTS_SELECT = 91;
 		public const int TYPE_COMPOSE_PLANE_SELECT = 158;
@@ -105,9 +105,9 @@ namespace form
 		public const int TYPE_MARKET_NOTES = 133;
 		public const int TYPE_MARKET_RIREKI = 134;
 		public const int TYPE_SALEPLANE_LIST = 135;
-		public const int TYPE_MEDAL_SHOP = 136;
+		public const int TYPE_MEDAL_SHOP = 108;
 		public const int TYPE_MERCENARY_EXPIRED = 137;
-		public const int TYPE_MERCENARY_REQUIRE = 138;
+		public const int TYPE_MERCENARY_REQUIRE = 89;
 		public const int TYPE_MINSTREL = 198;
 		public const int TYPE_LOGIN_BONUS = 140;
 		public const int TYPE_NEW_AIRPLANE = 228;
