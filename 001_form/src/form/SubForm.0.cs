@@ -103,7 +103,7 @@ namespace form
 		public const int TYPE_LUNCH_SELECT = 131;
 		public const int TYPE_PLANE_SORT_MENU = 132;
 		public const int TYPE_MARKET_NOTES = 133;
-		public const int TYPE_MARKET_RIREKI = 134;
+		public const int TYPE_MARKET_RIREKI = 174;
 		public const int TYPE_SALEPLANE_LIST = 135;
 		public const int TYPE_MEDAL_SHOP = 108;
 		public const int TYPE_MERCENARY_EXPIRED = 137;
