@@ -33,5 +33,14 @@ namespace Tests
 			Assert.Contains(g_.drawn_, s => s.StartsWith("text 78,20 \"メダルの購入履歴\""));
 			Assert.DoesNotContain(g_.drawn_, s => s.Contains("<"));
 		}
+
+		[Fact]
+		public void TextInABoxTakesItsAnchorWithinTheBox()
+		{
+			g_.DrawText("ｶｽﾀﾏｲｽﾞ中", 30, 0, 44, Graphics.HCENTER);
+			g_.DrawText("12", 40, 20, 30, Graphics.RIGHT);
+			Assert.Contains(g_.drawn_, s => s.StartsWith("text 30,0 \"ｶｽﾀﾏｲｽﾞ中\" 12px fit0.81"));
+			Assert.Contains(g_.drawn_, s => s.StartsWith("text 58,20 \"12\""));
+		}
 	}
 }
