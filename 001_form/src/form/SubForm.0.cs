@@ -39,7 +39,7 @@ namespace form
 		public const int TYPE_SE_BOOK = 64;
 		public const int TYPE_ADVENTURE_RESULT = 65;
 		public const int TYPE_SALVAGE = 66;
-		public const int TYPE_AUTO_SAVE = 67;
+		public const int TYPE_AUTO_SAVE = 105;
 		public const int TYPE_REPAIR_FINISH = 68;
 		public const int TYPE_DUMMY1 = 69;
 		public const int TYPE_ANALYZE_FINISH = 70;
@@ -60,10 +60,10 @@ namespace form
 		public const int TYPE_CHOOSE_PARTS_ATTRIBUTE = 42;
 		public const int TYPE_CHOOSE_PARTS_SE = 87;
 		public const int TYPE_COMPOSE_EXECUTE = 88;
-		public const int TYPE_COMPOSE_MATERIAL = 89;
+		public const int TYPE_COMPOSE_MATERIAL = 138;
 		public const int TYPE_POWERUP_CHARA_PLAN = 90;
 		public const int TYPE_COMPOSE_PARTS_SELECT = 91;
-		public const int TYPE_COMPOSE_PLANE_SELECT = 92;
+		public const int TYPE_COMPOSE_PLANE_SELECT = 158;
 		public const int TYPE_CONSORT_RESULT = 93;
 		public const int TYPE_CONTACT = 94;
 		public const int TYPE_CREATE_FLOOR_SELECT = 95;
@@ -75,7 +75,7 @@ namespace form
 		public const int TYPE_DECORATION_LIST = 102;
 		public const int TYPE_DYMMY2 = 47;
 		public const int TYPE_EMBLEM_SELECT = 81;
-		public const int TYPE_ENDING = 105;
+		public const int TYPE_ENDING = 67;
 		public const int TYPE_EQUIP_ITEM = 106;
 		public const int TYPE_EQUIP_SKILL = 107;
 		public const int TYPE_ESCAPE_SELECT = 63;
@@ -103,11 +103,11 @@ namespace form
 		public const int TYPE_LUNCH_SELECT = 131;
 		public const int TYPE_PLANE_SORT_MENU = 132;
 		public const int TYPE_MARKET_NOTES = 133;
-		public const int TYPE_MARKET_RIREKI = 134;
+		public const int TYPE_MARKET_RIREKI = 174;
 		public const int TYPE_SALEPLANE_LIST = 135;
-		public const int TYPE_MEDAL_SHOP = 136;
+		public const int TYPE_MEDAL_SHOP = 108;
 		public const int TYPE_MERCENARY_EXPIRED = 137;
-		public const int TYPE_MERCENARY_REQUIRE = 138;
+		public const int TYPE_MERCENARY_REQUIRE = 89;
 		public const int TYPE_MINSTREL = 198;
 		public const int TYPE_LOGIN_BONUS = 140;
 		public const int TYPE_NEW_AIRPLANE = 228;
@@ -126,7 +126,7 @@ namespace form
 		public const int TYPE_RATING_UP = 154;
 		public const int TYPE_RECEIVED_INSTALLBONUS = 156;
 		public const int TYPE_RECEIVED_MARKET = 157;
-		public const int TYPE_RECRUIT_LIST = 158;
+		public const int TYPE_RECRUIT_LIST = 92;
 		public const int TYPE_REINFORCE_CONFIRM = 159;
 		public const int TYPE_SALE_PLANE_SELECT = 160;
 		public const int TYPE_SKILL_SELECT = 161;
