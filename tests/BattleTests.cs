@@ -21,14 +21,14 @@ namespace Tests
 		private static FieldGroup Group(int type, FieldUnit unit)
 		{
 			FieldGroup group = new FieldGroup();
-			group.units_ = new FieldUnit[3];
+			group.units_ = new FieldUnit[4];
 			typeof(FieldGroup).GetField("type_", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(group, type);
 			group.SetFrontUnit(unit, 0);
 			return group;
 		}
 
-		/// <summary>A pilot with 操縦 10, 射撃 30 in a plane of durability 50, against a ワタリドリ of strength 10.</summary>
-		private BattleForm StartBattle()
+		/// <summary>A pilot with 操縦 10, 射撃 30 in a plane of durability 50, and the wingmen's planes beside it, against a ワタリドリ of strength 10.</summary>
+		private BattleForm StartBattle(params string[] wingmen)
 		{
 			Character pilot = new Character(0);
 			pilot.NewGame();
@@ -50,6 +50,17 @@ namespace Tests
 			field.myGroup_ = Group(0, friend_);
 			field.myGroup_.target_ = Group(1, enemy_);
 			field.myGroup_.target_.target_ = field.myGroup_;
+			for (int i = 0; i < wingmen.Length; i++)
+			{
+				Character wingman = new Character(0);
+				wingman.NewGame();
+				wingman.name_ = wingmen[i];
+				Fighter w = new Fighter();
+				w.Init(0, new Airplane(), 1, wingman, 0, 100, 100, false, 2);
+				FieldUnit unit = new FieldUnit();
+				unit.Init(1, w);
+				field.myGroup_.SetFrontUnit(unit, i + 1);
+			}
 			apdat_.field_ = field;
 			BattleForm battle = apdat_.frmBattle_;
 			battle.Init();
@@ -78,6 +89,41 @@ namespace Tests
 			Assert.Contains(g_.drawn_, s => s.Contains("ワタリドリ"));
 			Assert.Contains(g_.drawn_, s => s.Contains("\"50\""));
 			Assert.Contains(g_.drawn_, s => s.Contains("\"10\""));
+		}
+
+		/// <summary>A drawn text's box {x, y, width, height} and its clip's.</summary>
+		private float[][] TextAndClip(string text)
+		{
+			string line = g_.drawn_.Find(s => s.Contains("\"" + text + "\""));
+			var m = System.Text.RegularExpressions.Regex.Match(line, @"^text ([\d.]+),([\d.]+) .* (\d+)px .*clip\(([\d.]+),([\d.]+) ([\d.]+)x([\d.]+)\)");
+			float[] n = new float[8];
+			for (int i = 1; i < m.Groups.Count; i++)
+			{
+				n[i] = float.Parse(m.Groups[i].Value);
+			}
+			return new[] { new[] { n[1], n[2], g_.StringWidth(text), n[3] }, new[] { n[4], n[5], n[6], n[7] } };
+		}
+
+		private static bool Within(float[] inner, float[] outer)
+		{
+			return outer[0] <= inner[0] && inner[0] + inner[2] <= outer[0] + outer[2] && outer[1] <= inner[1] && inner[1] + inner[3] <= outer[1] + outer[3];
+		}
+
+		[Fact]
+		public void FourFriendsNamesEachStayWholeInTheirOwnPlaceOnTheFriendsSide()
+		{
+			string[] names = { "アオイ", "ハヤテ", "ミナト", "イブキ" };
+			BattleForm battle = StartBattle(names[1], names[2], names[3]);
+			battle.Draw(g_);
+			int[] side = ((Viewport[])typeof(BattleForm).GetField("commandView_", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(battle))[0].GetViewRect();
+			var places = new System.Collections.Generic.List<float[]>();
+			foreach (string name in names)
+			{
+				float[][] t = TextAndClip(name);
+				Assert.True(Within(t[0], t[1]) && Within(t[1], System.Array.ConvertAll(side, v => (float)v)), name);
+				Assert.DoesNotContain(places, p => p[0] < t[1][0] + t[1][2] && t[1][0] < p[0] + p[2] && p[1] < t[1][1] + t[1][3] && t[1][1] < p[1] + p[3]);
+				places.Add(t[1]);
+			}
 		}
 
 		[Fact]

@@ -79,7 +79,9 @@ namespace Tests
 			Key(KEY.A);
 			TestApp.Frame(app_);
 			Assert.Equal(SubForm.TYPE_USE_INVENTORY_SELECT, Top().type_);
-			// 煙幕弾 is for battles only.
+			// 煙幕弾 is for battles only: its name is greyed, and no icon is.
+			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("\"煙幕弾\" 12px #808080"));
+			Assert.DoesNotContain(Canvas.GetInstance().GetFrame(), d => d.Contains("#808080 a128"));
 			Key(KEY.Down);
 			Key(KEY.A);
 			Assert.Equal(SubForm.TYPE_USE_INVENTORY_SELECT, Top().type_);
@@ -154,6 +156,7 @@ namespace Tests
 			Key(KEY.A);
 			TestApp.Frame(app_);
 			Assert.Same(apdat_.itemData_[6], plan.itemData_);
+			Assert.DoesNotContain(Canvas.GetInstance().GetFrame(), d => d.Contains("#808080 a128"));
 			Key(SOFT2);
 			Assert.Equal(stock, apdat_.itemData_[1].GetStock());
 		}

@@ -52,6 +52,9 @@ namespace Tests
 			Assert.Null(Stock("7.7mm機銃"));
 			Assert.Equal(gun.GetSpeck(0) * gun.GetUseMax(), plane.GetWeightArms());
 			Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("7.7mm機銃"));
+			// Its attack and its shot count side by side: no two digits on one spot.
+			var digits = Canvas.GetInstance().GetFrame().FindAll(d => d.Contains(".png") && d.Contains(" num")).ConvertAll(d => d.Split(' ')[1]);
+			Assert.Equal(digits.Count, new System.Collections.Generic.HashSet<string>(digits).Count);
 
 			Key(KEY.Down);
 			Key(KEY.A);

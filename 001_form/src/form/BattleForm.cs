@@ -197,9 +197,12 @@ public partial class BattleForm : MyFormBase {
 				RenderView(g, i);
 			}
 		}
-		// The friends' boxes across the top, the enemies' names and durability at their feet.
+		// The friends' boxes two to a row at the top, each cut to its place; the enemies' names and durability at their feet.
+		int boxW = (FRIENDVIEW_RIGHT-FRIENDVIEW_LEFT)/2;
 		for(int i=0;i<apdat_.statusBox_.Length;i++) {
-			apdat_.statusBox_[i].Draw(g, VIEW_X+4+i*(FRIENDVIEW_RIGHT-FRIENDVIEW_LEFT)/apdat_.statusBox_.Length, VIEW_Y+4);
+			g.ClipRect(FRIENDVIEW_LEFT+(i%2)*boxW, VIEW_Y+(i/2)*StatusBox.HEIGHT, boxW, StatusBox.HEIGHT, true);
+			apdat_.statusBox_[i].Draw(g, FRIENDVIEW_LEFT+4+(i%2)*boxW, VIEW_Y+4+(i/2)*StatusBox.HEIGHT);
+			g.PopClip();
 		}
 		if(commandView_[1].visible_) {
 			int[] r = commandView_[1].GetViewRect();

@@ -12,6 +12,8 @@ namespace game
 		public static int[][] STATUSSEB = { new int[] { 21, 20 }, new int[] { 22, 20 } };
 		/// <summary>A status bar's width in pixels.</summary>
 		public const int BAR_WIDTH = 20;
+		/// <summary>A box's height: its name, then a number and a bar a status.</summary>
+		public const int HEIGHT = 48;
 
 		private game.field.FieldUnit unit_;
 		// Per STATUSTABLE row, the frames its bar still flashes.

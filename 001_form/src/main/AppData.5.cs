@@ -176,11 +176,11 @@ namespace main
 			DrawIcon(g, x, y, item == null ? null : item.GetData(), a, b);
 		}
 
-		/// <summary>The item's icon (resCom_'s sheet 9); gray dims it.</summary>
-		public void DrawIcon(Graphics g, float x, float y, ItemData item, bool gray = false, bool b = false)
+		/// <summary>The item's icon (resCom_'s sheet 9).</summary>
+		public void DrawIcon(Graphics g, float x, float y, ItemData item, bool a = false, bool b = false)
 		{
 			// An empty slot (null) draws nothing.
-			if (item != null) DrawIcon(g, x, y, item.icon_, gray);
+			if (item != null) DrawIcon(g, x, y, item.icon_, false);
 		}
 
 		public void DrawIcon(Graphics g, float x, float y, int icon, bool gray)
@@ -255,7 +255,7 @@ namespace main
 		{
 			DrawIcon(g, x, y, parts, a, b, c, true, plane);
 			if (parts != null && parts.IsArms())
-				DrawArmsShotNum(g, x + 15, y + 1, parts.useNum_);
+				DrawNumImage(g, 20, parts.useNum_, x + 15, y + 1, 0, Graphics.RIGHT);
 		}
 
 		public void DrawEmblem(Graphics g, int x, int y, int emblem, int a, int anchor)
@@ -341,9 +341,10 @@ namespace main
 				DrawIcon(g, x, y, item);
 		}
 
+		/// <summary>The arm's shot count from x, after the attack that ends there.</summary>
 		public void DrawArmsShotNum(Graphics g, int x, int y, int num)
 		{
-			DrawNumImage(g, 20, num, x, y, 0, Graphics.RIGHT);
+			DrawNumImage(g, 20, num, x, y, 0);
 		}
 
 		/// <summary>max cells of 2 by 3 pixels placed by anchor, num of them filled.</summary>
