@@ -251,6 +251,34 @@ namespace Tests
 			Assert.Contains(g_.drawn_, s => s.Contains("ワタリドリ"));
 		}
 
+		/// <summary>Of 待機 and コマンド, the one with more fills drawn under its text than the other.</summary>
+		private static string MarkedCommand()
+		{
+			System.Collections.Generic.List<string> frame = Canvas.GetInstance().GetFrame();
+			int[] fills = System.Array.ConvertAll(new[] { "待機", "コマンド" }, c =>
+			{
+				var t = System.Text.RegularExpressions.Regex.Match(frame.Find(d => d.Contains("\"" + c + "\"")), @"^text ([\d.]+),([\d.]+)");
+				float x = float.Parse(t.Groups[1].Value) + 1, y = float.Parse(t.Groups[2].Value) + 1;
+				return frame.FindAll(d => System.Text.RegularExpressions.Regex.Match(d, @"^rect ([\d.]+),([\d.]+) ([\d.]+)x([\d.]+)") is var r && r.Success
+					&& float.Parse(r.Groups[1].Value) <= x && x < float.Parse(r.Groups[1].Value) + float.Parse(r.Groups[3].Value)
+					&& float.Parse(r.Groups[2].Value) <= y && y < float.Parse(r.Groups[2].Value) + float.Parse(r.Groups[4].Value)).Count;
+			});
+			return fills[0] > fills[1] ? "待機" : fills[1] > fills[0] ? "コマンド" : null;
+		}
+
+		[Fact]
+		public void TheChosenCommandIsMarkedAndLeftAndRightMoveTheMark()
+		{
+			StartBattle();
+			Fight();
+			Until(() => Shows("アオイの番"));
+			Assert.Equal("待機", MarkedCommand());
+			Key(KEY.Left);
+			Assert.Equal("コマンド", MarkedCommand());
+			Key(KEY.Right);
+			Assert.Equal("待機", MarkedCommand());
+		}
+
 		[Fact]
 		public void EffectsAndObjectsAreDrawnFarToNear()
 		{

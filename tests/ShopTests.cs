@@ -101,6 +101,7 @@ namespace Tests
 			Key(KEY.A);
 			SubForm buy = Top();
 			Assert.Equal(SubForm.TYPE_BUY_BILLING_ITEM, buy.type_);
+			Until(() => buy.thState_ != 1);
 			Key(KEY.Down);
 			Key(KEY.A);
 			Until(() => buy.thState_ != 1);
@@ -137,8 +138,10 @@ namespace Tests
 			Assert.Equal(SubForm.TYPE_WAPPEN_DETAIL, perks.type_);
 			Assert.True(Shows(apdat_.wappenData_[0].name_ + "の特典"));
 			Key(KEY.A);
-			Assert.Equal(SubForm.TYPE_BUY_BILLING_ITEM, Top().type_);
-			Assert.Same(perks.billingItem_, Top().billingItem_);
+			SubForm buy = Top();
+			Assert.Equal(SubForm.TYPE_BUY_BILLING_ITEM, buy.type_);
+			Assert.Same(perks.billingItem_, buy.billingItem_);
+			Until(() => buy.thState_ != 1);
 			Key(SOFT2);
 			TestApp.Frame(app_);
 			Assert.Same(shop, Top());

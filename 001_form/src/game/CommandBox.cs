@@ -135,6 +135,11 @@ namespace game
 				for (int i = 0; i < commands.Length; i++)
 				{
 					int cx = x + w - 100 + i * 50;
+					if (select_ == apdat.cards_.Size() + i)
+					{
+						g.SetColor(main.AppData.COLOR_SELECT_BG);
+						g.FillRect(cx - 2, cy - 1, 50, 14);
+					}
 					g.SetColor(select_ == apdat.cards_.Size() + i ? main.AppData.COLOR_SELECT_TEXT : Graphics.GetColorOfRGB(255, 255, 255));
 					g.DrawString(commands[i], cx, cy);
 				}
