@@ -650,12 +650,12 @@ public partial class BattleForm : MyFormBase {
 									// becomes SCR_FUKIDASHI.
 									if(whichWeaponToDef>=90) {							
 										if(seId==9) {
-											apdat_.PlaySe(hitInfo[0][2]);
+											apdat_.PlaySe(seId);
 										}
 										seId = SCR_FUKIDASHI;
 									}
 									if(seId!=-1) {
-										apdat_.PlaySe(hitInfo[0][2]);
+										apdat_.PlaySe(seId);
 									}
 									if(damage>0) {
 										// Damage is scaled by this target's influence percent but
@@ -1098,7 +1098,9 @@ public partial class BattleForm : MyFormBase {
 				if(data[10]==1) {
 					// The flag 1 entries move by only one pixel in the scroll direction, once, and
 					// then clear the flag.
-					data[0] -= move/JMath.Abs(move);
+					if(move!=0) {
+						data[0] -= move/JMath.Abs(move);
+					}
 					data[10] = 0;
 				}
 				else {
