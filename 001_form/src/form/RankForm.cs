@@ -528,7 +528,7 @@ namespace form {
                     // registered before fetching the ranking, so the player's own entry reflects
                     // it. The net high score is recorded here whether or not the upload succeeds.
                     if(score > netScore) {
-                        Connect("regist," + page_ + "," + score + ",0");
+                        service.ConnectRegistScore(args[1], score.ToString(), "0");
                         apdat_.SetNetHighScore(apdat_.GetHighScore());
                     }
                     recv_ = service.ConnectRanking(args[1], args[2], args[3]);
