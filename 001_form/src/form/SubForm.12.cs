@@ -455,10 +455,10 @@ namespace form
                 int[] rect = DrawWindow(g, 218, TYPE_BUILD_FINISH, "機体の状態", 8, 24, 21, 4, this.page_, this.fighters_.Length);
                 int headerY = GetBoxHeaderY(rect[6]);
                 Fighter fighter = this.fighters_[this.page_];
-                // airplane and pilot come from fighter_, not from the paged fighter, so the header
-                // and pilot area always describe the same unit.
-                Airplane airplane = this.fighter_.airplane_;
-                Character pilot = this.fighter_.pilot_;
+                // airplane and pilot come from the paged fighter, so the header and pilot area
+                // always describe the same unit as the stats and enchants.
+                Airplane airplane = fighter.airplane_;
+                Character pilot = fighter.pilot_;
                 this.apdat_.resCom_.DrawSeb(g, (float) rect[9], (float) (headerY - 1), TYPE_ADD_FLOOR, airplane.GetPlaneType());
                 g.SetColor(TYPE_NEW_FIELD, TYPE_PAWN_SHOP, 200);
                 g.DrawString(airplane.GetName(), (float) (rect[9] + 20), (float) headerY);
