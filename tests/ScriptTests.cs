@@ -130,6 +130,11 @@ namespace Tests
 			Frames(2);
 			// Its picture, drawn into itself each frame, holds itself once.
 			Assert.DoesNotContain(Top().offscreen_.Image.drawn_, line => line.StartsWith("  "));
+			// Once the award's text is shown, the alert beside it is drawn outside the text's clip.
+			Frames(40);
+			bririlin.unity.ui.Graphics g = new bririlin.unity.ui.Graphics();
+			Top().Draw(g);
+			Assert.Contains(g.drawn_, line => line.StartsWith("image 203,") && !line.Contains("clip"));
 			Assert.Equal(0, explorer.acquireRank_);
 			CloseAll();
 			Assert.Equal(1, explorer.acquireRank_);

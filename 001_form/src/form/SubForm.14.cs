@@ -648,6 +648,7 @@ namespace form {
 					if (message != null) {
 						TextLayout.Draw(g, message, 13 * 2 + 2, 69 + 1, 93 * 2 - 4, 22 * 2, Graphics.GetColorOfRGB(37, 35, 206), ANCHOR_UP_LEFT, FontManager.TITLE_SIZE + 4);
 					}
+					g.ClearClip();
 				}
 				if (switch1_) {
 					apdat_.resCom_.seb[SebManager.TYPE_ALERT].Frame();
