@@ -63,7 +63,7 @@ namespace form {
 			if (type_ == TYPE_NEW_FLOOR) a = "新しい部屋";
 			if (type_ == TYPE_ADD_FLOOR) a = "部屋の取得";
 			if (type_ == TYPE_NEW_LUNCH) a = "新しいお弁当";
-			if (type_ == TYPE_TRAINING) a = "新しい訓練";
+			if (type_ == TYPE_NEW_TRAINING) a = "新しい訓練";
 			if (type_ == TYPE_GIFT) a = "贈り物";
 			if (type_ == TYPE_BELL_EXEC) a = "ベルの使用";
 			if (type_ == TYPE_NEW_AIRPLANE) a = "新しい飛行機が発売";
