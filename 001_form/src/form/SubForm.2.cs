@@ -1168,9 +1168,8 @@ namespace form
                         if (qt[1] >= 10)
                         {
                             // analyzeResult_[j][2]==1 means success. A success with item id -1
-                            // goes to phase 4 and is shown as unknown. That phase has no handler
-                            // here, so its row never sets [8] and, as far as this code shows,
-                            // never lets the screen close.
+                            // goes to phase 4 and is shown as unknown. That phase starts the
+                            // delay count, so its row sets [8] like a failed slot.
                             if (task.analyzeResult_[j][2] == 1)
                             {
                                 qt[0] = 2;
@@ -1225,7 +1224,7 @@ namespace form
                             qt[7] = 1;
                         }
                     }
-                    else if (qt[0] == 2 && qt[1] == 2)
+                    else if (qt[0] == 4)
                     {
                         //成功
                         if (qt[7] == 0)
