@@ -215,5 +215,28 @@ namespace Tests
 			Assert.Same(plan, TopForm());
 			Assert.Equal(new[] { second, first }, new[] { plan.qlist1_[0][1], plan.qlist1_[1][1] });
 		}
+
+		[Fact]
+		public void TheReleaseRowDrawsThePlaneListsWeaponsTabWithNoPlane()
+		{
+			OpenPlan();
+			Key(KEY.Up);
+			Key(KEY.Up);
+			Key(KEY.A);
+			Key(KEY.Up);
+			Key(KEY.A);
+			SubForm list = Top();
+			for (int i = 0; i < list.list1_.Length && list.list1_[list.select_] != -1; i++)
+			{
+				Key(KEY.Up);
+			}
+			for (int i = 0; i < list.tabs_.Length && list.tabs_[list.page_] != 3; i++)
+			{
+				Key(KEY.Right);
+			}
+			Graphics g = new Graphics();
+			list.Draw(g);
+			Assert.Contains(g.drawn_, d => d.Contains("[搭乗機の解除]"));
+		}
 	}
 }

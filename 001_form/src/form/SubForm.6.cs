@@ -1894,10 +1894,12 @@ namespace form {
 						g.DrawString(selPlane.GetName(), r[9]+10+20, py);
 					}
 					if(tab==3) {
-						// selPlane is used without a null check in this branch.
+						// The payload is drawn only when a plane is selected.
+						if(selPlane!=null) {
 						apdat_.DrawPayload(g, "", r[7]-TYPE_LVUP_TECHNOLOGY_CONFIRM, py, r[7], 
 							selPlane.GetWeightParts(), selPlane.GetWeightArms(), selPlane.GetSpeck(
 									data.AirplaneData.SPECK_CHARGE), null, null, true, 1, false);
+						}
 					}
 					else {
 						for(int i=0; i<3; i++) {
@@ -2302,8 +2304,9 @@ namespace form {
 				TextLayout.Draw(g, item.GetExplain(), x+space, y-1, ww-space*2+1, hh-space*2, Graphics.GetColorOfRGB(30, 30, 30), rows, 32);
 
 				g.SetColor(30, 30, 30);
-				g.DrawString(apdat_.characters_[item.client_].name_, x+ww-space-22, y+space+(rows+12)*(max-1)+2, Graphics.RIGHT);
-				apdat_.DrawResident(g, x+ww-space-8, y+space+(rows+12)*(max-1)+12+1+2, 1, 2, apdat_.characters_[item.client_]);//角のY
+				int client = item.client_!=-1?item.client_:item.data_.client_;
+				g.DrawString(apdat_.characters_[client].name_, x+ww-space-22, y+space+(rows+12)*(max-1)+2, Graphics.RIGHT);
+				apdat_.DrawResident(g, x+ww-space-8, y+space+(rows+12)*(max-1)+12+1+2, 1, 2, apdat_.characters_[client]);//角のY
 				if(item.state_==0) {
 					long remain = item.GetPostedRemainingTime();
 					if(remain!=-1) {
