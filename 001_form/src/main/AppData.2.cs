@@ -62,6 +62,7 @@ namespace main
 			}
 			// From here on every case reads the substituted copy, so scr[0] in later comparisons
 			// is the same value as scrId.
+			int[] origScr = scr;
 			scr = tempScr;
 			
 			switch (scrId)
@@ -578,7 +579,7 @@ namespace main
 					if (2 < scr.Length) {
 						o.data_.SetOption(scr[2]);
 					}
-					o.chara_ = GetScriptChara(scr, script);
+					o.chara_ = GetScriptChara(origScr, script);
 					f = o;
 					Push(f);
 				}
