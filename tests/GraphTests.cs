@@ -20,7 +20,7 @@ namespace Tests
         [Fact]
         public void LerpSlowsDownAndStopsAtTheLastFrame()
         {
-            Assert.Equal(new[] { 0, 40, 70, 90, 90 }, new[] { 0, 1, 2, 3, 9 }.Select(f => Graph.Lerp(0, 100, 4, f)));
+            Assert.Equal(new[] { 0, 40, 70, 90, 100, 100 }, new[] { 0, 1, 2, 3, 4, 9 }.Select(f => Graph.Lerp(0, 100, 4, f)));
             Assert.Equal(60, Graph.Lerp(100, 0, 4, 1));
         }
 

@@ -46,7 +46,7 @@ namespace bririlin.unity.graph
         {
             if (frame >= length)
             {
-                frame = length - 1;
+                return v2;
             }
 
             long pv1 = v1 * 100000000L;
