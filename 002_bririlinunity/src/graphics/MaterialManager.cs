@@ -251,12 +251,12 @@ namespace bririlin.unity.graphics
             {
                 materlas_[img] = dic = new Dictionary<string, Material>();
             }
-            // On a hit the passed-in material is returned as it is, not the one cached for this
-            // image.
-            if (dic.ContainsKey(material.key_))
+            // On a hit the material cached for this image is returned.
+            Material cached;
+            if (dic.TryGetValue(material.key_, out cached))
             {
-                material.NotAccessFrame = 0;
-                return material;
+                cached.NotAccessFrame = 0;
+                return cached;
             }
             return dic[material.key_] = new Material(material.GetMaterial(), image);
         }
