@@ -69,12 +69,18 @@ namespace bririlin.unity.graphics
 		}
 
 		/// <summary>
-		/// Hash is identity-based while Equals compares values, so equal rectangles can hash
-		/// differently; do not use as dictionary keys by value.
+		/// Hash is value-based like Equals, so equal rectangles hash alike.
 		/// </summary>
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			unchecked
+			{
+				int hash = left;
+				hash = hash * 31 + top;
+				hash = hash * 31 + right;
+				hash = hash * 31 + bottom;
+				return hash;
+			}
 		}
 	}
 }
