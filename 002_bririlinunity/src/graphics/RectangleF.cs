@@ -82,12 +82,20 @@ namespace bririlin.unity.graphics
 		}
 
 		/// <summary>
-		/// Hash is identity-based while Equals compares edge values, so value-equal instances are
-		/// not interchangeable as hash keys.
+		/// Hash is derived from the edge values, so value-equal instances hash alike, as Equals
+		/// requires.
 		/// </summary>
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			unchecked
+			{
+				int hash = 17;
+				hash = hash * 31 + (left == 0f ? 0 : left.GetHashCode());
+				hash = hash * 31 + (top == 0f ? 0 : top.GetHashCode());
+				hash = hash * 31 + (right == 0f ? 0 : right.GetHashCode());
+				hash = hash * 31 + (bottom == 0f ? 0 : bottom.GetHashCode());
+				return hash;
+			}
 		}
 	}
 }
