@@ -47,10 +47,9 @@ public class ResourceManager {
 	public string[][] list_;
 
 	/// <summary>
-	/// This is static, so every constructor overwrites it and the list names of the most recent
-	/// instance apply to all instances.
+	/// The list file names of this instance, set by its constructor.
 	/// </summary>
-	protected static string[] listFile_;
+	protected string[] listFile_;
 
 	protected string directory_;
 
@@ -548,6 +547,8 @@ public class ResourceManager {
                             }
                             //1つ読み込むごとにﾒｰﾀﾼを進める
                             if(JSystem.CurrentTimeMillis() - now >= 150) {
+                                ++loadTask[t][1];
+                                ++loadCnt_;
                                 return;
                             }
                         }
