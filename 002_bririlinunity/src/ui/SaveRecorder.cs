@@ -19,6 +19,7 @@ public abstract class SaveRecorder
   private long[] lastSaveTime_ = new long [2];
   private bool[] saveReserve_ = new bool [2];
   private object SaveGame_lock = new object();
+  private readonly object lockState_ = new object();
   protected SaveRecorder(bool existAutoSave)
   {
     // The most recently constructed recorder becomes the instance. GetInstance returns null before
@@ -75,8 +76,17 @@ public abstract class SaveRecorder
   public void Lock()
   {
     JThread cur = JThread.CurrentThread();
-    while (lockThreadCount_ > 0 && lockThread_ != cur)
+    while (true)
     {
+      lock(lockState_)
+      {
+        if (lockThreadCount_ <= 0 || lockThread_ == cur)
+        {
+          lockThread_ = cur;
+          lockThreadCount_++;
+          return;
+        }
+      }
       try
       {
         JThread.Sleep(10L);
@@ -84,8 +94,6 @@ public abstract class SaveRecorder
       catch (ThreadAbortException e) {
       }
     }
-    lockThread_ = JThread.CurrentThread();
-    lockThreadCount_++;
   }
 
   public void Unlock() 
@@ -96,11 +104,14 @@ public abstract class SaveRecorder
   public void Unlock(bool forced)
   {
     // A forced unlock drops the whole nesting count.
+    lock(lockState_)
+    {
     lockThreadCount_--;
     if ((lockThreadCount_ <= 0) || (forced))
     {
       lockThreadCount_ = 0;
       lockThread_ = null;
+    }
     }
     if (forced) {
       // Runs reserved saves with the manual save first. Each flag is cleared before its save, so a
