@@ -252,7 +252,7 @@ namespace data
 
 		public int GetHelperRank()
 		{
-			// One rank each ten levels, from 1: the helpers' search (SubForm.3, mode 0) asks from rank 1.
+			// One rank each ten levels, from 1: the helpers' search (SubForm.Worker, mode 0) asks from rank 1.
 			return 1 + level_ / 10;
 		}
 

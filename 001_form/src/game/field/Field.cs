@@ -86,7 +86,7 @@ namespace game.field
 			{
 				return;
 			}
-			// A plane departs with its arms loaded, as a mercenary's joins (AppData.2).
+			// A plane departs with its arms loaded, as a mercenary's joins (AppData.Scripts).
 			chara.plane_.AdjustAllMagazines();
 			Fighter fighter = new Fighter();
 			fighter.Init(2, chara.plane_, 1, chara, 0, 100, 100, false, 0);

@@ -24,7 +24,7 @@ namespace main
 	public partial class AppData : SaveRecorder
 	{
 		//============ 定数
-		// Values that the first commit shows as SubForm dialog types (the openers in AppData.2).
+		// Values that stand as SubForm dialog types (the openers in AppData.Scripts).
 		public const int SAVEI_CHALLENGE_CLOSE = SubForm.TYPE_NEW_LUNCH;
 		public const int SAVEI_GET_USETOOL = SubForm.TYPE_NEW_FLOOR;
 		public const int RESCOM_FACILITY_BG = SubForm.TYPE_TECHNOLOGY_LVUP;

@@ -24,7 +24,7 @@ namespace form
 		private const int MEDALSHOP_GOODS_GROUP = 0;
 		private const int MEDALSHOP_GOODS_BILLING = 1;
 		private const int MEDALSHOP_GOODS_LOTTERY = 2;
-		// A touch on a guest of the main menu or on the medal dialog's button (SubForm.5, 15) presses this key; a guest's id is kept under TOUCH_GUEST.
+		// A touch on a guest of the main menu or on the medal dialog's button (SubForm.DrawMessagesAndMenus, SubForm.DrawAnnouncementsAndBooks) presses this key; a guest's id is kept under TOUCH_GUEST.
 		private const int KEY_PICK = 33554432;
 		private const int TOUCH_GUEST = 786432;
 		// A touch of this kind carries a column and a row (BitUtil.Join), as the lottery's count and ｽﾀｰﾄ give them.

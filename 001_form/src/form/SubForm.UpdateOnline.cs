@@ -8,12 +8,12 @@ namespace form
 {
 	public partial class SubForm
 	{
-		// The online dialogs (mercenaries, the play rating, gift codes, the lobby) and the bells and challenge, whose input is here or in SubForm.19.
+		// The online dialogs (mercenaries, the play rating, gift codes, the lobby) and the bells and challenge, whose input is here or in SubForm.UpdateLobbyAndChallenge.
 		private static readonly int[] ONLINE_TYPES = { TYPE_RECRUIT_LIST, 16, 17, TYPE_MERCENARY_EXPIRED, TYPE_MINSTREL, TYPE_GIFT, TYPE_CONSORT_RESULT,
 			TYPE_LOBBY, TYPE_BELL_FIELD, TYPE_BELL_STAGE, TYPE_BELL_EXEC, TYPE_CHALLENGE_AREA };
 		// The dialogs of _update2 whose worker's end is read here.
 		private static readonly int[] ONLINE_THREAD_TYPES = { TYPE_MERCENARY_REQUIRE, TYPE_TEAM_REGIST };
-		// The sorties a hired mercenary flies, as the script's hire (AppData.2, case 13) gives.
+		// The sorties a hired mercenary flies, as the script's hire (AppData.Scripts, case 13) gives.
 		private const int MERCENARY_SORTIE_MAX = 12;
 		// A gift code's gifts are lines "kind,count": a kind is one of these names or an item id.
 		// The points a rating sent brings its sender.
