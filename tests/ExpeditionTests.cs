@@ -13,7 +13,7 @@ namespace Tests
 	{
 		public ExpeditionTests()
 		{
-			// The residents are another job's; the battle start reads characters_[1].
+			// The residents, made by hand: the battle start reads characters_[1].
 			for (int i = 0; i < 24; i++)
 			{
 				Character resident = new Character(i);

@@ -39,7 +39,7 @@ namespace Tests
 			Assert.True(apdat_.LoadGame());
 		}
 
-		/// <summary>The field of stage 0 with the leader's unit in front, made by hand (Fighter is another issue's).</summary>
+		/// <summary>The field of stage 0 with the leader's unit in front, made by hand.</summary>
 		private Field OpenField()
 		{
 			foreach (CreatureData creature in apdat_.creatureData_)

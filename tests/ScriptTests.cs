@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>Event scripts run through the game's frames. The talk window's input is another issue's, so a test closes a talk by hand (Pop).</summary>
+	/// <summary>Event scripts run through the game's frames. A test closes a talk by hand (Pop).</summary>
 	public class ScriptTests : GameTest
 	{
 		public ScriptTests()
