@@ -636,12 +636,12 @@ namespace form
 			else if (type_ == TYPE_CREATE_PC || type_ == TYPE_CREATE_PUPIL)
 			{
 				int page = page_;
-				UpdateTest();
+				UpdateCreation();
 				if (page != page_)
 				{
 					SetSoftlabel();
 				}
-				// UpdateTest finishes on A over the last row of page 1 with every point placed.
+				// UpdateCreation finishes on A over the last row of page 1 with every point placed.
 				if (page_ == 1 && clist1_[1][select_][0] == 5 && value1_ <= 0 && canvas_.CheckKeyPulse(CTRL.A))
 				{
 					apdat_.AddNewCharacter(chara_);

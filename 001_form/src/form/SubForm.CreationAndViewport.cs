@@ -24,7 +24,7 @@ public partial class SubForm : MyFormBase, java.lang.JRunnable {
     /// Otherwise keys move the cursor and change the selected row, and a confirmed finish writes
     /// the choices into chara_.
     /// </summary>
-    public void UpdateTest() {
+    public void UpdateCreation() {
         bool finish = false;
         if (dialog_ != null) {
             if (dialog_.result_ == 0) {
@@ -250,7 +250,7 @@ public partial class SubForm : MyFormBase, java.lang.JRunnable {
     /// Draws the creation window for the current page and records touch areas. On page 0 it writes
     /// the gender, head and job picked so far into chara_ so the preview figure shows them.
     /// </summary>
-    public void DrawTest(bririlin.unity.ui.Graphics g) {
+    public void DrawCreation(bririlin.unity.ui.Graphics g) {
         int bw = 218;
         int bh = TYPE_PHOTO_BONUS;
         if (page_ == 1) {
