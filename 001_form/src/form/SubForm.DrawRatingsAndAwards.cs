@@ -547,32 +547,32 @@ namespace form {
 				apdat_.DrawBox(g, 13 * 2, 57 * 2, 212, 207);
 				int sub_id = 4;
 				ResourceManager res2 = resEvents_[sub_id];
-				int dymmy2_x1 = 97, dymmy2_y1 = 57;
-				int dymmy2_x = 15 * 2, dymmy2_y = dymmy2_y1 + 2, dymmy2_width1 = 107 * 2, dymmy2_height1 = 17 * 2;
+				int bannerTop = 57;
+				int bannerX = 15 * 2, bannerY = bannerTop + 2, bannerWidth = 107 * 2, bannerHeight = 17 * 2;
 				// Copies a 214x34 area from offscreen_ into the window as the banner.
-				g.DrawImage(offscreen_.Image, dymmy2_x, dymmy2_y, 0, 0, dymmy2_width1, dymmy2_height1);
+				g.DrawImage(offscreen_.Image, bannerX, bannerY, 0, 0, bannerWidth, bannerHeight);
 				if (mode_ == MODE_CLOSING) {
 					int span = 13 * 2;
 					// Centres one badge per rating except the last, 26 pixels apart.
-					int x2 = dymmy2_x + dymmy2_width1 / 2 - (apdat_.teamRatingData_.Length - 1 - 1) * span / 2;
+					int x2 = bannerX + bannerWidth / 2 - (apdat_.teamRatingData_.Length - 1 - 1) * span / 2;
 					x2 -= apdat_.resGame_.seb[SebManager.TYPE_BORDER_BLUE].GetBoundingRect()[2] / 2;
 					if (type_ == TYPE_RATING_UP) {
 						// Ratings below the saved team registration value plus one are drawn lit,
 						// and the rest are drawn unlit.
 						int save_value = (int)apdat_.save_.ints[main.AppData.LOAD_TEAM_REGIST] + 1;
 						for (int i = 0; i < apdat_.teamRatingData_.Length - 1; i++) {
-							int dymmy2_y2 = dymmy2_y + 20;
+							int badgeY = bannerY + 20;
 							// Each badge starts 2 frames after the one before and is skipped until
 							// its start frame.
 							int sub_frame = frame_ - i * 2;
 							if (sub_frame < 0) {
 								continue;
 							}
-							dymmy2_y2 = main.Util.Easing2(dymmy2_y2, dymmy2_y2 - 20, 12, sub_frame + 2, OPENING_FRAME);
+							badgeY = main.Util.Easing2(badgeY, badgeY - 20, 12, sub_frame + 2, OPENING_FRAME);
 							if (i < save_value) {
-								apdat_.DrawSebShine(g, x2, dymmy2_y2, apdat_.resGame_.seb[SebManager.TYPE_BORDER_BLUE], 1, sub_frame - 5);
+								apdat_.DrawSebShine(g, x2, badgeY, apdat_.resGame_.seb[SebManager.TYPE_BORDER_BLUE], 1, sub_frame - 5);
 							} else {
-								apdat_.DrawSebShine(g, x2, dymmy2_y2, apdat_.resGame_.seb[SebManager.TYPE_BORDER_BLUE], 0, -1);
+								apdat_.DrawSebShine(g, x2, badgeY, apdat_.resGame_.seb[SebManager.TYPE_BORDER_BLUE], 0, -1);
 							}
 							x2 += span;
 						}
@@ -586,13 +586,13 @@ namespace form {
 								m.SetScale(scale, scale);
 							}
 							g.PushMatrix(m);
-							apdat_.DrawSebShine(g, dymmy2_x + dymmy2_width1 / 2, dymmy2_y + dymmy2_height1, res2.seb[9], 0, sub_frame - 5);
+							apdat_.DrawSebShine(g, bannerX + bannerWidth / 2, bannerY + bannerHeight, res2.seb[9], 0, sub_frame - 5);
 							g.PopMatrix();
 						}
 					} else {
 						int a1 = Graph.Easing(0, 255, 15, frame_, 0);
 						g.SetRenderMode(1, a1, 255 - a1);
-						apdat_.resField_.DrawSeb(g, dymmy2_x + dymmy2_width1 / 2, dymmy2_y + dymmy2_height1, SebManager.TYPE_RANK_ADDITIONAL);
+						apdat_.resField_.DrawSeb(g, bannerX + bannerWidth / 2, bannerY + bannerHeight, SebManager.TYPE_RANK_ADDITIONAL);
 						g.SetRenderMode();
 						if (frame_ >= 18) {
 							int sub_frame = frame_ - 18;
@@ -602,7 +602,7 @@ namespace form {
 								m.SetScale(scale, scale);
 							}
 							g.PushMatrix(m);
-							apdat_.DrawSebShine(g, dymmy2_x + dymmy2_width1 / 2, dymmy2_y + dymmy2_height1, apdat_.resField_.seb[6], 0, sub_frame - 5);
+							apdat_.DrawSebShine(g, bannerX + bannerWidth / 2, bannerY + bannerHeight, apdat_.resField_.seb[6], 0, sub_frame - 5);
 							g.PopMatrix();
 						}
 					}
@@ -613,13 +613,13 @@ namespace form {
 					if (a1 > 0) {
 						g.SetRenderMode(1, a1, 255 - a1);
 						g.SetColor(00, 00, 00);
-						g.FillRect(dymmy2_x + 1, dymmy2_y + 1, dymmy2_width1 - 2, dymmy2_height1 - 2);
+						g.FillRect(bannerX + 1, bannerY + 1, bannerWidth - 2, bannerHeight - 2);
 						g.SetRenderMode();
 					}
 				}
 				if (switch1_) {
 					apdat_.resCom_.seb[SebManager.TYPE_ALERT].Frame();
-					apdat_.resCom_.seb[SebManager.TYPE_ALERT].Draw(g, 203, dymmy2_y1 + 118, apdat_.resCom_.img);
+					apdat_.resCom_.seb[SebManager.TYPE_ALERT].Draw(g, 203, bannerTop + 118, apdat_.resCom_.img);
 				}
 				GameView.AddTouch(TOUCH_OPTION_EXIT);
 			} else if (type_ == TYPE_ACQUIRE_DECORATION) {
@@ -631,9 +631,9 @@ namespace form {
 				DecorationData a1 = decoration_;
 				int sub_id = 4;
 				ResourceManager res = resEvents_[sub_id];
-				int dymmy2_y1 = 59 + 1;
-				int dymmy2_x = 15 * 2, dymmy2_y = dymmy2_y1 + 2, dymmy2_width1 = 107 * 2, dymmy2_height1 = 17 * 2;
-				g.DrawImage(offscreen_.Image, dymmy2_x, dymmy2_y, 0, 0, dymmy2_width1, dymmy2_height1);
+				int bannerTop = 59 + 1;
+				int bannerX = 15 * 2, bannerY = bannerTop + 2, bannerWidth = 107 * 2, bannerHeight = 17 * 2;
+				g.DrawImage(offscreen_.Image, bannerX, bannerY, 0, 0, bannerWidth, bannerHeight);
 				if (mode_ == MODE_CLOSING) {
 					// Reveals the message 3 pixels of clip height per frame, up to 105.
 					int anime_frame = frame_ * 3;
@@ -652,7 +652,7 @@ namespace form {
 				}
 				if (switch1_) {
 					apdat_.resCom_.seb[SebManager.TYPE_ALERT].Frame();
-					apdat_.resCom_.seb[SebManager.TYPE_ALERT].Draw(g, 203, dymmy2_y1 + 80, apdat_.resCom_.img);
+					apdat_.resCom_.seb[SebManager.TYPE_ALERT].Draw(g, 203, bannerTop + 80, apdat_.resCom_.img);
 				}
 				// switch1_ picks the touch action: the decorate option once it is set, otherwise
 				// the decoration list.
