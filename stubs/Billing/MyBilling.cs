@@ -1,4 +1,4 @@
-// STAND-IN (stubs/, compiled into the game by 001_form/form.csproj): the app store. It lists its
+// STAND-IN (stubs/, compiled into the game by form/form.csproj): the app store. It lists its
 // medal packs and its two plans (a badge each), and every item it is asked about answers "not
 // purchased" (state 0) until a test's own call sets the item's state_; a purchase flow ends unpaid.
 using System;
