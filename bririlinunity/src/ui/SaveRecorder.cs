@@ -106,12 +106,12 @@ public abstract class SaveRecorder
     // A forced unlock drops the whole nesting count.
     lock(lockState_)
     {
-    lockThreadCount_--;
-    if ((lockThreadCount_ <= 0) || (forced))
-    {
-      lockThreadCount_ = 0;
-      lockThread_ = null;
-    }
+      lockThreadCount_--;
+      if ((lockThreadCount_ <= 0) || (forced))
+      {
+        lockThreadCount_ = 0;
+        lockThread_ = null;
+      }
     }
     if (forced) {
       // Runs reserved saves with the manual save first. Each flag is cleared before its save, so a

@@ -1896,9 +1896,9 @@ namespace form {
 					if(tab==3) {
 						// The payload is drawn only when a plane is selected.
 						if(selPlane!=null) {
-						apdat_.DrawPayload(g, "", r[7]-TYPE_LVUP_TECHNOLOGY_CONFIRM, py, r[7], 
-							selPlane.GetWeightParts(), selPlane.GetWeightArms(), selPlane.GetSpeck(
-									data.AirplaneData.SPECK_CHARGE), null, null, true, 1, false);
+							apdat_.DrawPayload(g, "", r[7]-TYPE_LVUP_TECHNOLOGY_CONFIRM, py, r[7], 
+								selPlane.GetWeightParts(), selPlane.GetWeightArms(), selPlane.GetSpeck(
+										data.AirplaneData.SPECK_CHARGE), null, null, true, 1, false);
 						}
 					}
 					else {
