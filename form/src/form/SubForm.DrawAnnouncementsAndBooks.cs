@@ -1026,48 +1026,48 @@ namespace form {
 				apdat_.resCom_.DrawSebAnchor(g, (float)(num - W3 / 2), (float)(y - 1), 17, a4.id_, 2);
 			}
 			// int.MaxValue marks "no selected row" for the cursor drawn after the grid.
-			int num2 = int.MaxValue;
-			int num3 = int.MaxValue;
+			int cursorX = int.MaxValue;
+			int cursorY = int.MaxValue;
 			y = rect4[6] + 6;
 			for (int j = 0; j < list1_.Length; j++) {
 				var data2 = apdat_.attributeData_[list1_[j]];
-				int num4 = y + j * W2;
+				int rowY = y + j * W2;
 				bool 選択中 = select_ == j;
 				if (選択中) {
-					int num5 = x + 18;
-					int num6 = rect4[7] - 5;
+					int bgX = x + 18;
+					int bgRight = rect4[7] - 5;
 					g.SetColor(AppData.COLOR_SELECT_BG);
-					g.FillRect((float)(num5 - 1), (float)(num4 - 1), (float)(num6 - num5 + 2), 14f);
-					num2 = x - 10;
-					num3 = num4 + 6;
+					g.FillRect((float)(bgX - 1), (float)(rowY - 1), (float)(bgRight - bgX + 2), 14f);
+					cursorX = x - 10;
+					cursorY = rowY + 6;
 				}
-				surface.GameView.AddTouch(g, 11, x - 1, num4 - 1, rect4[7] - 10 - x + 2, 14, 131072 | j);
+				surface.GameView.AddTouch(g, 11, x - 1, rowY - 1, rect4[7] - 10 - x + 2, 14, 131072 | j);
 				int n = 710;
 				// Attribute 7 uses part 960 as its sample icon; all others use part 710.
 				if (data2.id_ == 7) n = 960;
-				apdat_.DrawIcon(g, x - 5, num4 - 2, apdat_.partsData_[n], true, data2.id_, (game.Airplane)null);
+				apdat_.DrawIcon(g, x - 5, rowY - 2, apdat_.partsData_[n], true, data2.id_, (game.Airplane)null);
 				for (int k = 0; k < list2_.Length; k++) {
-					int num8 = rect4[7] - 5 - k * W3;
+					int colX = rect4[7] - 5 - k * W3;
 					var data3 = apdat_.attributeData_[list2_[list2_.Length - 1 - k]];
 					// Each cell shows the row attribute's affinity toward the column attribute as
 					// a sprite frame.
-					int num9 = data2.affinities_[data3.id_];
-					apdat_.resCom_.DrawSebAnchor(g, (float)(num8 - W3 / 2), (float)(num4 - 1), TYPE_FLOOR_BUILD, num9, 2);
+					int affinity = data2.affinities_[data3.id_];
+					apdat_.resCom_.DrawSebAnchor(g, (float)(colX - W3 / 2), (float)(rowY - 1), TYPE_FLOOR_BUILD, affinity, 2);
 				}
 			}
 			for (int i = 0; i < list2_.Length; i++) {
-				int num10 = rect4[7] - 5 - i * W3;
+				int lineX = rect4[7] - 5 - i * W3;
 				g.SetColor(AppData.COLOR_RULED_LINE);
-				g.DrawLine((float)(num10 - W3), (float)(rect4[6] + 3), (float)(num10 - W3), (float)(rect4[8] - 4), 1f);
+				g.DrawLine((float)(lineX - W3), (float)(rect4[6] + 3), (float)(lineX - W3), (float)(rect4[8] - 4), 1f);
 			}
 			// Horizontal rules start at the second row, so none is drawn above the first.
 			for (int j = 1; j < list1_.Length; j++) {
-				int num11 = y + j * W2;
+				int lineY = y + j * W2;
 				g.SetColor(AppData.COLOR_RULED_LINE);
-				g.DrawLine((float)(rect4[9] + 3), (float)(num11 - 3), (float)(rect4[7] - 4), (float)(num11 - 3), 1f);
+				g.DrawLine((float)(rect4[9] + 3), (float)(lineY - 3), (float)(rect4[7] - 4), (float)(lineY - 3), 1f);
 			}
-			if (num2 != int.MaxValue) {
-				apdat_.resCom_.DrawSeb(g, (float)num2, (float)num3, 2);
+			if (cursorX != int.MaxValue) {
+				apdat_.resCom_.DrawSeb(g, (float)cursorX, (float)cursorY, 2);
 			}
 			y = MyFormBase.GetBoxFooterY(rect4[8]);
 			g.SetColor(60, 100, 200);
@@ -1199,18 +1199,18 @@ namespace form {
 					0, 1, 2, 3, 5, 4
 				};
 				for (int i = 0; i < rank13.Length; i++) {
-					int num2 = rank13[i];
+					int stat = rank13[i];
 					int[] r = apdat_.GetEvenlyDivisionArea(rect6[9] + 10, rect6[7] - 10, 10, i / 2, 3);
 					num = y + i % 2 * h2;
 					g.SetColor(30, 30, 30);
-					apdat_.DrawNumImage(g, 35, (long)a.GetSpeck(num2), (float)r[1], (float)(num + 1), 0, 4);
-					apdat_.DrawStatusGauge(g, r[0], num + 12, r[1] - r[0], a, num2);
+					apdat_.DrawNumImage(g, 35, (long)a.GetSpeck(stat), (float)r[1], (float)(num + 1), 0, 4);
+					apdat_.DrawStatusGauge(g, r[0], num + 12, r[1] - r[0], a, stat);
 					// Stats 0 and 1 have icon labels; the others are labelled by name.
-					if (num2 == 0 || num2 == 1) {
-						apdat_.resCom_.DrawSeb(g, (float)r[0], (float)num, TYPE_RECRUIT_LIST, data.AirplaneData.SPECKICONS[num2]);
+					if (stat == 0 || stat == 1) {
+						apdat_.resCom_.DrawSeb(g, (float)r[0], (float)num, TYPE_RECRUIT_LIST, data.AirplaneData.SPECKICONS[stat]);
 					} else {
 						g.SetColor(60, 100, 200);
-						g.DrawString(data.AirplaneData.SPECKNAMES[num2], (float)r[0], (float)num);
+						g.DrawString(data.AirplaneData.SPECKNAMES[stat], (float)r[0], (float)num);
 					}
 				}
 			} finally {
@@ -1259,14 +1259,14 @@ namespace form {
 				if (equipItem2 == null) {
 					g.DrawString("[装備を外す]", 120f, (float)y, 2);
 				} else {
-					long num2 = equipItem2.GetStock();
+					long stock = equipItem2.GetStock();
 					// The equipped item is not in stock, so it is added back to the shown count.
 					if (equipItem2.Equals(item_)) {
-						num2 += 1;
+						stock += 1;
 					}
 					apdat_.DrawIcon(g, x1, y - 1, equipItem2, false, true);
 					g.DrawString(equipItem2.GetName(), (float)(x1 + 20), (float)y);
-					g.DrawString(num2 + "個", (float)(rect7[7] - 10), (float)y, 4);
+					g.DrawString(stock + "個", (float)(rect7[7] - 10), (float)y, 4);
 					if (statusType != -1) {
 						g.DrawString((long)equipItem2.GetData().equipMainValue_, (float)(rect7[7] - 50), (float)y, 4);
 					}
@@ -1347,24 +1347,24 @@ namespace form {
 				if (itemData == null) {
 					g.DrawString("[外す]", 120f, (float)y, 2);
 				} else {
-					long num2 = itemData.GetStock();
+					long stock = itemData.GetStock();
 					// The loaded tool is counted back into stock only while obj[1] is 0.
 					if (itemData.id_ == obj[0] && obj[1] == 0) {
-						num2 += 1;
+						stock += 1;
 					}
 					apdat_.DrawIcon(g, x1, y - 1, itemData, false);
 					g.DrawString(itemData.GetName(), (float)(x1 + 20), (float)y);
 					// When none are owned the price is shown next to a shop resident, and the
 					// count is greyed.
-					if (num2 == 0L) {
+					if (stock == 0L) {
 						string price = YEN(itemData.GetPrice());
 						apdat_.DrawResident(g, rect8[7] - 40 - g.StringWidth(price) - 12, y + 12, 1, 2, apdat_.characters_[26]);
 						g.DrawString(price, (float)(rect8[7] - 40), (float)y, 4);
 					}
-					if (num2 == 0L) {
+					if (stock == 0L) {
 						g.SetColor(TYPE_DECORATION_INFO, TYPE_DECORATION_INFO, TYPE_DECORATION_INFO);
 					}
-					g.DrawString(num2 + "個", (float)(rect8[7] - 10), (float)y, 4);
+					g.DrawString(stock + "個", (float)(rect8[7] - 10), (float)y, 4);
 				}
 				if (select_ == i) {
 					apdat_.resCom_.seb[2].Draw(g, (float)(x1 - 10), (float)(y + 6), apdat_.resCom_.img);
@@ -1490,8 +1490,8 @@ namespace form {
                 if (no < qlist1_.Length) {
 					var itemData = apdat_.itemData_[qlist1_[no][0]];
                     apdat_.DrawIcon(g, x1, y - 1, itemData, false);
-                    int num2 = (int)itemData.GetStock();
-                    if (num2 == 0) {
+                    int stock = (int)itemData.GetStock();
+                    if (stock == 0) {
                         g.SetColor(TYPE_DECORATION_INFO, TYPE_DECORATION_INFO, TYPE_DECORATION_INFO);
                     } else if (select_ == no) {
                         g.SetColor(AppData.COLOR_SELECT_TEXT);
@@ -1499,7 +1499,7 @@ namespace form {
                         g.SetColor(AppData.COLOR_FONT_BLACK);
                     }
                     g.DrawString(itemData.GetName(), (float)(x1 + 20), (float)y, 17);
-                    g.DrawString(itemData.GetNumText(num2), (float)(rect10[7] - 10), (float)y, 4);
+                    g.DrawString(itemData.GetNumText(stock), (float)(rect10[7] - 10), (float)y, 4);
                     // qlist1_[no][1] is the time left and [2] the total; -1 means no timer is
                     // running and the item's use time is shown instead.
                     if (qlist1_[no][1] != -1) {
@@ -1682,9 +1682,9 @@ namespace form {
 				TextLayout.Draw(g, parts_.GetName(), (float)x2, (float)y, (float)w, 12f, Graphics.GetColorOfRGB(60, 100, 200), 0, 32);
 			}
 
-			int[][] array6 = new int[ary1_.Size()][];
+			int[][] slotCenters = new int[ary1_.Size()][];
 			int x = rect12[7];
-			// Slots are drawn right to left, and each slot's centre is stored in array6 for the
+			// Slots are drawn right to left, and each slot's centre is stored in slotCenters for the
 			// fly animations below.
 			for (int i = 0; i < ary1_.Size(); i++) {
 				int num = ary1_.Size() - 1 - i;
@@ -1694,9 +1694,9 @@ namespace form {
 					// A material still flying in with an animation is shown as an empty slot until
 					// it lands.
 					for (int j = 0; j < ary3_.Size(); j++) {
-						int[] array8 = (int[])ary3_.ElementAt(j);
-						if (array8[0] == 1 || array8[0] == TYPE_PAWN_SHOP) {
-							if (array8[1] == num) {
+						int[] anim = (int[])ary3_.ElementAt(j);
+						if (anim[0] == 1 || anim[0] == TYPE_PAWN_SHOP) {
+							if (anim[1] == num) {
 								present = false;
 							}
 						}
@@ -1718,7 +1718,7 @@ namespace form {
 					apdat_.resCom_.DrawSeb(g, (float)x, (float)(y - 1), TYPE_CREATE_FLOOR_SELECT, 1);
 					apdat_.DrawIcon(g, x, y - 1, item.GetItem(), false, true);
 				}
-				array6[num] = new int[] { x + 7, y + 6 };
+				slotCenters[num] = new int[] { x + 7, y + 6 };
 				// One pixel of spacing between slots.
 				x--;
 			}
@@ -1736,48 +1736,48 @@ namespace form {
 					x4 += parts_.GetComposeCost(item2);
 				}
 			}
-			int[] array7 = null;
+			int[] levelUp = null;
 			if (airplane_ != null) {
-				array7 = airplane_.GetLevelUpInfo(x3);
+				levelUp = airplane_.GetLevelUpInfo(x3);
 			} else {
-				array7 = parts_.GetLevelUpInfo(x3);
+				levelUp = parts_.GetLevelUpInfo(x3);
 			}
 			g.PushFont(10);
-			int num2 = (airplane_ != null ? airplane_.level_ : parts_.level_);
+			int level = (airplane_ != null ? airplane_.level_ : parts_.level_);
 			for (int i = 0; i < 3; i++) {
-				int num3 = rect12[9] + 10;
-				int num4 = rect12[7] - 10;
+				int left = rect12[9] + 10;
+				int right = rect12[7] - 10;
 				if (i == 0 || i == 1) {
-					int[] r = apdat_.GetEvenlyDivisionArea(num3, TYPE_ACQUIRE_DECORATION, 10, i, 2);
-					num3 = r[0];
-					num4 = r[1];
+					int[] r = apdat_.GetEvenlyDivisionArea(left, TYPE_ACQUIRE_DECORATION, 10, i, 2);
+					left = r[0];
+					right = r[1];
 				} else {
-					num3 = TYPE_LOGIN_BONUS;
+					left = TYPE_LOGIN_BONUS;
 				}
 				if (i == 0) {
-					apdat_.resCom_.DrawSeb(g, (float)num3, (float)y, 196, 0);
-					apdat_.DrawNumImage(g, 197, (long)num2, (float)(num4 - 20 - 2), (float)y, 0, 4);
+					apdat_.resCom_.DrawSeb(g, (float)left, (float)y, 196, 0);
+					apdat_.DrawNumImage(g, 197, (long)level, (float)(right - 20 - 2), (float)y, 0, 4);
 					// A predicted level gain blinks the new level next to the current one.
-					if (array7[0] > 0) {
-						apdat_.resCom_.DrawSeb(g, (float)(num4 - 20 + loopCounter_ / 5 % 2), (float)(y + 5), 0, 5);
+					if (levelUp[0] > 0) {
+						apdat_.resCom_.DrawSeb(g, (float)(right - 20 + loopCounter_ / 5 % 2), (float)(y + 5), 0, 5);
 						int a = main.Util.Easing2(0, 200, 14, loopCounter_ % 14, 0);
 						g.PushBlendMode(1, 255, 255, 255, a);
-						apdat_.DrawNumImage(g, 197, (long)(num2 + array7[0]), (float)(num4 - 13), (float)y, 0, 0);
+						apdat_.DrawNumImage(g, 197, (long)(level + levelUp[0]), (float)(right - 13), (float)y, 0, 0);
 						g.PopBlendMode();
 					}
 				} else if (i == 1) {
-					apdat_.resCom_.DrawSeb(g, (float)num3, (float)(y + 1), TYPE_SALVAGE);
+					apdat_.resCom_.DrawSeb(g, (float)left, (float)(y + 1), TYPE_SALVAGE);
 					g.SetColor(30, 30, 30);
-					g.DrawString((long)x3, (float)num4, (float)(y + 1), 4);
+					g.DrawString((long)x3, (float)right, (float)(y + 1), 4);
 				} else if (i == 2) {
 					g.SetColor(60, 100, 200);
-					g.DrawString("費用", (float)num3, (float)(y + 1));
+					g.DrawString("費用", (float)left, (float)(y + 1));
 					g.SetColor(30, 30, 30);
 					// The cost turns red when the player cannot pay it.
 					if (!apdat_.CheckMoney(x4)) {
 						g.SetColor(255, 0, 0);
 					}
-					g.DrawString(MyFormBase.YEN((long)x4), (float)num4, (float)(y + 1), 4);
+					g.DrawString(MyFormBase.YEN((long)x4), (float)right, (float)(y + 1), 4);
 				}
 			}
 			g.PopFont();
@@ -1787,35 +1787,35 @@ namespace form {
 			rect12[6] = rect12[6] + 27;
 			apdat_.DrawBox(g, rect12[9], rect12[6], rect12[7], rect12[8]);
 			DrawScroll(g, rect12, v.Size(), 5, 0, 131072);
-			int num5 = 23;
-			int num6 = rect12[6] + 9;
-			y = num6;
+			int rowHeight = 23;
+			int listTop = rect12[6] + 9;
+			y = listTop;
 			for (int i = scrollValue_; i < scrollValue_ + 5; i++) {
 				if (i >= v.Size()) {
 					break;
 				}
 				var item3 = (game.DataPack)v.ElementAt(i);
 				bool flag = select_ == i;
-				int num7 = rect12[7] - TYPE_LOTTERY_SELECT;
-				int num8 = (flag ? AppData.COLOR_SELECT_TEXT : Graphics.GetColorOfRGB(30, 30, 30));
+				int rowRight = rect12[7] - TYPE_LOTTERY_SELECT;
+				int col = (flag ? AppData.COLOR_SELECT_TEXT : Graphics.GetColorOfRGB(30, 30, 30));
 				if (flag) {
 					x = x1 + 20;
 					g.SetColor(AppData.COLOR_SELECT_BG);
-					g.FillRect((float)(x - 1), (float)(y - 1), (float)(num7 - x + 2), 14f);
+					g.FillRect((float)(x - 1), (float)(y - 1), (float)(rowRight - x + 2), 14f);
 				}
 				// An entry whose chosen count reached its owned count is greyed.
 				if (item3.opt_[0] >= item3.opt_[1]) {
-					num8 = Graphics.GetColorOfRGB(TYPE_DECORATION_INFO, TYPE_DECORATION_INFO, TYPE_DECORATION_INFO);
+					col = Graphics.GetColorOfRGB(TYPE_DECORATION_INFO, TYPE_DECORATION_INFO, TYPE_DECORATION_INFO);
 				}
-				surface.GameView.AddTouch(g, 12, x1 + 20 - 1, y - 1, num7 - (x1 + 20) + 2, 14, 131072 | i, TouchOption.Create().ExtendValues(1441792));
+				surface.GameView.AddTouch(g, 12, x1 + 20 - 1, y - 1, rowRight - (x1 + 20) + 2, 14, 131072 | i, TouchOption.Create().ExtendValues(1441792));
                 bool isNew = false;
                 if (item3.type_ == 10) {
 					game.Item item5 = item3.GetItem();
 					apdat_.DrawIcon(g, x1, y - 1, item5, false, true);
-					g.SetColor(num8);
+					g.SetColor(col);
 					g.DrawString(item5.GetName(), (float)(x1 + 20), (float)y, 17);
 					if (mode_ == 0) {
-						g.SetColor(num8);
+						g.SetColor(col);
 						g.DrawString(item5.GetNumText(item3.opt_[1] - item3.opt_[0]), (float)(rect12[7] - TYPE_LOTTERY_SELECT), (float)y, 4);
 					}
 					item5.GetData().read_ = true;
@@ -1823,7 +1823,7 @@ namespace form {
 				} else if (item3.type_ == 0) {
 					game.Parts parts = item3.GetParts();
 					apdat_.DrawIcon(g, x1, y - 2, parts, false, true, true, true, (game.Airplane)null);
-					g.SetColor(num8);
+					g.SetColor(col);
 					g.DrawString(item3.GetName(), (float)(x1 + 20), (float)y, 17);
 					g.PushMatrix(Matrix.Scale(0.5f, 0.5f, 0f, 0f));
 					x = x1 + 20;
@@ -1843,7 +1843,7 @@ namespace form {
 				} else if (item3.type_ == 2) {
 					game.Airplane plane = item3.GetPlane();
 					apdat_.DrawIcon(g, x1, y - 2, plane, true, true, true, 16, 16);
-					g.SetColor(num8);
+					g.SetColor(col);
 					g.DrawString(plane.GetName(), (float)(x1 + 20), (float)y, 17);
 					g.PushMatrix(Matrix.Scale(0.5f, 0.5f, 0f, 0f));
 					x = x1 + 20;
@@ -1864,7 +1864,7 @@ namespace form {
 				if (mode_ == 1) {
 					g.SetColor(30, 30, 255);
 					if (flag) {
-						g.SetColor(num8);
+						g.SetColor(col);
 					}
 					g.DrawString((long)apdat_.GetComposeExp(item3), (float)(rect12[7] - TYPE_LOTTERY_SELECT), (float)(y + 1), 4);
 				}
@@ -1888,7 +1888,7 @@ namespace form {
 				if (flag && focus_ == 0) {
 					apdat_.resCom_.seb[2].Draw(g, (float)(x1 - 10), (float)(y + 6), apdat_.resCom_.img);
 				}
-				y = y + num5;
+				y = y + rowHeight;
 			}
 
 			if (v.Size() == 0) {
@@ -1901,64 +1901,64 @@ namespace form {
 			// are turned into running animations here; the list is changed while looping, so i is
 			// stepped back after the removal.
 			for (int i = 0; i < ary3_.Size(); i++) {
-				int[] array10 = (int[])ary3_.ElementAt(i);
-				if (array10[0] == TYPE_PAWN_SHOP || array10[0] == -100) {
-					int num16 = 0;
+				int[] anim = (int[])ary3_.ElementAt(i);
+				if (anim[0] == TYPE_PAWN_SHOP || anim[0] == -100) {
+					int rowX = 0;
 					// The start point is the list row relative to the scroll position.
-					int num17 = num6 + (array10[2] - scrollValue_) * num5 + 6;
-					int num18 = array6[array10[1]][0];
-					int num19 = array6[array10[1]][1];
-					switch (array10[0]) {
+					int rowY = listTop + (anim[2] - scrollValue_) * rowHeight + 6;
+					int slotX = slotCenters[anim[1]][0];
+					int slotY = slotCenters[anim[1]][1];
+					switch (anim[0]) {
 					case TYPE_PAWN_SHOP:
-						num16 = rect12[7] - 40 - 30 + 15;
+						rowX = rect12[7] - 40 - 30 + 15;
 						break;
 					case -100:
-						num16 = rect12[7] - 40 + 15;
+						rowX = rect12[7] - 40 + 15;
 						break;
 					}
-					if (array10[3] == 1) {
-						num16 = rect12[9] + 10 + 7;
+					if (anim[3] == 1) {
+						rowX = rect12[9] + 10 + 7;
 					}
-					int num20 = num18 - num16;
-					int num21 = num19 - num17;
+					int dx = slotX - rowX;
+					int dy = slotY - rowY;
 					// Duration is 4 frames plus one per 120 px of distance.
-					int num22 = 4 + (int)(FastMath.Sqrt((float)(num20 * num20 + num21 * num21)) / 120f);
-					switch (array10[0]) {
+					int duration = 4 + (int)(FastMath.Sqrt((float)(dx * dx + dy * dy)) / 120f);
+					switch (anim[0]) {
 					case TYPE_PAWN_SHOP:
-						ary3_.Add(new int[] { 1, array10[1], array10[2], 0, num22, num16, num17, num18, num19 });
+						ary3_.Add(new int[] { 1, anim[1], anim[2], 0, duration, rowX, rowY, slotX, slotY });
 						break;
 					case -100:
 						// A removal animation runs the same path backwards, from the slot to the
 						// list.
-						ary3_.Add(new int[] { -1, array10[1], array10[2], 0, num22, num18, num19, num16, num17 });
+						ary3_.Add(new int[] { -1, anim[1], anim[2], 0, duration, slotX, slotY, rowX, rowY });
 						break;
 					}
 					ary3_.RemoveElementAt(i);
 					i--;
-				} else if (array10[0] == 1 || array10[0] == -1) {
-					float[] array11 = BririlinMath.GetNormalVector2D((float)array10[5], (float)array10[6], (float)array10[7], (float)array10[8]);
-					Vector3D v1 = new Vector3D(array11[0], array11[1], 0f);
+				} else if (anim[0] == 1 || anim[0] == -1) {
+					float[] normal = BririlinMath.GetNormalVector2D((float)anim[5], (float)anim[6], (float)anim[7], (float)anim[8]);
+					Vector3D v1 = new Vector3D(normal[0], normal[1], 0f);
 					v1.Normalize();
 					// The control point lies off the line midpoint along its normal, 10 px per
 					// frame of duration, so the path curves.
-					int num23 = array10[5] + (array10[7] - array10[5]) / 2 + (int)(v1.GetX() * 10f * array10[4]);
-					int num24 = array10[6] + (array10[8] - array10[6]) / 2 + (int)(v1.GetY() * 10f * array10[4]);
-					int[] array12 = null;
-					if (array10[0] == -1) {
-						array12 = Graph.Bezier(array10[5], array10[6], num23, num24, array10[7], array10[8], Graph.Easing(0, 4096, array10[4], array10[3], TYPE_LVUP_TECHNOLOGY_CONFIRM), null);
+					int ctrlX = anim[5] + (anim[7] - anim[5]) / 2 + (int)(v1.GetX() * 10f * anim[4]);
+					int ctrlY = anim[6] + (anim[8] - anim[6]) / 2 + (int)(v1.GetY() * 10f * anim[4]);
+					int[] point = null;
+					if (anim[0] == -1) {
+						point = Graph.Bezier(anim[5], anim[6], ctrlX, ctrlY, anim[7], anim[8], Graph.Easing(0, 4096, anim[4], anim[3], TYPE_LVUP_TECHNOLOGY_CONFIRM), null);
 					} else {
-						array12 = Graph.Bezier(array10[5], array10[6], num23, num24, array10[7], array10[8], Graph.Easing(0, 4096, array10[4], array10[3], -80), null);
+						point = Graph.Bezier(anim[5], anim[6], ctrlX, ctrlY, anim[7], anim[8], Graph.Easing(0, 4096, anim[4], anim[3], -80), null);
 					}
-					int a = Graph.Easing(255, 0, array10[4], array10[3], -80);
-					float d = Graph.Easing(0.5f, 1.1f, (float)array10[4], (float)array10[3], 80f);
-					if (array10[0] == -1) {
-						a = Graph.Easing(0, 255, array10[4], array10[3], TYPE_LVUP_TECHNOLOGY_CONFIRM);
-						d = Graph.Easing(1.1f, 0.5f, (float)array10[4], (float)array10[3], -80f);
+					int a = Graph.Easing(255, 0, anim[4], anim[3], -80);
+					float d = Graph.Easing(0.5f, 1.1f, (float)anim[4], (float)anim[3], 80f);
+					if (anim[0] == -1) {
+						a = Graph.Easing(0, 255, anim[4], anim[3], TYPE_LVUP_TECHNOLOGY_CONFIRM);
+						d = Graph.Easing(1.1f, 0.5f, (float)anim[4], (float)anim[3], -80f);
 					}
 					g.PushBlendMode(1, 255, 255, 255, a);
 					g.PushMatrix(Matrix.Scale(d, d, 0f, 0f));
-					game.DataPack data2 = (game.DataPack)v.ElementAt(array10[2]);
-					DrawIcon(g, data2, array12[0], array12[1], 34, false, false);
+					game.DataPack data2 = (game.DataPack)v.ElementAt(anim[2]);
+					DrawIcon(g, data2, point[0], point[1], 34, false, false);
 					g.PopMatrix();
 					g.PopBlendMode();
 				}
@@ -2144,38 +2144,38 @@ namespace form {
 			y = hy1 + h1 + 10;
 			if (airplane_ != null) {
 				for (int i = 0; i < data.AirplaneData.MAINSPECKS.Length; i++) {
-					int num10 = data.AirplaneData.MAINSPECKS[i];
+					int stat = data.AirplaneData.MAINSPECKS[i];
 					int[] r = apdat_.GetEvenlyDivisionArea(r3[9] + 10, r3[7] - 10, 10, i % 2, 2);
-					int num11 = y + i / 2 * 21;
+					int rowY = y + i / 2 * 21;
 					g.SetColor(30, 30, 30);
-					apdat_.DrawNumImage(g, 35, (long)airplane_.GetSpeck(num10), (float)(r[1] - 30), (float)(num11 + 1), 0, 4);
+					apdat_.DrawNumImage(g, 35, (long)airplane_.GetSpeck(stat), (float)(r[1] - 30), (float)(rowY + 1), 0, 4);
 					// qlist1_[stat][1] holds the gain and [2] the frame count of its slide-in.
-					if (qlist1_[num10][1] != 0) {
+					if (qlist1_[stat][1] != 0) {
 						g.SetColor(0, 0, 255);
-						g.DrawString("+" + qlist1_[num10][1], (float)(r[1] - 30 + 2 + Graph.Easing(-5, 0, 3, qlist1_[num10][2], TYPE_LVUP_TECHNOLOGY_CONFIRM)), (float)num11);
+						g.DrawString("+" + qlist1_[stat][1], (float)(r[1] - 30 + 2 + Graph.Easing(-5, 0, 3, qlist1_[stat][2], TYPE_LVUP_TECHNOLOGY_CONFIRM)), (float)rowY);
 					}
-					if (num10 == 0 || num10 == 1) {
-						apdat_.resCom_.DrawSeb(g, (float)r[0], (float)num11, TYPE_RECRUIT_LIST, data.AirplaneData.SPECKICONS[num10]);
+					if (stat == 0 || stat == 1) {
+						apdat_.resCom_.DrawSeb(g, (float)r[0], (float)rowY, TYPE_RECRUIT_LIST, data.AirplaneData.SPECKICONS[stat]);
 					} else {
 						g.SetColor(60, 100, 200);
-						g.DrawString(data.AirplaneData.SPECKNAMES[num10], (float)r[0], (float)num11);
+						g.DrawString(data.AirplaneData.SPECKNAMES[stat], (float)r[0], (float)rowY);
 					}
 				}
 			} else {
 				var category = parts_.GetCategory();
 				int[] specks3 = category.specks_;
 				for (int i = 0; i < specks3.Length; i++) {
-					int num10 = specks3[i];
+					int stat = specks3[i];
 					int[] r = apdat_.GetEvenlyDivisionArea(r3[9] + 10, r3[7] - 10, 10, i % 2, 2);
 					int z = y;
 					g.SetColor(30, 30, 30);
-					apdat_.DrawNumImage(g, 35, (long)parts_.GetSpeck(num10), (float)(r[1] - 30), (float)(z + 1), 0, 4);
-					if (qlist1_[num10][1] != 0) {
+					apdat_.DrawNumImage(g, 35, (long)parts_.GetSpeck(stat), (float)(r[1] - 30), (float)(z + 1), 0, 4);
+					if (qlist1_[stat][1] != 0) {
 						g.SetColor(0, 0, 255);
-						g.DrawString("+" + qlist1_[num10][1], (float)(r[1] - 30 + 2 + Graph.Easing(-5, 0, 3, qlist1_[num10][2], TYPE_LVUP_TECHNOLOGY_CONFIRM)), (float)z);
+						g.DrawString("+" + qlist1_[stat][1], (float)(r[1] - 30 + 2 + Graph.Easing(-5, 0, 3, qlist1_[stat][2], TYPE_LVUP_TECHNOLOGY_CONFIRM)), (float)z);
 					}
 					g.SetColor(60, 100, 200);
-					g.DrawString(data.PartsData.SPECKNAMES[num10], (float)r[0], (float)z);
+					g.DrawString(data.PartsData.SPECKNAMES[stat], (float)r[0], (float)z);
 				}
 			}
 
@@ -2503,7 +2503,7 @@ namespace form {
 			int x5 = rect[9] + 10;
 			int x6 = rect[7] - 10;
 			int num = int.MaxValue;
-			int num2 = int.MaxValue;
+			int cursorY = int.MaxValue;
 			for (int i = 0; i < list1_.Length; i++) {
 				int index = list1_[i];
 				int col = (select_ == i ? AppData.COLOR_SELECT_TEXT : AppData.COLOR_FONT_BLACK);
@@ -2511,7 +2511,7 @@ namespace form {
 					g.SetColor(AppData.COLOR_SELECT_BG);
 					g.FillRect((float)(x5 - 1), (float)(y - 1), (float)(x6 - x5 + 2), 14f);
 					num = x5 - 8;
-					num2 = y + 6;
+					cursorY = y + 6;
 				}
 				surface.GameView.AddTouch(g, 3, x5 - 1, y - 1, x6 - x5 + 2, 14, 131072 | i);
 				g.SetColor(col);
@@ -2519,7 +2519,7 @@ namespace form {
 				y = y + 20;
 			}
 			if (num != int.MaxValue) {
-				apdat_.resCom_.DrawSeb(g, (float)num, (float)num2, 2);
+				apdat_.resCom_.DrawSeb(g, (float)num, (float)cursorY, 2);
 			}
 		} else if (type_ == TYPE_CREATURE_LIST) {
 			if (ary1_ != null) return;
@@ -2819,12 +2819,12 @@ namespace form {
 			g.ClearClip();
 			if (frame_ >= 25) {
 				y4 = rect[6] + 41;
-				int num7 = frame_ - 25;
+				int clipH = frame_ - 25;
 				// The second text reveals downward but is capped at the screen bottom.
-				if (num7 > view_.GetGameHeight() - y4) {
-					num7 = view_.GetGameHeight() - y4;
+				if (clipH > view_.GetGameHeight() - y4) {
+					clipH = view_.GetGameHeight() - y4;
 				}
-				g.SetClip(0f, (float)y4, (float)view_.GetGameWidth(), (float)num7);
+				g.SetClip(0f, (float)y4, (float)view_.GetGameWidth(), (float)clipH);
 				var ie = system.BririlinText.LT("アイテムが無事に\n届きました");
 				TextLayout.Draw(g, ie, (float)(rect[9] + TYPE_FLOOR_INFO - 4), (float)y4, 100f, 30f, Graphics.GetColorOfRGB(TYPE_ESCAPE_SELECT, TYPE_ESCAPE_SELECT, TYPE_ESCAPE_SELECT), 4, 1);
 				g.ClearClip();
@@ -2857,8 +2857,8 @@ namespace form {
 			int x5 = r4[9] + 10;
 			int y7 = MyFormBase.GetBoxHeaderY(r4[6]);
 			g.SetColor(60, 100, 200);
-			var list3 = system.coin.MyCoin.GetInstance().GetLog();
-			int num9 = 0;
+			var log = system.coin.MyCoin.GetInstance().GetLog();
+			int count = 0;
 			if (page_ == 0) {
 				g.SetColor(60, 100, 200);
 				g.DrawString("合計", (float)(r4[9] + 10), (float)y7);
@@ -2866,18 +2866,18 @@ namespace form {
 				g.DrawString(value1_ + "/" + value2_ + "枚", (float)(r4[9] + 40), (float)y7);
 				g.SetColor(60, 100, 200);
 				g.DrawString(system.BririlinText.LT("購入日"), (float)(r4[7] - 10), (float)y7, 4);
-				num9 = ary1_.Size();
+				count = ary1_.Size();
 			} else {
 				g.SetColor(60, 100, 200);
 				g.DrawString("直近のﾒﾀﾞﾙの取得・使用履歴", 120f, (float)y7, 2);
-				num9 = list3.Count;
+				count = log.Count;
 			}
-			DrawScroll(g, r4, num9, 7, 0, 131072);
+			DrawScroll(g, r4, count, 7, 0, 131072);
 			var billing = system.billing.MyBilling.GetInstance();
 			var coin = system.coin.MyCoin.GetInstance();
 			y7 = r4[6] + 9;
 			for (int i = scrollValue_; i < scrollValue_ + 7; i++) {
-				if (i >= num9) break;
+				if (i >= count) break;
 				if (select_ == i) {
 					g.SetColor(AppData.COLOR_SELECT_BG);
 					g.FillRect((float)(x5 - 1), (float)(y7 - 1), (float)(r4[7] - 10 - x5 + 2), 14f);
@@ -2896,11 +2896,11 @@ namespace form {
 					var msgList2 = StringUtil.Split(item.GetName(), "|");
 					int x7 = r4[3] + 20 + 18;
 					g.DrawString(LF(",+40,"), msgList2[0] + " " + item.GetProvisionValue() + msgList2[1], (float)x7, (float)y7, 1);
-					var array2 = apdat_.GetCalendar((long)coinSet.PurchaseTime, false);
-					g.DrawString(array2[0] + "/" + MyFormBase.Format(array2[1], 2, '0') + "/" + MyFormBase.Format(array2[2], 2, '0'), (float)(r4[7] - 10), (float)y7, 4);
+					var date = apdat_.GetCalendar((long)coinSet.PurchaseTime, false);
+					g.DrawString(date[0] + "/" + MyFormBase.Format(date[1], 2, '0') + "/" + MyFormBase.Format(date[2], 2, '0'), (float)(r4[7] - 10), (float)y7, 4);
 				} else {
 					// The log is shown newest first.
-					var record = list3[list3.Count - 1 - i];
+					var record = log[log.Count - 1 - i];
 					int col = Graphics.GetColorOfRGB(30, 30, 30);
 					col = (select_ == i ? AppData.COLOR_SELECT_TEXT : col);
 					// Decreases are shown in red.
@@ -2908,8 +2908,8 @@ namespace form {
 						col = Graphics.GetColorOfRGB(255, 0, 0);
 					}
 					g.SetColor(col);
-					var array3 = apdat_.GetCalendar((long)record.Time, false);
-					g.DrawString(MyFormBase.Format(array3[4], 2) + ":" + MyFormBase.Format(array3[5], 2, '0'), (float)x5, (float)y7);
+					var date = apdat_.GetCalendar((long)record.Time, false);
+					g.DrawString(MyFormBase.Format(date[4], 2) + ":" + MyFormBase.Format(date[5], 2, '0'), (float)x5, (float)y7);
 					g.DrawString(system.coin.MyCoin.LOGTYPENAMES[(int)record.Type], (float)(x5 + 40), (float)y7);
 					int x8 = r4[7] - TYPE_LVUP_TECHNOLOGY_CONFIRM;
 					g.PushMatrix(Matrix.Scale(0.5f, 0.5f, 0f, 0f));
