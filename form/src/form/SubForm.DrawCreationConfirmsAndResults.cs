@@ -366,15 +366,15 @@ namespace form {
 					}
 					else {
 						if (mode_ == 1) {
-							int num2 = main.AppData.BODY_PARAMS[seFrame][0];
+							int frameTicks = main.AppData.BODY_PARAMS[seFrame][0];
 							int fn = apdat_.resBody_.seb[seFrame].GetMaxFrame ();
-							// One loop runs fn frames, each lasting num2 ticks. It repeats up to a
+							// One loop runs fn frames, each lasting frameTicks ticks. It repeats up to a
 							// whole-loop multiple of 40 ticks, or of 50 ticks when a loop is
 							// longer than 40, then the figure rests. Integer division makes maxF 0
 							// when a loop exceeds 50 ticks; the figure then rests from the very
 							// first frame.
-							zoomRatio = (1 + frame_ / num2) % fn;
-							int maxF = fn * num2;
+							zoomRatio = (1 + frame_ / frameTicks) % fn;
+							int maxF = fn * frameTicks;
 							if (maxF > 40) {
 								maxF = 50 / maxF * maxF;
 							}

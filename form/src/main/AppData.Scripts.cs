@@ -338,15 +338,15 @@ namespace main
 				break;
 			}
 			case 16:	// 昇進
-				int num2 = 1;
+				int ranks = 1;
 				if (1 < scr.Length) {
-					num2 = scr[1];
+					ranks = scr[1];
 				}
 				f = new SubForm(59);
 				((SubForm)f).value1_= (int)save_.ints[24];
-				((SubForm)f).value2_= (int)save_.ints[24]+num2;
+				((SubForm)f).value2_= (int)save_.ints[24]+ranks;
 				Push(f);
-				RankUp(num2);
+				RankUp(ranks);
 				break;
 			case 17:	// 滑走路修理完了
 			{
@@ -429,17 +429,17 @@ namespace main
 			}
 			case 23:	// 格納庫拡張
 				FloorData floorData = floorData_[scr[1]];
-				int num3 = 1;
+				int floorCount = 1;
 				if (2 < scr.Length) {
-					num3 = scr[2];
+					floorCount = scr[2];
 				}
 				// Builds the floor straight away when the floor is flagged 8 and still
-				// undiscovered, or when scr[3] is 1. One of the num3 copies is used by that build;
+				// undiscovered, or when scr[3] is 1. One of the floorCount copies is used by that build;
 				// in the other case only a form is shown.
 				if ((floorData.Check(8) && floorData.state_ == 0) || (3 < scr.Length && scr[3] == 1)) {
 					hangar_.ExpandFloor();
 					hangar_.BuildFloor(scr[1], null, true, 0);
-					num3--;
+					floorCount--;
 				} else {
 					f = null;
 					if (floorData.state_ == 0) {
@@ -453,7 +453,7 @@ namespace main
 					floorData.Find(popup);
 				}
 				if (floorData.IsUnique()) {
-					floorData.haveNum_ += num3;
+					floorData.haveNum_ += floorCount;
 				}
 				if (f != null) {
 					Push(f);
@@ -532,11 +532,11 @@ namespace main
 				AddPoint(scr[1]);
 				break;
 			case 31:	// メダル付与
-				int num4 = 4;
+				int medalType = 4;
 				if (2 < scr.Length) {
-					num4 = scr[2];
+					medalType = scr[2];
 				}
-				AddMedal(scr[1], num4, new int[0]);
+				AddMedal(scr[1], medalType, new int[0]);
 				break;
 			case 32:	// 隠しアイテム取得
 			{
