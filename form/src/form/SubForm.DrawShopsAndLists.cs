@@ -1894,7 +1894,6 @@ namespace form {
 						g.DrawString(selPlane.GetName(), r[9]+10+20, py);
 					}
 					if(tab==3) {
-						// The payload is drawn only when a plane is selected.
 						if(selPlane!=null) {
 							apdat_.DrawPayload(g, "", r[7]-TYPE_LVUP_TECHNOLOGY_CONFIRM, py, r[7], 
 								selPlane.GetWeightParts(), selPlane.GetWeightArms(), selPlane.GetSpeck(
