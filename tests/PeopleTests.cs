@@ -169,6 +169,7 @@ namespace Tests
 		{
 			CreatureData seen = Array.Find(apdat_.creatureData_, c => c != null);
 			seen.photoBestRank_ = 0;
+			seen.photoPoint_ = seen.GetPhotoPointMax();
 			try
 			{
 				SubForm list = Open(new SubForm(SubForm.TYPE_CREATURE_LIST));
@@ -177,11 +178,14 @@ namespace Tests
 				TestApp.Frame(app_);
 				Assert.Equal(SubForm.TYPE_CREATURE_BOOK, Top().type_);
 				Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("アルバム"));
+				Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("\"+10%\""));
+				Assert.Contains(Canvas.GetInstance().GetFrame(), d => d.Contains("\"+5%\""));
 				Assert.Equal(seen.id_, Top().list1_[Top().page_]);
 			}
 			finally
 			{
 				seen.photoBestRank_ = -1;
+				seen.photoPoint_ = 0;
 			}
 		}
 

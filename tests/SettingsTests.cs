@@ -134,7 +134,12 @@ namespace Tests
 			Assert.True(Shows("セーブしました"));
 			Key(KEY.A);
 			Assert.Same(apdat_.frmGame_, TopForm());
-			Assert.Equal("4321", (string)apdat_.sysSave_.strs[2 + apdat_.currentSaveSlot_]);
+			Assert.Equal("4321", (string)apdat_.sysSave_.strs[2]);
+			string name = (string)apdat_.sysSave_.strs[1];
+			apdat_.currentSaveSlot_ = 1;
+			apdat_.OnSaveGame(false);
+			apdat_.currentSaveSlot_ = 0;
+			Assert.Equal((name, "4321"), ((string)apdat_.sysSave_.strs[1], (string)apdat_.sysSave_.strs[2]));
 			Restart();
 			Assert.Equal(4321L, (long)apdat_.save_.lngs[1]);
 			Assert.Equal("ソラ", apdat_.GetLeader().name_);

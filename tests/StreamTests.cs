@@ -37,6 +37,18 @@ namespace Tests
         }
 
         [Fact]
+        public void ResetDropsThePendingBitsAndTheCount()
+        {
+            BitArrayOutputStream output = new BitArrayOutputStream();
+            output.Write(1);
+            output.Write(1);
+            output.Reset();
+            output.Write(0);
+            Assert.Equal(1, output.BitCount());
+            Assert.Equal(new byte[] { 0x00 }, output.ToByteArray());
+        }
+
+        [Fact]
         public void ReaderSkipsBitsAndEndsWithMinusOne()
         {
             BitArrayInputStream input = new BitArrayInputStream(new byte[] { 0xFF, 0x02 }, 1);

@@ -29,6 +29,7 @@ namespace bririlin.unity.io
         public void Reset()
         {
             this.blos_.Reset();
+            this.buf_ = this.len_ = this.count_ = 0;
         }
 
         public int Size()

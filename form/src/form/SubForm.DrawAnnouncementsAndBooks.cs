@@ -2639,9 +2639,8 @@ namespace form {
 				if (i == 0) {
 					g.DrawString(cre.name_, (float)w2, (float)y, 4);
 				} else if (i == 1) {
-					// The damage bonus grows linearly to 10 with photo points, divided by 100 for
-					// display; no points shows "--".
-					int d = Graph.Easing(0, 10, cre.GetPhotoPointMax(), cre.photoPoint_, 0) / 100;
+					// The damage bonus grows linearly to 10% with photo points; no points shows "--".
+					int d = Graph.Easing(0, 10, cre.GetPhotoPointMax(), cre.photoPoint_, 0);
 					if (cre.photoPoint_ == 0) {
 						g.SetColor(TYPE_DECORATION_INFO, TYPE_DECORATION_INFO, TYPE_DECORATION_INFO);
 						g.DrawString("--", (float)w2, (float)y, 4);
@@ -2649,7 +2648,7 @@ namespace form {
 						g.DrawString("+" + d + "%", (float)w2, (float)y, 4);
 					}
 				} else if (i == 2) {
-					int d = Graph.Easing(0, 5, cre.GetPhotoPointMax(), cre.photoPoint_, 0) / 100;
+					int d = Graph.Easing(0, 5, cre.GetPhotoPointMax(), cre.photoPoint_, 0);
 					if (cre.photoPoint_ == 0) {
 						g.SetColor(TYPE_DECORATION_INFO, TYPE_DECORATION_INFO, TYPE_DECORATION_INFO);
 						g.DrawString("--", (float)w2, (float)y, 4);

@@ -473,8 +473,8 @@ namespace main {
 				// example, 12, 3 and 7 give 120307; a value of 100 or more in the second or third
 				// spills into the field above it.
 				sysSave_.ints[6 + currentSaveSlot_] = (int)save_.ints[0] * 100 * 100 + (int)save_.ints[1] * 100 + (int)save_.ints[2];
-				sysSave_.strs[2 + currentSaveSlot_] = JString.ValueOf((long)save_.lngs[1]);
-				sysSave_.strs[1 + currentSaveSlot_] = save_.strs[0];
+				sysSave_.strs[2 + currentSaveSlot_ * 2] = JString.ValueOf((long)save_.lngs[1]);
+				sysSave_.strs[1 + currentSaveSlot_ * 2] = save_.strs[0];
 				sysSave_.strs[6] = save_.strs[0];
 				data.Character leader = GetLeader();
 				sysSave_.strs[7] = leader.name_;
